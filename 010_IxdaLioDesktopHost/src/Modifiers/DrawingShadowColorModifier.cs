@@ -1,0 +1,208 @@
+#region Using directives
+
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using IxdaLio.ToolBox.ColorPicker;
+using IxdaLio.DrariRix;
+
+#endregion
+
+namespace IxdaLio.DesktopHost.Modifiers
+{
+    /// <summary>
+    /// Modifier for one shadow colour shared by fills, outlines and text. It starts as
+    /// Color.Transparent.
+    /// </summary>
+    [Description("Drawing Shadow Color Modifier class.")]
+    public sealed class DrawingShadowColorModifier : IDesktopDropModifier
+    {
+        #region Member declarations
+
+        [Description("The PropertyChanged event, raised after any object property value has been changed.")]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        [Description("The ValueChanged event")]
+        public event EventHandler ValueChanged;
+
+        [Description("The in-population semaphore flag for this modifier.")]
+        private bool inPopulation = false;
+
+        [Description("The modifier value for this modifier.")]
+        private ModifierValue modifierValue = null;
+
+        [Description("The desktop host owner for this modifier.")]
+        private DesktopHost owner = null;
+
+        [Description("The enabled flag for the modifier.")]
+        private bool enabled = true;
+
+        #endregion
+
+        #region constructor and services
+
+        [Description("Constructor.")]
+        public DrawingShadowColorModifier(DesktopHost owner)
+        {
+            this.owner = owner;
+            this.modifierValue = new ModifierValue(Color.Transparent, "Color", Shortcut.None);
+        }
+
+        #endregion
+
+        #region IDesktopModifier Members
+
+        [Description("The enabled flag for the modifier.")]
+        public bool Enabled
+        {
+            get
+            {
+                return (enabled);
+            }
+            set
+            {
+                if (value != this.Enabled)
+                {
+                    enabled = value;
+                    RaisePropertyChangedEvent("Enabled");
+                }
+            }
+        }
+
+        [Description("The string name for the style affected by this modifier.")]
+        public string StyleName
+        {
+            get
+            {
+                return ("Shadow Color");
+            }
+        }
+
+        [Description("The value of the modifier.")]
+        public ModifierValue Value
+        {
+            get
+            {
+                return ((ModifierValue) modifierValue);
+            }
+        }
+
+        [Description("Sets the stroke and fill (drawing) shadow color of a Style.")]
+        public void ApplyStyle(Style style)
+        {
+            // All three shadow colours always receive the same value.
+            style.FillProperties.ShadowColor = (Color) this.Value.Value;
+            style.OutlineProperties.ShadowColor = (Color) this.Value.Value;
+            style.TextProperties.ShadowColor = (Color)this.Value.Value;
+        }
+
+        [Description("Initializes the modifier using the given style.")]
+        public void InitializeFromStyle(Style style)
+        {
+            inPopulation = true;
+            // Only the fill shadow colour is read. A style whose outline or text shadow differs
+            // shows the fill's colour here, and applying it makes all three equal.
+            this.Value.Value = style.FillProperties.ShadowColor;
+            inPopulation = false;
+        }
+
+        [Description("The button UI was clicked for this modifier.")]
+        public void OnClick()
+        {
+            if (!inPopulation)
+            {
+                this.Value.Value = this.Value.Value;
+                this.RaiseValueChangedEvent();
+            }
+        }
+
+        #endregion
+
+        #region IDesktopDropModifier Members
+
+        [Description("The drop down UI was clicked for this modifier")]
+        public void OnDropDown(int x, int y)
+        {
+            // A new picker is created for each drop-down. It stays open until one of its two
+            // handlers disposes it.
+            ColorPickerControl colorPicker = new ColorPickerControl(true);
+            
+            colorPicker.BackColor = SystemColors.Menu;
+            colorPicker.SelectedColor = (Color) this.Value.Value;
+            // The picker becomes a child of the top-level control, so the screen point is
+            // converted to that control's client space, not owner's.
+            colorPicker.Location = owner.TopLevelControl.PointToClient(new Point(x, y));
+            colorPicker.SelectedColorChanged += new SelectedColorChangedEventHandler(colorPicker_SelectedColorChanged);
+            colorPicker.Cancelled += new EventHandler(colorPicker_Cancelled);
+            owner.TopLevelControl.Controls.Add(colorPicker);
+            // Bringing the picker to the front keeps sibling controls from covering it. Select
+            // gives it keyboard focus.
+            colorPicker.BringToFront();
+            colorPicker.Select();
+        }
+
+        #endregion
+
+        #region Events generated by this Class
+
+        [Description("Raise the ValueChanged event")]
+        private void RaiseValueChangedEvent()
+        {
+            if (this.ValueChanged != null)
+            {
+                ValueChanged(this, EventArgs.Empty);
+            }
+        }
+
+        [Description("Raise the PropertyChanged event")]
+        private void RaisePropertyChangedEvent(string propertyName)
+        {
+
+            if (this.PropertyChanged != null)
+            {
+                PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
+                PropertyChanged(this, e);
+            }
+        }
+
+        [Description("Handle the ColorPickerControl SelectedColorChanged event.")]
+        private void colorPicker_SelectedColorChanged(object sender, SelectedColorChangedEventArgs e)
+        {
+            if (!inPopulation)
+            {
+                // Picking a colour commits it immediately and closes the picker, with no separate
+                // confirm step.
+                this.Value.Value = e.SelectedColor;
+                this.RaiseValueChangedEvent();
+                ColorPickerControl control = sender as ColorPickerControl;
+                if (control != null)
+                {
+                    // Handlers are detached before Dispose so the picker keeps no reference to
+                    // this modifier. Disposing also removes it from its parent's Controls.
+                    control.SelectedColorChanged -= new SelectedColorChangedEventHandler(colorPicker_SelectedColorChanged);
+                    control.Cancelled -= new EventHandler(colorPicker_Cancelled);
+                    control.Dispose();
+                }
+            }
+        }
+
+        [Description("Handle the ColorPickerControl Cancelled event.")]
+        private void colorPicker_Cancelled(object sender, EventArgs e)
+        {
+            if (!inPopulation)
+            {
+                ColorPickerControl control = sender as ColorPickerControl;
+
+                if (control != null)
+                {
+                    control.SelectedColorChanged -= new SelectedColorChangedEventHandler(colorPicker_SelectedColorChanged);
+                    control.Cancelled -= new EventHandler(colorPicker_Cancelled);
+                    control.Dispose();
+                }
+            }
+        }
+
+        #endregion
+    }
+}

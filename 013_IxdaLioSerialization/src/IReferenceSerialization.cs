@@ -1,0 +1,33 @@
+using System;
+using System.ComponentModel;
+
+namespace IxdaLio.Serialization
+{
+	/// <summary>
+  /// Structured Serialization interface.
+	/// </summary>
+  [Description("Structured Serialization interface.")]
+  public interface IReferenceSerialization
+	{
+    /// <summary>
+    /// Deserializes the object using the given archive.
+    /// </summary>
+    [Description("Deserializes the object using the given archive.")]
+    void Deserialize(StructuredDeserializationArchive archive);
+    /// <summary>
+    /// Serializes the object using the given archive.
+    /// </summary>
+    [Description("Serializes the object using the given archive.")]
+    void Serialize(StructuredSerializationArchive archive);
+    /// <summary>
+    /// The deserializing flag for the object.
+    /// </summary>
+    [Description("The deserializing flag for the object.")]
+    bool Deserializing {get; set;}
+    /// <summary>
+    /// The unique object ID for the object.
+    /// </summary>
+    [Description("The unique object ID for the object.")]
+    Guid ObjectId {get;}
+	}
+}
