@@ -77,10 +77,10 @@ namespace IxdaLio.Utility
 		[Description("Gets the assembly location for the given assembly.")]
 		public static string GetAssemblyLocation( Assembly assembly )
 		{
-			// if the assembly code base starts with file:// then get the rest of the string as the path
+			// if the assembly code base starts with file:// then get the local path it names
 			if ( assembly.CodeBase != null && assembly.CodeBase.StartsWith("file:///") )
 			{
-				return assembly.CodeBase.Substring(8);
+				return new Uri(assembly.CodeBase).LocalPath;
 			}
 			
 			// otherwise return the location of the file

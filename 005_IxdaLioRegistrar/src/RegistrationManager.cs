@@ -194,8 +194,8 @@ namespace IxdaLio.Registrar
 		[Description("Loads the registry information.")]
 		private void LoadRegistry(string folder)
 		{
-			// The file name is fixed and is joined to the folder with a backslash.
-			string fullPath = folder + "\\Registry.xml";
+			// The file name is fixed and is joined to the folder.
+			string fullPath = Path.Combine(folder, "Registry.xml");
 
 			if(File.Exists(fullPath))
 			{
@@ -279,7 +279,7 @@ namespace IxdaLio.Registrar
 		[Description("Saves the registry information.")]
 		private void SaveRegistry(string folder)
 		{
-			string fullPath = folder + "\\Registry.xml";
+			string fullPath = Path.Combine(folder, "Registry.xml");
 			
 			//if were not forcing the registry creation, and the file doesn't exist, then return
 			if(!ForceRegistryCreation && !File.Exists(fullPath))

@@ -530,7 +530,7 @@ namespace IxdaLio.Serialization
                     stream.Seek(-1, SeekOrigin.Current);
 
                     StructuredDeserializationArchive archive = new StructuredDeserializationArchive(stream, null);
-                    return LastChanceHandler.LoadObject(archive, SerializationMethod.LastChance);
+                    return LastChanceHandler.LoadObject(archive, (byte)SerializationMethod.LastChance);
                 }
                 default:
                 {
@@ -813,7 +813,7 @@ namespace IxdaLio.Serialization
                 {
                     StructuredSerializationArchive context = new StructuredSerializationArchive(stream, null);
 
-                    LastChanceHandler.SaveObject(context, SerializationMethod.LastChance, instance);
+                    LastChanceHandler.SaveObject(context, (byte)SerializationMethod.LastChance, instance);
                 }
             }
 

@@ -379,7 +379,7 @@ namespace IxdaLio.Serialization.FileSystem
 
 				switch ( entry.EntryType )
 				{
-					case FolderEntryType.Unused:
+					case FolderEntryType.Free:
 						break;
 					case FolderEntryType.SubFolder:
 						RemoveFolder( folder, entry.Name );
