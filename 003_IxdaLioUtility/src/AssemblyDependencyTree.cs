@@ -186,8 +186,8 @@ namespace IxdaLio.Utility
 			{
 				return;
 			}
-			string location = assembly.Location;
-			if ( location.Length == 0 || assemblies.Contains( location ) )
+			string location = AssemblyLocationHelper.GetAssemblyLocation( assembly );
+			if ( location == null || location.Length == 0 || assemblies.Contains( location ) )
 			{
 				return;
 			}
@@ -208,7 +208,7 @@ namespace IxdaLio.Utility
 					}
 					continue;
 				}
-				if ( ownFolderOnly && AssemblyLocationHelper.CompareLocations( Path.GetDirectoryName( reference.Location ), folder ) != 0 )
+				if ( ownFolderOnly && AssemblyLocationHelper.CompareLocations( AssemblyLocationHelper.GetAssemblyPath( reference ), folder ) != 0 )
 				{
 					continue;
 				}
