@@ -82,5 +82,11 @@ namespace MASSBALANCELib
         public virtual extern void get_ScriptUnitValue(int uAddr, int item, ref double value);
         [DispId(0x2c)]
         public virtual extern void set_ScriptUnitValue(int uAddr, int item, double value);
+        public virtual extern event _ISolverEvents_OnRunProgressEventEventHandler OnRunProgressEvent;
+        public virtual extern event _ISolverEvents_OnRunCompleteEventEventHandler OnRunCompleteEvent;
+        public virtual extern event _ISolverEvents_OnMessagesEventEventHandler OnMessagesEvent;
+        public virtual extern event _ISolverEvents_OnResultsEventEventHandler OnResultsEvent;
+        public virtual extern event _ISolverEvents_OnDynamicResultsEventEventHandler OnDynamicResultsEvent;
+        public virtual extern event _ISolverEvents_OnRunScriptEventEventHandler OnRunScriptEvent;
     }
 }
