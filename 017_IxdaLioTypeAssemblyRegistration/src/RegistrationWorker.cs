@@ -28,7 +28,7 @@ namespace IxdaLio.TypeAssemblyRegistration
 		/// The type assembly manager.
 		/// </summary>
 		[Description("The type assembly manager.")]
-		private CycadDOM.Library.TypeAssemblyManager typeAssemblyManager;
+		private IxdaLio.DrariRix.Library.TypeAssemblyManager typeAssemblyManager;
 
 		/// <summary>
 		/// The verbose output flag.
@@ -54,7 +54,7 @@ namespace IxdaLio.TypeAssemblyRegistration
 		{
 			// Uses the manager already stored in the registry folder, or creates and adds one.
 			// BeginWork must run before Register or Unregister.
-			typeAssemblyManager = Registrar.RegistrationManager.GetRegistryComponents(registryFolder)["TypeAssemblyManager"] as CycadDOM.Library.TypeAssemblyManager;
+			typeAssemblyManager = Registrar.RegistrationManager.GetRegistryComponents(registryFolder)["TypeAssemblyManager"] as IxdaLio.DrariRix.Library.TypeAssemblyManager;
 			if (typeAssemblyManager == null)
 			{
 				typeAssemblyManager = new IxdaLio.DrariRix.Library.TypeAssemblyManager();
@@ -210,7 +210,7 @@ namespace IxdaLio.TypeAssemblyRegistration
 				Assembly assembly = Assembly.LoadFrom(assemblyLocation);
 				if (assembly == null)
 					throw new Exception(@"Could not load assembly");
-				CycadDOM.Library.ElementTypeAssembly elementTypeAssembly = new IxdaLio.DrariRix.Library.ElementTypeAssembly();
+				IxdaLio.DrariRix.Library.ElementTypeAssembly elementTypeAssembly = new IxdaLio.DrariRix.Library.ElementTypeAssembly();
 				if (verboseOutput)
 					elementTypeAssembly.LoadFromAssembly(assembly, output);
 				else
