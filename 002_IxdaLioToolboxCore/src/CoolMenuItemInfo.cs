@@ -586,6 +586,11 @@ namespace IxdaLio.ToolboxCore
                     // image already set on this object is kept.
                     _image = tItem.ImageMenuItem;
                 }
+                else if (tItem.ImageIndex >= 0 && organizer.ImageList != null && tItem.ImageIndex < organizer.ImageList.Images.Count)
+                {
+                    // An item made with an image index takes its image from the organizer's list.
+                    _image = organizer.ImageList.Images[tItem.ImageIndex];
+                }
                 tItem.ItemPropertyChanged += MenuItemPropertyChanged;
             }
         }

@@ -734,6 +734,29 @@ namespace IxdaLio.ToolboxCore
             }
         }
 
+        /// <summary> The image list that image indexes of CoolMenuItems refer to. </summary>
+        [System.ComponentModel.Description("The image list.")]
+        private SimpleImageList imageList;
+
+        /// <summary>
+        /// Gets or sets the image list that the image indexes of CoolMenuItems refer to.
+        /// </summary>
+        [System.ComponentModel.Category("Appearance")]
+        [System.ComponentModel.Description("The image list that the image indexes of menu items refer to.")]
+        public SimpleImageList ImageList
+        {
+            get
+            {
+                return this.imageList;
+            }
+
+            set
+            {
+                this.imageList = value;
+                this.RaiseOrganizerPropertyChangedEvent(OrganizerProperty.ImageList);
+            }
+        }
+
         /// <summary>
         /// Gets or sets a flag to indicate if menu item images are rendered.
         /// </summary>

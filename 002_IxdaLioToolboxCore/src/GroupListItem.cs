@@ -15,7 +15,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Windows.Forms;
 
-using Syncfusion.Windows.Forms.Tools;
 
 #endregion
 

@@ -167,7 +167,7 @@ namespace IxdaLio.ToolboxCore
             {
                 SelectedItem = null;
             }
-            item.Owner = this;
+            item.Owner = null;
         }
 
         [Description("Cleans up any resources being used.")]
