@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using IxdaLio.UIFramework;
 
 namespace IxdaLio.ToolBox.ColorPicker {
   /// <summary>Alpha Editor class.</summary>

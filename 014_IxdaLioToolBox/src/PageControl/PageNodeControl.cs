@@ -242,7 +242,7 @@ namespace IxdaLio.ToolBox.PageControl
 				imageRect.Offset(3, 2);
 				sizebump -= 5 * dpiX / 96;
 			}
-			else if (Owner.PageSize == PageControl.PageNodeSize.NodeMassive)
+			else if (Owner.PageSize == PageControl.PageNodeSize.NodeHuge)
 			{
 				imageRect.Offset(6, 2);
 				sizebump -= 3 * dpiX / 96;

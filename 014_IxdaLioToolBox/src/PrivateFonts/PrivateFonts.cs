@@ -119,7 +119,7 @@ namespace IxdaLio.ToolBox.PrivateFonts
                 // on the first successful request.
                 switch(font)
                 {
-                    case PrivateFont.ProductFont:
+                    case PrivateFont.SplashProductTitle:
                         // This name must equal the family name stored in the bundled file. The
                         // recursive call after loading returns only through this match.
                         if(fontFamily.Name=="Avenir LT Std 65 Medium")
@@ -146,7 +146,7 @@ namespace IxdaLio.ToolBox.PrivateFonts
             string manifestResourceName=null;
 
             // For the ProductFont enum value, update the manifest resource name and stream if the file is present.
-            if(font==PrivateFont.ProductFont)
+            if(font==PrivateFont.SplashProductTitle)
             {
                 manifestResourceName="ProductFont.ttf";
                 // The Type overload prefixes the name with that type's namespace. A missing

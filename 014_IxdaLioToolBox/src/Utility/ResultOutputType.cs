@@ -8,7 +8,7 @@ namespace IxdaLio.ToolBox.Utility
     #endregion
 
     /// <summary>
-    /// Values are implicit, 0 to 3 in declaration order, so reordering changes the numbers.
+    /// Values are implicit, 0 to 4 in declaration order, so reordering changes the numbers.
     /// </summary>
     [Description("Result Output Type enumeration.")]
     public enum ResultOutputType
@@ -17,5 +17,15 @@ namespace IxdaLio.ToolBox.Utility
         Error,
         Fatal,
         Success,
+        // Appended after the four above, so their values (the result form's tree icon indexes)
+        // stay as they are.
+        Warning,
+        // Other names the callers use for the same kinds.
+        Message = Information,
+        ErrorMessage = Error,
+        Failure = Error,
+        FatalMessage = Fatal,
+        SuccessMessage = Success,
+        Confirmation = Success,
     }
 }
