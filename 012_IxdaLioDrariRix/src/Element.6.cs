@@ -121,7 +121,7 @@ namespace IxdaLio.DrariRix
             // A male plug on a connector makes the flow run outward from the connection element. A
             // female plug makes it run inward. The other connector in a connector-to-connector
             // join uses the opposite direction.
-            ConnectionFlow flowType = plugPoint.Type == PlugType.Male ? ConnectionFlow.Outward : ConnectionFlow.Inward;
+            ConnectionFlow flowType = plugPoint.Type == PlugPointType.Start ? ConnectionFlow.Outgoing : ConnectionFlow.Incoming;
             SimpleElementCollection connectedElements = connectionElement.GetConnectedElements(
                plugElement, flowType, false);
 
@@ -131,7 +131,7 @@ namespace IxdaLio.DrariRix
             // events itself.
             if (connectionElement.IsConnector)
             {
-               ConnectionFlow otherFlowType = plugPoint.Type == PlugType.Male ? ConnectionFlow.Inward : ConnectionFlow.Outward;
+               ConnectionFlow otherFlowType = plugPoint.Type == PlugPointType.Start ? ConnectionFlow.Incoming : ConnectionFlow.Outgoing;
                connectorFlowTargets = plugElement.GetConnectedElements(connectionElement, otherFlowType, false);
 
                foreach (Element connectedElement in connectedElements)

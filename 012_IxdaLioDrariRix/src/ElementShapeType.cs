@@ -1,0 +1,35 @@
+using System;
+
+namespace IxdaLio.DrariRix
+{
+	/// <summary>
+	/// The kind of shape of an element.
+	/// </summary>
+	public enum ElementShapeType
+	{
+		/// <summary>
+		/// An element defined by a start and an end point.
+		/// </summary>
+		OneDimensional,
+		/// <summary>
+		/// An element defined by a bounding rectangle.
+		/// </summary>
+		TwoDimensional,
+		/// <summary>
+		/// A line.
+		/// </summary>
+		Line,
+		/// <summary>
+		/// A rectangle.
+		/// </summary>
+		Rectangle,
+		/// <summary>
+		/// A paragraph of text.
+		/// </summary>
+		ParagraphText,
+		/// <summary>
+		/// A stencil shape.
+		/// </summary>
+		Stencil
+	}
+}
