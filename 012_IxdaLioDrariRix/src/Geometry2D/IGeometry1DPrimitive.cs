@@ -10,12 +10,12 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <summary>
 		/// The first point.
 		/// </summary>
-		Point2D StartPoint { get; set; }
+		Point2D StartPoint { get; }
 
 		/// <summary>
 		/// The last point.
 		/// </summary>
-		Point2D EndPoint { get; set; }
+		Point2D EndPoint { get; }
 
 		/// <summary>
 		/// Indicates whether the end joins the start.

@@ -23,6 +23,16 @@ namespace IxdaLio.DrariRix.Geometry2D
 		private int minimumCount;
 
 		/// <summary>
+		/// Raised before points are added, removed, replaced or cleared.
+		/// </summary>
+		public event CollectionChangeEventHandler CollectionChanging;
+
+		/// <summary>
+		/// Raised after points were added (Add), removed (Remove), or replaced or cleared (Refresh).
+		/// </summary>
+		public event CollectionChangeEventHandler CollectionChanged;
+
+		/// <summary>
 		/// Constructor.
 		/// </summary>
 		public Point2DCollection() : this(0)
@@ -183,9 +193,10 @@ namespace IxdaLio.DrariRix.Geometry2D
 			if (source == null)
 				throw new ArgumentNullException("source");
 
-			Clear();
-			foreach (Point2D point in source.InnerList)
-				List.Add(point);
+			RaiseCollectionChanging(CollectionChangeAction.Refresh, null);
+			InnerList.Clear();
+			InnerList.AddRange(source.InnerList);
+			RaiseCollectionChanged(CollectionChangeAction.Refresh, null);
 		}
 
 		/// <summary>
@@ -203,12 +214,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public void Offset(Point2D offset)
 		{
+			RaiseCollectionChanging(CollectionChangeAction.Refresh, null);
 			for (int i = 0; i < Count; i++)
 			{
 				Point2D point = this[i];
 				point.Offset(offset);
-				this[i] = point;
+				InnerList[i] = point;
 			}
+			RaiseCollectionChanged(CollectionChangeAction.Refresh, null);
 		}
 
 		/// <summary>
@@ -227,11 +240,13 @@ namespace IxdaLio.DrariRix.Geometry2D
 			if (scaleX == 1.0f && scaleY == 1.0f)
 				return;
 
+			RaiseCollectionChanging(CollectionChangeAction.Refresh, null);
 			for (int i = 0; i < Count; i++)
 			{
 				Point2D point = this[i];
-				this[i] = new Point2D(origin.X + (point.X - origin.X) * scaleX, origin.Y + (point.Y - origin.Y) * scaleY);
+				InnerList[i] = new Point2D(origin.X + (point.X - origin.X) * scaleX, origin.Y + (point.Y - origin.Y) * scaleY);
 			}
+			RaiseCollectionChanged(CollectionChangeAction.Refresh, null);
 		}
 
 		/// <summary>
@@ -280,6 +295,64 @@ namespace IxdaLio.DrariRix.Geometry2D
 				point.SetUnitType(unitType);
 				InnerList[i] = point;
 			}
+		}
+
+		private void RaiseCollectionChanging(CollectionChangeAction action, object element)
+		{
+			if (!this.deserializing && CollectionChanging != null)
+				CollectionChanging(this, new CollectionChangeEventArgs(action, element));
+		}
+
+		private void RaiseCollectionChanged(CollectionChangeAction action, object element)
+		{
+			if (!this.deserializing && CollectionChanged != null)
+				CollectionChanged(this, new CollectionChangeEventArgs(action, element));
+		}
+
+		protected override void OnInsert(int index, object value)
+		{
+			RaiseCollectionChanging(CollectionChangeAction.Add, value);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			RaiseCollectionChanged(CollectionChangeAction.Add, value);
+		}
+
+		protected override void OnRemove(int index, object value)
+		{
+			RaiseCollectionChanging(CollectionChangeAction.Remove, value);
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			RaiseCollectionChanged(CollectionChangeAction.Remove, value);
+		}
+
+		protected override void OnSet(int index, object oldValue, object newValue)
+		{
+			RaiseCollectionChanging(CollectionChangeAction.Refresh, newValue);
+		}
+
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			RaiseCollectionChanged(CollectionChangeAction.Refresh, newValue);
+		}
+
+		protected override void OnClear()
+		{
+			RaiseCollectionChanging(CollectionChangeAction.Refresh, null);
+		}
+
+		protected override void OnClearComplete()
+		{
+			RaiseCollectionChanged(CollectionChangeAction.Refresh, null);
+		}
+
+		protected override void OnValidate(object value)
+		{
+			if (!(value is Point2D))
+				throw new ArgumentException("Only Point2D values can be added", "value");
 		}
 
 		/// <summary>

@@ -9,9 +9,6 @@ using System.Globalization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Utility.StringParsing;
-using IxdaLio.Utility.Testing;
-using IxdaLio.Utility.TraceSingleton;
 
 namespace IxdaLio.DrariRix.Geometry2D
 {

@@ -1,0 +1,286 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+using IxdaLio.Serialization;
+using IxdaLio.DrariRix.Measurement;
+
+namespace IxdaLio.DrariRix.Geometry2D
+{
+	/// <summary>
+	/// A closed cardinal spline through its points, enclosing an area.
+	/// </summary>
+	public class ClosedCardinalCurve : Point2DCollection, IGeometry2DPrimitive, ICloneable
+	{
+		/// <summary>
+		/// The tension GDI+ uses when none is given.
+		/// </summary>
+		public const float DefaultTension = 0.5f;
+
+		private float tension;
+
+		[Description("The PropertyChanged event, raised after the tension has been changed.")]
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		[Description("The PropertyChanging event, raised when the tension is about to be changed.")]
+		public event PropertyChangedEventHandler PropertyChanging;
+
+		public ClosedCardinalCurve() : this(DefaultTension)
+		{
+		}
+
+		public ClosedCardinalCurve(float tension) : base(3)
+		{
+			this.tension = tension;
+		}
+
+		[Description("Constructor.")]
+		private ClosedCardinalCurve(StructuredDeserializationArchive archive) : base(archive)
+		{
+		}
+
+		/// <summary>
+		/// How tightly the curve bends at its points: 0 draws straight lines, higher values rounder curves.
+		/// </summary>
+		[Description("How tightly the curve bends at its points: 0 draws straight lines, higher values rounder curves.")]
+		public float Tension
+		{
+			get { return this.tension; }
+			set
+			{
+				if (this.tension != value)
+				{
+					if (!Deserializing && PropertyChanging != null)
+						PropertyChanging(this, new PropertyChangedEventArgs("Tension"));
+					this.tension = value;
+					if (!Deserializing && PropertyChanged != null)
+						PropertyChanged(this, new PropertyChangedEventArgs("Tension"));
+				}
+			}
+		}
+
+		[Browsable(false)]
+		public bool IsEmpty
+		{
+			get { return Count < 3; }
+		}
+
+		[Browsable(false)]
+		public Point2D StartPoint
+		{
+			get { return Count == 0 ? Point2D.Empty : this[0]; }
+		}
+
+		[Browsable(false)]
+		public Point2D EndPoint
+		{
+			get { return Count == 0 ? Point2D.Empty : this[Count - 1]; }
+		}
+
+		[Browsable(false), Recordable(false)]
+		public Rectangle2D Bounds
+		{
+			get { return GenericGeometry2D.GetBounds(this, false); }
+		}
+
+		private PointF[] ToPointFArray(MeasurementUnitType unitType)
+		{
+			PointF[] points = new PointF[Count];
+			CopyTo(points, unitType, 0);
+			return points;
+		}
+
+		public void AddToGraphicsPath(GraphicsPath path, MeasurementUnitType unitType)
+		{
+			AddToGraphicsPath(path, unitType, false);
+		}
+
+		public void AddToGraphicsPath(GraphicsPath path, MeasurementUnitType unitType, bool flatten)
+		{
+			if (path == null)
+				throw new ArgumentNullException("path");
+
+			if (IsEmpty)
+				return;
+
+			PointF[] points = ToPointFArray(unitType);
+			path.AddClosedCurve(points, this.tension);
+			if (flatten)
+				path.Flatten();
+		}
+
+		public bool Contains(Point2D point)
+		{
+			return !IsEmpty && GenericGeometry2D.Contains(this, point);
+		}
+
+		public bool Contains(Point2D point, IMeasurementUnit outlineWeight)
+		{
+			return !IsEmpty && GenericGeometry2D.Contains(this, point, outlineWeight);
+		}
+
+		public bool ContainsOnOutline(Point2D point)
+		{
+			return !IsEmpty && GenericGeometry2D.ContainsOnOutline(this, point);
+		}
+
+		public bool ContainsOnOutline(Point2D point, IMeasurementUnit outlineWeight)
+		{
+			return !IsEmpty && GenericGeometry2D.ContainsOnOutline(this, point, outlineWeight);
+		}
+
+		public override object Clone()
+		{
+			ClosedCardinalCurve curve = new ClosedCardinalCurve(this.tension);
+			curve.InnerList.AddRange(InnerList);
+			return curve;
+		}
+
+		public void CopyFrom(ClosedCardinalCurve source)
+		{
+			Tension = source.tension;
+			base.CopyFrom(source);
+		}
+
+		void IGeometryPrimitive.CopyFrom(IGeometryPrimitive primitive)
+		{
+			CopyFrom((ClosedCardinalCurve)primitive);
+		}
+
+		private IGeometryPrimitive Transform(TransformOperationQueue transforms, bool invert)
+		{
+			if (transforms == null)
+				throw new ArgumentNullException("transforms");
+
+			Point2D[] points = ToArray();
+			if (invert)
+			{
+				bool isInvertible;
+				transforms.InvertPoints(points, out isInvertible);
+				if (!isInvertible)
+					return null;
+			}
+			else if (points.Length > 0)
+			{
+				transforms.TransformPoints(points);
+			}
+
+			ClosedCardinalCurve curve = new ClosedCardinalCurve(this.tension);
+			curve.InnerList.AddRange(points);
+			return curve;
+		}
+
+		public IGeometryPrimitive Transform(TransformOperationQueue transforms)
+		{
+			return Transform(transforms, false);
+		}
+
+		public IGeometryPrimitive Invert(TransformOperationQueue transforms)
+		{
+			return Transform(transforms, true);
+		}
+
+		public void RenderOutline(IRenderGraphics graphics)
+		{
+			if (!IsEmpty)
+				graphics.DrawClosedCurve(ToPointFArray(graphics.UnitType), this.tension);
+		}
+
+		public void RenderFill(IRenderGraphics graphics)
+		{
+			if (!IsEmpty)
+				graphics.FillClosedCurve(ToPointFArray(graphics.UnitType), this.tension);
+		}
+
+		IMeasurementUnit IGeometry2DPrimitive.Width
+		{
+			get { return Bounds.Width; }
+			set
+			{
+				IMeasurementUnit width = Bounds.Width;
+				if (width.Value != 0.0 && value.Value != 0.0)
+					Scale((float)(MeasurementUnit.ConvertValue(value, width.UnitType) / width.Value), 1f, Bounds.Center);
+			}
+		}
+
+		IMeasurementUnit IGeometry2DPrimitive.Height
+		{
+			get { return Bounds.Height; }
+			set
+			{
+				IMeasurementUnit height = Bounds.Height;
+				if (height.Value != 0.0 && value.Value != 0.0)
+					Scale(1f, (float)(MeasurementUnit.ConvertValue(value, height.UnitType) / height.Value), Bounds.Center);
+			}
+		}
+
+		public Path ToPath()
+		{
+			return GenericGeometry2D.ConvertToPath(this, true);
+		}
+
+		public Polyspline ToPolyspline()
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				MeasurementUnitType unitType = GetUnitType();
+				AddToGraphicsPath(path, unitType);
+				return Polyspline.FromGraphicsPath(path, unitType);
+			}
+		}
+
+		/// <summary>
+		/// Converts the curve to an open one through the same points, ending back at the first point.
+		/// </summary>
+		public CardinalCurve ToCardinalCurve()
+		{
+			CardinalCurve curve = new CardinalCurve(this.tension);
+			for (int i = 0; i < Count; i++)
+				curve.Add(this[i]);
+			if (Count > 0)
+				curve.Add(this[0]);
+			return curve;
+		}
+
+		public Element ToElement()
+		{
+			return new ElementClosedCardinalCurve(this);
+		}
+
+		public override bool Equals(object obj)
+		{
+			ClosedCardinalCurve other = obj as ClosedCardinalCurve;
+			if (other == null || other.tension != this.tension || other.Count != Count)
+				return false;
+
+			for (int i = 0; i < Count; i++)
+			{
+				if (this[i] != other[i])
+					return false;
+			}
+			return true;
+		}
+
+		public override int GetHashCode()
+		{
+			return Count ^ this.tension.GetHashCode();
+		}
+
+		[Description("Serializes the object using the given archive.")]
+		public override void Serialize(StructuredSerializationArchive archive)
+		{
+			archive.WriteVersion(1, 0, 0, 0);
+			archive.Write(this.tension);
+			base.Serialize(archive);
+		}
+
+		[Description("Deserializes the object using the given archive.")]
+		public override void Deserialize(StructuredDeserializationArchive archive)
+		{
+			archive.ReadVersion(1, 0, 0, 0);
+			this.tension = archive.ReadSingle();
+			base.Deserialize(archive);
+		}
+	}
+}
