@@ -8,11 +8,9 @@ namespace IxdaLio.DrariRix
     using System.Reflection;
     using System.Xml.Serialization;
     using IxdaLio.DrariRix;
-    using IxdaLio.DrariRix.Common;
     using IxdaLio.DrariRix.Design;
     using IxdaLio.DrariRix.Geometry2D;
     using IxdaLio.DrariRix.Searching;
-    using IxdaLio.DrariRix.XmlGenerated;
     using IxdaLio.Serialization;
     using IxdaLio.Utility;
     using System.Timers;

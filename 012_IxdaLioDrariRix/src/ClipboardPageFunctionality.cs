@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using IxdaLio.DrariRix.Base;
 using IxdaLio.DrariRix.Clipboard;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using IxdaLio.DrariRix.Base;
 using IxdaLio.DrariRix.Clipboard;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;

@@ -5,10 +5,7 @@ using System.Drawing.Design;
 using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Actions.RenderEngine2D;
-using IxdaLio.DrariRix.Drawing;
 using IxdaLio.ToolBox.Design;
-using IxdaLio.Collections;
 using IxdaLio.Serialization;
 
 namespace IxdaLio.DrariRix

@@ -9,7 +9,7 @@ using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.ToolBox.Design;
 using IxdaLio.Serialization;
-using CycadProcess.Registrar;
+using IxdaLio.Registrar;
 
 namespace IxdaLio.DrariRix {
 	/// <summary>

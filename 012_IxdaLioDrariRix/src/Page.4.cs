@@ -14,14 +14,9 @@ using System.Windows.Forms;
 using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.RTTI;
 using IxdaLio.Serialization;
 using IxdaLio.ToolBox;
-using IxdaLio.ToolBox.PropertyGridEx;
-using IxdaLio.ToolBox.Types;
-using IxdaLio.Utility.COM;
 using DorneNor;
-using Messages = DorneNor.Messages;
 
 namespace IxdaLio.DrariRix
 {

@@ -11,8 +11,6 @@ using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Plugins;
-using IxdaLio.DrariRix.Style;
 using IxdaLio.Serialization;
 namespace IxdaLio.DrariRix
 {

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.CycadProcess.Registrar;
+using IxdaLio.Registrar;
 using IxdaLio.Serialization;
 using Microsoft.Win32;
 

@@ -11,8 +11,6 @@ namespace IxdaLio.DrariRix
     using IxdaLio.DrariRix.Geometry2D;
     using IxdaLio.DrariRix.Measurement;
     using IxdaLio.Serialization;
-    using DorneNor.Registrar;
-    using IxdaLio.DrariRix.Routing;
     #endregion
 
     /// <summary>

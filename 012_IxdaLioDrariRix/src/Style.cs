@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace IxdaLio.DrariRix
 {
-	using Serialization;
 	using IxdaLio.DrariRix.Design;
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using IxdaLio.DrariRix.Serialization;
 
 
 namespace IxdaLio.DrariRix

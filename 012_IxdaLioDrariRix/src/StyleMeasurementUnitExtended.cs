@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using IxdaLio.DrariRix.Serialization;
 
 
 namespace IxdaLio.DrariRix

@@ -7,7 +7,6 @@ namespace IxdaLio.DrariRix {
 
 	using IxdaLio.Serialization;
 	using IxdaLio.Utility;
-	using IxdaLio.ToolBoxControl;
 
 	/// <summary>
 	/// Style property holding a Color that is either set locally or read from a linked source of

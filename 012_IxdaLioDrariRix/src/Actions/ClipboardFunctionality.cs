@@ -6,8 +6,6 @@ using System.Drawing;
 using IxdaLio.DrariRix.Clipboard;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Styling;
-using IxdaLio.DrariRix.Text;
 
 namespace IxdaLio.DrariRix.Actions
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Security.Permissions;
 using IxdaLio;
-using IxdaLio.Collections.DesignTime;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;

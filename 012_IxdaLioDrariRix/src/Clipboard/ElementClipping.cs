@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Data;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;
 using IxdaLio.ToolboxCore;

@@ -2,10 +2,9 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.History;
 using IxdaLio.Serialization;
 using IxdaLio.Utility;
-using CycadProcess.Registrar;
+using IxdaLio.Registrar;
 
 
 namespace IxdaLio.DrariRix.Clipboard
