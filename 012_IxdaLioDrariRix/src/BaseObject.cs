@@ -1080,7 +1080,7 @@ namespace IxdaLio.DrariRix
 
         public bool HasEventHandler(string eventName)
         {
-            return true;
+            return this.Events != null && this.Events.HasEventHandler(eventName);
         }
         
         /// <summary>
