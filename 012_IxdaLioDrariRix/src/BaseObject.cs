@@ -1112,7 +1112,15 @@ namespace IxdaLio.DrariRix
             return false;
         }
 
-        public abstract bool HasChildObjects { get; }
+        public virtual bool HasChildObjects
+        {
+            get
+            {
+                ChildObjectFinder finder = new ChildObjectFinder();
+                this.VisitChildObjects(finder);
+                return finder.Found;
+            }
+        }
 
         public bool HasTimer(string timerName)
         {

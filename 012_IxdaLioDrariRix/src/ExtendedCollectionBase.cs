@@ -1049,16 +1049,6 @@ namespace IxdaLio.DrariRix
 			set { base.Capacity = value; }
 		}
 #pragma warning restore 809
-
-		/// <summary>
-		/// The diagram object that owns the collection, whose host records the collection's
-		/// delayed change actions; null when there is none.
-		/// </summary>
-		[Recordable(false),Hookable(false)]
-		protected virtual BaseObject BaseObjectOwner
-		{
-			get { return null; }
-		}
 		
 		/// <summary>
 		/// The cleared elements array.

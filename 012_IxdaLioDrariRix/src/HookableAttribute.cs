@@ -7,7 +7,7 @@ namespace IxdaLio.DrariRix
    /// Hookable attribute class.
    /// </summary>
    [Description("Hookable Attribute class.")]
-   [AttributeUsage(AttributeTargets.Property)]
+   [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
    public sealed class HookableAttribute : Attribute
    {
       /// <summary>

@@ -7,7 +7,7 @@ namespace IxdaLio.DrariRix
 	///<summary>
 	///Recordable Attribute class.
 	///</summary>
-	[Description("Recordable Attribute class."), AttributeUsage(AttributeTargets.Property)]
+	[Description("Recordable Attribute class."), AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
 	public sealed class RecordableAttribute : Attribute
 	{
 		/// <summary>
