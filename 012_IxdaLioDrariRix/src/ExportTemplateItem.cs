@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using IxdaLio.DrariRix.Library;
 using System.Windows.Forms;
 
 namespace IxdaLio.DrariRix

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using IxdaLio.DrariRix.Library;
 
 namespace IxdaLio.DrariRix 
 {

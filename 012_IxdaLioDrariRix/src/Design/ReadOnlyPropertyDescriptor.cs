@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace IxdaLio.DrariRix.Design
+namespace IxdaLio.Utility
 {
 	/// <summary>
 	/// Wraps a property descriptor so the property grid shows the property read-only. Converters
