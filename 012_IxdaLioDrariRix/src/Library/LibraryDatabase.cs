@@ -142,14 +142,14 @@ namespace IxdaLio.DrariRix.Library
 				// this when File.Exists returned false.
 				libraryStream = File.Create(libraryFilename);
 				libraryDocumentStream = new DocumentStream();
-				// The file type string and DataVersion1 written here are the values
+				// The file type string and StructuredStorage schema written here are the values
 				// InternalOpenLibraryDatabase checks. If either side changes alone, the new files
 				// fail to open with "File is not a library database file" or "unsupported document
 				// data schema".
 				libraryDocumentStream.OpenDocumentForWriting(
 					libraryStream,
 					"Diagramming.LibraryDatabase",
-					DocumentDataSchema.DataVersion1,
+					DocumentDataSchema.StructuredStorage,
 					DottedVersion.BuildVersion(
 					1,
 					0,
@@ -1459,7 +1459,7 @@ namespace IxdaLio.DrariRix.Library
 					);
 			}
 			if (documentStream.Header.DataSchema !=
-				DocumentDataSchema.DataVersion1
+				DocumentDataSchema.StructuredStorage
 				)
 			{
 				throw (
