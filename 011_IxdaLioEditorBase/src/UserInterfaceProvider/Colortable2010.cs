@@ -2,8 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using Syncfusion.Windows.Forms.Tools;
-using Syncfusion.Windows.Forms;
-using Syncfusion.Drawing;   
 
 namespace IxdaLio.EditorBase.UserInterfaceProvider
 {

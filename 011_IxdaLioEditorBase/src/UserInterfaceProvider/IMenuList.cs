@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
 using IxdaLio.EditorBase.CommandManager;
-using ImageProvider;
 
 namespace IxdaLio.EditorBase.UserInterfaceProvider
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using IxdaLio.EditorBase.CommandManager;
-using ImageProvider;
 
 namespace IxdaLio.EditorBase.UserInterfaceProvider
 {

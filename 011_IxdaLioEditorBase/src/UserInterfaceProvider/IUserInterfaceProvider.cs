@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System;
 using System.Drawing;
 using IxdaLio.EditorBase.CommandManager;
-using ImageProvider;
-using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 
 #endregion

@@ -6,7 +6,6 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
     using System.Drawing;
     using IxdaLio.EditorBase.EditorComponentManager;
     using Syncfusion.Windows.Forms.Tools;
-    using Syncfusion.Windows.Forms;
     using System.Collections;
     using System.Collections.Generic;
 
@@ -142,28 +141,28 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
         /// <summary>Adds a main menu item to the main menu.</summary>
         public int AddMainMenuItem(IMenuItemBase menuItem, int index)
         {
-            if (menuItem is CycadMenuItem)
+            if (menuItem is BrinorioMenuItem)
             {
                 // An index of -1 appends to the end; any other value inserts at that position and
                 // shifts later items right. The return value is the position the item ended up at.
                 if (index == -1) 
 				{
-					return this.mainMenu.MenuItems.Add((menuItem as CycadMenuItem).MenuItem);
+					return this.mainMenu.MenuItems.Add((menuItem as BrinorioMenuItem).MenuItem);
 				} 
 				else 
 				{
-					return this.mainMenu.MenuItems.Add(index, (menuItem as CycadMenuItem).MenuItem);
+					return this.mainMenu.MenuItems.Add(index, (menuItem as BrinorioMenuItem).MenuItem);
 				}
             }
-            else if (menuItem is CycadMenuSeparator)
+            else if (menuItem is BrinorioMenuSeparator)
             {
                if (index == -1) 
 				{
-					return this.mainMenu.MenuItems.Add((menuItem as CycadMenuSeparator).MenuItem);
+					return this.mainMenu.MenuItems.Add((menuItem as BrinorioMenuSeparator).MenuItem);
 				} 
 				else 
 				{
-					return this.mainMenu.MenuItems.Add(index, (menuItem as CycadMenuSeparator).MenuItem);
+					return this.mainMenu.MenuItems.Add(index, (menuItem as BrinorioMenuSeparator).MenuItem);
 				}
             }
             else
@@ -187,15 +186,15 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
         public int AddMainMenuItemAfter(IMenuItemBase menuItem, IMenuItemBase existingItem)
         {
             int index = -1;
-            if (existingItem is CycadMenuItem)
+            if (existingItem is BrinorioMenuItem)
             {
-                index = this.mainMenu.MenuItems.IndexOf((existingItem as CycadMenuItem).MenuItem);
+                index = this.mainMenu.MenuItems.IndexOf((existingItem as BrinorioMenuItem).MenuItem);
                 if (index == -1)
                     throw new ArgumentException("MenuItem must be in the main menu", "existingItem");
             }
-            else if (existingItem is CycadMenuSeparator)
+            else if (existingItem is BrinorioMenuSeparator)
             {
-                index = this.mainMenu.MenuItems.IndexOf((existingItem as CycadMenuSeparator).MenuItem);
+                index = this.mainMenu.MenuItems.IndexOf((existingItem as BrinorioMenuSeparator).MenuItem);
                 if (index == -1)
                     throw new ArgumentException("MenuItem must be in the main menu", "existingItem");
             }
@@ -230,7 +229,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             coolMenuItem.ImageMenuItem = imageIncoming;
             coolMenuItem.ToolTipText = description;
 
-            CycadMenuItem menuItem = new CycadMenuItem(coolMenuItem);
+            BrinorioMenuItem menuItem = new BrinorioMenuItem(coolMenuItem);
             if (onClick != null) menuItem.Click += onClick;
             return menuItem;
         }
@@ -272,7 +271,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             if (accelerator.Length > 0)
                 superAccelerator.SetAccelerator(button, accelerator);
 
-            CycadToolStripButton cyButton = new CycadToolStripButton(button);
+            BrinorioToolStripButton cyButton = new BrinorioToolStripButton(button);
             
             return cyButton;
         }
@@ -373,7 +372,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             // A null path gets no tooltip; otherwise the tooltip is "Open " followed by the path.
             if (path != null) menuItem.ToolTipText = "Open " + path;
 
-            CycadFileMenuItem cyMenuItem = new CycadFileMenuItem(menuItem);
+            BrinorioFileMenuItem cyMenuItem = new BrinorioFileMenuItem(menuItem);
             if (onClick != null) cyMenuItem.Click += onClick;
             return cyMenuItem;
         }
@@ -381,7 +380,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
         /// <summary>Creates a main menu item.</summary>
         public IMenuItem CreateMainMenuItem(string text)
         {
-            return new CycadMenuItem(new IxdaLio.ToolboxCore.CoolMenuItem(text));
+            return new BrinorioMenuItem(new IxdaLio.ToolboxCore.CoolMenuItem(text));
         }
 
         /// <summary>Creates a regular menu item.</summary>
@@ -393,7 +392,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             coolMenuItem.ToolTipText = description;
             
 
-            CycadMenuItem menuItem = new CycadMenuItem(coolMenuItem);
+            BrinorioMenuItem menuItem = new BrinorioMenuItem(coolMenuItem);
             if (onClick != null) menuItem.Click += onClick;
 
             return menuItem;
@@ -417,13 +416,13 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
         public IMenuSeparator CreateSeparatorMenuItem()
         {
             // A menu item with text "-" is drawn as a separator by Windows Forms.
-            return new CycadMenuSeparator(new IxdaLio.ToolboxCore.CoolMenuItem("-"));
+            return new BrinorioMenuSeparator(new IxdaLio.ToolboxCore.CoolMenuItem("-"));
         }
 
         /// <summary>Creates a sub menu item.</summary>
         public IMenuItem CreateSubMenuItem(string text)
         {
-            return new CycadMenuItem(new IxdaLio.ToolboxCore.CoolMenuItem(text));
+            return new BrinorioMenuItem(new IxdaLio.ToolboxCore.CoolMenuItem(text));
         }
 
         /// <summary>Creates a tool strip tab item</summary>
@@ -670,9 +669,9 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
         {
             // Setting MdiList makes Windows Forms append the open MDI child windows under this
             // menu item.
-            if (menuItem is CycadMenuItem)
+            if (menuItem is BrinorioMenuItem)
             {
-                (menuItem as CycadMenuItem).MenuItem.MdiList = true;
+                (menuItem as BrinorioMenuItem).MenuItem.MdiList = true;
 
             }
             else
