@@ -488,7 +488,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						color = Color.FromArgb((int) (color.A * graphics.Opacity), color);
 
 					// Caps, dashes and compound arrays are all sized relative to this width.
-					pen = new Pen(color, graphics.MeasurementUnitToGraphicsUnit(linewidthInPixels));
+					pen = new Pen(color, graphics.MeasurementUnitToGraphicsUnit((float) MeasurementUnit.ConvertValue(linewidthInPixels, MeasurementUnitType.Pixel, graphics.UnitType)));
 
 					if (properties.StartCap.Style != LineCapStyle.None)
 						pen.CustomStartCap = properties.StartCap.GetCustomLineCap(new ZoomLevel(graphics.ZoomLevel), new MeasurementUnit(linewidthInPixels, MeasurementUnitType.Pixel));	
