@@ -209,7 +209,7 @@ namespace IxdaLio.DesktopHost.Tools
             var middlePoint = this.GetElementMiddlePoint(this.points[1]);
             var endPoint = this.GetElementEndPoint(this.points[2]);
 
-            var curve = new ElementCurve(startPoint, endPoint, middlePoint);
+            var curve = this.CreateElement(startPoint, endPoint, middlePoint);
             // The insert, selection clear and glue and merge commits sit between the start and end
             // events so they undo as one step. Any new change made while building the element must
             // stay inside this pair.
@@ -224,6 +224,14 @@ namespace IxdaLio.DesktopHost.Tools
             this.Viewer.CommitVirtualMergePoints(curve);
 
             ActionUtility.RaiseEndAtomicActionEvent(this.Owner.InstanceId, false);
+        }
+
+        /// <summary>
+        /// Creates the element through the three points; the circular arc tool makes an arc.
+        /// </summary>
+        protected virtual Element CreateElement(Point2D startPoint, Point2D endPoint, Point2D middlePoint)
+        {
+            return new ElementCurve(startPoint, endPoint, middlePoint);
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace IxdaLio.DesktopHost.Tools
             // Shift snapping.
             Point2D startpt = GetElementStartPoint(points[0]);
             Point2D endpt = GetElementEndPoint(points[1]);
-            ElementLine element = new ElementLine(startpt, endpt);
+            Element element = CreateElement(startpt, endpt);
             // Insertion, selection clearing and glue and merge commits sit between the start and
             // end events so they undo as one step.
             ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId,
@@ -88,6 +88,13 @@ namespace IxdaLio.DesktopHost.Tools
             Viewer.CommitVirtualGluePoints(element, element.PlugPoints[0], element.PlugPoints[1]);
             Viewer.CommitVirtualMergePoints(element);
             ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);
+        }
+        /// <summary>
+        /// Creates the element between the two points; the connector tool makes a connector.
+        /// </summary>
+        protected virtual Element CreateElement(Point2D startpt, Point2D endpt)
+        {
+            return new ElementLine(startpt, endpt);
         }
         /// <summary>
         /// Check the shift key

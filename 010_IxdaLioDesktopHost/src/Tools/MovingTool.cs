@@ -824,13 +824,13 @@ namespace IxdaLio.DesktopHost.Tools {
 								// elements if the selection was fully visible when the drag
 								// started.
 								bool keepWithinBounds = page.PageView.ViewRectangle.Contains(this.rectSelectionBounds);
-								this.Owner.CurrentInteractiveOperation = (duplicatingElements ?
+								((IDiagramHost)this.Owner).CurrentInteractiveOperation = (duplicatingElements ?
 									InteractiveOperation.CopyingElements : InteractiveOperation.MovingElements);
 								try {
 									ElementFunctionality.MoveElements(nonBusyElements, page.PageToWorld(
 										this.CompoundOffset), this.ElementsToMoveEnforced.Count > 0);
 								} finally {
-									this.Owner.CurrentInteractiveOperation = InteractiveOperation.None;
+									((IDiagramHost)this.Owner).CurrentInteractiveOperation = InteractiveOperation.None;
 								}
 								this.Viewer.CommitSuspectGluePoints();
 
@@ -984,7 +984,7 @@ namespace IxdaLio.DesktopHost.Tools {
 				// nudge's result.
 				this.ExecuteMove(ref arrowKeyOffset, true);
 			} else {
-				if (this.CurrentCursor != Cursors.No) {
+				if (this.CurrentCursor != System.Windows.Forms.Cursors.No) {
 					if (((Control.ModifierKeys & Keys.Control) == Keys.Control) &&
 						this.Owner.FeatureEnabled("Diagram", "Element", "Copy")) {
 						this.SetCurrentCursor(ElementPointCursorHelper.MoveCopy);
@@ -1014,7 +1014,7 @@ namespace IxdaLio.DesktopHost.Tools {
 				this.OnFinishInteractiveSession(false);
 				return null;
 			} else {
-				if (this.CurrentCursor != Cursors.No) {
+				if (this.CurrentCursor != System.Windows.Forms.Cursors.No) {
 					if (((Control.ModifierKeys & Keys.Control) == Keys.Control) &&
 						this.Owner.FeatureEnabled("Diagram", "Element", "Copy")) {
 						this.SetCurrentCursor(ElementPointCursorHelper.MoveCopy);
@@ -1055,7 +1055,7 @@ namespace IxdaLio.DesktopHost.Tools {
 				} else {
 					// ExecuteMove failed, so the No cursor is shown. OnKeyDown and OnKeyUp then
 					// leave the cursor unchanged.
-					this.SetCurrentCursor(Cursors.No);
+					this.SetCurrentCursor(System.Windows.Forms.Cursors.No);
 				}
 			}
 			return this;
@@ -1278,7 +1278,7 @@ namespace IxdaLio.DesktopHost.Tools {
 
 		private bool		canMoveSelectedElements = true;
 		private Size2D		compoundOffset			= Size2D.Empty;
-		private Cursor		currentCursor			= Cursors.SizeAll;
+		private Cursor		currentCursor			= System.Windows.Forms.Cursors.SizeAll;
 		private SimpleElementCollection elementsToMove = new SimpleElementCollection();
 		private SimpleElementCollection elementsToMoveEnforced = new SimpleElementCollection();
 		private SimpleElementCollection elementsToMoveInZOrder;

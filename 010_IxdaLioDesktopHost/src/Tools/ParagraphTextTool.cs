@@ -177,6 +177,15 @@ namespace IxdaLio.DesktopHost.Tools
 				return null;
 			}
 
+			return CreateElement(text, rct);
+		}
+
+		/// <summary>
+		/// Creates the text element in the given rectangle; the artistic text tool makes artistic
+		/// text.
+		/// </summary>
+		protected virtual Element CreateElement(string text, Rectangle2D rct)
+		{
 			return new ElementParagraphText(text, rct);
 		}
 
