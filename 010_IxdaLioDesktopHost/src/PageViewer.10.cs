@@ -280,13 +280,13 @@ namespace IxdaLio.DesktopHost {
 					// Zoom is written back only when no zoom adjustment is in progress, a zoom
 					// option is active and the current level is at least 0.1, so a collapsed zoom
 					// level is never stored from a tiny render size.
-					bool updateZoomProperty = !adjustingZoomLevel && zoomOption != PageZoomOption.NoZoom && Page.PageView.ZoomLevel.Value >= 0.1;
+					bool updateZoomProperty = !adjustingZoomLevel && zoomOption != PageZoomOption.Constant && Page.PageView.ZoomLevel.Value >= 0.1;
 					
 					try {
 						// The plain render size is always set first; the zoom-option overload then
 						// runs on top of it, so swapping the two calls changes which size wins.
 						Page.PageView.SetRenderSize(size, updateZoomProperty);
-						if (zoomOption != PageZoomOption.NoZoom) {
+						if (zoomOption != PageZoomOption.Constant) {
 							Page.PageView.SetRenderSize(size, zoomOption);
 							// While the zoom level is being adjusted, the level produced by the
 							// zoom option is cached so AdjustedZoomLevel returns it without
@@ -360,7 +360,7 @@ namespace IxdaLio.DesktopHost {
 				else {
 					// The snapping distance is set in pixels and converted to page units, so the
 					// reach stays the same on screen at any zoom.
-					MeasurementUnit testDistance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ElementPointConnectDistance], MeasurementUnitType.Pixel);
+					MeasurementUnit testDistance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ConnectionPoint], MeasurementUnitType.Pixel);
 					testDistance = ControlToPage(testDistance);
 					SimpleElementCollection ignoreElements = new SimpleElementCollection();
 
@@ -385,11 +385,11 @@ namespace IxdaLio.DesktopHost {
 						SnappingOptions snappedHorizontal;
 						SnappingOptions snappedVertical;
 
-						targetPoint = AdjustPointForSnapping(targetPoint, null, element, SnappingOptions.ShapeBoundaryPoints, out snappedHorizontal, out snappedVertical);
+						targetPoint = AdjustPointForSnapping(targetPoint, null, element, SnappingOptions.ElementGeometry, out snappedHorizontal, out snappedVertical);
 
 						// A dynamic glue point is created only when both axes snapped to the shape
 						// boundary; a snap on a single axis is treated as no target.
-						if (snappedHorizontal == SnappingOptions.ShapeBoundaryPoints && snappedVertical == SnappingOptions.ShapeBoundaryPoints) {
+						if (snappedHorizontal == SnappingOptions.ElementGeometry && snappedVertical == SnappingOptions.ElementGeometry) {
 							if (creatingMiddle) {
 								StartVirtualGluePoint = new VirtualGluePoint(PlugPointType.Start, element, targetPoint);
 							}
@@ -486,7 +486,7 @@ namespace IxdaLio.DesktopHost {
 					}
 
 					if (elementPoint == null) {
-						MeasurementUnit testDistance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ElementPointMergeDistance], MeasurementUnitType.Pixel);
+						MeasurementUnit testDistance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.PlugPoint], MeasurementUnitType.Pixel);
 
 						testDistance = ControlToPage(testDistance);
 						SimpleElementCollection ignoreElements = new SimpleElementCollection();

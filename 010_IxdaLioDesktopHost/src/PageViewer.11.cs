@@ -149,7 +149,7 @@ namespace IxdaLio.DesktopHost {
 					if (this.ConnectionPoint == null) {
 						// An input plug needs an output connection point and vice versa; with none
 						// on the element the glue cannot be made.
-						if (DOM.Actions.ElementFunctionality.GetClosestConnectionPoint(this.Element, (this.PlugPointType == DOM.PlugPointType.Input ? DOM.ConnectionPointType.Output : DOM.ConnectionPointType.Input), DOM.ElementPointPositionType.All) == null) {
+						if (DOM.Actions.ElementFunctionality.GetClosestConnectionPoint(this.Element, (this.PlugPointType == DOM.PlugPointType.Start ? DOM.ConnectionPointType.Output : DOM.ConnectionPointType.Input), DOM.ElementPointPositionType.All) == null) {
 							return false;
 						}
 					} else {
@@ -160,8 +160,8 @@ namespace IxdaLio.DesktopHost {
 							DOM.ConnectionPoint connection = (DOM.ConnectionPoint)this.ConnectionPoint;
 							// Type is a flag set: an input plug needs the Output flag and an
 							// output plug needs the Input flag on the connection point.
-							if ((((connection.Type & DOM.ConnectionPointType.Output) != DOM.ConnectionPointType.Output) && (this.PlugPointType == DOM.PlugPointType.Input))
-								|| (((connection.Type & DOM.ConnectionPointType.Input) != DOM.ConnectionPointType.Input) && (this.PlugPointType == DOM.PlugPointType.Output))
+							if ((((connection.Type & DOM.ConnectionPointType.Output) != DOM.ConnectionPointType.Output) && (this.PlugPointType == DOM.PlugPointType.Start))
+								|| (((connection.Type & DOM.ConnectionPointType.Input) != DOM.ConnectionPointType.Input) && (this.PlugPointType == DOM.PlugPointType.End))
 							) {
 								return false;
 							}
@@ -180,7 +180,7 @@ namespace IxdaLio.DesktopHost {
 				}
 				// The plug point is also passed so the closest-point search can take it into
 				// account; a result of null makes Commit return false.
-				DOM.ConnectionPoint connection = DOM.Actions.ElementFunctionality.GetClosestConnectionPoint(this.Element, (this.PlugPointType == DOM.PlugPointType.Input ? DOM.ConnectionPointType.Output : DOM.ConnectionPointType.Input), DOM.ElementPointPositionType.All, plugPoint as DOM.PlugPoint);
+				DOM.ConnectionPoint connection = DOM.Actions.ElementFunctionality.GetClosestConnectionPoint(this.Element, (this.PlugPointType == DOM.PlugPointType.Start ? DOM.ConnectionPointType.Output : DOM.ConnectionPointType.Input), DOM.ElementPointPositionType.All, plugPoint as DOM.PlugPoint);
 				if (connection == null) {
 					return false;
 				}

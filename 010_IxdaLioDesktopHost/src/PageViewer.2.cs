@@ -30,14 +30,14 @@ namespace IxdaLio.DesktopHost
             // Holds the pending offset per axis. An empty axis means nothing has been chosen for
             // it yet, or the chosen target sits exactly on the point.
             Size2D move = Size2D.Empty;
-            snappedXTo = SnappingOptions.OFF;
-            snappedYTo = SnappingOptions.OFF;
+            snappedXTo = SnappingOptions.None;
+            snappedYTo = SnappingOptions.None;
 
             if (Page != null)
             {
                 // Returns before any tolerance lookups. The out values already hold OFF at this
                 // point.
-                if (snapTo == SnappingOptions.OFF)
+                if (snapTo == SnappingOptions.None)
                     return point;
 
                 Point2D location;
@@ -125,10 +125,10 @@ namespace IxdaLio.DesktopHost
                 }
             
                 // Snap to Element. 
-                if (targetElement != null && !(targetElement is Shape) && !(targetElement is IElementContainer) && (Page.SnapTo & SnappingOptions.Element) != 0 && (snapTo & SnappingOptions.Element) != 0)
+                if (targetElement != null && !(targetElement is Shape) && !(targetElement is IElementContainer) && (Page.SnapTo & SnappingOptions.ElementGeometry) != 0 && (snapTo & SnappingOptions.ElementGeometry) != 0)
                 {
                     location = CoordinateConverter.PageToContainer(targetElement, point);
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Element]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ElementGeometry]);
                     tolerance = ControlToPage(tolerance);
 
                     // Moves location onto the outline by ref and returns true only within
@@ -137,7 +137,7 @@ namespace IxdaLio.DesktopHost
                     {
                         location = CoordinateConverter.ContainerToPage(targetElement, location);
                         move = (Size2D)(location - point);
-                        snappedXTo = snappedYTo = SnappingOptions.Element;
+                        snappedXTo = snappedYTo = SnappingOptions.ElementGeometry;
 
                         return location;
                     }
@@ -152,7 +152,7 @@ namespace IxdaLio.DesktopHost
                     // A later target is tried on an axis only if that axis is still OFF or already
                     // has a non-zero move. A zero move means the point already lies exactly on a
                     // target, and that result is kept.
-                    if (snappedXTo == SnappingOptions.OFF || !move.Width.IsEmpty)
+                    if (snappedXTo == SnappingOptions.None || !move.Width.IsEmpty)
                     {
                         // HorizontalGuides are searched by X, so a horizontal guide here fixes the
                         // X coordinate.
@@ -167,7 +167,7 @@ namespace IxdaLio.DesktopHost
                                 // mm tolerance scores -3. An earlier target 0.5 mm away with a 1
                                 // mm tolerance scores -0.5, so the guide wins. Ties keep the
                                 // earlier target.
-                                if (snappedXTo == SnappingOptions.OFF || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                                if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
                                 {
                                     move.Width = differenceX;
                                     snappedXTo = SnappingOptions.Guide;
@@ -176,7 +176,7 @@ namespace IxdaLio.DesktopHost
                         }
                     }
 
-                    if (snappedYTo == SnappingOptions.OFF || !move.Height.IsEmpty)
+                    if (snappedYTo == SnappingOptions.None || !move.Height.IsEmpty)
                     {
                         Guide verticalGuide = Page.VerticalGuides.GetClosest(Page.PageToWorld(point.Y));
                         if (verticalGuide != null)
@@ -184,7 +184,7 @@ namespace IxdaLio.DesktopHost
                             Unit differenceY = Page.WorldToPage(verticalGuide.Location) - point.Y;
                             if (Math.Abs(differenceY.Millimeter) <= tolerance.Millimeter)
                             {
-                                if (snappedYTo == SnappingOptions.OFF || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                                if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
                                 {
                                     move.Height = differenceY;
                                     snappedYTo = SnappingOptions.Guide;
@@ -200,7 +200,7 @@ namespace IxdaLio.DesktopHost
                     tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.DynamicGuide]);
                     tolerance = ControlToPage(tolerance);
 
-                    if (snappedXTo == SnappingOptions.OFF || !move.Width.IsEmpty)
+                    if (snappedXTo == SnappingOptions.None || !move.Width.IsEmpty)
                     {
                         DynamicGuide horizontalDynamicGuide = Page.HorizontalDynamicGuides.GetClosest(Page.PageToWorld(point.X)) as DynamicGuide;
                         if (horizontalDynamicGuide != null)
@@ -213,7 +213,7 @@ namespace IxdaLio.DesktopHost
                                 Unit differenceX = Page.WorldToPage(((Guide)horizontalDynamicGuide).Location) - point.X;
                                 if (Math.Abs(differenceX.Millimeter) <= tolerance.Millimeter)
                                 {
-                                    if (snappedXTo == SnappingOptions.OFF || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                                    if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
                                     {
                                         move.Width = differenceX;
                                         snappedXTo = SnappingOptions.DynamicGuide;
@@ -223,7 +223,7 @@ namespace IxdaLio.DesktopHost
                         }
                     }
 
-                    if (snappedYTo == SnappingOptions.OFF || !move.Height.IsEmpty)
+                    if (snappedYTo == SnappingOptions.None || !move.Height.IsEmpty)
                     {
                         DynamicGuide verticalDynamicGuide = Page.VerticalDynamicGuides.GetClosest(Page.PageToWorld(point.Y)) as DynamicGuide;
                         if (verticalDynamicGuide != null)
@@ -233,7 +233,7 @@ namespace IxdaLio.DesktopHost
                                 Unit differenceY = Page.WorldToPage(((Guide)verticalDynamicGuide).Location) - point.Y;
                                 if (Math.Abs(differenceY.Millimeter) <= tolerance.Millimeter)
                                 {
-                                    if (snappedYTo == SnappingOptions.OFF || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                                    if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
                                     {
                                         move.Height = differenceY;
                                         snappedYTo = SnappingOptions.DynamicGuide;
@@ -269,14 +269,14 @@ namespace IxdaLio.DesktopHost
                     // With a top origin, Y is measured from the page height, and with a right
                     // origin, X from the page width.
                     Unit yOffset = Unit.Empty;
-                    if (Page.CoordinateSystem == CoordinateSystem2D.TopLeft || Page.CoordinateSystem == CoordinateSystem2D.TopLeftFlipped)
+                    if (Page.CoordinateSystem == CoordinateSystem2D.XMaxYMax || Page.CoordinateSystem == CoordinateSystem2D.XMinYMax)
                         yOffset = Page.PageSize.DisplaySize.Size.Height;
 
                     Unit xOffset = Unit.Empty;
-                    if (Page.CoordinateSystem == CoordinateSystem2D.TopLeftFlipped || Page.CoordinateSystem == CoordinateSystem2D.TopRight)
+                    if (Page.CoordinateSystem == CoordinateSystem2D.XMinYMax || Page.CoordinateSystem == CoordinateSystem2D.XMinYMin)
                         xOffset = Page.PageSize.DisplaySize.Size.Width;
 
-                    if (snappedXTo == SnappingOptions.OFF || !move.Width.IsEmpty)
+                    if (snappedXTo == SnappingOptions.None || !move.Width.IsEmpty)
                     {
                         // Works in the interval's own unit so that Value divides evenly. A zero
                         // interval Value would make the ratio NaN or infinite.
@@ -291,14 +291,14 @@ namespace IxdaLio.DesktopHost
 
                         // The grid has no distance check against its tolerance. When an axis is
                         // still OFF, it always snaps to the nearest line however far away it is.
-                        if (snappedXTo == SnappingOptions.OFF || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                        if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
                         {
                             move.Width = differenceX;
                             snappedXTo = SnappingOptions.Grid;
                         }
                     }
 
-                    if (snappedYTo == SnappingOptions.OFF || !move.Height.IsEmpty)
+                    if (snappedYTo == SnappingOptions.None || !move.Height.IsEmpty)
                     {
                         Unit differenceY = new Unit(Unit.ConvertValue(point.Y - yOffset, intervalY.UnitType), intervalY.UnitType);
                         if (Math.Round(differenceY.Value / intervalY.Value) != differenceY.Value / intervalY.Value)
@@ -306,7 +306,7 @@ namespace IxdaLio.DesktopHost
                         else
                             differenceY = Unit.Empty;
 
-                        if (snappedYTo == SnappingOptions.OFF || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                        if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
                         {
                             move.Height = differenceY;
                             snappedYTo = SnappingOptions.Grid;
@@ -330,14 +330,14 @@ namespace IxdaLio.DesktopHost
                     Unit intervalXMinor = Page.HorizontalRuler.GetMinorTickInterval(zoomLevel, scale);
 
                     Unit yOffset = Unit.Empty;
-                    if (Page.CoordinateSystem == CoordinateSystem2D.TopLeft || Page.CoordinateSystem == CoordinateSystem2D.TopLeftFlipped)
+                    if (Page.CoordinateSystem == CoordinateSystem2D.XMaxYMax || Page.CoordinateSystem == CoordinateSystem2D.XMinYMax)
                         yOffset = Page.PageSize.DisplaySize.Size.Height;
 
                     Unit xOffset = Unit.Empty;
-                    if (Page.CoordinateSystem == CoordinateSystem2D.TopLeftFlipped || Page.CoordinateSystem == CoordinateSystem2D.TopRight)
+                    if (Page.CoordinateSystem == CoordinateSystem2D.XMinYMax || Page.CoordinateSystem == CoordinateSystem2D.XMinYMin)
                         xOffset = Page.PageSize.DisplaySize.Size.Width;
 
-                    if (snappedXTo == SnappingOptions.OFF || !move.Width.IsEmpty)
+                    if (snappedXTo == SnappingOptions.None || !move.Width.IsEmpty)
                     {
                         Unit differenceX = new Unit(Unit.ConvertValue(point.X - xOffset, intervalX.UnitType), intervalX.UnitType);
                         // For ruler ticks, the offset from the nearest major tick is computed
@@ -360,14 +360,14 @@ namespace IxdaLio.DesktopHost
                         else
                             differenceX = Unit.Empty;
 
-                        if (snappedXTo == SnappingOptions.OFF || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                        if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
                         {
                             move.Width = differenceX;
                             snappedXTo = SnappingOptions.Ruler;
                         }
                     }
 
-                    if (snappedYTo == SnappingOptions.OFF || !move.Height.IsEmpty)
+                    if (snappedYTo == SnappingOptions.None || !move.Height.IsEmpty)
                     {
                         Unit differenceY = new Unit(Unit.ConvertValue(point.Y - yOffset, intervalY.UnitType), intervalY.UnitType);
                         if (Math.Round(differenceY.Value / intervalY.Value) != differenceY.Value / intervalY.Value)
@@ -382,7 +382,7 @@ namespace IxdaLio.DesktopHost
                         else
                             differenceY = Unit.Empty;
 
-                        if (snappedYTo == SnappingOptions.OFF || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                        if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
                         {
                             move.Height = differenceY;
                             snappedYTo = SnappingOptions.Ruler;
@@ -392,7 +392,7 @@ namespace IxdaLio.DesktopHost
 
                 // The move is applied only when an axis snapped. Guide and grid moves are
                 // combined, so X and Y can come from different target kinds.
-                if (snappedXTo != SnappingOptions.OFF || snappedYTo != SnappingOptions.OFF)
+                if (snappedXTo != SnappingOptions.None || snappedYTo != SnappingOptions.None)
                     point.Offset((Point2D)move);
 
                 // If a grid or ruler snap lands exactly on a guide, the axis is reported as that

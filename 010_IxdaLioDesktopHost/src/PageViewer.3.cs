@@ -69,26 +69,24 @@ namespace IxdaLio.DesktopHost
 					return point;
 				}
 
-				// The search starts from "ignore everything" and then allows grid points and both
-				// knob kinds. Connection or plug points are allowed further down, depending on the
-				// tool.
-				SnappingOptions validSnapOptions = SnappingOptions.IgnoreAll 
-					& (~SnappingOptions.IgnoreGridPoints) 
-					& (~SnappingOptions.IgnoreShortKnobs) 
-					& (~SnappingOptions.IgnoreLongKnobs);
+				// The search allows grid points and both ruler tick kinds. Connection or plug points
+				// are allowed further down, depending on the tool.
+				SnappingOptions validSnapOptions = SnappingOptions.None 
+					| SnappingOptions.Grid 
+					| SnappingOptions.Ruler;
 
 				// Virtual glue points and virtual merge points can't be combined.
 				if(Owner.CurrentToolInfo.UsesVirtualGluePoints)
-					validSnapOptions &= ~SnappingOptions.IgnoreConnectionPoints;
+					validSnapOptions |= SnappingOptions.ConnectionPoint;
 				// A tool that uses both kinds of virtual point would allow both kinds of point
 				// here. Glue and merge are each checked, not chosen between.
 				if(Owner.CurrentToolInfo.UsesVirtualMergePoints)
-					validSnapOptions &= ~SnappingOptions.IgnorePlugPoints;
+					validSnapOptions |= SnappingOptions.PlugPoint;
 
 				Element		closest = null;
 				// The closest element is only searched for when something other than grid points
 				// may be snapped to. Grid snapping needs no element.
-				if(((validSnapOptions & Page.SnapTo) & (~SnappingOptions.IgnoreGridPoints)) != 0)
+				if(((validSnapOptions & Page.SnapTo) & (~SnappingOptions.Grid)) != 0)
 				{
 					// The strongest allowed snap strength, measured in screen pixels, is converted
 					// to page units. That way the search radius stays the same on screen at any

@@ -96,7 +96,7 @@ namespace IxdaLio.DesktopHost
 			IRenderGraphicsState state = graphics.SaveState();
 
 			graphics.OutlineProperties = GlueHintOutlineProperties;
-			MeasurementUnit weight = new MeasurementUnit(2.5, MeasurementUnitType.UnitPixel);
+			MeasurementUnit weight = new MeasurementUnit(2.5, MeasurementUnitType.Pixel);
 			weight = new ZoomLevel(graphics.ZoomLevel).ZoomedToOriginal(weight);
 			graphics.OutlineProperties.Weight = new LineWeight(weight);
 			// The hint geometry is already converted to page coordinates, so any element transform
@@ -386,7 +386,7 @@ namespace IxdaLio.DesktopHost
 				graphics.OutlineProperties.Weight = new LineWeight(zoomLevel.ZoomedToOriginal(LineWeight.Normal.Weight));
 				graphics.FillProperties = VirtualMouseHintFillProperties;
 
-				Point2D location = new Point2D((PointF)point, DpiX, DpiY, MeasurementUnitType.UnitPixel);
+				Point2D location = new Point2D((PointF)point, DpiX, DpiY, MeasurementUnitType.Pixel);
 				location = ControlToPage(location);
 				Size2D pageHintAreaSize = ControlToPage(this.HintAreaSize);
 
@@ -498,9 +498,9 @@ namespace IxdaLio.DesktopHost
 
 					// Get the snapping strength for the right point type
 					if (elementPoint is ConnectionPoint)
-						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.SnapToConnectionPoint], MeasurementUnitType.UnitPixel);
+						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.ConnectionPoint], MeasurementUnitType.Pixel);
 					else if (elementPoint is PlugPoint)
-						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.SnapToPlugPoint], MeasurementUnitType.UnitPixel);
+						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.PlugPoint], MeasurementUnitType.Pixel);
 
 					// Convert the snapping strength from control to page units
 					snappingStrength = ControlToPage(snappingStrength);

@@ -1112,9 +1112,9 @@ namespace IxdaLio.DesktopHost
       {
          // This raises the end-of-interactive-edit handler, if any, with empty arguments whatever
          // e holds.
-         if (this.ai != null)
+         if (this.EndInteractiveEditDelegate != null)
          {
-            this.ai(this, EventArgs.Empty);
+            this.EndInteractiveEditDelegate(this, EventArgs.Empty);
          }
       }
 

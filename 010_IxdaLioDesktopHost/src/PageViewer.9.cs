@@ -41,7 +41,7 @@ namespace IxdaLio.DesktopHost
 
 				// Ruler changes alter the space left for the page, so a zoom option has to be
 				// applied again.
-				if (Page.ZoomOption != PageZoomOption.None)
+				if (Page.ZoomOption != PageZoomOption.Constant)
 					normalizePadArea = true;
 			}
 			else if (e.PropertyName == "PageSize" || e.PropertyName == "Border" || e.PropertyName == "ShadowOffset")
@@ -50,7 +50,7 @@ namespace IxdaLio.DesktopHost
 				redrawBackground = true;
 				redrawContents = true;
 
-				if (Page.ZoomOption != PageZoomOption.None)
+				if (Page.ZoomOption != PageZoomOption.Constant)
 					normalizePadArea = true;
 			}
 			else if (e.PropertyName == "HorizontalGrid" || e.PropertyName == "VerticalGrid" || e.PropertyName == "Background")
@@ -136,7 +136,7 @@ namespace IxdaLio.DesktopHost
 				// Changes made by this control's own zoom adjustment are ignored here. With no
 				// zoom option, the pad area is normalized once the view is at least as wide or as
 				// tall as the page.
-				if (!AdjustingZoomLevel && Page != null && Page.ZoomOption == PageZoomOption.None)
+				if (!AdjustingZoomLevel && Page != null && Page.ZoomOption == PageZoomOption.Constant)
 				{
 					Rectangle2D contentRect = Page.CalculatePageBoundingRectangle();
 					Rectangle2D padRect = Page.PageView.ViewRectangle;
@@ -169,12 +169,12 @@ namespace IxdaLio.DesktopHost
 			}
 			else if (e.PropertyName == "PagePaddingSize")
 			{
-				if (Page != null && Page.ZoomOption != PageZoomOption.None)
+				if (Page != null && Page.ZoomOption != PageZoomOption.Constant)
 				{
 					PageZoomOption oldZoom = Page.ZoomOption;
 					// Passing through None and then restoring the previous option makes that
 					// option be applied again to the new padding.
-					Page.PageView.SetRenderSize(Page.PageView.RenderSize, PageZoomOption.None); // reset zoom options
+					Page.PageView.SetRenderSize(Page.PageView.RenderSize, PageZoomOption.Constant); // reset zoom options
 					Page.PageView.SetRenderSize(Page.PageView.RenderSize, oldZoom); // adjust zoom options
 				}
 			}
@@ -416,8 +416,8 @@ namespace IxdaLio.DesktopHost
 
 		protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
 		{
-			if (aj != null)
-				aj(this, e);
+			if (PropertyChangedDelegate != null)
+				PropertyChangedDelegate(this, e);
 		}
 
 		protected override void OnResize(EventArgs e)
@@ -439,7 +439,7 @@ namespace IxdaLio.DesktopHost
 			{
 				// The same rule as on a zoom change: normalize when a zoom option is set or when
 				// the window is at least as wide or tall as the page.
-				bool normalizePadArea = Page.ZoomOption != PageZoomOption.None;
+				bool normalizePadArea = Page.ZoomOption != PageZoomOption.Constant;
 				if (!normalizePadArea)
 				{
 					// If the area of the window is bigger than the page area we have to also normalize
@@ -462,20 +462,20 @@ namespace IxdaLio.DesktopHost
 
 		protected virtual void OnRestartRecording(EventArgs e)
 		{
-			if (ak != null)
-				ak(this, EventArgs.Empty);
+			if (RestartRecordingDelegate != null)
+				RestartRecordingDelegate(this, EventArgs.Empty);
 		}
 
 		protected virtual void OnStartInteractiveEdit(EventArgs e)
 		{
-			if (al != null)
-				al(this, EventArgs.Empty);
+			if (StartInteractiveEditDelegate != null)
+				StartInteractiveEditDelegate(this, EventArgs.Empty);
 		}
 
 		protected virtual void OnStopRecording(EventArgs e)
 		{
-			if (am != null)
-				am(this, EventArgs.Empty);
+			if (StopRecordingDelegate != null)
+				StopRecordingDelegate(this, EventArgs.Empty);
 		}
 
 		#endregion

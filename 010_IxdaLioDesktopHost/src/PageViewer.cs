@@ -98,7 +98,7 @@ namespace IxdaLio.DesktopHost
 		/// <summary>
 		/// The hint area is 6 by 6 pixels, and both sides use the horizontal unit type.
 		/// </summary>
-		private Size2D hintAreaSize = new Size2D(UnitPixel.FromPixel(6d, MeasurementUnitType.Horizontal), UnitPixel.FromPixel(6d, MeasurementUnitType.Horizontal));
+		private Size2D hintAreaSize = new Size2D(UnitPixel.FromPixel(6d, MeasurementUnitType.Pixel), UnitPixel.FromPixel(6d, MeasurementUnitType.Pixel));
 		private RulerHint horzVirtualMouseRulerHint = new RulerHint(MeasurementUnit.Empty);
 		private bool needAdjustZoomLevel = true;
 		private ArrayList rulerHintInvalidatedAreas = new ArrayList();
@@ -336,35 +336,34 @@ namespace IxdaLio.DesktopHost
 					return point;
 				}
 
-				SnappingOptions optionsToClear = SnappingOptions.VirtualStencilPosition | SnappingOptions.VirtualStencilPivotPoint | SnappingOptions.StaticGluePoint
-				                                 | SnappingOptions.VirtualMouse | SnappingOptions.VirtualGluePoint | SnappingOptions.VirtualMergePoint;
+				SnappingOptions optionsToClear = SnappingOptions.All;
 
 				if (currentTool != null && Owner.CurrentToolInfo.UsesVirtualGluePoints && currentTool.ChangingEndPointOnMouseMove)
 				{
 					// XOR clears the bit only because the mask above always contains it. If that
-					// mask ever lost VirtualGluePoint, this line would add the bit instead. The
+					// mask ever lost ConnectionPoint, this line would add the bit instead. The
 					// bit is dropped only while the tool uses virtual glue points and moves the
 					// end point with the mouse.
-					optionsToClear = optionsToClear ^ SnappingOptions.VirtualGluePoint;
+					optionsToClear = optionsToClear ^ SnappingOptions.ConnectionPoint;
 				}
 
 				if (currentTool != null && Owner.CurrentToolInfo.UsesVirtualMergePoints)
 				{
 					// The same XOR rule applies here. The merge-point bit is dropped whenever the
 					// tool uses virtual merge points, whatever ChangingEndPointOnMouseMove says.
-					optionsToClear = optionsToClear ^ SnappingOptions.VirtualMergePoint;
+					optionsToClear = optionsToClear ^ SnappingOptions.PlugPoint;
 				}
 
 				Element nearbyElement = null;
 
 				// The closest-element search runs only when a geometry bit survives both this mask
 				// and the page's SnapTo. Otherwise nearbyElement stays null for the snapping call.
-				if ((optionsToClear & Page.SnapTo & SnappingOptions.Geometry) != 0)
+				if ((optionsToClear & Page.SnapTo & SnappingOptions.ElementGeometry) != 0)
 				{
 					// The largest strength among the remaining options is a pixel count. It
 					// becomes a horizontal pixel unit and is then converted to page units for the
 					// search radius.
-					MeasurementUnit maxStrengthUnit = UnitPixel.FromPixel(Page.SnappingStrength.GetMaxStrength(optionsToClear & Page.SnapTo), MeasurementUnitType.Horizontal);
+					MeasurementUnit maxStrengthUnit = UnitPixel.FromPixel(Page.SnappingStrength.GetMaxStrength(optionsToClear & Page.SnapTo), MeasurementUnitType.Pixel);
 					maxStrengthUnit = ControlToPage(maxStrengthUnit);
 					nearbyElement = GetClosestElement(point, maxStrengthUnit);
 				}
@@ -393,13 +392,12 @@ namespace IxdaLio.DesktopHost
 
 				SnappingOptions addedFlags;
 				SnappingOptions removedFlags;
-				SnappingOptions optionsToClear = SnappingOptions.VirtualStencilPosition | SnappingOptions.VirtualStencilPivotPoint | SnappingOptions.StaticGluePoint |
-				                                 SnappingOptions.VirtualMouse | SnappingOptions.VirtualGluePoint | SnappingOptions.VirtualMergePoint;
+				SnappingOptions optionsToClear = SnappingOptions.All;
 				Element nearbyElement = null;
 
-				if ((optionsToClear & Page.SnapTo & SnappingOptions.Geometry) != 0)
+				if ((optionsToClear & Page.SnapTo & SnappingOptions.ElementGeometry) != 0)
 				{
-					MeasurementUnit maxStrengthUnit = UnitPixel.FromPixel(Page.SnappingStrength.GetMaxStrength(optionsToClear & Page.SnapTo), MeasurementUnitType.Horizontal);
+					MeasurementUnit maxStrengthUnit = UnitPixel.FromPixel(Page.SnappingStrength.GetMaxStrength(optionsToClear & Page.SnapTo), MeasurementUnitType.Pixel);
 					maxStrengthUnit = ControlToPage(maxStrengthUnit);
 					nearbyElement = GetClosestElement(point, maxStrengthUnit);
 				}
