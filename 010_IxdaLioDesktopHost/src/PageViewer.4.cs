@@ -5,16 +5,11 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.ComponentModel.Design;
 
-using IxdaLio.Common;
 using IxdaLio.DrariRix;
 using IxdaLio.Rendering.GdiPlus;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Constraints;
-using IxdaLio.DrariRix.Serialization;
-using IxdaLio.DrariRix.Exceptions;
 using IxdaLio.DesktopHost.Tools;
-using IxdaLio.DesktopHost.Forms;
 
 namespace IxdaLio.DesktopHost
 {

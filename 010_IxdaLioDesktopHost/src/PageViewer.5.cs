@@ -8,13 +8,8 @@ using System.Media;
 using System.Security.Permissions;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry2D.Snapping;
-using IxdaLio.DrariRix.DrawStyle2D;
-using IxdaLio.DrariRix.GeometryOperation2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.ToolboxCore;
-using IxdaLio.ToolboxCore.TreeViewOperater;
-using IxdaLio.ToolBoxSimplifiedForTileMaker;
 using IxdaLio.Utility;
 using IxdaLio.Rendering;
 

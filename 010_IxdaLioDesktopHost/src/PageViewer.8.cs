@@ -9,7 +9,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DesktopHost.Tools;
 using IxdaLio.Rendering;
-using IxdaLio.Rendering.Imaging;
 using IxdaLio.ToolBox;
 using IxdaLio.ToolboxCore;
 using DOMRectangle2D = IxdaLio.DrariRix.Geometry2D.Rectangle2D;

@@ -6,10 +6,7 @@ using System.Windows.Forms;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Layout;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.PropertySystem;
-using IxdaLio.DesktopHost.Documents;
 using IxdaLio.Rendering.GdiPlus;
 
 namespace IxdaLio.DesktopHost

@@ -5,20 +5,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ImageProvider;
-using IxdaLio.Utility.Imaging;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Events;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.MeasuringUnitsProviders;
-using IxdaLio.DrariRix.UndoRedo;
-using IxdaLio.DrariRix.Utility;
-using IxdaLio.DesktopHost.Events;
 using IxdaLio.DesktopHost.Tools;
 using IxdaLio.Rendering;
 using IxdaLio.ToolboxCore;
-using IxdaLio.Utility.Events;
 using Cycad = IxdaLio.DesktopHost.Libraries.CycadDefaultLibrary.CycadDefaultLibrary;
 
 namespace IxdaLio.DesktopHost

@@ -7,7 +7,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.StyleEditors;
 using IxdaLio.ToolboxCore;
 
 namespace IxdaLio.DesktopHost.Modifiers

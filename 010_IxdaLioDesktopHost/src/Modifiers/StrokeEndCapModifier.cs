@@ -1,7 +1,7 @@
 #region Using Directives
 
 using IxdaLio.DrariRix;
-using IxdaLio.CycadProcess.ImageProvider;
+using DorneNor.ImageProvider;
 using IxdaLio.ToolboxCore;
 
 using System;

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using IxdaLio.DesktopHost.Provider;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Services;
 using IxdaLio.DrariRix.Actions;
 
 namespace IxdaLio.DesktopHost.Tools

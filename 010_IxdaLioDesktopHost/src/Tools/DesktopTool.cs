@@ -4,8 +4,6 @@ using System.ComponentModel;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Geometry1D;
-using IxdaLio.DrariRix.ModelState;
 
 using IxdaLio.Utility;
 
