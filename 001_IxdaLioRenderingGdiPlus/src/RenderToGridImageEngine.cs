@@ -5,7 +5,6 @@ using System.Drawing;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Utility;
 
 namespace IxdaLio.Rendering.GdiPlus
 {

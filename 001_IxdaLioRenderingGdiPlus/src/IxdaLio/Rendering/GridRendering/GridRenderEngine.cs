@@ -8,7 +8,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Rendering.GdiPlus;
-using IxdaLio.DrariRix.Utility;
 
 namespace IxdaLio.Rendering.GridRendering
 {
