@@ -270,7 +270,7 @@ namespace DorvoTec
         {
             XmlElement ep = node.OwnerDocument.CreateElement("DailyWeatherConditionsList");
 
-            BrinorioXml cx = new BrinorioXml();
+            CycadXml cx = new CycadXml();
             cx.AppendXmlParameterNode(ep, "Maximum Ambient Temperature", maximumTemperature.Temperature, maximumTemperature.Unit);
             cx.AppendXmlParameterNode(ep, "Minimum Ambient Temperature", minimumTemperature.Temperature, minimumTemperature.Unit);
             cx.AppendXmlParameterNode(ep, "Maximum Noon Sky Temperature", maximumNoonSkyTemperature.Temperature, maximumNoonSkyTemperature.Unit);

@@ -776,6 +776,69 @@ namespace DorvoTec
         }
     }
 
+    [Serializable()]
+    public class SpecificEnergyAndUnit : ValueAndUnitBase
+    {
+        public SpecificEnergyAndUnit()
+            : base("0.0", "kWh/t")
+        {
+        }
+
+        protected SpecificEnergyAndUnit(StructuredDeserializationArchive archive)
+            : base("0.0", "kWh/t")
+        {
+        }
+
+        [Description("The value.")]
+        public string SpecificEnergy
+        {
+            get { return value; }
+            set { this.value = value; }
+        }
+    }
+
+    [Serializable()]
+    public class VoltageAndUnit : ValueAndUnitBase
+    {
+        public VoltageAndUnit()
+            : base("0.0", "V")
+        {
+        }
+
+        protected VoltageAndUnit(StructuredDeserializationArchive archive)
+            : base("0.0", "V")
+        {
+        }
+
+        [Description("The value.")]
+        public string Voltage
+        {
+            get { return value; }
+            set { this.value = value; }
+        }
+    }
+
+    [Serializable()]
+    public class ElectricalConductivityAndUnit : ValueAndUnitBase
+    {
+        public ElectricalConductivityAndUnit()
+            : base("0.0", "S/m")
+        {
+        }
+
+        protected ElectricalConductivityAndUnit(StructuredDeserializationArchive archive)
+            : base("0.0", "S/m")
+        {
+        }
+
+        [Description("The value.")]
+        public string ElectricalConductivity
+        {
+            get { return value; }
+            set { this.value = value; }
+        }
+    }
+
     /// <summary>
     /// The length, outer and inner diameter and fill of a cylindrical unit (kiln, reactor).
     /// </summary>

@@ -289,7 +289,7 @@ namespace MiviLio
         public void XmlHeapThermalParameters(XmlNode node, XmlDocument doc)
         {
             XmlElement eTP = node.OwnerDocument.CreateElement("ThermalParameterList");
-            BrinorioXml cx = new BrinorioXml();
+            CycadXml cx = new CycadXml();
 
             XmlElement eBulk = node.OwnerDocument.CreateElement("BulkParameterList");
             cx.AppendXmlParameterNode(eBulk, "Initial Temperature", initialTemperature.Temperature, initialTemperature.Unit);
