@@ -7,9 +7,6 @@ using System.Xml.Serialization;
 using FarPoint.Win.Chart;
 using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread;
-using FarPoint.Win.Spread.Model;
-using FarPoint.Win.Spread.Print;
-using FarPoint.Win.Spread.ChartItem;
 using FarPoint.Win;
 
 

@@ -104,12 +104,12 @@ namespace ZenleTor
             }
             else if (instance is FLSSAGMill)
             {
-                JALTELINMillingParametersForm p = new JALTELINMillingParametersForm(instance);
+                FLSSAGMillParametersForm p = new FLSSAGMillParametersForm(instance);
                 p.ShowDialog();if (p.DialogResult == DialogResult.OK) { p.Close(); }
             }
             else if (instance is JALTELINBallMill)
             {
-                JALTELINMillingParametersForm p = new JALTELINMillingParametersForm(instance);
+                FLSSAGMillParametersForm p = new FLSSAGMillParametersForm(instance);
                 p.ShowDialog();if (p.DialogResult == DialogResult.OK) { p.Close(); }
             }
             else if (instance is JALTELINMillPump)

@@ -4,14 +4,13 @@ namespace ZenleTor
    using System.ComponentModel;
 
    using ValleDex;
-   using BrinorioProcess.ImageProvider;
+   using DorneNor.ImageProvider;
    using DorvoTec;
-   using IxdaLio.BrinorioDOM;
+   using IxdaLio.DrariRix;
    using IxdaLio.Serialization;
-   using IxdaLio.BrinorioDOM.Geometry2D;
-   using IxdaLio.BrinorioDOM.Measurement;
-   using IxdaLio.BrinorioDOM.Library;
-   using IxdaLio.Toolboxcore.DataManagement;
+   using IxdaLio.DrariRix.Geometry2D;
+   using IxdaLio.DrariRix.Measurement;
+   using IxdaLio.DrariRix.Library;
    using System.Linq;
    using ZenleTor;
 
@@ -20,7 +19,7 @@ namespace ZenleTor
    /// </summary>
    /// 
    [CustomElementType("JALTELIN Apron Belt Feeder", "Rowan", "JALTELIN Library")]
-   [TypeConverter(typeof(BrinorioJALTELINElementTypeConverter))]
+   [TypeConverter(typeof(CycadJALTELINElementTypeConverter))]
    public class JALTELINApronBeltFeeder : JALTELINProcessBase
    {
       /// <summary>
@@ -133,7 +132,7 @@ namespace ZenleTor
       /// </summary>
       [Category("Feeder Parameters")]
       [Description("Number of units.")]
-      [BrinorioJALTELINElement]
+      [CycadJALTELINElement]
       public int NumberOfApronBeltFeeders
       {
          get

@@ -1,4 +1,4 @@
-using CycadDOM;
+using IxdaLio.DrariRix;
 using DorvoTec;
 using System.Windows.Forms;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxdaLio.BrinorioDOM;
+using IxdaLio.DrariRix;
 using IxdaLio.ToolboxCore;
 using DorvoTec;
 using System.Windows.Forms;

@@ -7,7 +7,6 @@ using IxdaLio.DrariRix;
 using DorvoTec;
 using ValleDex;
 using FarPoint.Win;
-using FarPoint.Win.Spread.Model;
 
 namespace ZenleTor
 {

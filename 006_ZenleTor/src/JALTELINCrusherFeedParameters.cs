@@ -55,7 +55,7 @@ namespace ZenleTor
 			XmlNode node)
 		{
 			// Write process data from member variables.
-			BrinorioXml brinorio_xml = new BrinorioXml();
+			CycadXml brinorio_xml = new CycadXml();
 			// Numbers use the default ToString, so the text follows the current culture's number
 			// format.
 			brinorio_xml.AppendXmlNode(node, "MaterialType", feed_material_type.ToString());
@@ -85,7 +85,7 @@ namespace ZenleTor
 			XmlNode node)
 		{
 			// Set process data to member variables.
-			BrinorioXml brinorio_xml = new BrinorioXml();
+			CycadXml brinorio_xml = new CycadXml();
 			// Every element is read back by the name used in XmlWriteParameters; renaming one on
 			// either side stops that value round-tripping.
 			feed_material_type = brinorio_xml.ReadXmlNode(node, "MaterialType");

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Jobs;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;

@@ -6,10 +6,8 @@ using System.ComponentModel;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.Rendering.ControlWrappers;
 using DorneNor.ImageProvider;
 
 using ValleDex;

@@ -337,7 +337,7 @@ namespace ZenleTor
                     }
                     else if (this is JALTELINBallMill)
                     {
-                        var x = new JALTELINMillingParametersForm(this );
+                        var x = new FLSSAGMillParametersForm(this);
                         x.ShowDialog();
                         if (x.DialogResult == DialogResult.OK)
                         {

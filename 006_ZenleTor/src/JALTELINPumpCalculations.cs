@@ -9,7 +9,7 @@ using System.Drawing;
 
 using DorvoTec;
 using FarPoint.Win.Chart;
-using IxdaLio.BrinorioDOM;
+using IxdaLio.DrariRix;
 
 namespace ZenleTor
 {

@@ -6,7 +6,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
-using ImageProvider;
+using DorneNor.ImageProvider;
 
 
 namespace ZenleTor

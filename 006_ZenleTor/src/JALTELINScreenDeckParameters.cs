@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using CycadDOM;
+using IxdaLio.DrariRix;
 using DorvoTec;
 
 namespace ZenleTor
