@@ -9,7 +9,7 @@ using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 
-int ResultOutputTypeCount = 4;
+int ResultOutputTypeCount = 5;
 
 Func<int, ImageListStreamer> MakeImageStream = count =>
 {
