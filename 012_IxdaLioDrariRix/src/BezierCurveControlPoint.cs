@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Security;
 
 namespace IxdaLio.DrariRix
 {

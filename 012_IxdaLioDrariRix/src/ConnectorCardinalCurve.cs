@@ -11,8 +11,6 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using IxdaLio.Utility;
 using IxdaLio.ToolboxCore;
-using IxdaLio.Tools;
-using IxdaLio.TemplateHostAPI;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;

@@ -5,8 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using IxdaLio.DrariRix.Clipboard;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.Collections.DesignTime;
-using IxdaLio.DrariRix.ComponentModel;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 

@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing.Design;
 using IxdaLio.DrariRix.Design;
-using IxdaLio.DrariRix.UserInterface;
 using IxdaLio.Serialization;
 
 namespace IxdaLio.DrariRix

@@ -4,12 +4,11 @@ using System.Drawing.Drawing2D;
 using System.Runtime.Serialization.Formatters.Soap;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Clipboard;
-using IxdaLio.DrariRix.History;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Utility;
-using CycadProcess.Registrar;
+using IxdaLio.Registrar;
 
 
 namespace IxdaLio.DrariRix

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Design;
 
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry2DDesign;
 using IxdaLio.Serialization;
 using IxdaLio.Utility;
 using IxdaLio.DrariRix.Measurement;

@@ -12,7 +12,6 @@ using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Recording;
 using IxdaLio.Serialization;
 using IxdaLio.ToolBox.Design;
 

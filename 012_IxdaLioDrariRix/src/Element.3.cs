@@ -5,10 +5,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Soap;
 
-using IxdaLio.DrariRix.Drawing;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.RenderEngine;
 using IxdaLio.Serialization;
 
 namespace IxdaLio.DrariRix

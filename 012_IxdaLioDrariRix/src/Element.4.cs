@@ -4,7 +4,7 @@ using System.Drawing.Design;
 using System.Xml.Serialization;
 
 
-using IxdaLio.ToolBoxCore;
+using IxdaLio.ToolboxCore;
 using IxdaLio.Serialization;
 using IxdaLio.ToolBox;
 using IxdaLio.Utility;

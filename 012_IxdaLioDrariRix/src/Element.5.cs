@@ -7,10 +7,7 @@ using System.Drawing.Drawing2D;
 using IxdaLio.Utility;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry2D.PolyShape;
-using IxdaLio.DrariRix.Serialization;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.Data;
 using IxdaLio.DrariRix.Design;
 
 namespace IxdaLio.DrariRix

@@ -18,7 +18,7 @@ using IxdaLio.DrariRix.Clipboard;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.CycadProcess.Registrar;
+using IxdaLio.Registrar;
 using IxdaLio.ToolboxCore;
 
 namespace IxdaLio.DrariRix

@@ -12,11 +12,8 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Design;
-using IxdaLio.DrariRix.Geometry2D.Rulers;
-using IxdaLio.DrariRix.Imaging;
 
 using IxdaLio.Serialization;
-using IxdaLio.Serialization.Formatters.Soap;
 
 namespace IxdaLio.DrariRix
 {

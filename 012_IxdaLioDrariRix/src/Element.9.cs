@@ -273,7 +273,6 @@ namespace IxdaLio.DrariRix
 
 		#region Scale methods
 		
-		public abstract Boolean Scale(float scaleX, float scaleY, Geometry2D.Point2D point);
 
 		public bool Scale(float scaleX, float scaleY)
 		{

@@ -8,7 +8,6 @@ using IxdaLio;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Layout;
 using IxdaLio.Serialization;
 
 namespace IxdaLio.DrariRix{

@@ -8,16 +8,9 @@ using System.Resources;
 using IxdaLio.Utility;
 using IxdaLio.Serialization;
 using IxdaLio.ToolboxCore;
-using IxdaLio.ToolboxCore.Attributes;
-using IxdaLio.ToolboxCore.Drawing;
-using IxdaLio.DrariRix.Taxonomy;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Layout;
-using IxdaLio.DrariRix.Geometry2D.Taxonomy;
-using IxdaLio.DrariRix.Printing;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Utility;
 namespace IxdaLio.DrariRix
 {
 	/// <summary>

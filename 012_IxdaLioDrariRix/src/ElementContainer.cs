@@ -15,7 +15,6 @@ using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using RegistrarData;
 
 namespace IxdaLio.DrariRix
 {

@@ -7,8 +7,6 @@ using IxdaLio.Serialization;
 
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Layout;
-using IxdaLio.DrariRix.Behavior;
 
 using ComponentModel = System.ComponentModel;
 

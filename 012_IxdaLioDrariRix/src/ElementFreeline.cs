@@ -9,11 +9,8 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Resources;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.Diagram;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Business;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Tools;
 using IxdaLio.Utility;
 
     /// <summary>

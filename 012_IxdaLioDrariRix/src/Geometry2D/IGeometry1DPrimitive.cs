@@ -10,12 +10,12 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <summary>
 		/// The first point.
 		/// </summary>
-		Point2D StartPoint { get; }
+		Point2D StartPoint { get; set; }
 
 		/// <summary>
 		/// The last point.
 		/// </summary>
-		Point2D EndPoint { get; }
+		Point2D EndPoint { get; set; }
 
 		/// <summary>
 		/// Indicates whether the end joins the start.

@@ -199,6 +199,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
+		/// Moves the point by the width and height of the given size.
+		/// </summary>
+		public void Offset(Size2D offset)
+		{
+			this.x += offset.Width;
+			this.y += offset.Height;
+		}
+
+		/// <summary>
 		/// Moves the point by the given offsets.
 		/// </summary>
 		public void Offset(IMeasurementUnit dx, IMeasurementUnit dy)
