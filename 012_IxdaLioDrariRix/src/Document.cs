@@ -109,9 +109,9 @@ namespace IxdaLio.DrariRix
 
                     // Only the structured schema is loadable. The older runtime-serialized schema
                     // and any unknown schema throw.
-                    if ( documentStream.Header.DataSchema == DocumentDataSchema.NetDotSerialization )
+                    if ( documentStream.Header.DataSchema == DocumentDataSchema.DotNetSerialized )
                         throw new Exception("Deserialization of .NET serialized diagrams is no longer supported");
-                    else if ( documentStream.Header.DataSchema == DocumentDataSchema.DotSerialization )
+                    else if ( documentStream.Header.DataSchema == DocumentDataSchema.StructuredStorage )
                         Document.LoadStructuredData(this, documentStream, usingStream);
                     else
                         throw new Exception("Failed to load file, unsupported document data schema");
@@ -853,9 +853,9 @@ namespace IxdaLio.DrariRix
                 if ( documentStream.Header.FileType != "Diagramming.Document" )
                     throw new Exception("Failed to load file, file is not a document");
 
-                if ( documentStream.Header.DataSchema == DocumentDataSchema.NetDotSerialization )
+                if ( documentStream.Header.DataSchema == DocumentDataSchema.DotNetSerialized )
                     throw new Exception("Deserialization of .NET serialized diagrams is no longer supported");
-                else if ( documentStream.Header.DataSchema == DocumentDataSchema.DotSerialization )
+                else if ( documentStream.Header.DataSchema == DocumentDataSchema.StructuredStorage )
                 {
                     // Passing null lets the storage create the Document instance. The
                     // serialization constructor passes itself instead, so the data fills an
@@ -1031,7 +1031,7 @@ namespace IxdaLio.DrariRix
 
                 storage = new SerializationStorage(documentStorage);
                 storage.LastChanceHandler = new DomSerializationLastChance();
-                storage.ServiceProvider = new DomDeserializationServiceProvider(storage, storage.RootFolder);
+                storage.ServiceProvider = new DomSerializationServiceProvider(storage, storage.RootFolder);
 
                 // The root "DocumentInfo" stream starts with a type tag string written by
                 // SaveDocument. The object data follows right after it on the same stream.
@@ -1350,7 +1350,7 @@ namespace IxdaLio.DrariRix
                 DocumentStream documentStream = new DocumentStream();
                 documentStream.OpenDocumentForWriting(
                     stream, "Diagramming.Document",
-                    DocumentDataSchema.DotSerialization, DottedVersion.BuildVersion(1, 0, 0, 0),
+                    DocumentDataSchema.StructuredStorage, DottedVersion.BuildVersion(1, 0, 0, 0),
                     copyDocumentProperties
                     );
 

@@ -278,7 +278,7 @@ namespace IxdaLio.DrariRix.Clipboard
 
                 serializationStorage = new SerializationStorage(archive);
                 serializationStorage.LastChanceHandler = new DomSerializationLastChance();
-                serializationStorage.ServiceProvider = new DomDeserializationServiceProvider(serializationStorage, serializationStorage.RootFolder);
+                serializationStorage.ServiceProvider = new DomSerializationServiceProvider(serializationStorage, serializationStorage.RootFolder);
 
                 file = serializationStorage.RootFolder.OpenFile("ClippingDocument");
                 // The "as" cast gives null if the stored object is not an ElementClipping.

@@ -319,7 +319,7 @@ namespace IxdaLio.DrariRix.Clipboard
 				docStorage.OpenStorage(objStream);
 				serStorage = new SerializationStorage(docStorage);
 				serStorage.LastChanceHandler = new DomSerializationLastChance();
-				serStorage.ServiceProvider = new DomDeserializationServiceProvider(serStorage, serStorage.RootFolder);
+				serStorage.ServiceProvider = new DomSerializationServiceProvider(serStorage, serStorage.RootFolder);
 				// The file name must match the one used when saving, or no clipping can be opened.
 				docFile = serStorage.RootFolder.OpenFile("ClippingDocument");
 

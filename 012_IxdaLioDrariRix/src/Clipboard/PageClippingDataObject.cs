@@ -347,7 +347,7 @@ namespace IxdaLio.DrariRix.Clipboard
                 serializationStorage.LastChanceHandler = 
                     new DomSerializationLastChance() as ISerializationLastChance;
                 serializationStorage.ServiceProvider = 
-                    new DomDeserializationServiceProvider(serializationStorage, 
+                    new DomSerializationServiceProvider(serializationStorage, 
                     serializationStorage.RootFolder) as ISerializationServiceProvider;
 
                 documentFile = serializationStorage.RootFolder.OpenFile("ClippingDocument");

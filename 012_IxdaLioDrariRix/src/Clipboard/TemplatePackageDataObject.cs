@@ -448,7 +448,7 @@ namespace IxdaLio.DrariRix.Clipboard
                 documentStorage.OpenStorage(memoryStream);
                 serializationStorage = new SerializationStorage(documentStorage);
                 serializationStorage.LastChanceHandler = new DomSerializationLastChance();
-                serializationStorage.ServiceProvider = new DomDeserializationServiceProvider(serializationStorage,
+                serializationStorage.ServiceProvider = new DomSerializationServiceProvider(serializationStorage,
                     serializationStorage.RootFolder);
                 documentFile = serializationStorage.RootFolder.OpenFile("Package");
                 template = serializationStorage.LoadObject(documentFile.Stream) as Template;

@@ -149,7 +149,7 @@ namespace IxdaLio.DrariRix.Library
 				libraryDocumentStream.OpenDocumentForWriting(
 					libraryStream,
 					"Diagramming.LibraryDatabase",
-					DocumentDataSchema.DataVersion1,
+					DocumentDataSchema.StructuredStorage,
 					DottedVersion.BuildVersion(
 					1,
 					0,
@@ -1459,7 +1459,7 @@ namespace IxdaLio.DrariRix.Library
 					);
 			}
 			if (documentStream.Header.DataSchema !=
-				DocumentDataSchema.DataVersion1
+				DocumentDataSchema.StructuredStorage
 				)
 			{
 				throw (

@@ -143,7 +143,7 @@ namespace IxdaLio.DrariRix.Library
 				StringDictionary header = new StringDictionary();
 				documentStream = new DocumentStream();
 				documentStream.OpenDocumentForWriting(exportStream, "Diagramming.LibraryExport",
-					DocumentDataSchema.Binary, DottedVersion.BuildVersion(1, 0, 0, 0), header);
+					DocumentDataSchema.StructuredStorage, DottedVersion.BuildVersion(1, 0, 0, 0), header);
 				documentStorage = new DocumentStorage();
 				// The layout constants 256 and 128 are passed to the storage as given.
 				documentStorage.CreateStorage(exportStream, 256, 128);

@@ -92,13 +92,13 @@ namespace IxdaLio.DrariRix.Library
 						"Failed to load library export, file is not a library export file");
 				}
 
-				if (documentStream.Header.DataSchema == DocumentDataSchema.DotNetBinary)
+				if (documentStream.Header.DataSchema == DocumentDataSchema.DotNetSerialized)
 				{
 					throw new LibraryImportException(
 						LibraryImportSeverityType.Error,
 						"Deserialization of .NET serialized library exports is no longer supported");
 				}
-				if (documentStream.Header.DataSchema != DocumentDataSchema.CustomStructured)
+				if (documentStream.Header.DataSchema != DocumentDataSchema.StructuredStorage)
 				{
 					throw new LibraryImportException(
 						LibraryImportSeverityType.Error,
@@ -157,7 +157,7 @@ namespace IxdaLio.DrariRix.Library
 				documentStorage.OpenStorage(stream);
 				storage = new SerializationStorage(documentStorage);
 				storage.LastChanceHandler = new DomSerializationLastChance();
-				storage.ServiceProvider = new DomDeserializationServiceProvider(
+				storage.ServiceProvider = new DomSerializationServiceProvider(
 					storage,
 					storage.RootFolder);
 

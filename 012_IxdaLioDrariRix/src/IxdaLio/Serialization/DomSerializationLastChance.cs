@@ -5,6 +5,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.ComponentModel.Design.Serialization;
 using IxdaLio.DrariRix;
+using LastChangeValueType = IxdaLio.Serialization.DomLastChanceValueType;
 
 namespace IxdaLio.Serialization
 {
