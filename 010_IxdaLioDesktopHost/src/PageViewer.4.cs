@@ -5,16 +5,11 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.ComponentModel.Design;
 
-using IxdaLio.Common;
 using IxdaLio.DrariRix;
 using IxdaLio.Rendering.GdiPlus;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Constraints;
-using IxdaLio.DrariRix.Serialization;
-using IxdaLio.DrariRix.Exceptions;
 using IxdaLio.DesktopHost.Tools;
-using IxdaLio.DesktopHost.Forms;
 
 namespace IxdaLio.DesktopHost
 {
@@ -96,7 +91,7 @@ namespace IxdaLio.DesktopHost
 			IRenderGraphicsState state = graphics.SaveState();
 
 			graphics.OutlineProperties = GlueHintOutlineProperties;
-			MeasurementUnit weight = new MeasurementUnit(2.5, MeasurementUnitType.UnitPixel);
+			MeasurementUnit weight = new MeasurementUnit(2.5, MeasurementUnitType.Pixel);
 			weight = new ZoomLevel(graphics.ZoomLevel).ZoomedToOriginal(weight);
 			graphics.OutlineProperties.Weight = new LineWeight(weight);
 			// The hint geometry is already converted to page coordinates, so any element transform
@@ -386,7 +381,7 @@ namespace IxdaLio.DesktopHost
 				graphics.OutlineProperties.Weight = new LineWeight(zoomLevel.ZoomedToOriginal(LineWeight.Normal.Weight));
 				graphics.FillProperties = VirtualMouseHintFillProperties;
 
-				Point2D location = new Point2D((PointF)point, DpiX, DpiY, MeasurementUnitType.UnitPixel);
+				Point2D location = new Point2D((PointF)point, DpiX, DpiY, MeasurementUnitType.Pixel);
 				location = ControlToPage(location);
 				Size2D pageHintAreaSize = ControlToPage(this.HintAreaSize);
 
@@ -498,9 +493,9 @@ namespace IxdaLio.DesktopHost
 
 					// Get the snapping strength for the right point type
 					if (elementPoint is ConnectionPoint)
-						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.SnapToConnectionPoint], MeasurementUnitType.UnitPixel);
+						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.ConnectionPoint], MeasurementUnitType.Pixel);
 					else if (elementPoint is PlugPoint)
-						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.SnapToPlugPoint], MeasurementUnitType.UnitPixel);
+						snappingStrength = UnitPixel.FromPixel(this.Page.SnappingStrength[SnappingOptions.PlugPoint], MeasurementUnitType.Pixel);
 
 					// Convert the snapping strength from control to page units
 					snappingStrength = ControlToPage(snappingStrength);

@@ -142,7 +142,7 @@ namespace IxdaLio.DrariRix.Library
 				// this when File.Exists returned false.
 				libraryStream = File.Create(libraryFilename);
 				libraryDocumentStream = new DocumentStream();
-				// The file type string and DataVersion1 written here are the values
+				// The file type string and StructuredStorage schema written here are the values
 				// InternalOpenLibraryDatabase checks. If either side changes alone, the new files
 				// fail to open with "File is not a library database file" or "unsupported document
 				// data schema".
