@@ -24,6 +24,11 @@ namespace IxdaLio.DrariRix {
 
 		Zoom_75			= 4,
 
-		Zoom_Custom		= -1
+		Zoom_Custom		= -1,
+
+		// The host's names for a zoom that is none of the predefined values and for 100%.
+		None			= Zoom_Custom,
+
+		OneHundredPercent	= Zoom_100
 	}
 }

@@ -27,6 +27,11 @@ namespace IxdaLio.DrariRix
 		/// </summary>
 		public const double Epsilon = 9.999e-05;
 
+		/// <summary>
+		/// The 100% zoom level.
+		/// </summary>
+		public static readonly ZoomLevel _100pc = new ZoomLevel(100.0);
+
 		#endregion Constants
 
 		#region Variables

@@ -59,11 +59,11 @@ namespace IxdaLio.DrariRix.Actions
 			try
 			{
 				// paste the clipping to the page
-				int unpastedElements = 0;
-				// The count of unpasted elements is discarded; callers only see the pasted list.
+				// The elements go on top of the container's z-order.
+				int unpastedElements = container.Elements.Count;
 				// If this call throws, successful stays false and the finally block still ends the
 				// atomic action, passing true.
-				pastedElements = clipping.PasteToContainer(container, out unpastedElements);
+				pastedElements = clipping.PasteToContainer(container, ref unpastedElements);
 
 				// check the pasted elements
 				if(pastedElements != null && pastedElements.Count > 0)
@@ -132,10 +132,10 @@ namespace IxdaLio.DrariRix.Actions
 			try
 			{
 				// paste the clipping to the page
-				int unpastedElements = 0;
+				int unpastedElements = page.Elements.Count;
 				// The start and end of the atomic action stay paired as in the container overload:
 				// the finally block always closes it, passing true only when PasteToPage threw.
-				pastedElements = clipping.PasteToPage(page, out unpastedElements);
+				pastedElements = clipping.PasteToPage(page, ref unpastedElements);
 
 				// check the pasted elements
 				if(pastedElements != null && pastedElements.Count > 0)
@@ -204,9 +204,9 @@ namespace IxdaLio.DrariRix.Actions
 			try
 			{
 				// paste the clipping to the page
-				int unpastedElements = 0;
+				int unpastedElements = page.Elements.Count;
 				// Placement relative to location is left entirely to the clipping.
-				pastedElements = clipping.PasteToPage(page, out unpastedElements, location);
+				pastedElements = clipping.PasteToPage(page, ref unpastedElements, location);
 
 				// check the pasted elements
 				if(pastedElements != null && pastedElements.Count > 0)
@@ -417,8 +417,8 @@ namespace IxdaLio.DrariRix.Actions
 			ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Paste Layer(s)", "Paste layer(s) from the clipboard to the page");
 
 			// paste the layers
-			int unpastedLayers = 0;
-			ArrayList pastedLayers = clipping.PasteToPage(page, out unpastedLayers);
+			int unpastedLayers = page.Layers.Count;
+			ArrayList pastedLayers = clipping.PasteToPage(page, ref unpastedLayers);
 
 			// end the atomic action
 			ActionUtility.RaiseEndAtomicActionEvent(page.DiagramHostInstanceId, false);

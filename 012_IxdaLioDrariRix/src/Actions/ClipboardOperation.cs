@@ -10,6 +10,9 @@ namespace IxdaLio.DrariRix.Actions {
 
 		Paste           = 2,
 
-		Delete          = 3
+		Delete          = 3,
+
+		// The host's name for Delete on a page.
+		DeletePage      = Delete
 	};
 }
