@@ -67,7 +67,7 @@ namespace IxdaLio.DrariRix
 		protected override void DeserializeExtraData(StructuredDeserializationArchive archive)
 		{
 			base.DeserializeExtraData(archive);
-			archive.ReadVersion(1);
+			archive.ReadVersion(1, 0, 0, 0);
 			this.owner = archive.ReadObject() as Page;
 		}
 
@@ -75,7 +75,7 @@ namespace IxdaLio.DrariRix
 		protected override void SerializeExtraData(StructuredSerializationArchive archive)
 		{
 			base.SerializeExtraData(archive);
-			archive.WriteVersion(1);
+			archive.WriteVersion(1, 0, 0, 0);
 			archive.WriteObject(this.owner);
 		}
 

@@ -101,7 +101,7 @@ namespace IxdaLio.DrariRix
 
 			// The version written here must match the one SerializeExtraData writes, and the owner
 			// must be read after the base data in the same order it was written.
-			archive.ReadVersion(1);
+			archive.ReadVersion(1, 0, 0, 0);
 
 			this.connectionPoint = (archive.ReadObject() as ConnectionPoint);
 		}
@@ -228,7 +228,7 @@ namespace IxdaLio.DrariRix
 		{
 			base.SerializeExtraData(archive);
 
-			archive.WriteVersion(1);
+			archive.WriteVersion(1, 0, 0, 0);
 			archive.WriteObject(this.connectionPoint);
 		}
 

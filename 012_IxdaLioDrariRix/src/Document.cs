@@ -18,6 +18,7 @@ namespace IxdaLio.DrariRix
     using IxdaLio.DrariRix.Actions;
     using IxdaLio.DrariRix.Design;
     using IxdaLio.DrariRix.Geometry2D;
+    using Path = System.IO.Path;
 
     [Serializable, PropertyGridFriendlyTypeName("Diagram document")]
     public class Document : BaseObject, ITraversableHierarchicalObject, IHierarchicalObject, ICloneable, IStructuredSerialization, ISerializable
@@ -357,7 +358,7 @@ namespace IxdaLio.DrariRix
                         // The copy's previous pages collection is queued for disposal rather than
                         // disposed at once, because the shallow copy may still share it with this
                         // document.
-                        document.DisposableObjects.AddDisposableObject(document, document.pages, false);
+                        DisposableObjects.AddDisposableObject(document, document.pages, false);
                     }
 
                     document.pages = (DocumentPageCollection)this.pages.Clone();

@@ -67,7 +67,7 @@ namespace IxdaLio.DrariRix
 			base.DeserializeObjectInfo( archive );
 
 			// Get the serialized object's version.
-			DottedVersion version = archive.ReadVersion( 1, 0, 0, 1 );
+			int version = archive.ReadVersion( 1, 0, 0, 1 );
 
 			// Current build.
 			if ( version > DottedVersion.BuildVersion( 1, 0, 0, 0 ) )

@@ -16,6 +16,9 @@ namespace IxdaLio.DrariRix {
 
 	    Tee                     = 256,    
 
-	    Arrow                   = 20	
+	    Arrow                   = 20,
+
+	    // The renderers' name for the plain end without a cap.
+	    None                    = Flat
     }
 }

@@ -27,9 +27,11 @@ using Margins2D=IxdaLio.DrariRix.Geometry2D.Margins2D;
 using Point2D=IxdaLio.DrariRix.Geometry2D.Point2D;
 using Rectangle2D=IxdaLio.DrariRix.Geometry2D.Rectangle2D;
 using Size2D=IxdaLio.DrariRix.Geometry2D.Size2D;
+using Spacing=IxdaLio.DrariRix.Geometry2D.Spacing;
 
 using IMeasurementUnit=IxdaLio.DrariRix.Measurement.IMeasurementUnit;
 using MeasurementUnit=IxdaLio.DrariRix.Measurement.MeasurementUnit;
+using MeasurementUnitType=IxdaLio.DrariRix.Measurement.MeasurementUnitType;
 
 
 using System.Collections.Generic;

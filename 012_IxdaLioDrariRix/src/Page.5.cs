@@ -750,9 +750,9 @@ namespace IxdaLio.DrariRix
         {
             // The filter is raised only when a handler is attached, and it carries the owner's
             // DiagramHostInstanceId.
-            if (ck != null)
+            if (contextMenuFilterHandler != null)
             {
-                ck(menuOwner, new ContextMenuFilterArgs(menuOwner.DiagramHostInstanceId, activeObjects, context, interactiveLogicalLocation, menu));
+                contextMenuFilterHandler(menuOwner, new ContextMenuFilterArgs(menuOwner.DiagramHostInstanceId, activeObjects, context, interactiveLogicalLocation, menu));
             }
         }
         public void RaiseDeactivatedEvent()

@@ -127,7 +127,7 @@ namespace IxdaLio.DrariRix
 			return (obj != null && obj is PageDisplaySize && this.type == ((PageDisplaySize)obj).type && this.size == ((PageDisplaySize)obj).size);
 		}
 
-		public static explicit operator Size2D(PageDisplaySize size)
+		public static implicit operator Size2D(PageDisplaySize size)
 		{
 			return size.Size;
 		}

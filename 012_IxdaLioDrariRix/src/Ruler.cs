@@ -23,7 +23,8 @@ namespace IxdaLio.DrariRix
     [TypeConverter(typeof(NoNameExpandableObjectConverter))]
     public sealed class Ruler : ICloneable,
                                 IDisposable,
-                                IInlineSerialization
+                                IInlineSerialization,
+                                IVisible
     {
         #region Class scope field declarations
 
@@ -488,7 +489,7 @@ namespace IxdaLio.DrariRix
             if (this.UnitType == MeasurementUnitType.Centimeter
                || this.UnitType == MeasurementUnitType.Kilometer
                || this.UnitType == MeasurementUnitType.Meter
-               || this.UnitType == MeasurementUnitType.None)
+               || this.UnitType == MeasurementUnitType.Millimeter)
             {
                 lowerLimit = new MeasurementUnit(1, MeasurementUnitType.Centimeter);
                 upperLimit = new MeasurementUnit(4, MeasurementUnitType.Centimeter);
@@ -640,7 +641,7 @@ namespace IxdaLio.DrariRix
                 if (this.UnitType == MeasurementUnitType.Centimeter
                    || this.UnitType == MeasurementUnitType.Kilometer
                    || this.UnitType == MeasurementUnitType.Meter
-                   || this.UnitType == MeasurementUnitType.None)
+                   || this.UnitType == MeasurementUnitType.Millimeter)
                 {
                     if (majorIntervalZoomed.Millimeter >= 20)
                     {

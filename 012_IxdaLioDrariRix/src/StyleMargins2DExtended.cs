@@ -131,12 +131,9 @@ namespace IxdaLio.DrariRix
 		/// </returns>
 		public Geometry2D.Margins2DExtended CloneCurrentValue()
 		{
-			// Read Current once so that the null check and the Clone call act on the same
-			// instance.
 			Geometry2D.Margins2DExtended currentValue = Current;
-			// A null resolved value stays null; otherwise the caller gets a separate copy, so
-			// editing it cannot change this property.
-			return currentValue == null ? null : (Geometry2D.Margins2DExtended) currentValue.Clone();
+			// The caller gets a separate copy, so editing it cannot change this property.
+			return (Geometry2D.Margins2DExtended) currentValue.Clone();
 		}
 
 		/// <summary>
@@ -290,8 +287,8 @@ namespace IxdaLio.DrariRix
 		{
 			get
 			{
-				// The as cast yields null if the base value is not Margins2DExtended.
-				return base.Current as Geometry2D.Margins2DExtended;
+				// The local value starts as DefaultValue, so the base value is always set.
+				return (Geometry2D.Margins2DExtended) base.Current;
 			}
 		}
 

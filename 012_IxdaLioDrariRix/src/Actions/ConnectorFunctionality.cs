@@ -179,8 +179,8 @@ namespace IxdaLio.DrariRix.Actions
 			// Make the new element a connector by changing the required properties after
 			// copying the original data
 			convertedConnector.Behavior.ConnectorRouting = ConnectorRouting.RouteThrough;
-			// A custom end cap is swapped for a medium arrow; any other cap style is kept.
-			if(convertedConnector.Style.OutlineProperties.EndCap.Style == LineCapStyle.Custom)
+			// A flat end (no cap) becomes a medium arrow; any other cap style is kept.
+			if(convertedConnector.Style.OutlineProperties.EndCap.Style == LineCapStyle.Flat)
 			{
 				convertedConnector.Style.OutlineProperties.EndCap = new LineCap(LineCapStyle.Arrow, LineCapSize.Medium, true);
 			}
@@ -368,7 +368,7 @@ namespace IxdaLio.DrariRix.Actions
 			// copying the original data
 			convertedConnector.Behavior.ShowInSelectedState = savedAttributes;
 			convertedConnector.Behavior.ConnectorRouting = ConnectorRouting.RouteThrough;
-			if(convertedConnector.Style.OutlineProperties.EndCap.Style == LineCapStyle.Custom)
+			if(convertedConnector.Style.OutlineProperties.EndCap.Style == LineCapStyle.Flat)
 			{
 				convertedConnector.Style.OutlineProperties.EndCap = new LineCap(LineCapStyle.Arrow, LineCapSize.Medium, true);
 			}

@@ -1202,7 +1202,7 @@ namespace IxdaLio.DrariRix.Actions
             // The page setup dialog runs between the start and end events, so its changes are
             // recorded as one action. The end event is raised whatever the dialog returns, but not
             // if it throws.
-            new PageSetupDialog1(page).ShowDialog();
+            new Design.PageSetupDialog(page).ShowDialog();
             ActionUtility.RaiseEndAtomicActionEvent(page.DiagramHostInstanceId, false);
         }
 

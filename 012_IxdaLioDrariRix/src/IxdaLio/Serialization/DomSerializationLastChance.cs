@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.ComponentModel.Design.Serialization;
 using IxdaLio.DrariRix;
-using LastChangeValueType = IxdaLio.Serialization.DomLastChanceValueType;
 
 namespace IxdaLio.Serialization
 {
@@ -30,159 +29,159 @@ namespace IxdaLio.Serialization
 				throw new Exception("Object was not serialized as a last chance object");
 
 			//read type
-			LastChangeValueType valueType = (LastChangeValueType)archive.ReadByte();
+			DomLastChanceValueType valueType = (DomLastChanceValueType)archive.ReadByte();
 			// Each case must read the same fields, in the same order, that the matching branch of
 			// SaveObject writes after the type byte.
 			switch (valueType)
 			{
 				//bool
-				case LastChangeValueType.Boolean:
+				case DomLastChanceValueType.ValueBoolean:
 					return archive.ReadBoolean();
 				
 				//byte
-				case LastChangeValueType.Byte:
+				case DomLastChanceValueType.ValueByte:
 					// Byte and SByte values and byte-based enums come back boxed as Byte.
 					return archive.ReadByte();
 
 				//byte array
-				case LastChangeValueType.ByteArray:
+				case DomLastChanceValueType.ValueByteArray:
 					// Arrays are stored as an Int32 length followed by the items; the count must
 					// be read before the items.
 					int byteCount = archive.ReadInt32();
 					return archive.ReadBytes(byteCount);
 				
 				//char
-				case LastChangeValueType.Char:
+				case DomLastChanceValueType.ValueChar:
 					return archive.ReadChar();
 				
 				//char array
-				case LastChangeValueType.CharArray:
+				case DomLastChanceValueType.ValueCharArray:
 					int charCount = archive.ReadInt32();
 					return archive.ReadChars(charCount);
 				
 				//double
-				case LastChangeValueType.Double:
+				case DomLastChanceValueType.ValueDouble:
 					return archive.ReadDouble();
 				
 				//short
-				case LastChangeValueType.Int16:
+				case DomLastChanceValueType.ValueInt16:
 					// 16-bit values and enums built on them come back boxed as Int16, whatever
 					// type was saved.
 					return archive.ReadInt16();
 				
 				//int
-				case LastChangeValueType.Int32:
+				case DomLastChanceValueType.ValueInt32:
 					// Int32 and UInt32 values and enums built on those types share this tag, so
 					// they always come back boxed as Int32 and never as the original type.
 					return archive.ReadInt32();
 				
 				//long
-				case LastChangeValueType.Int64:
+				case DomLastChanceValueType.ValueInt64:
 					// 64-bit values and enums built on them come back boxed as Int64.
 					return archive.ReadInt64();
 				
 				//float
-				case LastChangeValueType.Float:
+				case DomLastChanceValueType.ValueSingle:
 					return archive.ReadSingle();
 				
 				//string
-				case LastChangeValueType.String:
+				case DomLastChanceValueType.ValueString:
 					return archive.ReadString();
 
 				//guid
-				case LastChangeValueType.Guid:
+				case DomLastChanceValueType.ValueGuid:
 					return archive.ReadGuid();
 
 				//type
-				case LastChangeValueType.Type:
+				case DomLastChanceValueType.ValueType:
 					return archive.ReadType();
 
 				//point
-				case LastChangeValueType.Point:
+				case DomLastChanceValueType.ValuePoint:
 					return archive.ReadPoint();
 
 				//pointf
-				case LastChangeValueType.PointF:
+				case DomLastChanceValueType.ValuePointF:
 					return archive.ReadPointF();
 
 				//size
-				case LastChangeValueType.Size:
+				case DomLastChanceValueType.ValueSize:
 					return archive.ReadSize();
 
 				//sizef
-				case LastChangeValueType.SizeF:
+				case DomLastChanceValueType.ValueSizeF:
 					return archive.ReadSizeF();
 				
 				//rectangle
-				case LastChangeValueType.Rectangle:
+				case DomLastChanceValueType.ValueRectangle:
 					return archive.ReadRectangle();
 
 				//rectanglef
-				case LastChangeValueType.RectangleF:
+				case DomLastChanceValueType.ValueRectangleF:
 					return archive.ReadRectangleF();
 				
 				//color
-				case LastChangeValueType.Color:
+				case DomLastChanceValueType.ValueColor:
 					return archive.ReadColor();
 				
 				//font
-				case LastChangeValueType.Font:
+				case DomLastChanceValueType.ValueFont:
 					return archive.ReadFont();
 				
 				//image
-				case LastChangeValueType.Image:
+				case DomLastChanceValueType.ValueImage:
 					return archive.ReadImage();
 
 				//measurement unit
-				case LastChangeValueType.MeasurementUnit:
+				case DomLastChanceValueType.ValueMeasurementUnit:
 					return DomSerializationHelper.ReadMeasurementUnit(archive);
 
 				//point 2d
-				case LastChangeValueType.Point2D:
+				case DomLastChanceValueType.ValuePoint2D:
 					return DomSerializationHelper.ReadPoint2D(archive);
 
 				//size 2d
-				case LastChangeValueType.Size2D:
+				case DomLastChanceValueType.ValueSize2D:
 					return DomSerializationHelper.ReadSize2D(archive);
 
 				//rectangle 2d
-				case LastChangeValueType.Rectangle2D:
+				case DomLastChanceValueType.ValueRectangle2D:
 					return DomSerializationHelper.ReadRectangle2D(archive);
 
 				//margins 2d
-				case LastChangeValueType.Margins2D:
+				case DomLastChanceValueType.ValueMargins2D:
 					return DomSerializationHelper.ReadMargins2D(archive);
 
 				//unit percentage
-				case LastChangeValueType.UnitPercentage:
+				case DomLastChanceValueType.ValueUnitPercentage:
 					return DomSerializationHelper.ReadUnitPercentage(archive);
 				
 				//unit inch
-				case LastChangeValueType.UnitInch:
+				case DomLastChanceValueType.ValueUnitInch:
 					return DomSerializationHelper.ReadUnitInch(archive);
 				
 				//unit millimeter
-				case LastChangeValueType.UnitMillimeter:
+				case DomLastChanceValueType.ValueUnitMillimeter:
 					return DomSerializationHelper.ReadUnitMillimeter(archive);
 
 				//unit pixel
-				case LastChangeValueType.UnitPixel:
+				case DomLastChanceValueType.ValueUnitPixel:
 					return DomSerializationHelper.ReadUnitPixel(archive);
 
 				//measurement unit extended
-				case LastChangeValueType.MeasurementUnitExtended:
+				case DomLastChanceValueType.ValueMeasurementUnitExtended:
 					return DomSerializationHelper.ReadMeasurementUnitExtended(archive);
  
 				//point 2d extended
-				case LastChangeValueType.Point2DExtended:
+				case DomLastChanceValueType.ValuePoint2DExtended:
 					return DomSerializationHelper.ReadPoint2DExtended(archive);
  
 				//margins 2d extended
-				case LastChangeValueType.Margins2DExtended:
+				case DomLastChanceValueType.ValueMargins2DExtended:
 					return DomSerializationHelper.ReadMargins2DExtended(archive);
 
 				//angle
-				case LastChangeValueType.Angle:
+				case DomLastChanceValueType.ValueAngle:
 					return DomSerializationHelper.ReadAngle(archive);
 
 				//invalid
@@ -221,7 +220,7 @@ namespace IxdaLio.Serialization
 				// reads them in that order and rejects a stream whose first byte is not the
 				// semaphore.
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Boolean);
+				archive.Write((byte)DomLastChanceValueType.ValueBoolean);
 				archive.Write((Boolean)instance);
 				return true;
 			}
@@ -230,7 +229,7 @@ namespace IxdaLio.Serialization
 				(originalType.IsEnum && ((enumUnderlyingType == typeof(Byte)) || (enumUnderlyingType == typeof(SByte)))))
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Byte);
+				archive.Write((byte)DomLastChanceValueType.ValueByte);
 				// An SByte or an enum boxed as its own type is cast straight to Byte here; this
 				// branch relies on that unbox working for each accepted type.
 				archive.Write((Byte)instance);
@@ -240,7 +239,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Byte[])
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.ByteArray);
+				archive.Write((byte)DomLastChanceValueType.ValueByteArray);
 				// The length goes first so LoadObject knows how many bytes to read back.
 				archive.Write(((byte[])instance).Length);
 				archive.Write((byte[])instance);
@@ -250,7 +249,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Char)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Char);
+				archive.Write((byte)DomLastChanceValueType.ValueChar);
 				archive.Write((Char)instance);
 				return true;
 			}
@@ -258,7 +257,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Char[])
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.CharArray);
+				archive.Write((byte)DomLastChanceValueType.ValueCharArray);
 				// The length goes first so LoadObject knows how many characters to read back.
 				archive.Write(((Char[])instance).Length);
 				archive.Write((Char[])instance);
@@ -268,7 +267,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Double)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Double);
+				archive.Write((byte)DomLastChanceValueType.ValueDouble);
 				archive.Write((Double)instance);
 				return true;
 			}
@@ -277,7 +276,7 @@ namespace IxdaLio.Serialization
 				(originalType.IsEnum && ((enumUnderlyingType == typeof(Int16)) || (enumUnderlyingType == typeof(UInt16)))))
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Int16);
+				archive.Write((byte)DomLastChanceValueType.ValueInt16);
 				// UInt16 and 16-bit enums are written through a direct cast to Int16.
 				archive.Write((Int16)instance);
 				return true;
@@ -287,7 +286,7 @@ namespace IxdaLio.Serialization
 				(originalType.IsEnum && ((enumUnderlyingType == typeof(Int32)) || (enumUnderlyingType == typeof(UInt32)))))
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Int32);
+				archive.Write((byte)DomLastChanceValueType.ValueInt32);
 				// UInt32 and 32-bit enums are written through a direct cast to Int32.
 				archive.Write((Int32)instance);
 				return true;
@@ -297,7 +296,7 @@ namespace IxdaLio.Serialization
 				(originalType.IsEnum && ((enumUnderlyingType == typeof(Int64)) || (enumUnderlyingType == typeof(UInt64)))))
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Int64);
+				archive.Write((byte)DomLastChanceValueType.ValueInt64);
 				// UInt64 and 64-bit enums are written through a direct cast to Int64.
 				archive.Write((Int64)instance);
 				return true;
@@ -306,7 +305,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Single)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Float);
+				archive.Write((byte)DomLastChanceValueType.ValueSingle);
 				archive.Write((Single)instance);
 				return true;
 			}
@@ -314,7 +313,7 @@ namespace IxdaLio.Serialization
 			else if (instance is String)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.String);
+				archive.Write((byte)DomLastChanceValueType.ValueString);
 				archive.Write((String)instance);
 				return true;
 			}
@@ -322,7 +321,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Guid)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Guid);
+				archive.Write((byte)DomLastChanceValueType.ValueGuid);
 				archive.Write((Guid)instance);
 				return true;
 			}
@@ -330,7 +329,7 @@ namespace IxdaLio.Serialization
 			else if (instance is System.Type)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Type);
+				archive.Write((byte)DomLastChanceValueType.ValueType);
 				archive.Write((System.Type)instance);
 				return true;
 			}
@@ -338,7 +337,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Point)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Point);
+				archive.Write((byte)DomLastChanceValueType.ValuePoint);
 				archive.Write((Point)instance);
 				return true;
 			}
@@ -346,7 +345,7 @@ namespace IxdaLio.Serialization
 			else if (instance is PointF)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.PointF);
+				archive.Write((byte)DomLastChanceValueType.ValuePointF);
 				archive.Write((PointF)instance);
 				return true;
 			}
@@ -354,7 +353,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Size)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Size);
+				archive.Write((byte)DomLastChanceValueType.ValueSize);
 				archive.Write((Size)instance);
 				return true;
 			}
@@ -362,7 +361,7 @@ namespace IxdaLio.Serialization
 			else if (instance is SizeF)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.SizeF);
+				archive.Write((byte)DomLastChanceValueType.ValueSizeF);
 				archive.Write((SizeF)instance);
 				return true;
 			}
@@ -370,7 +369,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Rectangle)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Rectangle);
+				archive.Write((byte)DomLastChanceValueType.ValueRectangle);
 				archive.Write((Rectangle)instance);
 				return true;
 			}
@@ -378,7 +377,7 @@ namespace IxdaLio.Serialization
 			else if (instance is RectangleF)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.RectangleF);
+				archive.Write((byte)DomLastChanceValueType.ValueRectangleF);
 				archive.Write((RectangleF)instance);
 				return true;
 			}
@@ -386,7 +385,7 @@ namespace IxdaLio.Serialization
 			else if (instance is System.Drawing.Color)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Color);
+				archive.Write((byte)DomLastChanceValueType.ValueColor);
 				archive.Write((System.Drawing.Color)instance);
 				return true;
 			}
@@ -394,7 +393,7 @@ namespace IxdaLio.Serialization
 			else if (instance is Font)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Font);
+				archive.Write((byte)DomLastChanceValueType.ValueFont);
 				archive.Write((Font)instance);
 				return true;
 			}
@@ -402,7 +401,7 @@ namespace IxdaLio.Serialization
 			else if (instance is System.Drawing.Image)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Image);
+				archive.Write((byte)DomLastChanceValueType.ValueImage);
 				archive.Write((System.Drawing.Image)instance);
 				return true;
 			}
@@ -410,7 +409,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.MeasurementUnit)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.MeasurementUnit);
+				archive.Write((byte)DomLastChanceValueType.ValueMeasurementUnit);
 				// Framework value types are written by DomSerializationHelper; the matching Read
 				// method in LoadObject must stay in step with it.
 				DomSerializationHelper.WriteMeasurementUnit(archive, (IxdaLio.DrariRix.Measurement.MeasurementUnit)instance);
@@ -420,7 +419,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Geometry2D.Point2D)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Point2D);
+				archive.Write((byte)DomLastChanceValueType.ValuePoint2D);
 				DomSerializationHelper.WritePoint2D(archive, (IxdaLio.DrariRix.Geometry2D.Point2D)instance);
 				return true;
 			}
@@ -428,7 +427,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Geometry2D.Size2D)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Size2D);
+				archive.Write((byte)DomLastChanceValueType.ValueSize2D);
 				DomSerializationHelper.WriteSize2D(archive, (IxdaLio.DrariRix.Geometry2D.Size2D)instance);
 				return true;
 			}
@@ -436,7 +435,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Geometry2D.Rectangle2D)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Rectangle2D);
+				archive.Write((byte)DomLastChanceValueType.ValueRectangle2D);
 				DomSerializationHelper.WriteRectangle2D(archive, (IxdaLio.DrariRix.Geometry2D.Rectangle2D)instance);
 				return true;
 			}
@@ -444,7 +443,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Geometry2D.Margins2D)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Margins2D);
+				archive.Write((byte)DomLastChanceValueType.ValueMargins2D);
 				DomSerializationHelper.WriteMargins2D(archive, (IxdaLio.DrariRix.Geometry2D.Margins2D)instance);
 				return true;
 			}
@@ -452,7 +451,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.UnitPercentage)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.UnitPercentage);
+				archive.Write((byte)DomLastChanceValueType.ValueUnitPercentage);
 				DomSerializationHelper.WriteUnitPercentage(archive, (IxdaLio.DrariRix.Measurement.UnitPercentage)instance);
 				return true;
 			}
@@ -460,7 +459,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.UnitInch)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.UnitInch);
+				archive.Write((byte)DomLastChanceValueType.ValueUnitInch);
 				DomSerializationHelper.WriteUnitInch(archive, (IxdaLio.DrariRix.Measurement.UnitInch)instance);
 				return true;
 			}
@@ -468,7 +467,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.UnitMillimeter)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.UnitMillimeter);
+				archive.Write((byte)DomLastChanceValueType.ValueUnitMillimeter);
 				DomSerializationHelper.WriteUnitMillimeter(archive, (IxdaLio.DrariRix.Measurement.UnitMillimeter)instance);
 				return true;
 			}
@@ -476,7 +475,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.UnitPixel)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.UnitPixel);
+				archive.Write((byte)DomLastChanceValueType.ValueUnitPixel);
 				DomSerializationHelper.WriteUnitPixel(archive, (IxdaLio.DrariRix.Measurement.UnitPixel)instance);
 				return true;
 			}
@@ -484,7 +483,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.MeasurementUnitExtended)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.MeasurementUnitExtended);
+				archive.Write((byte)DomLastChanceValueType.ValueMeasurementUnitExtended);
 				DomSerializationHelper.WriteMeasurementUnitExtended(archive, (IxdaLio.DrariRix.Measurement.MeasurementUnitExtended)instance);
 				return true;
 			}
@@ -492,7 +491,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Geometry2D.Point2DExtended)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Point2DExtended);
+				archive.Write((byte)DomLastChanceValueType.ValuePoint2DExtended);
 				DomSerializationHelper.WritePoint2DExtended(archive, (IxdaLio.DrariRix.Geometry2D.Point2DExtended)instance);
 				return true;
 			}
@@ -500,7 +499,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Geometry2D.Margins2DExtended)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Margins2DExtended);
+				archive.Write((byte)DomLastChanceValueType.ValueMargins2DExtended);
 				DomSerializationHelper.WriteMargins2DExtended(archive, (IxdaLio.DrariRix.Geometry2D.Margins2DExtended)instance);
 				return true;
 			}
@@ -508,7 +507,7 @@ namespace IxdaLio.Serialization
 			else if (instance is IxdaLio.DrariRix.Measurement.Angle)
 			{
 				archive.Write(valueSemaphore);
-				archive.Write((byte)LastChangeValueType.Angle);
+				archive.Write((byte)DomLastChanceValueType.ValueAngle);
 				DomSerializationHelper.WriteAngle(archive, (IxdaLio.DrariRix.Measurement.Angle)instance);
 				return true;
 			}
