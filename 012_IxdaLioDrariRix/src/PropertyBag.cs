@@ -23,6 +23,7 @@ namespace IxdaLio.DrariRix
 		private static Hashtable registeredProperties = new Hashtable();
 
 		private bool deserializing;
+		private bool disposed;
 		private Hashtable entries = new Hashtable();
 		private bool fixedSize;
 
@@ -224,9 +225,9 @@ namespace IxdaLio.DrariRix
 			int hashCode = this.GetHashCode(name);
 			if (this.entries.ContainsKey(hashCode))
 			{
-				this.OnPropertyChanging(name);
+				this.RaisePropertyChangingEvent(name);
 				this.entries.Remove(hashCode);
-				this.OnPropertyChanged(name);
+				this.RaisePropertyChangedEvent(name);
 			}
 		}
 
@@ -252,7 +253,7 @@ namespace IxdaLio.DrariRix
 
 		private void SetEntryValue(int hashCode, PropertyBagEntryDescriptor entry, object value)
 		{
-			this.OnPropertyChanging(entry.Name);
+			this.RaisePropertyChangingEvent(entry.Name);
 			if (value == null)
 			{
 				this.entries.Remove(hashCode);
@@ -262,10 +263,10 @@ namespace IxdaLio.DrariRix
 				entry.Value = value;
 				this.entries[hashCode] = entry;
 			}
-			this.OnPropertyChanged(entry.Name);
+			this.RaisePropertyChangedEvent(entry.Name);
 		}
 
-		protected virtual void OnPropertyChanged(string name)
+		protected void RaisePropertyChangedEvent(string name)
 		{
 			if (this.PropertyChanged != null && !this.deserializing)
 			{
@@ -273,7 +274,7 @@ namespace IxdaLio.DrariRix
 			}
 		}
 
-		protected virtual void OnPropertyChanging(string name)
+		protected void RaisePropertyChangingEvent(string name)
 		{
 			if (this.PropertyChanging != null && !this.deserializing)
 			{
@@ -319,6 +320,16 @@ namespace IxdaLio.DrariRix
 			this.entries.Clear();
 			this.PropertyChanged = null;
 			this.PropertyChanging = null;
+			this.disposed = true;
+		}
+
+		/// <summary>
+		/// True once the bag has been disposed.
+		/// </summary>
+		[Browsable(false)]
+		public bool Disposed
+		{
+			get { return this.disposed; }
 		}
 		#endregion
 
