@@ -681,7 +681,7 @@ namespace IxdaLio.DrariRix
 				Element sourceElement = parent.Element;
 				
 				PlugPoint sourcePlugPoint = connector.GetPlugPoint(Reversed ?
-					PlugPointType.Destination : PlugPointType.Source);
+					PlugPointType.End : PlugPointType.Start);
 				
 				// An attached plug is measured from the element it is actually connected to, not
 				// from the tree node's element.
@@ -693,7 +693,7 @@ namespace IxdaLio.DrariRix
 				Element destinationElement = child.Element;
 				
 				PlugPoint destinationPlugPoint = connector.GetPlugPoint(Reversed ?
-					PlugPointType.Source : PlugPointType.Destination);
+					PlugPointType.Start : PlugPointType.End);
 				
 				if(destinationPlugPoint.ConnectedTo != null)
 				{

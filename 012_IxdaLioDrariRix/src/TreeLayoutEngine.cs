@@ -1904,13 +1904,13 @@ namespace IxdaLio.DrariRix
 			Element source = parent.Element;
 			// When Reversed is set the connector runs child to parent, so its end plug belongs to
 			// the parent and its begin plug to the child.
-			PlugPoint sourcePlugPoint = connector.GetPlugPoint(Reversed ? PlugPointType.End : PlugPointType.Begin);
+			PlugPoint sourcePlugPoint = connector.GetPlugPoint(Reversed ? PlugPointType.End : PlugPointType.Start);
 			if (sourcePlugPoint.ConnectedTo != null)
 			{
 				source = sourcePlugPoint.ConnectedTo.Owner;
 			}
 			Element target = child.Element;
-			PlugPoint targetPlugPoint = connector.GetPlugPoint(Reversed ? PlugPointType.Begin : PlugPointType.End);
+			PlugPoint targetPlugPoint = connector.GetPlugPoint(Reversed ? PlugPointType.Start : PlugPointType.End);
 			if (targetPlugPoint.ConnectedTo != null)
 			{
 				target = targetPlugPoint.ConnectedTo.Owner;

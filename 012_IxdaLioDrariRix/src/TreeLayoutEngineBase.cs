@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Generator;
+using TreeNode = IxdaLio.DrariRix.Generator.TreeNode;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;

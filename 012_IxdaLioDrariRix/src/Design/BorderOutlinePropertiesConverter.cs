@@ -26,11 +26,9 @@ using DiagramFont = System.Drawing.Font;
 using DiagramUnit = System.Drawing.GraphicsUnit;
 using DiagramLineJoin = System.Drawing.Drawing2D.LineJoin;
 using DiagramCustomLineCapShape = System.Drawing.Drawing2D.AdjustableArrowCap;
-using DiagramPoints = System.Drawing.PointF[];
 using DiagramMatrix = System.Drawing.Drawing2D.Matrix;
 using DiagramStringFormat = System.Drawing.StringFormat;
 using DiagramStringTrimming = System.Drawing.StringTrimming;
-using DiagramCompoundStyle = System.Drawing.Drawing2D.CompoundArray;
 
 namespace IxdaLio.DrariRix.Design
 {

@@ -29,6 +29,14 @@ namespace IxdaLio.Utility
 			return new PropertyDescriptorCollection(readOnly, true);
 		}
 
+		/// <summary>
+		/// Wraps every descriptor of the array as read-only.
+		/// </summary>
+		public static PropertyDescriptorCollection ConvertToReadOnly(PropertyDescriptor[] properties)
+		{
+			return ConvertToReadOnly(new PropertyDescriptorCollection(properties));
+		}
+
 		public override bool IsReadOnly
 		{
 			get { return true; }

@@ -1,4 +1,3 @@
-using IxdaLio.Collections;
 
 namespace IxdaLio.DrariRix.Generator
 {

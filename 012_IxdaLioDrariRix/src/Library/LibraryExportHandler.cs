@@ -110,7 +110,7 @@ namespace IxdaLio.DrariRix.Library
 			ArrayList assemblyNames = new ArrayList();
 			foreach (LibraryObjectDescriptor desc in templates)
 			{
-				string[] dependentAssemblies = database.GetTemplate(desc).BuildDependencyTree(false);
+				StringCollection dependentAssemblies = database.GetTemplate(desc).BuildDependencyTree(false);
 				foreach (string assemblyName in dependentAssemblies)
 				{
 					// Assemblies shared by several templates are listed once.

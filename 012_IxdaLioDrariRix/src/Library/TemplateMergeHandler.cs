@@ -48,7 +48,7 @@ namespace IxdaLio.DrariRix.Library
             string location = Path.GetDirectoryName(database.LibraryFilename);
             // Referenced assemblies are copied next to the library file before the template is
             // read, so they are already in place when the template is added.
-            string[] locations = TemplatePackageDataObject.GetTemplateReferencedAssemblyLocations(dataObject);
+            System.Collections.Specialized.StringCollection locations = TemplatePackageDataObject.GetTemplateReferencedAssemblyLocations(dataObject);
             AssemblyMover.CopyAssembliesToLocation(locations, location);
 
             Template newTemplate = TemplatePackageDataObject.GetTemplatePackageObject(dataObject);
@@ -171,7 +171,7 @@ namespace IxdaLio.DrariRix.Library
         {
             // copy to current folder
             string location = Path.GetDirectoryName(database.LibraryFilename);
-            string[] locations = TemplatePackageDataObject.GetTemplateReferencedAssemblyLocations(dataObject);
+            System.Collections.Specialized.StringCollection locations = TemplatePackageDataObject.GetTemplateReferencedAssemblyLocations(dataObject);
             AssemblyMover.CopyAssembliesToLocation(locations, location);
 
             Template newTemplate = TemplatePackageDataObject.GetTemplatePackageObject(dataObject);

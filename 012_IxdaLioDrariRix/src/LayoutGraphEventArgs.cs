@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using IxdaLio.DrariRix.Generator;
+
+namespace IxdaLio.DrariRix
+{
+	/// <summary>
+	/// Data of the FinalizeLayout event of a graph layout engine: the graph and the computed
+	/// location (Point2D) of each node, keyed by node ID. Handlers may change the locations.
+	/// </summary>
+	public class FinalizeGraphLayoutEventArgs : EventArgs
+	{
+		public readonly Graph Graph;
+
+		public readonly Hashtable NodesLocation;
+
+		public FinalizeGraphLayoutEventArgs(Graph graph, Hashtable nodesLocation)
+		{
+			if (graph == null)
+				throw new ArgumentNullException("graph");
+			this.Graph = graph;
+			this.NodesLocation = nodesLocation;
+		}
+	}
+
+	public delegate void FinalizeGraphLayoutEventHandler(object sender, FinalizeGraphLayoutEventArgs e);
+
+	/// <summary>
+	/// Data of the Continue event of the barycenter layout engine, raised after each iteration:
+	/// the graph, the locations of the fixed and free nodes, and whether to go on.
+	/// </summary>
+	public class ContinueBarycenterLayoutEventArgs : EventArgs
+	{
+		public bool Continue;
+
+		public readonly Graph Graph;
+
+		public readonly Hashtable FixedNodes;
+
+		public readonly Hashtable FreeNodes;
+
+		public ContinueBarycenterLayoutEventArgs(Graph graph, Hashtable fixedNodes, Hashtable freeNodes, bool defaultContinueMode)
+		{
+			if (graph == null)
+				throw new ArgumentNullException("graph");
+			this.Graph = graph;
+			this.FixedNodes = fixedNodes;
+			this.FreeNodes = freeNodes;
+			this.Continue = defaultContinueMode;
+		}
+	}
+
+	public delegate void ContinueBarycenterLayoutEventHandler(object sender, ContinueBarycenterLayoutEventArgs e);
+
+	public delegate void ContinueSpringLayoutEventHandler(object sender, ContinueSpringLayoutEventArgs e);
+
+	public delegate void ContinueTreeLayoutEventHandler(object sender, ContinueTreeLayoutEventArgs e);
+}
