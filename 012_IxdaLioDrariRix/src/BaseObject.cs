@@ -8,11 +8,9 @@ namespace IxdaLio.DrariRix
     using System.Reflection;
     using System.Xml.Serialization;
     using IxdaLio.DrariRix;
-    using IxdaLio.DrariRix.Common;
     using IxdaLio.DrariRix.Design;
     using IxdaLio.DrariRix.Geometry2D;
     using IxdaLio.DrariRix.Searching;
-    using IxdaLio.DrariRix.XmlGenerated;
     using IxdaLio.Serialization;
     using IxdaLio.Utility;
     using System.Timers;
@@ -1082,7 +1080,7 @@ namespace IxdaLio.DrariRix
 
         public bool HasEventHandler(string eventName)
         {
-            return true;
+            return this.Events != null && this.Events.HasEventHandler(eventName);
         }
         
         /// <summary>
@@ -1114,7 +1112,15 @@ namespace IxdaLio.DrariRix
             return false;
         }
 
-        public abstract bool HasChildObjects { get; }
+        public virtual bool HasChildObjects
+        {
+            get
+            {
+                ChildObjectFinder finder = new ChildObjectFinder();
+                this.VisitChildObjects(finder);
+                return finder.Found;
+            }
+        }
 
         public bool HasTimer(string timerName)
         {
