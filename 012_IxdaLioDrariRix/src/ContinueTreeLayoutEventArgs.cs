@@ -2,7 +2,6 @@ using System;
 using IxdaLio.Utility;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.ChemistryObjects;
 
 namespace IxdaLio.DrariRix {
    /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-using IxdaLio.DrariRix.HelperClasses;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Generator;
 using IxdaLio.DrariRix.Geometry2D;

@@ -6,7 +6,6 @@ namespace IxdaLio.DrariRix
 	using System.ComponentModel.Design;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using IxdaLio.Diagnostics;
 	using IxdaLio.DrariRix.Actions;
 	using IxdaLio.DrariRix.Geometry2D;
 	using IxdaLio.DrariRix.Measurement;

@@ -1,6 +1,5 @@
 using System;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Logical;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 

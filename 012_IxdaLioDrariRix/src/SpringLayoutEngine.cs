@@ -17,7 +17,6 @@ using IxdaLio.DrariRix.Generator;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.GraphicModifiers;
 
 namespace IxdaLio.DrariRix
 {

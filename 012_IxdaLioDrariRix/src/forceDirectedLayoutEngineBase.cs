@@ -8,8 +8,6 @@ using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Generator;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;
-using IxdaLio.Utility.Testing;
-using IxdaLio.Utility.TraceSingleton;
 using IxdaLio.ToolboxCore;
 
 namespace IxdaLio.DrariRix

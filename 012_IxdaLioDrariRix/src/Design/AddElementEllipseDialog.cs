@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Design;
-using IxdaLio.DrariRix.UserInterface;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Design;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Display;
 using IxdaLio.DrariRix.Geometry2D;
 
 namespace IxdaLio.DrariRix.Design

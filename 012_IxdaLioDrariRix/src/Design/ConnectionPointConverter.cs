@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using IxdaLio.DrariRix.Display;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Utility;
 

@@ -5,7 +5,7 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 
 using IxdaLio.DrariRix;
-using IxdaLio.Toolbox;
+using IxdaLio.ToolBox;
 
 
 namespace IxdaLio.DrariRix.Design

@@ -7,7 +7,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Utility;
-using IxdaLio.Utility.Design;
 
 namespace IxdaLio.DrariRix.Design
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using IxdaLio.DrariRix.Drawing;
 using IxdaLio.Utility;
 
 namespace IxdaLio.DrariRix.Design

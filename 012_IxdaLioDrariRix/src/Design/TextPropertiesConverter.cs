@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using IxdaLio.DrariRix.Drawing;
 using IxdaLio.Utility;
 
 namespace IxdaLio.DrariRix.Design

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Clipboard;
-using IxdaLio.DrariRix.Toolbox;
 using System.Windows.Forms;
 using IxdaLio.Utility;
 

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using IxdaLio.Utility;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Clipboard;
-using IxdaLio.DrariRix.GlobalValue;
-using IxdaLio.DrariRix.TypeObject;
 
 namespace IxdaLio.DrariRix.Library
 {
