@@ -113,16 +113,16 @@ namespace IxdaLio.DrariRix {
             get{
                 // Owner must be set before Image is read, or this throws.
                 switch (Owner.ViewType) {
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.LargeIcons:
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.SmallIcons:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.List:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.SingleColumnList:
                         return (fileImages[0] == null) ? GetDefaultImage(0) : fileImages[0];
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.Icons:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.Icon:
                         return (fileImages[1] == null) ? GetDefaultImage(1) : fileImages[1];
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.Tiles:
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.Details:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.Tile:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.SingleColumnTile:
                         return (fileImages[2] == null) ? GetDefaultImage(2) : fileImages[2];
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.Thumbnails:
-                    case IxdaLio.ToolboxCore.ThumbnailViewType.Filmstrip:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.Thumbnail:
+                    case IxdaLio.ToolboxCore.ThumbnailViewType.SingleColumnThumbnail:
                         return (fileImages[3] == null) ? GetDefaultImage(3) : fileImages[3];
                     default:
                         break;
@@ -179,6 +179,30 @@ namespace IxdaLio.DrariRix {
         [System.ComponentModel.Description("Gets the default image for the given image index for the diagram file item.")]
         protected override System.Drawing.Image GetDefaultImage(int index){
             // Index must be 0 to 3, which is what Image passes.
+            return defaultImages[index];
+        }
+    }
+
+    [System.ComponentModel.Description("Diagram Template File Item class.")]
+    public class DiagramTemplateFileItem : DiagramFileItemBase {
+
+        [System.ComponentModel.Description("The default images for diagram template file items.")]
+        protected static System.Drawing.Image[] defaultImages;
+
+        static DiagramTemplateFileItem() {
+            // Same slots as DiagramFileItem: list, icon, tile, thumbnail.
+            defaultImages = new System.Drawing.Image[4]{ 
+                new System.Drawing.Bitmap(typeof(DiagramTemplateFileItem), "Templates.Images.DiagramTemplate_List.png"),
+                new System.Drawing.Bitmap(typeof(DiagramTemplateFileItem), "Templates.Images.DiagramTemplate_Icon.png"),
+                new System.Drawing.Bitmap(typeof(DiagramTemplateFileItem), "Templates.Images.DiagramTemplate_Tile.png"),
+                new System.Drawing.Bitmap(typeof(DiagramTemplateFileItem), "Templates.Images.DiagramTemplate_Thumbnail.png"),
+            };
+        }
+
+        public DiagramTemplateFileItem(string filename) : base(filename) {
+        }
+
+        protected override System.Drawing.Image GetDefaultImage(int index){
             return defaultImages[index];
         }
     }

@@ -458,7 +458,7 @@ namespace IxdaLio.DrariRix
 
 					serializationStorage = new SerializationStorage(documentStorage);
 					serializationStorage.LastChanceHandler = new DomSerializationLastChance();
-					serializationStorage.ServiceProvider = new DomDeserializationServiceProvider(serializationStorage, serializationStorage.RootFolder);
+					serializationStorage.ServiceProvider = new DomSerializationServiceProvider(serializationStorage, serializationStorage.RootFolder);
 
 					file = serializationStorage.RootFolder.OpenFile("Package");
 
@@ -590,7 +590,7 @@ namespace IxdaLio.DrariRix
 
 					serializationStorage = new SerializationStorage(documentStorage);
 					serializationStorage.LastChanceHandler = new DomSerializationLastChance();
-					serializationStorage.ServiceProvider = new DomDeserializationServiceProvider(serializationStorage, serializationStorage.RootFolder);
+					serializationStorage.ServiceProvider = new DomSerializationServiceProvider(serializationStorage, serializationStorage.RootFolder);
 
 					file = serializationStorage.RootFolder.OpenFile("Package");
 

@@ -50,7 +50,7 @@ namespace IxdaLio.DrariRix
 					formatter = new BinaryFormatter(null, context);
 					((BinaryFormatter) formatter).AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
 					break;
-				case SerializationFormat.Soap:
+				case SerializationFormat.Xml:
 					formatter = new SoapFormatter(null, context);
 					((SoapFormatter)formatter).AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
 					break;
@@ -90,7 +90,7 @@ namespace IxdaLio.DrariRix
 					formatter = new BinaryFormatter(null, context);
 					((BinaryFormatter) formatter).AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
 					break;
-				case SerializationFormat.Soap:
+				case SerializationFormat.Xml:
 					formatter = new SoapFormatter(null, context);
 					((SoapFormatter)formatter).AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
 					break;

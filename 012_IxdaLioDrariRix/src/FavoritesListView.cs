@@ -20,7 +20,7 @@ namespace IxdaLio.DrariRix
 		[Description("Handles windows messages as the window proc.")]
 		protected override void WndProc(ref Message message)
 		{
-			if (message.Msg == (int)Dialog.WindowsMessages.WM_SETFOCUS)
+			if (message.Msg == 0x0007) // WM_SETFOCUS
 			{
 				// ImeSetFocus is looked up by reflection on the runtime type; when no such method
 				// is found the IME step is skipped.

@@ -291,7 +291,7 @@ namespace IxdaLio.DrariRix
 			{
 				Element from = parent.Element;
 				PlugPoint fromPoint = connector.GetPlugPoint(!Reversed ?	
-					PlugPointType.Output : PlugPointType.Input);
+					PlugPointType.Start : PlugPointType.End);
 				// If an end is already plugged in, the element it is plugged into is used instead
 				// of the tree node's element.
 				if(fromPoint.ConnectedTo != null)
@@ -299,7 +299,7 @@ namespace IxdaLio.DrariRix
 
 				Element to = child.Element;
 				PlugPoint toPoint = connector.GetPlugPoint(!Reversed ?
-					PlugPointType.Input : PlugPointType.Output);
+					PlugPointType.End : PlugPointType.Start);
 				if(toPoint.ConnectedTo != null)
 					to = toPoint.ConnectedTo.Owner;
 				

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Windows.Forms;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using IxdaLio.DrariRix.Geometry2D;
@@ -39,6 +41,19 @@ namespace IxdaLio.DrariRix.Design
 			if (value != null && value.Length < minimum)
 				throw new ArgumentException(string.Format("At least {0} points are needed", minimum));
 			return base.SetItems(editValue, value);
+		}
+
+		/// <summary>
+		/// Adds the buttons among the controls, and among their child controls, to the list.
+		/// </summary>
+		protected static void CollectButtons(Control.ControlCollection controls, ref ArrayList buttons)
+		{
+			foreach (Control control in controls)
+			{
+				if (control is Button)
+					buttons.Add(control);
+				CollectButtons(control.Controls, ref buttons);
+			}
 		}
 	}
 }

@@ -157,7 +157,7 @@ namespace IxdaLio.DrariRix.Library
 				documentStorage.OpenStorage(stream);
 				storage = new SerializationStorage(documentStorage);
 				storage.LastChanceHandler = new DomSerializationLastChance();
-				storage.ServiceProvider = new DomDeserializationServiceProvider(
+				storage.ServiceProvider = new DomSerializationServiceProvider(
 					storage,
 					storage.RootFolder);
 

@@ -689,7 +689,7 @@ namespace IxdaLio.DrariRix.Library
 					// While the clipping is read, the service provider is bound to this template's
 					// folder. The finally block disposes it and puts the original back, even if
 					// reading throws.
-					archive.Context.SerializationStorage.ServiceProvider = new DomDeserializationServiceProvider( archive.Context.SerializationStorage, folder );
+					archive.Context.SerializationStorage.ServiceProvider = new DomSerializationServiceProvider( archive.Context.SerializationStorage, folder );
 
 					// Open the clipping file and load the clipping polymorphically
 
