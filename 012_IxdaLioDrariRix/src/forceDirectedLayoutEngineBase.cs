@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 
 using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Generator;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;

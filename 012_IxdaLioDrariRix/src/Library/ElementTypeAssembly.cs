@@ -7,7 +7,6 @@ using System.Xml;
 using IxdaLio.DrariRix;
 
 using IxdaLio.ToolBox;
-using IxdaLio.ToolBox.Styles.Outlook2003;
 using IxdaLio.ToolBox.Utility;
 
 namespace IxdaLio.DrariRix.Library
