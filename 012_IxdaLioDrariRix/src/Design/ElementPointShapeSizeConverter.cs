@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using Point2D = IxdaLio.DrariRix.Geometry2D.Point2D;
-using Radius2D = IxdaLio.DrariRix.Geometry2D.Radius2D;
 
 namespace IxdaLio.DrariRix.Design
 {
