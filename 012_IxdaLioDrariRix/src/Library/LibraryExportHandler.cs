@@ -167,8 +167,10 @@ namespace IxdaLio.DrariRix.Library
 
 				// write the assemblies to the document
 				writer.Write(assemblyNames.Count);
-				foreach (AssemblyName assemblyName in assemblyNames)
-					PackAssembly(serializationStorage, exportInfoFile, assemblyName);
+				// The selector gives AssemblyName objects; without it the list holds the names
+				// the dependency tree gave, which are loaded the way the selector loads them.
+				foreach (object assemblyName in assemblyNames)
+					PackAssembly(serializationStorage, exportInfoFile, assemblyName is AssemblyName ? (AssemblyName)assemblyName : AssemblyLoader.Load((string)assemblyName).GetName());
 
 				// write the templates to the document as serialization clones
 				writer.Write(templates.Count);
