@@ -98,6 +98,15 @@ namespace IxdaLio.DrariRix.Generator
 		#region Nodes and edges
 
 		/// <summary>
+		/// The node at the given position. Declared here as well, so an int index is not taken
+		/// for a node ID by the indexer below.
+		/// </summary>
+		public new GraphNode this[int index]
+		{
+			get { return base[index]; }
+		}
+
+		/// <summary>
 		/// The node with the given ID.
 		/// </summary>
 		public GraphNode this[long id]
