@@ -130,9 +130,9 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 				CoolMenuOrganizer organizer	= new CoolMenuOrganizer();
 				foreach (IMenuItem menuItem in MenuItems)
 				{
-					// Every item must be a CycadMenuItem. Any other IMenuItem makes the as-cast
+					// Every item must be a BrinorioMenuItem. Any other IMenuItem makes the as-cast
 					// null, and reading MenuItem then throws NullReferenceException.
-					dropMenu.MenuItems.Add((menuItem as CycadMenuItem).MenuItem);
+					dropMenu.MenuItems.Add((menuItem as BrinorioMenuItem).MenuItem);
 				}
 				// Cleaning happens before attaching, so the organizer receives the menu in its
 				// cleaned form.
