@@ -21,6 +21,15 @@ namespace IxdaLio.DesktopHost.Tools
         }
 
         /// <summary>
+        /// The flag that the drag starts at the centre (the host's ellipse bounding method is
+        /// CenterRadii).
+        /// </summary>
+        protected override bool FromCenter
+        {
+            get { return Owner.EllipseBounding == EllipseBoundingMethods.CenterRadii; }
+        }
+
+        /// <summary>
         /// Draws the interactive drawing onto a graphics object.
         /// </summary>
         [Description("Draws the interactive drawing onto a graphics object.")]

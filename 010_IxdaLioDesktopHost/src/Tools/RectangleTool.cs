@@ -10,7 +10,8 @@ using IxdaLio.DrariRix.Geometry2D;
 namespace IxdaLio.DesktopHost.Tools
 {
 	/// <summary>
-	/// Rectangle Tool class: a left drag spans the box of the new element; Shift makes it square.
+	/// Rectangle Tool class: a left drag spans the box of the new element, from a corner or (by
+	/// the host's RectangleBounding) from the centre; Shift makes it square.
 	/// </summary>
 	[Description("Rectangle Tool class")]
 	public class RectangleTool : DesktopTool
@@ -263,9 +264,25 @@ namespace IxdaLio.DesktopHost.Tools
 		{
 			get
 			{
+				if (FromCenter)
+				{
+					// The anchor is the centre and the mouse a corner, so the box spans both ways.
+					int dx = Math.Abs(points[1].X - points[0].X);
+					int dy = Math.Abs(points[1].Y - points[0].Y);
+					return new Rectangle(points[0].X - dx, points[0].Y - dy, 2 * dx, 2 * dy);
+				}
 				return DesktopToolHelper.NormalizeRectangle(
 					new Rectangle(points[0].X, points[0].Y, points[1].X - points[0].X, points[1].Y - points[0].Y));
 			}
+		}
+
+		/// <summary>
+		/// The flag that the drag starts at the centre of the box (the host's rectangle bounding
+		/// method is CenterCorner).
+		/// </summary>
+		protected virtual bool FromCenter
+		{
+			get { return Owner.RectangleBounding == RectangleBoundingMethods.CenterCorner; }
 		}
 
 		/// <summary>
