@@ -359,11 +359,43 @@ namespace DorvoTec
         Right,
         Left,
         Center,
+        // The names the element libraries use for Bottom.
         BottomCenter = Bottom,
+        Below = Bottom,
+        BELOW = Bottom,
+        bottom = Bottom,
+        BelowSymbol = Bottom,
+        BelowCentered = Bottom,
+        AtBottom = Bottom,
+        BelowSouth = Bottom,
+        BelowFirst = Bottom,
+        eOnBottom = Bottom,
+        A270Bottom = Bottom,
+        BelowStartH = Bottom,
+        eAUTOMATIC = Bottom,
+        // The names the element libraries use for Top.
         TopCenter = Top,
+        Topcenter = Top,
+        AboveEquipment = Top,
+        eOnTop = Top,
+        Over = Top,
+        // The names the element libraries use for Center.
         MiddleCentre = Center,
+        Centered = Center,
+        Centre = Center,
+        // The names the element libraries use for Right.
+        MiddleRight = Right,
+        RightOfElement = Right,
+        RightMiddle = Right,
+        BlockRight = Right,
+        // The names the element libraries use for Left.
         MiddleLeft = Left,
-        MiddleRight = Right
+        ALONG_LEFT = Left,
+        TwoThirdsToTheLeft = Left,
+        RightOutsideOutsideLeft = Left,
+        // The names the element libraries use for TopRight.
+        AboveEast = TopRight,
+        UpperRight = TopRight
     }
 
     /// <summary>
@@ -377,7 +409,9 @@ namespace DorvoTec
         Oval,
         Round_Transparent,
         Circle_Transparent,
+        // The names the readers and the older tag use.
         None = NoShape,
+        eRECTANGULAR = Rectangle,
         Ellipse = Oval,
         RoundedRectangle = Round_Transparent
     }
