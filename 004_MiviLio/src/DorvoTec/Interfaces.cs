@@ -64,9 +64,10 @@ namespace DorvoTec
     {
     }
 
-    /// <summary>Marks a unit in which reactions take place.</summary>
+    /// <summary>A unit in which reactions take place.</summary>
     public interface IReactor
     {
+        ReactionExtList ReactionList { get; }
     }
 
     /// <summary>Marks a unit with an evaporation rate.</summary>
@@ -92,13 +93,13 @@ namespace DorvoTec
     /// <summary>A unit that separates the feed by a list of separations.</summary>
     public interface ISeparator
     {
-        ArrayList SeparationsList { get; }
+        ArrayList SeparationsList { get; set; }
     }
 
     /// <summary>A unit that separates the feed by phase.</summary>
     public interface IPhaseSeparator
     {
-        ArrayList PhaseSeparationsList { get; }
+        ArrayList PhaseSeparationsList { get; set; }
     }
 
     /// <summary>Marks a unit with recovery factors.</summary>
