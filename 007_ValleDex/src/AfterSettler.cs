@@ -5,7 +5,6 @@ using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 using DorvoTec;
 
 namespace ValleDex

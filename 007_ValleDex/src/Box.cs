@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using Cycad.SetupProcess.GeometryEngine;
 
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;

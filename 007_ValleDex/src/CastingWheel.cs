@@ -2,11 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 
-using Cycad.SetupProcess;
-using Cycad.SetupProcess.DataCore;
-using Cycad.SetupProcess.GeometryEngine;
-using Cycad.SetupProcess.HeatLeachProject;
-using Cycad.SetupProcess.ProcessDataStructures;
 
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
@@ -16,7 +11,6 @@ using IxdaLio.Serialization;
 
 using DorvoTec;
 
-using GeneralMath;
 
 namespace ValleDex
 {

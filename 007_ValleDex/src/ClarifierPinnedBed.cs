@@ -7,7 +7,6 @@ using DorvoTec;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Arithmetic;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 

@@ -4,7 +4,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Plugin;
 using IxdaLio.Serialization;
 using DorvoTec;
 

@@ -5,12 +5,10 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Management;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System.Xml.Serialization;
 using System.Xml;
-using DorvoTec.Xml;
 
 namespace ValleDex
 {

@@ -6,10 +6,7 @@ using IxdaLio.DrariRix;             // Required for Process Element
 using IxdaLio.DrariRix.Geometry2D;  // Required for Rendering
 using IxdaLio.DrariRix.Library;     // Required for Custom Element Attribute
 using IxdaLio.DrariRix.Measurement; // Required for MeasurementUnits
-using IxdaLio.DrariRix.DataModeling; // Required for getting units of measurement
 using IxdaLio.Serialization;        // Required for serialization
-using IxdaLio.Diagnostics;          // Required for logging
-using IxdaLio.DesignPatterns.Command;	// Required for commands
 using DorvoTec;                 // Required for Process Library
 using System.Resources;
 

@@ -1,12 +1,8 @@
 using IxdaLio.DrariRix;
 
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Persistence;
-using IxdaLio.DrariRix.Persistence.Design;
-using IxdaLio.DrariRix.Persistence.Tables;
 
 using IxdaLio.Serialization;
 

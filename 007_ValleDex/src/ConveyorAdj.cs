@@ -6,7 +6,6 @@ using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Measurement;
 using DorvoTec;
 

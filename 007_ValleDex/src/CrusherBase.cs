@@ -11,7 +11,6 @@ using DorvoTec;
 using System;
 using System.Xml;
 using System.Xml.Serialization;
-using CycadHeapLeachLibrary;
 
 namespace ValleDex
 {
@@ -205,7 +204,7 @@ namespace ValleDex
         InvalidateOnChanged(true),
         MergableProperty(false),
         CycadElement,
-		Editor(typeof(UIMineralProcessParameterEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string Parameters
         {
             get

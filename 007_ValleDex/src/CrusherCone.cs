@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
 
-using IxdaLio.Base;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Base.ExceptionHandling;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Imaging;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;

@@ -6,10 +6,8 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Persistence;
 using IxdaLio.Serialization;
 using DorvoTec;
-using IxdaLio.DrariRix.Connection;
 
 namespace ValleDex
 {

@@ -1,9 +1,8 @@
 using System;
-using ImageProvider;
+using DorneNor.ImageProvider;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using DorvoTec;

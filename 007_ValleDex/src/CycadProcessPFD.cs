@@ -6,7 +6,7 @@ using IxdaLio.Serialization;
 
 using DorvoTec;
 
-using ImageProvider;
+using DorneNor.ImageProvider;
 
 namespace ValleDex
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using IxdaLio.DrariRix;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Support;
 
 
 namespace ValleDex
@@ -13,7 +12,7 @@ namespace ValleDex
 	/// Description and type text for one equipment item, plus whether the description is added to
 	/// the tag.
 	/// </summary>
-	[TypeConverter(typeof(ValleDex.EquipmentDescriptionConverter))]
+	[TypeConverter(typeof(DorvoTec.EquipmentDescriptionConverter))]
 	public class EquipmentDescriptionAndType : ICloneable, IInlineSerialization
 		{
 		private bool addDescriptionToTag = false;

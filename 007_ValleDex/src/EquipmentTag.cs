@@ -13,7 +13,7 @@ namespace ValleDex
   /// <summary>
   /// A tag to tag equipment in diagram
   /// </summary>
-  [CustomElementType("EquipmentTag", "Alex Morgan", "Steady State", "Common")]
+  [CustomElementType("EquipmentTag", "Alex Morgan", "Steady State")]
   [TypeConverter(typeof(CycadElementTypeConverter))]
   public class EquipmentTag : PFDLibTagBase
   {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using IxdaLio.DrariRix;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Support;
 
 
 namespace ValleDex
@@ -13,7 +12,7 @@ namespace ValleDex
 /// Tag text, placement, border style and visibility for one equipment item, saved in a versioned
 /// inline format.
 /// </summary>
-[TypeConverter(typeof(ValleDex.EquipmentTagConverter))]
+[TypeConverter(typeof(DorvoTec.EquipmentTagConverter))]
 public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 	{
 		private string equipmentTag = "";

@@ -4,7 +4,6 @@ using System.Xml;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using DorvoTec;

@@ -1,9 +1,7 @@
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Connect.TopologyConnection;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.PropertyClasses;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System;

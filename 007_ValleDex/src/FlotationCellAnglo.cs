@@ -3,8 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Xml;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Diagrams;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;

@@ -6,9 +6,7 @@ using System.Drawing;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Library.ConnectionRules;
 using IxdaLio.Serialization;
 using DorvoTec;
 

@@ -6,8 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.MassBalanceSheet;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.Serialization;
 
 namespace ValleDex

@@ -5,7 +5,6 @@ using System.Xml;
 
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Library;

@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
-using IxdaLio.BrinorioDOM;
-using IxdaLio.BrinorioDOM.Geometry2D;
-using IxdaLio.BrinorioDOM.Measurement;
-using IxdaLio.BrinorioDOM.Library;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
+using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System.Xml;
@@ -11,7 +11,7 @@ using System.Xml;
 namespace ValleDex
 {
     [CustomElementType("FlotationCellConventional", "Orrin", "Steady State"),
-    TypeConverter(typeof(BrinorioElementTypeConverter))]
+    TypeConverter(typeof(CycadElementTypeConverter))]
     internal class FlotationCellConventional : FlotationBase
     {
         public FlotationCellConventional()

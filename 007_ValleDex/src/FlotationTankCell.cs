@@ -7,8 +7,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using DorvoTec;
-using IxdaLio.DrariRix.Data;
-using IxdaLio.DrariRix.Methods;
 using IxdaLio.Serialization;
 using System.Xml;
 using IxdaLio.DrariRix.Design;

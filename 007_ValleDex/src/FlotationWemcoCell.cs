@@ -9,12 +9,9 @@ using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Measurement;
 using System.Windows.Forms;
 using System.Xml;
-using IxdaLio.DrariRix.Base;
-using IxdaLio.DrariRix.ObjectModel;
 using System.Drawing;
 
 using DorvoTec;
-using CycadHeapLeachLibrary;
 using System.Linq;
 
 #endregion

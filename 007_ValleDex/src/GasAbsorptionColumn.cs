@@ -199,7 +199,7 @@ namespace ValleDex
 		InvalidateOnChanged(true),
 		MergableProperty(false),
 		]
-		[Editor(typeof(UISeparationEventEditor),
+		[Editor(typeof(UISeparatorBaseParameterEventEditor),
 			 typeof(System.Drawing.Design.UITypeEditor))]
 
 		[XmlIgnore]

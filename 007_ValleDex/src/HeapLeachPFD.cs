@@ -16,7 +16,8 @@ using IxdaLio.Utility;
 
 using DorvoTec;
 using MiviLio;
-using CycadHeapLeachLibrary;
+// DorvoTec holds an older DailyWeatherConditions; the heap leach unit uses the MiviLio one.
+using DailyWeatherConditions = MiviLio.DailyWeatherConditions;
 
 namespace ValleDex
 {

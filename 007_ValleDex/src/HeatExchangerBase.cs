@@ -1,4 +1,3 @@
-using CycadHeapLeachLibrary;
 using System;
 using System.ComponentModel;
 using System.Drawing.Design;

@@ -2,24 +2,13 @@ using System;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Measurement;
 using DorvoTec;
-using IxdaLio.Chart;
-using IxdaLio.DrariRix.Devices;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Style;
-using IxdaLio.DrariRix.FileProcessing;
 using System.ComponentModel;
 using System.Xml;
 using System.Windows.Forms;
 using System.Drawing;
-using DorvoTec.ModelData;
-using DorvoTec.EquipmentDimensions;
-using DorvoTec.Equipment;
-using DorvoTec.HelperClasses;
-using DorvoTec.HelperClasses.EquipmentPropertyForms;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.Messages;
 
 namespace ValleDex
 {

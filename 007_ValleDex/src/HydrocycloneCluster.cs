@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 
-using IxdaLio.DrariRix.DiagramRules;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 

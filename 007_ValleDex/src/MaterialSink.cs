@@ -10,7 +10,6 @@ using Rendering = IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using System.Xml;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.BehaviorTrees;
 using System.Drawing;
 
 namespace ValleDex

@@ -2,13 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.DataValues;
-using IxdaLio.DrariRix.DataValues.Text;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.IStatusMenu;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.Serialization;
 using DorvoTec;
 

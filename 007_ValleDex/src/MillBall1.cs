@@ -2,7 +2,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Theming;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System.ComponentModel;

@@ -171,7 +171,7 @@ namespace ValleDex
                 (shallowCopy as MillBase).millingModel = this.millingModel;
                 (shallowCopy as MillBase).crusherModel = this.crusherModel;
                 (shallowCopy as MillBase).gradation = (GradationCurves)this.gradation.Clone();
-                (shallowCopy as MillBase).millParameters = (MillParameters)((ValueParameters)this.millParameters).Clone();
+                (shallowCopy as MillBase).millParameters = (MillParameters)this.millParameters.Clone();
                 (shallowCopy as MillBase).millResults = (MillResults)this.millResults.Clone();
             }
         }
@@ -249,7 +249,7 @@ namespace ValleDex
         [MergableProperty(false)]
         [CycadElement]
         
-        [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor)) ]
+        [Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor)) ]
         public string Parameters
         {
             get

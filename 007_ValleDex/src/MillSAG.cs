@@ -1,12 +1,9 @@
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Fill;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Line;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using QCChart2DNet;
 using System;
 using System.ComponentModel;
 using System.Drawing;

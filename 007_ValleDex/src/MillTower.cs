@@ -4,13 +4,10 @@ using System.Drawing;
 using System.Drawing.Printing;
 
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Drawing;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.MassBalance;
 
 using DorvoTec;
 

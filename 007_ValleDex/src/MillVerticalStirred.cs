@@ -3,9 +3,7 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Logging;
 using IxdaLio.Serialization;
-using IxdaLio.Exceptions;
 using System;
 using System.ComponentModel;
 

@@ -9,7 +9,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using ValleDex.Library;
 
 namespace ValleDex
 {

@@ -13,13 +13,10 @@ using System.Collections;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.BehaviorHierarchy;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Measurement;
 
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 
 using DorvoTec;
 
@@ -220,7 +217,7 @@ Description("Parameter Property Editor")]
 System.Xml.Serialization.XmlIgnore,
 HookableAttribute(true),
 System.ComponentModel.MergableProperty(false),
-System.ComponentModel.Editor(typeof(UISeparationEventEditor), typeof(UITypeEditor)),
+System.ComponentModel.Editor(typeof(UISeparatorBaseParameterEventEditor), typeof(UITypeEditor)),
 InvalidateOnChanged(true),
 Description("Separation factors for each component in feed stream")]
         public ArrayList SeparationsList

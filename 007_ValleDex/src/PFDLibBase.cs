@@ -7,9 +7,9 @@ using System.Windows.Forms;
 using System.Xml.Schema;
 
 using IxdaLio;
-using IxdaLio.BrinorioDOM;
-using IxdaLio.BrinorioDOM.Geometry2D;
-using IxdaLio.BrinorioDOM.Measurement;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 
 using DorvoTec;
@@ -389,7 +389,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Text description that is drawn when the unit is drawn as a block.")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public string Text
 		{
 			get {return text;}
@@ -399,7 +399,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Draw the unit as standard, a block, or image.")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public eDrawingSelection DrawingSelection
 		{
 			get {return drawingSelection;}
@@ -418,7 +418,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Draw the unit as a block. Used when the drawing type is a Block Flow Diagram")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public ImageDescriptor Image
 		{
 			get { if (pic != null)
@@ -438,7 +438,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Visibility")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new bool Visible
 		{
 			get {return base.Visible;}
@@ -452,7 +452,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Style")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new Style Style
 		{
 			get {return base.Style;}
@@ -466,7 +466,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Behaviour")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new ElementBehavior Behavior
 		{
 			get {return base.Behavior;}
@@ -480,7 +480,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Set the layer to which this drawing element belongs.")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new ElementLayerCollection Layers
 		{
 			get {return base.Layers;}
@@ -495,7 +495,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Size")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new Size2D Size
 		{
 			get {return base.Size;}
@@ -508,7 +508,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Centre")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new Point2D Centre
 		{
 			get {return this.BoundingRectangle.Center;}
@@ -523,7 +523,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Opacity")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new float Opacity
 		{
 			get {return base.Opacity;}
@@ -539,7 +539,7 @@ namespace ValleDex
 		[Category("Appearance")]
 		[Description("Pinpoint")]
 		[InvalidateOnChanged(true)]
-		[BrinorioElement()]
+		[CycadElement()]
 		public new ElementPinPoint PinPoint
 		{
 			get {return base.PinPoint;}

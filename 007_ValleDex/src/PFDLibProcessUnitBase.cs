@@ -1542,7 +1542,7 @@ namespace ValleDex
             // type just written to the same cell.
             if (this is PFDLibProcessUnitBase)
             {
-                string model = (this as IProcessUnit).EquipmentDescriptionAndType.Model.Model.Replace
+                string model = (this as ILibTagBase).EquipmentDescriptionAndType.Model.Model.Replace
                                 ('\n', ' ');
                 shv.Cells[rows, coloumn].Text = model;
             }

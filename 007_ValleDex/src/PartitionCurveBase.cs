@@ -120,7 +120,7 @@ namespace ValleDex
         [InvalidateOnChanged(true)]
         [MergableProperty(false)]
         [CycadElement]
-        [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+        [Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
 	    public new string Parameters
 	    {
 		    get

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.ComponentModel;
 
-using IxdaLio.Database;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;

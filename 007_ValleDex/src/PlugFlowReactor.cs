@@ -2,17 +2,13 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Xml;
-using Cycad;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Report;
-using IxdaLio.DrariRix.Text;
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 using DorvoTec;
-using ImageProvider;
+using DorneNor.ImageProvider;
 
 namespace ValleDex
 {

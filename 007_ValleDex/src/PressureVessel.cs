@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
-using IxdaLio.BrinorioDOM;
-using IxdaLio.BrinorioDOM.Geometry2D;
-using IxdaLio.BrinorioDOM.Measurement;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using IxdaLio.BrinorioDOM.Library;
+using IxdaLio.DrariRix.Library;
 using static IxdaLio.BrinorioDOM.Rendering;
 
 namespace ValleDex
@@ -14,7 +14,7 @@ namespace ValleDex
     /// <summary>
     /// Provides a model of a pressure vessel.
     /// </summary>
-    [TypeConverter(typeof(BrinorioElementTypeConverter))]
+    [TypeConverter(typeof(CycadElementTypeConverter))]
     [CustomElementType("PressureVessel", "Sam", "Steady State")]
     internal class PressureVessel : TankBase, IProcessUnit, IControllerPointContainer, IDataPointContainer, IDesignPointContainer, IProcessUnitResults, IProcessUnitDynamic
     {
@@ -302,7 +302,7 @@ namespace ValleDex
         /// <summary>
         /// The equipment number or tag.
         /// </summary>
-        [BrinorioElement]
+        [CycadElement]
         [Category("Process Unit")]
         [Description("The equipment number or tag.")]
         new public EquipmentTagAndPositionNew EquipmentTagAndPosition
@@ -436,7 +436,7 @@ namespace ValleDex
         /// <summary>
         /// The position of the outlet ports.
         /// </summary>
-        [BrinorioElement]
+        [CycadElement]
         [Category("Equipment")]
         public eTankPortPosition PortPosition
         {

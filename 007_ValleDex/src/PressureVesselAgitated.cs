@@ -5,7 +5,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Script;
 using DorvoTec;
 
 namespace ValleDex

@@ -1,6 +1,6 @@
 using IxdaLio;
-using IxdaLio.BrinorioDOM;
-using IxdaLio.BrinorioDOM.Geometry2D;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System.ComponentModel;

@@ -5,11 +5,8 @@ using IxdaLio.DrariRix;
 using IxdaLio.Serialization;
 using DorvoTec;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Customization;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.User;
-using IxdaLio.DrariRix.Utility;
 
 namespace ValleDex
 {

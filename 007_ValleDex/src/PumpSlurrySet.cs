@@ -8,11 +8,6 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
 using System.ComponentModel;
 using System.Drawing;
-using IxdaLio.DrariRix.PropertyGridWrappers;
-using DorvoTec.MaterialData;
-using IxdaLio.Design;
-using DorvoTec.EquipmentSizing;
-using DorvoTec.ProcessAlgorithms;
 
 
 

@@ -1,12 +1,10 @@
 using IxdaLio;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Designer;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using DorvoTec.Properties;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -4,17 +4,11 @@ using System.ComponentModel;
 using System.Drawing;
 using DorvoTec;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.ElementLibrary;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.Solution;
 using System.Xml;
-using CycadDOMSolution;
-using DorvoTec.Solution;
-using DorvoTec.Solution.MassBalanceSolution;
-using DorvoTec.PhysicalProperty;
 
 namespace ValleDex
 {

@@ -9,9 +9,7 @@ using CycadDOMLibraryContainers = IxdaLio.DrariRix.Containers;
 using DorvoTec;
 using CycadDebugLibrary = IxdaLio.Debug;
 using IxdaLio.DrariRix.Library;
-using Markup;
 using IxdaLio.Serialization;
-using Reporting;
 
 namespace ValleDex
 {

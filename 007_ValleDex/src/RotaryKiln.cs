@@ -1,5 +1,4 @@
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.CycadException;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;

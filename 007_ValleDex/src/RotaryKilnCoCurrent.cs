@@ -6,7 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using DorvoTec;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Graph;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 

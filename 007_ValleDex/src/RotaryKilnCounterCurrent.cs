@@ -10,7 +10,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using DorvoTec.Properties;
 
 namespace ValleDex
 {

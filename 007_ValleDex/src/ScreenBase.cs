@@ -6,8 +6,6 @@ using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using QCChart2DNet;
-using IxdaLio.DrariRix.Commands;
 
 namespace ValleDex
 {

@@ -3,12 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using IxdaLio.DrariRix;
 using DorvoTec;
-using DorvoTec.MeasurementConversion;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
-using DorvoTec.Loader;
-using IxdaLio.Platform;
 
 namespace ValleDex
 {

@@ -12,7 +12,6 @@ using IxdaLio.Serialization;
 using DorvoTec;
 using static IxdaLio.DrariRix.Rendering;
 using FarPoint.Win.Spread;
-using FarPoint.Win.Spread.Model;
 using System.Collections.Generic;
 
 namespace ValleDex

@@ -9,8 +9,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Plugins;
-using IxdaLio.DrariRix.ModelSchema;
 using DorvoTec;
 
 namespace ValleDex

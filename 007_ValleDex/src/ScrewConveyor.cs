@@ -3,12 +3,10 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Collections;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.ColorManagement;
 
 using DorvoTec;
 using System.Windows.Forms.Design;

@@ -5,7 +5,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using DorvoTec.PipingOld;
 using DorvoTec;
 
 

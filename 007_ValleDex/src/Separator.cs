@@ -160,7 +160,7 @@ namespace ValleDex
         [Hookable( true )]
         [InvalidateOnChanged( true )]
         [MergableProperty( false )]
-        [Editor( typeof( UISeparationEventEditor ), typeof( UITypeEditor ) )]
+        [Editor( typeof( UISeparatorBaseParameterEventEditor ), typeof( UITypeEditor ) )]
         public new ArrayList SeparationsList
         {
             get

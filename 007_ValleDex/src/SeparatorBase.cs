@@ -118,7 +118,7 @@ namespace ValleDex
 		[Hookable(true)]
 		[InvalidateOnChanged(true)]
 		[MergableProperty(false)]
-		[Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+		[Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
 		[CycadElement]
 		public string Parameters
 		{
@@ -137,7 +137,7 @@ namespace ValleDex
 		[Hookable(true)]
 		[InvalidateOnChanged(true)]
 		[MergableProperty(false)]
-		[Editor(typeof(UISeparationEventEditor), typeof(UITypeEditor))]
+		[Editor(typeof(UISeparatorBaseParameterEventEditor), typeof(UITypeEditor))]
 		public string Separations => separations;
 
 		[Browsable(false)]

@@ -3,7 +3,6 @@ using DorvoTec;
 using IxdaLio.DrariRix;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Geometry2D;
-using DorvoTec.Mass_and_Energy_Balance;
 using System.Xml;
 
 using System.ComponentModel;

@@ -2,19 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using IxdaLio.DrariRix;
-using CSLibrary;
-using CSGeometry;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.UIUtilities;
 using IxdaLio.Serialization;
-using SpreadsheetFlowsheet;
-using CycadGLib;
 using System.Diagnostics;
 using DorvoTec;
-using CycadHeapLeachLibrary;
-using CSCharts;
 
 namespace ValleDex
 {

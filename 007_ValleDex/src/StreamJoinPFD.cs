@@ -6,14 +6,13 @@ using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using DorvoTec.Heat_and_Mass_Transfer;
 using System.ComponentModel;
 
 namespace ValleDex
 {
 
     #region StreamJoin
-    [CustomElementType("Stream Join", "Alex", "Steady State", "Common")]
+    [CustomElementType("Stream Join", "Alex", "Steady State")]
     [Description("StreamJoinPFD")]
     [CycadElement("StreamJoinPFD")]
     [TypeConverter(typeof(CycadElementTypeConverter))]

@@ -7,7 +7,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.Tools;
 
 namespace ValleDex
 {

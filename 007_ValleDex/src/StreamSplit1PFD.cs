@@ -4,7 +4,6 @@ using System.Drawing;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Network;
 using IxdaLio.DrariRix.Measurement;
 using DorvoTec;
 using IxdaLio.Serialization;
@@ -20,7 +19,7 @@ namespace ValleDex
     /// Output 1 = input;(1- splitFraction)
     /// Output 2 = input*splitFraction
     /// </summary>
-    [CustomElementType("Stream Split1", "Morgan", "Steady State", "Dynamic", "Common" )]
+    [CustomElementType("Stream Split1", "Morgan", "Steady State")]
     [Description("StreamSplit1PFD")]
     [CycadElement("StreamSplit1PFD")]
     [TypeConverter(typeof(CycadElementTypeConverter))]

@@ -6,13 +6,11 @@ using System.ComponentModel;
 using System.Xml;
 
 using IxdaLio;
-using IxdaLio.Database;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Base;
 
 using DorvoTec;
 

@@ -15,9 +15,9 @@ namespace ValleDex
    /// Tank element that draws both an agitator and a heating coil over the generic tank body, with
    /// heat-transfer points like TankCoils.
    /// </summary>
-   [CustomElementType(Type = "TankAgitatedCoils",
-      ModuleName = "Syterix", 
-      ModuleType = "Steady State")]
+   [CustomElementType("TankAgitatedCoils",
+      "Syterix", 
+      "Steady State")]
   [TypeConverter(typeof(DorvoTec.CycadElementTypeConverter))]
   class TankAgitatedCoils : TankGeneric , IProcessUnitResultsExtended
   {

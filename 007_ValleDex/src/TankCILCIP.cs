@@ -466,14 +466,14 @@ namespace ValleDex
         [Hookable( true ), InvalidateOnChanged( true )]
         [MergableProperty(false)]
         [CycadElement]
-        [Editor( typeof(UISeparationEventEditor),
+        [Editor( typeof(UISeparatorBaseParameterEventEditor),
              typeof( UITypeEditor ) )]
         public string Separations
         {
             get
             {
                 // This is display text only: the screen factors are edited through
-                // UISeparationEventEditor and kept in SeparationsList, and XmlIgnore keeps this
+                // UISeparatorBaseParameterEventEditor and kept in SeparationsList, and XmlIgnore keeps this
                 // text out of XML serialization.
                 return "Carbon screen";
             }

@@ -15,9 +15,9 @@ namespace ValleDex
    /// Tank element that draws a heating coil inside the generic tank body and adds heat-transfer
    /// inlet and outlet connection points placed around the coil.
    /// </summary>
-   [CustomElementType(Type = "TankCoils",
-      ModuleName = "Syterix", 
-      ModuleType = "Steady State")]
+   [CustomElementType("TankCoils",
+      "Syterix", 
+      "Steady State")]
   [TypeConverter(typeof(DorvoTec.CycadElementTypeConverter))]
   class TankCoils : TankGeneric , IProcessUnitResultsExtended
   {

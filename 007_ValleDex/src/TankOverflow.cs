@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Xml.Serialization;
-using IxdaLio.Extension;
 using IxdaLio.Serialization;
 
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.LogicalLibrary;
 using IxdaLio.DrariRix.Measurement;
 
 using DorvoTec;

@@ -12,11 +12,7 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.HeatTransfer;
-using IxdaLio.DrariRix.MaterialBalance;
-using IxdaLio.DrariRix.Component;
 using DorvoTec;
-using CycadProcessHeapLeach.ProcessHeapLeach;
 
 namespace ValleDex
 {

@@ -4,9 +4,7 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.Drawing.Design;
 
-using IxdaLio.Prefiltering;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Units;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Design;
 

@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 
 using DorvoTec;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Serializers;
 using IxdaLio.DrariRix.Design;
 
 namespace ValleDex

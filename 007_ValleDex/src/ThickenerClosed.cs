@@ -2,10 +2,8 @@ using System;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using System.ComponentModel;
-using IxdaLio.DrariRix.Algorithms;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Imaging;
 using IxdaLio.DrariRix.Library;
 using DorvoTec;
 

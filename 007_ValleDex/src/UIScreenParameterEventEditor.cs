@@ -91,7 +91,7 @@ namespace  ValleDex
        
             // Any type from this assembly can locate the embedded bitmap, which is reloaded and
             // drawn across the full bounds on each paint.
-            Type resType = typeof(UIMineralProcessParameterEventEditor); //Any type from the same assembly as resource
+            Type resType = typeof(UIPartitionCurveParameterPropertyEventEditor); //Any type from the same assembly as resource
          
             img = new Bitmap(resType, "Resources.Images.Parameters.bmp");
             Rectangle r = new Rectangle();

@@ -61,7 +61,7 @@ namespace ValleDex
 					((ISeparator)instance).SeparationsList = separationsForm3.SeparationsList;
 				}
 			}
-			else if (instance is Hydrocyclone && ((Hydrocyclone)instance).CycloneModel == eHydrocycloneModel.Phase)
+			else if (instance is HydrocycloneBase && ((HydrocycloneBase)instance).CycloneModel == eHydrocycloneModel.Phase)
 			{
 				PhaseSeparationForm phaseSeparationForm = new PhaseSeparationForm(instance);
 				phaseSeparationForm.ShowDialog();

@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using DorvoTec;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.ArchiverCommon.FileUtils;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 

@@ -4,7 +4,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.UnitConversion;
 using IxdaLio.Serialization;
 using System.ComponentModel;
 using DorvoTec;

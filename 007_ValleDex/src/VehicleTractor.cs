@@ -6,7 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Shapes;
 using IxdaLio.Serialization;
 
 using DorvoTec;

@@ -1,13 +1,10 @@
 using System;
 
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Geometry1D;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.MTSAdapters;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
-using ValleDex.DOM;
 
 namespace ValleDex {
 	[CustomElementType("VenturiScrubber", "Dana", "Steady State")]

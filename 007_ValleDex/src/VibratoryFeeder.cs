@@ -3,7 +3,6 @@ using System.Linq;
 using System.ComponentModel;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Designer;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
