@@ -7,7 +7,7 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
 using IxdaLio.DrariRix.Library;
-using static IxdaLio.BrinorioDOM.Rendering;
+using static IxdaLio.DrariRix.Rendering;
 
 namespace ValleDex
 {

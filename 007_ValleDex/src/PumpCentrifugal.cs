@@ -8,7 +8,8 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
 
-namespace ValleDex;
+namespace ValleDex
+{
 
 /// <summary>
 /// The class for a centrifugal pump process unit.
@@ -234,4 +235,5 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
             }
         }
     }
+}
 }

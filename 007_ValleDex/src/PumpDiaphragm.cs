@@ -7,7 +7,8 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
 
-namespace ValleDex;
+namespace ValleDex
+{
 
 /// <summary>
 /// The class for a diaphragm pump process unit.
@@ -266,4 +267,5 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
             }
         }
     }
+}
 }

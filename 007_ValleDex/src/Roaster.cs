@@ -2,12 +2,9 @@ using System;
 using System.ComponentModel;
 using CycadDOMLibrary = IxdaLio.DrariRix;
 using CycadDOMGeometryLibrary = IxdaLio.DrariRix.Geometry2D;
-using CycadDOMLibraryMaterialChar = IxdaLio.DrariRix.MaterialCharacterization;
 using CycadDOMMeasurementLibrary = IxdaLio.DrariRix.Measurement;
 using CycadDOMLibraryRendering = IxdaLio.DrariRix.Rendering;
-using CycadDOMLibraryContainers = IxdaLio.DrariRix.Containers;
 using DorvoTec;
-using CycadDebugLibrary = IxdaLio.Debug;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 

@@ -10,6 +10,7 @@ namespace ValleDex
     using System.Xml.Serialization;
     using FarPoint.Win.Spread;
     using IxdaLio.DrariRix;
+    using IxdaLio.DrariRix.Library;
     using IxdaLio.DrariRix.Geometry2D;
     using IxdaLio.DrariRix.Measurement;
     using IxdaLio.Serialization;
@@ -114,7 +115,7 @@ namespace ValleDex
             Rendering.DrawRectangle( engine, circle );
         }
 
-        [Category( CategoryName.Calculation )]
+        [Category( "Calculation" )]
         [Description( "The type of model to be used." )]
         [CycadElement]
         public new eSeparationModel Model
@@ -135,7 +136,7 @@ namespace ValleDex
         }
 
         [XmlIgnore]
-        [Category( CategoryName.Calculation )]
+        [Category( "Calculation" )]
         [Description( "Parameter Property Editor" )]
         [Hookable( true )]
         [InvalidateOnChanged( true )]
@@ -155,7 +156,7 @@ namespace ValleDex
         }
 
         [XmlIgnore]
-        [Category( CategoryName.Calculation )]
+        [Category( "Calculation" )]
         [Description( "Separation factors for each component in feed stream" )]
         [Hookable( true )]
         [InvalidateOnChanged( true )]

@@ -8,6 +8,7 @@ namespace ValleDex
     using System.Xml.Serialization;
     using FarPoint.Win.Spread;
     using IxdaLio.DrariRix;
+    using IxdaLio.DrariRix.Library;
     using IxdaLio.DrariRix.Geometry2D;
     using IxdaLio.DrariRix.Measurement;
     using IxdaLio.Serialization;

@@ -20,7 +20,7 @@ using DorvoTec;
 namespace ValleDex
 {
 	[
-	CustomElementType("Stream Split2","Robin","Steady State","Dynamic","Common"),
+	CustomElementType("Stream Split2","Robin","Steady State"),
 	Description("StreamSplit2PFD"),
 	CycadElement("StreamSplit2PFD"),
 	TypeConverter(typeof(CycadElementTypeConverter))

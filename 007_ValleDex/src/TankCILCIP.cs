@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 using IxdaLio;
 using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;

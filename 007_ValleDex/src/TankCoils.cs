@@ -7,7 +7,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using static IxdaLio.DrariRix.TextBox;
 
 namespace ValleDex
 {

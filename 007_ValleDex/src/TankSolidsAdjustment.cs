@@ -668,7 +668,7 @@ namespace ValleDex
 
         [XmlIgnore]
         [Category("Calculation")]
-        [Editor(typeof(DorneNor.UIProfileEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor(typeof(UIProfileEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [Description("Profiles Property Editor")]
         [Hookable(true)]
         [InvalidateOnChanged(true)]

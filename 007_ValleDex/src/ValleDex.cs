@@ -7,7 +7,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using System.ComponentModel;
 using DorvoTec;
-using CycadProcessHeapLeachLibrary = CycadHeapLeachLibrary;
 
 namespace ValleDex
 {

@@ -4,10 +4,10 @@ using System.ComponentModel;
 namespace DorvoTec
 {
     /// <summary>
-    ///  Class implements a custom attribute used to identify process element properties that the
-    ///  property grid shows through the CycadElementTypeConverter.
+    ///  Class implements a custom attribute used to identify process element properties (classes and
+    ///  properties, with an optional category) that the property grid shows through the
+    ///  CycadElementTypeConverter.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
     public class CycadElementAttribute : Attribute
     {
         /// <summary>
