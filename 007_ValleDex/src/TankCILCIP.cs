@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 using IxdaLio;
 using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
@@ -466,14 +467,14 @@ namespace ValleDex
         [Hookable( true ), InvalidateOnChanged( true )]
         [MergableProperty(false)]
         [CycadElement]
-        [Editor( typeof(UISeparationEventEditor),
+        [Editor( typeof(UISeparatorBaseParameterEventEditor),
              typeof( UITypeEditor ) )]
         public string Separations
         {
             get
             {
                 // This is display text only: the screen factors are edited through
-                // UISeparationEventEditor and kept in SeparationsList, and XmlIgnore keeps this
+                // UISeparatorBaseParameterEventEditor and kept in SeparationsList, and XmlIgnore keeps this
                 // text out of XML serialization.
                 return "Carbon screen";
             }
