@@ -12,7 +12,6 @@ using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Math;
 using IxdaLio.Serialization;
 using System.Drawing.Design;
 

@@ -8,11 +8,9 @@ using System.Xml;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Sketches;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Design;
-using IxdaLio.DrariRix.Validation;
 using System.Drawing.Design;
 
 namespace DorvoTec

@@ -16,7 +16,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using IxdaLio.DrariRix.AssistantWindows.Annotating;
 using MiviLio;
 
 namespace DorvoTec
