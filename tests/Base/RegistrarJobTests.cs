@@ -22,6 +22,7 @@ namespace ScientificComputing.Tests.Base
         public string RegistryFolder { get; set; }
     }
 
+    [Collection("Registry")]
     public class RegistrarJobTests
     {
         [Fact]
