@@ -240,7 +240,7 @@ namespace IxdaLio.DrariRix
 				using (queue)
 				{
 					queue.Enqueue(operation);
-					BoundingRectangle = BoundingRectangle.Transform(queue);
+					BoundingRectangle = BoundingRectangle.Transform(queue).Bounds;
 				}
 			}
 		}

@@ -269,10 +269,9 @@ namespace IxdaLio.DrariRix
 
 			// Go through the list and serialize the items.
 			foreach (ConnectionPoint connectionPoint in InnerList)
-				// A connection point that is used by one of the connections or marked as necessary
-				// to restore any set of glue points is serialized as required, otherwise it is
-				// serialized only if it is needed.
-				archive.WriteObject(connectionPoint, connectionPoint.ConnectionsCount > 0 || connectionPoint.UsedInGlueData ? SerializationMethod.Required : SerializationMethod.Needed);
+				// Connection points are serialized by reference, so the plug points and glue data
+				// that use them restore the same objects.
+				archive.WriteObject(connectionPoint, SerializationMethod.Reference);
 			
 			SerializeExtraData(archive);
 		}

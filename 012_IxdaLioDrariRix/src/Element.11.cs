@@ -248,7 +248,7 @@ namespace IxdaLio.DrariRix
 
 			archive.Write(Count);
 			foreach (PlugPoint plugPoint in InnerList)
-				archive.WriteObject(plugPoint, (plugPoint.ConnectedTo != null || plugPoint.UsedInGlueData ? SerializationMethod.Inline : SerializationMethod.Skip));
+				archive.WriteObject(plugPoint, SerializationMethod.Inline);
 
 			// The count is written before the items and the extra data after, matching the read
 			// order in Deserialize.

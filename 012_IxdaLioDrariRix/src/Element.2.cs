@@ -615,7 +615,7 @@ namespace IxdaLio.DrariRix
         {
             Scale scaleSafeX = new Scale((double)scaleX, 1.0);
             Scale scaleSafeY = new Scale((double)scaleY, 1.0);
-            Scale noScale = Scale.NoScale;
+            Scale noScale = IxdaLio.DrariRix.Scale.NoScale;
             // A factor equal to Scale.NoScale leaves that axis unchanged, so the single-axis
             // permission of the other axis applies, and scaling both axes needs the size
             // permission. These checks apply even when BypassScaleCheck is set.

@@ -536,7 +536,7 @@ namespace IxdaLio.DrariRix
 			base.DeserializeObjectInfo(archive);
 			// Fields are read in exactly the order they were written. Every version test below
 			// must match the writer, or all later reads are misaligned.
-			int version = archive.ReadVersion(new byte[]{1, 0, 0, 9});
+			int version = archive.ReadVersion(1, 0, 0, 9);
 			container = archive.ReadObject() as IElementContainer;
 			if(version >= DottedVersion.BuildVersion(1, 0, 0, 7))
 			{
@@ -753,7 +753,7 @@ namespace IxdaLio.DrariRix
 
 			// Element points are drawn only on interactive devices, never on the overview, printer
 			// or image output.
-			if(Application != null && Application.ShowElementAttributes != ElementAttributeStates.States.None && (string.Compare(engine.DeviceName, "Overview", true) != 0) && (string.Compare(engine.DeviceName, "Printer", true) != 0) && (string.Compare(engine.DeviceName, "Image", true) != 0))
+			if(Application != null && Application.ShowElementAttributes != ShowElementAttributes.None && (string.Compare(engine.DeviceName, "Overview", true) != 0) && (string.Compare(engine.DeviceName, "Printer", true) != 0) && (string.Compare(engine.DeviceName, "Image", true) != 0))
 			{
 				DrawPoints(engine);
 			}

@@ -97,7 +97,7 @@ namespace IxdaLio.DrariRix
 
 						// Rotation points are measured individually unless the shape is fixed with
 						// a centred, unoffset pin point.
-						if (this.ShapeType != ShapeType.Fixed || (this.PinPoint.PositionType != ElementPointPositionType.MiddleCenter ||
+						if (this.ShapeType != ElementShapeType.Fixed || (this.PinPoint.PositionType != ElementPointPositionType.MiddleCenter ||
 							!this.PinPoint.Offset.IsEmpty))
 						{
 							foreach (RotationPoint p in this.RotationPoints)
@@ -328,7 +328,7 @@ namespace IxdaLio.DrariRix
 				// the outline weight converted to container units, so that it gets redrawn.
 				if (renderArea.IsEmpty)
 				{
-					MeasurementUnit weight = this.FrameOutlineProperties.Weight.Weight;
+					MeasurementUnit weight = Element.FrameOutlineProperties.Weight.Weight;
 					Size2D size = new Size2D(weight, weight);
 					size = CoordinateConverter.PageToContainer(this, size);
 					renderArea.Inflate(size);
@@ -605,11 +605,11 @@ namespace IxdaLio.DrariRix
 				// Only dash size is taken into account because custom line caps are perfomed in world coordinates
 				using (Pen averagePen = new Pen(Color.Black, (float)MeasurementUnit.ConvertValue(outlineWeight, penUnitType)))				
 				{
-					if (Style.OutlineProperties.StartCap.Style != LineCapStyle.None)
+					if (Style.OutlineProperties.StartCap.Style != LineCapStyle.Flat)
 						averagePen.CustomStartCap = Style.OutlineProperties.StartCap.GetCustomLineCap(
 							pageZoomLevel, outlineWeight);
 	
-					if (Style.OutlineProperties.EndCap.Style != LineCapStyle.None)
+					if (Style.OutlineProperties.EndCap.Style != LineCapStyle.Flat)
 						averagePen.CustomEndCap = Style.OutlineProperties.EndCap.GetCustomLineCap(
 							pageZoomLevel, outlineWeight);
 
@@ -627,7 +627,7 @@ namespace IxdaLio.DrariRix
 							tsA.Dispose();
 					}
 
-					if (Style.OutlineProperties.StartCap.Style != LineCapStyle.None)
+					if (Style.OutlineProperties.StartCap.Style != LineCapStyle.Flat)
 					{
 						SizeF lineCapSize = Style.OutlineProperties.StartCap.CalculateRelativeSize(pageZoomLevel, outlineWeight);
 						double comparisonSize = Math.Max(lineCapSize.Width, lineCapSize.Height);
@@ -640,7 +640,7 @@ namespace IxdaLio.DrariRix
 						renderArea.Union(staRange);
 					}
 
-					if (Style.OutlineProperties.EndCap.Style != LineCapStyle.None)
+					if (Style.OutlineProperties.EndCap.Style != LineCapStyle.Flat)
 					{
 						SizeF lineCapSize = Style.OutlineProperties.EndCap.CalculateRelativeSize(pageZoomLevel, outlineWeight);
 						double comparisonSize = Math.Max(lineCapSize.Width, lineCapSize.Height);

@@ -648,10 +648,10 @@ namespace IxdaLio.DrariRix
 			this.propagatingConnectivityEvent = true;
 
 			Element targetElement;
-			// Outgoing flow follows Target plug points to the next element, and incoming flow
-			// follows Source plug points. Plain elements at the end of the chain receive the
+			// Outgoing flow follows End plug points to the next element, and incoming flow
+			// follows Start plug points. Plain elements at the end of the chain receive the
 			// event, while connectors forward it further.
-			PlugPointType plugPointType = (connectionFlow == ConnectionFlow.Outgoing) ? PlugPointType.Target : PlugPointType.Source;
+			PlugPointType plugPointType = (connectionFlow == ConnectionFlow.Outgoing) ? PlugPointType.End : PlugPointType.Start;
 			foreach (PlugPoint plugPoint in this.PlugPoints)
 			{
 				if (plugPoint.Type == plugPointType && plugPoint.ConnectedTo != null && plugPoint.ConnectedTo.Owner != null)
@@ -682,8 +682,8 @@ namespace IxdaLio.DrariRix
 			}
 
 			// The roles are reversed for connectors plugged into this one's connection points. On
-			// those, a Source plug means the connector continues the outgoing flow.
-			plugPointType = (connectionFlow == ConnectionFlow.Outgoing) ? PlugPointType.Source : PlugPointType.Target;
+			// those, a Start plug means the connector continues the outgoing flow.
+			plugPointType = (connectionFlow == ConnectionFlow.Outgoing) ? PlugPointType.Start : PlugPointType.End;
 			foreach (ConnectionPoint cp in this.ConnectionPoints)
 			{
 				if (cp.ConnectionsCount != 0)
@@ -760,8 +760,8 @@ namespace IxdaLio.DrariRix
 		[Description("Raises the ContextMenuFilter event for all element context menus.")]
 		static private void RaiseContextMenuFilter(Element menuOwner, IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, ContextMenu menu)
 		{
-			if (ContextMenuFilter != null)
-				ContextMenuFilter(menuOwner, new ContextMenuFilterArgs(menuOwner.DiagramHostInstanceId, activeObjects, context, interactiveLogicalLocation, menu));
+			if (contextMenuFilter != null)
+				contextMenuFilter(menuOwner, new ContextMenuFilterArgs(menuOwner.DiagramHostInstanceId, activeObjects, context, interactiveLogicalLocation, menu));
 		}
 
 		protected internal void RaiseDisconnectedEvent(Element connectedElement, ConnectionPoint changedConnectionPoint, PlugPoint changedPlugPoint, PlugPoint affectedPlugPoint)

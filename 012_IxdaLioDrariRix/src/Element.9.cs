@@ -297,7 +297,7 @@ namespace IxdaLio.DrariRix
 				// The data part is rewritten only when marked dirty or when the storage forces
 				// serialization. Any old "Data" file is removed first, and the dirty flag is
 				// cleared only after SerializeData returns.
-				if((DirtyParts & DiagramPartFlag.Data) == DiagramPartFlag.Data || 
+				if((DirtyParts & 2) == 2 || 
 					archive.Context.SerializationStorage.ForceSerialization)
 				{
 					if(archive.Context.ObjectInfoFile.Parent.ContainsFile("Data"))
@@ -310,7 +310,7 @@ namespace IxdaLio.DrariRix
 
 					StructuredSerializationArchive dataArchive = new StructuredSerializationArchive(stream.Stream, archive.Context);
 					SerializeData(dataArchive);
-					DirtyParts &= ~DiagramPartFlag.Data;
+					DirtyParts &= ~2;
 				}
 			}
 			finally
@@ -381,7 +381,7 @@ namespace IxdaLio.DrariRix
 			archive.Write(pinPointNeedsSerialization);
 			
 			if(pinPointNeedsSerialization)
-				archive.WriteObject(pinPoint, SerializationMethod.OmitHash);
+				archive.WriteObject(pinPoint, SerializationMethod.Inline);
 			
 			archive.Write(connectionPointsNeedSerialization);
 			if(connectionPointsNeedSerialization)

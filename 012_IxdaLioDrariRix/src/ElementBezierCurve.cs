@@ -533,7 +533,7 @@ namespace IxdaLio.DrariRix
 				(e.Button == System.Windows.Forms.MouseButtons.Left || e.Button == System.Windows.Forms.MouseButtons.Right ) )
 			{
 				// .. adjust the Visible property of the control points.
-				if( ((PlugPoint) elementPoint).Type == BezierCurveSectionIndex.One )
+				if( ((PlugPoint) elementPoint).Type == PlugPointType.Start )
 				{
 					// Visibility is only turned on here, never off; the menu items toggle it both
 					// ways.

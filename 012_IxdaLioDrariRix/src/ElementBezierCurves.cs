@@ -1553,7 +1553,7 @@ namespace IxdaLio.DrariRix
 
 					// Dispose an old curve
 					if (tempPolygon != null)
-						this.DisposableObjects.AddDisposableObject(
+						DisposableObjects.AddDisposableObject(
 							this.ProxyOwner == null ? this.Root : this,
 							tempPolygon, false);
 

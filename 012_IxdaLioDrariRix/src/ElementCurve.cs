@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using IxdaLio.Serialization;
 
 using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Actions;
 
 using ComponentModel = System.ComponentModel;

@@ -473,11 +473,11 @@ namespace IxdaLio.DrariRix
 
 				/// Convert to offset amount to inner element coordinates.
 				offset = (Point2D) CoordinateConverter.PageToContainer(this.element, (Size2D) offset) ;
-				offset = this.element.GetInvertedVector(offset) as Point2D ;
+				offset = this.element.GetInvertedVector(offset) ;
 				for (ElementContainer container = this.element.Container as ElementContainer; 
 					container != null; 
 					container = container.Container as ElementContainer)
-					offset = container.GetInvertedVector(offset) as Point2D ;
+					offset = container.GetInvertedVector(offset) ;
 
 				/// Convert to offset amount to page coordinates.
 				offset = (Point2D) CoordinateConverter.ContainerToPage(this.element, (Size2D) offset) ;

@@ -426,7 +426,7 @@ namespace IxdaLio.DrariRix {
 						// The old image is not disposed here. It is registered with
 						// DisposableObjects, owned by Root when there is no proxy owner and
 						// otherwise by this element.
-						this.DisposableObjects.AddDisposableObject(this.ProxyOwner == null ? Root : this, this.image, false);
+						DisposableObjects.AddDisposableObject(this.ProxyOwner == null ? Root : this, this.image, false);
 					}
 					this.image = value;
 					this.NeedUpdateInternalGeometry = true;
@@ -457,7 +457,7 @@ namespace IxdaLio.DrariRix {
 					if(this.internalGeometry != null) {
 						// The previous geometry is handed to DisposableObjects rather than
 						// disposed immediately.
-						this.DisposableObjects.AddDisposableObject(this.ProxyOwner == null ? Root : this, this.internalGeometry, false);
+						DisposableObjects.AddDisposableObject(this.ProxyOwner == null ? Root : this, this.internalGeometry, false);
 					}
 					this.internalGeometry = new Picture(this.Image, this.InternalRenderRectangle, this.Opacity);
 				}

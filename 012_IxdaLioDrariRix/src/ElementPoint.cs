@@ -611,7 +611,7 @@ namespace IxdaLio.DrariRix {
 
             // The stored id is kept only when copying. Any other load gets a fresh id, so two
             // loads of the same archive never share an ObjectId.
-            if (archive.Context.SerializationMethod == IxdaLio.Serialization.SerializationMethod.Copy)
+            if (archive.Context.SerializationMethod == IxdaLio.Serialization.SerializationMethod.Inline)
             {
                 objectId = archive.ReadGuid();
             }
@@ -1079,7 +1079,7 @@ namespace IxdaLio.DrariRix {
             // rarely-modified flag with its block.
             archive.WriteVersion(1, 0, 0, 2);
 
-            if (archive.Context.SerializationMethod == IxdaLio.Serialization.SerializationMethod.Copy)
+            if (archive.Context.SerializationMethod == IxdaLio.Serialization.SerializationMethod.Inline)
                 archive.Write(objectId);
 
             archive.WriteObject(owner);

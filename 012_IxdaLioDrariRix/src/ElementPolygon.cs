@@ -116,7 +116,7 @@ namespace IxdaLio.DrariRix
 					{
 						// The old polygon is handed to the disposable list rather than disposed
 						// immediately, owned by the root unless the element has a proxy owner.
-						this.DisposableObjects.AddDisposableObject( this.ProxyOwner == null? this.Root : (Element)this, oldPolygon, false );
+						DisposableObjects.AddDisposableObject( this.ProxyOwner == null? this.Root : (Element)this, oldPolygon, false );
 					}
 					// A new polygon invalidates any geometry saved for scaling.
 					this.SavedGeometryForScaling = null;

@@ -380,7 +380,7 @@ namespace IxdaLio.DrariRix
 
 			// Read custom data
 			//
-			DottedVersion dataVersion = archive.ReadVersion((byte)1, (byte)0, (byte)0, (byte)1);
+			int dataVersion = archive.ReadVersion((byte)1, (byte)0, (byte)0, (byte)1);
 			if(dataVersion < DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
 				rectangle = (Rectangle2D)archive.ReadObject();

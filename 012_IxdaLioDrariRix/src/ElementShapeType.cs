@@ -30,6 +30,10 @@ namespace IxdaLio.DrariRix
 		/// <summary>
 		/// A stencil shape.
 		/// </summary>
-		Stencil
+		Stencil,
+		/// <summary>
+		/// A two-dimensional element whose shape stays as it is: it is moved and rotated, not resized.
+		/// </summary>
+		Fixed
 	}
 }

@@ -198,7 +198,7 @@ namespace IxdaLio.DrariRix
 			Element element = null;
 			if (this.Owner is PrimitiveElement || this.Owner is Custom1DElement  || this.Owner is Custom2DElement)
 			{ element = this.Owner.Clone () as Element; }
-			else if (this.Owner is ElementContainer && this.Owner.Behavior.ResizeChildren != ResizeChildrenMode.None ||
+			else if (this.Owner is ElementContainer && this.Owner.Behavior.ResizeChildren != ResizeChildren.NoChange ||
 				this.Owner.GetGeometry (false).Length > 7)
 			{ element = this.Owner.FrameRectangle.ToElement (); }
 			else
@@ -804,7 +804,7 @@ namespace IxdaLio.DrariRix
 		{ get { ElementCapabilities plugElementPropertiesProtection = (this.Type == PlugPointType.Start ? ElementCapabilities.MovePlugStart : ElementCapabilities.MovePlugEnd);
 			// Editing is disabled when the owner lacks the move capability for this end, or when
 			// its behaviour protects that end.
-			Protection protection = this.Type == PlugPointType.Start ? Protection.CapabilityMoveStart : Protection.CapabilityMoveEnd;
+			Protection protection = this.Type == PlugPointType.Start ? Protection.StartPoint : Protection.EndPoint;
 
 			if (!this.Owner.CheckCapabilities (plugElementPropertiesProtection, false))
 			{ return false; }

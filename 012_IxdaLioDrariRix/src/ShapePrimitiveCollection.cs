@@ -95,7 +95,7 @@ namespace IxdaLio.DrariRix
 		protected override void DeserializeExtraData(StructuredDeserializationArchive archive)
 		{
 			base.DeserializeExtraData(archive);
-			archive.ReadVersion(1);
+			archive.ReadVersion(1, 0, 0, 0);
 			this.owner = archive.ReadObject() as Shape;
 		}
 
@@ -103,7 +103,7 @@ namespace IxdaLio.DrariRix
 		protected override void SerializeExtraData(StructuredSerializationArchive archive)
 		{
 			base.SerializeExtraData(archive);
-			archive.WriteVersion(1);
+			archive.WriteVersion(1, 0, 0, 0);
 			archive.WriteObject(this.owner);
 		}
 

@@ -23,6 +23,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.boundingRectangle = Rectangle2D.Empty;
 		}
 
+		/// <summary>
+		/// A new empty arc.
+		/// </summary>
+		public static Arc Empty
+		{
+			get { return new Arc(); }
+		}
+
 		[Description("Constructor.")]
 		private Arc(StructuredDeserializationArchive archive)
 		{
@@ -89,16 +97,53 @@ namespace IxdaLio.DrariRix.Geometry2D
 			}
 		}
 
+		/// <summary>
+		/// The point where the arc starts; setting it moves the start along the ellipse to the
+		/// angle of the given point, the end stays.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D StartPoint
 		{
 			get { return CalculatePoint(new Angle(this.startAngle, AngleUnitType.Degree), this.boundingRectangle, GetUnitType()); }
+			set
+			{
+				float end = this.startAngle + this.sweepAngle;
+				float start = (float)CalculateAngle(value, this.boundingRectangle).Degree;
+				RaisePropertyChangingEvent("StartAngle");
+				this.startAngle = start;
+				this.sweepAngle = SweepBetween(start, end, this.sweepAngle);
+				RaisePropertyChangedEvent("StartAngle");
+			}
 		}
 
+		/// <summary>
+		/// The point where the arc ends; setting it moves the end along the ellipse to the angle
+		/// of the given point, the start stays.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D EndPoint
 		{
 			get { return CalculatePoint(new Angle(this.startAngle + this.sweepAngle, AngleUnitType.Degree), this.boundingRectangle, GetUnitType()); }
+			set
+			{
+				float end = (float)CalculateAngle(value, this.boundingRectangle).Degree;
+				RaisePropertyChangingEvent("SweepAngle");
+				this.sweepAngle = SweepBetween(this.startAngle, end, this.sweepAngle);
+				RaisePropertyChangedEvent("SweepAngle");
+			}
+		}
+
+		/// <summary>
+		/// The sweep from start to end that turns the same way as the old sweep, within one turn.
+		/// </summary>
+		private static float SweepBetween(float start, float end, float oldSweep)
+		{
+			double sweep = (end - start) % 360.0;
+			if (oldSweep >= 0 && sweep <= 0)
+				sweep += 360.0;
+			else if (oldSweep < 0 && sweep >= 0)
+				sweep -= 360.0;
+			return (float)sweep;
 		}
 
 		[Browsable(false)]

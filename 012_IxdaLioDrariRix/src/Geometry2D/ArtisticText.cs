@@ -104,6 +104,26 @@ namespace IxdaLio.DrariRix.Geometry2D
 			return rect is Rectangle2D ? new ArtisticText(Text, this.font, (Rectangle2D)rect) : rect;
 		}
 
+		/// <summary>
+		/// Moves the text by the offset.
+		/// </summary>
+		public void Offset(Point2D offset)
+		{
+			Rectangle2D rect = BoundingRectangle;
+			rect.Offset(offset);
+			BoundingRectangle = rect;
+		}
+
+		/// <summary>
+		/// Scales the rectangle of the text about the origin.
+		/// </summary>
+		public void Scale(float scaleX, float scaleY, Point2D origin)
+		{
+			Rectangle2D rect = BoundingRectangle;
+			rect.Scale(scaleX, scaleY, origin);
+			BoundingRectangle = rect;
+		}
+
 		public Path ToPath()
 		{
 			return GenericGeometry2D.ConvertToPath(this, true);

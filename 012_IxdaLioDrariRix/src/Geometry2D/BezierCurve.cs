@@ -26,6 +26,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.controlPoint2 = Point2D.Empty;
 		}
 
+		/// <summary>
+		/// A new empty Bezier curve.
+		/// </summary>
+		public static BezierCurve Empty
+		{
+			get { return new BezierCurve(); }
+		}
+
 		[Description("Constructor.")]
 		private BezierCurve(StructuredDeserializationArchive archive)
 		{

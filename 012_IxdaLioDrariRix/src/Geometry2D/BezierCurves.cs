@@ -297,6 +297,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.controlPoints = new BezierCurvesControlPointCollection();
 		}
 
+		/// <summary>
+		/// A new empty chain of Bezier curves.
+		/// </summary>
+		public static BezierCurves Empty
+		{
+			get { return new BezierCurves(); }
+		}
+
 		[Description("Constructor.")]
 		private BezierCurves(StructuredDeserializationArchive archive) : this()
 		{
@@ -354,16 +362,32 @@ namespace IxdaLio.DrariRix.Geometry2D
 			get { return false; }
 		}
 
+		/// <summary>
+		/// The first shared point; setting it moves it with its control point.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D StartPoint
 		{
 			get { return IsEmpty ? Point2D.Empty : this.sharedPoints[0].Location; }
+			set
+			{
+				if (!IsEmpty)
+					this.sharedPoints[0].Location = value;
+			}
 		}
 
+		/// <summary>
+		/// The last shared point; setting it moves it with its control point.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D EndPoint
 		{
 			get { return IsEmpty ? Point2D.Empty : this.sharedPoints[this.sharedPoints.Count - 1].Location; }
+			set
+			{
+				if (!IsEmpty)
+					this.sharedPoints[this.sharedPoints.Count - 1].Location = value;
+			}
 		}
 
 		private void AddShared(int index, BezierCurvesSharedPoint point)
@@ -519,6 +543,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 				points[3 + 3 * i] = this.sharedPoints[i + 1].Location;
 			}
 			return points;
+		}
+
+		/// <summary>
+		/// Copies the points in GDI+ Bezier order (start, then control 1, control 2 and end of
+		/// each curve) to the array, starting at the array index.
+		/// </summary>
+		public void CopyTo(Point2D[] array, int index)
+		{
+			ToPointArray().CopyTo(array, index);
 		}
 
 		private BezierCurves FromPointArray(Point2D[] points)

@@ -35,6 +35,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.tension = tension;
 		}
 
+		/// <summary>
+		/// Constructor; the curve runs through the points of the array from the index on.
+		/// </summary>
+		public CardinalCurve(Point2D[] array, int index, float tension) : base(array, index, 2)
+		{
+			this.tension = tension;
+		}
+
 		[Description("Constructor.")]
 		private CardinalCurve(StructuredDeserializationArchive archive) : base(archive)
 		{
@@ -66,16 +74,24 @@ namespace IxdaLio.DrariRix.Geometry2D
 			get { return Count < 2; }
 		}
 
+		/// <summary>
+		/// The first point; setting it with no points adds it.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D StartPoint
 		{
 			get { return Count == 0 ? Point2D.Empty : this[0]; }
+			set { this[0] = value; }
 		}
 
+		/// <summary>
+		/// The last point; setting it with no points adds it.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D EndPoint
 		{
 			get { return Count == 0 ? Point2D.Empty : this[Count - 1]; }
+			set { this[Count == 0 ? 0 : Count - 1] = value; }
 		}
 
 		[Browsable(false), Recordable(false)]

@@ -24,6 +24,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.controlPoint = Point2D.Empty;
 		}
 
+		/// <summary>
+		/// A new empty circular arc.
+		/// </summary>
+		public static CircularArc Empty
+		{
+			get { return new CircularArc(); }
+		}
+
 		[Description("Constructor.")]
 		private CircularArc(StructuredDeserializationArchive archive)
 		{

@@ -66,16 +66,24 @@ namespace IxdaLio.DrariRix.Geometry2D
 			get { return Count < 3; }
 		}
 
+		/// <summary>
+		/// The first point; setting it with no points adds it.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D StartPoint
 		{
 			get { return Count == 0 ? Point2D.Empty : this[0]; }
+			set { this[0] = value; }
 		}
 
+		/// <summary>
+		/// The last point; setting it with no points adds it.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D EndPoint
 		{
 			get { return Count == 0 ? Point2D.Empty : this[Count - 1]; }
+			set { this[Count == 0 ? 0 : Count - 1] = value; }
 		}
 
 		[Browsable(false), Recordable(false)]

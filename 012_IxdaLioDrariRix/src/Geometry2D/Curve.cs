@@ -24,6 +24,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.controlPoint = Point2D.Empty;
 		}
 
+		/// <summary>
+		/// A new empty curve.
+		/// </summary>
+		public static Curve Empty
+		{
+			get { return new Curve(); }
+		}
+
 		[Description("Constructor.")]
 		private Curve(StructuredDeserializationArchive archive)
 		{

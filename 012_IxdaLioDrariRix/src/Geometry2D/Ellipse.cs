@@ -19,6 +19,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.boundingRectangle = Rectangle2D.Empty;
 		}
 
+		/// <summary>
+		/// A new empty ellipse.
+		/// </summary>
+		public static Ellipse Empty
+		{
+			get { return new Ellipse(); }
+		}
+
 		[Description("Constructor.")]
 		private Ellipse(StructuredDeserializationArchive archive)
 		{

@@ -56,6 +56,31 @@ namespace IxdaLio.DrariRix.Geometry2D
 		void CopyFrom(IGeometryPrimitive primitive);
 
 		/// <summary>
+		/// Moves the primitive by the offset.
+		/// </summary>
+		void Offset(Point2D offset);
+
+		/// <summary>
+		/// Scales the primitive about the origin.
+		/// </summary>
+		void Scale(float scaleX, float scaleY, Point2D origin);
+
+		/// <summary>
+		/// Gets the unit type of the primitive's coordinates.
+		/// </summary>
+		MeasurementUnitType GetUnitType();
+
+		/// <summary>
+		/// Gets the unit type of the primitive's coordinates and whether they mix unit types.
+		/// </summary>
+		MeasurementUnitType GetUnitType(out bool mixed);
+
+		/// <summary>
+		/// Converts every coordinate to unitType.
+		/// </summary>
+		void SetUnitType(MeasurementUnitType unitType);
+
+		/// <summary>
 		/// Returns the primitive transformed by the queue.
 		/// </summary>
 		IGeometryPrimitive Transform(TransformOperationQueue transforms);

@@ -203,6 +203,26 @@ namespace IxdaLio.DrariRix.Geometry2D
 			return WithRectangle(BoundingRectangle.Invert(transforms));
 		}
 
+		/// <summary>
+		/// Moves the text by the offset.
+		/// </summary>
+		public void Offset(Point2D offset)
+		{
+			Rectangle2D rect = BoundingRectangle;
+			rect.Offset(offset);
+			BoundingRectangle = rect;
+		}
+
+		/// <summary>
+		/// Scales the rectangle of the text about the origin.
+		/// </summary>
+		public void Scale(float scaleX, float scaleY, Point2D origin)
+		{
+			Rectangle2D rect = BoundingRectangle;
+			rect.Scale(scaleX, scaleY, origin);
+			BoundingRectangle = rect;
+		}
+
 		public Path ToPath()
 		{
 			return GenericGeometry2D.ConvertToPath(this, true);

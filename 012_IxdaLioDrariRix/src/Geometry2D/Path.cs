@@ -69,16 +69,39 @@ namespace IxdaLio.DrariRix.Geometry2D
 			get { return this.path.PointCount == 0; }
 		}
 
+		/// <summary>
+		/// The first point of the figures; setting it moves that point.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D StartPoint
 		{
 			get { return IsEmpty ? Point2D.Empty : new Point2D(this.path.PathPoints[0], this.unitType); }
+			set { MovePoint(0, value); }
 		}
 
+		/// <summary>
+		/// The last point of the figures; setting it moves that point.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D EndPoint
 		{
 			get { return IsEmpty ? Point2D.Empty : new Point2D(this.path.PathPoints[this.path.PointCount - 1], this.unitType); }
+			set { MovePoint(this.path.PointCount - 1, value); }
+		}
+
+		private void MovePoint(int index, Point2D location)
+		{
+			if (IsEmpty)
+				return;
+
+			PointF[] points = this.path.PathPoints;
+			byte[] types = this.path.PathTypes;
+			points[index] = location.ToPointF(this.unitType);
+			RaisePropertyChangingEvent("Path");
+			FillMode fillMode = this.path.FillMode;
+			this.path.Dispose();
+			this.path = new GraphicsPath(points, types, fillMode);
+			RaisePropertyChangedEvent("Path");
 		}
 
 		/// <summary>

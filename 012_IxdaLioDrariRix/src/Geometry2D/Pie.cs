@@ -23,6 +23,14 @@ namespace IxdaLio.DrariRix.Geometry2D
 			this.boundingRectangle = Rectangle2D.Empty;
 		}
 
+		/// <summary>
+		/// A new empty pie.
+		/// </summary>
+		public static Pie Empty
+		{
+			get { return new Pie(); }
+		}
+
 		[Description("Constructor.")]
 		private Pie(StructuredDeserializationArchive archive)
 		{

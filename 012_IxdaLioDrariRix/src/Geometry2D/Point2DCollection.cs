@@ -23,6 +23,11 @@ namespace IxdaLio.DrariRix.Geometry2D
 		private int minimumCount;
 
 		/// <summary>
+		/// Nesting count of DelayCollectionChangedEvent; events are held while it is above zero.
+		/// </summary>
+		private int delayCollectionChangedCount;
+
+		/// <summary>
 		/// Raised before points are added, removed, replaced or cleared.
 		/// </summary>
 		public event CollectionChangeEventHandler CollectionChanging;
@@ -103,6 +108,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
+		/// The fewest points an editor of the collection must leave.
+		/// </summary>
+		[Browsable(false)]
+		public int MinNumberOfPointsInEditor
+		{
+			get { return this.minimumCount; }
+		}
+
+		/// <summary>
 		/// Gets or sets the point at the given index. Setting the index just past the last
 		/// point appends the value.
 		/// </summary>
@@ -124,6 +138,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 		public int Add(Point2D point)
 		{
 			return List.Add(point);
+		}
+
+		/// <summary>
+		/// Appends the points of the collection.
+		/// </summary>
+		public void AddRange(Point2DCollection points)
+		{
+			foreach (Point2D point in points.InnerList)
+				List.Add(point);
 		}
 
 		/// <summary>
@@ -225,6 +248,41 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
+		/// Transforms every point through the queue, in place.
+		/// </summary>
+		public void Transform(TransformOperationQueue transforms)
+		{
+			if (transforms == null)
+				throw new ArgumentNullException("transforms");
+
+			if (Count == 0)
+				return;
+
+			Point2D[] points = ToArray();
+			transforms.TransformPoints(points);
+			RaiseCollectionChanging(CollectionChangeAction.Refresh, null);
+			for (int i = 0; i < points.Length; i++)
+				InnerList[i] = points[i];
+			RaiseCollectionChanged(CollectionChangeAction.Refresh, null);
+		}
+
+		/// <summary>
+		/// Holds (delay true) or resumes (delay false) the change events; calls nest. With
+		/// raiseEvent one Refresh pair is raised around the outermost delay, as the only notice
+		/// of the changes made meanwhile.
+		/// </summary>
+		public void DelayCollectionChangedEvent(bool delay, bool raiseEvent)
+		{
+			if (delay && this.delayCollectionChangedCount == 0 && raiseEvent)
+				RaiseCollectionChanging(CollectionChangeAction.Refresh, null);
+
+			this.delayCollectionChangedCount += delay ? 1 : -1;
+
+			if (!delay && this.delayCollectionChangedCount == 0 && raiseEvent)
+				RaiseCollectionChanged(CollectionChangeAction.Refresh, null);
+		}
+
+		/// <summary>
 		/// Scales every point about the coordinate origin.
 		/// </summary>
 		public void Scale(float scaleX, float scaleY)
@@ -299,13 +357,13 @@ namespace IxdaLio.DrariRix.Geometry2D
 
 		private void RaiseCollectionChanging(CollectionChangeAction action, object element)
 		{
-			if (!this.deserializing && CollectionChanging != null)
+			if (!this.deserializing && this.delayCollectionChangedCount == 0 && CollectionChanging != null)
 				CollectionChanging(this, new CollectionChangeEventArgs(action, element));
 		}
 
 		private void RaiseCollectionChanged(CollectionChangeAction action, object element)
 		{
-			if (!this.deserializing && CollectionChanged != null)
+			if (!this.deserializing && this.delayCollectionChangedCount == 0 && CollectionChanged != null)
 				CollectionChanged(this, new CollectionChangeEventArgs(action, element));
 		}
 

@@ -33,6 +33,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <summary>
 		/// Constructor; both coordinates are absolute.
 		/// </summary>
+		public Point2DExtended(IMeasurementUnit x, IMeasurementUnit y)
+		{
+			this.x = new MeasurementUnitExtended (x);
+			this.y = new MeasurementUnitExtended (y);
+		}
+
+		/// <summary>
+		/// Constructor; both coordinates are absolute.
+		/// </summary>
 		public Point2DExtended(Point2D point)
 		{
 			this.x = new MeasurementUnitExtended (point.X);

@@ -1,6 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
+using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -16,28 +15,28 @@ namespace IxdaLio.DrariRix.Geometry2D
 	/// </summary>
 	public class Polyspline : GeometryPrimitiveBase, IGeometry1DPrimitive, ICloneable
 	{
-		private List<IGeometry1DPrimitive> elements;
+		private PolysplineElementCollection elements;
 		private bool closed;
 		private PolysplinePointCollection points;
 
 		public Polyspline()
 		{
-			this.elements = new List<IGeometry1DPrimitive>();
+			this.elements = new PolysplineElementCollection();
 		}
 
 		[Description("Constructor.")]
 		private Polyspline(StructuredDeserializationArchive archive)
 		{
-			this.elements = new List<IGeometry1DPrimitive>();
+			this.elements = new PolysplineElementCollection();
 		}
 
 		/// <summary>
 		/// The elements of the figure, in drawing order.
 		/// </summary>
 		[Browsable(false)]
-		public ReadOnlyCollection<IGeometry1DPrimitive> Elements
+		public PolysplineElementCollection Elements
 		{
-			get { return this.elements.AsReadOnly(); }
+			get { return this.elements; }
 		}
 
 		/// <summary>
@@ -70,16 +69,33 @@ namespace IxdaLio.DrariRix.Geometry2D
 			get { return this.elements.Count == 0; }
 		}
 
+		/// <summary>
+		/// The start of the first element; setting it moves that point.
+		/// </summary>
 		[Browsable(false)]
 		public Point2D StartPoint
 		{
 			get { return IsEmpty ? Point2D.Empty : this.elements[0].StartPoint; }
+			set
+			{
+				if (!IsEmpty)
+					Points[0] = value;
+			}
 		}
 
+		/// <summary>
+		/// The end of the last element; setting it moves that point (the start too, when the
+		/// figure is closed).
+		/// </summary>
 		[Browsable(false)]
 		public Point2D EndPoint
 		{
 			get { return IsEmpty ? Point2D.Empty : this.elements[this.elements.Count - 1].EndPoint; }
+			set
+			{
+				if (!IsEmpty)
+					Points[this.closed ? 0 : Points.Count - 1] = value;
+			}
 		}
 
 		/// <summary>
@@ -106,9 +122,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 			if (element == null)
 				throw new ArgumentNullException("element");
 
-			RaisePropertyChangingEvent("Elements");
 			this.elements.Insert(index, element);
-			RaisePropertyChangedEvent("Elements");
 		}
 
 		/// <summary>
@@ -116,9 +130,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public void RemoveAt(int index)
 		{
-			RaisePropertyChangingEvent("Elements");
 			this.elements.RemoveAt(index);
-			RaisePropertyChangedEvent("Elements");
 		}
 
 		/// <summary>
@@ -126,10 +138,8 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public void RemoveAll()
 		{
-			RaisePropertyChangingEvent("Elements");
 			this.elements.Clear();
-			this.closed = false;
-			RaisePropertyChangedEvent("Elements");
+			OpenFigure();
 		}
 
 		/// <summary>
@@ -191,7 +201,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		{
 			Polyspline copy = new Polyspline();
 			foreach (IGeometry1DPrimitive element in this.elements)
-				copy.elements.Add((IGeometry1DPrimitive)element.Clone());
+				copy.elements.AddSilently((IGeometry1DPrimitive)element.Clone());
 			copy.closed = this.closed;
 			return copy;
 		}
@@ -222,7 +232,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 				IGeometryPrimitive transformed = invert ? element.Invert(transforms) : element.Transform(transforms);
 				if (transformed == null)
 					return null;
-				result.elements.Add((IGeometry1DPrimitive)transformed);
+				result.elements.AddSilently((IGeometry1DPrimitive)transformed);
 			}
 			result.closed = this.closed;
 			return result;
@@ -260,7 +270,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		{
 			Polyspline reversed = new Polyspline();
 			for (int i = this.elements.Count - 1; i >= 0; i--)
-				reversed.elements.Add(this.elements[i].ReverseStartAndEndPoints());
+				reversed.elements.AddSilently(this.elements[i].ReverseStartAndEndPoints());
 			reversed.closed = this.closed;
 			return reversed;
 		}
@@ -300,6 +310,19 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
+		/// Returns the figure with every curve replaced by lines, in unitType.
+		/// </summary>
+		public Polyspline Flatten(MeasurementUnitType unitType)
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				AddToGraphicsPath(path, unitType, true);
+				path.Flatten();
+				return FromGraphicsPath(path, unitType);
+			}
+		}
+
+		/// <summary>
 		/// Builds a polyspline of lines and Bezier curves from the figures of a GraphicsPath
 		/// whose coordinates are in unitType.
 		/// </summary>
@@ -318,12 +341,12 @@ namespace IxdaLio.DrariRix.Geometry2D
 				Point2D current = new Point2D(points[i], unitType);
 				if (type == (int)PathPointType.Line)
 				{
-					polyspline.elements.Add(new Line(previous, current));
+					polyspline.elements.AddSilently(new Line(previous, current));
 				}
 				else if (type == (int)PathPointType.Bezier3 && i + 2 < points.Length)
 				{
 					Point2D end = new Point2D(points[i + 2], unitType);
-					polyspline.elements.Add(new BezierCurve(previous, end, current, new Point2D(points[i + 1], unitType)));
+					polyspline.elements.AddSilently(new BezierCurve(previous, end, current, new Point2D(points[i + 1], unitType)));
 					i += 2;
 					current = end;
 				}
@@ -350,9 +373,98 @@ namespace IxdaLio.DrariRix.Geometry2D
 			archive.ReadVersion(1, 0, 0, 0);
 			this.closed = archive.ReadBoolean();
 			int count = archive.ReadInt32();
-			this.elements.Clear();
 			for (int i = 0; i < count; i++)
-				this.elements.Add((IGeometry1DPrimitive)archive.ReadObject());
+				this.elements.AddSilently((IGeometry1DPrimitive)archive.ReadObject());
+		}
+	}
+
+	/// <summary>
+	/// The elements of a polyspline, in drawing order, with change events.
+	/// </summary>
+	public class PolysplineElementCollection : CollectionBase
+	{
+		public event CollectionChangeEventHandler CollectionChanging;
+		public event CollectionChangeEventHandler CollectionChanged;
+
+		public IGeometry1DPrimitive this[int index]
+		{
+			get { return (IGeometry1DPrimitive)InnerList[index]; }
+		}
+
+		public bool Contains(IGeometry1DPrimitive element)
+		{
+			return InnerList.Contains(element);
+		}
+
+		public int IndexOf(IGeometry1DPrimitive element)
+		{
+			return InnerList.IndexOf(element);
+		}
+
+		internal void Add(IGeometry1DPrimitive element)
+		{
+			List.Add(element);
+		}
+
+		internal void Insert(int index, IGeometry1DPrimitive element)
+		{
+			List.Insert(index, element);
+		}
+
+		/// <summary>
+		/// Adds an element without change events, while a polyspline is being built.
+		/// </summary>
+		internal void AddSilently(IGeometry1DPrimitive element)
+		{
+			InnerList.Add(element);
+		}
+
+		internal void RaiseChanging(CollectionChangeAction action, object element)
+		{
+			if (CollectionChanging != null)
+				CollectionChanging(this, new CollectionChangeEventArgs(action, element));
+		}
+
+		internal void RaiseChanged(CollectionChangeAction action, object element)
+		{
+			if (CollectionChanged != null)
+				CollectionChanged(this, new CollectionChangeEventArgs(action, element));
+		}
+
+		protected override void OnInsert(int index, object value)
+		{
+			RaiseChanging(CollectionChangeAction.Add, value);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			RaiseChanged(CollectionChangeAction.Add, value);
+		}
+
+		protected override void OnRemove(int index, object value)
+		{
+			RaiseChanging(CollectionChangeAction.Remove, value);
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			RaiseChanged(CollectionChangeAction.Remove, value);
+		}
+
+		protected override void OnClear()
+		{
+			RaiseChanging(CollectionChangeAction.Refresh, null);
+		}
+
+		protected override void OnClearComplete()
+		{
+			RaiseChanged(CollectionChangeAction.Refresh, null);
+		}
+
+		protected override void OnValidate(object value)
+		{
+			if (!(value is IGeometry1DPrimitive))
+				throw new ArgumentException("Only one-dimensional primitives can be elements of a polyspline", "value");
 		}
 	}
 }

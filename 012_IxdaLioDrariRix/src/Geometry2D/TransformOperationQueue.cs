@@ -758,6 +758,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
+		/// Applies the current composite matrix to the given size as a vector.
+		/// </summary>
+		/// <param name="size">Vector to transform.</param>
+		public Point2D TransformVector(Size2D size)
+		{
+			return TransformVector((Point2D)size);
+		}
+
+		/// <summary>
 		/// Applies the current composite matrix to an array of vectors.
 		/// </summary>
 		/// <param name="points">Array of vectors to transform.</param>
