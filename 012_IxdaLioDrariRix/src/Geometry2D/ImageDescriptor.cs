@@ -14,6 +14,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		[Description("The deserializing flag for deserialization.")]
 		private bool deserializing;
 		private Image image;
+		private byte[] source;
 
 		[Description("The PropertyChanged event, raised after the image has been changed.")]
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -24,6 +25,16 @@ namespace IxdaLio.DrariRix.Geometry2D
 		public ImageDescriptor(Image image)
 		{
 			this.image = image;
+		}
+
+		/// <summary>
+		/// Constructor; the image is read from the bytes of an image file, which are kept as its source.
+		/// </summary>
+		public ImageDescriptor(byte[] source)
+		{
+			this.source = source;
+			if (source != null && source.Length > 0)
+				this.image = Image.FromStream(new System.IO.MemoryStream(source));
 		}
 
 		[Description("Constructor.")]
@@ -45,10 +56,20 @@ namespace IxdaLio.DrariRix.Geometry2D
 					if (!this.deserializing && PropertyChanging != null)
 						PropertyChanging(this, new PropertyChangedEventArgs("Image"));
 					this.image = value;
+					this.source = null;
 					if (!this.deserializing && PropertyChanged != null)
 						PropertyChanged(this, new PropertyChangedEventArgs("Image"));
 				}
 			}
+		}
+
+		/// <summary>
+		/// The bytes of the image file the image was read from; null for an image given as such.
+		/// </summary>
+		[Browsable(false)]
+		public byte[] Source
+		{
+			get { return this.source; }
 		}
 
 		/// <summary>
@@ -74,6 +95,8 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public object Clone()
 		{
+			if (this.source != null)
+				return new ImageDescriptor((byte[])this.source.Clone());
 			return new ImageDescriptor(this.image == null ? null : (Image)this.image.Clone());
 		}
 

@@ -94,6 +94,17 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
+		/// Converts the four margins to the unit type.
+		/// </summary>
+		public void SetUnitType (MeasurementUnitType unitType)
+		{
+			this.left = new MeasurementUnit (MeasurementUnit.ConvertValue (this.left, unitType), unitType);
+			this.top = new MeasurementUnit (MeasurementUnit.ConvertValue (this.top, unitType), unitType);
+			this.right = new MeasurementUnit (MeasurementUnit.ConvertValue (this.right, unitType), unitType);
+			this.bottom = new MeasurementUnit (MeasurementUnit.ConvertValue (this.bottom, unitType), unitType);
+		}
+
+		/// <summary>
 		/// Returns a copy of the margins.
 		/// </summary>
 		public object Clone()

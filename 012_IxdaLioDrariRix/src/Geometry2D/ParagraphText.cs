@@ -15,15 +15,15 @@ namespace IxdaLio.DrariRix.Geometry2D
 	public class ParagraphText : TextBlock, IGeometry2DPrimitive, ICloneable, IDisposable
 	{
 		private Font font;
-		private Scale fontScale;
+		private IxdaLio.DrariRix.Scale fontScale;
 		private StringFormat format;
 
 		public ParagraphText(string text, Rectangle2D boundingRect)
-			: this(text, null, Scale.NoScale, null, boundingRect)
+			: this(text, null, IxdaLio.DrariRix.Scale.NoScale, null, boundingRect)
 		{
 		}
 
-		public ParagraphText(string text, Font font, Scale fontScale, StringFormat format, Rectangle2D boundingRect)
+		public ParagraphText(string text, Font font, IxdaLio.DrariRix.Scale fontScale, StringFormat format, Rectangle2D boundingRect)
 			: base(text, boundingRect)
 		{
 			this.font = font;
@@ -34,7 +34,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		[Description("Constructor.")]
 		private ParagraphText(StructuredDeserializationArchive archive) : base(archive)
 		{
-			this.fontScale = Scale.NoScale;
+			this.fontScale = IxdaLio.DrariRix.Scale.NoScale;
 		}
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// The drawing scale of the page the text is on.
 		/// </summary>
 		[Description("The drawing scale of the page the text is on.")]
-		public Scale FontScale
+		public IxdaLio.DrariRix.Scale FontScale
 		{
 			get { return this.fontScale; }
 			set
@@ -109,7 +109,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 				if (this.font == null || string.IsNullOrEmpty(Text) || rect.IsEmpty)
 					return rect;
 
-				Scale scale = this.fontScale ?? Scale.NoScale;
+				IxdaLio.DrariRix.Scale scale = this.fontScale ?? IxdaLio.DrariRix.Scale.NoScale;
 				// The text is measured on paper (points), the rectangle is scaled to paper first.
 				Rectangle2D paperRect = scale.OriginalToScaled(rect);
 				float width = (float)MeasurementUnit.ConvertValue(paperRect.Width, MeasurementUnitType.Point);
@@ -262,7 +262,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 			base.Deserialize(archive);
 			archive.ReadVersion(1, 0, 0, 0);
 			this.font = archive.ReadBoolean() ? archive.ReadFont() : null;
-			this.fontScale = (archive.ReadObject() as Scale) ?? Scale.NoScale;
+			this.fontScale = (archive.ReadObject() as IxdaLio.DrariRix.Scale) ?? IxdaLio.DrariRix.Scale.NoScale;
 		}
 	}
 }

@@ -502,6 +502,8 @@ namespace IxdaLio.DrariRix.Measurement
 					return "doc";
 				case MeasurementUnitType.Twip:
 					return "twp";
+				case MeasurementUnitType.Pixel:
+					return "px";
 			}
 			
 			throw new NotSupportedException("Support for specified measurement unit type is not yet implemented");
@@ -583,7 +585,8 @@ namespace IxdaLio.DrariRix.Measurement
 			
 			// Metric targets are derived from millimeters. Imperial and typographic targets are
 			// derived from inches, at 12 in per ft, 63360 in per mile, 6 pica, 72 points, 75
-			// display units, 300 document units and 1440 twips per inch.
+			// display units, 300 document units, 1440 twips and the primary device DPI in pixels
+			// per inch.
 			switch(unitTypeConvertTo)
 			{
 				case MeasurementUnitType.Millimeter:
@@ -621,6 +624,9 @@ namespace IxdaLio.DrariRix.Measurement
 					
 				case MeasurementUnitType.Twip:
 					return (double)(double)((decimal)(double)unit.Inch*(decimal)1440);
+
+				case MeasurementUnitType.Pixel:
+					return unit.Inch*UnitPixel.PrimaryOutputDeviceDpiX;
 			}
 			
 			throw new NotImplementedException(string.Format("Support for specified MeasurementUnitType.{0} is not implemented yet", unitTypeConvertTo.ToString()));
@@ -678,6 +684,9 @@ namespace IxdaLio.DrariRix.Measurement
 					
 				case MeasurementUnitType.Twip:
 					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)1440);
+
+				case MeasurementUnitType.Pixel:
+					return ConvertValueToInch(unitValue, unitTypeConvertFrom)*UnitPixel.PrimaryOutputDeviceDpiX;
 			}
 			
 			throw new NotImplementedException(string.Format("Support for specified MeasurementUnitType.{0} is not implemented yet", unitTypeConvertTo.ToString()));
@@ -733,6 +742,9 @@ namespace IxdaLio.DrariRix.Measurement
 					
 				case MeasurementUnitType.Twip:
 					return (double)(double)((decimal)(double)(unitValue*25.4d)/(decimal)1440);
+
+				case MeasurementUnitType.Pixel:
+					return unitValue*25.4d/UnitPixel.PrimaryOutputDeviceDpiX;
 			}
 			
 			throw new NotImplementedException(string.Format("Support for specified MeasurementUnitType.{0} is not implemented yet", unitTypeConvertFrom.ToString()));
@@ -785,6 +797,9 @@ namespace IxdaLio.DrariRix.Measurement
 					
 				case MeasurementUnitType.Twip:
 					return (double)(double)((decimal)(double)unitValue/1440);
+
+				case MeasurementUnitType.Pixel:
+					return unitValue/UnitPixel.PrimaryOutputDeviceDpiX;
 			}
 			
 			throw new NotImplementedException(string.Format("Support for specified MeasurementUnitType.{0} is not implemented yet", unitTypeConvertFrom.ToString()));

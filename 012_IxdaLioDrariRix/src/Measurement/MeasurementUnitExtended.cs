@@ -236,7 +236,7 @@ namespace IxdaLio.DrariRix.Measurement
         /// <param name="unit"><see cref="MeasurementUnit" /> holding the absolute value to assign to the extended object.</param>
         /// <returns><see cref="MeasurementUnitExtended" /> object set to the value of the unit object.</returns>
         public static explicit operator MeasurementUnitExtended(MeasurementUnit unit) {
-            if (unit == null) throw new ArgumentNullException("unit");
+            if ((object)unit == null) throw new ArgumentNullException("unit");
             return new MeasurementUnitExtended(unit);
         }
 

@@ -17,5 +17,9 @@ namespace IxdaLio.DrariRix.Measurement
         Display = 9,
         Document = 10,
         Twip = 11,
+        /// <summary>
+        /// A pixel of the primary output device (UnitPixel.PrimaryOutputDeviceDpiX per inch).
+        /// </summary>
+        Pixel = 12,
     }
 }
