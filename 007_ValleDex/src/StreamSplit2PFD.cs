@@ -12,7 +12,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.WinForms;
 
 using IxdaLio.Serialization;
 
@@ -21,7 +20,7 @@ using DorvoTec;
 namespace ValleDex
 {
 	[
-	CustomElementType("Stream Split2","Robin","Steady State","Dynamic","Common"),
+	CustomElementType("Stream Split2","Robin","Steady State"),
 	Description("StreamSplit2PFD"),
 	CycadElement("StreamSplit2PFD"),
 	TypeConverter(typeof(CycadElementTypeConverter))

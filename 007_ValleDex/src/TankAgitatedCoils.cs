@@ -7,7 +7,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using static IxdaLio.DrariRix.TextBox;
 
 namespace ValleDex
 {
@@ -15,9 +14,9 @@ namespace ValleDex
    /// Tank element that draws both an agitator and a heating coil over the generic tank body, with
    /// heat-transfer points like TankCoils.
    /// </summary>
-   [CustomElementType(Type = "TankAgitatedCoils",
-      ModuleName = "Syterix", 
-      ModuleType = "Steady State")]
+   [CustomElementType("TankAgitatedCoils",
+      "Syterix", 
+      "Steady State")]
   [TypeConverter(typeof(DorvoTec.CycadElementTypeConverter))]
   class TankAgitatedCoils : TankGeneric , IProcessUnitResultsExtended
   {

@@ -4,11 +4,9 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.UnitConversion;
 using IxdaLio.Serialization;
 using System.ComponentModel;
 using DorvoTec;
-using CycadProcessHeapLeachLibrary = CycadHeapLeachLibrary;
 
 namespace ValleDex
 {

@@ -5,11 +5,10 @@ using System.ComponentModel;
 using System.Drawing.Design;
 
 using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Design;
 using IxdaLio.DrariRix.Generator;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.Serialization;
-using IxdaLio.Utility.Testing;
-using IxdaLio.Utility.TraceSingleton;
 using IxdaLio.ToolboxCore;
 
 namespace IxdaLio.DrariRix
