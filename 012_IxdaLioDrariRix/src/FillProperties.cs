@@ -35,16 +35,7 @@ namespace IxdaLio.DrariRix
 		/// <summary>
 		/// The FillProperties object does not fill areas.
 		/// </summary>
-		None,
-
-		// Other names for the fill types above, used by the renderer and element libraries.
-		NoFill = None,
-		SolidFill = Solid,
-		GradientFill = Gradient,
-		Linear = Gradient,
-		LinearGradient = Gradient,
-		HatchedFill = Hatch,
-		TextureFill = Image
+		None
 	}
 	
 	/// <summary>
