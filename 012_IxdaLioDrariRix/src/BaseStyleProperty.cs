@@ -12,7 +12,7 @@ namespace IxdaLio.DrariRix
 /// Base class for the style properties.
 /// </summary>
 [DefaultEvent("ValueChanged")]
-public abstract class BaseStyleProperty : IStyleProperty, IDisposable
+public abstract class BaseStyleProperty : IStyleProperty, IDisposable, IInlineSerialization
 {
 	protected BaseStyleProperty()
 	{
