@@ -404,7 +404,7 @@ namespace IxdaLio.DesktopHost.Tools {
 					// Determine the desired snap points.
 					SnappingOptions snapPoints = SnappingOptions.All;
 					if (elementPoint is ControlPoint) {
-						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ControlPoint];
+						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ControlPoints];
 					} else if (elementPoint is ElementPinPoint) {
 						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ElementPinPoint];
 					} else if (elementPoint is PlugPoint) {

@@ -458,12 +458,12 @@ namespace IxdaLio.DesktopHost.Tools {
 								}
 							} else {
 								this.snappingPoints.Add(new SnappingPoint(this.rectSelectionBounds.Location,
-									this.Viewer.Page.SnappingPoints[SnappingPointType.LowerLeftBounds], true));
+									this.Viewer.Page.SnappingPoints[SnappingPointType.FrameTopLeft], true));
 								this.snappingPoints.Add(new SnappingPoint(this.rectSelectionBounds.Center,
-									this.Viewer.Page.SnappingPoints[SnappingPointType.Center], true));
+									this.Viewer.Page.SnappingPoints[SnappingPointType.FrameCenter], true));
 								this.snappingPoints.Add(new SnappingPoint(new Point2D(
 									this.rectSelectionBounds.Right, this.rectSelectionBounds.Bottom),
-									this.Viewer.Page.SnappingPoints[SnappingPointType.UpperRightBounds], true));
+									this.Viewer.Page.SnappingPoints[SnappingPointType.FrameBottomRight], true));
 							}
 							// Always offer the snapping of the element pin point
 							Point2D pinLocation = CoordinateConverter.ContainerToPage(element, element.PinPoint.Location);
@@ -484,12 +484,12 @@ namespace IxdaLio.DesktopHost.Tools {
 						} else {
 							// For multiple elements, just offer the snapping of this head and tail of the selection region
 							this.snappingPoints.Add(new SnappingPoint(this.rectSelectionBounds.Location,
-								this.Viewer.Page.SnappingPoints[SnappingPointType.LowerLeftBounds], true));
+								this.Viewer.Page.SnappingPoints[SnappingPointType.FrameTopLeft], true));
 							this.snappingPoints.Add(new SnappingPoint(this.rectSelectionBounds.Center,
-								this.Viewer.Page.SnappingPoints[SnappingPointType.Center], true));
+								this.Viewer.Page.SnappingPoints[SnappingPointType.FrameCenter], true));
 							this.snappingPoints.Add(new SnappingPoint(new Point2D(
 								this.rectSelectionBounds.Right, this.rectSelectionBounds.Bottom),
-								this.Viewer.Page.SnappingPoints[SnappingPointType.UpperRightBounds], true));
+								this.Viewer.Page.SnappingPoints[SnappingPointType.FrameBottomRight], true));
 						}
 					}
 				}
