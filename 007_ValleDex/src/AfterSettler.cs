@@ -27,7 +27,7 @@ namespace ValleDex
 		{
 			// The default footprint is 1.5 m wide and 1.0 m high. The connection point offsets
 			// below scale from these values.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meters), new MeasurementUnit(1.0, MeasurementUnitType.Meters));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>Constructor.</summary>
@@ -198,8 +198,8 @@ namespace ValleDex
 			Point2D attachmentOffset = default(Point2D);
 			MeasurementUnit width = BoundingRectangle.Width;
 			MeasurementUnit height = BoundingRectangle.Height;
-			attachmentOffset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meters);
-			attachmentOffset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meters);
+			attachmentOffset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+			attachmentOffset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
 
 			if (input1 != null)

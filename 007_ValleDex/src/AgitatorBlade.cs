@@ -21,8 +21,8 @@ namespace ValleDex
         public AgitatorBlade()
         {
 
-            this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meters),
-                               new MeasurementUnit(0.5, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+                               new MeasurementUnit(0.5, MeasurementUnitType.Meter));
 
         }
 
@@ -250,14 +250,14 @@ namespace ValleDex
                     {
 
                         // The offset is passed as zero to keep the same call shape as DrawBlade.
-                        DrawFlatBlade(engine, new MeasurementUnit(0, MeasurementUnitType.Meters));
+                        DrawFlatBlade(engine, new MeasurementUnit(0, MeasurementUnitType.Meter));
 
                         break;
                     }
                 case eAgitatorType.Pitch_Blade_Turbine:
                     {
 
-                        DrawPitchBlade(engine, new MeasurementUnit(0, MeasurementUnitType.Meters));
+                        DrawPitchBlade(engine, new MeasurementUnit(0, MeasurementUnitType.Meter));
 
                         break;
                     }
@@ -650,9 +650,9 @@ namespace ValleDex
             // The drive size is fixed in meters and does not scale with the element. The housing
             // is 6 spacings wide, which is 0.18 m, and 6.5 spacings tall, which is 0.195 m,
             // measured from the top edge.
-            MeasurementUnit spacingWidth = new MeasurementUnit(0.03, MeasurementUnitType.Meters);
+            MeasurementUnit spacingWidth = new MeasurementUnit(0.03, MeasurementUnitType.Meter);
 
-            MeasurementUnit spacingHeight = new MeasurementUnit(0.03, MeasurementUnitType.Meters);
+            MeasurementUnit spacingHeight = new MeasurementUnit(0.03, MeasurementUnitType.Meter);
 
             MeasurementUnit motorTopPt = centerTopPt.Y;
 

@@ -226,7 +226,7 @@ namespace ValleDex
 
             // A percentage size is converted back to millimetres so the symbol keeps absolute
             // dimensions.
-            if ( Size.GetUnitType() == MeasurementUnitType.Percent )
+            if ( Size.GetUnitType() == MeasurementUnitType.Meter )
                 Size.SetUnitType( MeasurementUnitType.Millimeter );
         }
 

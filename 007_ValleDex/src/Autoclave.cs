@@ -23,8 +23,8 @@ namespace ValleDex
 
         public Autoclave()
         {
-            Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Length),
-                new MeasurementUnit(1.25, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.25, MeasurementUnitType.Meter));
 
             // This creates one agitator to match the default count; the deserializing constructor
             // skips this and fills the list from the archive.
@@ -220,9 +220,9 @@ namespace ValleDex
 
             for (int agitatorCounter = 0; agitatorCounter < numberAgitators; agitatorCounter++)
             {
-                MeasurementUnit xValue = new MeasurementUnit(0, MeasurementUnitType.Length);
-                MeasurementUnit totalWidth = new MeasurementUnit(0, MeasurementUnitType.Length);
-                MeasurementUnit yValue = new MeasurementUnit(0, MeasurementUnitType.Length);
+                MeasurementUnit xValue = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                MeasurementUnit totalWidth = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                MeasurementUnit yValue = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
                 totalWidth = BoundingRectangle.Width - (approxRadius / 3);
                 // Agitators are centred in equal slots across the straight section between the
@@ -264,8 +264,8 @@ namespace ValleDex
             // the default size objectHeight is 1.
             double objectHeight = BoundingRectangle.Height.Value / 1.25;
 
-            agitator.Size = new Size2D(new MeasurementUnit(objectHeight * 0.5, MeasurementUnitType.Length),
-                new MeasurementUnit(objectHeight * 1.25, MeasurementUnitType.Length));
+            agitator.Size = new Size2D(new MeasurementUnit(objectHeight * 0.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(objectHeight * 1.25, MeasurementUnitType.Meter));
 
             agitator.Angle = Angle;
 
@@ -277,7 +277,7 @@ namespace ValleDex
                 // changing the shared Style. That style is set back below once the agitator has
                 // been drawn.
                 Style.CopyValue(lineStyle);
-                lineStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.LineWeight));
+                lineStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Meter));
                 engine.Graphics.SetStyle(lineStyle);
                 agitator.Render(engine);
                 agitator.DrawTagText(engine);
@@ -296,7 +296,7 @@ namespace ValleDex
 
             foreach (Agitator agitator in agitators)
             {
-                agitator.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Length);
+                agitator.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
             }
 
             ColorAllConnectionPoints();

@@ -27,7 +27,7 @@ namespace ValleDex
 		/// </summary>
 		public AutoclaveFirst() : base()
 		{
-			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Distance), new MeasurementUnit(2, MeasurementUnitType.Distance));
+			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
 			// Creates the agitator objects for the initial count of 1, so DrawAgitators can index
 			// agitators[i] without going past the end.
 			this.ChangeNumberAgitators();
@@ -257,9 +257,9 @@ namespace ValleDex
 			// ChangeNumberAgitators keeps them in step after a property change.
 			for (var i = 0; i < this.numberAgitators; i++)
 			{
-				MeasurementUnit xValue = new MeasurementUnit(0, MeasurementUnitType.Distance);
-				MeasurementUnit width_r = new MeasurementUnit(0, MeasurementUnitType.Distance);
-				MeasurementUnit yValue = new MeasurementUnit(0, MeasurementUnitType.Distance);
+				MeasurementUnit xValue = new MeasurementUnit(0, MeasurementUnitType.Meter);
+				MeasurementUnit width_r = new MeasurementUnit(0, MeasurementUnitType.Meter);
+				MeasurementUnit yValue = new MeasurementUnit(0, MeasurementUnitType.Meter);
 				width_r = (this.BoundingRectangle.Width - r / 3);
 				// Agitators are spread evenly across the width left after an r/6 margin on each
 				// side, each centred in its slot. For example, with width 2 and height 2, r = 2.4,
@@ -310,7 +310,7 @@ namespace ValleDex
 					histXmultiplier = this.BoundingRectangle.Width.Value / 1.0;
 					histYmultiplier = this.BoundingRectangle.Height.Value / 1.0;
 
-					this.coil.Size = new Size2D(new MeasurementUnit(0.4 * histXmultiplier, MeasurementUnitType.Distance), new MeasurementUnit(0.25 * histYmultiplier, MeasurementUnitType.Distance));
+					this.coil.Size = new Size2D(new MeasurementUnit(0.4 * histXmultiplier, MeasurementUnitType.Meter), new MeasurementUnit(0.25 * histYmultiplier, MeasurementUnitType.Meter));
 					this.PositionCoilPoints();
 					Point2D loc;
 					loc = new Point2D();
@@ -324,7 +324,7 @@ namespace ValleDex
 						// Drawing uses a copy of the element style with a heavier outline, and the
 						// element style is restored afterwards so later drawing is not affected.
 						this.Style.CopyValue(st);
-						st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.LineWeight));
+						st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Meter));
 						engine.Graphics.SetStyle(st);
 						this.coil.Render(engine);
 						this.coil.DrawTagText(engine);
@@ -345,13 +345,13 @@ namespace ValleDex
 			// tall.
 			var aHeight = this.BoundingRectangle.Height.Value / 1.25;
 
-			agitator.Size = new Size2D(new MeasurementUnit(aHeight * 0.5, MeasurementUnitType.Distance), new MeasurementUnit(aHeight * 1.25, MeasurementUnitType.Distance));
+			agitator.Size = new Size2D(new MeasurementUnit(aHeight * 0.5, MeasurementUnitType.Meter), new MeasurementUnit(aHeight * 1.25, MeasurementUnitType.Meter));
 			agitator.Angle = this.Angle;
 			agitator.Location = location;
 			using (Style st = new Style())
 			{
 				this.Style.CopyValue(st);
-				st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.LineWeight));
+				st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Meter));
 				engine.Graphics.SetStyle(st);
 				agitator.Render(engine);
 				agitator.DrawTagText(engine);
@@ -402,8 +402,8 @@ namespace ValleDex
 
 			if (this.heatTransferPtIn != null)
 			{
-				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Distance);
-				offset.X = new MeasurementUnit(0, MeasurementUnitType.Distance);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 				offset.X -= shift;
 
 				this.heatTransferPtIn.Offset = new Point2DExtended(offset);
@@ -417,8 +417,8 @@ namespace ValleDex
 			}
 			if (this.heatTransferPtOut != null)
 			{
-				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Distance);
-				offset.X = new MeasurementUnit(0, MeasurementUnitType.Distance);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 				offset.X += shift;
 
 				this.heatTransferPtOut.Offset = new Point2DExtended(offset);
@@ -442,12 +442,12 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// Resets the size to 2 by 2 when the element is placed, so the connection point
 			// offsets are computed from that size.
-			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Distance), new MeasurementUnit(2, MeasurementUnitType.Distance));
+			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
 			this.PositionConnectionPoints();
 
 			foreach (Agitator item in this.agitators)
 			{
-				item.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Distance);
+				item.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
 			}
 
 			this.ColorAllConnectionPoints();

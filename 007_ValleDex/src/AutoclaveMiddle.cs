@@ -28,7 +28,7 @@ namespace ValleDex
 
         public AutoclaveMiddle()
         {
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.English), new MeasurementUnit(2, MeasurementUnitType.English));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), new MeasurementUnit(2, MeasurementUnitType.Inch));
 
            
             // Fills the agitator list to match the default count of one, so the first draw has an
@@ -316,9 +316,9 @@ namespace ValleDex
                     coil.Size = new Size2D
                     {
                         Width =
-                        new MeasurementUnit(0.4 * scaleX, MeasurementUnitType.English),
+                        new MeasurementUnit(0.4 * scaleX, MeasurementUnitType.Inch),
                         Height =
-                        new MeasurementUnit(0.25 * scaleY, MeasurementUnitType.English)
+                        new MeasurementUnit(0.25 * scaleY, MeasurementUnitType.Inch)
                     };
                     
                     // Coil points are positioned after the coil size is set, because their offsets
@@ -362,8 +362,8 @@ namespace ValleDex
             // The agitator height is the body height, because the 1.25 factor here cancels the
             // 1.25 below; its width is 0.4 of the body height.
             var sizeAgitator = (BoundingRectangle.Height.Value / 1.25);
-            agitator.Size = new Size2D(new MeasurementUnit(sizeAgitator * 0.50, MeasurementUnitType.English),
-                        new MeasurementUnit(sizeAgitator * 1.25, MeasurementUnitType.English));
+            agitator.Size = new Size2D(new MeasurementUnit(sizeAgitator * 0.50, MeasurementUnitType.Inch),
+                        new MeasurementUnit(sizeAgitator * 1.25, MeasurementUnitType.Inch));
 
             // The agitator turns with the element so a rotated vessel draws rotated agitators.
             agitator.Angle = Angle;
@@ -424,8 +424,8 @@ namespace ValleDex
 
             if (heatTransferPtIn != null)
             {
-                newPoffset.Y = new MeasurementUnit(0, MeasurementUnitType.English);
-                newPoffset.X = new MeasurementUnit(0, MeasurementUnitType.English);
+                newPoffset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                newPoffset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 // The inlet sits half a coil width left of the connection centre and the outlet
                 // half a coil width right of it.
                 newPoffset.X -= radius;
@@ -444,8 +444,8 @@ namespace ValleDex
 
             if (heatTransferPtOut != null)
             {
-                newPoffset.Y = new MeasurementUnit(0, MeasurementUnitType.English);
-                newPoffset.X = new MeasurementUnit(0, MeasurementUnitType.English);
+                newPoffset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                newPoffset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 newPoffset.X += radius;
                 heatTransferPtOut.Offset = new Point2DExtended(newPoffset);
 
@@ -467,7 +467,7 @@ namespace ValleDex
             
             // Placing the element on a diagram always resets its size to 2 by 2, replacing any
             // size it had before.
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.English), new MeasurementUnit(2, MeasurementUnitType.English));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), new MeasurementUnit(2, MeasurementUnitType.Inch));
 
           
             // Points are positioned before being coloured so the colouring sees the final set of
@@ -475,7 +475,7 @@ namespace ValleDex
             PositionConnectionPoints();
             foreach (var agitator in agitators)
                 agitator.EquipmentTagAndPosition.TagSpacing =
-                    new MeasurementUnit(0.8, MeasurementUnitType.English);
+                    new MeasurementUnit(0.8, MeasurementUnitType.Inch);
             ColorAllConnectionPoints();
             this.EquipmentTagAndPosition.Position =eEquipmentTagPosition.Bottom;
 

@@ -26,8 +26,8 @@ namespace ValleDex
 		public Blower()
 		{
 			// The default is 0.75 by 0.75, so the symbol starts as a circle.
-			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.CentimetresPerMillisecond),
-                              new MeasurementUnit(0.75, MeasurementUnitType.CentimetresPerMillisecond));
+			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Centimeter),
+                              new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
 		}
 
 		/// <summary>
@@ -164,10 +164,10 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// After the base runs, a unitless size is replaced with 0.5 by 0.75. The constructor's
 			// 0.75 by 0.75 is kept when a unit is present.
-			if (Size.GetUnitType() == MeasurementUnitType.None)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.CentimetresPerMillisecond),
-					  new MeasurementUnit(0.75, MeasurementUnitType.CentimetresPerMillisecond));
+				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter),
+					  new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
 			}
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
@@ -182,10 +182,10 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
         {
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.None)             //// this section is for velocity diagram when it drags with twisted line
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)             //// this section is for velocity diagram when it drags with twisted line
 			{
                 // This keeps the size values but gives them a unit again after a move or resize.
-                Size.SetUnitType(MeasurementUnitType.CentimetresPerMillisecond);
+                Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 

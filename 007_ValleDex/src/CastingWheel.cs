@@ -24,8 +24,8 @@ namespace ValleDex
             // The default size is 2 by 1 in basic units, a width-to-height ratio of 2:1 that the
             // two side-by-side wheels in DrawSymbol rely on.
             this.Size = new Size2D(
-                new MeasurementUnit(2, MeasurementUnitType.Basic),
-                new MeasurementUnit(1, MeasurementUnitType.Basic));
+                new MeasurementUnit(2, MeasurementUnitType.Meter),
+                new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             // Move and Rotate are both protected.
             this.Behavior.Protection = Protection.Move | Protection.Rotate;
@@ -181,12 +181,12 @@ namespace ValleDex
             // 3.59.
             siz2 = siz1 / 2 * n / (n + Math.PI * 2);
 
-            diameter = new MeasurementUnit(siz2 * 2, MeasurementUnitType.Basic);
+            diameter = new MeasurementUnit(siz2 * 2, MeasurementUnitType.Meter);
 
             Point2D pnt1 = new Point2D(rect1.Left + siz / 2, rect1.Y + siz / 2);
 
-            MeasurementUnit x1 = diameter / 2 * new MeasurementUnit(Math.Sin(0 * 22.5 / 360 * Math.PI * 2), MeasurementUnitType.Basic);
-            MeasurementUnit z1 = diameter / 2 * new MeasurementUnit(Math.Cos(0 * 22.5 / 360 * Math.PI * 2), MeasurementUnitType.Basic);
+            MeasurementUnit x1 = diameter / 2 * new MeasurementUnit(Math.Sin(0 * 22.5 / 360 * Math.PI * 2), MeasurementUnitType.Meter);
+            MeasurementUnit z1 = diameter / 2 * new MeasurementUnit(Math.Cos(0 * 22.5 / 360 * Math.PI * 2), MeasurementUnitType.Meter);
 
             pnt.X = pnt1.X + x1;
             pnt.Y = pnt1.Y + z1;
@@ -194,8 +194,8 @@ namespace ValleDex
             // before it. Vertex 16 lands back on vertex 0, which closes the ring.
             for (int x2 = 1; x2 < 17; x2++)
             {
-                x1 = diameter / 2 * new MeasurementUnit(Math.Sin(22.5 / 360 * Math.PI * 2 * x2), MeasurementUnitType.Basic);
-                z1 = diameter / 2 * new MeasurementUnit(Math.Cos(22.5 / 360 * Math.PI * 2 * x2), MeasurementUnitType.Basic);
+                x1 = diameter / 2 * new MeasurementUnit(Math.Sin(22.5 / 360 * Math.PI * 2 * x2), MeasurementUnitType.Meter);
+                z1 = diameter / 2 * new MeasurementUnit(Math.Cos(22.5 / 360 * Math.PI * 2 * x2), MeasurementUnitType.Meter);
 
                 temp.X = pnt1.X + x1;
                 temp.Y = pnt1.Y + z1;
@@ -239,8 +239,8 @@ namespace ValleDex
                 }
                 yValue = slope1 * xValue + intercept;
                 temp1 = new Point2D(
-                    new MeasurementUnit(xValue, MeasurementUnitType.Basic),
-                     new MeasurementUnit(yValue, MeasurementUnitType.Basic));
+                    new MeasurementUnit(xValue, MeasurementUnitType.Meter),
+                     new MeasurementUnit(yValue, MeasurementUnitType.Meter));
                 // This repeats the same construction around pnt, the previous vertex, so the tooth
                 // is closed by a second outward point.
                 if (temp.X.Value - pnt.X.Value != 0)
@@ -266,8 +266,8 @@ namespace ValleDex
                 }
                 yValue = slope1 * xValue + intercept;
                 temp2 = new Point2D(
-                    new MeasurementUnit(xValue, MeasurementUnitType.Basic),
-                     new MeasurementUnit(yValue, MeasurementUnitType.Basic));
+                    new MeasurementUnit(xValue, MeasurementUnitType.Meter),
+                     new MeasurementUnit(yValue, MeasurementUnitType.Meter));
                 Line cage1 = new Line(pnt, temp);
                 Line cage2 = new Line(temp, temp1);
                 Line cage3 = new Line(temp1, temp2);
@@ -302,9 +302,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // A composite size unit is switched back to basic so the unit arithmetic in DrawSymbol
             // works in one unit type.
-            if (Size.GetUnitType() == MeasurementUnitType.Composite)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size.SetUnitType(MeasurementUnitType.Basic);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -313,11 +313,11 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A composite size found on insertion is replaced with a 1 by 1 basic size before the
             // connection points are placed.
-            if (Size.GetUnitType() == MeasurementUnitType.Composite)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 Size = new Size2D(
-                    new MeasurementUnit(1, MeasurementUnitType.Basic),
-                    new MeasurementUnit(1, MeasurementUnitType.Basic));
+                    new MeasurementUnit(1, MeasurementUnitType.Meter),
+                    new MeasurementUnit(1, MeasurementUnitType.Meter));
             }
             PositionConnectionPoints();
             ColorAllConnectionPoints();
@@ -399,16 +399,16 @@ namespace ValleDex
                 if (this.input1 != null)
                 {
                     pnt = new Point2D();
-                    pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Basic);
-                    pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Basic);
+                    pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                    pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                     this.input1.PositionType = ElementPointPositionType.LeftCenter;
                     this.input1.Offset = new Point2DExtended(pnt);
                 }
                 if (this.output1 != null)
                 {
                     pnt = new Point2D();
-                    pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Basic);
-                    pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Basic);
+                    pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                    pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                     this.output1.PositionType = ElementPointPositionType.RightCenter;
                     this.output1.Offset = new Point2DExtended(pnt);
                     // The outlet's product label names the stream as anodes.

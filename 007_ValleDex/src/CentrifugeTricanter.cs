@@ -23,7 +23,7 @@ namespace ValleDex {
         public CentrifugeTricanter() {
             // The default size is 2 by 1 metric, wider than tall, and the symbol's fractions are
             // laid out for that ratio.
-            base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Metric), new MeasurementUnit(1.0, MeasurementUnitType.Metric));
+            base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -127,7 +127,7 @@ namespace ValleDex {
             // The style is disposed at the end of the block. Anything drawn after it uses whatever
             // style is set next.
             using (Style style1 = new Style()) {
-                MeasurementUnit width1 = new MeasurementUnit((double) 0.5, MeasurementUnitType.Imperial);
+                MeasurementUnit width1 = new MeasurementUnit((double) 0.5, MeasurementUnitType.Inch);
                 style1.OutlineProperties.Weight = new LineWeight(width1);
                 engine.Graphics.SetStyle(style1);
                 pointA.X = leftTop.X + (distHeight * 0.1);
@@ -302,7 +302,7 @@ namespace ValleDex {
                 Rendering.DrawLine(engine, pointA, pointB);
             }
             using (Style style2 = new Style()) {
-                MeasurementUnit width2 = new MeasurementUnit((double) 0.5, MeasurementUnitType.Imperial);
+                MeasurementUnit width2 = new MeasurementUnit((double) 0.5, MeasurementUnitType.Inch);
                 style2.OutlineProperties.Weight = new LineWeight(width2);
                 engine.Graphics.SetStyle(style2);
                 // This narrow plate is drawn after the body and the cone so it stays visible over
@@ -359,8 +359,8 @@ namespace ValleDex {
                         base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LMid;
                     }
                     if (base.ConnectionPoints.Contains("Cake")) {
-                        point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                        point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                        point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                        point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                         // Offsets are relative to the bottom anchor. At the default 2 x 1 size,
                         // Cake sits 0.6 left of it and 0.05 up.
                         point4.Y -= yVal * 0.05;
@@ -370,8 +370,8 @@ namespace ValleDex {
                         base.ConnectionPoints["Cake"].Product = "Filter Cake";
                     }
                     if (base.ConnectionPoints.Contains("Centrate")) {
-                        point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                        point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                        point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                        point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                         point4.Y -= yVal * 0.05;
                         // At the default 2 x 1 size, Centrate sits 0.4 right of the bottom anchor
                         // and 0.05 up. This keeps it clear of Cake.
@@ -390,8 +390,8 @@ namespace ValleDex {
                     if (base.ConnectionPoints.Contains("Organic Recovery")) {
                         // The offset is reset to zero, so the point sits exactly on the
                         // lower-right corner anchor.
-                        point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                        point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                        point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                        point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                         base.ConnectionPoints["Organic Recovery"].Offset = new Point2DExtended(point4);
                         base.ConnectionPoints["Organic Recovery"].PositionType = ElementPointPositionType.LRCorner;
                         base.ConnectionPoints["Organic Recovery"].Product = "Organic Recovery";

@@ -27,7 +27,7 @@ namespace ValleDex
         public Chute()
         {
             // A new chute starts at 1 x 1 distance units.
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Distance), new MeasurementUnit(1, MeasurementUnitType.Distance));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -139,8 +139,8 @@ namespace ValleDex
 
             // A size whose unit type has become Boolean after a move or resize is put back to
             // Distance.
-            if (Size.GetUnitType() == MeasurementUnitType.Boolean)
-                Size.SetUnitType(MeasurementUnitType.Distance);
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
         // [PROTECTED OVERRIDE] Action to take when added to a Diagram.
@@ -153,8 +153,8 @@ namespace ValleDex
 
             // A Boolean-typed size on insertion is replaced by the 1 x 1 default rather than just
             // retyped.
-            if (Size.GetUnitType() == MeasurementUnitType.Boolean)
-                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Distance), new MeasurementUnit(1, MeasurementUnitType.Distance));
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             ColorAllConnectionPoints();
         }

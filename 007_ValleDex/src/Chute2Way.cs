@@ -32,8 +32,8 @@ namespace ValleDex
 
         public Chute2Way()
         {
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeters),
-                new MeasurementUnit(1, MeasurementUnitType.Centimeters));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter),
+                new MeasurementUnit(1, MeasurementUnitType.Centimeter));
         }
 
         [Description("Constructor.")]

@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // Default size is 1 inch wide by 1.5 inch high, and every proportion in DrawSymbol and
             // PositionConnectionPoints scales from it.
-            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.inch), new MeasurementUnit(1.50, MeasurementUnitType.inch));
+            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inch), new MeasurementUnit(1.50, MeasurementUnitType.Inch));
         }
 
         [Description("Constructor.")]
@@ -218,7 +218,7 @@ namespace ValleDex
 
             using (Style box = new Style())
             {
-                MeasurementUnit delta9 = new MeasurementUnit(0.5, MeasurementUnitType.point);
+                MeasurementUnit delta9 = new MeasurementUnit(0.5, MeasurementUnitType.Point);
                 box.OutlineProperties.Weight = new LineWeight(delta9);
                 box.FillProperties.Color = Color.Black;
                 box.FillProperties.EndColor = Color.White;
@@ -234,7 +234,7 @@ namespace ValleDex
 
             using (Style miniDowncone = new Style())
             {
-                MeasurementUnit lineThickness = new MeasurementUnit(0.5, MeasurementUnitType.point);
+                MeasurementUnit lineThickness = new MeasurementUnit(0.5, MeasurementUnitType.Point);
                 miniDowncone.OutlineProperties.Weight = new LineWeight(lineThickness);
                 engine.Graphics.SetStyle(miniDowncone);
                 MeasurementUnit delta10 = new MeasurementUnit();
@@ -353,16 +353,16 @@ namespace ValleDex
                     {
                         // The offset vector is reused across branches, so each branch resets both
                         // components before setting its own.
-                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.inch);
-                        offset.X = new MeasurementUnit(0, MeasurementUnitType.inch);
+                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                        offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.Bottom;
                         ConnectionPoints["Underflow"].Offset = new Point2DExtended(offset);
                         ConnectionPoints["Underflow"].Product = "Clarifier Underflow";
                     }
                     if (ConnectionPoints.Contains("Overflow"))
                     {
-                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.inch);
-                        offset.X = new MeasurementUnit(0, MeasurementUnitType.inch);
+                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                        offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         // Two fifteenths of the height matches the right-hand edge of the upper
                         // band drawn in DrawSymbol. At the default 1.5 inch height that is 0.2
                         // inch.
@@ -373,16 +373,16 @@ namespace ValleDex
                     }
                     if (ConnectionPoints.Contains("Wash Water"))
                     {
-                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.inch);
-                        offset.X = new MeasurementUnit(0, MeasurementUnitType.inch);
+                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                        offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         offset.Y = offset.Y + delta;
                         ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Wash Water"].Offset = new Point2DExtended(offset);
                     }
                     if (ConnectionPoints.Contains("Backwash"))
                     {
-                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.inch);
-                        offset.X = new MeasurementUnit(0, MeasurementUnitType.inch);
+                        offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                        offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         // Two thirds plus a tenth of the height puts this point just below the
                         // flare of the inner cone, which ends at 0.72 of the height. At 1.5 inch
                         // this gives 1.0 + 0.15 = 1.15 inch, and the X shift is a quarter of the

@@ -17,7 +17,7 @@ namespace ValleDex
     #region Constructors
     public Coils()
     {
-      Size = new Size2D(new MeasurementUnit(0.4, MeasurementUnitType.mm), new MeasurementUnit(0.25, MeasurementUnitType.mm));
+      Size = new Size2D(new MeasurementUnit(0.4, MeasurementUnitType.Millimeter), new MeasurementUnit(0.25, MeasurementUnitType.Millimeter));
     }
 
     #region Constructors for serialization/deserialization
@@ -143,7 +143,7 @@ namespace ValleDex
       using (Style style = new Style())
       {
 
-        style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.pt));
+        style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Point));
         engine.Graphics.SetStyle(style);
         engine.DrawGeometryPrimitive(polyline);
         // The element's own style is set back after drawing the coil, so anything base.DrawShape
@@ -173,10 +173,10 @@ namespace ValleDex
       base.OnAddToDiagram(document);
 
       // Adjust from generalized element
-      if (this.Size.GetUnitType() == MeasurementUnitType.Generalized)
+      if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
       {
-        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.mm),
-                            new MeasurementUnit(1.5, MeasurementUnitType.mm));
+        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter),
+                            new MeasurementUnit(1.5, MeasurementUnitType.Millimeter));
       }
     }
 
@@ -186,8 +186,8 @@ namespace ValleDex
 
       // If size is set, we can no longer have a generalized unit type.
 
-      if (Size.GetUnitType() == MeasurementUnitType.Generalized)
-        Size.SetUnitType(MeasurementUnitType.mm);
+      if (Size.GetUnitType() == MeasurementUnitType.Meter)
+        Size.SetUnitType(MeasurementUnitType.Millimeter);
     }
     #endregion
   }

@@ -25,7 +25,7 @@ namespace ValleDex
 		{
 			// Default symbol is a 0.75 m square; the drawing scales every point from the bounding
 			// rectangle, so any size works.
-			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.meters), new MeasurementUnit(0.75, MeasurementUnitType.meters));
+			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Meter), new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 		}
 
 		#endregion
@@ -155,9 +155,9 @@ namespace ValleDex
 
 			// A size still in inches when the element joins a diagram is replaced by a fixed 0.5 m
 			// by 0.75 m size, not converted.
-			if (Size.GetUnitType() == MeasurementUnitType.inches)
+			if (Size.GetUnitType() == MeasurementUnitType.Inch)
 			{
-				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.meters), new MeasurementUnit(0.75, MeasurementUnitType.meters));
+				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 			}
 
 			// Position the connection points.
@@ -176,8 +176,8 @@ namespace ValleDex
 		{
 			base.OnSizePositionChanged(e);
 			// Only the unit type is switched here; the numeric size values are left as they are.
-			if (Size.GetUnitType() == MeasurementUnitType.inches)
-				Size.SetUnitType(MeasurementUnitType.meters);
+			if (Size.GetUnitType() == MeasurementUnitType.Inch)
+				Size.SetUnitType(MeasurementUnitType.Meter);
 		}
 
 		#endregion

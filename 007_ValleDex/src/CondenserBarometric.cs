@@ -39,12 +39,12 @@ namespace ValleDex
         private Point2D tr;
         private Point2D bl;
         private Point2D br;
-        private MeasurementUnit len = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-        private MeasurementUnit w = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-        private MeasurementUnit x1 = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-        private MeasurementUnit xi = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-        private MeasurementUnit y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-        private MeasurementUnit y1 = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+        private MeasurementUnit len = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+        private MeasurementUnit w = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+        private MeasurementUnit x1 = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+        private MeasurementUnit xi = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+        private MeasurementUnit y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+        private MeasurementUnit y1 = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
         #endregion
 
         #region Public properties
@@ -58,7 +58,7 @@ namespace ValleDex
         public CondenserBarometric()
         {
             //Initial size for this element. Size is from IxdaLio.CycadDOM.Geometry2D.
-            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Metric), new MeasurementUnit(4.0, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(4.0, MeasurementUnitType.Meter));
         }
 
         //Deserializer Constructor
@@ -370,7 +370,7 @@ namespace ValleDex
                 // A thin device-unit outline, so the internal spray cone stays light whatever the
                 // zoom.
                 save.OutlineProperties.Weight =
-                   new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Device));
+                   new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Display));
                 //Draw.
                 engine.Graphics.SetStyle(save);
 
@@ -739,15 +739,15 @@ namespace ValleDex
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
             Point2D offset = new Point2D();
-            offset.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-            offset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+            offset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+            offset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
             Point2D offset1 = new Point2D();
-            offset1.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-            offset1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+            offset1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+            offset1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
             if (output1 != null)
             {
-                offset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                offset.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                offset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                offset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // Product outlet offset: half of 30% of the width to the left, brought back by a
                 // tenth of len, and down by 2*y plus 5% of len, to line up with the right nozzle
                 // stub drawn in DrawSymbol.
@@ -762,8 +762,8 @@ namespace ValleDex
             }
             if (input1 != null)
             {
-                offset1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                offset1.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                offset1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                offset1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // The feed offset mirrors output1 and lines up with the left nozzle stub at len -
                 // 2*y.
                 offset1.X = (offset1.X + (width * prop / 2)) - (len * 0.1);
@@ -775,8 +775,8 @@ namespace ValleDex
             if (heatTransferPtIn != null)
             {
                 // The cooling-fluid inlet sits at the Left anchor with no offset.
-                offset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                offset.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                offset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                offset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 offset.X = offset.X;
                 offset.Y = offset.Y;
 
@@ -786,8 +786,8 @@ namespace ValleDex
             }
             if (heatTransferPtOut != null)
             {
-                offset1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
-                offset1.X = new MeasurementUnit(0.0, MeasurementUnitType.Metric);
+                offset1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                offset1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 offset1.X = offset1.X;
                 // The cooling-fluid outlet is at TopLeft, lifted by a tenth of the height.
                 offset1.Y = offset1.Y - height * 0.1;

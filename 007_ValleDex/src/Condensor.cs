@@ -33,8 +33,8 @@ namespace ValleDex
             // The default size is 1.5 by 0.75 length units, a 2:1 ratio. All symbol proportions
             // are worked out from the width.
             Size2D mySize = new Size2D();
-            mySize.Width = new MeasurementUnit(1.5, MeasurementUnitType.Length);
-            mySize.Height = new MeasurementUnit(0.75, MeasurementUnitType.Length);
+            mySize.Width = new MeasurementUnit(1.5, MeasurementUnitType.Meter);
+            mySize.Height = new MeasurementUnit(0.75, MeasurementUnitType.Meter);
             this.Size = mySize;
         }
 
@@ -458,11 +458,11 @@ namespace ValleDex
             Point2D point = new Point2D();
             Point2D input1Temp = new Point2D();
 
-            point.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-            point.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+            point.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            point.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
-            input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-            input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+            input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             
 
             // Each point is set only if it exists. Its offset is relative to its anchor (Free,
@@ -472,8 +472,8 @@ namespace ValleDex
             {
                 // X and Y are reset to zero before each point is built, because point and
                 // input1Temp are reused across several connection points.
-                point.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                point.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                point.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                point.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // At the default width the product offset is (0.3375, -0.075), that is 1.5 ×
                 // condencerSize across and one stub height up.
                 point.X = point.X + condencerSize + condencerSize/2;
@@ -487,8 +487,8 @@ namespace ValleDex
 
             if (this.input1 != null)
             {
-                input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // The feed sits 1.5 × condencerSize left of its LeftBalanced anchor and
                 // assemblySize down: (-0.3375, 0.075) at the default width.
                 input1Temp.X = input1Temp.X - condencerSize - condencerSize / 2;
@@ -498,8 +498,8 @@ namespace ValleDex
             }
             if (this.heatTransferPtIn != null)
             {
-                point.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                point.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                point.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                point.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // The cooling fluid inlet is moved half a condencerSize along its bottom anchor,
                 // which is 0.1125 at the default width.
                 point.X = point.X + condencerSize / 2;
@@ -511,8 +511,8 @@ namespace ValleDex
             }
             if (this.heatTransferPtOut != null)
             {
-                input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // The cooling fluid outlet uses the mirrored offset, (-0.1125, -0.075), from its
                 // top anchor.
                 input1Temp.X = input1Temp.X - condencerSize / 2;
@@ -524,8 +524,8 @@ namespace ValleDex
 
             if (this.condensate != null)
             {
-                input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                input1Temp.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                input1Temp.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // The condensate has no vertical offset, only 1.5 × condencerSize along the bottom
                 // anchor.
                 input1Temp.X = input1Temp.X + condencerSize + condencerSize/2;

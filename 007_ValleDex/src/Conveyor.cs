@@ -25,7 +25,7 @@ namespace ValleDex
 		{
 			// Default belt is 5 m long and 0.25 m high; the drawing derives rims and pulleys from
 			// the height, so a long thin shape is assumed.
-			Size = new Size2D(new MeasurementUnit(5.0, MeasurementUnitType.meters), new MeasurementUnit(0.25, MeasurementUnitType.meters));
+			Size = new Size2D(new MeasurementUnit(5.0, MeasurementUnitType.Meter), new MeasurementUnit(0.25, MeasurementUnitType.Meter));
 		}
 
 		#endregion
@@ -201,7 +201,7 @@ namespace ValleDex
 			using (Style style = new Style())
 			{
 				// Pulleys and axles use a fixed 0.35 mm outline, independent of the element size.
-				MeasurementUnit adSize = new MeasurementUnit(0.35, MeasurementUnitType.millimeters);
+				MeasurementUnit adSize = new MeasurementUnit(0.35, MeasurementUnitType.Millimeter);
 				style.OutlineProperties.Weight = new LineWeight(adSize);
 				engine.Graphics.SetStyle(style);
 				Rendering.FillGeometryPrimitive(engine, arcLeftMid);
@@ -285,7 +285,7 @@ namespace ValleDex
 					// top edge, near where the belt end meets the top line, rather than by a
 					// compass side.
 					point.X = height;
-					point.Y = new MeasurementUnit(0, MeasurementUnitType.meters);
+					point.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Undefined;
 					((ElementPoint)ConnectionPoints["Inlet"]).Offset = point;
 				}

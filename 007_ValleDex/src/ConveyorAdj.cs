@@ -28,7 +28,7 @@ namespace ValleDex
 			// The default left handle is 1.5 wheel sizes in from the left edge and the right
 			// handle is 1.5 wheel sizes in from the right edge. This matches the clamps applied
 			// when the handles are dragged.
-			this.Size = new Size2D(new MeasurementUnit( 5, MeasurementUnitType.Meters), new MeasurementUnit( 0.35, MeasurementUnitType.Meters));
+			this.Size = new Size2D(new MeasurementUnit( 5, MeasurementUnitType.Meter), new MeasurementUnit( 0.35, MeasurementUnitType.Meter));
 			leftPoint.X = wheelSize*1.5;
 			rightPoint.X = -wheelSize*1.5;
 		}
@@ -154,9 +154,9 @@ namespace ValleDex
 			// becomes yLen, so the belt ends are moved along the incline by the tangent length.
 			double y = length*System.Math.Cos(theta);
 			double x = length*System.Math.Sin(theta);
-			MeasurementUnit xLen = new MeasurementUnit(y,MeasurementUnitType.Meters);
-			MeasurementUnit yLen = new MeasurementUnit(x,MeasurementUnitType.Meters);
-			MeasurementUnit length2 = new MeasurementUnit(length,MeasurementUnitType.Meters);
+			MeasurementUnit xLen = new MeasurementUnit(y,MeasurementUnitType.Meter);
+			MeasurementUnit yLen = new MeasurementUnit(x,MeasurementUnitType.Meter);
+			MeasurementUnit length2 = new MeasurementUnit(length,MeasurementUnitType.Meter);
 
 			// Each belt bend is an arc of diameter 2*diameter that joins the flat wheel run to the
 			// inclined belt. Its sweep equals the incline: theta of 0.5 rad sweeps about 28.6
@@ -219,7 +219,7 @@ namespace ValleDex
 
 			using ( Style boltStyle = new Style() )
 			{
-				boltStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4,MeasurementUnitType.Millimeters));
+				boltStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4,MeasurementUnitType.Millimeter));
 				engine.Graphics.SetStyle(boltStyle);
 				Rendering.FillGeometryPrimitive(engine,leftBoltCurve);
 				Rendering.DrawGeometryPrimitive(engine,leftBoltCurve);
@@ -233,7 +233,7 @@ namespace ValleDex
 			using ( Style wheelStyle = new Style() )
 			{
 				wheelStyle.FillProperties.Color = Color.Black;
-				wheelStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.3,MeasurementUnitType.Millimeters));
+				wheelStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.3,MeasurementUnitType.Millimeter));
 				engine.Graphics.SetStyle(wheelStyle);
 				Rendering.FillGeometryPrimitive(engine,boltCircleWhite);
 				Rendering.FillGeometryPrimitive(engine,boltCircleWhite2);
@@ -279,7 +279,7 @@ namespace ValleDex
 
 		#region Data
 
-		private MeasurementUnit wheelSize = new MeasurementUnit(0.35,MeasurementUnitType.Meters);
+		private MeasurementUnit wheelSize = new MeasurementUnit(0.35,MeasurementUnitType.Meter);
 
 		[Category("Appearance"), Description("Change the size of the ConveyorAdj belt wheels."), CycadElement]
 		public MeasurementUnit WheelSize
@@ -321,8 +321,8 @@ namespace ValleDex
 
 			// A size with no unit type means none was set. The element then gets a default size
 			// before the connection points are placed against it.
-			if ( this.Size.GetUnitType() == MeasurementUnitType.None )
-				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meters), new MeasurementUnit( 2, MeasurementUnitType.Meters));
+			if ( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meter), new MeasurementUnit( 2, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
 			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Top;
@@ -587,7 +587,7 @@ namespace ValleDex
 
 
 				// Y is always stored as zero. Only the X distance of a handle matters.
-				LeftPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meters));
+				LeftPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meter));
 				Page.Invalidate();
 				return;
 			}
@@ -610,15 +610,15 @@ namespace ValleDex
 				}
 
 
-				RightPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meters));
+				RightPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meter));
 				Page.Invalidate();
 				return;
 			}
 		}
 		#endregion
 
-		private Point2D leftPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meters), new MeasurementUnit(0,MeasurementUnitType.Meters));
-		private Point2D rightPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meters), new MeasurementUnit(0,MeasurementUnitType.Meters));
+		private Point2D leftPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meter), new MeasurementUnit(0,MeasurementUnitType.Meter));
+		private Point2D rightPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meter), new MeasurementUnit(0,MeasurementUnitType.Meter));
 
 		#endregion
 	}

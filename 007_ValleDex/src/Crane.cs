@@ -23,8 +23,8 @@ namespace ValleDex
         {
             // Default footprint is 1.5 cm wide by 1 cm high; the symbol fractions below scale from
             // that box.
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeters),
-                new MeasurementUnit(1, MeasurementUnitType.Centimeters));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter),
+                new MeasurementUnit(1, MeasurementUnitType.Centimeter));
         }
 
         [Description("Constructor.")]

@@ -55,7 +55,7 @@ namespace ValleDex
         public CrusherBase()
         {
             // Set a default size.
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Metric), new MeasurementUnit(1, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
 
         #region Serialize

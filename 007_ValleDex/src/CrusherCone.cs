@@ -24,7 +24,7 @@ namespace ValleDex
       public CrusherCone ()
 			: base ()
 		{
-         Size = new Size2D( new MeasurementUnit( 1.65d, MeasurementUnitType.us ), new MeasurementUnit( 1.5d, MeasurementUnitType.us ) );
+         Size = new Size2D( new MeasurementUnit( 1.65d, MeasurementUnitType.Inch ), new MeasurementUnit( 1.5d, MeasurementUnitType.Inch ) );
 		}
       #endregion
 

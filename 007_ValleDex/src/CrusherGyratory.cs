@@ -24,7 +24,7 @@ namespace ValleDex
         {
             // The default size is 2 by 2 in length units, and every drawing fraction above scales
             // from it.
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(2, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
             // Users may resize the symbol, and the drawing follows because all points are
             // fractions of the bounding rectangle.
             Behavior.Protection = Protection.AllowUserResize;
@@ -542,7 +542,7 @@ namespace ValleDex
             // element style is put back on the engine before this block ends.
             using (Style symbolStyle = new Style())
             {
-                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Normalized));
+                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Meter));
                 engine.Graphics.SetStyle(symbolStyle);
 
                 Point2D ptER = new Point2D();

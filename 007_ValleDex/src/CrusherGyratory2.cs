@@ -22,7 +22,7 @@ namespace ValleDex
         /// </summary>
         public CrusherGyratory2() : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meters), new MeasurementUnit(3.2, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meter), new MeasurementUnit(3.2, MeasurementUnitType.Meter));
             // Editing is restricted for this element from construction on.
             this.Behavior.Protection = Protection.EditingRestricted;
         }
@@ -500,7 +500,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meters), new MeasurementUnit(1.35, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1.35, MeasurementUnitType.Meter));
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
         }

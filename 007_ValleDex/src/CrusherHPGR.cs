@@ -26,7 +26,7 @@ namespace ValleDex
             // Default footprint is 1.65 by 1.0 metric units, a width-to-height ratio of 1.65;
             // every symbol dimension below is a fraction of the bounding rectangle, so the drawing
             // scales with this size.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Metric), new MeasurementUnit(1.0, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so the connection point positions below never have to account
             // for a turned symbol.
             Behavior.Protection = Protection.NoRotation;
@@ -174,7 +174,7 @@ namespace ValleDex
                 // Pushes the tooth outward along its angle by half the radius, with the millimetre
                 // value divided by ten; changing the unit here changes how far teeth sit from the
                 // centre.
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 // A fresh tooth is built each pass so the transformed copy is never reused between
                 // angles.
@@ -217,7 +217,7 @@ namespace ValleDex
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));
                 transformQueue.Enqueue(new TransformTranslate(translateCenter));
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 Polyspline toothCopy = Tooth(engine);
                 using (Style style = new Style())

@@ -24,7 +24,7 @@ namespace ValleDex
         public CrusherJaw()
             : base()
         {
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Metric), new MeasurementUnit(1.5, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
         /// <summary>

@@ -24,8 +24,8 @@ namespace ValleDex
         {
             // The default size is 1.65 x 1.50 dm, so one drawing unit is u = 1.65/75 = 0.022 dm
             // across and d = 1.50/65 ≈ 0.0231 dm down.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Decimeters),
-                                                        new MeasurementUnit(1.50, MeasurementUnitType.Decimeters));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Centimeter),
+                                                        new MeasurementUnit(1.50, MeasurementUnitType.Centimeter));
             this.Behavior.Protection = Protection.Copyable | Protection.Deletable | Protection.Size |
                     Protection.Rotation | Protection.Location | Protection.Readable;
         }

@@ -21,8 +21,8 @@ namespace ValleDex
         {
             // Default symbol is 1.65 x 1.0 inches, wider than it is tall, so both rolls fit side
             // by side.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inches), 
-                      new MeasurementUnit(1.0, MeasurementUnitType.Inches));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inch), 
+                      new MeasurementUnit(1.0, MeasurementUnitType.Inch));
             Behavior.Protection = Protection.Editable;            
         }
 

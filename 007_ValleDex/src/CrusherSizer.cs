@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // Same 1.65 by 1.0 default footprint as the grinding roll; all symbol dimensions scale
             // from it.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Metric), new MeasurementUnit(1.0, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so connection anchors stay fixed to the unrotated box.
             Behavior.Protection = Protection.NoRotation;
         }
@@ -160,7 +160,7 @@ namespace ValleDex
                 transformQueue.Enqueue(new TransformTranslate(translateCenter));
                 // Moves the tooth out along its angle by half the radius, with the millimetre
                 // value divided by ten.
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 Polyspline toothCopy = Tooth(engine);
 
@@ -201,7 +201,7 @@ namespace ValleDex
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));
                 transformQueue.Enqueue(new TransformTranslate(translateCenter));
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 Polyspline toothCopy = Tooth(engine);
                 using (Style style = new Style())

@@ -36,7 +36,7 @@ namespace ValleDex
         {
             // Default size of 7 mm wide by 1 mm high. OnAddToDiagram falls back to 1 by 7 when the
             // unit type is unknown, so the two defaults differ.
-            Size = new Size2D(new MeasurementUnit(7, MeasurementUnitType.mm), new MeasurementUnit(1, MeasurementUnitType.mm));
+            Size = new Size2D(new MeasurementUnit(7, MeasurementUnitType.Millimeter), new MeasurementUnit(1, MeasurementUnitType.Millimeter));
         }
 
         /// <summary>
@@ -231,9 +231,9 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             // A size with an unknown unit is reset to millimetres after every move or resize.
-            if (Size.GetUnitType() == MeasurementUnitType.unknown)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size.SetUnitType(MeasurementUnitType.mm);
+                Size.SetUnitType(MeasurementUnitType.Millimeter);
             }
         }
 
@@ -243,11 +243,11 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            if (Size.GetUnitType() == MeasurementUnitType.unknown)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Only a size with no unit gets a default here. A size loaded from file keeps its
                 // stored size.
-                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.mm), new MeasurementUnit(7, MeasurementUnitType.mm));
+                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Millimeter), new MeasurementUnit(7, MeasurementUnitType.Millimeter));
             }
 
             // Each point is checked by name before it is added, so adding the dam to a diagram

@@ -34,8 +34,8 @@ namespace ValleDex
 
 		public Dam1()
 		{
-   			Size = new Size2D(new MeasurementUnit(7.0, MeasurementUnitType.inch),
-				new MeasurementUnit(1.0, MeasurementUnitType.inch));
+   			Size = new Size2D(new MeasurementUnit(7.0, MeasurementUnitType.Inch),
+				new MeasurementUnit(1.0, MeasurementUnitType.Inch));
 		}
 
 		#region Serialization
@@ -220,9 +220,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Replaces an "auto" unit with inches after any size or position change, so later size
             // maths always sees a concrete unit.
-            if (Size.GetUnitType() == MeasurementUnitType.auto)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size.SetUnitType(MeasurementUnitType.inch);
+                Size.SetUnitType(MeasurementUnitType.Inch);
             }
         }
 
@@ -231,10 +231,10 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // An "auto" unit marks an element that has not been sized yet. A loaded or resized
             // element already has real units and keeps its size.
-            if (Size.GetUnitType() == MeasurementUnitType.auto)  // is first time
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)  // is first time
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.inch),
-                    new MeasurementUnit(7.0, MeasurementUnitType.inch));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inch),
+                    new MeasurementUnit(7.0, MeasurementUnitType.Inch));
             }
 
             // make sure the outlet is added correctly

@@ -37,8 +37,8 @@ namespace ValleDex
 			// Default footprint is 0.5 m wide by 1 m tall. The symbol derives its proportions from
 			// the width, so a taller box only stretches the straight sides.
 			this.Size = new Size2D(
-				new MeasurementUnit(0.5, MeasurementUnitType.Meters),
-				new MeasurementUnit(1, MeasurementUnitType.Meters));
+				new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(1, MeasurementUnitType.Meter));
 		}
     
     #region Serialization
@@ -237,18 +237,18 @@ namespace ValleDex
 			radius = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.05;
 
 			Point2D offset = new Point2D();
-			offset.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
-			offset.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
+			offset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+			offset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
 			Point2D input = new Point2D();
-			input.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
-			input.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
+			input.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+			input.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
 			// output1 and input1 may be null, so each point is configured only when it exists.
 			if (output1 != null)
 			{
-				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
-				offset.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 				offset.X = offset.X + diameter + diameter / 2;
 				offset.Y = offset.Y - radius;
 				output1.PositionType = ElementPointPositionType.TopRight;
@@ -258,8 +258,8 @@ namespace ValleDex
 			}
 			if (input1 != null)
 			{
-				input.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
-				input.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
+				input.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+				input.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 				input.X = input.X - diameter - diameter / 2;
 				input.Y = input.Y + radius;
 				input1.PositionType = ElementPointPositionType.LeftBottom;
@@ -270,8 +270,8 @@ namespace ValleDex
 			{
         if (this.ConnectionPoints.Contains(this.condensate))
 				{
-					input.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
-					input.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
+					input.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+					input.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 					input.X = input.X + diameter + diameter / 2;
 					input.Y = input.Y;
 					condensate.PositionType = ElementPointPositionType.RightBottom;

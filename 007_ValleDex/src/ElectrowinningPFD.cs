@@ -35,7 +35,7 @@ namespace ValleDex
 		public ElectrowinningPFD()
 		{
 			// Default symbol is twice as wide as it is tall, 3.0 by 1.5 model lengths.
-			this.Size=new Size2D(new MeasurementUnit(3.0,MeasurementUnitType.ModelLength),new MeasurementUnit(1.5,MeasurementUnitType.ModelLength));
+			this.Size=new Size2D(new MeasurementUnit(3.0,MeasurementUnitType.Meter),new MeasurementUnit(1.5,MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]protected ElectrowinningPFD(StructuredDeserializationArchive archive) : base(archive)
@@ -371,13 +371,13 @@ namespace ValleDex
 			MeasurementUnit tankWidth= new MeasurementUnit();
 			tankWidth = (this.BoundingRectangle.Right - this.BoundingRectangle.Left)*0.25;
 
-			offset.X = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
-			offset.Y = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
+			offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
+			offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
 
 			if(ConnectionPoints.Contains("Inlet"))
 			{
-				offset.Y = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
-				offset.X = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
+				offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.X = offset.X - connectionPointDistance;
 				// The inlet sits just outside the left wall and half an offset below the middle,
 				// so it lines up with the feed stubs.
@@ -388,8 +388,8 @@ namespace ValleDex
 
 			if (ConnectionPoints.Contains("Outlet"))
 			{
-				offset.Y = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
-				offset.X = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
+				offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.X = offset.X + connectionPointDistance;
 				offset.Y = offset.Y + connectionPointDistance/2;
 				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
@@ -401,8 +401,8 @@ namespace ValleDex
 
 			if(ConnectionPoints.Contains("Vent"))
 			{
-				offset.Y = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
-				offset.X = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
+				offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.Y = offset.Y - tankWidth/2;
 				((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.Top;
 				((ElementPoint)ConnectionPoints["Vent"]).Offset = new Point2DExtended(offset);
@@ -411,8 +411,8 @@ namespace ValleDex
 
 			if(ConnectionPoints.Contains("Cathode"))
 			{
-				offset.Y = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
-				offset.X = new MeasurementUnit(0,MeasurementUnitType.ModelLength);
+				offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
+				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.Y = offset.Y + connectionPointDistance;
 				((ElementPoint)ConnectionPoints["Cathode"]).PositionType = ElementPointPositionType.Bottom;
 				((ElementPoint)ConnectionPoints["Cathode"]).Offset = new Point2DExtended(offset);

@@ -42,7 +42,37 @@ namespace ValleDex
     {
         Standard = 1,
         Block = 2,
-        Image1 = 3
+        Image1 = 3,
+        // The names the element libraries use for Standard.
+        Symbol = Standard,
+        SYMBOL = Standard,
+        DrawSymbol = Standard,
+        PFD = Standard,
+        NominalDrawing = Standard,
+        Stream = Standard,
+        Specialized = Standard,
+        Power = Standard,
+        RenderDescription = Standard,
+        RenderDesignElement = Standard,
+        eOnlyCoordinates = Standard,
+        Both = Standard,
+        BothSymbolAndIcon = Standard,
+        BlockAndSymbol = Standard,
+        BlockAndDetailed = Standard,
+        // The names the element libraries use for Block.
+        DrawAsBlock = Block,
+        BFD = Block,
+        BLOCK_ENG_PLOT_OUTPUT = Block,
+        FullBlock = Block,
+        Block_Flow_Symbol = Block,
+        // The names the element libraries use for Image1.
+        Image = Image1,
+        DrawImage = Image1,
+        Bitmap = Image1,
+        Picture = Image1,
+        UsePicture = Image1,
+        ICON = Image1,
+        UseCustomShape = Image1
     }
     public enum eContactSurface : short
     {

@@ -19,9 +19,9 @@ public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 		private DorvoTec.eEquipmentTagPosition position = DorvoTec.eEquipmentTagPosition.eAUTOMATIC;
 		private DorvoTec.eEquipmentTagBorder borderShape = DorvoTec.eEquipmentTagBorder.eRECTANGULAR;
 		private IxdaLio.DrariRix.Measurement.MeasurementUnit tagSpacing = new
-			IxdaLio.DrariRix.Measurement.MeasurementUnit(0.2,IxdaLio.DrariRix.Measurement.MeasurementUnitType.eCENTIMETERS);
+			IxdaLio.DrariRix.Measurement.MeasurementUnit(0.2,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Centimeter);
 		private IxdaLio.DrariRix.Measurement.MeasurementUnit borderLineWeight = new
-			IxdaLio.DrariRix.Measurement.MeasurementUnit(0.3, IxdaLio.DrariRix.Measurement.MeasurementUnitType.eMILLIMETERS);
+			IxdaLio.DrariRix.Measurement.MeasurementUnit(0.3, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter);
 		private System.Guid objectId;
 		private bool deserializing;
 		private bool displayTag = false;
@@ -112,7 +112,7 @@ public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 				IxdaLio.DrariRix.Measurement.MeasurementUnitType type = (IxdaLio.DrariRix.Measurement.MeasurementUnitType)archive.ReadInt32();
 				this.tagSpacing = new IxdaLio.DrariRix.Measurement.MeasurementUnit(value,type);
 				double value2 = archive.ReadDouble();
-				this.borderLineWeight = new IxdaLio.DrariRix.Measurement.MeasurementUnit(value2, IxdaLio.DrariRix.Measurement.MeasurementUnitType.eMILLIMETERS);
+				this.borderLineWeight = new IxdaLio.DrariRix.Measurement.MeasurementUnit(value2, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter);
 				}
 			if (version > DottedVersion.BuildVersion(2, 0, 0, 4))
 				{

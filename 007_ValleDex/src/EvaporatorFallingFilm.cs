@@ -24,7 +24,7 @@ namespace ValleDex
         {
             // Default symbol size is 0.75 wide by 2.5 long, so the drawn vessel is tall and
             // narrow.
-            Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.75, MeasurementUnitType.Length), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Length));
+            Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.75, MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Meter));
 
         }
 
@@ -352,22 +352,22 @@ namespace ValleDex
 
             EvapWidth = BoundingRectangle.Width;
             Point2D pt = new Point2D();
-            pt.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-            pt.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+            pt.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            pt.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             Point2D ptIn = new Point2D();
-            ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-            ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+            ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             Point2D ptOut = new Point2D();
-            ptOut.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-            ptOut.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+            ptOut.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            ptOut.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
             MeasurementUnit EvapHeight = new MeasurementUnit();
             EvapHeight = BoundingRectangle.Height;
 
             if (ConnectionPoints.Contains("Inlet"))
             {
-                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // The inlet offset is one tenth of the height plus half of each side pipe's size;
                 // at default size 0.25 + 0.0375 + 0.125 = 0.4125.
                 ptIn.Y = ptIn.Y + (EvapHeight / 10) + (EvapWidth * 0.1 / 2) + (EvapHeight * 0.1) / 2;
@@ -377,8 +377,8 @@ namespace ValleDex
 
             if (ConnectionPoints.Contains("Outlet"))
             {
-                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Bottom;
                 ((ElementPoint)ConnectionPoints["Outlet"]).Offset = new Point2DExtended(ptIn);
                 // Outlet sits at the bottom with no offset and carries the product name
@@ -389,8 +389,8 @@ namespace ValleDex
 
             if (ConnectionPoints.Contains("Vapour"))
             {
-                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 ((ElementPoint)ConnectionPoints["Vapour"]).PositionType = ElementPointPositionType.Top;
                 ((ElementPoint)ConnectionPoints["Vapour"]).Offset = new Point2DExtended(ptIn);
                 ConnectionPoints["Vapour"].Product = "Vapour";
@@ -399,8 +399,8 @@ namespace ValleDex
 
             if (ConnectionPoints.Contains("Heat Transfer Inlet"))
             {
-                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // The heating inlet and outlet sit a fifth of the height up, shifted by 10% of the
                 // width outward on opposite sides.
                 ptIn.Y = ptIn.Y - EvapHeight / 5;
@@ -412,8 +412,8 @@ namespace ValleDex
 
             if (ConnectionPoints.Contains("Heat Transfer Outlet"))
             {
-                ptOut.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-                ptOut.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                ptOut.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                ptOut.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 // Uses ptOut while the other blocks reuse ptIn; either way the offset is reset to
                 // zero before it is changed.
                 ptOut.Y = ptOut.Y - EvapHeight / 5;

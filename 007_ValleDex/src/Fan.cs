@@ -30,8 +30,8 @@ namespace ValleDex
 		{
 			// Default footprint is 0.75 m wide by 0.8 m tall.
 			this.Size = new Size2D(
-				new MeasurementUnit(0.75, MeasurementUnitType.Meters),
-				new MeasurementUnit(0.8, MeasurementUnitType.Meters));
+				new MeasurementUnit(0.75, MeasurementUnitType.Meter),
+				new MeasurementUnit(0.8, MeasurementUnitType.Meter));
 
 			this.Behavior.Protection = Protection.Hazop;
 		}
@@ -171,11 +171,11 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A size in millimetres is treated as not yet set up, and is replaced with 0.5 m by
 			// 0.75 m before the connection points are laid out.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Millimeters)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Millimeter)
 			{
 				this.Size = new Size2D(
-					new MeasurementUnit(0.5, MeasurementUnitType.Meters),
-					new MeasurementUnit(0.75, MeasurementUnitType.Meters));
+					new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+					new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 			}
 
       this.PositionConnectionPoints();
@@ -192,8 +192,8 @@ namespace ValleDex
 
       // Keeps the size in metres after any resize or move, so the millimetre check in
       // OnAddToDiagram does not reset a user's size.
-      if (this.Size.GetUnitType() == MeasurementUnitType.Millimeters)
-        this.Size.SetUnitType(MeasurementUnitType.Meters);
+      if (this.Size.GetUnitType() == MeasurementUnitType.Millimeter)
+        this.Size.SetUnitType(MeasurementUnitType.Meter);
     }
 		#endregion
     

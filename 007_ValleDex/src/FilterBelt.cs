@@ -146,7 +146,7 @@ namespace ValleDex
 
             using (IxdaLio.DrariRix.Style style = new IxdaLio.DrariRix.Style())
             {
-                MeasurementUnit oWeight = new MeasurementUnit(0.4, MeasurementUnitType.Points);
+                MeasurementUnit oWeight = new MeasurementUnit(0.4, MeasurementUnitType.Point);
                 style.OutlineProperties.Weight = new LineWeight(oWeight);
                 engine.Graphics.SetStyle(style);
 

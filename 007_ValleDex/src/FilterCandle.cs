@@ -20,7 +20,7 @@ namespace ValleDex
         /// </summary>
         public FilterCandle() : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Feet), new MeasurementUnit(1.5, MeasurementUnitType.Feet)); ;
+            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Foot), new MeasurementUnit(1.5, MeasurementUnitType.Foot)); ;
         }
 
         /// <summary>
@@ -118,14 +118,14 @@ namespace ValleDex
 
             using (var myStyle = new IxdaLio.DrariRix.Style())
             {
-                myStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Thousandth));
+                myStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(myStyle);
                 for (int i = 0; i < 7; i++)
                 {
                     int n = 7;
                     MeasurementUnit g = 0.05 * w;
 
-                    MeasurementUnit f = new MeasurementUnit((w.Value * 0.8 - g.Value * (n - 1)) / n, MeasurementUnitType.Feet);
+                    MeasurementUnit f = new MeasurementUnit((w.Value * 0.8 - g.Value * (n - 1)) / n, MeasurementUnitType.Foot);
 
                     pt1.X = firstP.X + w * 0.1 + ((f + g) * i);
                     pt1.Y = firstP.Y + h * 0.2;

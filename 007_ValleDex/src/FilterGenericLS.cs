@@ -17,7 +17,7 @@ namespace ValleDex
 		public FilterGenericLS()
 		{
 			// A new element starts as a 1 by 1 square in length units.
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]

@@ -128,7 +128,7 @@ namespace ValleDex
             {
                 // The inner lines use a thin 0.4 point outline; the style is disposed when the
                 // block ends.
-                MeasurementUnit oWeight = new MeasurementUnit(0.4, MeasurementUnitType.Points);
+                MeasurementUnit oWeight = new MeasurementUnit(0.4, MeasurementUnitType.Point);
                 style.OutlineProperties.Weight = new LineWeight(oWeight);
                 engine.Graphics.SetStyle(style);
 

@@ -34,7 +34,7 @@ namespace ValleDex
 		{
 			// Default symbol is 0.75 m wide by 1.5 m tall, so the drum is drawn upright with a
 			// height twice its width.
-			this.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Meters), new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+			this.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>

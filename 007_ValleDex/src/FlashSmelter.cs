@@ -16,7 +16,7 @@ namespace ValleDex
         public FlashSmelter()
         {
             // Default size is 3 wide by 2 high, in length units.
-            this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Length), new MeasurementUnit(2.0, MeasurementUnitType.Length));
+            this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
         }
 
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
@@ -145,9 +145,9 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size in cell units is replaced with 1 by 1 in length units. Connection points are
             // then laid out against the final size, and coloured only after they are placed.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Cell)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+                this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             }
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
@@ -159,9 +159,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Keeps the size in length units whenever it changes, so the symbol fractions scale
             // against real lengths.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Cell)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                this.Size.SetUnitType(MeasurementUnitType.Length);
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 

@@ -20,8 +20,8 @@ namespace ValleDex
         /// </summary>
         public FlotationCell1()
         {
-            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meters),
-                        new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                        new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             // Saveable protection lets the element be stored with the diagram.
             Behavior.Protection = Protection.Saveable;
         }
@@ -83,7 +83,7 @@ namespace ValleDex
             // bounding bottom, so a 1 m x 1.5 m element draws a 1 m square in the lower part and
             // leaves 0.5 m above for the feed pipe and drive.
             Point2D topright = new Point2D(BoundingRectangle.Left, BoundingRectangle.Bottom - w);
-            MeasurementUnit tempDim = new MeasurementUnit(0, MeasurementUnitType.Meters);
+            MeasurementUnit tempDim = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The square body uses the width for both sides, so its height tracks w, not h; the
             // vertical proportions below are fractions of this same width.
             tempDim = w;
@@ -200,10 +200,10 @@ namespace ValleDex
 
             // Elements measured in millimetres are reset to the default 1 m x 1.5 m when added, so
             // the symbol proportions and the connection offsets below work from metre values.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meters),
-                        new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                        new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
 
             // Connection points are placed after the size is settled, since their offsets are
@@ -219,9 +219,9 @@ namespace ValleDex
 
             // Only the unit type is changed here, not the numbers, so a millimetre size after a
             // resize is read as the same value in metres.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size.SetUnitType(MeasurementUnitType.Meters);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 

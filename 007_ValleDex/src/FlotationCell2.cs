@@ -23,7 +23,7 @@ namespace ValleDex
         {
             // Default symbol is 1.5 x 1.5 inches; OnAddToDiagram uses 1.0 x 1.5 instead when the
             // stored size has no valid unit.
-            Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Inches), new MeasurementUnit(1.5,MeasurementUnitType.Inches));
+            Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Inch), new MeasurementUnit(1.5,MeasurementUnitType.Inch));
             Behavior.Protection = Protection.Editable;
         }
 
@@ -131,7 +131,7 @@ namespace ValleDex
             Point2D p1=new Point2D();
             Point2D p2=new Point2D();
 
-            MeasurementUnit r=new MeasurementUnit(0.0,MeasurementUnitType.Inches);
+            MeasurementUnit r=new MeasurementUnit(0.0,MeasurementUnitType.Inch);
             // r is the vertical scale used for the tank side height and the drive parts; here it
             // always equals w, so the tank is square.
             r=w;
@@ -273,9 +273,9 @@ namespace ValleDex
             
             // A size without a valid unit is replaced here with a 1.0 x 1.5 inch default before
             // the connection points are placed.
-            if(Size.GetUnitType() == MeasurementUnitType.InvalidMeasurementUnit)
+            if(Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inches), new MeasurementUnit(1.5, MeasurementUnitType.Inches));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inch), new MeasurementUnit(1.5, MeasurementUnitType.Inch));
             }
 
             PositionConnectionPoints();
@@ -286,10 +286,10 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
 
-            if(Size.GetUnitType() == MeasurementUnitType.InvalidMeasurementUnit)
+            if(Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Only the unit is forced to inches; the numeric size stays as it is.
-                Size.SetUnitType(MeasurementUnitType.Inches);
+                Size.SetUnitType(MeasurementUnitType.Inch);
             }
         }
        

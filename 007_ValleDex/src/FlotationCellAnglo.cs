@@ -332,7 +332,7 @@ namespace ValleDex
 				this.Style.CopyValue(style);
 				// A thin 0.4 pixel outline and black fill keep the level gauge triangles solid and
 				// small.
-				style.OutlineProperties.Weight=new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Pixel));
+				style.OutlineProperties.Weight=new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Display));
 				style.FillProperties.Color=Color.Black;
 				engine.Graphics.SetStyle(style);
 				int i = 0;
@@ -402,7 +402,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 
 			// A unit still sized in tiles when added gets a default size of 2 cm by 1 cm.
-			if (Size.GetUnitType() == MeasurementUnitType.Tile)  {
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)  {
 				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 
 			}
@@ -416,7 +416,7 @@ namespace ValleDex
 		{
 			base.OnSizePositionChanged(e);
 			// Tile sizing is switched to centimetres after every size or position change.
-			if(Size.GetUnitType() == MeasurementUnitType.Tile) {
+			if(Size.GetUnitType() == MeasurementUnitType.Meter) {
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}

@@ -19,7 +19,7 @@ namespace ValleDex
         public FlotationCellBank2()
             : base()
         {
-            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.SimUnit), new MeasurementUnit(2.0, MeasurementUnitType.SimUnit));
+            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
             Behavior.Protection = Protection.Password;
         }
 
@@ -124,7 +124,7 @@ namespace ValleDex
             Point2D p;
             Point2D q;
 
-            MeasurementUnit fixedHeight = new MeasurementUnit(0.0, MeasurementUnitType.SimUnit);
+            MeasurementUnit fixedHeight = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
             // All heights inside one cell are taken from the cell width, so the cell stays square
             // whatever the element height.
@@ -280,9 +280,9 @@ namespace ValleDex
             // An element placed with a millimetre size is reset to a fixed size in simulation
             // units before the connection points are placed, because their offsets are worked out
             // from the bounding rectangle.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.SimUnit), new MeasurementUnit(1.5, MeasurementUnitType.SimUnit));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
 
             // Routing is set before the connection points are placed and coloured, so connectors
@@ -300,9 +300,9 @@ namespace ValleDex
 
             // Only the unit type is switched here and the numbers stay as they are, so the element
             // keeps working in simulation units after a resize or move.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size.SetUnitType(MeasurementUnitType.SimUnit);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
 
 

@@ -21,8 +21,8 @@ namespace ValleDex
 		{
 			// Width is number + 0.5 so the slot arithmetic in DrawSymbol stays consistent with
 			// number cells; three cells give 3.5 by 2.
-			Size = new Size2D(new MeasurementUnit(number +0.5, MeasurementUnitType.SystemUnits),
-				new MeasurementUnit(2, MeasurementUnitType.SystemUnits));
+			Size = new Size2D(new MeasurementUnit(number +0.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(2, MeasurementUnitType.Meter));
 
 			this.Behavior.Protection = Protection.AllowMoveDisconnected;
 		}
@@ -131,7 +131,7 @@ namespace ValleDex
 		{
 			Point2D p1 = new Point2D();
 			Point2D p2 = new Point2D();
-			MeasurementUnit side = new MeasurementUnit(0, MeasurementUnitType.SystemUnits);
+			MeasurementUnit side = new MeasurementUnit(0, MeasurementUnitType.Meter);
 			side = w;
 
 			p1 = tl;
@@ -251,10 +251,10 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A size with an undefined unit is replaced by a 1 by 1.5 default before connection
 			// points are placed, because their offsets are derived from the bounding rectangle.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Undefined)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.SystemUnits),
-					new MeasurementUnit(1.5, MeasurementUnitType.SystemUnits));
+				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter),
+					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 			}
 			
 			// Points must be positioned before coloring so coloring sees their final placement.
@@ -265,9 +265,9 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Undefined)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size.SetUnitType(MeasurementUnitType.SystemUnits);
+				this.Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 		#region XML Code Generation

@@ -24,7 +24,7 @@ namespace ValleDex
         {
             // The default width is number + 0.5 = 4.5 and the height is 2. That gives the 9-part
             // split used in DrawSymbol.
-            Size = new Size2D(new MeasurementUnit( number + 0.5,MeasurementUnitType.length),new MeasurementUnit(2, MeasurementUnitType.length));
+            Size = new Size2D(new MeasurementUnit( number + 0.5,MeasurementUnitType.Meter),new MeasurementUnit(2, MeasurementUnitType.Meter));
             Behavior.Protection = Protection.Size | NonConnectedPointProtection;
         }
         /// <summary>
@@ -135,7 +135,7 @@ namespace ValleDex
         {
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
-            MeasurementUnit t = new MeasurementUnit(0, MeasurementUnitType.length);
+            MeasurementUnit t = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The height is taken equal to w, so each cell is drawn square.
             t = w;
             p1 = tl;
@@ -248,9 +248,9 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size still in percentage units is replaced by a fixed 1 x 1.5 length size before
             // the connection points are placed.
-            if (Size.GetUnitType() == MeasurementUnitType.percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size = new Size2D(new MeasurementUnit( 1,MeasurementUnitType.length),new MeasurementUnit(1.5, MeasurementUnitType.length));
+                Size = new Size2D(new MeasurementUnit( 1,MeasurementUnitType.Meter),new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
             // The points are positioned only after the size is final, because their offsets depend
             // on the bounding rectangle.
@@ -261,10 +261,10 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // The size is kept in length units, so later resizes never return to percentage.
-                Size.SetUnitType(MeasurementUnitType.length);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
         #region XML

@@ -151,9 +151,9 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A cell still on relative units is given a 2.5 by 1 metric default; sizes already in
             // absolute units are kept.
-            if (Size.GetUnitType() == MeasurementUnitType.Relative)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Metric), new MeasurementUnit(1, MeasurementUnitType.Metric));
+                this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             }
             // Points are positioned after the default size is set, because their offsets are
             // derived from the bounding rectangle.
@@ -163,11 +163,11 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Relative)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // After a resize or move, relative units are switched to metric so the size stays
                 // absolute.
-                Size.SetUnitType(MeasurementUnitType.Metric);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 

@@ -17,8 +17,8 @@ namespace ValleDex
         public FlotationMaxwellCell()
             : base()
         {
-            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Screen),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Screen));
+            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display));
 
 
         }
@@ -277,7 +277,7 @@ namespace ValleDex
             Cutoff = (base.BoundingRectangle.Right - base.BoundingRectangle.Left) * 0.05f;
             // With an offset of zero, each port stub reaches the box edge. The flange lines drawn
             // next then coincide with the edge lines drawn after them.
-            MeasurementUnit Offset = new MeasurementUnit(0.0, MeasurementUnitType.Screen);
+            MeasurementUnit Offset = new MeasurementUnit(0.0, MeasurementUnitType.Display);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
 
@@ -335,10 +335,10 @@ namespace ValleDex
             // Placement may leave the size in model inches; it is then replaced with a fixed 1 by
             // 1.5 screen-unit size, narrower than the 1.5 by 1.5 default set in the constructor,
             // so the symbol keeps a constant on-screen size whatever the diagram scale.
-            if (Size.GetUnitType() == MeasurementUnitType.ModelInch)
+            if (Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Screen),
-                    new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Screen));
+                Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display),
+                    new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display));
             }
             PositionConnectionPoints();
 
@@ -352,9 +352,9 @@ namespace ValleDex
 
             // Later moves or resizes keep the size in screen units. Unlike placement, only the
             // unit type is switched and the numbers stay as they are.
-            if (Size.GetUnitType() == MeasurementUnitType.ModelInch)
+            if (Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                Size.SetUnitType(MeasurementUnitType.Screen);
+                Size.SetUnitType(MeasurementUnitType.Display);
             }
 
         }

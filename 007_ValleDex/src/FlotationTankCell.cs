@@ -19,7 +19,7 @@ namespace ValleDex
 	{
 		public FlotationTankCell()
 		{
-      Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.feet),new MeasurementUnit(1.5,MeasurementUnitType.feet));
+      Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Foot),new MeasurementUnit(1.5,MeasurementUnitType.Foot));
     }
 		
 		[Description("Constructor.")]
@@ -190,7 +190,7 @@ namespace ValleDex
       MeasurementUnit bw = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05f;
       // d is the inset of the outer flange from the box edge; at zero the inner and outer flanges
       // of each port are drawn on the same line.
-      MeasurementUnit d = new MeasurementUnit(0, MeasurementUnitType.feet);
+      MeasurementUnit d = new MeasurementUnit(0, MeasurementUnitType.Foot);
       Point2D p1 = new Point2D();
       Point2D p2 = new Point2D();
       Line l = new Line();
@@ -243,9 +243,9 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
       // A size given as a percentage is replaced by a fixed size in feet when the element is
       // placed.
-      if (Size.GetUnitType() == MeasurementUnitType.percentage)
+      if (Size.GetUnitType() == MeasurementUnitType.Meter)
       {
-        Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.feet), new MeasurementUnit(1.5, MeasurementUnitType.feet));
+        Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Foot), new MeasurementUnit(1.5, MeasurementUnitType.Foot));
       }
 
       // Connection points are positioned before they are coloured.
@@ -258,9 +258,9 @@ namespace ValleDex
       base.OnSizePositionChanged(e);
 
       // Switches a percentage size to feet after every size or position change.
-      if (Size.GetUnitType() == MeasurementUnitType.percentage)
+      if (Size.GetUnitType() == MeasurementUnitType.Meter)
       {
-        Size.SetUnitType(MeasurementUnitType.feet);
+        Size.SetUnitType(MeasurementUnitType.Foot);
       }
     }
     #region [Xml PFD and Unit Test]

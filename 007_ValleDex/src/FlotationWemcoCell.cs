@@ -32,8 +32,8 @@ namespace ValleDex
         {
 			// The default size is 1.5 x 1.5 inches. OnAddToDiagram replaces it only if the size
 			// arrives in InchesByPoints.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inches), 
-				new MeasurementUnit(1.5, MeasurementUnitType.Inches));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), 
+				new MeasurementUnit(1.5, MeasurementUnitType.Inch));
 		}
 				
 		/// <summary>
@@ -404,7 +404,7 @@ namespace ValleDex
             // cell, where len is 0.25.
             for (dbVal = 0; dbVal < len; dbVal += 0.06)
             {
-                MeasurementUnit val = new MeasurementUnit(dbVal, MeasurementUnitType.Inches);
+                MeasurementUnit val = new MeasurementUnit(dbVal, MeasurementUnitType.Inch);
                 rotorTopLeft.X = leftTopCorner.X + width * 0.41 + val;
                 rotorTopLeft.Y = leftTopCorner.Y + height * 0.667;
                 rotorBottomLeft.X = leftTopCorner.X + width * 0.41 + val;
@@ -535,7 +535,7 @@ namespace ValleDex
             val = val * 0.05000000074505806;
 
             // unit is zero inches, so lines built with it lie on the bounding rectangle edges.
-            MeasurementUnit unit = new MeasurementUnit(0, MeasurementUnitType.Inches);
+            MeasurementUnit unit = new MeasurementUnit(0, MeasurementUnitType.Inch);
             Point2D point1 = new Point2D();
             Point2D point2 = new Point2D();
             #region Draw Shape ***DrawLine***
@@ -610,9 +610,9 @@ namespace ValleDex
             // A size in InchesByPoints is replaced by a fixed 1 x 1.5 inch size. This is narrower
             // than the 1.5 x 1.5 inch size set in the constructor. Connection points are placed
             // after the size is settled, so their offsets follow the final height.
-            if (Size.GetUnitType() == MeasurementUnitType.InchesByPoints) {
-                Size = new Size2D(new MeasurementUnit(1d, MeasurementUnitType.Inches), 
-                    new MeasurementUnit(1.5d, MeasurementUnitType.Inches));
+            if (Size.GetUnitType() == MeasurementUnitType.Inch) {
+                Size = new Size2D(new MeasurementUnit(1d, MeasurementUnitType.Inch), 
+                    new MeasurementUnit(1.5d, MeasurementUnitType.Inch));
             }
 
 			// Connection points are positioned before they are coloured, so the colouring applies
@@ -627,9 +627,9 @@ namespace ValleDex
 
             // This converts an InchesByPoints size back to inches after every move or resize. That
             // keeps later BoundingRectangle arithmetic in inches.
-            if (Size.GetUnitType() == MeasurementUnitType.InchesByPoints)
+            if (Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                Size.SetUnitType(MeasurementUnitType.Inches);
+                Size.SetUnitType(MeasurementUnitType.Inch);
             }
         }
 

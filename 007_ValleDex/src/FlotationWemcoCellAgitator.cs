@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // The default size is 1.5 m square. The blade count in DrawSymbol depends on this
             // absolute width.
-            Size = new Size2D( new MeasurementUnit(1.5, MeasurementUnitType.Meters), new MeasurementUnit(1.5, MeasurementUnitType.Meters) );
+            Size = new Size2D( new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter) );
         }
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace ValleDex
                 // Each blade is shifted by an absolute offset in meters added to a width-relative
                 // start, so the blades widen or narrow as a group relative to the rotor box when
                 // the element is resized.
-                MeasurementUnit bladeOffset = new MeasurementUnit(value,MeasurementUnitType.Meters);
+                MeasurementUnit bladeOffset = new MeasurementUnit(value,MeasurementUnitType.Meter);
                 // p18 and p21 are reused from the rotor box outline; this is safe only because
                 // polyline6 has already been drawn above, and moving the loop before that draw
                 // would distort the box.
@@ -576,7 +576,7 @@ namespace ValleDex
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             MeasurementUnit portWidth = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05f;
-            MeasurementUnit zero = new MeasurementUnit(0,MeasurementUnitType.Meters);
+            MeasurementUnit zero = new MeasurementUnit(0,MeasurementUnitType.Meter);
             Point2D p0 = new Point2D();
             Point2D p1 = new Point2D();
             Line line = new Line();
@@ -656,9 +656,9 @@ namespace ValleDex
             // A size still in pixels-per-inch units is replaced by a fixed metric size when the
             // element is added to a diagram. That size, 1 m by 1.5 m, differs from the
             // constructor's 1.5 m square default.
-            if(Size.GetUnitType() == MeasurementUnitType.PixelsPerInch)
+            if(Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meters), new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
             // Connection points are placed after the size is settled, because their offsets scale
             // with the bounding rectangle height.
@@ -678,9 +678,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // After a move or resize, a pixel-based size is relabelled as meters in place. Only
             // the unit type changes here, not the numeric value.
-            if(Size.GetUnitType() == MeasurementUnitType.PixelsPerInch)
+            if(Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                Size.SetUnitType(MeasurementUnitType.Meters);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
         #endregion

@@ -19,7 +19,7 @@ namespace ValleDex
         public FurnaceAnode()
             : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.0f, MeasurementUnitType.US), new MeasurementUnit(1.25f, MeasurementUnitType.US));
+            this.Size = new Size2D(new MeasurementUnit(2.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.25f, MeasurementUnitType.Inch));
         }
 
         [Description("Constructor.")]
@@ -124,9 +124,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Sizes given in pixels are switched to US units so the fractional layout and
             // connection offsets stay in one unit system.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                this.Size.SetUnitType(MeasurementUnitType.US);
+                this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
 
             return;
@@ -138,9 +138,9 @@ namespace ValleDex
 
             // A pixel-sized element is reset to 1 x 1 US units before the connection points are
             // placed, because their offsets are fractions of this size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.US), new MeasurementUnit(1.0f, MeasurementUnitType.US));
+                this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.0f, MeasurementUnitType.Inch));
             }
 
             // Positioning comes before coloring so the colors apply to the final set of points,
@@ -218,8 +218,8 @@ namespace ValleDex
                 // Each offset is rebuilt from zero because one Point2D is reused for all points.
                 if (ConnectionPoints.Contains("Inlet"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + 0.25 * height;
                     // 0.425 of the width places Inlet and Outlet together over the main body, to
                     // the left of the right post at 0.75.
@@ -230,8 +230,8 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     // A small negative offset on a Bottom anchor keeps the outlet slightly inside
                     // the base of the body.
                     offset.Y = offset.Y + -0.05 * height;
@@ -243,8 +243,8 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Vent"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.X = offset.X + -0.075 * width;
 
                     ConnectionPoints["Vent"].Offset = new Point2DExtended(offset);

@@ -19,7 +19,7 @@ namespace ValleDex
         public FurnaceCircular()
             : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.0f, MeasurementUnitType.US), new MeasurementUnit(2.0f, MeasurementUnitType.US));
+            this.Size = new Size2D(new MeasurementUnit(2.0f, MeasurementUnitType.Inch), new MeasurementUnit(2.0f, MeasurementUnitType.Inch));
         }
 
         [Description("Constructor.")]
@@ -143,9 +143,9 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                this.Size.SetUnitType(MeasurementUnitType.US);
+                this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
 
             return;
@@ -161,9 +161,9 @@ namespace ValleDex
 
             // A pixel-sized element is reset to 1 x 1 US units before the connection points are
             // placed, because their offsets are fractions of this size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.US), new MeasurementUnit(1.0f, MeasurementUnitType.US));
+                this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.0f, MeasurementUnitType.Inch));
             }
 
             this.PositionConnectionPoints();
@@ -244,8 +244,8 @@ namespace ValleDex
                 {
                     // Each offset is rebuilt from zero because one Point2D is reused for all
                     // points.
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     // Inlet and Vent share the same offset but use different anchors, Bottom and
                     // Top.
                     offset.Y = offset.Y + -0.45 * height;
@@ -256,8 +256,8 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Vent"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.45 * height;
                     ConnectionPoints["Vent"].Offset = new Point2DExtended(offset);
                     ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
@@ -266,8 +266,8 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Inlet2"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     ConnectionPoints["Inlet2"].Offset = new Point2DExtended(offset);
                     ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Right;
                 }
@@ -276,8 +276,8 @@ namespace ValleDex
                 {
                     // Metal sits 0.25 of the height below the top anchor, higher than the slag
                     // point at 0.35.
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.25 * height;
                     ConnectionPoints["Metal"].PositionType = ElementPointPositionType.Top;
                     ConnectionPoints["Metal"].Offset = new Point2DExtended(offset);
@@ -289,8 +289,8 @@ namespace ValleDex
                 if (ConnectionPoints.Contains(ConnectionPointsNamesConstants.flashOut))
                 {
                     ConnectionPoint con = ConnectionPoints[ConnectionPointsNamesConstants.flashOut];
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.35 * height;
                     con.PositionType = ElementPointPositionType.Top;
                     con.Offset = new Point2DExtended(offset);

@@ -78,7 +78,7 @@ namespace ValleDex
         /// </summary>
         public HeapLeachPFD()
         {
-            Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Length), new MeasurementUnit(1, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             heapDimensions.HeapHeight.Length = "6.0";
             heapDimensions.HeapHeight.Unit = "m";
             heapDimensions.HeapWidth.Length = "1.0";
@@ -819,14 +819,14 @@ namespace ValleDex
 
         void PositionConnectionPoints()
         {
-            MeasurementUnit height = new MeasurementUnit(0.0, MeasurementUnitType.Length);
+            MeasurementUnit height = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
   
             height = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
 
             Point2D point1;
             point1 = new Point2D();
-            point1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Length);
-            point1.X = new MeasurementUnit(0.0, MeasurementUnitType.Length);
+            point1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+            point1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
             // The gas inlet offset is one fifteenth of the height upward from the origin. For a
             // 1-unit tall box that is about 0.067 units.
             point1.Y -= height / 15.0;
@@ -919,7 +919,7 @@ namespace ValleDex
             point0 = new Point2D();
             using (var TempStyle = new Style())
             {
-                MeasurementUnit lineWidth = new MeasurementUnit(0.35, MeasurementUnitType.WeightPerLength);
+                MeasurementUnit lineWidth = new MeasurementUnit(0.35, MeasurementUnitType.Meter);
                 TempStyle.OutlineProperties.Weight = new LineWeight(lineWidth);
                 TempStyle.OutlineProperties.DashStyle = LineDashStyle.Solid;
 

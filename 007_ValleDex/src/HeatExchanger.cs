@@ -28,7 +28,7 @@ namespace ValleDex
         public HeatExchanger()
             : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Feet), new MeasurementUnit(1.25, MeasurementUnitType.Feet)); ;
+            this.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Foot), new MeasurementUnit(1.25, MeasurementUnitType.Foot)); ;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace ValleDex
 
             // The default size is 2.5 wide by 1.0 high in custom length units. All symbol
             // proportions derive from the width.
-            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.CustomLengthUnit), new MeasurementUnit(1.00, MeasurementUnitType.CustomLengthUnit));
+            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(1.00, MeasurementUnitType.Meter));
         }
 
         /// <summary>
@@ -402,18 +402,18 @@ namespace ValleDex
             Point2D p = new Point2D();
             Point2D p1 = new Point2D();
 
-            p.X = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
-            p.Y = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
-            p1.X = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit); ;
-            p1.Y = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
+            p.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+            p.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+            p1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter); ;
+            p1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
 
             // Every connection point is optional and is skipped when null. Each offset is measured
             // from the side named by its PositionType.
             if (heatTransferPtIn != null)
             {
-                p.Y = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
-                p.X = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
+                p.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                p.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // At the default size the heat-transfer inlet is 0.5625 along the left side and
                 // 0.125 up, which is 1.5r and -xx.
                 p.X = p.X + r + r / 2; p.Y = p.Y - xx;
@@ -424,8 +424,8 @@ namespace ValleDex
 
             if (heatTransferPtOut != null)
             {
-                p1.Y = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
-                p1.X = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
+                p1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                p1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // The heat-transfer outlet mirrors the inlet: -1.5r and +xx from the right side.
                 p1.X = p1.X - r - r / 2; p1.Y = p1.Y + xx;
                 heatTransferPtOut.PositionType = ElementPointPositionType.Right;
@@ -437,8 +437,8 @@ namespace ValleDex
             }
             if (input1 != null)
             {
-                p.Y = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
-                p.X = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
+                p.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                p.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // The feed inlet sits r/2 along the top (0.1875 at the default size) and xx out
                 // from it.
                 p.X = p.X + r / 2; p.Y = p.Y + xx;
@@ -448,8 +448,8 @@ namespace ValleDex
 
             if (output1 != null)
             {
-                p1.Y = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
-                p1.X = new MeasurementUnit(0.0, MeasurementUnitType.CustomLengthUnit);
+                p1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+                p1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // The product outlet mirrors the inlet: -r/2 along the bottom and -xx.
                 p1.X = p1.X - r / 2; ; p1.Y = p1.Y - xx;
                 output1.PositionType = ElementPointPositionType.Bottom;

@@ -23,8 +23,8 @@ namespace ValleDex
         {
             // Default footprint is 2 cm wide by 1 cm high, so every fraction used in DrawSymbol
             // scales from that box.
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeters),
-                new MeasurementUnit(1, MeasurementUnitType.Centimeters));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter),
+                new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 
             // Every protection flag is set except Delete, so the element can still be removed but
             // not otherwise edited as the other flags allow.
@@ -160,10 +160,10 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A hoist added in inch units is reset to 0.5 by 1.5 cm, which differs from the 2 by 1
             // cm set in the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Inches)
+            if (Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeters),
-                    new MeasurementUnit(1.5, MeasurementUnitType.Centimeters));
+                Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter),
+                    new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
             }
         }
 
@@ -173,9 +173,9 @@ namespace ValleDex
 
             // Keeps the size in centimetres after any resize or move, so the fractions above
             // always work on metric sizes.
-            if (Size.GetUnitType() == MeasurementUnitType.Inches)
+            if (Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                Size.SetUnitType(MeasurementUnitType.Centimeters);
+                Size.SetUnitType(MeasurementUnitType.Centimeter);
             }
         }
     }

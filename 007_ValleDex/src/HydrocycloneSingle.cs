@@ -26,7 +26,7 @@ namespace ValleDex
     public HydrocycloneSingle()
     {
       // define default size for this symbol
-      Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Centimeters), new MeasurementUnit(1.5, MeasurementUnitType.Centimeters));
+      Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
     }
 
     /// <summary>
@@ -365,7 +365,7 @@ namespace ValleDex
       // disposed when the block ends.
       using (Style pointStyle = new Style())
       {
-        pointStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Points));
+        pointStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Point));
         engine.Graphics.SetStyle(pointStyle);
         engine.DrawGeometryPrimitive(overFlowTop);
         engine.DrawGeometryPrimitive(overFlowBottom);
@@ -443,13 +443,13 @@ namespace ValleDex
       // connection points drift off the drawn pipes.
       pipeHeight = (BoundingRectangle.Bottom - BoundingRectangle.Top) / 8.0;
 
-      pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
-      pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
+      pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+      pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 
       if (input1 != null)
       {
-        pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
-        pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
+        pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+        pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
         // The feed is placed one and a quarter pipe heights below the anchor, which lines it up
         // with the feed pipe drawn on the left. The pipe height is a height over eight, the same
         // as overflowPipeHeight in DrawSymbol, so the two keep in step.
@@ -460,8 +460,8 @@ namespace ValleDex
 
       if (ConnectionPoints.Contains("Overflow"))
       {
-        pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
-        pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
+        pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+        pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
         // The overflow point sits a quarter pipe height down and half a pipe height left of the
         // left anchor. With the default 1.5 cm height the pipe height is 0.1875 cm, giving about
         // 0.047 cm down and 0.094 cm left.
@@ -473,8 +473,8 @@ namespace ValleDex
       }
       if (ConnectionPoints.Contains("Underflow"))
       {
-        pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
-        pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeters);
+        pos.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+        pos.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
         // Both offsets come to zero, so the underflow sits at the bottom anchor with no shift. The
         // scaled form is kept so the factors can be adjusted.
         pos.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;

@@ -29,7 +29,7 @@ namespace ValleDex
 			: base()
 		{
 
-			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length));
+			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
 			Behavior.Protection = Protection.OverridePolicy;
 		}
 

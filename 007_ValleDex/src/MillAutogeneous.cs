@@ -25,8 +25,8 @@ namespace ValleDex
 		/// </summary>
 		public MillAutogeneous()
 		{
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.CentimetresPerMillisecond),
-				new MeasurementUnit(1.0, MeasurementUnitType.CentimetresPerMillisecond));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Centimeter),
+				new MeasurementUnit(1.0, MeasurementUnitType.Centimeter));
 		}
 
 		/// <summary>

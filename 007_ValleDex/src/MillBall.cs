@@ -22,7 +22,7 @@ namespace ValleDex
         {
             // A new mill defaults to 2 x 2 length units. Deserialized mills keep the size stored
             // with them.
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(2, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -198,7 +198,7 @@ namespace ValleDex
                 style.FillProperties.Type = FillType.GradientFill;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.LineWeight));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.Meter));
                 style.FillProperties.Color = Color.White;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -224,7 +224,7 @@ namespace ValleDex
                 Style.CopyValue(style);
                 style.FillProperties.Type = FillType.Solid;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.LineWeight));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 style.FillProperties.Color = Color.LightGray;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -373,7 +373,7 @@ namespace ValleDex
                 style.FillProperties.Type = FillType.GradientFill;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.LineWeight));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 style.FillProperties.Color = Color.White;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -396,7 +396,7 @@ namespace ValleDex
                 Style.CopyValue(style);
                 style.FillProperties.Type = FillType.Solid;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.LineWeight));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 style.FillProperties.Color = Color.LightGray;
                 style.FillProperties.EndColor = Color.LightGray;
 

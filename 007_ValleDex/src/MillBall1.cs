@@ -189,7 +189,7 @@ namespace ValleDex
                 chuteproperties.FillProperties.GradientType = GradientType.Horizontal;
 
                 chuteproperties.OutlineProperties.Color = System.Drawing.Color.Transparent;
-                chuteproperties.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeters));
+                chuteproperties.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 chuteproperties.FillProperties.Color = System.Drawing.Color.White;
                 chuteproperties.FillProperties.EndColor = System.Drawing.Color.LightGray;
                 engine.Graphics.SetStyle(chuteproperties);
@@ -204,7 +204,7 @@ namespace ValleDex
                 chuteproperties1.FillProperties.Type = FillType.Solid;
 
                 chuteproperties1.OutlineProperties.Color = System.Drawing.Color.Transparent;
-                chuteproperties1.OutlineProperties.Weight = new IxdaLio.DrariRix.LineWeight(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.01, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeters));
+                chuteproperties1.OutlineProperties.Weight = new IxdaLio.DrariRix.LineWeight(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.01, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter));
                 chuteproperties1.FillProperties.Color = System.Drawing.Color.LightGray;
                 chuteproperties1.FillProperties.EndColor = System.Drawing.Color.LightGray;
                 engine.Graphics.SetStyle(chuteproperties1);

@@ -72,7 +72,7 @@ namespace ValleDex
         /// 
         public MillBase()
 		{
-            this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+            this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
         }
 		#endregion
 

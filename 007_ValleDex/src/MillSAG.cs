@@ -27,7 +27,7 @@ namespace ValleDex
         {
             // The symbol is laid out for this 2.8 by 2 aspect ratio. Resizing is disabled below,
             // so the proportions stay fixed.
-            Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meters), new MeasurementUnit(2, MeasurementUnitType.Meters));
+            Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
 
             // Only ConnectAble and Editable remain enabled. Moving and resizing the element is
             // blocked.
@@ -208,7 +208,7 @@ namespace ValleDex
                 ss.FillProperties.Type = FillType.Gradient;
                 ss.FillProperties.GradientType = GradientType.Horizontal;
                 ss.OutlineProperties.Color = Color.Transparent;
-                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meters));
+                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 ss.FillProperties.Color = Color.White;
                 ss.FillProperties.EndColor = Color.LightGray;
 
@@ -223,7 +223,7 @@ namespace ValleDex
                 ss.CopyValue(sss);
                 sss.FillProperties.Type = FillType.Solid;
                 sss.OutlineProperties.Color = Color.Transparent;
-                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meters));
+                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 sss.FillProperties.Color = Color.LightGray;
                 sss.FillProperties.EndColor = Color.LightGray;
                 engine.Graphics.SetStyle(sss);

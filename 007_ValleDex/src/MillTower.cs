@@ -29,7 +29,7 @@ namespace ValleDex
             // The default footprint is 1.5 wide by 3.0 tall, in length units. Every symbol and
             // port offset below is a fraction of the bounding rectangle, so the drawing scales
             // with any later resize.
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Length), new MeasurementUnit(3.0, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(3.0, MeasurementUnitType.Meter));
         }
 
         #region "Serialization"

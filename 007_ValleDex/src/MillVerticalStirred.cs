@@ -21,7 +21,7 @@ namespace ValleDex
         {
             // Default is 1.5 in wide by 3.0 in tall. The 1:2 ratio is what the fractional
             // coordinates in DrawSymbol are laid out for.
-            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inches), new MeasurementUnit(3.0, MeasurementUnitType.Inches));
+            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(3.0, MeasurementUnitType.Inch));
         }
 
         #region Serialization

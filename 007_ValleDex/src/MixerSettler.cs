@@ -27,8 +27,8 @@ namespace ValleDex
 
 			// Default symbol size is 2.6 by 1.0 inches, and all drawing and port offsets scale
 			// from the bounding rectangle.
-			this.Size = new Size2D (new MeasurementUnit ( 2.6 , MeasurementUnitType.inches ) ,
-									new MeasurementUnit ( 1.0 , MeasurementUnitType.inches )) ;
+			this.Size = new Size2D (new MeasurementUnit ( 2.6 , MeasurementUnitType.Inch ) ,
+									new MeasurementUnit ( 1.0 , MeasurementUnitType.Inch )) ;
 			
 			agitator.Behavior.ConnectorRouting = ConnectorRouting.DefaultAvoidingOthers;
 
@@ -202,7 +202,7 @@ namespace ValleDex
 
 			using ( Style s = new Style ())
 			{
-				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.point ) ; 
+				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.Point ) ; 
 
 				s.OutlineProperties.Weight = new LineWeight ( outlineWeight ) ;
 				// This thin 0.5 point style stays in force until the using block disposes it, and
@@ -259,7 +259,7 @@ namespace ValleDex
 
 			using ( Style s = new Style ())
 			{
-				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.point ) ; 
+				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.Point ) ; 
 
 				s.OutlineProperties.Weight = new LineWeight ( outlineWeight ) ;
 				engine.Graphics.SetStyle ( s ) ;
@@ -460,12 +460,12 @@ namespace ValleDex
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
 
-            pt.X = new MeasurementUnit(0, MeasurementUnitType.inches);
-            pt.Y = new MeasurementUnit(0, MeasurementUnitType.inches);
+            pt.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
+            pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
 
             if (input1 != null)
             {
-                pt.Y = new MeasurementUnit(0, MeasurementUnitType.inches);
+                pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 // For the default 2.6 inch width, the two inputs sit about 0.072 and 0.144 inch
                 // from the anchor.
                 pt.X = width / 36;
@@ -476,7 +476,7 @@ namespace ValleDex
 
             if (input2 != null)
             {
-                pt.Y = new MeasurementUnit(0, MeasurementUnitType.inches);
+                pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 pt.X = width / 18;
 
                 input2.PositionType = ElementPointPositionType.Specified;

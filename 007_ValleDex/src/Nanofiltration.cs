@@ -33,8 +33,8 @@ namespace ValleDex
         public Nanofiltration()
         {
 
-            this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.inches),
-                                    new MeasurementUnit(1.5, MeasurementUnitType.inches));
+            this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Inch),
+                                    new MeasurementUnit(1.5, MeasurementUnitType.Inch));
 
             	}
 

@@ -1368,14 +1368,14 @@ namespace ValleDex
             // file saved under another decimal separator can fail here.
             EquipmentTagAndPosition.LineWeight =
                 new IxdaLio.DrariRix.Measurement.MeasurementUnit(double.Parse(sxml),
-                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeters);
+                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter);
 
             sxml = cycXml.ReadXmlNode(xValueResultsParaNames, "EquipmentTagSpacing");
-            // Tag spacing is read back with MeasurementUnitType.Distance, although the writer
+            // Tag spacing is read back with MeasurementUnitType.Meter, although the writer
             // emitted its Millimeter value.
             EquipmentTagAndPosition.TagSpacing =
                 new IxdaLio.DrariRix.Measurement.MeasurementUnit(double.Parse(sxml),
-                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Distance);
+                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter);
 
             sxml = cycXml.ReadXmlNode(xValueResultsParaNames, "EquipmentDescription");
             EquipmentDescriptionAndType.EquipmentDescription = sxml;

@@ -49,7 +49,7 @@ namespace ValleDex
         {
             // New units start as half a length unit square, and the symbol is drawn to fit
             // whatever bounding rectangle results from this size.
-            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Length), new MeasurementUnit(0.5, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(0.5, MeasurementUnitType.Meter));
         }
         #endregion
 

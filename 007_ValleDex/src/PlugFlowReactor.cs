@@ -27,7 +27,7 @@ namespace ValleDex
 		{
 			// This is the default symbol size for a new instance, giving a 3:1 width-to-height
 			// shape.
-			Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.cm), new MeasurementUnit(1.5, MeasurementUnitType.cm));
+			Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
 		}
 
 		#region Construction/Destruction/Cloning
@@ -132,9 +132,9 @@ namespace ValleDex
 
 			// A ratio-based size is converted to centimetres so the unit keeps an absolute size
 			// after any move or resize.
-			if (Size.GetUnitType() == MeasurementUnitType.ratio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size.SetUnitType(MeasurementUnitType.cm);
+				Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 
@@ -144,9 +144,9 @@ namespace ValleDex
 
 			// A ratio size still present when the unit is added to a diagram is replaced with a 1
 			// cm by 1 cm square.
-			if (Size.GetUnitType() == MeasurementUnitType.ratio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.cm), new MeasurementUnit(1, MeasurementUnitType.cm));
+				Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
 
 			EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;

@@ -30,7 +30,7 @@ namespace ValleDex
 			agitator.Behavior.ConnectorRouting = ConnectorRouting.All;
 			// Default size is 1.5 wide by 1.75 high in length units, so connection points have
 			// real dimensions from the start.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Length), new MeasurementUnit(1.75, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.75, MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]
@@ -96,7 +96,7 @@ namespace ValleDex
             xRatio = this.BoundingRectangle.Width.Value / 1.0;
             yRatio = this.BoundingRectangle.Height.Value / 1.0;
 
-            agitator.Size = new Size2D(new MeasurementUnit(0.5 * xRatio, MeasurementUnitType.Length), new MeasurementUnit(0.90 * yRatio, MeasurementUnitType.Length));
+            agitator.Size = new Size2D(new MeasurementUnit(0.5 * xRatio, MeasurementUnitType.Meter), new MeasurementUnit(0.90 * yRatio, MeasurementUnitType.Meter));
             
             Point2D P;
             P = new Point2D();
@@ -128,8 +128,8 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // Position connection points come out wanky if actual dimensions not set
-            if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-                this.Size.SetUnitType(MeasurementUnitType.Length);
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
 		}
 
 		/// <summary>
@@ -141,8 +141,8 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 
 			// Position connection points come out wanky if actual dimensions not set
-			if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 
             PositionConnectionPoints();
             ColorAllConnectionPoints();

@@ -23,7 +23,7 @@ namespace ValleDex
 
 		public PumpBox()
 		{
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]
@@ -225,8 +225,8 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 
             // Position connection points come out wanky if actual dimensions not set
-            if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-                this.Size.SetUnitType(MeasurementUnitType.Length);
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
 		}
 
 		protected override void OnAddToDiagram(Document document)
@@ -258,8 +258,8 @@ namespace ValleDex
             ColorConnectionPoints();
 
 			// Position connection points come out wanky if actual dimensions not set
-			if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 
             PositionConnectionPoints();
 

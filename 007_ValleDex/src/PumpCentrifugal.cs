@@ -25,8 +25,8 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
         // Default size is 0.5 wide by 0.55 high in construction units. The symbol's geometry is
         // derived from this box, so the extra height leaves room for the base triangle below the
         // circle.
-        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.inConstruction),
-            new MeasurementUnit(0.55, MeasurementUnitType.inConstruction));
+        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+            new MeasurementUnit(0.55, MeasurementUnitType.Meter));
     }
 
     //Deserialization constructor.
@@ -150,10 +150,10 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // An element that arrives sized in pixels is reset to the construction-unit default. Sizes
         // in other units are kept.
-        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
+        if (Size.GetUnitType() == MeasurementUnitType.Display)
         {
-            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.inConstruction),
-                new MeasurementUnit(0.55, MeasurementUnitType.inConstruction));
+            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(0.55, MeasurementUnitType.Meter));
         }
 
         // Resizing is blocked because the connection offsets below are fixed against this symbol's
@@ -171,9 +171,9 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // Pixel sizes are converted to construction units after every move or resize, so the size
         // is always held in construction units.
-        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
+        if (Size.GetUnitType() == MeasurementUnitType.Display)
         {
-            Size.SetUnitType(MeasurementUnitType.inConstruction);
+            Size.SetUnitType(MeasurementUnitType.Meter);
         }
     }
 

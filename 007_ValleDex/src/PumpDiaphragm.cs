@@ -22,8 +22,8 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
     public PumpDiaphragm()
     {
         // The diaphragm symbol's default box is square, 0.5 by 0.5 in construction units.
-        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.inConstruction),
-            new MeasurementUnit(0.5, MeasurementUnitType.inConstruction));
+        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+            new MeasurementUnit(0.5, MeasurementUnitType.Meter));
     }
 
     //Deserialization constructor.
@@ -205,9 +205,9 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
     {
         base.OnSizePositionChanged(e);
 
-        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
+        if (Size.GetUnitType() == MeasurementUnitType.Display)
         {
-            Size.SetUnitType(MeasurementUnitType.inConstruction);
+            Size.SetUnitType(MeasurementUnitType.Meter);
         }
     }
 

@@ -24,7 +24,7 @@ namespace ValleDex
 		{
 			// Default 0.5 cm square in fixed scale units; OnAddToDiagram restores the same size if
 			// the unit type comes back unknown.
-			this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.CentimeterFixedScale), new MeasurementUnit(0.5, MeasurementUnitType.CentimeterFixedScale));
+			this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter), new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
 		}
 
 		#region Construction, Destruction, Cloning, and Serialization  
@@ -144,9 +144,9 @@ namespace ValleDex
 
 			// Applies the default size only when the unit type is unknown, so a size already set
 			// is left unchanged.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.CentimeterFixedScale), new MeasurementUnit(0.5, MeasurementUnitType.CentimeterFixedScale));
+				this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter), new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
 			}
 
 			// Connection points are placed before coloring so the coloring sees their final
@@ -159,11 +159,11 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
 				// Keeps the existing numbers and only sets the unit, so a resize never leaves the
 				// size without a unit.
-				this.Size.SetUnitType(MeasurementUnitType.CentimeterFixedScale);
+				this.Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 		#endregion

@@ -24,7 +24,7 @@ namespace ValleDex
 		{
 			// Default 1 cm square. The drawing splits the height into thirds, so each pump body is
 			// about 0.33 cm.
-			this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale), new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale));
+			this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 		}
 
 		#region Construction, Destruction, Cloning, and Serialization
@@ -150,7 +150,7 @@ namespace ValleDex
 			{
 				Style.CopyValue(styleClone);
 
-				MeasurementUnit thinnerLineWeight = new MeasurementUnit(0.3, MeasurementUnitType.PointPrinterFixedScale);
+				MeasurementUnit thinnerLineWeight = new MeasurementUnit(0.3, MeasurementUnitType.Point);
 				styleClone.OutlineProperties.Weight = new LineWeight(thinnerLineWeight);
 				styleClone.FillProperties.Color = Color.White;
 				engine.Graphics.SetStyle(styleClone);
@@ -255,7 +255,7 @@ namespace ValleDex
 				engine.Graphics.SetStyle(styleClone);
 
 				// Too small to draw and leads to weird artifacts
-				MeasurementUnit arrowMinHeight = new MeasurementUnit(0.75, MeasurementUnitType.CentimeterFixedScale);
+				MeasurementUnit arrowMinHeight = new MeasurementUnit(0.75, MeasurementUnitType.Centimeter);
 				// The arrow is only drawn when the bounding box is at least 0.75 cm tall. The
 				// arrow size is fixed, so a smaller box would crowd it.
 				if (this.BoundingRectangle.Height >= arrowMinHeight)
@@ -278,9 +278,9 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size.SetUnitType(MeasurementUnitType.CentimeterFixedScale);
+				this.Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 
@@ -292,9 +292,9 @@ namespace ValleDex
 		{
 			base.OnAddToDiagram(document);
 			this.PositionConnectionPoints();
-			if (this.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale), new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale));
+				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
 			this.ColorAllConnectionPoints();
 			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Below;

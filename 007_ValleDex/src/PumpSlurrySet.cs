@@ -142,7 +142,7 @@ namespace ValleDex
                 // Starts from a copy of the element's own style so that only the weight and fill
                 // are overridden.
                 Style.CopyValue(newStyle);
-                MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Pixel);
+                MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Display);
                 newStyle.OutlineProperties.Weight = new LineWeight(outlineThickness);
                 newStyle.FillProperties.Color = Color.White;
                 engine.Graphics.SetStyle(newStyle);
@@ -260,7 +260,7 @@ namespace ValleDex
                 {
 
                     Style.CopyValue(newStyle2);
-                    MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Pixel);
+                    MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Display);
                     newStyle2.OutlineProperties.Weight = new LineWeight(outlineThickness);
                     newStyle2.FillProperties.Color = Color.White;
                     engine.Graphics.SetStyle(newStyle2);
@@ -320,7 +320,7 @@ namespace ValleDex
 
             // Screen-unit sizes are swapped for the 1 x 1 inch default so the symbol scales in
             // physical units.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Screen)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new Size2D(new MeasurementUnit(1d, MeasurementUnitType.Inch), new MeasurementUnit(1d, MeasurementUnitType.Inch));
 
@@ -369,7 +369,7 @@ namespace ValleDex
 
             // Sizes entered in screen units are turned into inches after each change, which keeps
             // the geometry in the units the drawing code expects.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Screen)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size.SetUnitType(MeasurementUnitType.Inch);
 

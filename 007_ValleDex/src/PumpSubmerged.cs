@@ -28,8 +28,8 @@ namespace ValleDex
 		{           
 			// Default size of 1.0 m wide by 1.5 m high; OnAddToDiagram applies the same size again
 			// when the size still has the AspectRatio unit type.
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.DistanceMeters),
-				new MeasurementUnit(1.5, MeasurementUnitType.DistanceMeters));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+				new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 		}
 
 		#region Construction / Serialization
@@ -110,7 +110,7 @@ namespace ValleDex
 
 			using (Style pumpUnitStyle = new Style())
 			{
-				MeasurementUnit outlineWeight = new MeasurementUnit(0.4, MeasurementUnitType.DistancePoints);
+				MeasurementUnit outlineWeight = new MeasurementUnit(0.4, MeasurementUnitType.Point);
 				// Copies the element style into the local style first, so that only the outline
 				// weight differs from the element style.
 				Style.CopyValue(pumpUnitStyle);
@@ -206,7 +206,7 @@ namespace ValleDex
 
 
 		//	Impeller - DrawPump
-			YKernal = new MeasurementUnit(0.1, MeasurementUnitType.DistanceMeters);
+			YKernal = new MeasurementUnit(0.1, MeasurementUnitType.Meter);
 			// The impeller uses a fixed 0.1 m square at each bottom corner, so its height does not
 			// change when the symbol is resized. If the width is under 0.1 m, the two end caps
 			// overlap.
@@ -252,10 +252,10 @@ namespace ValleDex
 
 			// An AspectRatio size at this point is replaced with the default size in metres before
 			// the connection points are placed from the bounding rectangle.
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.DistanceMeters),
-					new MeasurementUnit(1.5, MeasurementUnitType.DistanceMeters));
+				Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 			}
 
 			PositionConnectionPoints();
@@ -268,11 +268,11 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
 				// Keeps the size in metres after a user resize, so the size does not stay in
 				// aspect ratio units.
-				Size.SetUnitType(MeasurementUnitType.DistanceMeters);
+				Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 

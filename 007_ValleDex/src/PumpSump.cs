@@ -108,7 +108,7 @@ namespace ValleDex
 			using (new Style())
 			{
 				Style.CopyValue(this.pump.Style);
-				this.pump.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimetre));
+				this.pump.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimeter));
 				this.pump.Render(engine);
 				this.pump.DrawTagText(engine);
 			}
@@ -118,7 +118,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A sump that still has an auto size when dropped onto a diagram gets a fixed 1.0 x
 			// 1.5 m size.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Auto)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
 				base.Size = new Size2D(new MeasurementUnit(1.0), new MeasurementUnit(1.5));
 			}
@@ -128,9 +128,9 @@ namespace ValleDex
 		{
 			base.OnSizePositionChanged(e);
 			// After the first move or resize, an auto size becomes fixed in metres.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Auto)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				base.Size.SetUnitType(MeasurementUnitType.Metre);
+				base.Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 

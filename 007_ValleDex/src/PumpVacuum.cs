@@ -23,8 +23,8 @@ namespace ValleDex
 		{
 			// Default size of 0.5 m square; the circle diameter equals the width, so the circle
 			// fills a square element.
-			Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters),
-				new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters));
+			Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(0.5, MeasurementUnitType.Meter));
 		}
 
 		#region Construction / Serialization
@@ -114,10 +114,10 @@ namespace ValleDex
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram(document);
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters),
-					new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters));
+				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+					new MeasurementUnit(0.5, MeasurementUnitType.Meter));
 			}
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
@@ -127,9 +127,9 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size.SetUnitType(MeasurementUnitType.DistanceMeters);
+				Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 		#endregion

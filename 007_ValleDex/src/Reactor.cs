@@ -28,8 +28,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Inch)
             );
         }
 
@@ -151,8 +151,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Inch)
             );
         }
 
@@ -347,8 +347,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch)
             );
         }
 
@@ -458,7 +458,7 @@ namespace ValleDex
             // own style is restored afterwards so later drawing is not left using the narrow pen.
             using (Style narrowLine = new Style())
             {
-                narrowLine.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Metric_mm));
+                narrowLine.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(narrowLine);
                 pt2.X = pt1.X;
                 pt2.Y = pt1.Y + hs / 2;
@@ -535,8 +535,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.75, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.75, MeasurementUnitType.Inch)
             );
         }
 
@@ -639,10 +639,10 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             // Change a size given in metres to imperial units.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Metric_m)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
 
-                this.Size.SetUnitType(MeasurementUnitType.Imperial_in);
+                this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
         }
 

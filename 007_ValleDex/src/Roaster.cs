@@ -16,7 +16,7 @@ namespace ValleDex
     {
         public Roaster()
         {
-            Size = new CycadDOMGeometryLibrary.Size2D(new CycadDOMMeasurementLibrary.MeasurementUnit(1.5, CycadDOMMeasurementLibrary.MeasurementUnitType.SmallElementSize), new CycadDOMMeasurementLibrary.MeasurementUnit(2.0, CycadDOMMeasurementLibrary.MeasurementUnitType.SmallElementSize));
+            Size = new CycadDOMGeometryLibrary.Size2D(new CycadDOMMeasurementLibrary.MeasurementUnit(1.5, CycadDOMMeasurementLibrary.MeasurementUnitType.Meter), new CycadDOMMeasurementLibrary.MeasurementUnit(2.0, CycadDOMMeasurementLibrary.MeasurementUnitType.Meter));
         }
 
         /// <summary>
@@ -200,9 +200,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // Only the unit type is changed here. The stored numbers stay as they are.
-            if (Size.GetUnitType() == CycadDOMMeasurementLibrary.MeasurementUnitType.Browse)
+            if (Size.GetUnitType() == CycadDOMMeasurementLibrary.MeasurementUnitType.Meter)
             {
-                Size.SetUnitType(CycadDOMMeasurementLibrary.MeasurementUnitType.SmallElementSize); // Changing for old stored gfile
+                Size.SetUnitType(CycadDOMMeasurementLibrary.MeasurementUnitType.Meter); // Changing for old stored gfile
             }
         }
 
@@ -212,9 +212,9 @@ namespace ValleDex
 
             // An element still in Browse units is reset to 1 x 1, not to the 1.5 x 2.0 default set
             // in the public constructor.
-            if (Size.GetUnitType() == CycadDOMMeasurementLibrary.MeasurementUnitType.Browse)
+            if (Size.GetUnitType() == CycadDOMMeasurementLibrary.MeasurementUnitType.Meter)
             {
-                Size = new CycadDOMGeometryLibrary.Size2D(new CycadDOMMeasurementLibrary.MeasurementUnit(1, CycadDOMMeasurementLibrary.MeasurementUnitType.SmallElementSize), new CycadDOMMeasurementLibrary.MeasurementUnit(1, CycadDOMMeasurementLibrary.MeasurementUnitType.SmallElementSize));
+                Size = new CycadDOMGeometryLibrary.Size2D(new CycadDOMMeasurementLibrary.MeasurementUnit(1, CycadDOMMeasurementLibrary.MeasurementUnitType.Meter), new CycadDOMMeasurementLibrary.MeasurementUnit(1, CycadDOMMeasurementLibrary.MeasurementUnitType.Meter));
             }
 
             // Connection points are placed after any resize, so their offsets use the final

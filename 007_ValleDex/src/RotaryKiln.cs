@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // The default body is 4.5 by 1.5 metric, a 3:1 length to diameter shape. All band and
             // foot sizes below scale from this.
-            Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Metric), new MeasurementUnit(1.5, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
         #region Constructors
@@ -187,8 +187,8 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // A size that reverts to auto-size after a change is forced back to metric, so the
             // element keeps an explicit size.
-            if (Size.GetUnitType() == MeasurementUnitType.AutoSize)
-                Size.SetUnitType(MeasurementUnitType.Metric);
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
         protected override void OnAddToDiagram
@@ -200,8 +200,8 @@ namespace ValleDex
             // An auto-sized kiln becomes 1 x 1 metric before the points are placed. The
             // positioning call must come after this, because the offsets scale with the bounding
             // rectangle.
-            if (Size.GetUnitType() == MeasurementUnitType.AutoSize)
-                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Metric), new MeasurementUnit(1, MeasurementUnitType.Metric));
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
         }

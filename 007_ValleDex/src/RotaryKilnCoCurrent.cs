@@ -18,7 +18,7 @@ namespace ValleDex
         public RotaryKilnCoCurrent()
         {
             Size =
-                new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.SI), new MeasurementUnit(1.5, MeasurementUnitType.SI));
+                new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -220,11 +220,11 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             //if old measurement unit, convert
-            if (Size.GetUnitType() == MeasurementUnitType.Unknown)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Drawings saved with unitless sizes are switched to SI so later size maths works
                 // in known units.
-                Size.SetUnitType(MeasurementUnitType.SI);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -234,9 +234,9 @@ namespace ValleDex
 
             // A unitless size at this point is reset to 1 × 1 SI, which discards the 4.5 × 1.5
             // default from the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Unknown)
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.SI),
-                    new MeasurementUnit(1.0, MeasurementUnitType.SI));
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                    new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // The checks stop the extra points being added twice when an element is added to a
             // diagram again, for example after a load or a copy.
             if (!ConnectionPoints.Contains(input2))

@@ -30,8 +30,8 @@ namespace ValleDex
 		{
 			// The default symbol is twice as wide as it is tall, and the drawing and connection
 			// offsets scale from these values.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Actual),
-				new MeasurementUnit(0.75, MeasurementUnitType.Actual));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 			Behavior.Protection = Protection.DeleteChange;
 		}
 

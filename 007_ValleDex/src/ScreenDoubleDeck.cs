@@ -49,7 +49,7 @@ namespace ValleDex
 		{
 			// Default symbol size is 1.5 by 0.75 metric units, so the width-to-height ratio is
 			// 2:1.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Metric), new MeasurementUnit(0.75, MeasurementUnitType.Metric));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 			Behavior.Protection = Protection.Screen;
 
 			// The order of the decks matters. Index 0 is the top deck and index 1 is the lower

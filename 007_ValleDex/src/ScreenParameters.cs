@@ -150,7 +150,7 @@ namespace ValleDex
 		public ScreenGrizzly()
 		{
             // The default size is 1.5 by 0.75 English units, giving a 2:1 symbol.
-            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.English), new MeasurementUnit(0.75, MeasurementUnitType.English));
+            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
 			this.Behavior.Protection = (Protection)(Protection.AllowResize);
 
 			// A new grizzly starts with exactly one deck; more decks come from the multi-deck
@@ -286,12 +286,12 @@ namespace ValleDex
 
                 for (i = 0; i < 7; i++)
                 {
-                    MeasurementUnit localspace = new MeasurementUnit(0, MeasurementUnitType.English);
+                    MeasurementUnit localspace = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     // Bar pitch is width/12 + (5·width/12)/6 = 11·width/72. The seventh bar (i =
                     // 6) starts at 66·width/72 and is width/12 = 6·width/72 wide, so it ends
                     // exactly on the right edge.
                     localspace = (width / 12) + (((width - (width * 7 / 12)) / 6));
-                    MeasurementUnit currentHeight = new MeasurementUnit(0, MeasurementUnitType.English);
+                    MeasurementUnit currentHeight = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     currentHeight = (height * 0 / 3);
 
                     // Each bar is a square of side width/12, hanging from the top edge.
@@ -470,7 +470,7 @@ namespace ValleDex
         public ScreenSingle()
         {
             // The default size is 1.5 by 0.75 English units, giving a 2:1 symbol.
-            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.English), new MeasurementUnit(0.75, MeasurementUnitType.English));
+            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
             this.Behavior.Protection = (Protection)(Protection.AllowResize);            
         }
 

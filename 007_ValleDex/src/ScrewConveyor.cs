@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // Default size of 2 by 1 in length units; OnAddToDiagram replaces it with 2.5 by 2
             // when the size is still in coordinate units.
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(1, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
         #endregion
 
@@ -132,7 +132,7 @@ namespace ValleDex
             Rendering.FillGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly1);
-            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Length) / 20;
+            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Meter) / 20;
             // Overwrites the value computed just above; the hopper step is always one fifteenth of
             // the width.
             length2_5 = w / 15;
@@ -225,7 +225,7 @@ namespace ValleDex
             Rendering.FillGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly1);
-            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Length) / 20;
+            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Meter) / 20;
             length2_5 = w / 15;
             Point2D topright = new Point2D(BoundingRectangle.Right, BoundingRectangle.Top);
             p1 = topright;
@@ -270,12 +270,12 @@ namespace ValleDex
             // Only coordinate-based sizes are replaced, so a size already set in length units is
             // kept.
             if (
-              Size.GetUnitType() == MeasurementUnitType.Coordinate
+              Size.GetUnitType() == MeasurementUnitType.Meter
               )
             {
                 Size = new Size2D(
-                  new MeasurementUnit(2.5, MeasurementUnitType.Length),
-                    new MeasurementUnit(2, MeasurementUnitType.Length)
+                  new MeasurementUnit(2.5, MeasurementUnitType.Meter),
+                    new MeasurementUnit(2, MeasurementUnitType.Meter)
                   );
 
             }
@@ -288,12 +288,12 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             if (
-              Size.GetUnitType() == MeasurementUnitType.Coordinate
+              Size.GetUnitType() == MeasurementUnitType.Meter
               )
             {
                 // Keeps the size in length units after every move or resize, so the drawing scales
                 // with real lengths.
-                Size.SetUnitType(MeasurementUnitType.Length);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
         [Browsable(false)]

@@ -21,8 +21,8 @@ namespace ValleDex
             // Default size is 0.75 wide by 2 tall. The drawing and the connection offsets all
             // scale from these two lengths.
             Size = new Size2D(
-                (IMeasurementUnit)new MeasurementUnit(0.75, MeasurementUnitType.Length),
-                (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Length));
+                (IMeasurementUnit)new MeasurementUnit(0.75, MeasurementUnitType.Meter),
+                (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Meter));
         }
 
         [System.ComponentModel.Description("Constructor.")]
@@ -257,11 +257,11 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size carrying a Pressure unit type is replaced with a 2.5 by 2 length size before
             // the connection points are placed from it.
-            if (Size.GetUnitType() == MeasurementUnitType.Pressure)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 this.Size = new Size2D(
-               (IMeasurementUnit)new MeasurementUnit(2.5, MeasurementUnitType.Length),
-               (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Length)
+               (IMeasurementUnit)new MeasurementUnit(2.5, MeasurementUnitType.Meter),
+               (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Meter)
                 );
             }
             // Connection points are placed before they are colored and before the tag position is

@@ -32,7 +32,7 @@ namespace ValleDex
         {
             // Default size is 1 in wide by 3.5 in tall, so the symbol draws as a tall column with
             // rounded ends.
-            this.Size = new Size2D( new MeasurementUnit( 1, MeasurementUnitType.IN ), new MeasurementUnit( 3.5, MeasurementUnitType.IN ) );
+            this.Size = new Size2D( new MeasurementUnit( 1, MeasurementUnitType.Inch ), new MeasurementUnit( 3.5, MeasurementUnitType.Inch ) );
         }
 
         [Description( "Constructor." )]

@@ -26,7 +26,7 @@ namespace ValleDex
             : base()
         {
             // Default size is 2 in wide by 0.5 in tall.
-            this.Size = new Size2D( new MeasurementUnit( 2, MeasurementUnitType.IN ), new MeasurementUnit( 0.5, MeasurementUnitType.IN ) );
+            this.Size = new Size2D( new MeasurementUnit( 2, MeasurementUnitType.Inch ), new MeasurementUnit( 0.5, MeasurementUnitType.Inch ) );
         }
 
         [Description( "Constructor." )]
@@ -74,7 +74,7 @@ namespace ValleDex
             h = this.BoundingRectangle.Height;
             // The well has a fixed width of 0.5 in whatever the element size, so when the element
             // is narrower than 0.5 in the well points cross over.
-            MeasurementUnit w2 = new MeasurementUnit( 0.5, MeasurementUnitType.IN );
+            MeasurementUnit w2 = new MeasurementUnit( 0.5, MeasurementUnitType.Inch );
 
             Point2D a = new Point2D();
             Point2D b = new Point2D();
@@ -141,11 +141,11 @@ namespace ValleDex
         {
             base.OnAddToDiagram( document );
             // Ensure measurement unit.
-            if( this.Size.GetUnitType() == MeasurementUnitType.None )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
             {
                 // A size with no unit is replaced by 0.5 x 1.5 in, not by the 2 x 0.5 in the
                 // constructor sets.
-                this.Size = new Size2D( new MeasurementUnit( 0.5, MeasurementUnitType.IN ), new MeasurementUnit( 1.5, MeasurementUnitType.IN ) );
+                this.Size = new Size2D( new MeasurementUnit( 0.5, MeasurementUnitType.Inch ), new MeasurementUnit( 1.5, MeasurementUnitType.Inch ) );
             }
         }
 
@@ -155,9 +155,9 @@ namespace ValleDex
 
             // Changing the size or position can leave the size with no unit. Tagging the existing
             // numbers as inches keeps the element drawable without rescaling it.
-            if( this.Size.GetUnitType() == MeasurementUnitType.None )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
             {
-                this.Size.SetUnitType( MeasurementUnitType.IN );
+                this.Size.SetUnitType( MeasurementUnitType.Inch );
             }
         }
     }

@@ -21,8 +21,8 @@ namespace ValleDex
         {
             // Default size gives a 2:1 footprint; all drawing offsets below are fractions of the
             // bounding box, so the shape scales with any later resize.
-            MeasurementUnit width = new MeasurementUnit(5.0, MeasurementUnitType.Meters);
-            MeasurementUnit height = new MeasurementUnit(2.5, MeasurementUnitType.Meters);
+            MeasurementUnit width = new MeasurementUnit(5.0, MeasurementUnitType.Meter);
+            MeasurementUnit height = new MeasurementUnit(2.5, MeasurementUnitType.Meter);
             Size = new Size2D(width, height);
         }
 
@@ -198,8 +198,8 @@ namespace ValleDex
                 else
                 {
                     Point2D pointOffset;
-                    pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
-                    pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
+                    pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                    pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
                     MeasurementUnit height = BoundingRectangle.Height;
 

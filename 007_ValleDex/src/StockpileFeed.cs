@@ -43,7 +43,7 @@ namespace ValleDex
 		public StockpileFeed()
 		{
 			MeasurementUnit outlineThickness;
-			outlineThickness = new MeasurementUnit(0.5, MeasurementUnitType.Pixel);
+			outlineThickness = new MeasurementUnit(0.5, MeasurementUnitType.Display);
 			Style.OutlineProperties.Weight = new LineWeight(outlineThickness);
 			this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Centimeter),
 				new MeasurementUnit(1.2, MeasurementUnitType.Centimeter));
@@ -415,7 +415,7 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 			// A percent-based size is replaced with a fixed 1.5 cm by 0.6 cm, and the unit type
 			// becomes centimetres.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Percent)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
 
 				base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter),
@@ -503,7 +503,7 @@ namespace ValleDex
 				swStyle.OutlineProperties.EndCap = LineCap.Flat;
 				// The base line is drawn heavier than the outline, at 1.25 px against the 0.5 px
 				// set in the constructor.
-				swStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Pixel));
+				swStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Display));
 				engine.Graphics.SetStyle(swStyle);
 				Rendering.DrawGeometryPrimitive(engine, line1);
 				engine.Graphics.SetStyle(this.Style);

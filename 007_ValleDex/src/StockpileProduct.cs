@@ -42,9 +42,9 @@ namespace ValleDex
             : base()
         {
             // The outline weight is 0.5 mm, and the base line drawn in DrawShape is 1.25 mm.
-            MeasurementUnit linewidth = new MeasurementUnit(0.5, MeasurementUnitType.Metric);
+            MeasurementUnit linewidth = new MeasurementUnit(0.5, MeasurementUnitType.Meter);
             Style.OutlineProperties.Weight = new LineWeight(linewidth);
-            Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Royal), new MeasurementUnit(1.2, MeasurementUnitType.Royal));
+            Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(1.2, MeasurementUnitType.Meter));
         }
 
        
@@ -444,10 +444,10 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // A size in pixels is replaced with a fixed 1.5 by 0.6 Royal size, and the unit type
             // is switched to Royal. This default is half the 3 by 1.2 size set in the constructor.
-            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Royal), new MeasurementUnit(0.6, MeasurementUnitType.Royal));
-                UnitType = MeasurementUnitType.Royal;
+                base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(0.6, MeasurementUnitType.Meter));
+                UnitType = MeasurementUnitType.Meter;
             }
         }
 
@@ -532,7 +532,7 @@ namespace ValleDex
             {
                 heapLeachCellStyle.OutlineProperties.EndCap = LineCap.Flat;
                 heapLeachCellStyle.OutlineProperties.Weight =
-                    new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Metric));
+                    new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Meter));
                 engine.Graphics.SetStyle(heapLeachCellStyle);
                 Rendering.DrawGeometryPrimitive(engine, line);
                 engine.Graphics.SetStyle(Style);
@@ -541,7 +541,7 @@ namespace ValleDex
             //Draw the tag text
             string processStreamText = string.Format("{0}", streamFlagTag);
             Size2D size = Rendering.MeasureString(engine, processStreamText);
-            size.SetUnitType(MeasurementUnitType.Royal);
+            size.SetUnitType(MeasurementUnitType.Meter);
             Point2D point = new Point2D();
 
             // The tag is centred horizontally under the bottom edge of the symbol.
@@ -583,7 +583,7 @@ namespace ValleDex
                         text = string.Format("{0}", streamFlagDescription);
 
                         Size2D size = Rendering.MeasureString(engine, text);
-                        size.SetUnitType(MeasurementUnitType.Royal);
+                        size.SetUnitType(MeasurementUnitType.Meter);
                         // The description box starts to the right of the symbol by 20% of the text
                         // width. Its bottom rests on the symbol's bottom edge.
                         Rectangle2D rectangle2D = new Rectangle2D(GetInvertedPoint(point).X.Millimeter + size.Width.Millimeter * 0.2, GetInvertedPoint(point).Y.Millimeter - size.Height.Millimeter, size.Width.Millimeter, size.Height.Millimeter, (MeasurementUnitType.Millimeter));

@@ -20,8 +20,8 @@ namespace ValleDex
         //Constructors:
         public StorageBin(  ) : base()
         {
-            MeasurementUnit width = new MeasurementUnit(2.0, MeasurementUnitType.Meters);
-            MeasurementUnit height = new MeasurementUnit(2.75, MeasurementUnitType.Meters);
+            MeasurementUnit width = new MeasurementUnit(2.0, MeasurementUnitType.Meter);
+            MeasurementUnit height = new MeasurementUnit(2.75, MeasurementUnitType.Meter);
             Size = new Size2D(width, height);
         }
 
@@ -203,7 +203,7 @@ namespace ValleDex
             using (Style oT_3 = new Style())
             {
                 Style.CopyValue(oT_3);
-                oT_3.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeters));
+                oT_3.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
                 oT_3.OutlineProperties.DashStyle = LineDashStyle.Dot;
 
                 engine.Graphics.SetStyle(oT_3);
@@ -218,9 +218,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // A size without units is converted to metres after every size or position change.
-            if(Size.GetUnitType() == MeasurementUnitType.Dimensionless)
+            if(Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size.SetUnitType(MeasurementUnitType.Meters);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 

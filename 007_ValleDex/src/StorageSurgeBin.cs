@@ -25,7 +25,7 @@ namespace ValleDex
         /// </summary>
         public StorageSurgeBin()
         {
-            this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(3.75, MeasurementUnitType.Length));
+            this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(3.75, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -201,8 +201,8 @@ namespace ValleDex
             double reascaley = 1.0;
             // The feeder always has a fixed 2 x 1 size, whatever the bin's size, because both
             // scale factors are 1.
-            this.vib.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0 * reascale, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length),
-                    new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0 * reascaley, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length));
+            this.vib.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0 * reascale, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter),
+                    new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0 * reascaley, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
             IxdaLio.DrariRix.Geometry2D.Point2D pt = new IxdaLio.DrariRix.Geometry2D.Point2D();
             pt = this.Location;
             // The X offset is multiplied by zero, so the feeder is shifted only vertically from
@@ -230,8 +230,8 @@ namespace ValleDex
 
             // Converts a ratio-based size back to length units. DrawSymbol multiplies the bounding
             // box as lengths.
-            if (this.Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Ratio)
-                this.Size.SetUnitType(MeasurementUnitType.Length);
+            if (this.Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter)
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
         protected override void OnAddToDiagram(IxdaLio.DrariRix.Document document)

@@ -127,7 +127,7 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 			// A size that has changed to integer units is put back into centimetres, the unit the
 			// drawing arithmetic here works in.
-			if (Size.GetUnitType() == MeasurementUnitType.Integer)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 		}
 

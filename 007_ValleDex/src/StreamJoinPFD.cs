@@ -32,7 +32,7 @@ namespace ValleDex
         {
             // Default footprint is 1 by 0.5 four-square units, twice as wide as it is tall, so the
             // bar across the top and the stem down the middle fit the symbol.
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.FourSquare), new MeasurementUnit(0.5, MeasurementUnitType.FourSquare));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(0.5, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]

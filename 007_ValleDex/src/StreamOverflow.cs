@@ -50,7 +50,7 @@ namespace ValleDex
 			: base()
 		{
 			// Default symbol is a 0.5 m square.
-			this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meters), new MeasurementUnit(0.5, MeasurementUnitType.Meters));
+			this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(0.5, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>

@@ -52,7 +52,7 @@ namespace ValleDex
             : base()
         {
 
-            this.Size = new Size2D( new MeasurementUnit( 1.0, MeasurementUnitType.userUnit ), new MeasurementUnit( 0.5, MeasurementUnitType.userUnit ));
+            this.Size = new Size2D( new MeasurementUnit( 1.0, MeasurementUnitType.Meter ), new MeasurementUnit( 0.5, MeasurementUnitType.Meter ));
         }
 
 
@@ -457,9 +457,9 @@ namespace ValleDex
             Rendering.DrawGeometryPrimitive(engine, downLine);
 
             // The arrow is 8/3 units long, and its half-width is a quarter of that, about 0.667.
-            MeasurementUnit length = new MeasurementUnit(8.0 / 3.0, MeasurementUnitType.um);
+            MeasurementUnit length = new MeasurementUnit(8.0 / 3.0, MeasurementUnitType.Millimeter);
 
-            MeasurementUnit offset = new MeasurementUnit(length.Value / 4, MeasurementUnitType.um);
+            MeasurementUnit offset = new MeasurementUnit(length.Value / 4, MeasurementUnitType.Millimeter);
 
             Polyspline arrow = new Polyspline();
 

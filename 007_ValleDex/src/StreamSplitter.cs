@@ -51,7 +51,7 @@ namespace ValleDex
         /// </summary>
         public StreamSplitter()
         {
-            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Length), new MeasurementUnit(0.5, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(0.5, MeasurementUnitType.Meter));
         }
         #endregion
 

@@ -123,8 +123,8 @@ namespace ValleDex
             wFactor = BoundingRectangle.Width.Value / 1.0;
             hFactor = BoundingRectangle.Height.Value / 1.0;
 
-            agitator.Size = new Size2D(new MeasurementUnit(0.5 * wFactor, MeasurementUnitType.mm),
-                new MeasurementUnit(1.15 * hFactor, MeasurementUnitType.mm));
+            agitator.Size = new Size2D(new MeasurementUnit(0.5 * wFactor, MeasurementUnitType.Millimeter),
+                new MeasurementUnit(1.15 * hFactor, MeasurementUnitType.Millimeter));
 
             
             Point2D location = new Point2D();
@@ -157,7 +157,7 @@ namespace ValleDex
                 // The agitator copies the tank style but with a 0.45 pt outline. The tank's own
                 // Style is restored afterwards.
                 Style.CopyValue(changedStyle);
-                changedStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.pt));
+                changedStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Point));
                 engine.Graphics.SetStyle(changedStyle);
                 agitator.Render(engine);
                 agitator.DrawTagText(engine);
@@ -177,7 +177,7 @@ namespace ValleDex
 
             // Sets the gap between the agitator and its tag each time the tank is added to a
             // diagram.
-            agitator.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.mm);
+            agitator.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Millimeter);
             
             ColorAllConnectionPoints();
 

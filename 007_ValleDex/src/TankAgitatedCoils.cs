@@ -111,7 +111,7 @@ namespace ValleDex
 
         // c1 is the stored coil, so this size is the one PositionCoilPoints later uses; it is 40%
         // by 25% of the tank bounds.
-        c1.Size = new Size2D(new MeasurementUnit((0.4) * hsfac, MeasurementUnitType.Length), new MeasurementUnit((0.25) * vsfac, MeasurementUnitType.Length));
+        c1.Size = new Size2D(new MeasurementUnit((0.4) * hsfac, MeasurementUnitType.Meter), new MeasurementUnit((0.25) * vsfac, MeasurementUnitType.Meter));
         Point2D p1 = new Point2D();
         p1 = this.Location;
         Point2D pTemp = new Point2D();
@@ -145,7 +145,7 @@ namespace ValleDex
 
         // The agitator is 50% of the tank width by 115% of its height, so it reaches past the tank
         // outline.
-        agitator.Size = new Size2D(new MeasurementUnit((0.5) * hsfac, MeasurementUnitType.Length), new MeasurementUnit((1.15) * vsfac, MeasurementUnitType.Length));
+        agitator.Size = new Size2D(new MeasurementUnit((0.5) * hsfac, MeasurementUnitType.Meter), new MeasurementUnit((1.15) * vsfac, MeasurementUnitType.Meter));
         Point2D p1 = new Point2D();
         p1 = this.Location;
         Point2D pTemp = new Point2D();
@@ -186,15 +186,15 @@ namespace ValleDex
     private void PositionCoilPoints()
     {
         Point2D p = new Point2D();
-        p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-        p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+        p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+        p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
         MeasurementUnit d = new MeasurementUnit();
         if (heatTransferPtIn != null)
         {
             heatTransferPtIn.PositionType = ElementPointPositionType.Relative;
 
-            p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-            p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+            p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The inlet sits half a coil width above the middle of the tank and the outlet half a
             // coil width below; height 8 and coil width 4 give 2 and 6.
             d = (this.Height / 2) - (coil.Width / 2);
@@ -210,8 +210,8 @@ namespace ValleDex
         if (heatTransferPtOut != null)
         {
             heatTransferPtOut.PositionType = ElementPointPositionType.Relative;
-            p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-            p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+            p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
 
             d = (this.Height / 2) + (coil.Width / 2);
@@ -246,7 +246,7 @@ namespace ValleDex
         PositionCoilPoints();
         // Sets a fixed spacing of 0.8 length units on the agitator tag; this goes through the
         // AgitatorTagAndPosition getter, so it changes the agitator's own tag object.
-        AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Length);
+        AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
         ColorAllConnectionPoints();
       EquipmentTagAndPosition.Position = eEquipmentTagPosition.AboveEast;
     }

@@ -159,7 +159,7 @@ namespace ValleDex
             MeasurementUnit LineWeight;
             LineWeight = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
 
-            MeasurementUnit m = new MeasurementUnit(0.05, MeasurementUnitType.mm);
+            MeasurementUnit m = new MeasurementUnit(0.05, MeasurementUnitType.Millimeter);
             Point2D p2 = new Point2D();
             Point2D p3 = new Point2D();
 
@@ -183,7 +183,7 @@ namespace ValleDex
             // is put back so later drawing is unaffected.
             using (Style style = new Style())
             {
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.mm));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimeter));
                 style.OutlineProperties.DashStyle = LineDashStyle.Dash;
                 engine.Graphics.SetStyle(style);
                 Rendering.FillGeometryPrimitive(engine, spline);
@@ -202,8 +202,8 @@ namespace ValleDex
             pumpCellScaleX = this.BoundingRectangle.Width.Value / 1.0;
             pumpCellScaleY = this.BoundingRectangle.Height.Value / 1.0;
 
-            pumpcell.Size = new Size2D(new MeasurementUnit(0.15 * pumpCellScaleX, MeasurementUnitType.mm),
-                                   new MeasurementUnit(0.6 * pumpCellScaleY, MeasurementUnitType.mm));
+            pumpcell.Size = new Size2D(new MeasurementUnit(0.15 * pumpCellScaleX, MeasurementUnitType.Millimeter),
+                                   new MeasurementUnit(0.6 * pumpCellScaleY, MeasurementUnitType.Millimeter));
 
             Point2D location;
             location = this.Location;
@@ -220,7 +220,7 @@ namespace ValleDex
             using (Style styleTemp = new Style())
             {
                 Style.CopyValue(pumpcell.Style);
-                pumpcell.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.mm));
+                pumpcell.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimeter));
 
 
                 this.pumpcell.Render(engine);
@@ -238,8 +238,8 @@ namespace ValleDex
             agitatorScaleX = this.BoundingRectangle.Width.Value / 1.0;
             agitatorScaleY = this.BoundingRectangle.Height.Value / 1.0; 
 
-            this.agitator.Size = new Size2D(new MeasurementUnit(0.5 * agitatorScaleX, MeasurementUnitType.mm),
-                                   new MeasurementUnit(1.15 * agitatorScaleY, MeasurementUnitType.mm));
+            this.agitator.Size = new Size2D(new MeasurementUnit(0.5 * agitatorScaleX, MeasurementUnitType.Millimeter),
+                                   new MeasurementUnit(1.15 * agitatorScaleY, MeasurementUnitType.Millimeter));
 
             Point2D agitatorLocation;
             agitatorLocation = this.Location;        
@@ -271,7 +271,7 @@ namespace ValleDex
             using (Style styleTemp = new Style())
             {
                 Style.CopyValue(styleTemp);
-                styleTemp.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.mm));
+                styleTemp.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(styleTemp);
 
                 this.agitator.Render(engine);
@@ -291,7 +291,7 @@ namespace ValleDex
             PositionConnectionPoints();
 
             // Position the Agitator tag
-            this.AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.mm);
+            this.AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Millimeter);
             // Color the Connection points
             ColorAllConnectionPoints();
 

@@ -107,7 +107,7 @@ namespace ValleDex
 
         // The coil is 40% of the tank width by 25% of its height; a 10 by 8 tank gives a 4 by 2
         // coil.
-        c1.Size = new Size2D(new MeasurementUnit((0.4) * hsfac, MeasurementUnitType.Length), new MeasurementUnit((0.25) * vsfac, MeasurementUnitType.Length));
+        c1.Size = new Size2D(new MeasurementUnit((0.4) * hsfac, MeasurementUnitType.Meter), new MeasurementUnit((0.25) * vsfac, MeasurementUnitType.Meter));
         Point2D p1 =new Point2D ();
         p1 = this.Location;
         Point2D pTemp=new Point2D();
@@ -141,15 +141,15 @@ namespace ValleDex
     private void PositionCoilPoints()
     {
         Point2D p = new Point2D();
-        p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-        p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+        p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+        p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
         MeasurementUnit d = new MeasurementUnit();
         if (heatTransferPtIn != null)
         {
             heatTransferPtIn.PositionType = ElementPointPositionType.Relative;
 
-            p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-            p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+            p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The inlet sits half a coil width above the middle of the tank height and the outlet
             // half a coil width below it; for height 8 and coil width 4 they land at 2 and 6.
             d = (this.Height / 2) - (coil.Width / 2);
@@ -166,8 +166,8 @@ namespace ValleDex
         if (heatTransferPtOut != null)
         {
             heatTransferPtOut.PositionType = ElementPointPositionType.Relative;
-            p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-            p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+            p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
             
             d = (this.Height / 2) + (coil.Width / 2);

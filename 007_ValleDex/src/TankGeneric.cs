@@ -26,8 +26,8 @@ namespace ValleDex
         public TankGeneric()
         {
             this.Size = new Size2D(
-                new MeasurementUnit(1.5, MeasurementUnitType.m),
-                new MeasurementUnit(1.5, MeasurementUnitType.m));
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
 
@@ -248,7 +248,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -306,7 +306,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -374,7 +374,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -430,7 +430,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -498,7 +498,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -608,7 +608,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
@@ -655,7 +655,7 @@ namespace ValleDex
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
 
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
@@ -703,7 +703,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Line line = new Line();
 
             Point2D p1 = new Point2D();
@@ -741,9 +741,9 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
 
-            if (this.Size.GetUnitType() == MeasurementUnitType.inch)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                this.Size.SetUnitType(MeasurementUnitType.m);
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -752,10 +752,10 @@ namespace ValleDex
         protected override void OnAddToDiagram(Document document)
         {
             base.OnAddToDiagram(document);
-            if (this.Size.GetUnitType() == MeasurementUnitType.inch)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
             {
                 // An inch-based size is replaced with a 1 m square rather than being converted.
-                this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.m), new MeasurementUnit(1, MeasurementUnitType.m));
+                this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             }
 

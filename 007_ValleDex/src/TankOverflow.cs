@@ -86,8 +86,8 @@ namespace ValleDex
             height = BoundingRectangle.Height.Value / 1.0;
             // ~ V2 function call, original measurements based on ScaleSize = 1.1875 
 
-            Agitator.Size = new Size2D(new MeasurementUnit(.50 * width, MeasurementUnitType.World),
-                new MeasurementUnit(1.15 * height, MeasurementUnitType.World));
+            Agitator.Size = new Size2D(new MeasurementUnit(.50 * width, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.15 * height, MeasurementUnitType.Meter));
 
             Point2D newLocation = Location;
             Point2D offset = new Point2D();
@@ -112,7 +112,7 @@ namespace ValleDex
             {
                 Style.CopyValue(Agitator.Style);
 
-                Agitator.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.5, MeasurementUnitType.Pixel));
+                Agitator.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.5, MeasurementUnitType.Display));
 
                 ((BaseObject)Agitator).Render(engine);
                 Agitator.DrawTagText(engine);
@@ -129,7 +129,7 @@ namespace ValleDex
             // spans 0.8.
             MeasurementUnit wall = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.10f;
             // A fixed 0.05 world units, independent of the tank size.
-            MeasurementUnit vertDist = new MeasurementUnit(1, MeasurementUnitType.World) * 0.05;
+            MeasurementUnit vertDist = new MeasurementUnit(1, MeasurementUnitType.Meter) * 0.05;
 
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
@@ -226,8 +226,8 @@ namespace ValleDex
 
             // Converts a relative size to world units after every size or position change, since
             // the drawing works in world units.
-            if (Size.GetUnitType() == MeasurementUnitType.Relative)
-                Size.SetUnitType(MeasurementUnitType.World);
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
         [System.ComponentModel.Category("Process Unit")]
@@ -358,8 +358,8 @@ namespace ValleDex
         {
             Point2DExtended offset;
             Point2D location = new Point2D();
-            location.X = new MeasurementUnit(0, MeasurementUnitType.World);
-            location.Y = new MeasurementUnit(0, MeasurementUnitType.World);
+            location.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            location.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
             if (ConnectionPoints.Contains("Inlet"))
             {
@@ -382,8 +382,8 @@ namespace ValleDex
             MeasurementUnit pHeight = BoundingRectangle.Height /
                                       (double)(numberOutputPoints - 1); //hight space between bays
 
-            location.X = new MeasurementUnit(0, MeasurementUnitType.World);
-            location.Y = new MeasurementUnit(0, MeasurementUnitType.World);
+            location.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            location.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             for (int index = 0; index < numberOutputPoints; index++)
             {
                 // Indexes the entry before the null check below, so an unset entry below the count

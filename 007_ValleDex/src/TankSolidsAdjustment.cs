@@ -23,7 +23,7 @@ namespace ValleDex
         public TankSolidsAdjustment()
         {
             // default size of the element
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.LG), new MeasurementUnit(1.0, MeasurementUnitType.LG));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace ValleDex
             MeasurementUnit parameterH = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit parameterL = BoundingRectangle.Right - BoundingRectangle.Left;
             MeasurementUnit parameterMinW = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit parameterH2 = new MeasurementUnit(0.05, MeasurementUnitType.LG);
+            MeasurementUnit parameterH2 = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
 
             Point2D A = new Point2D();
             Point2D B = new Point2D();
@@ -500,7 +500,7 @@ namespace ValleDex
         public PlugFlowReactorBase()
         {
             // default size of the element
-            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.LG), new MeasurementUnit(2.5, MeasurementUnitType.LG));
+            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(2.5, MeasurementUnitType.Meter));
         }
         #region Persistence Functionality
 

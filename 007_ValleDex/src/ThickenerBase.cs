@@ -19,7 +19,7 @@ namespace ValleDex
       public ThickenerBase()
       {
          // Default footprint is three units wide by one unit high in US customary units.
-         this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.UnitedStatesCustomary),new MeasurementUnit(1, MeasurementUnitType.UnitedStatesCustomary));
+         this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Inch),new MeasurementUnit(1, MeasurementUnitType.Inch));
       }
       [Description("Constructor.")]
       protected ThickenerBase(StructuredDeserializationArchive archive):base(archive)

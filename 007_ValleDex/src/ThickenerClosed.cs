@@ -24,7 +24,7 @@ namespace ValleDex
             rake.Behavior.ConnectorRouting = ConnectorRouting.All; //specifies all paths are routable 
             // The default size is 3 by 1 length units. Every proportion in DrawSymbol is a
             // fraction of this box.
-            Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Length), new MeasurementUnit(1, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -356,7 +356,7 @@ namespace ValleDex
                 else
                 {
 
-                    MeasurementUnit edge = new MeasurementUnit(0, MeasurementUnitType.Length);
+                    MeasurementUnit edge = new MeasurementUnit(0, MeasurementUnitType.Meter);
                     edge = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;
 
                     Point2D pointOffset = new Point2D();
@@ -364,7 +364,7 @@ namespace ValleDex
 
                     if (this.ConnectionPoints.Contains("Inlet"))
                     {
-                        pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+                        pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
                         // The inlet is shifted left by 0.375 of the feed-well width. Example: for
                         // a 3 unit wide box, the feed well is 0.6 and the offset is −0.225.
                         pointOffset.X = -0.375 * screwWidth;
@@ -381,7 +381,7 @@ namespace ValleDex
                     }
                     if (this.ConnectionPoints.Contains("Overflow"))
                     {
-                        pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+                        pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
                         // The overflow point is dropped half an edge below the top, which is about
                         // halfway between the top and the dotted cover line.
                         pointOffset.Y = 0.5 * edge;
@@ -394,7 +394,7 @@ namespace ValleDex
                     if (this.ConnectionPoints.Contains("Wash Water"))
                     {
                         pointOffset.X = edge;
-                        pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+                        pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
                         this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.AlongAngle;
                         this.ConnectionPoints["Wash Water"].Offset = new Point2DExtended(pointOffset);
                     }

@@ -20,7 +20,7 @@ namespace ValleDex
    {
       public ThickenerRake()
       {
-         this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.UnitedStatesCustomary), new MeasurementUnit(1.5, MeasurementUnitType.UnitedStatesCustomary));
+         this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Inch), new MeasurementUnit(1.5, MeasurementUnitType.Inch));
       }
 
       [Description("Constructor.")]
@@ -161,8 +161,8 @@ namespace ValleDex
 
          // The motor has a fixed size of 0.03 units per step, so it does not scale with the
          // element. It spans 0.18 wide and 0.195 high.
-         MeasurementUnit distw = new MeasurementUnit(0.03, MeasurementUnitType.UnitedStatesCustomary);
-         MeasurementUnit disth = new MeasurementUnit(0.03, MeasurementUnitType.UnitedStatesCustomary);
+         MeasurementUnit distw = new MeasurementUnit(0.03, MeasurementUnitType.Inch);
+         MeasurementUnit disth = new MeasurementUnit(0.03, MeasurementUnitType.Inch);
          MeasurementUnit Y = temp.Y;
 
          start_point.X = temp.X - 3 * distw;
@@ -254,9 +254,9 @@ namespace ValleDex
          base.OnSizePositionChanged(e);
          // If the size ends up unitless SI after a move or resize, it is set back to US customary
          // so the drawing offsets stay in the same units.
-         if (this.Size.GetUnitType() == MeasurementUnitType.unitlessSI)
+         if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
          {
-            this.Size.SetUnitType(MeasurementUnitType.UnitedStatesCustomary);
+            this.Size.SetUnitType(MeasurementUnitType.Inch);
          }
       }
    }

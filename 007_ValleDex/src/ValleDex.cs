@@ -201,7 +201,7 @@ namespace ValleDex
 			using (Style	newStyle = new Style()) 
 			{
 				// A fixed 0.5 mm outline weight keeps the plate lines thin at any element size.
-				MeasurementUnit	tmpUnit = new MeasurementUnit(0.5,MeasurementUnitType.mut_mm);
+				MeasurementUnit	tmpUnit = new MeasurementUnit(0.5,MeasurementUnitType.Millimeter);
 
 				newStyle.OutlineProperties.Weight = new LineWeight(tmpUnit);
 				engine.Graphics.SetStyle(newStyle);

@@ -16,8 +16,8 @@ namespace ValleDex
         {
             // The default size is 1.5 m by 1.5 m. OnAddToDiagram resets the size to these values
             // when it arrives in inches.
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Metre),
-                new MeasurementUnit(1.5, MeasurementUnitType.Metre));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             Behavior.Protection = Protection.Nooverride;
             // This second assignment overwrites the first, so Protection ends up as
             // NoSerialization alone. Both assignments go through the same property, so only the
@@ -335,8 +335,8 @@ namespace ValleDex
                 // An inch-based size is discarded outright here, not converted, so the symbol
                 // always starts at its 1.5 m by 1.5 m default once it is on a diagram. Keep these
                 // values in step with the constructor.
-                Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Metre),
-                    new MeasurementUnit(1.5, MeasurementUnitType.Metre));
+                Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                    new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
         }
 
@@ -354,7 +354,7 @@ namespace ValleDex
                 // Converts only the unit type of the existing size, unlike OnAddToDiagram, which
                 // replaces the size with 1.5 m by 1.5 m. A resize that arrives in inches therefore
                 // stays in metres from then on.
-                Size.SetUnitType(MeasurementUnitType.Metre);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 

@@ -19,7 +19,7 @@ namespace ValleDex
         /// </summary>
         public VehicleTanker() : base()
         {
-            Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Metric), new MeasurementUnit(1.25, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter), new MeasurementUnit(1.25, MeasurementUnitType.Meter));
             // Uses the HasIncomingEdge protection setting for this symbol.
             Behavior.Protection = Protection.HasIncomingEdge;
         }
@@ -346,8 +346,8 @@ namespace ValleDex
             base.OnAddToDiagram(document);
 
             // This handles the default size to remain the same, regardless of the selected length unit measures at element create
-            if (this.Size.GetUnitType() == MeasurementUnitType.Imperial)
-            { this.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Metric), new MeasurementUnit(1.07, MeasurementUnitType.Metric)); }
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
+            { this.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter), new MeasurementUnit(1.07, MeasurementUnitType.Meter)); }
             
         }
 
@@ -360,8 +360,8 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // This handles the default size to remain the same, regardless of the selected length unit measures at element place
-            if (this.Size.GetUnitType() == MeasurementUnitType.Imperial)
-            { this.Size.SetUnitType(MeasurementUnitType.Metric); }
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
+            { this.Size.SetUnitType(MeasurementUnitType.Meter); }
             
         }
 

@@ -17,7 +17,7 @@ namespace ValleDex
         {
             // A new element starts at 4 m by 2 m; the two wheels are placed relative to this width
             // and height.
-            Size = new Size2D(new MeasurementUnit(4.0, MeasurementUnitType.Meters), new MeasurementUnit(2.0, MeasurementUnitType.Meters));
+            Size = new Size2D(new MeasurementUnit(4.0, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
             // Vendors can neither mirror nor delete this element.
             Behavior.Protection = Protection.VendorCanNotMirror | Protection.VendorCanNotDelete;
         }
@@ -302,9 +302,9 @@ namespace ValleDex
 
             // A size still in pixels on placement is replaced by a fixed 1.5 m by 1.5 m, not
             // converted, so any pixel size given before adding is lost.
-            if (Size.GetUnitType() == MeasurementUnitType.Pixels)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meters), new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+                Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
         }
         protected override void OnSizePositionChanged(EventArgs e)
@@ -313,9 +313,9 @@ namespace ValleDex
 
             // Only the unit type changes here, not the numbers, so a size of 100 pixels becomes
             // 100 m.
-            if (Size.GetUnitType() == MeasurementUnitType.Pixels)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                Size.SetUnitType(MeasurementUnitType.Meters);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
         #endregion

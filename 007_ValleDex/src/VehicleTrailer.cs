@@ -27,7 +27,7 @@ namespace ValleDex
             ///////////////////
             // Default size. //
             ///////////////////
-            base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(4.0, MeasurementUnitType.Inches), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inches));
+            base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(4.0, MeasurementUnitType.Inch), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch));
             base.Behavior.Protection = Protection.Locked;
         }
 
@@ -223,11 +223,11 @@ namespace ValleDex
             //--------------------------
             // Size & position setting.
             //--------------------------
-            if (base.Size.GetUnitType() == MeasurementUnitType.Auto)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Applies only while the size is still Auto when the element joins a diagram; a
                 // size set beforehand in any other unit is kept.
-                base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inches), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inches));
+                base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inch), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inch));
             }
         }
 
@@ -240,9 +240,9 @@ namespace ValleDex
             {
                 // Converts an Auto size to inches after each size or position change, once the
                 // base handling has run.
-                if (base.Size.GetUnitType() == MeasurementUnitType.Auto)
+                if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
                 {
-                    base.Size.SetUnitType(MeasurementUnitType.Inches);
+                    base.Size.SetUnitType(MeasurementUnitType.Inch);
                 }
             }
         }

@@ -25,7 +25,7 @@ namespace ValleDex
         public VendorPackage()
             : base()
         {
-            this.Size = new Size2D( new MeasurementUnit( 2, MeasurementUnitType.IN ), new MeasurementUnit( 2, MeasurementUnitType.IN ) );
+            this.Size = new Size2D( new MeasurementUnit( 2, MeasurementUnitType.Inch ), new MeasurementUnit( 2, MeasurementUnitType.Inch ) );
         }
 
         [Description( "Constructor." )]
@@ -87,11 +87,11 @@ namespace ValleDex
         {
             base.OnAddToDiagram( document );
             // Ensure measurement unit.
-            if( this.Size.GetUnitType() == MeasurementUnitType.None )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
             {
                 // A size with no unit is replaced by 0.5 x 1.5 in, not by the 2 x 2 in the
                 // constructor sets.
-                this.Size = new Size2D( new MeasurementUnit( 0.5, MeasurementUnitType.IN ), new MeasurementUnit( 1.5, MeasurementUnitType.IN ) );
+                this.Size = new Size2D( new MeasurementUnit( 0.5, MeasurementUnitType.Inch ), new MeasurementUnit( 1.5, MeasurementUnitType.Inch ) );
             }
         }
 
@@ -100,9 +100,9 @@ namespace ValleDex
             base.OnSizePositionChanged( e );
 
             // A size left without a unit is treated as inches rather than rescaled.
-            if( this.Size.GetUnitType() == MeasurementUnitType.None )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
             {
-                this.Size.SetUnitType( MeasurementUnitType.IN );
+                this.Size.SetUnitType( MeasurementUnitType.Inch );
             }
         }
     }

@@ -22,7 +22,7 @@ namespace ValleDex {
 		/// Default constructor.
 		public VenturiScrubber() : base() {
 			// Default footprint is 2 wide by 3 tall, in length units.
-			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(3, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(3, MeasurementUnitType.Meter));
 		}
 		
 		/// Constructor.
@@ -371,7 +371,7 @@ namespace ValleDex {
 					// One offset object is shared by every branch below. A value set in an earlier
 					// branch carries into the next unless that branch overwrites it. For example,
 					// "Gas Out" picks up the X set for "Outlet".
-					Point2D				ptUnitOffset	= new Point2D(new MeasurementUnit(0.0, MeasurementUnitType.Length), new MeasurementUnit(0.0, MeasurementUnitType.Length));
+					Point2D				ptUnitOffset	= new Point2D(new MeasurementUnit(0.0, MeasurementUnitType.Meter), new MeasurementUnit(0.0, MeasurementUnitType.Meter));
 					// These fractions differ from the locals of the same name in DrawSymbol: here
 					// 15% and 25% of the height. At a height of 3 that gives 0.45 and 0.75.
 					MeasurementUnit		d1Height		= BoundingRectangle.Height * 0.05 * 3;

@@ -18,7 +18,7 @@ namespace ValleDex
 
         public VibratoryFeeder()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Distance), new MeasurementUnit(1.0, MeasurementUnitType.Distance));   //Default size
+            this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));   //Default size
         }
         [Description("Constructor.")]
         protected VibratoryFeeder(StructuredDeserializationArchive archive) : base(archive)

@@ -21,8 +21,8 @@ namespace CycadProcessPIDLibrary
 		/// and Up and Down swap the two. Every other rectangle is derived from these two values
 		/// times scaleFactor.
 		/// </summary>
-		private static MeasurementUnit valveWidth = new MeasurementUnit(0.8, MeasurementUnitType.Normalized);
-		private static MeasurementUnit valveHeight = new MeasurementUnit(0.4, MeasurementUnitType.Normalized);
+		private static MeasurementUnit valveWidth = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
+		private static MeasurementUnit valveHeight = new MeasurementUnit(0.4, MeasurementUnitType.Meter);
 
 		protected Rectangle2D valveRect;
 		protected Rectangle2D actuatorRect;
@@ -62,7 +62,7 @@ namespace CycadProcessPIDLibrary
 			valveRect = BoundingRectangle;
 
 			scaleFactor = 1.0f;
-			MeasurementUnit lineWeight = new MeasurementUnit(0.5, MeasurementUnitType.Pixel);
+			MeasurementUnit lineWeight = new MeasurementUnit(0.5, MeasurementUnitType.Display);
 			Style.OutlineProperties.Weight = new LineWeight(lineWeight);
 
 			//set the font

@@ -345,54 +345,55 @@ namespace DorvoTec
     }
 
     /// <summary>
-    /// Where the equipment tag is drawn relative to the symbol.
+    /// Where the equipment tag is drawn relative to the symbol: zero means no tag is drawn; 1 to 9
+    /// run row by row from top left to bottom right.
     /// </summary>
-    public enum eEquipmentTagPosition
+    public enum eEquipmentTagPosition : short
     {
-        None,
-        Bottom,
-        BottomLeft,
-        BottomRight,
-        Top,
-        TopLeft,
-        TopRight,
-        Right,
-        Left,
-        Center,
-        // The names the element libraries use for Bottom.
-        BottomCenter = Bottom,
-        Below = Bottom,
-        BELOW = Bottom,
-        bottom = Bottom,
-        BelowSymbol = Bottom,
-        BelowCentered = Bottom,
-        AtBottom = Bottom,
-        BelowSouth = Bottom,
-        BelowFirst = Bottom,
-        eOnBottom = Bottom,
-        A270Bottom = Bottom,
-        BelowStartH = Bottom,
-        eAUTOMATIC = Bottom,
-        // The names the element libraries use for Top.
-        TopCenter = Top,
-        Topcenter = Top,
-        AboveEquipment = Top,
-        eOnTop = Top,
-        Over = Top,
-        // The names the element libraries use for Center.
-        MiddleCentre = Center,
-        Centered = Center,
-        Centre = Center,
-        // The names the element libraries use for Right.
-        MiddleRight = Right,
-        RightOfElement = Right,
-        RightMiddle = Right,
-        BlockRight = Right,
-        // The names the element libraries use for Left.
-        MiddleLeft = Left,
-        ALONG_LEFT = Left,
-        TwoThirdsToTheLeft = Left,
-        RightOutsideOutsideLeft = Left,
+        None = 0,
+        TopLeft = 1,
+        TopCenter = 2,
+        TopRight = 3,
+        MiddleLeft = 4,
+        MiddleCentre = 5,
+        MiddleRight = 6,
+        BottomLeft = 7,
+        BottomCenter = 8,
+        BottomRight = 9,
+        // The names the element libraries use for BottomCenter.
+        Bottom = BottomCenter,
+        Below = BottomCenter,
+        BELOW = BottomCenter,
+        bottom = BottomCenter,
+        BelowSymbol = BottomCenter,
+        BelowCentered = BottomCenter,
+        AtBottom = BottomCenter,
+        BelowSouth = BottomCenter,
+        BelowFirst = BottomCenter,
+        eOnBottom = BottomCenter,
+        A270Bottom = BottomCenter,
+        BelowStartH = BottomCenter,
+        eAUTOMATIC = BottomCenter,
+        // The names the element libraries use for TopCenter.
+        Top = TopCenter,
+        Topcenter = TopCenter,
+        AboveEquipment = TopCenter,
+        eOnTop = TopCenter,
+        Over = TopCenter,
+        // The names the element libraries use for MiddleCentre.
+        Center = MiddleCentre,
+        Centered = MiddleCentre,
+        Centre = MiddleCentre,
+        // The names the element libraries use for MiddleRight.
+        Right = MiddleRight,
+        RightOfElement = MiddleRight,
+        RightMiddle = MiddleRight,
+        BlockRight = MiddleRight,
+        // The names the element libraries use for MiddleLeft.
+        Left = MiddleLeft,
+        ALONG_LEFT = MiddleLeft,
+        TwoThirdsToTheLeft = MiddleLeft,
+        RightOutsideOutsideLeft = MiddleLeft,
         // The names the element libraries use for TopRight.
         AboveEast = TopRight,
         UpperRight = TopRight
@@ -401,19 +402,19 @@ namespace DorvoTec
     /// <summary>
     /// The border drawn round the equipment tag.
     /// </summary>
-    public enum eEquipmentTagBorder
+    public enum eEquipmentTagBorder : short
     {
-        NoShape,
-        Rectangle,
-        Circle,
-        Oval,
-        Round_Transparent,
-        Circle_Transparent,
-        // The names the readers and the older tag use.
-        None = NoShape,
-        eRECTANGULAR = Rectangle,
-        Ellipse = Oval,
-        RoundedRectangle = Round_Transparent
+        None = 1,
+        Rectangle = 2,
+        RoundedRectangle = 3,
+        Circle = 4,
+        Ellipse = 5,
+        Round_Transparent = 6,
+        Circle_Transparent = 7,
+        // The names the tag drawing and the older tag use.
+        NoShape = None,
+        Oval = Ellipse,
+        eRECTANGULAR = Rectangle
     }
 
     /// <summary>

@@ -15,8 +15,8 @@ namespace DorvoTec
     public class EquipmentTagAndPositionNew : ICloneable, IInlineSerialization
     {
         private string equipmentTag = "";
-        private eEquipmentTagPosition position = eEquipmentTagPosition.Bottom;
-        private eEquipmentTagBorder borderShape = eEquipmentTagBorder.NoShape;
+        private eEquipmentTagPosition position = eEquipmentTagPosition.BottomCenter;
+        private eEquipmentTagBorder borderShape = eEquipmentTagBorder.None;
         private MeasurementUnit tagSpacing = new MeasurementUnit(2.0, MeasurementUnitType.Millimeter);
         private MeasurementUnit borderLineWeight = new MeasurementUnit(0.3, MeasurementUnitType.Millimeter);
         private bool displayTag = true;
