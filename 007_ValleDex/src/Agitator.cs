@@ -239,7 +239,7 @@ namespace ValleDex
 					spline.AddToTail(line2);
 					// The figure is closed before drawing, so the last line joins back to the
 					// start of arc1.
-					spline.CloseFigure(engine);
+					spline.CloseFigure();
 					IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
 					DrawMotor(engine);
 					break;
@@ -417,7 +417,7 @@ namespace ValleDex
 			spline.AddToTail(line1);
 			spline.AddToTail(arc2);
 			spline.AddToTail(line2);
-			spline.CloseFigure(engine);
+			spline.CloseFigure();
 			IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
 		}
 
@@ -472,7 +472,7 @@ namespace ValleDex
 			IxdaLio.DrariRix.Geometry2D.Line line2 = new IxdaLio.DrariRix.Geometry2D.Line(start, end);
 			spline.AddToTail(line1);
 			spline.AddToTail(line2);
-			spline.CloseFigure(engine);
+			spline.CloseFigure();
 			IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
 		}
 
@@ -551,7 +551,7 @@ namespace ValleDex
 			spline.AddToTail(line4);
 			spline.AddToTail(line5);
 			spline.AddToTail(line6);
-			spline.CloseFigure(engine);
+			spline.CloseFigure();
 			// The shape is filled first and then outlined, as in the squirrel cage case.
 			IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, spline);
 			IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);

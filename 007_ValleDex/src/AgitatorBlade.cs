@@ -230,7 +230,7 @@ namespace ValleDex
                         pl.AddToTail(diagonalDn);
                         // Closing the figure joins the last segment to the first, so the blade is
                         // drawn as one closed outline.
-                        pl.CloseFigure(engine);
+                        pl.CloseFigure();
                         Rendering.DrawGeometryPrimitive(engine, pl);
                         #endregion
 
@@ -511,7 +511,7 @@ namespace ValleDex
             pl.AddToTail(rightDip);
             pl.AddToTail(diagonalDn);
             // Closing the figure joins the last diagonal back to the start of the left arc.
-            pl.CloseFigure(engine);
+            pl.CloseFigure();
 
 
             Rendering.DrawGeometryPrimitive(engine, pl);
@@ -595,7 +595,7 @@ namespace ValleDex
             pl.AddToTail(diagonalDown);
             pl.AddToTail(diagonalUp);
 
-            pl.CloseFigure(engine);
+            pl.CloseFigure();
 
             Rendering.DrawGeometryPrimitive(engine, pl);
 
@@ -714,7 +714,7 @@ namespace ValleDex
             poliSpl.AddToTail(line6);
             // Six lines form a closed housing: a box with a tapered lower end. It is filled and
             // then outlined.
-            poliSpl.CloseFigure(engine);
+            poliSpl.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, poliSpl);
             Rendering.DrawGeometryPrimitive(engine, poliSpl);

@@ -191,7 +191,7 @@ namespace ValleDex
             ps1.AddToTail( line8 );
 
             // Closing joins line8's end back to line1's start before fill and outline are drawn.
-            ps1.CloseFigure( engine );
+            ps1.CloseFigure();
 
             Rendering.FillGeometryPrimitive( engine, ps1 );
             Rendering.DrawGeometryPrimitive( engine, ps1 );

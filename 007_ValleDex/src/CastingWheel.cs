@@ -154,7 +154,7 @@ namespace ValleDex
             cage.AddToTail(new Line(pntI, pntJ));
             cage.AddToTail(new Line(pntJ, pntK));
             cage.AddToTail(new Line(pntK, pntA));
-            cage.CloseFigure(engine);
+            cage.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, cage);
             Rendering.DrawGeometryPrimitive(engine, cage);
         }
@@ -275,7 +275,7 @@ namespace ValleDex
                 cage.AddToHead(cage1);
                 cage.AddToTail(cage2);
                 cage.AddToTail(cage3);
-                cage.CloseFigure(engine);
+                cage.CloseFigure();
                 // The teeth use a temporary gray fill with no outline. The element's own Style is
                 // restored after each tooth so the next primitive draws normally.
                 using (Style style = new Style())

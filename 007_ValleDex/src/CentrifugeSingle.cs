@@ -273,7 +273,7 @@ namespace ValleDex
         polySpline2.AddToTail(botDownLine);
         polySpline2.AddToTail(botLeftLine);
         polySpline2.AddToTail(leftLine);
-        polySpline2.CloseFigure(engine);
+        polySpline2.CloseFigure();
         Rendering.FillGeometryPrimitive(engine, polySpline2);
         Rendering.DrawGeometryPrimitive(engine, polySpline2);
 
@@ -346,7 +346,7 @@ namespace ValleDex
         polySpline3.AddToTail(line28);
         polySpline3.AddToTail(line29);
         polySpline3.AddToTail(line30);
-        polySpline3.CloseFigure(engine);
+        polySpline3.CloseFigure();
 
         Rendering.FillGeometryPrimitive(engine, polySpline3);
         Rendering.DrawGeometryPrimitive(engine, polySpline3);

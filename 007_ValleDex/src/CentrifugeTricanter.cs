@@ -183,7 +183,7 @@ namespace ValleDex {
                 openCurve3.AddToTail(line12);
                 // Closing the figure joins the last segment back to the first so the fill covers a
                 // closed area.
-                openCurve3.CloseFigure(engine);
+                openCurve3.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, openCurve3);
                 Rendering.DrawGeometryPrimitive(engine, openCurve3);
                 // The inner lines run from 0.15 of the height, slightly inside the outer cone's
@@ -286,7 +286,7 @@ namespace ValleDex {
                 openCurve6.AddToTail(line20);
                 openCurve6.AddToTail(line21);
                 openCurve6.AddToTail(line22);
-                openCurve6.CloseFigure(engine);
+                openCurve6.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, openCurve6);
                 Rendering.DrawGeometryPrimitive(engine, openCurve6);
                 // The two vertical lines mark band edges 1.5 and 7 units in from the right side.

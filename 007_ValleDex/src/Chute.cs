@@ -103,8 +103,8 @@ namespace ValleDex
             ch.AddToTail(l2);
 
             // Fill comes before the outline so the stroke stays visible.
-            engine.FillGeometryPrimitive(ch);
-            engine.DrawGeometryPrimitive(ch);
+            Rendering.FillGeometryPrimitive(engine, ch);
+            Rendering.DrawGeometryPrimitive(engine, ch);
 
             p1.X = unit1pt.X + width;
             p1.Y = unit1pt.Y;
@@ -125,8 +125,8 @@ namespace ValleDex
             chu.AddToTail(l3);
             chu.AddToTail(l4);
 
-            engine.FillGeometryPrimitive(chu);
-            engine.DrawGeometryPrimitive(chu);
+            Rendering.FillGeometryPrimitive(engine, chu);
+            Rendering.DrawGeometryPrimitive(engine, chu);
         }
 
         // REQUESTED EVENTS ---------------------------------------------------------------------

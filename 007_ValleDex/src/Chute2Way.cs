@@ -183,7 +183,7 @@ namespace ValleDex
             Chute.AddToTail(IAline);
             // The nine segments go from the feed neck down to both discharge legs and back up; the
             // figure is closed before filling.
-            Chute.CloseFigure(engine);
+            Chute.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, Chute);
             Rendering.DrawGeometryPrimitive(engine, Chute);

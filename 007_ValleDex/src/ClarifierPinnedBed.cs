@@ -176,7 +176,7 @@ namespace ValleDex
             PS.AddToTail(l3);
             PS.AddToTail(l4);
             PS.AddToTail(l5);
-            PS.CloseFigure(engine);
+            PS.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, PS);
             Rendering.DrawGeometryPrimitive(engine, PS);
 
@@ -212,7 +212,7 @@ namespace ValleDex
             upperR.AddToTail(l8);
             upperR.AddToTail(l9);
             upperR.AddToTail(l10);
-            upperR.CloseFigure(engine);
+            upperR.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, upperR);
             Rendering.DrawGeometryPrimitive(engine, upperR);
 
@@ -282,7 +282,7 @@ namespace ValleDex
                 miniDowncone2.AddToTail(l14);
                 miniDowncone2.AddToTail(l15);
                 miniDowncone2.AddToTail(l16);
-                miniDowncone2.CloseFigure(engine);
+                miniDowncone2.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, miniDowncone2);
                 Rendering.DrawGeometryPrimitive(engine, miniDowncone2);
             }

@@ -145,7 +145,7 @@ namespace ValleDex
 
         style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Point));
         engine.Graphics.SetStyle(style);
-        engine.DrawGeometryPrimitive(polyline);
+        Rendering.DrawGeometryPrimitive(engine, polyline);
         // The element's own style is set back after drawing the coil, so anything base.DrawShape
         // draws keeps the element style.
         engine.Graphics.SetStyle(this.Style);

@@ -310,7 +310,7 @@ namespace ValleDex
             plsp.AddToTail(line8);
             // The figure is closed before filling, so the fill covers the whole outline and not an
             // open path.
-            plsp.CloseFigure(engine);
+            plsp.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, plsp);
             Rendering.DrawGeometryPrimitive(engine, plsp);
@@ -392,7 +392,7 @@ namespace ValleDex
                 plsp.AddToTail(iline1);
                 plsp.AddToTail(iline2);
                 plsp.AddToTail(iline3);
-                plsp.CloseFigure(engine);
+                plsp.CloseFigure();
                 Rendering.DrawGeometryPrimitive(engine, plsp);
                 Rendering.FillGeometryPrimitive(engine, plsp);
 

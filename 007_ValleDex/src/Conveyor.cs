@@ -191,7 +191,7 @@ namespace ValleDex
 			bPoly.AddToTail(lineBottom);
 			bPoly.AddToTail(lineLeft);
 			// CloseFigure joins the last segment back to the first before filling.
-			bPoly.CloseFigure(engine);
+			bPoly.CloseFigure();
 			
 			// draw shape
 

@@ -165,7 +165,7 @@ namespace ValleDex
          line = new Line ( pt1, pt2 );
          poly.AddToTail ( line );
 
-         poly.CloseFigure ( engine );
+         poly.CloseFigure ();
          Rendering.FillGeometryPrimitive ( engine, poly );
          Rendering.DrawGeometryPrimitive ( engine, poly );
       }
@@ -208,7 +208,7 @@ namespace ValleDex
          line = new Line ( pt1, pt2 );
          poly.AddToTail ( line );
 
-         poly.CloseFigure ( engine );
+         poly.CloseFigure ();
          Rendering.FillGeometryPrimitive ( engine, poly );
          Rendering.DrawGeometryPrimitive ( engine, poly );
 
@@ -277,7 +277,7 @@ namespace ValleDex
          line = new Line ( pt1, pt2 );
          poly.AddToTail ( line );
 
-         poly.CloseFigure ( engine );
+         poly.CloseFigure ();
          Rendering.FillGeometryPrimitive ( engine, poly );
          Rendering.DrawGeometryPrimitive ( engine, poly );
 
@@ -383,7 +383,7 @@ namespace ValleDex
          line = new Line ( pt1, pt2 );
          poly.AddToTail ( line );
 
-         poly.CloseFigure ( engine );
+         poly.CloseFigure ();
          Rendering.FillGeometryPrimitive ( engine, poly );
          Rendering.DrawGeometryPrimitive ( engine, poly );
 
@@ -421,7 +421,7 @@ namespace ValleDex
          line = new Line ( pt1, pt2 );
          poly1.AddToTail ( line );
 
-         poly1.CloseFigure ( engine );
+         poly1.CloseFigure ();
          Rendering.FillGeometryPrimitive ( engine, poly1 );
          Rendering.DrawGeometryPrimitive ( engine, poly1 );
 
@@ -484,7 +484,7 @@ namespace ValleDex
          line = new Line ( pt1, pt2 );
          poly.AddToTail ( line );
 
-         poly.CloseFigure ( engine );
+         poly.CloseFigure ();
          Rendering.FillGeometryPrimitive ( engine, poly );
          Rendering.DrawGeometryPrimitive ( engine, poly );
       }
@@ -558,7 +558,7 @@ namespace ValleDex
          poly1.AddToTail ( line4 );
          poly1.AddToTail ( line5 );
          poly1.AddToTail ( line6 );
-         poly1.CloseFigure ( engine );
+         poly1.CloseFigure ();
 
 
          Polyspline poly2 = new Polyspline ();
@@ -574,7 +574,7 @@ namespace ValleDex
          poly4.AddToTail ( line12 );
          poly4.AddToTail ( line13 );
          poly4.AddToTail ( line14 );
-         poly4.CloseFigure ( engine );
+         poly4.CloseFigure ();
 
 
          Rendering.FillGeometryPrimitive ( engine, poly1 );

@@ -772,7 +772,7 @@ namespace ValleDex
 			middle.AddToTail(LeftCircle23);
 			// Closing the figure joins the last vertex back to the first so the fill covers a
 			// closed region; the open paths below are only stroked, never filled.
-			middle.CloseFigure(engine);
+			middle.CloseFigure();
 
 			// Filling before stroking keeps the outline visible on top of the fill.
 			Rendering.FillGeometryPrimitive(engine, middle);
@@ -889,7 +889,7 @@ namespace ValleDex
 			rightcle.AddToTail(RightCircle69);
 			rightcle.AddToTail(RightCircle70);
 			rightcle.AddToTail(RightCircle71);
-			rightcle.CloseFigure(engine);
+			rightcle.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, rightcle);
 			Rendering.DrawGeometryPrimitive(engine, rightcle);
 
@@ -1052,7 +1052,7 @@ namespace ValleDex
 
 			// The closing segment runs from point 112 back to point 70, both on the bottom edge,
 			// sealing the cone base.
-			rightline.CloseFigure(engine);
+			rightline.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, rightline);
 			Rendering.DrawGeometryPrimitive(engine, rightline);
@@ -1174,7 +1174,7 @@ namespace ValleDex
 			Top.AddToTail(TopCircle3);
 			Top.AddToTail(TopCircle4);
 
-			Top.CloseFigure(engine);
+			Top.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, Top);
 			Rendering.DrawGeometryPrimitive(engine, Top);
@@ -1200,7 +1200,7 @@ namespace ValleDex
 			Circle1.AddToTail(CircleTop4);
 
 
-			Circle1.CloseFigure(engine);
+			Circle1.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, Circle1);
 			Rendering.DrawGeometryPrimitive(engine, Circle1);
@@ -1226,7 +1226,7 @@ namespace ValleDex
 			Circle2.AddToTail(CircleTop8);
 
 
-			Circle2.CloseFigure(engine);
+			Circle2.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, Circle2);
 			Rendering.DrawGeometryPrimitive(engine, Circle2);
@@ -1252,7 +1252,7 @@ namespace ValleDex
 			funnel.AddToTail(Funnel3);
 			funnel.AddToTail(Funnel4);
 
-			funnel.CloseFigure(engine);
+			funnel.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, funnel);
 			Rendering.DrawGeometryPrimitive(engine, funnel);
@@ -1269,7 +1269,7 @@ namespace ValleDex
 			funnelOutlet.AddToTail(Funnel7);
 			funnelOutlet.AddToTail(Funnel8);
 
-			funnelOutlet.CloseFigure(engine);
+			funnelOutlet.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, funnelOutlet);
 			Rendering.DrawGeometryPrimitive(engine, funnelOutlet);

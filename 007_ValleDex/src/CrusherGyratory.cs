@@ -531,7 +531,7 @@ namespace ValleDex
             outline.AddToTail(linePBP);
 
             // The figure is closed before it is filled, so the fill area is bounded.
-            outline.CloseFigure(engine);
+            outline.CloseFigure();
 
             // The fill comes first and the outline is drawn second, so the edge stays visible over
             // the fill.
@@ -592,7 +592,7 @@ namespace ValleDex
                 HorValveSP.AddToTail(lineH2);
                 HorValveSP.AddToTail(lineH3);
                 HorValveSP.AddToTail(lineH4);
-                HorValveSP.CloseFigure(engine);
+                HorValveSP.CloseFigure();
 
                 Line lineH5 = new Line(ptEV, ptEW);
                 Line lineH6 = new Line(ptEW, ptEX);
@@ -604,7 +604,7 @@ namespace ValleDex
                 VerValveSP.AddToTail(lineH6);
                 VerValveSP.AddToTail(lineH7);
                 VerValveSP.AddToTail(lineH8);
-                VerValveSP.CloseFigure(engine);
+                VerValveSP.CloseFigure();
 
                 Point2D ptEZ = new Point2D();
                 Point2D ptFA = new Point2D();
@@ -635,7 +635,7 @@ namespace ValleDex
                 outletBlockSP.AddToTail(lineVB);
                 outletBlockSP.AddToTail(lineVC);
                 outletBlockSP.AddToTail(lineVD);
-                outletBlockSP.CloseFigure(engine);
+                outletBlockSP.CloseFigure();
 
                 Point2D ptFD = new Point2D();
                 Point2D ptFE = new Point2D();
@@ -666,7 +666,7 @@ namespace ValleDex
                 outletChuteSP.AddToTail(lineVF);
                 outletChuteSP.AddToTail(lineVG);
                 outletChuteSP.AddToTail(lineVH);
-                outletChuteSP.CloseFigure(engine);
+                outletChuteSP.CloseFigure();
 
                 Point2D ptFH = new Point2D();
                 Point2D ptFI = new Point2D();
@@ -697,7 +697,7 @@ namespace ValleDex
                 outletStubSP.AddToTail(lineVJ);
                 outletStubSP.AddToTail(lineVK);
                 outletStubSP.AddToTail(lineVL);
-                outletStubSP.CloseFigure(engine);
+                outletStubSP.CloseFigure();
 
                 // These shapes are filled and outlined in this order, so each later shape is
                 // painted over the earlier ones where they overlap.
@@ -828,7 +828,7 @@ namespace ValleDex
                 arclinejoinDD.AddToTail(lineDD_TQ);
                 arclinejoinDD.AddToTail(lineDD_QS);
                 arclinejoinDD.AddToTail(lineDD_SL);
-                arclinejoinDD.CloseFigure(engine);
+                arclinejoinDD.CloseFigure();
 
                 Rendering.DrawGeometryPrimitive(engine, arclinejoinDD);
                 Rendering.DrawGeometryPrimitive(engine, lineDDh);
@@ -927,7 +927,7 @@ namespace ValleDex
                 f_g_join.AddToTail(arcAV1);
                 // The path is closed after the last arc, and the closing segment runs back to the
                 // start of the first arc.
-                f_g_join.CloseFigure(engine);
+                f_g_join.CloseFigure();
 
                 Rendering.DrawGeometryPrimitive(engine, f_g_join);
 
@@ -960,7 +960,7 @@ namespace ValleDex
                 tieRectSP.AddToTail(lineGG23);
                 tieRectSP.AddToTail(lineGG34);
                 tieRectSP.AddToTail(lineGG41);
-                tieRectSP.CloseFigure(engine);
+                tieRectSP.CloseFigure();
 
                 Point2D lineTB1 = new Point2D();
                 Point2D lineTB2 = new Point2D();

@@ -268,7 +268,7 @@ namespace ValleDex
             line = new Line(start, end);
             polyspline.AddToTail(line);
             // Each outline is closed before filling so the fill covers the whole shape.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
 
@@ -300,7 +300,7 @@ namespace ValleDex
             end.Y = topLeft.Y + 130 * s;
             line = new Line(start, end);
             polyspline.AddToTail(line);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -340,7 +340,7 @@ namespace ValleDex
             end.Y = topLeft.Y + 35 * s;
             line = new Line(start, end);
             polyspline.AddToTail(line);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
 
@@ -484,7 +484,7 @@ namespace ValleDex
             line = new Line(start, end);
             polyspline.AddToTail(line);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             // Draw and fill spider structure.
             Rendering.FillGeometryPrimitive(engine, polyspline);

@@ -290,7 +290,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             poly.AddToTail(line);
             // Closing the figure lets the square be filled, not only outlined.
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
 
             return poly;
         }

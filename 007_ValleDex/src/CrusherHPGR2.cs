@@ -406,7 +406,7 @@ namespace ValleDex
             l = new Line(p0, p1);
             polyspline.AddToTail(l);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
@@ -481,7 +481,7 @@ namespace ValleDex
 
             l = new Line(p0, p1);
             polyspline.AddToTail(l);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
@@ -528,7 +528,7 @@ namespace ValleDex
             l = new Line(p0, p1);
             polyspline.AddToHead(l);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
@@ -582,7 +582,7 @@ namespace ValleDex
             l = new Line(p0, p1);
             polyspline.AddToTail(l);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             return polyspline;
         }

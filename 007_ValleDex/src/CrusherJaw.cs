@@ -144,7 +144,7 @@ namespace ValleDex
             polyspline1.AddToTail(line3);
             polyspline1.AddToTail(line4);
             polyspline1.AddToTail(line5);
-            polyspline1.CloseFigure(engine);
+            polyspline1.CloseFigure();
 
             smallVertex1LowerLeft.X = topLeft.X + (width * 0.16);
             smallVertex1LowerLeft.Y = topRight.Y + (height * 0.45);
@@ -267,7 +267,7 @@ namespace ValleDex
             bigPolyspline.AddToTail(bigVertexLeftLine3);
             bigPolyspline.AddToTail(bigVertexLeftLine4);
             bigPolyspline.AddToTail(bigVertexRightBottomLine);
-            bigPolyspline.CloseFigure(engine);
+            bigPolyspline.CloseFigure();
 
             // additionalLine closes the small triangle back to leftBottomThirdVertex, so the
             // triangle shares an edge with the big shape.
@@ -276,7 +276,7 @@ namespace ValleDex
             smallPolyspline.AddToTail(bigVertexMiddleLine);
             smallPolyspline.AddToTail(bigVertexLeftLine);
             smallPolyspline.AddToTail(additionalLine);
-            smallPolyspline.CloseFigure(engine);
+            smallPolyspline.CloseFigure();
 
             ecStart.X = topRight.X - width * 0.23;
             // This evaluates as (height × 1) / 9.5. At the default height of 1.5 it gives about

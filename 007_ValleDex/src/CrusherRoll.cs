@@ -140,18 +140,18 @@ namespace ValleDex
             spline.AddToTail(line2);
             spline.AddToTail(line3);
             spline.AddToTail(line4);
-            spline.CloseFigure(engine);
+            spline.CloseFigure();
 
             // The frame is filled before its outline and before the rolls, so the rolls are
             // painted on top of it.
-            FillGeometryPrimitive(engine,spline);
-            DrawGeometryPrimitive(engine,spline);
+            Rendering.FillGeometryPrimitive(engine,spline);
+            Rendering.DrawGeometryPrimitive(engine,spline);
 
-            FillGeometryPrimitive(engine,arc1);
-            DrawGeometryPrimitive(engine,arc1);
+            Rendering.FillGeometryPrimitive(engine,arc1);
+            Rendering.DrawGeometryPrimitive(engine,arc1);
 
-            FillGeometryPrimitive(engine,arc2);
-            DrawGeometryPrimitive(engine,arc2);
+            Rendering.FillGeometryPrimitive(engine,arc2);
+            Rendering.DrawGeometryPrimitive(engine,arc2);
         }//end of drawsymbol
 
         /// Overridden from OnAddToDiagram to perform initializations after adding to the diagram

@@ -256,7 +256,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             poly.AddToTail(line);
             // Closing the figure lets the triangle be filled.
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
 
             return poly;
         }

@@ -207,7 +207,7 @@ namespace ValleDex
             PS2.AddToTail(L10);
             PS2.AddToTail(L11);
             PS2.AddToTail(Level);
-            PS2.CloseFigure(engine);
+            PS2.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, PS1);
             Rendering.DrawGeometryPrimitive(engine, PS1);

@@ -158,7 +158,7 @@ namespace ValleDex
 			spl1.AddToTail(Line4);
 			spl1.AddToTail(Line5);
 
-			spl1.CloseFigure(engine);
+			spl1.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, spl1);
 			Rendering.DrawGeometryPrimitive(engine, spl1);
 		}

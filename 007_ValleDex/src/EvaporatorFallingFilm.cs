@@ -167,11 +167,11 @@ namespace ValleDex
             geometry.AddToTail(right);
             geometry.AddToTail(lowerHead);
             geometry.AddToTail(left);
-            geometry.CloseFigure(engine);
+            geometry.CloseFigure();
 
             // Filled before the outline is drawn so the fill does not cover the outline.
-            engine.FillGeometryPrimitive(geometry);
-            engine.DrawGeometryPrimitive(geometry);
+            Rendering.FillGeometryPrimitive(engine, geometry);
+            Rendering.DrawGeometryPrimitive(engine, geometry);
 
 
             // draw the chair 
@@ -298,10 +298,10 @@ namespace ValleDex
                 shapes.AddToTail(SixLine);
                 shapes.AddToTail(SevenLine);
                 shapes.AddToTail(EightLine);
-                shapes.CloseFigure(engine);
+                shapes.CloseFigure();
 
-                engine.FillGeometryPrimitive(shapes);
-                engine.DrawGeometryPrimitive(shapes);
+                Rendering.FillGeometryPrimitive(engine, shapes);
+                Rendering.DrawGeometryPrimitive(engine, shapes);
 
             }
         }

@@ -144,12 +144,12 @@ namespace ValleDex
 			// The housing arc goes at the head, so the outline runs arc, top duct line, then down
 			// the duct side before closing.
 			pp1.AddToHead(args);
-			pp1.CloseFigure(engine);
+			pp1.CloseFigure();
 
 			pp2.AddToTail(Line3);
 			pp2.AddToTail(Line4);
 			pp2.AddToTail(Line5);
-			pp2.CloseFigure(engine);
+			pp2.CloseFigure();
 
 
 			// The base triangle is drawn first, then the housing, then the impeller circle, so

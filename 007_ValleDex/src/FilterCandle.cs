@@ -111,7 +111,7 @@ namespace ValleDex
             Polyspline outLine = new Polyspline();
             outLine.AddToTail(arc1);
             outLine.AddToTail(arc2);
-            outLine.CloseFigure(engine);
+            outLine.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, outLine);
             Rendering.DrawGeometryPrimitive(engine, outLine);

@@ -121,7 +121,7 @@ namespace ValleDex
             ps2.AddToTail(ln1);
             ps2.AddToTail(arc1);
             ps2.AddToTail(ln2);
-            ps2.CloseFigure(engine);
+            ps2.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, ps2);
             Rendering.DrawGeometryPrimitive(engine, ps2);
             using (IxdaLio.DrariRix.Style style = new IxdaLio.DrariRix.Style())

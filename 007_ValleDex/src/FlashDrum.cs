@@ -320,7 +320,7 @@ namespace ValleDex
 			a = new Arc(rect2, Convert.ToSingle(0.0), Convert.ToSingle(180.0));
 			ps.AddToTail(a);
 
-			ps.CloseFigure(engine);
+			ps.CloseFigure();
 
 			// Filling comes before outlining so that the outline is drawn on top of the fill.
 			Rendering.FillGeometryPrimitive(engine, ps);

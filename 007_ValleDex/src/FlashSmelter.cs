@@ -98,7 +98,7 @@ namespace ValleDex
             polyspline.AddToTail(line11);
             polyspline.AddToTail(line12);
             // Closed before filling, so the fill has a bounded area to cover.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
             // Hatched base band covering the bottom eighth of the bounds. At the default 3 by 2

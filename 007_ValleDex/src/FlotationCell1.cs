@@ -112,7 +112,7 @@ namespace ValleDex
             outerCircle.AddToTail(rightLine);
             outerCircle.AddToTail(bottomLine);
             outerCircle.AddToTail(leftLine);
-            outerCircle.CloseFigure(engine);
+            outerCircle.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, outerCircle);
 
             point = topright;
@@ -189,7 +189,7 @@ namespace ValleDex
             steeringLine.AddToTail(steeringLine3);
             steeringLine.AddToTail(steeringLine4);
             steeringLine.AddToTail(steeringLine5);
-            steeringLine.CloseFigure(engine);
+            steeringLine.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, steeringLine);
         }
 

@@ -118,12 +118,12 @@ namespace ValleDex
             // The left launder is a sixth of the width wide and rises a fifth of h above the tank
             // top.
             Rectangle2D rt1=new Rectangle2D(tl.X,tl.Y-h/5,w/6,h+h/5);
-            DrawGeometryPrimitive(engine,rt1);
+            Rendering.DrawGeometryPrimitive(engine,rt1);
 
             // The right launder starts at five sixths of the width, so its outer edge meets the
             // right edge of the bounding box.
             Rectangle2D rt2=new Rectangle2D(tl.X+w*5/6,tl.Y,w/6,h);
-            DrawGeometryPrimitive(engine,rt2);
+            Rendering.DrawGeometryPrimitive(engine,rt2);
         }
 
         private void DrawOneSymbol(IRenderEngine engine,Point2D tl,MeasurementUnit w,MeasurementUnit h)
@@ -165,8 +165,8 @@ namespace ValleDex
             spline.AddToTail(line2);
             spline.AddToTail(line3);
             spline.AddToTail(line4);
-            spline.CloseFigure(engine);
-            DrawGeometryPrimitive(engine,spline);
+            spline.CloseFigure();
+            Rendering.DrawGeometryPrimitive(engine,spline);
 
             //second line
             p1.X=tl.X;
@@ -187,12 +187,12 @@ namespace ValleDex
             Polyspline spline1=new Polyspline();
             spline1.AddToTail(line5);
             spline1.AddToTail(line6);
-            DrawGeometryPrimitive(engine,spline1);
+            Rendering.DrawGeometryPrimitive(engine,spline1);
 
             p1.X=tl.X;
             p1.Y=tl.Y+w/8;
 
-            DrawLine(engine,p2,p1);
+            Rendering.DrawLine(engine,p2,p1);
 
             p1.X=tl.X+w/2;
             p1.Y=tl.Y+w/8+r/3;
@@ -200,7 +200,7 @@ namespace ValleDex
             // The shaft runs from the tip of the V down to the tank bottom at tl.Y + w.
             p2.Y=tl.Y+w;
 
-            DrawLine(engine,p1,p2);
+            Rendering.DrawLine(engine,p1,p2);
 
             // Two short posts at 47.5% and 52.5% of the width rise 0.2*r above the tank. They
             // carry the motor box, which is drawn from 0.35*r to 0.2*r above the top.
@@ -209,19 +209,19 @@ namespace ValleDex
             p2.X=p1.X;
             p2.Y=p1.Y-0.2*r;
             Line line7=new Line(p1,p2);
-            DrawGeometryPrimitive(engine,line7);
+            Rendering.DrawGeometryPrimitive(engine,line7);
 
             p1.X=tl.X+w*0.5250;
             p1.Y=tl.Y;
             p2.X=p1.X;
             p2.Y=p1.Y-0.2*r;
             Line line8=new Line(p1,p2);
-            DrawGeometryPrimitive(engine,line8);
+            Rendering.DrawGeometryPrimitive(engine,line8);
 
             p1.X=tl.X+0.4*w;
             p1.Y=tl.Y-0.35*r;
             Rectangle2D rct= new Rectangle2D(p1.X,p1.Y,w/2,r*0.15);            
-            DrawGeometryPrimitive(engine,rct);
+            Rendering.DrawGeometryPrimitive(engine,rct);
 
             // This hooked outline sits between 75% and 85% of the width, with a corner inset of
             // w*0.025, above the right part of the tank.
@@ -259,8 +259,8 @@ namespace ValleDex
             spline2.AddToTail(line11);
             spline2.AddToTail(line12);
             spline2.AddToTail(line13);
-            spline2.CloseFigure(engine);
-            DrawGeometryPrimitive(engine,spline2);
+            spline2.CloseFigure();
+            Rendering.DrawGeometryPrimitive(engine,spline2);
         }
         #endregion
        

@@ -285,7 +285,7 @@ namespace ValleDex
 			boundary.AddToTail(Edge2);
 			boundary.AddToTail(Edge3);
 			boundary.AddToTail(Edge4);
-			boundary.CloseFigure(engine);
+			boundary.CloseFigure();
 
 			Polyspline Mix1_Grid = new Polyspline();
 			Mix1_Grid.AddToTail(EdgeMP1);
@@ -315,7 +315,7 @@ namespace ValleDex
 			Motor.AddToTail(EdgeMP17);
 			Motor.AddToTail(EdgeMP18);
 			Motor.AddToTail(EdgeMP19);
-			Motor.CloseFigure(engine);
+			Motor.CloseFigure();
 
 			// Fill goes before outline so the fill does not paint over the boundary stroke.
 			Rendering.FillGeometryPrimitive(engine, boundary);
@@ -371,7 +371,7 @@ namespace ValleDex
 					Level_Gauge2.AddToTail(EdgeLG2);
 					Level_Gauge2.AddToTail(EdgeLG3);
 					Level_Gauge2.AddToTail(EdgeLG4);
-					Level_Gauge2.CloseFigure(engine);
+					Level_Gauge2.CloseFigure();
 					Rendering.DrawGeometryPrimitive(engine, Level_Gauge2);
 					Rendering.FillGeometryPrimitive(engine, Level_Gauge2);
 				}

@@ -160,7 +160,7 @@ namespace ValleDex
             poly.AddToTail(l2);
             poly.AddToTail(l3);
             poly.AddToTail(l4);
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, poly);
 
             // construting RPM SYMBOL IN THE MIDDLE OF THE TOP OF THE CELL
@@ -269,7 +269,7 @@ namespace ValleDex
             poly3.AddToTail(l14);
             poly3.AddToTail(l15);
 
-            poly3.CloseFigure(engine);
+            poly3.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, poly3);
         }
 

@@ -158,7 +158,7 @@ namespace ValleDex
 			pl.AddToTail(l2);
 			pl.AddToTail(l3);
 			pl.AddToTail(l4);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 			Rendering.DrawGeometryPrimitive(engine, pl);
 
 
@@ -241,7 +241,7 @@ namespace ValleDex
 			pline.AddToTail(la3);
 			pline.AddToTail(la4);
 			pline.AddToTail(la7);
-			pline.CloseFigure(engine);
+			pline.CloseFigure();
 			Rendering.DrawGeometryPrimitive(engine, pline);
 		}
 		#endregion

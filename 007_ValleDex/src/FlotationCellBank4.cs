@@ -158,7 +158,7 @@ namespace ValleDex
             cycle.AddToTail(l2);
             cycle.AddToTail(l3);
             cycle.AddToTail(l4);
-            cycle.CloseFigure(engine);
+            cycle.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, cycle);
             p1.X = tl.X;
             // The V starts w/8 below the cell top and dips t/3 to the centre, then rises back on
@@ -237,7 +237,7 @@ namespace ValleDex
             cycle2.AddToTail(l13);
             cycle2.AddToTail(l14);
             cycle2.AddToTail(l15);
-            cycle2.CloseFigure(engine);
+            cycle2.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, cycle2);
         }
         /// <summary>

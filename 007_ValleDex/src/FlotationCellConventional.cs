@@ -131,7 +131,7 @@ namespace ValleDex
 
                 pl.AddToTail(top);
                 pl.AddToTail(bottom);
-                pl.CloseFigure(engine);
+                pl.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, pl);
                 Rendering.DrawGeometryPrimitive(engine, pl);
                 // Restores the element's style on the engine so later drawing, including the base

@@ -155,7 +155,7 @@ namespace ValleDex
             polyspline1.AddToTail(l2);
             polyspline1.AddToTail(l3);
             polyspline1.AddToTail(l4);
-            polyspline1.CloseFigure(engine);
+            polyspline1.CloseFigure();
 
             Polyspline polyspline2 = new Polyspline();
             polyspline2.AddToTail(l5);
@@ -217,7 +217,7 @@ namespace ValleDex
             cover.AddToTail(new Line(p2, p3));
             cover.AddToTail(new Line(p3, p4));
             cover.AddToTail(new Line(p4, p1));
-            cover.CloseFigure(engine);
+            cover.CloseFigure();
 
             // The tank outline is left open along its top between p10 and p5, where the cover
             // closes it.

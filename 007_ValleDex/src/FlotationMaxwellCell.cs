@@ -207,7 +207,7 @@ namespace ValleDex
 
             // The outline is closed before filling so that the fill covers the whole trough: a top
             // edge, a drop to 0.15 of the height, and a V down to 0.25 at the middle.
-            pl.CloseFigure(engine);
+            pl.CloseFigure();
 
 
 

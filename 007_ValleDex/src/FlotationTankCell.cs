@@ -123,7 +123,7 @@ namespace ValleDex
       p.AddToTail(l);
 
       // The figure is closed before filling so the fill and the outline cover the same area.
-      p.CloseFigure(engine);
+      p.CloseFigure();
 
       Rendering.FillGeometryPrimitive(engine, p);
       Rendering.DrawGeometryPrimitive(engine, p);

@@ -344,13 +344,13 @@ namespace ValleDex
             polygonalElement5.AddToTail(lineRotorRight);
             polygonalElement5.AddToTail(lineRotorBottom);
             polygonalElement5.AddToTail(lineRotorLeft);
-            polygonalElement5.CloseFigure(engine);
+            polygonalElement5.CloseFigure();
             Polyspline polygonalElement6 = new Polyspline();
             polygonalElement6.AddToTail(lineMotorTop);
             polygonalElement6.AddToTail(lineMotorRight);
             polygonalElement6.AddToTail(lineMotorBottom);
             polygonalElement6.AddToTail(lineMotorLeft);
-            polygonalElement6.CloseFigure(engine);
+            polygonalElement6.CloseFigure();
             Polyspline polygonalElement155 = new Polyspline();
             polygonalElement155.AddToTail(lineFunnelLeft);
             polygonalElement155.AddToTail(lineFunnelBottom);
@@ -456,7 +456,7 @@ namespace ValleDex
             point2.Y = leftTopCorner.Y;
             lineElement = new Line(point1, point2);
             polygonalElement.AddToTail(lineElement);
-            polygonalElement.CloseFigure(engine);
+            polygonalElement.CloseFigure();
             #endregion
 
             #region Draw Shape ***DrawPolygonalElement***

@@ -376,14 +376,14 @@ namespace ValleDex
             polyline6.AddToTail(line27);
             polyline6.AddToTail(line28);
             // Closing the figure makes the rotor box a closed region so the fill covers it fully.
-            polyline6.CloseFigure(engine);
+            polyline6.CloseFigure();
 
             Polyspline polyline7 = new Polyspline();
             polyline7.AddToTail(line29);
             polyline7.AddToTail(line30);
             polyline7.AddToTail(line31);
             polyline7.AddToTail(line32);
-            polyline7.CloseFigure(engine);
+            polyline7.CloseFigure();
 
             Polyspline polyline8 = new Polyspline();
             polyline8.AddToTail(line34);
@@ -509,7 +509,7 @@ namespace ValleDex
             line = new Line(p0,p1);
             polyline.AddToTail(line);
 
-            polyline.CloseFigure(engine);
+            polyline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyline);
             Rendering.DrawGeometryPrimitive(engine, polyline);
         }

@@ -98,14 +98,14 @@ namespace ValleDex
             Point2D start = new Point2D();
             Point2D end = new Point2D();
 
-            engine.FillGeometryPrimitive(rect);
-            engine.DrawGeometryPrimitive(rect);
-            engine.FillGeometryPrimitive(rect1);
-            engine.DrawGeometryPrimitive(rect1);
-            engine.FillGeometryPrimitive(rect2);
-            engine.DrawGeometryPrimitive(rect2);
-            engine.FillGeometryPrimitive(rectRefl);
-            engine.DrawGeometryPrimitive(rectRefl);
+            Rendering.FillGeometryPrimitive(engine, rect);
+            Rendering.DrawGeometryPrimitive(engine, rect);
+            Rendering.FillGeometryPrimitive(engine, rect1);
+            Rendering.DrawGeometryPrimitive(engine, rect1);
+            Rendering.FillGeometryPrimitive(engine, rect2);
+            Rendering.DrawGeometryPrimitive(engine, rect2);
+            Rendering.FillGeometryPrimitive(engine, rectRefl);
+            Rendering.DrawGeometryPrimitive(engine, rectRefl);
             // Fifteen rungs across the left post, spaced 0.75 / 15 = 0.05 of the height apart; the
             // last starts at 0.225 + 14 * 0.05 = 0.925, so no rung lies on the post's bottom edge.
             for (int i = 0; i < 15; i++)
@@ -115,7 +115,7 @@ namespace ValleDex
                 end.X = pnt.X + width * 0.1;
                 end.Y = start.Y;
                 Line line = new Line(start, end);
-                engine.DrawGeometryPrimitive(line);
+                Rendering.DrawGeometryPrimitive(engine, line);
             }
         }
 

@@ -109,10 +109,10 @@ namespace ValleDex
             pspline.AddToTail(line1);
             pspline.AddToTail(line2);
             pspline.AddToTail(line3);
-            pspline.CloseFigure(engine);
+            pspline.CloseFigure();
 
-            engine.FillGeometryPrimitive(pspline);
-            engine.DrawGeometryPrimitive(pspline);
+            Rendering.FillGeometryPrimitive(engine, pspline);
+            Rendering.DrawGeometryPrimitive(engine, pspline);
 
             // Three electrodes, each 0.1 of the width, start at 0.15, 0.45 and 0.75 and hang from
             // the top to 75% of the height, ending at the floor arc.
@@ -129,12 +129,12 @@ namespace ValleDex
                 style.OutlineProperties.Color = Color.DarkGray;
                 engine.Graphics.SetStyle(style);
 
-                engine.FillGeometryPrimitive(rect1);
-                engine.FillGeometryPrimitive(rect2);
-                engine.FillGeometryPrimitive(rect3);
-                engine.DrawGeometryPrimitive(rect1);
-                engine.DrawGeometryPrimitive(rect2);
-                engine.DrawGeometryPrimitive(rect3);
+                Rendering.FillGeometryPrimitive(engine, rect1);
+                Rendering.FillGeometryPrimitive(engine, rect2);
+                Rendering.FillGeometryPrimitive(engine, rect3);
+                Rendering.DrawGeometryPrimitive(engine, rect1);
+                Rendering.DrawGeometryPrimitive(engine, rect2);
+                Rendering.DrawGeometryPrimitive(engine, rect3);
             }
 
 

@@ -128,7 +128,7 @@ namespace ValleDex
 			// outline. The rectangle marks the straight section between the caps.
 			separatorShell.AddToTail(new Arc(topCapRect, 180, 180));
 			separatorShell.AddToTail(new Arc(bottomCapRect, 0, 180));
-			separatorShell.CloseFigure(engine);
+			separatorShell.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, separatorShell);
 			Rendering.DrawGeometryPrimitive(engine, separatorShell);
 			Rendering.DrawRectangle(engine, separatedRegion);

@@ -911,7 +911,7 @@ namespace ValleDex
             TriGeometry.AddToTail(seg4);
             // CloseFigure must come after the last segment and before the fill and draw calls, so
             // the outline is filled as one closed shape.
-            TriGeometry.CloseFigure(engine);
+            TriGeometry.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, TriGeometry);
             Rendering.DrawGeometryPrimitive(engine, TriGeometry);
 

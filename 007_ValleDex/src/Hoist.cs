@@ -130,7 +130,7 @@ namespace ValleDex
             ABCD.AddToTail(CD);
             ABCD.AddToTail(DA);
             // The outline is closed before filling so the box fills as a solid shape.
-            ABCD.CloseFigure(engine);
+            ABCD.CloseFigure();
             Polyspline BodyPly = new Polyspline();
             BodyPly.AddToTail(EF);
             BodyPly.AddToTail(Pulley);

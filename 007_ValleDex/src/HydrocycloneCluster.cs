@@ -321,7 +321,7 @@ namespace ValleDex
 
 			// CloseFigure joins the last segment back to the first one, so the shape can be filled
 			// as a single region.
-			OF.CloseFigure(engine);// get the poly spline to close up
+			OF.CloseFigure();// get the poly spline to close up
          
 			Rendering.FillGeometryPrimitive(engine, OF);
 			Rendering.DrawGeometryPrimitive(engine, OF);
@@ -420,7 +420,7 @@ namespace ValleDex
 			P2.Y = P1.Y - s * 6;
 			line = new Line(P1, P2);
 			Td.AddToTail(line);	// left lower part
-			Td.CloseFigure(engine);// get the poly spline to close up
+			Td.CloseFigure();// get the poly spline to close up
 
          
 			Rendering.FillGeometryPrimitive(engine, Td);
@@ -483,7 +483,7 @@ namespace ValleDex
 			line = new Line(P1,P2);
 			middleRect.AddToTail(line);
 
-			middleRect.CloseFigure(engine);// get the poly spline to close up
+			middleRect.CloseFigure();// get the poly spline to close up
 
 			
 			Rendering.FillGeometryPrimitive(engine, middleRect);
@@ -548,7 +548,7 @@ namespace ValleDex
 			line = new Line(P1,P2);
 			bpoly.AddToTail(line);
 
-			bpoly.CloseFigure(engine);
+			bpoly.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, bpoly); 
 			Rendering.DrawGeometryPrimitive(engine, bpoly);
@@ -693,7 +693,7 @@ namespace ValleDex
 			line = new Line(P1,P2);
 			rsp.AddToTail(line);
 
-			rsp.CloseFigure (engine);
+			rsp.CloseFigure ();
 
 			Rendering.FillGeometryPrimitive(engine, rsp.Transform(myQueue));
 			Rendering.DrawGeometryPrimitive(engine, rsp.Transform(myQueue));
@@ -740,7 +740,7 @@ namespace ValleDex
             line = new Line(P1, P2);
             dysplan.AddToTail(line);
 
-			dysplan.CloseFigure (engine);
+			dysplan.CloseFigure ();
 
 			Rendering.FillGeometryPrimitive(engine, dysplan.Transform(myQueue));
 			Rendering.DrawGeometryPrimitive(engine, dysplan.Transform(myQueue));
@@ -873,7 +873,7 @@ namespace ValleDex
             line = new Line(P1,P2);
             rsp.AddToTail(line);
         
-            rsp.CloseFigure (engine);
+            rsp.CloseFigure ();
 
             Rendering.FillGeometryPrimitive(engine, rsp.Transform(myQueue));
             Rendering.DrawGeometryPrimitive(engine, rsp.Transform(myQueue)); 
@@ -923,7 +923,7 @@ namespace ValleDex
             line = new Line(P1, P2);
             dysplan.AddToTail(line);
 
-			dysplan.CloseFigure (engine);
+			dysplan.CloseFigure ();
 
 			Rendering.FillGeometryPrimitive(engine, dysplan.Transform(myQueue));
 			Rendering.DrawGeometryPrimitive(engine, dysplan.Transform(myQueue));

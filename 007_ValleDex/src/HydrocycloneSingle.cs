@@ -224,7 +224,7 @@ namespace ValleDex
       bodyPoly.AddToTail(leftVerDown);
       bodyPoly.AddToTail(leftCone);
       bodyPoly.AddToTail(leftVer);
-      bodyPoly.CloseFigure(engine);
+      bodyPoly.CloseFigure();
 
       MeasurementUnit overflowY;
       // This centres the upper flange line between the top of the body and the end of the
@@ -324,8 +324,8 @@ namespace ValleDex
       upArrow.AddToTail(arrowUp);
       upArrow.AddToTail(arrowResume);
 
-      engine.FillGeometryPrimitive(upArrow);
-      engine.DrawGeometryPrimitive(upArrow);
+      Rendering.FillGeometryPrimitive(engine, upArrow);
+      Rendering.DrawGeometryPrimitive(engine, upArrow);
 
       // This vertical stroke marks the head of the overflow arrow, spanning from just above the
       // top edge to just below the pipe.
@@ -337,7 +337,7 @@ namespace ValleDex
       endPoint.X = topRight.X - (bottomRight.X - topLeft.X) / 2.0 - overflowPipeHeight / 4.0 + overflowPipeHeight;
       Line arrowDown = new Line(startPoint, endPoint);
 
-      engine.DrawGeometryPrimitive(arrowDown);
+      Rendering.DrawGeometryPrimitive(engine, arrowDown);
 
       // This is the feed pipe on the left, running from the box edge to the body wall with half a
       // pipe height of thickness. Its top lines up with the feed point offset.
@@ -346,8 +346,8 @@ namespace ValleDex
                                        BoundingRectangle.Center.X - squareToCylinderX - topLeft.X,
                                        overflowPipeHeight / 2.0);
 
-      engine.FillGeometryPrimitive(rectangle);
-      engine.DrawGeometryPrimitive(rectangle);
+      Rendering.FillGeometryPrimitive(engine, rectangle);
+      Rendering.DrawGeometryPrimitive(engine, rectangle);
 
       startPoint.Y = topRight.Y + overflowPipeHeight - overflowPipeHeight / 2.0 * 0.5;
       startPoint.X = topLeft.X + overflowPipeHeight / 3.0;
@@ -355,22 +355,22 @@ namespace ValleDex
       endPoint.X = topLeft.X + overflowPipeHeight / 3.0;
       Line overflowLine = new Line(startPoint, endPoint);
 
-      engine.DrawGeometryPrimitive(overflowLine);
+      Rendering.DrawGeometryPrimitive(engine, overflowLine);
 
       // The body is filled after the arrow and feed pipe, so it covers any part of them that
       // overlaps the body.
-      engine.FillGeometryPrimitive(bodyPoly);
-      engine.DrawGeometryPrimitive(bodyPoly);
+      Rendering.FillGeometryPrimitive(engine, bodyPoly);
+      Rendering.DrawGeometryPrimitive(engine, bodyPoly);
       // The thicker 1.25 pt style applies only to the flange lines inside this block. It is
       // disposed when the block ends.
       using (Style pointStyle = new Style())
       {
         pointStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Point));
         engine.Graphics.SetStyle(pointStyle);
-        engine.DrawGeometryPrimitive(overFlowTop);
-        engine.DrawGeometryPrimitive(overFlowBottom);
-        engine.DrawGeometryPrimitive(underFlowTop);
-        engine.DrawGeometryPrimitive(underFlowBottom);
+        Rendering.DrawGeometryPrimitive(engine, overFlowTop);
+        Rendering.DrawGeometryPrimitive(engine, overFlowBottom);
+        Rendering.DrawGeometryPrimitive(engine, underFlowTop);
+        Rendering.DrawGeometryPrimitive(engine, underFlowBottom);
       }
     }
 

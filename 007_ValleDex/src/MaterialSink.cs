@@ -191,7 +191,7 @@ namespace ValleDex
 			pl.AddToTail(l5);
 			pl.AddToTail(l6);
 			pl.AddToTail(l7);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 			// The temporary style is used only for the arrow. The element's own Style is put back
 			// before disposal so that base.DrawShape draws with it.

@@ -203,7 +203,7 @@ namespace ValleDex
 			pl.AddToTail(l5);
 			pl.AddToTail(l6);
 			pl.AddToTail(l7);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 				// The arrow is filled with the restored element style, not the hatch.
 				Rendering.FillGeometryPrimitive(engine,pl as IGeometryPrimitive);

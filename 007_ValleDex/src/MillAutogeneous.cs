@@ -232,7 +232,7 @@ namespace ValleDex
             polyLine.AddToTail(Line20);
             polyLine.AddToTail(Line21);
             polyLine.AddToTail(Line22);
-            polyLine.CloseFigure(engine);
+            polyLine.CloseFigure();
             // Support structures
             Rectangle2D Supports = new Rectangle2D(BoundingRectangle.Left + BoundingRectangle.Width * 2.0 / 5.0,
                 BoundingRectangle.Top, BoundingRectangle.Width * 1.0 / 5.0, BoundingRectangle.Height);

@@ -116,8 +116,8 @@ namespace ValleDex
                 4 * w100,
                 h100 * 50);
 
-            engine.FillGeometryPrimitive(r);
-            engine.DrawGeometryPrimitive(r);
+            Rendering.FillGeometryPrimitive(engine, r);
+            Rendering.DrawGeometryPrimitive(engine, r);
 
             Point2D pfl = new Point2D();
             Point2D ptl = new Point2D();
@@ -142,7 +142,7 @@ namespace ValleDex
                 ptl.Y = pfl.Y;
                 p = new Line(pfl, ptl);
 
-                engine.DrawGeometryPrimitive(p);
+                Rendering.DrawGeometryPrimitive(engine, p);
             }
         }
 
@@ -155,8 +155,8 @@ namespace ValleDex
                 1.5 * w100,
                 h100 * 40);
 
-            engine.FillGeometryPrimitive(r);
-            engine.DrawGeometryPrimitive(r);
+            Rendering.FillGeometryPrimitive(engine, r);
+            Rendering.DrawGeometryPrimitive(engine, r);
 
             Rectangle2D r1 = new Rectangle2D(
                 tl.X + 40.5 * w100,
@@ -164,8 +164,8 @@ namespace ValleDex
                 1.5 * w100,
                 h100 * 40);
 
-            engine.FillGeometryPrimitive(r1);
-            engine.DrawGeometryPrimitive(r1);
+            Rendering.FillGeometryPrimitive(engine, r1);
+            Rendering.DrawGeometryPrimitive(engine, r1);
         }
 
         private void DrawDischarge(IRenderEngine engine, Point2D tl, MeasurementUnit w100, MeasurementUnit h100)
@@ -180,8 +180,8 @@ namespace ValleDex
                 12 * w100,
                 h100 * 15);
 
-            engine.FillGeometryPrimitive(r);
-            engine.DrawGeometryPrimitive(r);
+            Rendering.FillGeometryPrimitive(engine, r);
+            Rendering.DrawGeometryPrimitive(engine, r);
             
             Rectangle2D r1 = new Rectangle2D(
                 tl.X + 116 * w100,
@@ -205,7 +205,7 @@ namespace ValleDex
 
                 engine.Graphics.SetStyle(style);
 
-                engine.FillGeometryPrimitive(r1);
+                Rendering.FillGeometryPrimitive(engine, r1);
                 // Restores the element's style so the following primitives are not drawn with the
                 // gradient fill.
                 engine.Graphics.SetStyle(Style);
@@ -230,7 +230,7 @@ namespace ValleDex
 
                 engine.Graphics.SetStyle(style);
 
-                engine.FillGeometryPrimitive(r2);
+                Rendering.FillGeometryPrimitive(engine, r2);
                 engine.Graphics.SetStyle(Style);
 
             }
@@ -253,7 +253,7 @@ namespace ValleDex
 
                 engine.Graphics.SetStyle(style);
 
-                engine.DrawGeometryPrimitive(r3);
+                Rendering.DrawGeometryPrimitive(engine, r3);
                 engine.Graphics.SetStyle(Style);
 
             }
@@ -337,10 +337,10 @@ namespace ValleDex
             l = new Line(pfl, ptl);
             p.AddToTail( l );
 
-            p.CloseFigure( engine );
+            p.CloseFigure();
 
-            engine.FillGeometryPrimitive(p);
-            engine.DrawGeometryPrimitive(p);
+            Rendering.FillGeometryPrimitive(engine, p);
+            Rendering.DrawGeometryPrimitive(engine, p);
 
         }
 
@@ -356,8 +356,8 @@ namespace ValleDex
                 12 * w100,
                 h100 * 15);
 
-            engine.FillGeometryPrimitive(r);
-            engine.DrawGeometryPrimitive(r);
+            Rendering.FillGeometryPrimitive(engine, r);
+            Rendering.DrawGeometryPrimitive(engine, r);
 
             Rectangle2D r1 = new Rectangle2D(
                 tl.X + 24 * w100,
@@ -379,7 +379,7 @@ namespace ValleDex
 
 
                 engine.Graphics.SetStyle(style);
-                engine.FillGeometryPrimitive(r1);
+                Rendering.FillGeometryPrimitive(engine, r1);
                 engine.Graphics.SetStyle(Style);
 
             }
@@ -402,7 +402,7 @@ namespace ValleDex
 
                 engine.Graphics.SetStyle(style);
 
-                engine.FillGeometryPrimitive(r2);
+                Rendering.FillGeometryPrimitive(engine, r2);
                 engine.Graphics.SetStyle(Style);
 
             }
@@ -423,7 +423,7 @@ namespace ValleDex
 
                 engine.Graphics.SetStyle(style);
 
-                engine.DrawGeometryPrimitive(r3);
+                Rendering.DrawGeometryPrimitive(engine, r3);
                 engine.Graphics.SetStyle(Style);
 
             }
@@ -457,8 +457,8 @@ namespace ValleDex
             
             // Transform is called twice on the same queue, so fill and outline use separately
             // transformed copies of the same shape.
-            engine.FillGeometryPrimitive(r.Transform(tooq));
-            engine.DrawGeometryPrimitive(r.Transform(tooq));
+            Rendering.FillGeometryPrimitive(engine, r.Transform(tooq));
+            Rendering.DrawGeometryPrimitive(engine, r.Transform(tooq));
             
             Polyspline p = new Polyspline();
             
@@ -508,10 +508,10 @@ namespace ValleDex
             l = new Line(pfl, ptl);
             p.AddToTail(l);
 
-            p.CloseFigure( engine );
+            p.CloseFigure();
 
-            engine.FillGeometryPrimitive(p);
-            engine.DrawGeometryPrimitive(p);
+            Rendering.FillGeometryPrimitive(engine, p);
+            Rendering.DrawGeometryPrimitive(engine, p);
         }
         
         private void DrawSymbol(IRenderEngine engine)
@@ -547,8 +547,8 @@ namespace ValleDex
 				ch
 			);
 
-			engine.FillRectangle( rectangleL );
-            engine.DrawRectangle( rectangleL );
+			Rendering.FillRectangle(engine,  rectangleL );
+            Rendering.DrawRectangle(engine,  rectangleL );
 
 			Rectangle2D rectangleR = new Rectangle2D( 
 				cr.X - shw , 
@@ -556,8 +556,8 @@ namespace ValleDex
 				shw,  
 				ch);
 
-			engine.FillRectangle( rectangleR );
-            engine.DrawRectangle( rectangleR );
+			Rendering.FillRectangle(engine,  rectangleR );
+            Rendering.DrawRectangle(engine,  rectangleR );
 
 			// One Point2D pair is reused for all seven segments. Each Line takes its end points as
 			// the values they hold when it is built.
@@ -618,10 +618,10 @@ namespace ValleDex
 
 			// The outline runs from the right stub around to the bottom right. Closing it adds the
 			// last edge back to the start.
-			polyspline.CloseFigure( engine );
+			polyspline.CloseFigure();
 
-			engine.FillGeometryPrimitive( polyspline );
-            engine.DrawGeometryPrimitive( polyspline );
+			Rendering.FillGeometryPrimitive(engine,  polyspline );
+            Rendering.DrawGeometryPrimitive(engine,  polyspline );
 
 
 			// This strip is cv*5 + 2*shw tall, which is the whole height plus two stub widths. It
@@ -634,8 +634,8 @@ namespace ValleDex
 				cv * 5 + 2 * shw
 			);
 
-			engine.FillRectangle( rectangleL2 );
-            engine.DrawRectangle( rectangleL2 );
+			Rendering.FillRectangle(engine,  rectangleL2 );
+            Rendering.DrawRectangle(engine,  rectangleL2 );
         }
 
         #endregion

@@ -298,7 +298,7 @@ namespace ValleDex
 
             // The figure has to be closed before it is filled, so the fill covers the whole shell
             // outline.
-            outerPSpline.CloseFigure(engine);
+            outerPSpline.CloseFigure();
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, outerPSpline);
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, outerPSpline);
         }
@@ -393,7 +393,7 @@ namespace ValleDex
             rtnLine = new Line(p1, p2);
             plsp1.AddToTail(rtnLine);
 
-            plsp1.CloseFigure(engine);
+            plsp1.CloseFigure();
 
 
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, plsp1);
@@ -494,7 +494,7 @@ namespace ValleDex
             plspl.AddToTail(rtnLine4);
             plspl.AddToTail(rtnLine5);
             plspl.AddToTail(rtnLine6);
-            plspl.CloseFigure(engine);
+            plspl.CloseFigure();
 
 
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, plspl);

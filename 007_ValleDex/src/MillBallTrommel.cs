@@ -423,7 +423,7 @@ namespace ValleDex
             polyspline.AddToTail(A);
 
             // The figure is closed before filling so that the fill covers the whole shell.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -521,7 +521,7 @@ namespace ValleDex
             polyspline.AddToTail(A);
 
             // The bin is closed so that the fill does not leak past the final edge.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -618,7 +618,7 @@ namespace ValleDex
             a.AddToTail(t25);
             a.AddToTail(t26);
             a.AddToTail(t27);
-            a.CloseFigure(engine);
+            a.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, a);
             Rendering.DrawGeometryPrimitive(engine, a);

@@ -318,7 +318,7 @@ namespace ValleDex
 
             // Closing joins the last segment back to the start point, so the fill covers the whole
             // eight-sided drum.
-            flow.CloseFigure(engine);
+            flow.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, flow);
             Rendering.DrawGeometryPrimitive(engine, flow);
@@ -427,7 +427,7 @@ namespace ValleDex
 
             // The last side, from the end point back to the start at the left edge, is added when
             // the figure is closed.
-            flow.CloseFigure(engine);
+            flow.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, flow);
             Rendering.DrawGeometryPrimitive(engine, flow);
@@ -523,7 +523,7 @@ namespace ValleDex
             flow.AddToTail(l5);
             flow.AddToTail(l6);
             flow.AddToTail(l7);
-            flow.CloseFigure(engine);
+            flow.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, flow);
             Rendering.DrawGeometryPrimitive(engine, flow);

@@ -171,7 +171,7 @@ namespace ValleDex
             line = new Line(p0, p1);
             polySpline.AddToTail(line);
 
-            polySpline.CloseFigure(engine);
+            polySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polySpline);
             Rendering.DrawGeometryPrimitive(engine, polySpline);
 
@@ -426,7 +426,7 @@ namespace ValleDex
             line = new Line(p0, p1);
             polySpline.AddToTail(line);
 
-            polySpline.CloseFigure(engine);
+            polySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polySpline);
             Rendering.DrawGeometryPrimitive(engine, polySpline);
 
@@ -532,7 +532,7 @@ namespace ValleDex
             line = new Line(p0, p1);
             polySpline.AddToTail(line);
 
-            polySpline.CloseFigure(engine);
+            polySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polySpline);
             Rendering.DrawGeometryPrimitive(engine, polySpline);
         }
@@ -629,7 +629,7 @@ namespace ValleDex
             mainBody.AddToTail(lb);
             mainBody.AddToTail(lbr);
             mainBody.AddToTail(lrt);
-            mainBody.CloseFigure(engine);
+            mainBody.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, mainBody);
             Rendering.DrawGeometryPrimitive(engine, mainBody);
 

@@ -517,19 +517,19 @@ namespace ValleDex
                     eleRectTag.Style.TextProperties.Font = new Font(this.Style.TextProperties.Font.Name, this.Style.TextProperties.Font.Size, this.Style.TextProperties.Font.Style);
 
 
-                    Size2D size = engine.MeasureString(strim);//this gives size in centimeter or millimiter
+                    Size2D size = Rendering.MeasureString(engine, strim);//this gives size in centimeter or millimiter
                     size.SetUnitType(MeasurementUnitType.Millimeter);
 
                     String checkExtra;
                     // The tag is made at least as wide as the text "55", or "555" for Oval and
                     // Circle borders, so that short tags still get a border of a usable size.
                     checkExtra = "55";
-                    Size2D sizeBound = engine.MeasureString(checkExtra);
+                    Size2D sizeBound = Rendering.MeasureString(engine, checkExtra);
 
                     if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Oval || equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Circle)
                     {
                         checkExtra = "555";
-                        sizeBound = engine.MeasureString(checkExtra);
+                        sizeBound = Rendering.MeasureString(engine, checkExtra);
                     }
 
 
@@ -571,7 +571,7 @@ namespace ValleDex
                     }
                     else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Oval)
                     {
-                        Size2D textSize = engine.MeasureString(strim);
+                        Size2D textSize = Rendering.MeasureString(engine, strim);
 
                         // A rounding of half the text height gives the Oval border its rounded
                         // ends.
@@ -581,7 +581,7 @@ namespace ValleDex
                     }
                     else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Round_Transparent)
                     {
-                        Size2D textSize = engine.MeasureString(strim);
+                        Size2D textSize = Rendering.MeasureString(engine, strim);
 
                         // The circle is 1.2 times the text width in both directions, so it is
                         // round, and it is centred on the tag's corner. The tag rectangle itself
@@ -593,7 +593,7 @@ namespace ValleDex
                     }
                     else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Circle_Transparent)
                     {
-                        Size2D textSize = engine.MeasureString(strim);
+                        Size2D textSize = Rendering.MeasureString(engine, strim);
 
                         ElementArc circle = new ElementArc(new Rectangle2D(new Point2D(eleRectTag.Location.X - textSize.Width / 2, eleRectTag.Location.Y - textSize.Height / 2), textSize), 0, 360);
                         circle.Render(engine);
@@ -662,13 +662,13 @@ namespace ValleDex
                         descriptionText = descriptionText + " " + this.EquipmentDescriptionAndType.Model.ModelType.ToUpper();
                     }
 
-                    Size2D descTextSize = engine.MeasureString(descriptionText.ToUpper());
+                    Size2D descTextSize = Rendering.MeasureString(engine, descriptionText.ToUpper());
                     // tagTextSize is measured here but is not used by the code below.
-                    Size2D tagTextSize = engine.MeasureString(EquipmentTagAndPosition.EquipmentTag);
+                    Size2D tagTextSize = Rendering.MeasureString(engine, EquipmentTagAndPosition.EquipmentTag);
                     Point2D descPoint = this.DescPoint(engine, tagRect, descTextSize);
 
 
-                    Size2D descMeasureSize = engine.MeasureString(descriptionText);
+                    Size2D descMeasureSize = Rendering.MeasureString(engine, descriptionText);
                     Rectangle2D an = new Rectangle2D(descPoint.X.Millimeter, descPoint.Y.Millimeter, descMeasureSize.Width.Millimeter, descMeasureSize.Height.Millimeter, MeasurementUnitType.Millimeter);
                     eleRectDes = new ElementRectangle(an);
                     eleRectDes.Text = descriptionText;
@@ -709,7 +709,7 @@ namespace ValleDex
                     ParagraphText p1 = new ParagraphText("", Rectangle2D.Empty);
                     p1.Text = this.equipmentTagAndPosition.EquipmentTag;
 
-                    Size2D size = engine.MeasureString(p1.Text);
+                    Size2D size = Rendering.MeasureString(engine, p1.Text);
                     // Only the position from TagRect is kept. The width and height are set back to
                     // the plain text size, without the 0.1 mm margin.
                     Rectangle2D size1 = TagRect(engine, size);
@@ -747,8 +747,8 @@ namespace ValleDex
                     }
                     else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Circle)
                     {
-                        engine.DrawGeometryPrimitive(size1);
-                        engine.DrawGeometryPrimitive(p1);
+                        Rendering.DrawGeometryPrimitive(engine, size1);
+                        Rendering.DrawGeometryPrimitive(engine, p1);
                     }
                     else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Oval)
                     {
@@ -774,7 +774,7 @@ namespace ValleDex
                         CoordinateConverter.WorldToPage(this, p1).RenderFill(graphics);
                     }
 
-                    Size2D nSize = engine.MeasureString(equipmentDescriptionAndType.EquipmentDescription);
+                    Size2D nSize = Rendering.MeasureString(engine, equipmentDescriptionAndType.EquipmentDescription);
                     Rectangle2D nSize1 = new Rectangle2D(size1.Location, nSize);
 
                     nSize1.Y = size1.Y + size1.Height;

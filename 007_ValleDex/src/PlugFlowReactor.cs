@@ -110,7 +110,7 @@ namespace ValleDex
 			Spline.AddToTail(RightArc);
 			Spline.AddToTail(BottomLine);
 			Spline.AddToTail(LeftArc);
-			Spline.CloseFigure(engine);
+			Spline.CloseFigure();
 
 			// The fill comes first so the outline and the inner lines drawn after it stay visible
 			// on top.

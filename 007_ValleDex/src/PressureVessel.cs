@@ -137,7 +137,7 @@ namespace ValleDex
             ps.AddToTail(arc1);
             ps.AddToTail(line2);
             ps.AddToTail(arc);
-            ps.CloseFigure(engine);
+            ps.CloseFigure();
             FillGeometryPrimitive(engine, ps);
             DrawGeometryPrimitive(engine, ps);
             // The tangent lines are drawn with a temporary 0.5 mm outline. The element's own Style

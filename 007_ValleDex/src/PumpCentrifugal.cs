@@ -126,7 +126,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
         polysplineIn.AddToTail(line2);
         polysplineIn.AddToTail(line3);
         // The figure is closed before it is drawn so that the outline is one closed shape.
-        polysplineIn.CloseFigure(engine);
+        polysplineIn.CloseFigure();
         Rendering.DrawGeometryPrimitive(engine, polysplineIn);
         //圆
         var circle = new Arc(new Rectangle2D(new MeasurementUnit(pointOrigin.X),

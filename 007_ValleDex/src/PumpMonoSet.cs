@@ -239,7 +239,7 @@ namespace ValleDex
                 polyline.AddToTail(line1_);
                 polyline.AddToTail(line2_);
                 polyline.AddToTail(line3_);
-                polyline.CloseFigure(engine);
+                polyline.CloseFigure();
 
                 // The arrows are filled black with a wide outline. This style is set apart from
                 // the thin white-fill style of the outer block.
@@ -276,7 +276,7 @@ namespace ValleDex
                     polyl.AddToTail(line1_);
                     polyl.AddToTail(line2_);
                     polyl.AddToTail(line3_);
-                    polyl.CloseFigure(engine);
+                    polyl.CloseFigure();
 
                     using (Style mStyle1 = new Style())
                     {
@@ -304,7 +304,7 @@ namespace ValleDex
                     polyl2.AddToTail(line1_);
                     polyl2.AddToTail(line2_);
                     polyl2.AddToTail(line3_);
-                    polyl2.CloseFigure(engine);
+                    polyl2.CloseFigure();
                     using (Style mStyle1 = new Style())
                     {
                         mStyle1.FillProperties.Color = Color.Black;

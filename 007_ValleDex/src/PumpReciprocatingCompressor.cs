@@ -106,7 +106,7 @@ namespace ValleDex
 			polyspline.AddToTail(line1);
 			polyspline.AddToTail(line2);
 			polyspline.AddToTail(line3);
-			polyspline.CloseFigure(engine);
+			polyspline.CloseFigure();
 			Rendering.DrawGeometryPrimitive(engine, polyspline);
 
 			Rectangle2D rectangle = new Rectangle2D(pt1.X, pt1.Y, width, width);

@@ -133,7 +133,7 @@ namespace ValleDex
 			triangles.AddToTail(parallelline);
 			triangles.AddToTail(lineUpLeft);
 
-			triangles.CloseFigure(engine);
+			triangles.CloseFigure();
 
 			MeasurementUnit arrowLength = new MeasurementUnit();
 			MeasurementUnit arrowHeadWidth = new MeasurementUnit();
@@ -185,7 +185,7 @@ namespace ValleDex
 			arrowPolyspline.AddToTail(arrowLine1);
 			arrowPolyspline.AddToTail(arrowLine2);
 			arrowPolyspline.AddToTail(arrowLine3);
-			arrowPolyspline.CloseFigure(engine);
+			arrowPolyspline.CloseFigure();
 
 			//draws impellers
 			using (Style styleClone = new Style())
@@ -211,7 +211,7 @@ namespace ValleDex
 				polyspline.AddToTail(line);
 				polyspline.AddToTail(line2);
 				polyspline.AddToTail(line3);
-				polyspline.CloseFigure(engine);
+				polyspline.CloseFigure();
 				Rendering.DrawGeometryPrimitive(engine, polyspline);
 
 				Arc arc = new Arc(new Rectangle2D(origin.X + width / 2 - height / 2, origin.Y, height, height), 0, 360);
@@ -235,7 +235,7 @@ namespace ValleDex
 				polysplineLower.AddToTail(line);
 				polysplineLower.AddToTail(line2);
 				polysplineLower.AddToTail(line3);
-				polysplineLower.CloseFigure(engine);
+				polysplineLower.CloseFigure();
 				Rendering.DrawGeometryPrimitive(engine, polysplineLower);
 
 				Arc arcLower = new Arc(new Rectangle2D(triangleLower.X + width / 2 - height / 2, triangleLower.Y, height, height), 0, 360);

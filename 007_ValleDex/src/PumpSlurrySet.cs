@@ -133,7 +133,7 @@ namespace ValleDex
             outline.AddToTail(line4);
             outline.AddToTail(line2);
             outline.AddToTail(line3);
-            outline.CloseFigure(engine);
+            outline.CloseFigure();
 
 
             //Drawing Outline
@@ -183,7 +183,7 @@ namespace ValleDex
             outline1.AddToTail(line11);
             outline1.AddToTail(line21);
             outline1.AddToTail(line31);
-            outline1.CloseFigure(engine);
+            outline1.CloseFigure();
 
 
             using (Style newStyle = new Style())
@@ -210,7 +210,7 @@ namespace ValleDex
                 p.AddToTail(l1);
                 p.AddToTail(l2);
                 p.AddToTail(l3);
-                p.CloseFigure(engine);
+                p.CloseFigure();
 
                 Rendering.DrawGeometryPrimitive(engine, p);
 
@@ -242,7 +242,7 @@ namespace ValleDex
                 p.AddToTail(l1);
                 p.AddToTail(l2);
                 p.AddToTail(l3);
-                p.CloseFigure(engine);
+                p.CloseFigure();
 
                 Rendering.DrawGeometryPrimitive(engine, p);
 

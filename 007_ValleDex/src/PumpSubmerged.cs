@@ -175,24 +175,24 @@ namespace ValleDex
 				MotorGeoP.AddToTail(LeftMotorLine);
 				// The six segments run clockwise from the top edge back to the start point, so the
 				// figure closes without a gap.
-				MotorGeoP.CloseFigure(engine);
+				MotorGeoP.CloseFigure();
 				if (addMotor)
 				{
-					engine.FillGeometryPrimitive(MotorGeoP);
-					engine.DrawGeometryPrimitive(MotorGeoP);
+					Rendering.FillGeometryPrimitive(engine, MotorGeoP);
+					Rendering.DrawGeometryPrimitive(engine, MotorGeoP);
 				}
 
 				SymTopCenterL.X = CenterX - (3 * YKernal);
 				SymTopCenterL.Y = YLine + KernalYPercentage;
 				SymTopCenterR.X = CenterX + (3 * YKernal);
 				SymTopCenterR.Y = YLine + KernalYPercentage;
-				engine.DrawLine(SymTopCenterL, SymTopCenterR);
+				Rendering.DrawLine(engine, SymTopCenterL, SymTopCenterR);
 
 				SymTopCenterL.X = CenterX - (3 * YKernal);
 				SymTopCenterL.Y = YLine + (5 * KernalYPercentage);
 				SymTopCenterR.X = CenterX + (3 * YKernal);
 				SymTopCenterR.Y = YLine + (5 * KernalYPercentage);
-				engine.DrawLine(SymTopCenterL, SymTopCenterR);
+				Rendering.DrawLine(engine, SymTopCenterL, SymTopCenterR);
 
 				SymTopCenterL.X = CenterX;
 				SymTopCenterL.Y = YLine + (6.5 * KernalYPercentage);
@@ -200,7 +200,7 @@ namespace ValleDex
 				// The shaft runs from the bottom of the motor down to the bottom edge of the
 				// bounding rectangle.
 				SymTopCenterR.Y = SymBottomLeft.Y;
-				engine.DrawLine(SymTopCenterL, SymTopCenterR);
+				Rendering.DrawLine(engine, SymTopCenterL, SymTopCenterR);
 				
 			}
 
@@ -212,8 +212,8 @@ namespace ValleDex
 			// overlap.
 			Rectangle2D rectngleL = new Rectangle2D(SymTopLeft.X, SymBottomLeft.Y - YKernal, YKernal, YKernal);
 			Rectangle2D rectangleR = new Rectangle2D(SymTopRight.X - YKernal, SymBottomLeft.Y - YKernal, YKernal, YKernal);
-			engine.DrawArc(rectangleR, 270.0f, 180.0f);
-			engine.DrawArc(rectngleL, 90.0f, 180.0f);
+			Rendering.DrawArc(engine, rectangleR, 270.0f, 180.0f);
+			Rendering.DrawArc(engine, rectngleL, 90.0f, 180.0f);
 
 
 			SymTopCenterL.X = SymTopLeft.X + (YKernal / 2.0);
@@ -238,10 +238,10 @@ namespace ValleDex
 			GeometryPolyspline.AddToTail(rectangle2Line);
 			// The arc, line, arc, line order forms a closed rounded bar along the bottom edge.
 			// Changing this order changes the outline.
-			GeometryPolyspline.CloseFigure(engine);
+			GeometryPolyspline.CloseFigure();
 
-			engine.FillGeometryPrimitive(GeometryPolyspline);
-			engine.DrawGeometryPrimitive(GeometryPolyspline);
+			Rendering.FillGeometryPrimitive(engine, GeometryPolyspline);
+			Rendering.DrawGeometryPrimitive(engine, GeometryPolyspline);
 
 
 		}

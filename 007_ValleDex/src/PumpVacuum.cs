@@ -96,8 +96,8 @@ namespace ValleDex
 			GeoP.AddToTail(Side1);
 			GeoP.AddToTail(Side2);
 			GeoP.AddToTail(Side3);
-			GeoP.CloseFigure(engine);
-			engine.DrawGeometryPrimitive(GeoP);
+			GeoP.CloseFigure();
+			Rendering.DrawGeometryPrimitive(engine, GeoP);
 			// The bounding square uses the width for both sides, so in a tall element the circle
 			// stays round and the triangle extends below it.
 			Arc Arc1 = new Arc(new Rectangle2D(ZeroCoord.X, ZeroCoord.Y, SymbolWidth, SymbolWidth), 0.0f, 360.0f);
@@ -106,9 +106,9 @@ namespace ValleDex
 			Arc Arc2 = new Arc(new Rectangle2D(ZeroCoord.X + SymbolWidth / 4.0, ZeroCoord.Y, SymbolWidth / 2.0, SymbolWidth / 2.0), 0.0f, 360.0f);
 			Polyspline GeoP2 = new Polyspline();
 			GeoP2.AddToTail(Arc1);
-			engine.FillGeometryPrimitive(GeoP2);
-			engine.DrawGeometryPrimitive(GeoP2);
-			engine.DrawGeometryPrimitive(Arc2);
+			Rendering.FillGeometryPrimitive(engine, GeoP2);
+			Rendering.DrawGeometryPrimitive(engine, GeoP2);
+			Rendering.DrawGeometryPrimitive(engine, Arc2);
 		}
 
 		protected override void OnAddToDiagram(Document document)

@@ -267,12 +267,12 @@ namespace ValleDex
             elementGeometry.AddToTail(aArc);
             elementGeometry.AddToTail(headBottom);
             elementGeometry.AddToTail(bArc);
-            elementGeometry.CloseFigure(engine);
+            elementGeometry.CloseFigure();
 
-            engine.FillGeometryPrimitive(elementGeometry);
-            engine.DrawGeometryPrimitive(elementGeometry);
-            engine.DrawGeometryPrimitive(j1);
-            engine.DrawGeometryPrimitive(j2);
+            Rendering.FillGeometryPrimitive(engine, elementGeometry);
+            Rendering.DrawGeometryPrimitive(engine, elementGeometry);
+            Rendering.DrawGeometryPrimitive(engine, j1);
+            Rendering.DrawGeometryPrimitive(engine, j2);
         }
 
         /// <summary>
@@ -449,9 +449,9 @@ namespace ValleDex
             elementGeometry.AddToTail(rs);
             elementGeometry.AddToTail(bottom);
             elementGeometry.AddToTail(ls);
-            elementGeometry.CloseFigure(engine);
+            elementGeometry.CloseFigure();
 
-            engine.FillGeometryPrimitive(elementGeometry);
+            Rendering.FillGeometryPrimitive(engine, elementGeometry);
             Rendering.DrawGeometryPrimitive(engine, elementGeometry);
 
             // The thin roof line is drawn at half the roof depth with a 0.4 mm pen. The element's
@@ -629,9 +629,9 @@ namespace ValleDex
             elementGeometry.AddToTail(l3);
             elementGeometry.AddToTail(l4);
             elementGeometry.AddToTail(l5);
-            elementGeometry.CloseFigure(engine);
+            elementGeometry.CloseFigure();
 
-            engine.FillGeometryPrimitive(elementGeometry);
+            Rendering.FillGeometryPrimitive(engine, elementGeometry);
             Rendering.DrawGeometryPrimitive(engine, elementGeometry);
         }
 

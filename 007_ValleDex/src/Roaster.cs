@@ -173,7 +173,7 @@ namespace ValleDex
             P1.AddToTail(l9);
             P1.AddToTail(l10);
             // The figure is closed before it is filled, so the fill covers a bounded area.
-            P1.CloseFigure(engine);
+            P1.CloseFigure();
 
             // P2 is the small stub on the right edge, between 0.87 and 1.0 of the width.
             CycadDOMGeometryLibrary.Polyspline P2 = new IxdaLio.DrariRix.Geometry2D.Polyspline();

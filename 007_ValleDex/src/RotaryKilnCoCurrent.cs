@@ -185,7 +185,7 @@ namespace ValleDex
                       burnerInletRectDim * 6.0, burnerInletRectDim * 3.0),
                      194.5F - 180.0F, 75.5F);
             burnerConePrimaryPolySpline.AddToTail(primaryLowerArc);
-            burnerConePrimaryPolySpline.CloseFigure(engine);
+            burnerConePrimaryPolySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, burnerConePrimaryPolySpline);
             Rendering.DrawGeometryPrimitive(engine, burnerConePrimaryPolySpline);
 
@@ -210,7 +210,7 @@ namespace ValleDex
                      14.5F, 75.5F);
 
             burnerConeSecondaryPolySpline.AddToTail(secondaryLowerArc);
-            burnerConeSecondaryPolySpline.CloseFigure(engine);
+            burnerConeSecondaryPolySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, burnerConeSecondaryPolySpline);
             Rendering.DrawGeometryPrimitive(engine, burnerConeSecondaryPolySpline);
         }

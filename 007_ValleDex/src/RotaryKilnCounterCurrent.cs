@@ -140,7 +140,7 @@ namespace ValleDex
             polyspline1.AddToTail(arc3);
 
             // The three arcs are joined and closed into one outline so the flame can be filled.
-            polyspline1.CloseFigure(engine);
+            polyspline1.CloseFigure();
 
             using (Style style = new Style())
             {
@@ -173,7 +173,7 @@ namespace ValleDex
             Arc arc12 = new Arc(new Rectangle2D(p1.X - d / 2 + d * 1.1 - d * 8, p1.Y + 0.65 * h / 2 - d * 1 / 2, d * 6, d * 3), 164, -74);
             polyspline2.AddToTail(arc12);
 
-            polyspline2.CloseFigure(engine);
+            polyspline2.CloseFigure();
 
             using (Style style = new Style())
             {

@@ -240,7 +240,7 @@ namespace ValleDex
 			pl.AddToTail(l4);
 			pl.AddToTail(l5);
 			// The outline must be closed before it is filled, or the fill has no enclosed region.
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, pl);
 			Rendering.DrawGeometryPrimitive(engine, pl);

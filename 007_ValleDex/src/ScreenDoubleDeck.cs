@@ -381,7 +381,7 @@ namespace ValleDex
 			line7.AddToTail(line3);
 			line7.AddToTail(line4);
 			// The figure is closed before it is filled so that the fill covers the whole outline.
-			line7.CloseFigure(engine);
+			line7.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, line7);
 			Rendering.DrawGeometryPrimitive(engine, line7);
 			// The dotted line at 40% and the dash-dot line at 20% are drawn after the fill so they

@@ -585,7 +585,7 @@ namespace ValleDex
             
             // The figure is closed before filling, so the fill covers the whole five-sided
             // outline.
-            pListofPrimitives.CloseFigure(engine);
+            pListofPrimitives.CloseFigure();
 
             FillGeometryPrimitive(engine, pListofPrimitives);
             DrawGeometryPrimitive(engine, pListofPrimitives);

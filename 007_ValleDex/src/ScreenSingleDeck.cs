@@ -280,7 +280,7 @@ namespace ValleDex
             l = new Line(start, end);
             ps.AddToTail(l);
 
-            ps.CloseFigure(engine);
+            ps.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, ps);
             Rendering.DrawGeometryPrimitive(engine, ps);
         }
@@ -321,7 +321,7 @@ namespace ValleDex
             l = new Line(start, end);
             ps.AddToTail(l);
 
-            ps.CloseFigure(engine);
+            ps.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, ps);
             Rendering.DrawGeometryPrimitive(engine, ps);
@@ -367,7 +367,7 @@ namespace ValleDex
             poly1.AddToTail(l3);
             poly1.AddToTail(l4);
             poly1.AddToTail(l5);
-            poly1.CloseFigure(engine);               // se cierra el polyspline y se crea el espacio para mostrar el contenido
+            poly1.CloseFigure();               // se cierra el polyspline y se crea el espacio para mostrar el contenido
 
             Rendering.FillGeometryPrimitive(engine, poly1);
             Rendering.DrawGeometryPrimitive(engine, poly1); // se procede a dibujar de acuerdo al engine y el poliespesor ya creado

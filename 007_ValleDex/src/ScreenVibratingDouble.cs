@@ -543,7 +543,7 @@ namespace ValleDex
       line = new Line(pt1, pt2);
       spline.AddToTail(line);
       // CloseFigure must run before FillGeometryPrimitive so that the filled area is closed.
-      spline.CloseFigure(engine);
+      spline.CloseFigure();
 
       Rendering.FillGeometryPrimitive(engine, spline);
       Rendering.DrawGeometryPrimitive(engine, spline);
@@ -583,7 +583,7 @@ namespace ValleDex
       line = new Line(pt1, pt2);
       spline.AddToTail(line);
       // This figure is also closed before it is filled.
-      spline.CloseFigure(engine);
+      spline.CloseFigure();
 
       Rendering.FillGeometryPrimitive(engine, spline);
       Rendering.DrawGeometryPrimitive(engine, spline);

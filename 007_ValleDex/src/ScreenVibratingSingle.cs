@@ -387,7 +387,7 @@ namespace ValleDex
             p.AddToTail(line);
             // Closing the figure joins the last point (0, 40 s) back to the start, so the fill
             // covers a closed shape.
-            p.CloseFigure(engine);
+            p.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, p);
             Rendering.DrawGeometryPrimitive(engine, p);
@@ -426,7 +426,7 @@ namespace ValleDex
             p2.Y = tl.Y + (40 * s);
             line = new Line(p1, p2);
             p.AddToTail(line);
-            p.CloseFigure(engine);
+            p.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, p);
             Rendering.DrawGeometryPrimitive(engine, p);
@@ -468,7 +468,7 @@ namespace ValleDex
             p.AddToTail(l3);
             p.AddToTail(l4);
             p.AddToTail(l5);
-            p.CloseFigure(engine);
+            p.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, p);
             Rendering.DrawGeometryPrimitive(engine, p);

@@ -121,7 +121,7 @@ namespace ValleDex
             Polyspline poly = new Polyspline();
             // The rectangle is closed before filling so the fill covers the whole trough; the
             // zigzag polyspline stays open and is only stroked.
-            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure(engine);
+            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             poly1.AddToTail(l5); poly1.AddToTail(l6); poly1.AddToTail(l7); poly1.AddToTail(l8);
             poly1.AddToTail(l9); poly1.AddToTail(l10); poly1.AddToTail(l11); poly1.AddToTail(l12);
@@ -217,7 +217,7 @@ namespace ValleDex
             l11 = new Line(p10, p11); l12 = new Line(p11, p12);
             l13 = new Line(p12, p13);
             Polyspline poly = new Polyspline();
-            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure(engine);
+            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             poly1.AddToTail(l5); poly1.AddToTail(l6); poly1.AddToTail(l7); poly1.AddToTail(l8);
             poly1.AddToTail(l9); poly1.AddToTail(l10); poly1.AddToTail(l11); poly1.AddToTail(l12);

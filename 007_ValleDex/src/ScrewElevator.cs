@@ -123,7 +123,7 @@ namespace ValleDex
             poly.AddToTail(l8);
             // Closes the eight lines into one outline so it can be filled before the edge is
             // drawn.
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             // Fills first, then draws the edge, so the fill does not paint over the outline.
             Rendering.FillGeometryPrimitive(engine, poly);
@@ -213,7 +213,7 @@ namespace ValleDex
             poly.AddToTail(l6);
             poly.AddToTail(l7);
             poly.AddToTail(l8);
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             Rendering.FillGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly);

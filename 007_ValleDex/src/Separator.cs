@@ -107,7 +107,7 @@ namespace ValleDex
             // can join them into one outline.
             fillPolyspline.AddToTail( new Arc( circleTop, 180, 180 ) );
             fillPolyspline.AddToTail( new Arc( circleBottom, 0, 180 ) );
-            fillPolyspline.CloseFigure( engine );
+            fillPolyspline.CloseFigure();
 
             // Fill first, then stroke, so the outline is not painted over by the fill.
             Rendering.FillGeometryPrimitive( engine, fillPolyspline );

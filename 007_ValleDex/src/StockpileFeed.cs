@@ -473,7 +473,7 @@ namespace ValleDex
 			point2.Y = topLeft.Y;
 			line1t = new Line(point1, point2);
 			polyspline.AddToTail(line1t);
-			polyspline.CloseFigure(engine);
+			polyspline.CloseFigure();
 			// The base line runs the full width along the bottom, so it sticks out past the dented
 			// corners of the pile on both sides.
 			point1.X = topLeft.X;

@@ -504,7 +504,7 @@ namespace ValleDex
             nextPoint.Y = startPoint.Y;
             line = new Line(currentPoint, nextPoint);
             squiggle.AddToTail(line);
-            squiggle.CloseFigure(engine);
+            squiggle.CloseFigure();
 
 
             //draw line at the bottom of the pile

@@ -128,7 +128,7 @@ namespace ValleDex
             oLine = new Line(before, after);
             poHourglassSolid.AddToTail(oLine);
 
-            poHourglassSolid.CloseFigure(engine);
+            poHourglassSolid.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, poHourglassSolid);
             Rendering.DrawGeometryPrimitive(engine, poHourglassSolid);
@@ -173,7 +173,7 @@ namespace ValleDex
             oLine = new Line(before, after);
             poHourglassTop.AddToTail(oLine);
 
-            poHourglassTop.CloseFigure(engine);
+            poHourglassTop.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, poHourglassTop);
             Rendering.DrawGeometryPrimitive(engine, poHourglassTop);

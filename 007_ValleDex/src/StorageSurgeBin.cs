@@ -128,7 +128,7 @@ namespace ValleDex
             pt2.Y = pt1.Y - smallheight;
             line = new Line(pt1, pt2);
             figure.AddToTail(line);
-            figure.CloseFigure(engine);
+            figure.CloseFigure();
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, figure);
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, figure);
 
@@ -158,7 +158,7 @@ namespace ValleDex
             pt2.Y = pt1.Y - (height - smallheight);
             line = new Line(pt1, pt2);
             figure1.AddToTail(line);
-            figure1.CloseFigure(engine);
+            figure1.CloseFigure();
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, figure1);
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, figure1);
 

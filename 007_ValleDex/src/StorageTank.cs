@@ -117,7 +117,7 @@ namespace ValleDex
 			polystansk.AddToTail(arc4);
 
 			// The figure is closed before filling so the fill covers the whole outline.
-			polystansk.CloseFigure(engine);
+			polystansk.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, polystansk);
 			Rendering.DrawGeometryPrimitive(engine, polystansk);
 		}

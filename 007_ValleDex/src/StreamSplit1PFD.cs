@@ -511,7 +511,7 @@ namespace ValleDex
 
                     arrow.AddToTail(line3);
 
-                    arrow.CloseFigure(engine);
+                    arrow.CloseFigure();
                 }
 
                 // This handles an inlet at the top. The arrow's base lies one length below the
@@ -540,7 +540,7 @@ namespace ValleDex
 
                     arrow.AddToTail(line3);
 
-                    arrow.CloseFigure(engine);
+                    arrow.CloseFigure();
                 }
                 // This handles an inlet at the lower right. The triangle is built the same way as
                 // the left case, but extends to the right of the symbol's centre line.
@@ -568,7 +568,7 @@ namespace ValleDex
 
                     arrow.AddToTail(line3);
 
-                    arrow.CloseFigure(engine);
+                    arrow.CloseFigure();
                 }
 
                 // The arrow style takes its fill colour from the element's outline colour, so the

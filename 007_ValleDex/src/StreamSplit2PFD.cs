@@ -485,7 +485,7 @@ namespace ValleDex
 					arrow.AddToTail(arrow1);
 					arrow.AddToTail(arrow2);
 					arrow.AddToTail(arrow3);
-					arrow.CloseFigure(engine);
+					arrow.CloseFigure();
 				}		
 			
 				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Right)
@@ -501,7 +501,7 @@ namespace ValleDex
 					arrow.AddToTail(arrow1);
 					arrow.AddToTail(arrow2);
 					arrow.AddToTail(arrow3);
-					arrow.CloseFigure(engine);
+					arrow.CloseFigure();
 				}
 
 				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Bottom)
@@ -517,7 +517,7 @@ namespace ValleDex
 					arrow.AddToTail(arrow1);
 					arrow.AddToTail(arrow2);
 					arrow.AddToTail(arrow3);
-					arrow.CloseFigure(engine);
+					arrow.CloseFigure();
 				}
 			
 				// The fill colour is set to the outline colour so the arrowhead appears solid. The

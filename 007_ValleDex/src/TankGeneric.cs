@@ -292,8 +292,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
         }
 
         /// <summary>
@@ -350,8 +350,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             // The lid line is drawn after the fill, so the fill does not cover it.
             p1.X = p.X;
@@ -360,7 +360,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -416,7 +416,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.DrawGeometryPrimitive(body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
         }
 
@@ -474,8 +474,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             p1.X = p.X;
             p1.Y = p.Y;
@@ -483,7 +483,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
 
         }
@@ -537,7 +537,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.DrawGeometryPrimitive(body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             p1.X = p.X;
             p1.Y = p.Y;
@@ -545,7 +545,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -593,8 +593,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
         }
 
         /// <summary>
@@ -631,21 +631,21 @@ namespace ValleDex
             p2.X = p.X + px - offset;
             p2.Y = p1.Y;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px - offset;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         private void DrawSidePortConical(IRenderEngine engine)
@@ -676,21 +676,21 @@ namespace ValleDex
             p2.X = p.X + px - offset;
             p2.Y = p1.Y;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px - offset;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -716,20 +716,20 @@ namespace ValleDex
             p2.Y = p1.Y;
 
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px * 0.75 - offset;
             p1.Y = p.Y + py * 0.95;
             p2.X = p1.X;
             p2.Y = p.Y + py * 0.85;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
             p1.X = p.X + px * 0.75;
             p1.Y = p.Y + py * 0.95;
             p2.X = p1.X;
             p2.Y = p.Y + py * 0.85;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
         }
 

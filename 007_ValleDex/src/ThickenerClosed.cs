@@ -145,7 +145,7 @@ namespace ValleDex
             polySpline.AddToTail(line5);
 
             // Close the figure 
-            polySpline.CloseFigure(engine);
+            polySpline.CloseFigure();
 
             // Fill the shape first 
             Rendering.FillGeometryPrimitive(engine, polySpline);

@@ -213,7 +213,7 @@ namespace ValleDex
          polyspline.AddToTail(Line6);
          // The six lines form one closed outline, so the motor body can be filled and then
          // outlined as a single shape.
-         polyspline.CloseFigure(engine);
+         polyspline.CloseFigure();
 
          Rendering.FillGeometryPrimitive(engine, polyspline);
          Rendering.DrawGeometryPrimitive(engine, polyspline);

@@ -169,7 +169,7 @@ namespace ValleDex
 			endCap.AddToTail(line5);
 			endCap.AddToTail(line6);
 
-			endCap.CloseFigure(engine);
+			endCap.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, endCap);
 			Rendering.DrawGeometryPrimitive(engine, endCap);
@@ -455,7 +455,7 @@ namespace ValleDex
             endCap.AddToTail(line);
             endCap.AddToTail(endCapLower);
             endCap.AddToTail(line5);
-            endCap.CloseFigure(engine);
+            endCap.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, endCap);
             Rendering.DrawGeometryPrimitive(engine, endCap);

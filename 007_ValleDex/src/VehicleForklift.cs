@@ -251,7 +251,7 @@ namespace ValleDex
             outline.AddToTail(line06);
             // Closing the figure joins the last point back to the first, so the six lines form a
             // shape that can be filled.
-            outline.CloseFigure(engine);
+            outline.CloseFigure();
 
             var outline01 = new Polyspline();
 
@@ -280,7 +280,7 @@ namespace ValleDex
             outline04.AddToTail(line21);
             outline04.AddToTail(line22);
             outline04.AddToTail(line23);
-            outline04.CloseFigure(engine);
+            outline04.CloseFigure();
 
             var outline05 = new Polyspline();
 

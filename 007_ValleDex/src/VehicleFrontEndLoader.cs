@@ -349,7 +349,7 @@ namespace ValleDex
             figure1.AddToTail(line7);
             figure1.AddToTail(line8);
             figure1.AddToTail(wheelArc);
-            figure1.CloseFigure(engine);
+            figure1.CloseFigure();
 
             Polyspline figure2 = new Polyspline();
             figure2.AddToTail(line9);
@@ -360,14 +360,14 @@ namespace ValleDex
             figure2.AddToTail(line14);
             figure2.AddToTail(line15);
             figure2.AddToTail(wheelArc2);
-            figure2.CloseFigure(engine);
+            figure2.CloseFigure();
 
             Polyspline figure3 = new Polyspline();
             figure3.AddToTail(line16);
             figure3.AddToTail(line17);
             figure3.AddToTail(line18);
             figure3.AddToTail(wheelArc3);
-            figure3.CloseFigure(engine);
+            figure3.CloseFigure();
 
             Polyspline figure4 = new Polyspline();
             figure4.AddToTail(line19);
@@ -380,38 +380,38 @@ namespace ValleDex
             figure4.AddToTail(lin25);
             figure4.AddToTail(lin26);
             figure4.AddToTail(lin27);
-            figure4.CloseFigure(engine);
+            figure4.CloseFigure();
 
             Polyspline figure5 = new Polyspline();
             figure5.AddToTail(lin28);
             figure5.AddToTail(lin29);
             figure5.AddToTail(lin30);
             figure5.AddToTail(lin31);
-            figure5.CloseFigure(engine);
+            figure5.CloseFigure();
 
             // Each primitive is filled and then stroked, so its outline stays visible. Later items
             // paint over earlier ones. The front wheel goes before figure4, and the rear wheel and
             // figure5 go after figure4 so they sit on top of the body.
-            engine.FillGeometryPrimitive(figure1);
-            engine.DrawGeometryPrimitive(figure1);
-            engine.FillGeometryPrimitive(figure2);
-            engine.DrawGeometryPrimitive(figure2);
-            engine.FillGeometryPrimitive(figure3);
-            engine.DrawGeometryPrimitive(figure3);
-            engine.FillGeometryPrimitive(wheelArc4);
-            engine.DrawGeometryPrimitive(wheelArc4);
-            engine.FillGeometryPrimitive(wheelArc5);
-            engine.DrawGeometryPrimitive(wheelArc5);
-            engine.FillGeometryPrimitive(figure4);
-            engine.DrawGeometryPrimitive(figure4);
-            engine.FillGeometryPrimitive(wheelArc7);
-            engine.DrawGeometryPrimitive(wheelArc7);
-            engine.FillGeometryPrimitive(wheelArc8);
-            engine.DrawGeometryPrimitive(wheelArc8);
-            engine.FillGeometryPrimitive(figure5);
-            engine.DrawGeometryPrimitive(figure5);
+            Rendering.FillGeometryPrimitive(engine, figure1);
+            Rendering.DrawGeometryPrimitive(engine, figure1);
+            Rendering.FillGeometryPrimitive(engine, figure2);
+            Rendering.DrawGeometryPrimitive(engine, figure2);
+            Rendering.FillGeometryPrimitive(engine, figure3);
+            Rendering.DrawGeometryPrimitive(engine, figure3);
+            Rendering.FillGeometryPrimitive(engine, wheelArc4);
+            Rendering.DrawGeometryPrimitive(engine, wheelArc4);
+            Rendering.FillGeometryPrimitive(engine, wheelArc5);
+            Rendering.DrawGeometryPrimitive(engine, wheelArc5);
+            Rendering.FillGeometryPrimitive(engine, figure4);
+            Rendering.DrawGeometryPrimitive(engine, figure4);
+            Rendering.FillGeometryPrimitive(engine, wheelArc7);
+            Rendering.DrawGeometryPrimitive(engine, wheelArc7);
+            Rendering.FillGeometryPrimitive(engine, wheelArc8);
+            Rendering.DrawGeometryPrimitive(engine, wheelArc8);
+            Rendering.FillGeometryPrimitive(engine, figure5);
+            Rendering.DrawGeometryPrimitive(engine, figure5);
             // Drawn only, not filled, because a single line has no area.
-            engine.DrawGeometryPrimitive(lin32);
+            Rendering.DrawGeometryPrimitive(engine, lin32);
         }
 
         /// <summary>

@@ -240,14 +240,14 @@ namespace ValleDex
             p1.AddToTail(l67);
             p1.AddToTail(l78);
             p1.AddToTail(l81);
-            p1.CloseFigure(engine);
+            p1.CloseFigure();
 
             Polyspline p2 = new Polyspline();
             p2.AddToTail(l910);
             p2.AddToTail(l1011);
             p2.AddToTail(l1112);
             p2.AddToTail(l129);
-            p2.CloseFigure(engine);
+            p2.CloseFigure();
 
             // This figure is never closed, so it stays an open two-segment path rather than a
             // closed shape.
@@ -263,7 +263,7 @@ namespace ValleDex
             p4.AddToTail(arcTopRight);
             p4.AddToTail(l1617);
             p4.AddToTail(arcTopRight2);
-            p4.CloseFigure(engine);
+            p4.CloseFigure();
 
 
             Polyspline p5 = new Polyspline();
@@ -271,12 +271,12 @@ namespace ValleDex
             p5.AddToTail(l1819);
             p5.AddToTail(l1920);
             p5.AddToTail(l2018);
-            p5.CloseFigure(engine);
+            p5.CloseFigure();
 
             Polyspline p6 = new Polyspline();
             p6.AddToTail(arcBottomLeft);
             p6.AddToTail(arcBottomRight);
-            p6.CloseFigure(engine);
+            p6.CloseFigure();
 
             // Paint order sets what overlaps what, because each fill covers anything drawn before
             // it. Each shape is filled before its outline is drawn so the fill does not hide its

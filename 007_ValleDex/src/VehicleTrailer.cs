@@ -187,7 +187,7 @@ namespace ValleDex
             s0.AddToTail(line7);
             s0.AddToTail(line8);
             // The outline is filled before it is stroked, so the fill does not cover the border.
-            s0.CloseFigure(engine);
+            s0.CloseFigure();
 
             //--------------------------------------------------
             // Draw

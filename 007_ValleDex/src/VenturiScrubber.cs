@@ -233,7 +233,7 @@ namespace ValleDex {
 			bsLinedOut.AddToTail(l21);
 			// The outline is closed before filling, so the fill area is bounded by the outline.
 			// The fill comes before the stroke, so the edge is drawn on top.
-			bsLinedOut.CloseFigure(engine);
+			bsLinedOut.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, bsLinedOut);
 			Rendering.DrawGeometryPrimitive(engine, bsLinedOut);
 			#endregion

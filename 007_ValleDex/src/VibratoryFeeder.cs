@@ -182,7 +182,7 @@ namespace ValleDex
             polyspline.AddToTail(line);
 
             //close the figure so that it can be filled
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
 
             //The Conveyor

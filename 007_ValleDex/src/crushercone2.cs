@@ -180,7 +180,7 @@ namespace ValleDex
             p2.Y = p1.Y - dy * 55;
             l1 = new Line(p1, p2);
             s.AddToTail(l1);
-            s.CloseFigure(engine);
+            s.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, s);
             Rendering.DrawGeometryPrimitive(engine, s);
@@ -232,7 +232,7 @@ namespace ValleDex
             p2.Y = p1.Y - dy * 10;
             l1 = new Line(p1, p2);
             s.AddToTail(l1);
-            s.CloseFigure(engine);
+            s.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, s);
             Rendering.DrawGeometryPrimitive(engine, s);
@@ -425,7 +425,7 @@ namespace ValleDex
             p2.Y = p1.Y - dy * 13;
             l1 = new Line(p1, p2);
             s.AddToTail(l1);
-            s.CloseFigure(engine);
+            s.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, s);
             Rendering.DrawGeometryPrimitive(engine, s);
@@ -691,7 +691,7 @@ namespace ValleDex
             p8.AddToTail(l32);
             p8.AddToTail(l33);
             p8.AddToTail(l33);
-            p8.CloseFigure(engine);
+            p8.CloseFigure();
 
             Line l34 = new Line(P29, P28);
             Line l35 = new Line(P28, P27);
@@ -705,7 +705,7 @@ namespace ValleDex
             p9.AddToTail(l36);
             p9.AddToTail(l37);
             p9.AddToTail(l38);
-            p9.CloseFigure(engine);
+            p9.CloseFigure();
             
             Rendering.FillGeometryPrimitive(engine, p9);
             Rendering.DrawGeometryPrimitive(engine, p9);
@@ -733,7 +733,7 @@ namespace ValleDex
             p1.AddToTail(l18);
             p1.AddToTail(l19);
             p1.AddToTail(l20);
-            p1.CloseFigure(engine);
+            p1.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, p1);
             Rendering.DrawGeometryPrimitive(engine, p1);
@@ -765,7 +765,7 @@ namespace ValleDex
             p3.AddToTail(l50);
             p3.AddToTail(l51);
             p3.AddToTail(l52);
-            p3.CloseFigure(engine);
+            p3.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, p3);
             Rendering.DrawGeometryPrimitive(engine, p3);
@@ -790,7 +790,7 @@ namespace ValleDex
             p6.AddToTail(l59);
             p6.AddToTail(l60);
             p6.AddToTail(l61);
-            p6.CloseFigure(engine);
+            p6.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, p6);
             Rendering.DrawGeometryPrimitive(engine, p6);
@@ -831,7 +831,7 @@ namespace ValleDex
             p7.AddToTail(l75);
             p7.AddToTail(l76);
             p7.AddToTail(l77);
-            p7.CloseFigure(engine);
+            p7.CloseFigure();
    
             Rendering.DrawGeometryPrimitive(engine, p7);
         }

@@ -86,7 +86,7 @@ namespace CycadProcessPIDLibrary
 					triangle.AddToTail(line8);
 					triangle.AddToTail(line9);
 				
-					triangle.CloseFigure(engine);
+					triangle.CloseFigure();
 					if (this.ValveState == eTwoWayValveState.Open)
 					{
 						Rendering.FillGeometryPrimitive(engine, triangle);

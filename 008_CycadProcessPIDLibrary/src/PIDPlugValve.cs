@@ -77,7 +77,7 @@ namespace CycadProcessPIDLibrary
 					triangle.AddToTail(line8);
 					triangle.AddToTail(line9);
 				
-					triangle.CloseFigure(engine);
+					triangle.CloseFigure();
 					if (this.ValveState == eTwoWayValveState.Open)
 					{
 						Rendering.FillGeometryPrimitive(engine, triangle);
@@ -129,7 +129,7 @@ namespace CycadProcessPIDLibrary
 					X_polyspline.AddToTail(lineX8);
 					X_polyspline.AddToTail(lineX9);
 				
-					X_polyspline.CloseFigure(engine);
+					X_polyspline.CloseFigure();
 					if (this.ValveState == eTwoWayValveState.Open)
 					{
 						Rendering.FillGeometryPrimitive(engine, X_polyspline);
