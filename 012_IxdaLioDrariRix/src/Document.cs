@@ -18,6 +18,7 @@ namespace IxdaLio.DrariRix
     using IxdaLio.DrariRix.Actions;
     using IxdaLio.DrariRix.Design;
     using IxdaLio.DrariRix.Geometry2D;
+    using Path = System.IO.Path;
 
     [Serializable, PropertyGridFriendlyTypeName("Diagram document")]
     public class Document : BaseObject, ITraversableHierarchicalObject, IHierarchicalObject, ICloneable, IStructuredSerialization, ISerializable
@@ -109,9 +110,9 @@ namespace IxdaLio.DrariRix
 
                     // Only the structured schema is loadable. The older runtime-serialized schema
                     // and any unknown schema throw.
-                    if ( documentStream.Header.DataSchema == DocumentDataSchema.NetDotSerialization )
+                    if ( documentStream.Header.DataSchema == DocumentDataSchema.DotNetSerialized )
                         throw new Exception("Deserialization of .NET serialized diagrams is no longer supported");
-                    else if ( documentStream.Header.DataSchema == DocumentDataSchema.DotSerialization )
+                    else if ( documentStream.Header.DataSchema == DocumentDataSchema.StructuredStorage )
                         Document.LoadStructuredData(this, documentStream, usingStream);
                     else
                         throw new Exception("Failed to load file, unsupported document data schema");
@@ -357,7 +358,7 @@ namespace IxdaLio.DrariRix
                         // The copy's previous pages collection is queued for disposal rather than
                         // disposed at once, because the shallow copy may still share it with this
                         // document.
-                        document.DisposableObjects.AddDisposableObject(document, document.pages, false);
+                        DisposableObjects.AddDisposableObject(document, document.pages, false);
                     }
 
                     document.pages = (DocumentPageCollection)this.pages.Clone();
@@ -853,9 +854,9 @@ namespace IxdaLio.DrariRix
                 if ( documentStream.Header.FileType != "Diagramming.Document" )
                     throw new Exception("Failed to load file, file is not a document");
 
-                if ( documentStream.Header.DataSchema == DocumentDataSchema.NetDotSerialization )
+                if ( documentStream.Header.DataSchema == DocumentDataSchema.DotNetSerialized )
                     throw new Exception("Deserialization of .NET serialized diagrams is no longer supported");
-                else if ( documentStream.Header.DataSchema == DocumentDataSchema.DotSerialization )
+                else if ( documentStream.Header.DataSchema == DocumentDataSchema.StructuredStorage )
                 {
                     // Passing null lets the storage create the Document instance. The
                     // serialization constructor passes itself instead, so the data fills an
@@ -1031,7 +1032,7 @@ namespace IxdaLio.DrariRix
 
                 storage = new SerializationStorage(documentStorage);
                 storage.LastChanceHandler = new DomSerializationLastChance();
-                storage.ServiceProvider = new DomDeserializationServiceProvider(storage, storage.RootFolder);
+                storage.ServiceProvider = new DomSerializationServiceProvider(storage, storage.RootFolder);
 
                 // The root "DocumentInfo" stream starts with a type tag string written by
                 // SaveDocument. The object data follows right after it on the same stream.
@@ -1350,7 +1351,7 @@ namespace IxdaLio.DrariRix
                 DocumentStream documentStream = new DocumentStream();
                 documentStream.OpenDocumentForWriting(
                     stream, "Diagramming.Document",
-                    DocumentDataSchema.DotSerialization, DottedVersion.BuildVersion(1, 0, 0, 0),
+                    DocumentDataSchema.StructuredStorage, DottedVersion.BuildVersion(1, 0, 0, 0),
                     copyDocumentProperties
                     );
 
