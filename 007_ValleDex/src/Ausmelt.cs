@@ -191,7 +191,7 @@ namespace ValleDex
             ps1.AddToTail( line8 );
 
             // Closing joins line8's end back to line1's start before fill and outline are drawn.
-            ps1.CloseFigure( engine );
+            ps1.CloseFigure();
 
             Rendering.FillGeometryPrimitive( engine, ps1 );
             Rendering.DrawGeometryPrimitive( engine, ps1 );
@@ -226,7 +226,7 @@ namespace ValleDex
 
             // A percentage size is converted back to millimetres so the symbol keeps absolute
             // dimensions.
-            if ( Size.GetUnitType() == MeasurementUnitType.Percent )
+            if ( Size.GetUnitType() == MeasurementUnitType.Meter )
                 Size.SetUnitType( MeasurementUnitType.Millimeter );
         }
 

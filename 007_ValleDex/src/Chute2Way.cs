@@ -32,8 +32,8 @@ namespace ValleDex
 
         public Chute2Way()
         {
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeters),
-                new MeasurementUnit(1, MeasurementUnitType.Centimeters));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter),
+                new MeasurementUnit(1, MeasurementUnitType.Centimeter));
         }
 
         [Description("Constructor.")]
@@ -183,7 +183,7 @@ namespace ValleDex
             Chute.AddToTail(IAline);
             // The nine segments go from the feed neck down to both discharge legs and back up; the
             // figure is closed before filling.
-            Chute.CloseFigure(engine);
+            Chute.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, Chute);
             Rendering.DrawGeometryPrimitive(engine, Chute);

@@ -22,7 +22,7 @@ namespace ValleDex
         /// </summary>
         public CrusherGyratory2() : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meters), new MeasurementUnit(3.2, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meter), new MeasurementUnit(3.2, MeasurementUnitType.Meter));
             // Editing is restricted for this element from construction on.
             this.Behavior.Protection = Protection.EditingRestricted;
         }
@@ -268,7 +268,7 @@ namespace ValleDex
             line = new Line(start, end);
             polyspline.AddToTail(line);
             // Each outline is closed before filling so the fill covers the whole shape.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
 
@@ -300,7 +300,7 @@ namespace ValleDex
             end.Y = topLeft.Y + 130 * s;
             line = new Line(start, end);
             polyspline.AddToTail(line);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -340,7 +340,7 @@ namespace ValleDex
             end.Y = topLeft.Y + 35 * s;
             line = new Line(start, end);
             polyspline.AddToTail(line);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
 
@@ -484,7 +484,7 @@ namespace ValleDex
             line = new Line(start, end);
             polyspline.AddToTail(line);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             // Draw and fill spider structure.
             Rendering.FillGeometryPrimitive(engine, polyspline);
@@ -500,7 +500,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meters), new MeasurementUnit(1.35, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1.35, MeasurementUnitType.Meter));
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
         }

@@ -29,7 +29,7 @@ namespace ValleDex
 			: base()
 		{
 
-			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length));
+			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
 			Behavior.Protection = Protection.OverridePolicy;
 		}
 
@@ -203,7 +203,7 @@ namespace ValleDex
 			pl.AddToTail(l5);
 			pl.AddToTail(l6);
 			pl.AddToTail(l7);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 				// The arrow is filled with the restored element style, not the hatch.
 				Rendering.FillGeometryPrimitive(engine,pl as IGeometryPrimitive);

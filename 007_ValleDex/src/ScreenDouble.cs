@@ -30,8 +30,8 @@ namespace ValleDex
 		{
 			// The default symbol is twice as wide as it is tall, and the drawing and connection
 			// offsets scale from these values.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Actual),
-				new MeasurementUnit(0.75, MeasurementUnitType.Actual));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 			Behavior.Protection = Protection.DeleteChange;
 		}
 
@@ -240,7 +240,7 @@ namespace ValleDex
 			pl.AddToTail(l4);
 			pl.AddToTail(l5);
 			// The outline must be closed before it is filled, or the fill has no enclosed region.
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, pl);
 			Rendering.DrawGeometryPrimitive(engine, pl);

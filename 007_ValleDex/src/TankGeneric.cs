@@ -26,8 +26,8 @@ namespace ValleDex
         public TankGeneric()
         {
             this.Size = new Size2D(
-                new MeasurementUnit(1.5, MeasurementUnitType.m),
-                new MeasurementUnit(1.5, MeasurementUnitType.m));
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
 
@@ -248,7 +248,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -292,8 +292,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
         }
 
         /// <summary>
@@ -306,7 +306,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -350,8 +350,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             // The lid line is drawn after the fill, so the fill does not cover it.
             p1.X = p.X;
@@ -360,7 +360,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -416,7 +416,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.DrawGeometryPrimitive(body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
         }
 
@@ -430,7 +430,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -474,8 +474,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             p1.X = p.X;
             p1.Y = p.Y;
@@ -483,7 +483,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
 
         }
@@ -498,7 +498,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -537,7 +537,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.DrawGeometryPrimitive(body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             p1.X = p.X;
             p1.Y = p.Y;
@@ -545,7 +545,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -593,8 +593,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
         }
 
         /// <summary>
@@ -608,7 +608,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
@@ -631,21 +631,21 @@ namespace ValleDex
             p2.X = p.X + px - offset;
             p2.Y = p1.Y;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px - offset;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         private void DrawSidePortConical(IRenderEngine engine)
@@ -655,7 +655,7 @@ namespace ValleDex
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
 
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
@@ -676,21 +676,21 @@ namespace ValleDex
             p2.X = p.X + px - offset;
             p2.Y = p1.Y;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px - offset;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Line line = new Line();
 
             Point2D p1 = new Point2D();
@@ -716,20 +716,20 @@ namespace ValleDex
             p2.Y = p1.Y;
 
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px * 0.75 - offset;
             p1.Y = p.Y + py * 0.95;
             p2.X = p1.X;
             p2.Y = p.Y + py * 0.85;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
             p1.X = p.X + px * 0.75;
             p1.Y = p.Y + py * 0.95;
             p2.X = p1.X;
             p2.Y = p.Y + py * 0.85;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
         }
 
@@ -741,9 +741,9 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
 
-            if (this.Size.GetUnitType() == MeasurementUnitType.inch)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                this.Size.SetUnitType(MeasurementUnitType.m);
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -752,10 +752,10 @@ namespace ValleDex
         protected override void OnAddToDiagram(Document document)
         {
             base.OnAddToDiagram(document);
-            if (this.Size.GetUnitType() == MeasurementUnitType.inch)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
             {
                 // An inch-based size is replaced with a 1 m square rather than being converted.
-                this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.m), new MeasurementUnit(1, MeasurementUnitType.m));
+                this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             }
 
