@@ -207,7 +207,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
 			LayerFilter filter = Filter;
 			FillType fillType = fillProperties.Type;
-			if (fillType == FillType.NoFill)
+			if (fillType == FillType.None)
 			{
 				return;
 			}
@@ -218,7 +218,7 @@ namespace IxdaLio.Rendering.GdiPlus
 			if (filter != null && filter.BackgroundColor != DrawingColor.Empty)
 			{
 				lineColor = filter.BackgroundColor;
-				fillType = FillType.SolidFill;
+				fillType = FillType.Solid;
 			}
 			// Opacity scales only the alpha channel; for example A=200 at opacity 0.5 gives A=100,
 			// and the cast truncates.
@@ -237,32 +237,32 @@ namespace IxdaLio.Rendering.GdiPlus
 
 			switch (fillType)
 			{
-				case FillType.SolidFill:
+				case FillType.Solid:
 					if (lineColor != DrawingColor.Empty)
 					{
 						brush = new SolidBrush(lineColor);
 					}
 					break;
 
-				case FillType.HatchedFill:
+				case FillType.Hatch:
 					if (fillProperties.HatchType != HatchType.Unknown)
 					{
-						brush = new HatchBrush(fillProperties.HatchType, lineColor, endColor);
+						brush = new HatchBrush((HatchStyle)fillProperties.HatchType, lineColor, endColor);
 					}
 					break;
 
-				case FillType.TextureFill:
+				case FillType.Image:
 					if (fillProperties.Image != null)
 					{
 						ImageAttributes imageAttribs = new ImageAttributes();
 						WrapMode wrapMode = WrapMode.Clamp;
 
-						// Adjusting is not a GDI+ wrap mode; it maps to Clamp and instead
+						// Scaled is not a GDI+ wrap mode; it maps to Clamp and instead
 						// stretches the image to fill the area.
-						bool adjusting = fillProperties.ImageWrapMode == ImageWrapMode.Adjusting;
+						bool adjusting = fillProperties.ImageWrapMode == ImageWrapMode.Scaled;
 						if (!adjusting)
 						{
-							wrapMode = fillProperties.ImageWrapMode;
+							wrapMode = (WrapMode)fillProperties.ImageWrapMode;
 						}
 						imageAttribs.SetWrapMode(wrapMode);
 
@@ -294,7 +294,7 @@ namespace IxdaLio.Rendering.GdiPlus
 					}
 					break;
 
-				case FillType.GradientFill:
+				case FillType.Gradient:
 					// A zero width or height is skipped: LinearGradientBrush rejects an empty
 					// rectangle, and the diagonal angle would divide by zero.
 					if (fillProperties.GradientType != GradientType.Unknown &&
@@ -439,8 +439,8 @@ namespace IxdaLio.Rendering.GdiPlus
 
 					// Only gradient and texture brushes depend on the bounds, so solid and hatched
 					// brushes are not rebuilt when the area moves.
-					if ((Properties != null && Properties.Type == FillType.GradientFill && Properties.GradientType != GradientType.Unknown) ||
-						(Properties.Type == FillType.TextureFill && Properties.Image != null))
+					if ((Properties != null && Properties.Type == FillType.Gradient && Properties.GradientType != GradientType.Unknown) ||
+						(Properties.Type == FillType.Image && Properties.Image != null))
 					{
 						NeedUpdateGdiObjects = true;
 					}

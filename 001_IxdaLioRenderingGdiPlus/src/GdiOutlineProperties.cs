@@ -119,42 +119,42 @@ namespace IxdaLio.Rendering.GdiPlus
 				float[] retValue = null;
 				switch (compoundStyle)
 				{
-					case LineCompoundStyle.Compound1 :
+					case LineCompoundStyle.TwoLines :
 						retValue = new float[4];
 						retValue[0] = 0;
 						retValue[1] = 0.25f;
 						retValue[2] = 0.75f;
 						retValue[3] = 1.0f;
 						break;
-					case LineCompoundStyle.Compound2 :
+					case LineCompoundStyle.TwoThinLines :
 						retValue = new float[4];
 						retValue[0] = 0;
 						retValue[1] = 0.166666672f;
 						retValue[2] = 0.8333333f;
 						retValue[3] = 1.0f;
 						break;
-					case LineCompoundStyle.Compound3 :
+					case LineCompoundStyle.TwoThickLines :
 						retValue = new float[4];
 						retValue[0] = 0;
 						retValue[1] = 0.333333343f;
 						retValue[2] = 0.6666667f;
 						retValue[3] = 1.0f;
 						break;
-					case LineCompoundStyle.Compound4 :
+					case LineCompoundStyle.ThickLineThinLine :
 						retValue = new float[4];
 						retValue[0] = 0;
 						retValue[1] = 0.333333343f;
 						retValue[2] = 0.8333333f;
 						retValue[3] = 1.0f;
 						break;
-					case LineCompoundStyle.Compound5 :
+					case LineCompoundStyle.ThinLineThickLine :
 						retValue = new float[4];
 						retValue[0] = 0;
 						retValue[1] = 0.166666672f;
 						retValue[2] = 0.6666667f;
 						retValue[3] = 1.0f;
 						break;
-					case LineCompoundStyle.Lazy2 :
+					case LineCompoundStyle.ThreeLines :
 						retValue = new float[6];
 						retValue[0] = 0;
 						retValue[1] = 0.15f;
@@ -163,7 +163,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 0.85f;
 						retValue[5] = 1.0f;
 						break;
-					case LineCompoundStyle.Lazy3 :
+					case LineCompoundStyle.ThreeThinLines :
 						retValue = new float[6];
 						retValue[0] = 0;
 						retValue[1] = 0.1f;
@@ -172,7 +172,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 0.9f;
 						retValue[5] = 1.0f;
 						break;
-					case LineCompoundStyle.Lazy4 :
+					case LineCompoundStyle.ThreeThickLines :
 						retValue = new float[6];
 						retValue[0] = 0;
 						retValue[1] = 0.2f;
@@ -181,7 +181,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 0.8f;
 						retValue[5] = 1.0f;
 						break;
-					case LineCompoundStyle.Lazy5 :
+					case LineCompoundStyle.ThinLineThickLineThinLine :
 						retValue = new float[6];
 						retValue[0] = 0;
 						retValue[1] = 0.1f;
@@ -190,7 +190,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 0.9f;
 						retValue[5] = 1.0f;
 						break;
-					case LineCompoundStyle.Lazy6 :
+					case LineCompoundStyle.ThickLineThinLineThickLine :
 						retValue = new float[6];
 						retValue[0] = 0;
 						retValue[1] = 0.2f;
@@ -199,9 +199,9 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 0.8f;
 						retValue[5] = 1.0f;
 						break;
-					// Single has no compound array; null is cached too, so the next call returns
+					// OneLine has no compound array; null is cached too, so the next call returns
 					// at the Contains check.
-					case LineCompoundStyle.Single :
+					case LineCompoundStyle.OneLine :
 						GeneratedCompoundPatterns[compoundStyle] = retValue;
 						return retValue;
 					default :
@@ -217,7 +217,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
 		/// <summary>
 		/// Dash and gap lengths alternate, starting with a dash; GDI+ scales them by the pen width.
-		/// Dashed1 {5, 2} at a 2 pixel width draws 10 pixel dashes with 4 pixel gaps.
+		/// Dash {5, 2} at a 2 pixel width draws 10 pixel dashes with 4 pixel gaps.
 		/// </summary>
 		protected static float[] GetDashPattern(LineDashStyle dashStyle)
 		{
@@ -230,24 +230,24 @@ namespace IxdaLio.Rendering.GdiPlus
 
 				switch (dashStyle)
 				{
-					case LineDashStyle.Dashed1 :
+					case LineDashStyle.Dash :
 						retValue = new float[2];
 						retValue[0] = 5.0f;
 						retValue[1] = 2.0f;
 						break;
-					case LineDashStyle.Dashed2 :
+					case LineDashStyle.Dot :
 						retValue = new float[2];
 						retValue[0] = 2.0f;
 						retValue[1] = 2.0f;
 						break;
-					case LineDashStyle.Dashed3 :
+					case LineDashStyle.DashDot :
 						retValue = new float[4];
 						retValue[0] = 5.0f;
 						retValue[1] = 2.0f;
 						retValue[2] = 2.0f;
 						retValue[3] = 2.0f;
 						break;
-					case LineDashStyle.Dashed4 :
+					case LineDashStyle.DashDotDot :
 						retValue = new float[6];
 						retValue[0] = 5.0f;
 						retValue[1] = 2.0f;
@@ -256,7 +256,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 2.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.Dashed5 :
+					case LineDashStyle.DashDashDot :
 						retValue = new float[6];
 						retValue[0] = 5.0f;
 						retValue[1] = 2.0f;
@@ -265,19 +265,19 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 2.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.LongDashed1 :
+					case LineDashStyle.Doubledash :
 						retValue = new float[2];
 						retValue[0] = 10.0f;
 						retValue[1] = 2.0f;
 						break;
-					case LineDashStyle.LongDashed2 :
+					case LineDashStyle.DoubledashHalfdash :
 						retValue = new float[4];
 						retValue[0] = 10.0f;
 						retValue[1] = 2.0f;
 						retValue[2] = 3.0f;
 						retValue[3] = 2.0f;
 						break;
-					case LineDashStyle.LongDashed3 :
+					case LineDashStyle.DoubledashHalfdashHalfdash :
 						retValue = new float[6];
 						retValue[0] = 10.0f;
 						retValue[1] = 2.0f;
@@ -286,7 +286,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 3.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.LongDashed4 :
+					case LineDashStyle.DoubledashDoubledashHalfdash :
 						retValue = new float[6];
 						retValue[0] = 10.0f;
 						retValue[1] = 2.0f;
@@ -295,19 +295,19 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 3.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.Thick1 :
+					case LineDashStyle.Tripledash :
 						retValue = new float[2];
 						retValue[0] = 15.0f;
 						retValue[1] = 2.0f;
 						break;
-					case LineDashStyle.Thick2 :
+					case LineDashStyle.TripledashDash :
 						retValue = new float[4];
 						retValue[0] = 15.0f;
 						retValue[1] = 2.0f;
 						retValue[2] = 5.0f;
 						retValue[3] = 2.0f;
 						break;
-					case LineDashStyle.Thick3 :
+					case LineDashStyle.TripledashDashDash :
 						retValue = new float[6];
 						retValue[0] = 15.0f;
 						retValue[1] = 2.0f;
@@ -316,7 +316,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 5.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.Thick4 :
+					case LineDashStyle.TripledashTripledashDash :
 						retValue = new float[6];
 						retValue[0] = 15.0f;
 						retValue[1] = 2.0f;
@@ -325,19 +325,19 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 5.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.Fine1 :
+					case LineDashStyle.Halfdash :
 						retValue = new float[2];
 						retValue[0] = 3.0f;
 						retValue[1] = 2.0f;
 						break;
-					case LineDashStyle.Fine2 :
+					case LineDashStyle.HalfdashDot :
 						retValue = new float[4];
 						retValue[0] = 3.0f;
 						retValue[1] = 2.0f;
 						retValue[2] = 2.0f;
 						retValue[3] = 2.0f;
 						break;
-					case LineDashStyle.Fine3 :
+					case LineDashStyle.HalfdashDotDot :
 						retValue = new float[6];
 						retValue[0] = 3.0f;
 						retValue[1] = 2.0f;
@@ -346,7 +346,7 @@ namespace IxdaLio.Rendering.GdiPlus
 						retValue[4] = 2.0f;
 						retValue[5] = 2.0f;
 						break;
-					case LineDashStyle.Fine4 :
+					case LineDashStyle.HalfdashHalfdashDot :
 						retValue = new float[6];
 						retValue[0] = 3.0f;
 						retValue[1] = 2.0f;
@@ -477,7 +477,7 @@ namespace IxdaLio.Rendering.GdiPlus
 					// With no weight set the outline falls back to one pixel at the device's
 					// horizontal DPI.
 					if (linewidth.IsEmpty)
-						linewidthInPixels = (float) (new UnitPixel(1).ToPixel((float) graphics.DpiX));
+						linewidthInPixels = (float) UnitPixel.ToPixel(UnitPixel.FromPixel(1, MeasurementUnitType.Pixel), (float) graphics.DpiX).Value;
 					else
 						linewidthInPixels = (float) MeasurementUnit.ConvertValue(linewidth.Weight, MeasurementUnitType.Pixel);
 
@@ -496,7 +496,7 @@ namespace IxdaLio.Rendering.GdiPlus
 					if (properties.EndCap.Style != LineCapStyle.None)
 						pen.CustomEndCap   = properties.EndCap.GetCustomLineCap(new ZoomLevel(graphics.ZoomLevel), new MeasurementUnit(linewidthInPixels, MeasurementUnitType.Pixel));	
 
-					pen.LineJoin = properties.JoinStyle;
+					pen.LineJoin = (LineJoin) properties.JoinStyle;
 					// Cloned before the dash and compound settings are applied, so the emergency
 					// pen keeps the width, color, caps and join but always draws solid and single.
 					emergencyPen = (Pen)pen.Clone();
@@ -504,7 +504,7 @@ namespace IxdaLio.Rendering.GdiPlus
 					if (properties.DashStyle != LineDashStyle.Solid)
                         pen.DashPattern = GetDashPattern(properties.DashStyle);
 
-					if (properties.CompoundStyle != LineCompoundStyle.Single)
+					if (properties.CompoundStyle != LineCompoundStyle.OneLine)
 						pen.CompoundArray = GetCompoundArray(properties.CompoundStyle);
 
 					// No shadow pen is made while a layer color override is active, so overridden
