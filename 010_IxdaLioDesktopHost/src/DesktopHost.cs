@@ -589,7 +589,7 @@ namespace IxdaLio.DesktopHost
             {
                 this.pageNavigator.Size = Size.Empty;
             }
-            this.pageNavigator.PageSize = PageControl.PageNodeSize.Size5;
+            this.pageNavigator.PageSize = PageControl.PageNodeSize.NodeTiny;
             this.pageNavigator.BorderStyle = BorderStyle.FixedSingle;
             this.pageNavigator.Dock = DockStyle.Left;
             this.pageNavigator.SelectedPageChanged += this.OnPageNavigatorSelectedPageChanged;
@@ -662,7 +662,7 @@ namespace IxdaLio.DesktopHost
             {
                 Element elementToBeAligned = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(elementToBeAligned);
-                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.CenterV);
+                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.Center);
             }
         }
 
@@ -692,7 +692,7 @@ namespace IxdaLio.DesktopHost
             {
                 Element elementToBeAligned = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(elementToBeAligned);
-                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.CenterH);
+                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.Middle);
             }
         }
 
@@ -732,7 +732,7 @@ namespace IxdaLio.DesktopHost
             {
                 Element elementToBeAligned = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(elementToBeAligned);
-                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.VerticalEqual);
+                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.EqualVertical);
             }
         }
 
@@ -742,7 +742,7 @@ namespace IxdaLio.DesktopHost
             {
                 Element elementToBeAligned = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(elementToBeAligned);
-                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.HorizontalEqual);
+                ElementFunctionality.AlignElements(elementToBeAligned, this.contextMenuElements, ElementAlignment.EqualHorizontal);
             }
         }
 
@@ -858,7 +858,7 @@ namespace IxdaLio.DesktopHost
         {
             if (this.contextMenuElements != null)
             {
-                ElementFunctionality.FlipElements(this.contextMenuElements, ElementFlip.Horizontal);
+                ElementFunctionality.FlipElements(this.contextMenuElements, ElementFlip.FlipX);
             }
         }
 
@@ -866,7 +866,7 @@ namespace IxdaLio.DesktopHost
         {
             if (this.contextMenuElements != null)
             {
-                ElementFunctionality.FlipElements(this.contextMenuElements, ElementFlip.HorizontalVertical);
+                ElementFunctionality.FlipElements(this.contextMenuElements, ElementFlip.FlipXY);
             }
         }
 
@@ -874,7 +874,7 @@ namespace IxdaLio.DesktopHost
         {
             if (this.contextMenuElements != null)
             {
-                ElementFunctionality.FlipElements(this.contextMenuElements, ElementFlip.Vertical);
+                ElementFunctionality.FlipElements(this.contextMenuElements, ElementFlip.FlipY);
             }
         }
 
@@ -963,7 +963,7 @@ namespace IxdaLio.DesktopHost
                 {
                     // The selection is copied into a plain object array for the callback.
                     object[] elements = new object[this.contextMenuElements.Count];
-                    this.contextMenuElements.CopyTo(elements, 0);
+                    ((System.Collections.ICollection)this.contextMenuElements).CopyTo(elements, 0);
                     this.ForceEditorSelections(elements);
                 }
             }
@@ -985,7 +985,7 @@ namespace IxdaLio.DesktopHost
                 // rest are resized to match it.
                 Element primaryElement = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(primaryElement);
-                ElementFunctionality.ResizeElements(primaryElement, this.contextMenuElements, ElementSize.Diagonal);
+                ElementFunctionality.ResizeElements(primaryElement, this.contextMenuElements, ElementSize.SizeXY);
             }
         }
 
@@ -995,7 +995,7 @@ namespace IxdaLio.DesktopHost
             {
                 Element primaryElement = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(primaryElement);
-                ElementFunctionality.ResizeElements(primaryElement, this.contextMenuElements, ElementSize.Horizontally);
+                ElementFunctionality.ResizeElements(primaryElement, this.contextMenuElements, ElementSize.SizeX);
             }
         }
 
@@ -1005,7 +1005,7 @@ namespace IxdaLio.DesktopHost
             {
                 Element primaryElement = this.contextMenuElements[this.contextMenuElements.Count - 1];
                 this.contextMenuElements.Remove(primaryElement);
-                ElementFunctionality.ResizeElements(primaryElement, this.contextMenuElements, ElementSize.Vertically);
+                ElementFunctionality.ResizeElements(primaryElement, this.contextMenuElements, ElementSize.SizeY);
             }
         }
 
@@ -1637,9 +1637,9 @@ namespace IxdaLio.DesktopHost
                         {
                             // Compared first so that reselecting the active fit option does not
                             // set the render size again.
-                            if (this.ActivePage.PageView.ZoomOption != PageZoomOption.FitWidth)
+                            if (this.ActivePage.PageView.ZoomOption != PageZoomOption.PageWidth)
                             {
-                                this.ActivePage.PageView.SetRenderSize(this.ActivePage.PageView.RenderSize, PageZoomOption.FitWidth);
+                                this.ActivePage.PageView.SetRenderSize(this.ActivePage.PageView.RenderSize, PageZoomOption.PageWidth);
                             }
                         }
                     }
@@ -1648,9 +1648,9 @@ namespace IxdaLio.DesktopHost
                         // Whole Page
                         if (this.ActivePage != null)
                         {
-                            if (this.ActivePage.PageView.ZoomOption != PageZoomOption.FitPage)
+                            if (this.ActivePage.PageView.ZoomOption != PageZoomOption.WholePage)
                             {
-                                this.ActivePage.PageView.SetRenderSize(this.ActivePage.PageView.RenderSize, PageZoomOption.FitPage);
+                                this.ActivePage.PageView.SetRenderSize(this.ActivePage.PageView.RenderSize, PageZoomOption.WholePage);
                             }
                         }
                     }
@@ -2267,8 +2267,8 @@ namespace IxdaLio.DesktopHost
                 SimpleElementCollection alignElements = elements.Clone() as SimpleElementCollection;
                 Element alignElement = alignElements[alignElements.Count - 1];
                 alignElements.Remove(alignElement);
-                bool canAlignV = ElementFunctionality.CanMoveElements(alignElements, ElementMove.V);
-                bool canAlignH = ElementFunctionality.CanMoveElements(alignElements, ElementMove.H);
+                bool canAlignV = ElementFunctionality.CanMoveElements(alignElements, ElementMove.MoveX);
+                bool canAlignH = ElementFunctionality.CanMoveElements(alignElements, ElementMove.MoveY);
                 item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Left", _imageProvider.GetImage("DrArrangeAlignLeft.bmp"), canAlignV, new EventHandler(this.elementContextMenu_Align_Left_Click)));
                 item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Center", _imageProvider.GetImage("DrArrangeAlignCenter.bmp"), canAlignV, new EventHandler(this.elementContextMenu_Align_Center_Click)));
                 item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Right", _imageProvider.GetImage("DrArrangeAlignRight.bmp"), canAlignV, new EventHandler(this.elementContextMenu_Align_Right_Click)));
@@ -2298,9 +2298,9 @@ namespace IxdaLio.DesktopHost
                 SimpleElementCollection resizeElements = elements.Clone() as SimpleElementCollection;
                 Element resizeElement = resizeElements[resizeElements.Count - 1];
                 resizeElements.Remove(resizeElement);
-                bool canResizeH = ElementFunctionality.CanResizeElements(resizeElements, ElementSize.Horizontally);
-                bool canResizeV = ElementFunctionality.CanResizeElements(resizeElements, ElementSize.Vertically);
-                ElementFunctionality.CanResizeElements(resizeElements, ElementSize.Diagonal);
+                bool canResizeH = ElementFunctionality.CanResizeElements(resizeElements, ElementSize.SizeX);
+                bool canResizeV = ElementFunctionality.CanResizeElements(resizeElements, ElementSize.SizeY);
+                ElementFunctionality.CanResizeElements(resizeElements, ElementSize.SizeXY);
 
                 item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Horizontally", _imageProvider.GetImage("DrArrangeResizeHorizontal.bmp"), canResizeH, new EventHandler(this.elementContextMenu_ResizeHorizontally_Click)));
                 item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Vertically", _imageProvider.GetImage("DrArrangeResizeVertical.bmp"), canResizeV, new EventHandler(this.elementContextMenu_ResizeVertically_Click)));
@@ -2319,8 +2319,8 @@ namespace IxdaLio.DesktopHost
                     contextMenu.MenuItems.Add("-");
                 }
                 CoolMenuItem item = new CoolMenuItem("Flip");
-                item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Flip &Horizontally", _imageProvider.GetImage("DrArrangeFlipHorizontal.bmp"), ElementFunctionality.CanFlipElements(elements, ElementFlip.Horizontal), new EventHandler(this.elementContextMenu_Flip_FlipX_Click)));
-                item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Flip &Vertically", _imageProvider.GetImage("DrArrangeFlipVertical.bmp"), ElementFunctionality.CanFlipElements(elements, ElementFlip.Vertical), new EventHandler(this.elementContextMenu_Flip_FlipY_Click)));
+                item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Flip &Horizontally", _imageProvider.GetImage("DrArrangeFlipHorizontal.bmp"), ElementFunctionality.CanFlipElements(elements, ElementFlip.FlipX), new EventHandler(this.elementContextMenu_Flip_FlipX_Click)));
+                item.MenuItems.Add(item.MenuItems.Count, new CoolMenuItem("Flip &Vertically", _imageProvider.GetImage("DrArrangeFlipVertical.bmp"), ElementFunctionality.CanFlipElements(elements, ElementFlip.FlipY), new EventHandler(this.elementContextMenu_Flip_FlipY_Click)));
                 contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, item);
                 needSeparator = true;
                 needFlipSeparator = true;
@@ -2715,7 +2715,7 @@ namespace IxdaLio.DesktopHost
                 PageZoomOption zoomOption = page.PageView.ZoomOption;
                 switch (zoomOption)
                 {
-                    case PageZoomOption.None:
+                    case PageZoomOption.Constant:
                         if (page.PageView.ZoomLevel.PredefinedZoomValue == PredefinedZoomValue.None)
                         {
                             this.zoomTracker.SelectedIndex = -1;
@@ -2729,12 +2729,12 @@ namespace IxdaLio.DesktopHost
                             this.zoomTracker.Text = this.zoomTracker.GetItemText(this.zoomTracker.Items[this.zoomTracker.SelectedIndex]);
                         }
                         break;
-                    case PageZoomOption.FitPage:
+                    case PageZoomOption.WholePage:
                         // Whole Page and Page Width are the last two items in the list.
                         this.zoomTracker.SelectedIndex = this.zoomTracker.Items.Count - 1;
                         this.zoomTracker.Text = this.zoomTracker.GetItemText(this.zoomTracker.Items[this.zoomTracker.SelectedIndex]);
                         break;
-                    case PageZoomOption.FitWidth:
+                    case PageZoomOption.PageWidth:
                         this.zoomTracker.SelectedIndex = this.zoomTracker.Items.Count - 2;
                         this.zoomTracker.Text = this.zoomTracker.GetItemText(this.zoomTracker.Items[this.zoomTracker.SelectedIndex]);
                         break;

@@ -256,7 +256,7 @@ namespace IxdaLio.DesktopHost {
 					// Locked containers capture the hover, so the outermost element in an unbroken
 					// chain of locked containers is reported. For example, an element inside a
 					// locked group inside an unlocked group resolves to the locked group.
-					while (mouseOverElement.Container is Element && (mouseOverElement.Container as Element).Locked) {
+					while (mouseOverElement.Container is ElementContainer && (mouseOverElement.Container as ElementContainer).Locked) {
 						mouseOverElement = mouseOverElement.Container as Element;
 					}
 				}

@@ -227,7 +227,7 @@ namespace IxdaLio.DesktopHost {
 						if (this.page != null) {
 							// Render size is recalculated only when zooming is automatic or the
 							// stored size no longer matches the control.
-							if ((this.page.PageView.ZoomOption != DOM.ZoomOption.None) || (this.CalculatePageRenderSize() != this.page.PageView.RenderSize)) {
+							if ((this.page.PageView.ZoomOption != DOM.PageZoomOption.Constant) || (this.CalculatePageRenderSize() != this.page.PageView.RenderSize)) {
 								this.UpdatePageRenderSize();
 								Geometry2D.Rectangle2D pageRectangle = this.Page.CalculatePageBoundingRectangle();
 								Geometry2D.Rectangle2D viewRectangle = this.Page.PageView.ViewRectangle;

@@ -52,7 +52,7 @@ namespace IxdaLio.DesktopHost
                     location = CoordinateConverter.PageToContainer(targetElement, point);
                     // Snapping strengths are stored in screen pixels and then converted to page
                     // units. This keeps the capture radius constant on screen at any zoom.
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ConnectionPoint]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ConnectionPoint], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     connectionPoint = targetElement.GetClosestElementPoint(typeof(ConnectionPoint), point, false);
@@ -80,7 +80,7 @@ namespace IxdaLio.DesktopHost
                 if (targetElement != null && (Page.SnapTo & SnappingOptions.PlugPoint) != 0 && (snapTo & SnappingOptions.PlugPoint) != 0)
                 {
                     location = CoordinateConverter.PageToContainer(targetElement, point);
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.PlugPoint]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.PlugPoint], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     // Here the last argument depends on the target's shape type, while connection
@@ -105,7 +105,7 @@ namespace IxdaLio.DesktopHost
                 if (targetElement != null && (Page.SnapTo & SnappingOptions.ControlPoint) != 0 && (snapTo & SnappingOptions.ControlPoint) != 0)
                 {
                     location = CoordinateConverter.PageToContainer(targetElement, point);
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ControlPoint]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ControlPoint], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     connectionPoint = targetElement.GetClosestElementPoint(typeof(ControlPoint), point, true);
@@ -128,7 +128,7 @@ namespace IxdaLio.DesktopHost
                 if (targetElement != null && !(targetElement is Shape) && !(targetElement is IElementContainer) && (Page.SnapTo & SnappingOptions.ElementGeometry) != 0 && (snapTo & SnappingOptions.ElementGeometry) != 0)
                 {
                     location = CoordinateConverter.PageToContainer(targetElement, point);
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ElementGeometry]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.ElementGeometry], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     // Moves location onto the outline by ref and returns true only within
@@ -146,7 +146,7 @@ namespace IxdaLio.DesktopHost
                 // Snap to fixed, horizontal and vertical guides.
                 if ((Page.SnapTo & SnappingOptions.Guide) != 0 && (snapTo & SnappingOptions.Guide) != 0)
                 {
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Guide]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Guide], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     // A later target is tried on an axis only if that axis is still OFF or already
@@ -167,7 +167,7 @@ namespace IxdaLio.DesktopHost
                                 // mm tolerance scores -3. An earlier target 0.5 mm away with a 1
                                 // mm tolerance scores -0.5, so the guide wins. Ties keep the
                                 // earlier target.
-                                if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                                if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo], MeasurementUnitType.Pixel)).Millimeter)
                                 {
                                     move.Width = differenceX;
                                     snappedXTo = SnappingOptions.Guide;
@@ -184,7 +184,7 @@ namespace IxdaLio.DesktopHost
                             Unit differenceY = Page.WorldToPage(verticalGuide.Location) - point.Y;
                             if (Math.Abs(differenceY.Millimeter) <= tolerance.Millimeter)
                             {
-                                if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                                if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo], MeasurementUnitType.Pixel)).Millimeter)
                                 {
                                     move.Height = differenceY;
                                     snappedYTo = SnappingOptions.Guide;
@@ -197,7 +197,7 @@ namespace IxdaLio.DesktopHost
                 // Snap to dynamic, horizontal and vertical guides.
                 if ((Page.SnapTo & SnappingOptions.DynamicGuide) != 0 && (snapTo & SnappingOptions.DynamicGuide) != 0)
                 {
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.DynamicGuide]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.DynamicGuide], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     if (snappedXTo == SnappingOptions.None || !move.Width.IsEmpty)
@@ -213,7 +213,7 @@ namespace IxdaLio.DesktopHost
                                 Unit differenceX = Page.WorldToPage(((Guide)horizontalDynamicGuide).Location) - point.X;
                                 if (Math.Abs(differenceX.Millimeter) <= tolerance.Millimeter)
                                 {
-                                    if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                                    if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo], MeasurementUnitType.Pixel)).Millimeter)
                                     {
                                         move.Width = differenceX;
                                         snappedXTo = SnappingOptions.DynamicGuide;
@@ -233,7 +233,7 @@ namespace IxdaLio.DesktopHost
                                 Unit differenceY = Page.WorldToPage(((Guide)verticalDynamicGuide).Location) - point.Y;
                                 if (Math.Abs(differenceY.Millimeter) <= tolerance.Millimeter)
                                 {
-                                    if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                                    if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo], MeasurementUnitType.Pixel)).Millimeter)
                                     {
                                         move.Height = differenceY;
                                         snappedYTo = SnappingOptions.DynamicGuide;
@@ -247,7 +247,7 @@ namespace IxdaLio.DesktopHost
                 // Snap to the major, horizontal and vertical grid lines.
                 if ((Page.SnapTo & SnappingOptions.Grid) != 0 && (snapTo & SnappingOptions.Grid) != 0)
                 {
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Grid]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Grid], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     // Grid spacing depends on zoom and page scale, so the snap positions change as
@@ -291,7 +291,7 @@ namespace IxdaLio.DesktopHost
 
                         // The grid has no distance check against its tolerance. When an axis is
                         // still OFF, it always snaps to the nearest line however far away it is.
-                        if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                        if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo], MeasurementUnitType.Pixel)).Millimeter)
                         {
                             move.Width = differenceX;
                             snappedXTo = SnappingOptions.Grid;
@@ -306,7 +306,7 @@ namespace IxdaLio.DesktopHost
                         else
                             differenceY = Unit.Empty;
 
-                        if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                        if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo], MeasurementUnitType.Pixel)).Millimeter)
                         {
                             move.Height = differenceY;
                             snappedYTo = SnappingOptions.Grid;
@@ -317,7 +317,7 @@ namespace IxdaLio.DesktopHost
                 // Snap to the closest line in the ruler.
                 if ((Page.SnapTo & SnappingOptions.Ruler) != 0 && (snapTo & SnappingOptions.Ruler) != 0)
                 {
-                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Ruler]);
+                    tolerance = UnitPixel.FromPixel(Page.SnappingStrength[SnappingOptions.Ruler], MeasurementUnitType.Pixel);
                     tolerance = ControlToPage(tolerance);
 
                     ZoomLevel zoomLevel = AdjustedZoomLevel;
@@ -360,7 +360,7 @@ namespace IxdaLio.DesktopHost
                         else
                             differenceX = Unit.Empty;
 
-                        if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo])).Millimeter)
+                        if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo], MeasurementUnitType.Pixel)).Millimeter)
                         {
                             move.Width = differenceX;
                             snappedXTo = SnappingOptions.Ruler;
@@ -382,7 +382,7 @@ namespace IxdaLio.DesktopHost
                         else
                             differenceY = Unit.Empty;
 
-                        if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo])).Millimeter)
+                        if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo], MeasurementUnitType.Pixel)).Millimeter)
                         {
                             move.Height = differenceY;
                             snappedYTo = SnappingOptions.Ruler;

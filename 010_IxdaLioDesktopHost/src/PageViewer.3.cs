@@ -110,7 +110,7 @@ namespace IxdaLio.DesktopHost
 					adjustedZoomLevel = new ZoomLevel(PredefinedZoomValue.OneHundredPercent);
 				else
 				{
-					ZoomOption		option = Page.PageView.ZoomOption;
+					PageZoomOption		option = Page.PageView.ZoomOption;
 
 					// The first time through there is no earlier adjusted zoom to compare with, so
 					// the page zoom stands in for it. That decides whether the ruler caches get

@@ -509,7 +509,7 @@ namespace IxdaLio.DesktopHost
 
 						// A plug point qualifies only if it is free and its plug points are
 						// visible in the owner's current state.
-						if (connectionPoint != null && ((!connectionPoint.Owner.Selected && (connectionPoint.Owner.Behavior.ShowInNormalState & ElementBehavior.PlugPointVisible) == ElementBehavior.PlugPointVisible) || (connectionPoint.Owner.Behavior.ShowInSelectedState & ElementBehavior.PlugPointVisible) == ElementBehavior.PlugPointVisible) && ((PlugPoint)connectionPoint).ConnectedTo == null)
+						if (connectionPoint != null && ((!connectionPoint.Owner.Selected && (connectionPoint.Owner.Behavior.ShowInNormalState & ShowElementAttributes.PlugPoints) == ShowElementAttributes.PlugPoints) || (connectionPoint.Owner.Behavior.ShowInSelectedState & ShowElementAttributes.PlugPoints) == ShowElementAttributes.PlugPoints) && ((PlugPoint)connectionPoint).ConnectedTo == null)
 						{
 							AddSuspectGluePoint(connectionPoint, elementPoint, elementPoint.Owner, interactiveOffset);
 

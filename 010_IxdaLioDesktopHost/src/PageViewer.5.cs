@@ -49,7 +49,7 @@ namespace IxdaLio.DesktopHost
                     // Converted to page space and shifted by the drag offset, so the test uses
                     // where the points will be, not where they are now.
                     elementConnectionPointSetBounds = CoordinateConverter.ContainerToPage( element, elementConnectionPointSetBounds ).Bounds;
-                    elementConnectionPointSetBounds.Offset( interactiveOffset );
+                    elementConnectionPointSetBounds.Offset( (Point2D) interactiveOffset );
 
                     ICollection elementsVisible = this.VisibleElements;
                     if(  this.Page.HitTestingGrid != null )
@@ -115,7 +115,7 @@ namespace IxdaLio.DesktopHost
                 if( !elementPlugPointSetBounds.Width.IsEmpty && !elementPlugPointSetBounds.Height.IsEmpty )
                 {
                     elementPlugPointSetBounds = CoordinateConverter.ContainerToPage( element, elementPlugPointSetBounds ).Bounds;
-                    elementPlugPointSetBounds.Offset( interactiveOffset );
+                    elementPlugPointSetBounds.Offset( (Point2D) interactiveOffset );
 
                     ICollection elementsVisible = this.VisibleElements;
                     if( this.Page.HitTestingGrid != null )

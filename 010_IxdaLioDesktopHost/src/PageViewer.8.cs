@@ -13,7 +13,6 @@ using IxdaLio.ToolBox;
 using IxdaLio.ToolboxCore;
 using DOMRectangle2D = IxdaLio.DrariRix.Geometry2D.Rectangle2D;
 using DOMPoint2D = IxdaLio.DrariRix.Geometry2D.Point2D;
-using TBPoint2D = IxdaLio.ToolboxCore.Geometry2D.Point2D;
 
 namespace IxdaLio.DesktopHost{
     /// <summary>
@@ -616,7 +615,7 @@ namespace IxdaLio.DesktopHost{
                     // Showing or hiding the rulers changes the space for the page. Zoom modes
                     // other than FixedZoomLevel fit the page again. A fixed zoom keeps its level
                     // and only recalculates the page bounding rectangle.
-                    if (this.Page.ZoomOption != ZoomOption.FixedZoomLevel){
+                    if (this.Page.ZoomOption != PageZoomOption.Constant){
                         this.NormalizePadArea();
                         this.AdjustZoomLevel();
                     }

@@ -11,7 +11,6 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DesktopHost.Tools;
 using IxdaLio.Rendering;
 using IxdaLio.ToolboxCore;
-using Cycad = IxdaLio.DesktopHost.Libraries.CycadDefaultLibrary.CycadDefaultLibrary;
 
 namespace IxdaLio.DesktopHost
 {

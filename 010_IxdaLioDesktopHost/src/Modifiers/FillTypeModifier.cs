@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using DorneNor.ImageProvider;
 using IxdaLio.DrariRix;
 using IxdaLio.ToolboxCore;
-using IxdaLio.ToolBox.ToolBoxStripService;
-using IxdaLio.ToolBox.ToolBoxStripService.BaseClasses;
 
 #endregion
 

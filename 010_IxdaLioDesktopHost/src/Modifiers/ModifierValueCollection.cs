@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using IxdaLio.ToolBox.ViewModifiers;
 
 #endregion
 

@@ -174,37 +174,37 @@ namespace IxdaLio.DesktopHost.Modifiers
 			{
 				case LineDashStyle.Dash:
 					return new float[]{5, 2};
-				case LineDashStyle.DashDot:
+				case LineDashStyle.Dot:
 					return new float[]{2, 2};
-				case LineDashStyle.DashDotDot:
+				case LineDashStyle.DashDot:
 					return new float[]{5, 2, 2, 2};
-				case LineDashStyle.DashDotDotDot:
+				case LineDashStyle.DashDotDot:
 					return new float[]{5, 2, 2, 2, 2, 2};
-				case LineDashStyle.DashDashDotDotDotDash:
+				case LineDashStyle.DashDashDot:
 					return new float[]{5, 2, 5, 2, 2, 2};
-				case LineDashStyle.DoubleDash:
+				case LineDashStyle.Doubledash:
 					return new float[]{10, 2};
-				case LineDashStyle.DoubleDashHalfDash:
+				case LineDashStyle.DoubledashHalfdash:
 					return new float[]{10, 2, 3, 2};
-				case LineDashStyle.DoubleDashHalfDashHalfDash:
+				case LineDashStyle.DoubledashHalfdashHalfdash:
 					return new float[]{10, 2, 3, 2, 3, 2};
-				case LineDashStyle.DoubleDashDoubleDashHalfDash:
+				case LineDashStyle.DoubledashDoubledashHalfdash:
 					return new float[]{10, 2, 10, 2, 3, 2};
-				case LineDashStyle.TripleDash:
+				case LineDashStyle.Tripledash:
 					return new float[]{15, 2};
-				case LineDashStyle.TripleDashDash:
+				case LineDashStyle.TripledashDash:
 					return new float[]{15, 2, 5, 2};
-				case LineDashStyle.TripleDashDashDash:
+				case LineDashStyle.TripledashDashDash:
 					return new float[]{15, 2, 5, 2, 5, 2};
-				case LineDashStyle.TripleDashTripleDashDash:
+				case LineDashStyle.TripledashTripledashDash:
 					return new float[]{15, 2, 15, 2, 5, 2};
-				case LineDashStyle.HalfDash:
+				case LineDashStyle.Halfdash:
 					return new float[]{3, 2};
-				case LineDashStyle.HalfDashHalfDash:
+				case LineDashStyle.HalfdashDot:
 					return new float[]{3, 2, 2, 2};
-				case LineDashStyle.HalfDashHalfDashHalfDash:
+				case LineDashStyle.HalfdashDotDot:
 					return new float[]{3, 2, 2, 2, 2, 2};
-				case LineDashStyle.HalfDashHalfDashHalfDashDot:
+				case LineDashStyle.HalfdashHalfdashDot:
 					return new float[]{3, 2, 3, 2, 2, 2};
 			}
 			return null;
@@ -290,37 +290,37 @@ namespace IxdaLio.DesktopHost.Modifiers
 					return "Solid";
 				case LineDashStyle.Dash:
 					return "Dash";
-				case LineDashStyle.DashDot:
+				case LineDashStyle.Dot:
 					return "Dot";
-				case LineDashStyle.DashDotDot:
+				case LineDashStyle.DashDot:
 					return "Dash Dot";
-				case LineDashStyle.DashDotDotDot:
+				case LineDashStyle.DashDotDot:
 					return "Dash Dot Dot";
-				case LineDashStyle.DashDashDotDotDotDash:
+				case LineDashStyle.DashDashDot:
 					return "Dash Dash Dot";
-				case LineDashStyle.DoubleDash:
+				case LineDashStyle.Doubledash:
 					return "Double Dash";
-				case LineDashStyle.DoubleDashHalfDash:
+				case LineDashStyle.DoubledashHalfdash:
 					return "Double Dash Half Dash";
-				case LineDashStyle.DoubleDashHalfDashHalfDash:
+				case LineDashStyle.DoubledashHalfdashHalfdash:
 					return "Double Dash Half Dash Half Dash";
-				case LineDashStyle.DoubleDashDoubleDashHalfDash:
+				case LineDashStyle.DoubledashDoubledashHalfdash:
 					return "Double Dash Double Dash Half Dash";
-				case LineDashStyle.TripleDash:
+				case LineDashStyle.Tripledash:
 					return "Triple Dash";
-				case LineDashStyle.TripleDashDash:
+				case LineDashStyle.TripledashDash:
 					return "Triple Dash Dash";
-				case LineDashStyle.TripleDashDashDash:
+				case LineDashStyle.TripledashDashDash:
 					return "Triple Dash Dash Dash";
-				case LineDashStyle.TripleDashTripleDashDash:
+				case LineDashStyle.TripledashTripledashDash:
 					return "TripleDash Triple Dash Dash";
-				case LineDashStyle.HalfDash:
+				case LineDashStyle.Halfdash:
 					return "Half Dash";
-				case LineDashStyle.HalfDashHalfDash:
+				case LineDashStyle.HalfdashDot:
 					return "Half Dash Dot";
-				case LineDashStyle.HalfDashHalfDashHalfDash:
+				case LineDashStyle.HalfdashDotDot:
 					return "Half Dash Dot Dot";
-				case LineDashStyle.HalfDashHalfDashHalfDashDot:
+				case LineDashStyle.HalfdashHalfdashDot:
 					return "Half Dash Half Dash Dot";
 			}
 			// Any style not listed above gets this placeholder text.

@@ -234,7 +234,7 @@ namespace IxdaLio.DesktopHost.Modifiers
             // from a 3-pixel measurement. Each entry's label and preview follow its weight's Type.
             CoolMenuOrganizer organizer = new CoolMenuOrganizer();
             ContextMenu menu = new ContextMenu();
-            LineWeight weight = null;
+            LineWeight weight;
             weight = new LineWeight(LineWeightType.Normal);
             menu.MenuItems.Add(menu.MenuItems.Count, new ValueMenuItem(weight,
                                                    LineWeightTypeString(weight.Type),
@@ -254,7 +254,7 @@ namespace IxdaLio.DesktopHost.Modifiers
             // opens the editor only when its Type is Custom.
             weight = new LineWeight(
                 UnitPixel.FromPixel(3, 
-                                MeasurementUnitType.Dpi));
+                                MeasurementUnitType.Pixel));
             menu.MenuItems.Add(menu.MenuItems.Count, new ValueMenuItem(weight,
                                                    LineWeightTypeString(weight.Type),
                                                    LineWeightImage(weight),

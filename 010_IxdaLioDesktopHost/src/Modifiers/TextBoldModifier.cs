@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using IxdaLio.DrariRix;
 using IxdaLio.Rendering;
-using IxdaLio.ToolBox.ViewModifiers;
 using IxdaLio.ToolboxCore;
 
 #endregion

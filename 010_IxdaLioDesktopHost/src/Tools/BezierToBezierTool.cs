@@ -151,7 +151,7 @@ namespace IxdaLio.DesktopHost.Tools
             switch (this.drawingState)
             {
                 case DrawingState.DrawingFirstLine:
-                    if ((ModifierKeys & Keys.Shift) != Keys.Shift)
+                    if ((Control.ModifierKeys & Keys.Shift) != Keys.Shift)
                     {
                         this.points[3] = this.points[4];
                         return;
@@ -174,7 +174,7 @@ namespace IxdaLio.DesktopHost.Tools
                     break;
 
                 case DrawingState.DrawingLine:
-                    if ((ModifierKeys & Keys.Shift) != Keys.Shift)
+                    if ((Control.ModifierKeys & Keys.Shift) != Keys.Shift)
                     {
                         this.points[3] = this.points[4];
                     }

@@ -121,12 +121,12 @@ namespace IxdaLio.DesktopHost.Tools
                 // Both snap state outputs go to the same variable because neither result is read
                 // here.
                 SnappingOptions snapStateIdle;                       // ignore snap state params, they are not needed in this occasion 
-                SnappingOptions snapStateActive = SnappingOptions.AllSnappingOptions;
+                SnappingOptions snapStateActive = SnappingOptions.All;
 
                 Element testElement = null;
                 // The closest element is only looked up when the page has at least one functional
                 // snapping option turned on; otherwise snapping runs with a null test element.
-                if ((snapStateActive & Viewer.Page.SnapTo & SnappingOptions.FunctionalSnappingOptions) != 0)
+                if ((snapStateActive & Viewer.Page.SnapTo & (SnappingOptions.ElementGeometry | SnappingOptions.ConnectionPoint | SnappingOptions.PlugPoint | SnappingOptions.ControlPoint)) != 0)
                 {
                     // Snapping strength is given in pixels, so it is converted to page units
                     // before the element search, which works in page space.
@@ -166,10 +166,10 @@ namespace IxdaLio.DesktopHost.Tools
                 convPoint = Viewer.ControlToPage(convPoint);
 
                 SnappingOptions snapStateIdle;                       // ignore snap state params, they are not needed in this occasion 
-                SnappingOptions snapStateActive = SnappingOptions.AllSnappingOptions;
+                SnappingOptions snapStateActive = SnappingOptions.All;
 
                 Element testElement = null;
-                if ((snapStateActive & Viewer.Page.SnapTo & SnappingOptions.FunctionalSnappingOptions) != 0)
+                if ((snapStateActive & Viewer.Page.SnapTo & (SnappingOptions.ElementGeometry | SnappingOptions.ConnectionPoint | SnappingOptions.PlugPoint | SnappingOptions.ControlPoint)) != 0)
                 {
                     MeasurementUnit maxSnappingPixelStrength =
                         UnitPixel.FromPixel(
@@ -219,10 +219,10 @@ namespace IxdaLio.DesktopHost.Tools
                 convPoint = Viewer.ControlToPage(convPoint);
 
                 SnappingOptions snapStateIdle;                       // ignore snap state params, they are not needed in this occasion 
-                SnappingOptions snapStateActive = SnappingOptions.AllSnappingOptions;
+                SnappingOptions snapStateActive = SnappingOptions.All;
 
                 Element testElement = null;
-                if ((snapStateActive & Viewer.Page.SnapTo & SnappingOptions.FunctionalSnappingOptions) != 0)
+                if ((snapStateActive & Viewer.Page.SnapTo & (SnappingOptions.ElementGeometry | SnappingOptions.ConnectionPoint | SnappingOptions.PlugPoint | SnappingOptions.ControlPoint)) != 0)
                 {
                     MeasurementUnit maxSnappingPixelStrength =
                         UnitPixel.FromPixel(

@@ -43,7 +43,7 @@ namespace IxdaLio.DesktopHost.Tools {
 			this.compoundOffset = Size2D.Empty;
 			this.horzRulerHint = new RulerHint (MeasurementUnit.Empty);
 			this.vertRulerHint = new RulerHint (MeasurementUnit.Empty);
-			this.currentCursor = Cursors.Arrow;
+			this.currentCursor = System.Windows.Forms.Cursors.Arrow;
 			this.lastSnappedLocation = Point2D.Empty;
 		}
 
@@ -53,7 +53,7 @@ namespace IxdaLio.DesktopHost.Tools {
 			this.compoundOffset = Size2D.Empty;
 			this.horzRulerHint = new RulerHint (MeasurementUnit.Empty);
 			this.vertRulerHint = new RulerHint (MeasurementUnit.Empty);
-			this.currentCursor = Cursors.Arrow;
+			this.currentCursor = System.Windows.Forms.Cursors.Arrow;
 			this.lastSnappedLocation = Point2D.Empty;
 			if (null == elementPoint) {
 				throw new ArgumentNullException ("elementPoint");
@@ -189,29 +189,29 @@ namespace IxdaLio.DesktopHost.Tools {
 					string title = "Move element point";
 					string description = "Move an element point";
 					if (elementPoint is ResizeHandle) {
-						operation = InteractiveOperation.ResizingOnPage;
+						operation = InteractiveOperation.Resize;
 						if (! copyOrigin) {
 							title = "Resize element";
 							description = "Resize an element on the page";
 						}
 						else {
-							operation = operation | InteractiveOperation.DuplicatingOnPageBit;
+							operation = InteractiveOperation.ResizeAndCopy;
 							title = "Copy and Resize element";
 							description = "Resize a copy of the element on the page";
 						}
 					}
 					else if (elementPoint is ConnectionPoint) {
-						operation = InteractiveOperation.Undefined;
+						operation = InteractiveOperation.Custom;
 						title = "Move element connection point";
 						description = "Move an element's connection point";
 					}
 					else if (elementPoint is ElementPinPoint) {
-						operation = InteractiveOperation.Undefined;
+						operation = InteractiveOperation.Custom;
 						title = "Move element pin point";
 						description = "Move an element's pin point";
 					}
 					else if (elementPoint is PlugPoint) {
-						operation = InteractiveOperation.Undefined;
+						operation = InteractiveOperation.Custom;
 						PlugPointType ptype = ((PlugPoint)elementPoint).Type;
 						if (ptype == PlugPointType.Start) {
 							title = "Move element start point";
@@ -222,19 +222,19 @@ namespace IxdaLio.DesktopHost.Tools {
 						}
 					}
 					else if (elementPoint is RotationPoint) {
-						operation = InteractiveOperation.RotatingOnPage;
+						operation = InteractiveOperation.Rotate;
 						if (! copyOrigin) {
 							title = "Rotate element";
 							description = "Rotate an element on the page around its pin point";
 						}
 						else {
-							operation = operation | InteractiveOperation.DuplicatingOnPageBit;
+							operation = InteractiveOperation.RotateAndCopy;
 							title = "Copy and Rotate element";
 							description = "Rotate a new copy of the element on the page around its pin point";
 						}
 					}
 					else if (elementPoint is ControlPoint) {
-						operation = InteractiveOperation.MovingOnPage;
+						operation = InteractiveOperation.MoveControlPoint;
 						title = string.Format ("Move {0}", elementPoint.Description);
 						description = string.Format ("Move an element's {0}", elementPoint.Description);
 					}
@@ -340,7 +340,7 @@ namespace IxdaLio.DesktopHost.Tools {
 			}
 
 			// A "No" cursor marks a move that was refused; key presses must not replace it.
-			if (CurrentCursor != Cursors.No) {
+			if (CurrentCursor != System.Windows.Forms.Cursors.No) {
 				if (((Control.ModifierKeys & Keys.Control) == Keys.Control) && elementPoint.CanCopyDuringDrag && Owner.FeatureEnabled ("Diagram", "Element", "Copy")) {
 					SetCurrentCursor (elementPoint.DraggedCopyCursor);
 				} else {
@@ -358,7 +358,7 @@ namespace IxdaLio.DesktopHost.Tools {
 		
 		[Description ("Handles the key up event for the editor.")]
 		public override IDesktopTool OnKeyUp (KeyEventArgs keys) {
-			if ((MouseButtons.None != Control.MouseButtons) && (CurrentCursor != Cursors.No)) {
+			if ((MouseButtons.None != Control.MouseButtons) && (CurrentCursor != System.Windows.Forms.Cursors.No)) {
 				if (((Control.ModifierKeys & Keys.Control) == Keys.Control) && elementPoint.CanCopyDuringDrag && Owner.FeatureEnabled ("Diagram", "Element", "Copy")) {
 					SetCurrentCursor (elementPoint.DraggedCopyCursor);
 				} else {
@@ -406,17 +406,17 @@ namespace IxdaLio.DesktopHost.Tools {
 					if (elementPoint is ControlPoint) {
 						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ControlPoints];
 					} else if (elementPoint is ElementPinPoint) {
-						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ElementPinPoint];
+						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.PinPoint];
 					} else if (elementPoint is PlugPoint) {
-						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.PlugPoint];
+						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.PlugPoints];
 					} else if (elementPoint is ConnectionPoint) {
-						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ConnectionPoint];
+						snapPoints = Viewer.Page.SnappingPoints [SnappingPointType.ConnectionPoints];
 					}
 					
 					Element eltOwner = null;
 					// A nearby element is searched for only when a strength-type option is both
 					// requested and enabled; otherwise eltOwner stays null.
-					if ((SnappingOptions.None != (snapPoints & Viewer.Page.SnapTo & SnappingOptions.AllStrength)) && (SnappingOptions.None != (snapPoints & Viewer.Page.SnapTo))) {
+					if ((SnappingOptions.None != (snapPoints & Viewer.Page.SnapTo & (SnappingOptions.ElementGeometry | SnappingOptions.ConnectionPoint | SnappingOptions.PlugPoint | SnappingOptions.ControlPoint))) && (SnappingOptions.None != (snapPoints & Viewer.Page.SnapTo))) {
 						// The search radius is the largest pixel strength among the active
 						// options, converted from pixels to page units.
 						int intMaxStrength = Viewer.Page.SnappingStrength.GetMaxStrength (snapPoints & Viewer.Page.SnapTo);
@@ -461,9 +461,9 @@ namespace IxdaLio.DesktopHost.Tools {
 						// and Y are kept or reverted together so the point does not split between
 						// two targets.
 						if ((snappedXTo == snappedYTo) && (
-							(snappedXTo == SnappingOptions.MarkerYes) ||
-							(snappedXTo == SnappingOptions.RectangleYes) ||
-							(snappedXTo == SnappingOptions.ElementYes))) {
+							(snappedXTo == SnappingOptions.ConnectionPoint) ||
+							(snappedXTo == SnappingOptions.PlugPoint || snappedXTo == SnappingOptions.ControlPoint) ||
+							(snappedXTo == SnappingOptions.ElementGeometry))) {
 							// The new snap is dropped only when it loses on both axes; winning on
 							// one axis keeps the whole point.
 							if (!xSnapValuesOkay && !ySnapValuesOkay) {
@@ -473,9 +473,9 @@ namespace IxdaLio.DesktopHost.Tools {
 							}
 						}
 						else if ((lastSnappedXTo == lastSnappedYTo) && (
-							(lastSnappedXTo == SnappingOptions.MarkerYes) ||
-							(lastSnappedXTo == SnappingOptions.RectangleYes) ||
-							(lastSnappedXTo == SnappingOptions.ElementYes))) {
+							(lastSnappedXTo == SnappingOptions.ConnectionPoint) ||
+							(lastSnappedXTo == SnappingOptions.PlugPoint || lastSnappedXTo == SnappingOptions.ControlPoint) ||
+							(lastSnappedXTo == SnappingOptions.ElementGeometry))) {
 							if (!xSnapValuesOkay && !ySnapValuesOkay) {
 								newPoint = lastSnappedLocation;
 								snappedXTo = lastSnappedXTo;
@@ -502,14 +502,14 @@ namespace IxdaLio.DesktopHost.Tools {
 					horzGuide = null;
 					// Only guides that are not always visible are remembered for drawing;
 					// always-visible guides are already drawn by the page.
-					if (lastSnappedXTo == SnappingOptions.GuidelineYes) {
+					if (lastSnappedXTo == SnappingOptions.Guide) {
 						MeasurementUnit mu = Viewer.Page.PageToWorld (lastSnappedLocation.X);
 						Guide guide = Viewer.Page.HorizontalGuides [mu];
 						if ((null != guide) && (!guide.AlwaysVisible)) {
 							horzGuide = guide;
 						}
 					}
-					else if (lastSnappedXTo == SnappingOptions.GuideElementYes) {
+					else if (lastSnappedXTo == SnappingOptions.DynamicGuide) {
 						MeasurementUnit mu = Viewer.Page.PageToWorld (lastSnappedLocation.X);
 						Guide guide = Viewer.Page.HorizontalDynamicGuides [mu];
 						if ((null != guide) && (!guide.AlwaysVisible)) {
@@ -518,14 +518,14 @@ namespace IxdaLio.DesktopHost.Tools {
 					}
 					
 					vertGuide = null;
-					if (lastSnappedYTo == SnappingOptions.GuidelineYes) {
+					if (lastSnappedYTo == SnappingOptions.Guide) {
 						MeasurementUnit mu = Viewer.Page.PageToWorld (lastSnappedLocation.Y);
 						Guide guide = Viewer.Page.VerticalGuides [mu];
 						if ((null != guide) && (!guide.AlwaysVisible)) {
 							vertGuide = guide;
 						}
 					}
-					else if (lastSnappedYTo == SnappingOptions.GuideElementYes) {
+					else if (lastSnappedYTo == SnappingOptions.DynamicGuide) {
 						MeasurementUnit mu = Viewer.Page.PageToWorld (lastSnappedLocation.Y);
 						Guide guide = Viewer.Page.VerticalDynamicGuides [mu];
 						if ((null != guide) && (!guide.AlwaysVisible)) {
@@ -556,7 +556,7 @@ namespace IxdaLio.DesktopHost.Tools {
 						}
 					}
 					else {
-						SetCurrentCursor (Cursors.No);
+						SetCurrentCursor (System.Windows.Forms.Cursors.No);
 					}
 				} else {
 					// When the point is back at its start, the stored offset is cleared so release
@@ -592,7 +592,7 @@ namespace IxdaLio.DesktopHost.Tools {
 		}
 
 		protected virtual void ResetCurrentCursor () {
-			SetCurrentCursor (Cursors.Arrow);
+			SetCurrentCursor (System.Windows.Forms.Cursors.Arrow);
 		}
 
 		protected void ResetRulerHints () {

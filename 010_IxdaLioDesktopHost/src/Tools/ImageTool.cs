@@ -99,7 +99,7 @@ namespace IxdaLio.DesktopHost.Tools {
 						// Keeps this tool active after the modal dialog so the element is built
 						// with it.
 						this.Viewer.SetCurrentTool(this);
-						this.BuildImageElement(new Geometry2D.ImageDescriptor(dialog.FileName));
+						this.BuildImageElement(new Geometry2D.ImageDescriptor(System.IO.File.ReadAllBytes(dialog.FileName)));
 					}
 				} catch (Exception exception) {
 					// Load errors are reported only when a user can see a message box; otherwise

@@ -37,14 +37,14 @@ namespace IxdaLio.DesktopHost.Tools {
 				return offset;
 			}
 			Size2D newOffset = this.CompoundOffset;
-			SnappingOptions lookFor = SnappingOptions.ConnectionPoints | SnappingOptions.DynamicConnectionPoints |
-				SnappingOptions.ExternalReferencePoints | SnappingOptions.GalleryPoints |
-				SnappingOptions.GridPoints | SnappingOptions.GuidePoints |
-				SnappingOptions.DynamicGridPoints | SnappingOptions.ShapePoints;
+			SnappingOptions lookFor = SnappingOptions.ConnectionPoint | SnappingOptions.PlugPoint |
+				SnappingOptions.Ruler | SnappingOptions.ControlPoint |
+				SnappingOptions.Grid | SnappingOptions.Guide |
+				SnappingOptions.DynamicGuide | SnappingOptions.ElementGeometry;
 			// Keyboard nudges are already computed in ruler grid steps in OnKeyDown, so grid
 			// points are excluded as snap targets for them.
 			if (viaKeyboard) {
-				lookFor &= ~SnappingOptions.GridPoints;
+				lookFor &= ~SnappingOptions.Grid;
 			}
 			// lookedFor holds the option type winning in X and lookedForHorz the one winning in Y,
 			// because they are paired with snappedToX and snappedToY below.
@@ -67,10 +67,10 @@ namespace IxdaLio.DesktopHost.Tools {
 				// the grid. The pixel strength is converted to page units, so the search radius
 				// stays the same size on screen at any zoom.
 				if ((so & this.Viewer.Page.SnapTo & (
-					SnappingOptions.ConnectionPoints | SnappingOptions.DynamicConnectionPoints |
-					SnappingOptions.GridPoints | SnappingOptions.ShapePoints)) != 0) {
+					SnappingOptions.ConnectionPoint | SnappingOptions.PlugPoint |
+					SnappingOptions.Grid | SnappingOptions.ElementGeometry)) != 0) {
 					MeasurementUnit range = UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength.
-						GetMaxStrength(so & this.Viewer.Page.SnapTo), MeasurementUnitType.Microinch);
+						GetMaxStrength(so & this.Viewer.Page.SnapTo), MeasurementUnitType.Inch);
 					range = this.Viewer.ControlToPage(range);
 					element = this.Viewer.GetClosestElement(adjustedMovedPoint, range);
 				}
@@ -92,7 +92,7 @@ namespace IxdaLio.DesktopHost.Tools {
 				bool snapX = snappedToX != SnappingOptions.None;
 				bool snapY = snappedToY != SnappingOptions.None;
 				// If this is to snap to grid and the dots will be over each other in the move, prevent it
-				if (snappedToX != SnappingOptions.GridPoints) {
+				if (snappedToX != SnappingOptions.Grid) {
 					if (((newSize.Width - this.CompoundOffset.Width > MeasurementUnit.Empty) &&
 						(offset.Width - this.CompoundOffset.Width < MeasurementUnit.Empty)) ||
 						((newSize.Width - this.CompoundOffset.Width < MeasurementUnit.Empty) &&
@@ -102,7 +102,7 @@ namespace IxdaLio.DesktopHost.Tools {
 					}
 				}
 				// Same backward-jump rejection as for X, applied to the Y axis.
-				if (snappedToY != SnappingOptions.GridPoints) {
+				if (snappedToY != SnappingOptions.Grid) {
 					if (((newSize.Height - this.CompoundOffset.Height > MeasurementUnit.Empty) &&
 						(offset.Height - this.CompoundOffset.Height < MeasurementUnit.Empty)) ||
 						((newSize.Height - this.CompoundOffset.Height < MeasurementUnit.Empty) &&
@@ -116,11 +116,11 @@ namespace IxdaLio.DesktopHost.Tools {
 					if (!useNewXOffset) {
 						// See if this point is snapping to another point closer
 						MeasurementUnit newStrength =
-							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[snappedToX], MeasurementUnitType.Microinch);
+							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[snappedToX], MeasurementUnitType.Inch);
 						newStrength = this.Viewer.ControlToPage(newStrength);
 
 						MeasurementUnit oldStrength =
-							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedFor], MeasurementUnitType.Microinch);
+							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedFor], MeasurementUnitType.Inch);
 						oldStrength = this.Viewer.ControlToPage(oldStrength);
 
 						MeasurementUnit newActual = newSize.Width - offset.Width;
@@ -145,11 +145,11 @@ namespace IxdaLio.DesktopHost.Tools {
 					if (!useNewYOffset) {
 						// See if this point is snapping to another point closer
 						MeasurementUnit newStrength =
-							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[snappedToY], MeasurementUnitType.Microinch);
+							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[snappedToY], MeasurementUnitType.Inch);
 						newStrength = this.Viewer.ControlToPage(newStrength);
 
 						MeasurementUnit oldStrength =
-							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedForHorz], MeasurementUnitType.Microinch);
+							UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedForHorz], MeasurementUnitType.Inch);
 						oldStrength = this.Viewer.ControlToPage(oldStrength);
 
 						MeasurementUnit newActual = newSize.Height - offset.Height;
@@ -183,10 +183,10 @@ namespace IxdaLio.DesktopHost.Tools {
 			// until the pull of another target is stronger.
 			if (this.lastSnappedXTo != SnappingOptions.None) {
 				MeasurementUnit maxStrength = (lookedFor == SnappingOptions.None ? MeasurementUnit.Empty :
-					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedFor], MeasurementUnitType.Microinch));
+					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedFor], MeasurementUnitType.Inch));
 				maxStrength = this.Viewer.ControlToPage(maxStrength);
 				MeasurementUnit oldStrength =
-					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[this.lastSnappedXTo], MeasurementUnitType.Microinch);
+					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[this.lastSnappedXTo], MeasurementUnitType.Inch);
 				oldStrength = this.Viewer.ControlToPage(oldStrength);
 				MeasurementUnit modStrength = newOffset.Width - offset.Width;
 				MeasurementUnit oldModStrength = this.CompoundOffset.Width - offset.Width;
@@ -209,10 +209,10 @@ namespace IxdaLio.DesktopHost.Tools {
 			// Same hysteresis as for X, applied to the Y winner recorded in lookedForHorz.
 			if (this.lastSnappedYTo != SnappingOptions.None) {
 				MeasurementUnit maxStrength = (lookedForHorz == SnappingOptions.None ? MeasurementUnit.Empty :
-					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedForHorz], MeasurementUnitType.Microinch));
+					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[lookedForHorz], MeasurementUnitType.Inch));
 				maxStrength = this.Viewer.ControlToPage(maxStrength);
 				MeasurementUnit oldStrength =
-					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[this.lastSnappedYTo], MeasurementUnitType.Microinch);
+					UnitPixel.FromPixel(this.Viewer.Page.SnappingStrength[this.lastSnappedYTo], MeasurementUnitType.Inch);
 				oldStrength = this.Viewer.ControlToPage(oldStrength);
 				MeasurementUnit modStrength = newOffset.Height - offset.Height;
 				MeasurementUnit oldModStrength = this.CompoundOffset.Height - offset.Height;
@@ -234,13 +234,13 @@ namespace IxdaLio.DesktopHost.Tools {
 			// Draw.
 			if (!keepOldX) {
 				this.horzGuide = null;
-				if (this.lastSnappedXTo == SnappingOptions.GuidePoints) {
+				if (this.lastSnappedXTo == SnappingOptions.Guide) {
 					MeasurementUnit worldCoord = this.Viewer.Page.PageToWorld(adjustedPoint.X);
 					Guide guide = this.Viewer.Page.HorizontalGuides[worldCoord];
 					if (guide != null && !guide.AlwaysVisible) {
 						this.horzGuide = guide;
 					}
-				} else if (this.lastSnappedXTo == SnappingOptions.DynamicGridPoints) {
+				} else if (this.lastSnappedXTo == SnappingOptions.DynamicGuide) {
 					MeasurementUnit worldCoord = this.Viewer.Page.PageToWorld(adjustedPoint.X);
 					Guide guide = this.Viewer.Page.HorizontalDynamicGuides[worldCoord];
 					if (guide != null && !guide.AlwaysVisible) {
@@ -252,13 +252,13 @@ namespace IxdaLio.DesktopHost.Tools {
 			// line in Draw.
 			if (!keepOldY) {
 				this.vertGuide = null;
-				if (this.lastSnappedYTo == SnappingOptions.GuidePoints) {
+				if (this.lastSnappedYTo == SnappingOptions.Guide) {
 					MeasurementUnit worldCoord = this.Viewer.Page.PageToWorld(adjustedPoint.Y);
 					Guide guide = this.Viewer.Page.VerticalGuides[worldCoord];
 					if (guide != null && !guide.AlwaysVisible) {
 						this.vertGuide = guide;
 					}
-				} else if (this.lastSnappedYTo == SnappingOptions.DynamicGridPoints) {
+				} else if (this.lastSnappedYTo == SnappingOptions.DynamicGuide) {
 					MeasurementUnit worldCoord = this.Viewer.Page.PageToWorld(adjustedPoint.Y);
 					Guide guide = this.Viewer.Page.VerticalDynamicGuides[worldCoord];
 					if (guide != null && !guide.AlwaysVisible) {
@@ -422,19 +422,19 @@ namespace IxdaLio.DesktopHost.Tools {
 								if ((this.shapeCombinedElements.Behavior.ShowInSelectedState & ShowElementAttributes.ConnectionPoints) != 0) {
 									this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.ConnectionPoints;
 								}
-								if ((this.shapeCombinedElements.Behavior.ShowInSelectedState & ShowElementAttributes.PrimitivePoints) != 0) {
-									this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.PrimitivePoints;
+								if ((this.shapeCombinedElements.Behavior.ShowInSelectedState & ShowElementAttributes.GeometryControlPoints) != 0) {
+									this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.GeometryControlPoints;
 								}
 								if (element is PrimitiveElement) {
-									this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.PrimitiveFrame |
-										ShowElementAttributes.ElementFrame;
+									this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.Frame |
+										ShowElementAttributes.Frame;
 								}
 								// A single-element ghost is drawn at half of the element's own
 								// opacity. A multi-element ghost is drawn at a fixed 0.5.
 								this.shapeCombinedElements.Opacity = element.Opacity / 2;
 							} else {
-								this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.PrimitiveFrame |
-									ShowElementAttributes.ElementFrame;
+								this.shapeCombinedElements.Behavior.ShowInNormalState |= ShowElementAttributes.Frame |
+									ShowElementAttributes.Frame;
 								this.shapeCombinedElements.Opacity = 0.5F;
 							}
 							// The ghost is scaled by the page scale about the origin, so its
@@ -504,7 +504,7 @@ namespace IxdaLio.DesktopHost.Tools {
 			// The GDI+ state is saved and restored around all drawing, because origin, zoom and
 			// outline are changed on the engine bound to this Graphics.
 			GraphicsState gs = graphics.Save();
-			MeasurementUnitType unit = MeasurementUnitType.Microinch;
+			MeasurementUnitType unit = MeasurementUnitType.Inch;
 			using (RenderToScreenEngine engine = new RenderToScreenEngine(graphics, unit)) {
 				GdiGraphics g = engine.Graphics as GdiGraphics;
 				g.ZoomLevel = (float)this.Viewer.AdjustedZoomLevel;
@@ -825,7 +825,7 @@ namespace IxdaLio.DesktopHost.Tools {
 								// started.
 								bool keepWithinBounds = page.PageView.ViewRectangle.Contains(this.rectSelectionBounds);
 								((IDiagramHost)this.Owner).CurrentInteractiveOperation = (duplicatingElements ?
-									InteractiveOperation.CopyingElements : InteractiveOperation.MovingElements);
+									InteractiveOperation.MoveAndCopy : InteractiveOperation.Move);
 								try {
 									ElementFunctionality.MoveElements(nonBusyElements, page.PageToWorld(
 										this.CompoundOffset), this.ElementsToMoveEnforced.Count > 0);
@@ -1169,7 +1169,7 @@ namespace IxdaLio.DesktopHost.Tools {
 				// inside the invalidated area.
 				MeasurementUnit sizePage = Element.FrameOutlineProperties.Weight.Weight;
 				bounds.Inflate(new Size2D(sizePage, sizePage));
-				bounds.Offset(this.CompoundOffset);
+				bounds.Offset((Point2D)this.CompoundOffset);
 				RectangleF bounds2 = this.Viewer.PageToControl(bounds).ToRectangleF(this.Viewer.DpiX, this.Viewer.DpiY);
 				// Floor and ceiling make the integer rectangle cover the whole fractional one.
 				Rectangle result = Rectangle.FromLTRB((int)Math.Floor(bounds2.Left), (int)Math.Floor(bounds2.Top),

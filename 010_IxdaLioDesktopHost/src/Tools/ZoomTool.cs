@@ -126,10 +126,10 @@ namespace IxdaLio.DesktopHost.Tools
                 IxdaLio.DrariRix.Actions.PageFunctionality.ZoomToElements(
                     new IxdaLio.DrariRix.SimpleElementCollection(element),
                     new IxdaLio.DrariRix.Geometry2D.Margins2DExtended(
-                    new UnitPercentage(15),
-                    new UnitPercentage(15),
-                    new UnitPercentage(15),
-                    new UnitPercentage(15)));
+                    new MeasurementUnitExtended(new UnitPercentage(15)),
+                    new MeasurementUnitExtended(new UnitPercentage(15)),
+                    new MeasurementUnitExtended(new UnitPercentage(15)),
+                    new MeasurementUnitExtended(new UnitPercentage(15))));
             }
             else
             {
@@ -141,11 +141,11 @@ namespace IxdaLio.DesktopHost.Tools
                 bool success = false;
                 try
                 {
-                    // Setting the current render size again with ExtentsOverSize makes the view
+                    // Setting the current render size again with WholePage makes the view
                     // fit the page extents.
                     this.Viewer.Page.PageView.SetRenderSize(
                         this.Viewer.Page.PageView.RenderSize, 
-                        PageZoomOption.ExtentsOverSize);
+                        PageZoomOption.WholePage);
                     success = true;
                 }
                 finally
