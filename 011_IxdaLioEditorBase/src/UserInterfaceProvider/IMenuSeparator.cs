@@ -6,7 +6,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 	///		Menu Separator interface.
 	/// </summary>
     [Description("Menu Separator interface.")]
-	public interface IMenuSeparator
+	public interface IMenuSeparator : IMenuItemBase
 	{
 	}
 }
