@@ -160,9 +160,9 @@ namespace IxdaLio.DesktopHost
 							SizeF imgSize = adjustedZoomLevel.OriginalToZoomed(rect.Size).ToSizeF(engine.Graphics.DpiX, engine.Graphics.DpiY);
 							// One extra pixel on each side covers the rounding up of the zoomed
 							// size, so the last ruler tick is not clipped.
-							this.imageHorzRuler = new Bitmap((int)System.Math.Ceiling((double)imgSize.Width) + 1, (int)System.Math.Ceiling((double)imgSize.Height) + 1, PixelFormat.Format32bppPArgb);
+							Bitmap rulerImage = new Bitmap((int)System.Math.Ceiling((double)imgSize.Width) + 1, (int)System.Math.Ceiling((double)imgSize.Height) + 1, PixelFormat.Format32bppPArgb);
 
-							using (Graphics gr = Graphics.FromImage(this.imageHorzRuler))
+							using (Graphics gr = Graphics.FromImage(rulerImage))
 							{
 								using (RenderToScreenEngine engine2 = new RenderToScreenEngine(gr, unitType))
 								{
@@ -175,6 +175,9 @@ namespace IxdaLio.DesktopHost
 									this.Page.DrawHorizontalRuler(engine2, rect, false);
 								}
 							}
+							// The image is cached only once drawn: drawing the ruler can raise the page's
+							// ruler change, which disposes the cached image.
+							this.imageHorzRuler = rulerImage;
 						}
 
 						// Use image
@@ -321,9 +324,9 @@ namespace IxdaLio.DesktopHost
 						{
 							SizeF imgSize = adjustedZoomLevel.OriginalToZoomed(rect.Size).ToSizeF(engine.Graphics.DpiX, engine.Graphics.DpiY);
 							// One extra pixel per axis covers rounding of the zoomed size.
-							this.imageVertRuler = new Bitmap((int)System.Math.Ceiling((double)imgSize.Width) + 1, (int)System.Math.Ceiling((double)imgSize.Height) + 1, PixelFormat.Format32bppPArgb);
+							Bitmap rulerImage = new Bitmap((int)System.Math.Ceiling((double)imgSize.Width) + 1, (int)System.Math.Ceiling((double)imgSize.Height) + 1, PixelFormat.Format32bppPArgb);
 
-							using (Graphics gr = Graphics.FromImage(this.imageVertRuler))
+							using (Graphics gr = Graphics.FromImage(rulerImage))
 							{
 								using (RenderToScreenEngine engine2 = new RenderToScreenEngine(gr, unitType))
 								{
@@ -334,6 +337,9 @@ namespace IxdaLio.DesktopHost
 									this.Page.DrawVerticalRuler(engine2, rect, false);
 								}
 							}
+							// The image is cached only once drawn: drawing the ruler can raise the page's
+							// ruler change, which disposes the cached image.
+							this.imageVertRuler = rulerImage;
 						}
 
 						// Use image
