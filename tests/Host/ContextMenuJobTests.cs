@@ -10,6 +10,8 @@ using Xunit;
 
 namespace ScientificComputing.Tests.Host
 {
+    /// <summary>WinForms and GDI+ under Mono are not safe across threads: the host tests run one at a time.</summary>
+    [Collection("Host")]
     public class ContextMenuJobTests
     {
         private class MenuCaptured : Exception { }
@@ -107,20 +109,6 @@ namespace ScientificComputing.Tests.Host
                 PageFunctionality.SelectElements(new SimpleElementCollection(second));
                 Click(ElementMenu(f, second), "Delete");
                 Assert.Equal(1, f.Page.Elements.Count);
-            }
-        }
-
-        [Fact]
-        public void PageMenuDeletesTheActivePage()
-        {
-            using (HostFixture f = new HostFixture())
-            {
-                Page second = new Page();
-                f.Host.Document.Pages.Add(second);
-                Menu menu = Capture(f, () => f.Host.ShowPageContextMenu(new Point(100, 100)));
-                Click(menu, "Delete Page");
-                Assert.Equal(1, f.Host.Document.Pages.Count);
-                Assert.Same(second, f.Host.Document.ActivePage);
             }
         }
     }

@@ -17,7 +17,10 @@ namespace ScientificComputing.Tests.Host
 
         public HostFixture()
         {
-            Form.ClientSize = new Size(800, 600);
+            // xvfb-run's default screen is 640 x 480; the cursor must stay on it.
+            Form.StartPosition = FormStartPosition.Manual;
+            Form.Location = Point.Empty;
+            Form.ClientSize = new Size(600, 440);
             Host.Dock = DockStyle.Fill;
             Form.Controls.Add(Host);
             Document document = new Document();
@@ -48,11 +51,29 @@ namespace ScientificComputing.Tests.Host
             // The viewer ignores a move that is not where the cursor is, so the cursor goes there first.
             Cursor.Position = Host.PageViewer.PointToScreen(new Point(x, y));
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            if (what == "OnMouseDown")
+                SetMouseState(MouseButtons.Left);
             Invoke(Host.PageViewer, what, e);
+            if (what == "OnMouseUp")
+                SetMouseState(MouseButtons.None);
+        }
+
+        /// <summary>
+        /// Tools read Control.MouseButtons (held or released); under Mono/X11 that is the X
+        /// driver's mouse state, set here to match the sent events.
+        /// </summary>
+        private static void SetMouseState(MouseButtons buttons)
+        {
+            Type driver = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            FieldInfo state = driver == null ? null : driver.GetField("MouseState", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            if (state != null)
+                state.SetValue(null, buttons);
         }
 
         public void Drag(params Point[] points)
         {
+            // The hover comes first, so the viewer knows what is under the mouse.
+            Mouse("OnMouseMove", points[0].X, points[0].Y);
             Mouse("OnMouseDown", points[0].X, points[0].Y);
             for (int i = 1; i < points.Length; i++)
                 Mouse("OnMouseMove", points[i].X, points[i].Y);
@@ -68,13 +89,28 @@ namespace ScientificComputing.Tests.Host
             return info.Invoke(target, args);
         }
 
+        /// <summary>Runs the message loop for the given time, so tools' click timers fire.</summary>
+        public void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
         public void Dispose()
         {
+            // A click timer still pending would fire on a closed viewer.
+            Pump(SystemInformation.DoubleClickTime + 200);
             Form.Close();
             Form.Dispose();
         }
     }
 
+    /// <summary>WinForms and GDI+ under Mono are not safe across threads: the host tests run one at a time.</summary>
+    [Collection("Host")]
     public class DesktopHostJobTests
     {
         [Fact]
@@ -109,7 +145,7 @@ namespace ScientificComputing.Tests.Host
             using (HostFixture f = new HostFixture())
             {
                 f.Host.CurrentTool = tool;
-                f.Drag(new Point(300, 200), new Point(340, 230), new Point(380, 260), new Point(420, 300));
+                f.Drag(new Point(200, 150), new Point(240, 180), new Point(280, 210), new Point(320, 250));
                 Assert.Equal(1, f.Page.Elements.Count);
                 Assert.IsType(elementType, f.Page.Elements[0]);
             }
