@@ -41,8 +41,11 @@ namespace IxdaLio.DrariRix.Geometry2D
 					return Rectangle2D.Empty;
 
 				// Curves are flattened so the box encloses the curve as drawn, not its control points.
+				// The box is given in the unit type of the primitive.
 				path.Flatten();
-				return new Rectangle2D(path.GetBounds(), WorkUnitType);
+				Rectangle2D bounds = new Rectangle2D(path.GetBounds(), WorkUnitType);
+				bounds.SetUnitType(primitive.GetUnitType());
+				return bounds;
 			}
 		}
 
