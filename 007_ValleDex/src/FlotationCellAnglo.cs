@@ -285,7 +285,7 @@ namespace ValleDex
 			boundary.AddToTail(Edge2);
 			boundary.AddToTail(Edge3);
 			boundary.AddToTail(Edge4);
-			boundary.CloseFigure(engine);
+			boundary.CloseFigure();
 
 			Polyspline Mix1_Grid = new Polyspline();
 			Mix1_Grid.AddToTail(EdgeMP1);
@@ -315,7 +315,7 @@ namespace ValleDex
 			Motor.AddToTail(EdgeMP17);
 			Motor.AddToTail(EdgeMP18);
 			Motor.AddToTail(EdgeMP19);
-			Motor.CloseFigure(engine);
+			Motor.CloseFigure();
 
 			// Fill goes before outline so the fill does not paint over the boundary stroke.
 			Rendering.FillGeometryPrimitive(engine, boundary);
@@ -332,7 +332,7 @@ namespace ValleDex
 				this.Style.CopyValue(style);
 				// A thin 0.4 pixel outline and black fill keep the level gauge triangles solid and
 				// small.
-				style.OutlineProperties.Weight=new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Pixel));
+				style.OutlineProperties.Weight=new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Display));
 				style.FillProperties.Color=Color.Black;
 				engine.Graphics.SetStyle(style);
 				int i = 0;
@@ -371,7 +371,7 @@ namespace ValleDex
 					Level_Gauge2.AddToTail(EdgeLG2);
 					Level_Gauge2.AddToTail(EdgeLG3);
 					Level_Gauge2.AddToTail(EdgeLG4);
-					Level_Gauge2.CloseFigure(engine);
+					Level_Gauge2.CloseFigure();
 					Rendering.DrawGeometryPrimitive(engine, Level_Gauge2);
 					Rendering.FillGeometryPrimitive(engine, Level_Gauge2);
 				}
@@ -402,7 +402,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 
 			// A unit still sized in tiles when added gets a default size of 2 cm by 1 cm.
-			if (Size.GetUnitType() == MeasurementUnitType.Tile)  {
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)  {
 				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 
 			}
@@ -416,7 +416,7 @@ namespace ValleDex
 		{
 			base.OnSizePositionChanged(e);
 			// Tile sizing is switched to centimetres after every size or position change.
-			if(Size.GetUnitType() == MeasurementUnitType.Tile) {
+			if(Size.GetUnitType() == MeasurementUnitType.Meter) {
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}

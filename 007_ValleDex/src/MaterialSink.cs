@@ -29,7 +29,7 @@ namespace ValleDex
 			: base()
 		{
 
-			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length));
+			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
 			Behavior.Protection = Protection.OverridePolicy;
 		}
 
@@ -191,7 +191,7 @@ namespace ValleDex
 			pl.AddToTail(l5);
 			pl.AddToTail(l6);
 			pl.AddToTail(l7);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 			// The temporary style is used only for the arrow. The element's own Style is put back
 			// before disposal so that base.DrawShape draws with it.

@@ -189,7 +189,7 @@ namespace ValleDex
                 chuteproperties.FillProperties.GradientType = GradientType.Horizontal;
 
                 chuteproperties.OutlineProperties.Color = System.Drawing.Color.Transparent;
-                chuteproperties.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeters));
+                chuteproperties.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 chuteproperties.FillProperties.Color = System.Drawing.Color.White;
                 chuteproperties.FillProperties.EndColor = System.Drawing.Color.LightGray;
                 engine.Graphics.SetStyle(chuteproperties);
@@ -204,7 +204,7 @@ namespace ValleDex
                 chuteproperties1.FillProperties.Type = FillType.Solid;
 
                 chuteproperties1.OutlineProperties.Color = System.Drawing.Color.Transparent;
-                chuteproperties1.OutlineProperties.Weight = new IxdaLio.DrariRix.LineWeight(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.01, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeters));
+                chuteproperties1.OutlineProperties.Weight = new IxdaLio.DrariRix.LineWeight(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.01, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter));
                 chuteproperties1.FillProperties.Color = System.Drawing.Color.LightGray;
                 chuteproperties1.FillProperties.EndColor = System.Drawing.Color.LightGray;
                 engine.Graphics.SetStyle(chuteproperties1);
@@ -298,7 +298,7 @@ namespace ValleDex
 
             // The figure has to be closed before it is filled, so the fill covers the whole shell
             // outline.
-            outerPSpline.CloseFigure(engine);
+            outerPSpline.CloseFigure();
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, outerPSpline);
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, outerPSpline);
         }
@@ -393,7 +393,7 @@ namespace ValleDex
             rtnLine = new Line(p1, p2);
             plsp1.AddToTail(rtnLine);
 
-            plsp1.CloseFigure(engine);
+            plsp1.CloseFigure();
 
 
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, plsp1);
@@ -494,7 +494,7 @@ namespace ValleDex
             plspl.AddToTail(rtnLine4);
             plspl.AddToTail(rtnLine5);
             plspl.AddToTail(rtnLine6);
-            plspl.CloseFigure(engine);
+            plspl.CloseFigure();
 
 
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, plspl);

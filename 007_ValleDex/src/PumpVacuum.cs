@@ -23,8 +23,8 @@ namespace ValleDex
 		{
 			// Default size of 0.5 m square; the circle diameter equals the width, so the circle
 			// fills a square element.
-			Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters),
-				new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters));
+			Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(0.5, MeasurementUnitType.Meter));
 		}
 
 		#region Construction / Serialization
@@ -96,8 +96,8 @@ namespace ValleDex
 			GeoP.AddToTail(Side1);
 			GeoP.AddToTail(Side2);
 			GeoP.AddToTail(Side3);
-			GeoP.CloseFigure(engine);
-			engine.DrawGeometryPrimitive(GeoP);
+			GeoP.CloseFigure();
+			Rendering.DrawGeometryPrimitive(engine, GeoP);
 			// The bounding square uses the width for both sides, so in a tall element the circle
 			// stays round and the triangle extends below it.
 			Arc Arc1 = new Arc(new Rectangle2D(ZeroCoord.X, ZeroCoord.Y, SymbolWidth, SymbolWidth), 0.0f, 360.0f);
@@ -106,18 +106,18 @@ namespace ValleDex
 			Arc Arc2 = new Arc(new Rectangle2D(ZeroCoord.X + SymbolWidth / 4.0, ZeroCoord.Y, SymbolWidth / 2.0, SymbolWidth / 2.0), 0.0f, 360.0f);
 			Polyspline GeoP2 = new Polyspline();
 			GeoP2.AddToTail(Arc1);
-			engine.FillGeometryPrimitive(GeoP2);
-			engine.DrawGeometryPrimitive(GeoP2);
-			engine.DrawGeometryPrimitive(Arc2);
+			Rendering.FillGeometryPrimitive(engine, GeoP2);
+			Rendering.DrawGeometryPrimitive(engine, GeoP2);
+			Rendering.DrawGeometryPrimitive(engine, Arc2);
 		}
 
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram(document);
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters),
-					new MeasurementUnit(0.5, MeasurementUnitType.DistanceMeters));
+				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+					new MeasurementUnit(0.5, MeasurementUnitType.Meter));
 			}
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
@@ -127,9 +127,9 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size.SetUnitType(MeasurementUnitType.DistanceMeters);
+				Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 		#endregion

@@ -32,7 +32,7 @@ namespace ValleDex
         {
             // Default size is 1 in wide by 3.5 in tall, so the symbol draws as a tall column with
             // rounded ends.
-            this.Size = new Size2D( new MeasurementUnit( 1, MeasurementUnitType.IN ), new MeasurementUnit( 3.5, MeasurementUnitType.IN ) );
+            this.Size = new Size2D( new MeasurementUnit( 1, MeasurementUnitType.Inch ), new MeasurementUnit( 3.5, MeasurementUnitType.Inch ) );
         }
 
         [Description( "Constructor." )]
@@ -107,7 +107,7 @@ namespace ValleDex
             // can join them into one outline.
             fillPolyspline.AddToTail( new Arc( circleTop, 180, 180 ) );
             fillPolyspline.AddToTail( new Arc( circleBottom, 0, 180 ) );
-            fillPolyspline.CloseFigure( engine );
+            fillPolyspline.CloseFigure();
 
             // Fill first, then stroke, so the outline is not painted over by the fill.
             Rendering.FillGeometryPrimitive( engine, fillPolyspline );
