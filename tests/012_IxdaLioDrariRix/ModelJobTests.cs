@@ -1,0 +1,146 @@
+using System;
+using System.Collections;
+using System.IO;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Clipboard;
+using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
+using Xunit;
+
+namespace ScientificComputing.Tests.DrariRixModel
+{
+    public class ModelJobTests
+    {
+        static Document NewDocument(out Page page, out Layer layer, out ElementRectangle box, out ElementEllipse ellipse)
+        {
+            Document document = new Document();
+            page = new Page();
+            page.Name = "First";
+            document.Pages.Add(page);
+            document.ActivePage = page;
+            layer = new Layer();
+            layer.Name = "Equipment";
+            page.Layers.Add(layer);
+            box = new ElementRectangle(new Rectangle2D(10, 20, 30, 40, MeasurementUnitType.Millimeter));
+            box.Name = "Box";
+            ellipse = new ElementEllipse(new Rectangle2D(50, 60, 20, 10, MeasurementUnitType.Millimeter));
+            ellipse.Name = "Tank";
+            ElementFunctionality.AddElementToContainer(page, box);
+            ElementFunctionality.AddElementToContainer(page, ellipse);
+            layer.Elements.Add(box);
+            return document;
+        }
+
+        static Element Find(Page page, string name)
+        {
+            foreach (Element element in page.Elements)
+                if (element.Name == name) return element;
+            return null;
+        }
+
+        // Job: a document with a page, a layer and elements of several kinds saves and loads back equal.
+        [Fact]
+        public void DocumentSavesAndLoadsBackEqual()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            Document document = NewDocument(out page, out layer, out box, out ellipse);
+            document.DocumentInfo.Author = "Tester";
+            box.ExtendedProperties["Tag"] = "P-101";
+
+            MemoryStream stream = new MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            Document loaded = Document.LoadDocument(stream);
+
+            Assert.Equal("Tester", loaded.DocumentInfo.Author);
+            Page loadedPage = loaded.Pages[0];
+            Assert.Equal("First", loadedPage.Name);
+            Assert.Equal(2, loadedPage.Elements.Count);
+            Element loadedBox = Find(loadedPage, "Box");
+            Element loadedEllipse = Find(loadedPage, "Tank");
+            Assert.IsType<ElementRectangle>(loadedBox);
+            Assert.IsType<ElementEllipse>(loadedEllipse);
+            Assert.Equal(box.Bounds, loadedBox.Bounds);
+            Assert.Equal(ellipse.Bounds, loadedEllipse.Bounds);
+            Assert.Equal("P-101", loadedBox.ExtendedProperties["Tag"]);
+            Layer loadedLayer = null;
+            foreach (Layer l in loadedPage.Layers)
+                if (l.Name == "Equipment") loadedLayer = l;
+            Assert.NotNull(loadedLayer);
+            Assert.True(loadedLayer.Elements.Contains(loadedBox));
+            Assert.False(loadedLayer.Elements.Contains(loadedEllipse));
+        }
+
+        // Job: copy and paste, and cut, of elements through the clipboard functionality.
+        [Fact]
+        public void ElementsCopyPasteAndCutThroughClipboard()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            NewDocument(out page, out layer, out box, out ellipse);
+
+            SimpleElementCollection selection = new SimpleElementCollection();
+            selection.Add(box);
+            PageFunctionality.CopyElements(selection);
+            ElementClipping clipping = ElementClippingDataObject.GetClipboardElementClipping();
+            Assert.NotNull(clipping);
+            ArrayList pasted = ClipboardFunctionality.PasteElementClipping(page, clipping);
+
+            Assert.Single(pasted);
+            Assert.Equal(3, page.Elements.Count);
+            Element copy = (Element)pasted[0];
+            Assert.IsType<ElementRectangle>(copy);
+            Assert.NotSame(box, copy);
+            Assert.Equal(box.Bounds.Size, copy.Bounds.Size);
+            // Pasted elements go on top of the z-order.
+            Assert.Same(copy, page.Elements[page.Elements.Count - 1]);
+
+            selection = new SimpleElementCollection();
+            selection.Add(ellipse);
+            PageFunctionality.CutElements(selection);
+            Assert.Equal(2, page.Elements.Count);
+            Assert.Null(Find(page, "Tank"));
+            ClipboardFunctionality.PasteElementClipping(page, ElementClippingDataObject.GetClipboardElementClipping());
+            Assert.Equal(3, page.Elements.Count);
+        }
+
+        // Job: copy and paste of a page through the clipboard functionality.
+        [Fact]
+        public void PageCopiesAndPastesThroughClipboard()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            Document document = NewDocument(out page, out layer, out box, out ellipse);
+
+            SimplePageCollection pages = new SimplePageCollection();
+            pages.Add(page);
+            DocumentFunctionality.CopyPages(pages);
+            PageClipping clipping = PageClippingDataObject.GetClipboardPageClipping();
+            Assert.NotNull(clipping);
+            ClipboardFunctionality.PastePageClipping(document, clipping);
+
+            Assert.Equal(2, document.Pages.Count);
+            Page copy = document.Pages[1];
+            Assert.NotSame(page, copy);
+            Assert.NotEqual(page.Name, copy.Name);
+            Assert.Equal(2, copy.Elements.Count);
+        }
+
+        // The property bag keeps registered and added properties apart and saves hash codes that
+        // do not change between runs.
+        [Fact]
+        public void PropertyBagHashCodesAreStableAndFixedBagsRefuseUnknownNames()
+        {
+            Assert.Equal(PropertyBag.GeneratePropertyHashCode("A.B", "C"), PropertyBag.GeneratePropertyHashCode("A.B", "C"));
+            Assert.NotEqual(PropertyBag.GeneratePropertyHashCode("A.B", "C"), PropertyBag.GeneratePropertyHashCode("A.B", "D"));
+            DocumentInfo info = new DocumentInfo();
+            Assert.Throws<ArgumentException>(() => info["NoSuchProperty"] = "x");
+            PropertyBag bag = new PropertyBag();
+            bag["Free"] = 3;
+            Assert.True(bag.HasPropertyValue("Free"));
+            Assert.True(bag.IsRemovableProperty("Free"));
+            Assert.Equal(3.0, bag["Free", typeof(double)]);
+            bag.Remove("Free");
+            Assert.False(bag.HasPropertyValue("Free"));
+        }
+    }
+}
