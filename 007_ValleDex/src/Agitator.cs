@@ -239,7 +239,7 @@ namespace ValleDex
 					spline.AddToTail(line2);
 					// The figure is closed before drawing, so the last line joins back to the
 					// start of arc1.
-					spline.CloseFigure(engine);
+					spline.CloseFigure();
 					IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
 					DrawMotor(engine);
 					break;
@@ -417,7 +417,7 @@ namespace ValleDex
 			spline.AddToTail(line1);
 			spline.AddToTail(arc2);
 			spline.AddToTail(line2);
-			spline.CloseFigure(engine);
+			spline.CloseFigure();
 			IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
 		}
 
@@ -472,7 +472,7 @@ namespace ValleDex
 			IxdaLio.DrariRix.Geometry2D.Line line2 = new IxdaLio.DrariRix.Geometry2D.Line(start, end);
 			spline.AddToTail(line1);
 			spline.AddToTail(line2);
-			spline.CloseFigure(engine);
+			spline.CloseFigure();
 			IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
 		}
 
@@ -551,7 +551,7 @@ namespace ValleDex
 			spline.AddToTail(line4);
 			spline.AddToTail(line5);
 			spline.AddToTail(line6);
-			spline.CloseFigure(engine);
+			spline.CloseFigure();
 			// The shape is filled first and then outlined, as in the squirrel cage case.
 			IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, spline);
 			IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, spline);
@@ -592,7 +592,7 @@ namespace ValleDex
 
 			// A size still in pixels when the element is added is replaced by the default 0.5 m ×
 			// 1.5 m size, the same as the constructor sets.
-			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Pixel)
+			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display)
 				Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
 		}
 
@@ -603,7 +603,7 @@ namespace ValleDex
 
 			// After a resize or move, a size left in pixels is switched back to metres, so that
 			// the metre-based drawing above still applies.
-			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Pixel)
+			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display)
 				Size.SetUnitType(IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter);
 		}
 		#endregion

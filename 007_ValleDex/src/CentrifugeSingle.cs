@@ -189,7 +189,7 @@ namespace ValleDex
         MeasurementUnit newLineWeight;
         // The line weight is relative to the view window's short side, so the outline thickness
         // does not scale with the element size.
-        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.ViewWindowShortSideRelative);
+        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Meter);
         newStyle.OutlineProperties.Weight=new LineWeight(newLineWeight);
         // The style is applied to the engine before drawing and the style object is disposed at
         // the end of this block.
@@ -273,7 +273,7 @@ namespace ValleDex
         polySpline2.AddToTail(botDownLine);
         polySpline2.AddToTail(botLeftLine);
         polySpline2.AddToTail(leftLine);
-        polySpline2.CloseFigure(engine);
+        polySpline2.CloseFigure();
         Rendering.FillGeometryPrimitive(engine, polySpline2);
         Rendering.DrawGeometryPrimitive(engine, polySpline2);
 
@@ -346,7 +346,7 @@ namespace ValleDex
         polySpline3.AddToTail(line28);
         polySpline3.AddToTail(line29);
         polySpline3.AddToTail(line30);
-        polySpline3.CloseFigure(engine);
+        polySpline3.CloseFigure();
 
         Rendering.FillGeometryPrimitive(engine, polySpline3);
         Rendering.DrawGeometryPrimitive(engine, polySpline3);
@@ -376,7 +376,7 @@ namespace ValleDex
       using(Style newStyle=new Style())
       {
         MeasurementUnit newLineWeight;
-        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.ViewWindowShortSideRelative);
+        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Meter);
         newStyle.OutlineProperties.Weight=new LineWeight(newLineWeight);
         engine.Graphics.SetStyle(newStyle);
 

@@ -21,8 +21,8 @@ namespace ValleDex
         {
             // Default symbol is 1.65 x 1.0 inches, wider than it is tall, so both rolls fit side
             // by side.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inches), 
-                      new MeasurementUnit(1.0, MeasurementUnitType.Inches));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inch), 
+                      new MeasurementUnit(1.0, MeasurementUnitType.Inch));
             Behavior.Protection = Protection.Editable;            
         }
 
@@ -140,18 +140,18 @@ namespace ValleDex
             spline.AddToTail(line2);
             spline.AddToTail(line3);
             spline.AddToTail(line4);
-            spline.CloseFigure(engine);
+            spline.CloseFigure();
 
             // The frame is filled before its outline and before the rolls, so the rolls are
             // painted on top of it.
-            FillGeometryPrimitive(engine,spline);
-            DrawGeometryPrimitive(engine,spline);
+            Rendering.FillGeometryPrimitive(engine,spline);
+            Rendering.DrawGeometryPrimitive(engine,spline);
 
-            FillGeometryPrimitive(engine,arc1);
-            DrawGeometryPrimitive(engine,arc1);
+            Rendering.FillGeometryPrimitive(engine,arc1);
+            Rendering.DrawGeometryPrimitive(engine,arc1);
 
-            FillGeometryPrimitive(engine,arc2);
-            DrawGeometryPrimitive(engine,arc2);
+            Rendering.FillGeometryPrimitive(engine,arc2);
+            Rendering.DrawGeometryPrimitive(engine,arc2);
         }//end of drawsymbol
 
         /// Overridden from OnAddToDiagram to perform initializations after adding to the diagram

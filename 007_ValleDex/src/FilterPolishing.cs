@@ -121,14 +121,14 @@ namespace ValleDex
             ps2.AddToTail(ln1);
             ps2.AddToTail(arc1);
             ps2.AddToTail(ln2);
-            ps2.CloseFigure(engine);
+            ps2.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, ps2);
             Rendering.DrawGeometryPrimitive(engine, ps2);
             using (IxdaLio.DrariRix.Style style = new IxdaLio.DrariRix.Style())
             {
                 // The inner lines use a thin 0.4 point outline; the style is disposed when the
                 // block ends.
-                MeasurementUnit oWeight = new MeasurementUnit(0.4, MeasurementUnitType.Points);
+                MeasurementUnit oWeight = new MeasurementUnit(0.4, MeasurementUnitType.Point);
                 style.OutlineProperties.Weight = new LineWeight(oWeight);
                 engine.Graphics.SetStyle(style);
 

@@ -19,7 +19,7 @@ namespace ValleDex
         public FurnaceAnode()
             : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.0f, MeasurementUnitType.US), new MeasurementUnit(1.25f, MeasurementUnitType.US));
+            this.Size = new Size2D(new MeasurementUnit(2.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.25f, MeasurementUnitType.Inch));
         }
 
         [Description("Constructor.")]
@@ -98,14 +98,14 @@ namespace ValleDex
             Point2D start = new Point2D();
             Point2D end = new Point2D();
 
-            engine.FillGeometryPrimitive(rect);
-            engine.DrawGeometryPrimitive(rect);
-            engine.FillGeometryPrimitive(rect1);
-            engine.DrawGeometryPrimitive(rect1);
-            engine.FillGeometryPrimitive(rect2);
-            engine.DrawGeometryPrimitive(rect2);
-            engine.FillGeometryPrimitive(rectRefl);
-            engine.DrawGeometryPrimitive(rectRefl);
+            Rendering.FillGeometryPrimitive(engine, rect);
+            Rendering.DrawGeometryPrimitive(engine, rect);
+            Rendering.FillGeometryPrimitive(engine, rect1);
+            Rendering.DrawGeometryPrimitive(engine, rect1);
+            Rendering.FillGeometryPrimitive(engine, rect2);
+            Rendering.DrawGeometryPrimitive(engine, rect2);
+            Rendering.FillGeometryPrimitive(engine, rectRefl);
+            Rendering.DrawGeometryPrimitive(engine, rectRefl);
             // Fifteen rungs across the left post, spaced 0.75 / 15 = 0.05 of the height apart; the
             // last starts at 0.225 + 14 * 0.05 = 0.925, so no rung lies on the post's bottom edge.
             for (int i = 0; i < 15; i++)
@@ -115,7 +115,7 @@ namespace ValleDex
                 end.X = pnt.X + width * 0.1;
                 end.Y = start.Y;
                 Line line = new Line(start, end);
-                engine.DrawGeometryPrimitive(line);
+                Rendering.DrawGeometryPrimitive(engine, line);
             }
         }
 
@@ -124,9 +124,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Sizes given in pixels are switched to US units so the fractional layout and
             // connection offsets stay in one unit system.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                this.Size.SetUnitType(MeasurementUnitType.US);
+                this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
 
             return;
@@ -138,9 +138,9 @@ namespace ValleDex
 
             // A pixel-sized element is reset to 1 x 1 US units before the connection points are
             // placed, because their offsets are fractions of this size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
-                this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.US), new MeasurementUnit(1.0f, MeasurementUnitType.US));
+                this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.0f, MeasurementUnitType.Inch));
             }
 
             // Positioning comes before coloring so the colors apply to the final set of points,
@@ -218,8 +218,8 @@ namespace ValleDex
                 // Each offset is rebuilt from zero because one Point2D is reused for all points.
                 if (ConnectionPoints.Contains("Inlet"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + 0.25 * height;
                     // 0.425 of the width places Inlet and Outlet together over the main body, to
                     // the left of the right post at 0.75.
@@ -230,8 +230,8 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     // A small negative offset on a Bottom anchor keeps the outlet slightly inside
                     // the base of the body.
                     offset.Y = offset.Y + -0.05 * height;
@@ -243,8 +243,8 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Vent"))
                 {
-                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.US);
-                    offset.X = new MeasurementUnit(0, MeasurementUnitType.US);
+                    offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
+                    offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.X = offset.X + -0.075 * width;
 
                     ConnectionPoints["Vent"].Offset = new Point2DExtended(offset);

@@ -24,7 +24,7 @@ namespace ValleDex
 		{
 			// Default 1 cm square. The drawing splits the height into thirds, so each pump body is
 			// about 0.33 cm.
-			this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale), new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale));
+			this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 		}
 
 		#region Construction, Destruction, Cloning, and Serialization
@@ -133,7 +133,7 @@ namespace ValleDex
 			triangles.AddToTail(parallelline);
 			triangles.AddToTail(lineUpLeft);
 
-			triangles.CloseFigure(engine);
+			triangles.CloseFigure();
 
 			MeasurementUnit arrowLength = new MeasurementUnit();
 			MeasurementUnit arrowHeadWidth = new MeasurementUnit();
@@ -150,7 +150,7 @@ namespace ValleDex
 			{
 				Style.CopyValue(styleClone);
 
-				MeasurementUnit thinnerLineWeight = new MeasurementUnit(0.3, MeasurementUnitType.PointPrinterFixedScale);
+				MeasurementUnit thinnerLineWeight = new MeasurementUnit(0.3, MeasurementUnitType.Point);
 				styleClone.OutlineProperties.Weight = new LineWeight(thinnerLineWeight);
 				styleClone.FillProperties.Color = Color.White;
 				engine.Graphics.SetStyle(styleClone);
@@ -185,7 +185,7 @@ namespace ValleDex
 			arrowPolyspline.AddToTail(arrowLine1);
 			arrowPolyspline.AddToTail(arrowLine2);
 			arrowPolyspline.AddToTail(arrowLine3);
-			arrowPolyspline.CloseFigure(engine);
+			arrowPolyspline.CloseFigure();
 
 			//draws impellers
 			using (Style styleClone = new Style())
@@ -211,7 +211,7 @@ namespace ValleDex
 				polyspline.AddToTail(line);
 				polyspline.AddToTail(line2);
 				polyspline.AddToTail(line3);
-				polyspline.CloseFigure(engine);
+				polyspline.CloseFigure();
 				Rendering.DrawGeometryPrimitive(engine, polyspline);
 
 				Arc arc = new Arc(new Rectangle2D(origin.X + width / 2 - height / 2, origin.Y, height, height), 0, 360);
@@ -235,7 +235,7 @@ namespace ValleDex
 				polysplineLower.AddToTail(line);
 				polysplineLower.AddToTail(line2);
 				polysplineLower.AddToTail(line3);
-				polysplineLower.CloseFigure(engine);
+				polysplineLower.CloseFigure();
 				Rendering.DrawGeometryPrimitive(engine, polysplineLower);
 
 				Arc arcLower = new Arc(new Rectangle2D(triangleLower.X + width / 2 - height / 2, triangleLower.Y, height, height), 0, 360);
@@ -255,7 +255,7 @@ namespace ValleDex
 				engine.Graphics.SetStyle(styleClone);
 
 				// Too small to draw and leads to weird artifacts
-				MeasurementUnit arrowMinHeight = new MeasurementUnit(0.75, MeasurementUnitType.CentimeterFixedScale);
+				MeasurementUnit arrowMinHeight = new MeasurementUnit(0.75, MeasurementUnitType.Centimeter);
 				// The arrow is only drawn when the bounding box is at least 0.75 cm tall. The
 				// arrow size is fixed, so a smaller box would crowd it.
 				if (this.BoundingRectangle.Height >= arrowMinHeight)
@@ -278,9 +278,9 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size.SetUnitType(MeasurementUnitType.CentimeterFixedScale);
+				this.Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 
@@ -292,9 +292,9 @@ namespace ValleDex
 		{
 			base.OnAddToDiagram(document);
 			this.PositionConnectionPoints();
-			if (this.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale), new MeasurementUnit(1, MeasurementUnitType.CentimeterFixedScale));
+				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
 			this.ColorAllConnectionPoints();
 			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Below;

@@ -28,8 +28,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.5, MeasurementUnitType.Inch)
             );
         }
 
@@ -151,8 +151,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Inch)
             );
         }
 
@@ -267,12 +267,12 @@ namespace ValleDex
             elementGeometry.AddToTail(aArc);
             elementGeometry.AddToTail(headBottom);
             elementGeometry.AddToTail(bArc);
-            elementGeometry.CloseFigure(engine);
+            elementGeometry.CloseFigure();
 
-            engine.FillGeometryPrimitive(elementGeometry);
-            engine.DrawGeometryPrimitive(elementGeometry);
-            engine.DrawGeometryPrimitive(j1);
-            engine.DrawGeometryPrimitive(j2);
+            Rendering.FillGeometryPrimitive(engine, elementGeometry);
+            Rendering.DrawGeometryPrimitive(engine, elementGeometry);
+            Rendering.DrawGeometryPrimitive(engine, j1);
+            Rendering.DrawGeometryPrimitive(engine, j2);
         }
 
         /// <summary>
@@ -347,8 +347,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch)
             );
         }
 
@@ -449,16 +449,16 @@ namespace ValleDex
             elementGeometry.AddToTail(rs);
             elementGeometry.AddToTail(bottom);
             elementGeometry.AddToTail(ls);
-            elementGeometry.CloseFigure(engine);
+            elementGeometry.CloseFigure();
 
-            engine.FillGeometryPrimitive(elementGeometry);
+            Rendering.FillGeometryPrimitive(engine, elementGeometry);
             Rendering.DrawGeometryPrimitive(engine, elementGeometry);
 
             // The thin roof line is drawn at half the roof depth with a 0.4 mm pen. The element's
             // own style is restored afterwards so later drawing is not left using the narrow pen.
             using (Style narrowLine = new Style())
             {
-                narrowLine.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Metric_mm));
+                narrowLine.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(narrowLine);
                 pt2.X = pt1.X;
                 pt2.Y = pt1.Y + hs / 2;
@@ -535,8 +535,8 @@ namespace ValleDex
         {
             Size = new IxdaLio.DrariRix.Geometry2D.Size2D
             (
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Imperial_in),
-                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.75, MeasurementUnitType.Imperial_in)
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch),
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.75, MeasurementUnitType.Inch)
             );
         }
 
@@ -629,9 +629,9 @@ namespace ValleDex
             elementGeometry.AddToTail(l3);
             elementGeometry.AddToTail(l4);
             elementGeometry.AddToTail(l5);
-            elementGeometry.CloseFigure(engine);
+            elementGeometry.CloseFigure();
 
-            engine.FillGeometryPrimitive(elementGeometry);
+            Rendering.FillGeometryPrimitive(engine, elementGeometry);
             Rendering.DrawGeometryPrimitive(engine, elementGeometry);
         }
 
@@ -639,10 +639,10 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             // Change a size given in metres to imperial units.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Metric_m)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
 
-                this.Size.SetUnitType(MeasurementUnitType.Imperial_in);
+                this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
         }
 

@@ -18,7 +18,7 @@ namespace ValleDex
         public RotaryKilnCoCurrent()
         {
             Size =
-                new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.SI), new MeasurementUnit(1.5, MeasurementUnitType.SI));
+                new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -185,7 +185,7 @@ namespace ValleDex
                       burnerInletRectDim * 6.0, burnerInletRectDim * 3.0),
                      194.5F - 180.0F, 75.5F);
             burnerConePrimaryPolySpline.AddToTail(primaryLowerArc);
-            burnerConePrimaryPolySpline.CloseFigure(engine);
+            burnerConePrimaryPolySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, burnerConePrimaryPolySpline);
             Rendering.DrawGeometryPrimitive(engine, burnerConePrimaryPolySpline);
 
@@ -210,7 +210,7 @@ namespace ValleDex
                      14.5F, 75.5F);
 
             burnerConeSecondaryPolySpline.AddToTail(secondaryLowerArc);
-            burnerConeSecondaryPolySpline.CloseFigure(engine);
+            burnerConeSecondaryPolySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, burnerConeSecondaryPolySpline);
             Rendering.DrawGeometryPrimitive(engine, burnerConeSecondaryPolySpline);
         }
@@ -220,11 +220,11 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             //if old measurement unit, convert
-            if (Size.GetUnitType() == MeasurementUnitType.Unknown)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Drawings saved with unitless sizes are switched to SI so later size maths works
                 // in known units.
-                Size.SetUnitType(MeasurementUnitType.SI);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -234,9 +234,9 @@ namespace ValleDex
 
             // A unitless size at this point is reset to 1 × 1 SI, which discards the 4.5 × 1.5
             // default from the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Unknown)
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.SI),
-                    new MeasurementUnit(1.0, MeasurementUnitType.SI));
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                    new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // The checks stop the extra points being added twice when an element is added to a
             // diagram again, for example after a load or a copy.
             if (!ConnectionPoints.Contains(input2))

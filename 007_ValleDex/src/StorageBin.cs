@@ -20,8 +20,8 @@ namespace ValleDex
         //Constructors:
         public StorageBin(  ) : base()
         {
-            MeasurementUnit width = new MeasurementUnit(2.0, MeasurementUnitType.Meters);
-            MeasurementUnit height = new MeasurementUnit(2.75, MeasurementUnitType.Meters);
+            MeasurementUnit width = new MeasurementUnit(2.0, MeasurementUnitType.Meter);
+            MeasurementUnit height = new MeasurementUnit(2.75, MeasurementUnitType.Meter);
             Size = new Size2D(width, height);
         }
 
@@ -128,7 +128,7 @@ namespace ValleDex
             oLine = new Line(before, after);
             poHourglassSolid.AddToTail(oLine);
 
-            poHourglassSolid.CloseFigure(engine);
+            poHourglassSolid.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, poHourglassSolid);
             Rendering.DrawGeometryPrimitive(engine, poHourglassSolid);
@@ -173,7 +173,7 @@ namespace ValleDex
             oLine = new Line(before, after);
             poHourglassTop.AddToTail(oLine);
 
-            poHourglassTop.CloseFigure(engine);
+            poHourglassTop.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, poHourglassTop);
             Rendering.DrawGeometryPrimitive(engine, poHourglassTop);
@@ -203,7 +203,7 @@ namespace ValleDex
             using (Style oT_3 = new Style())
             {
                 Style.CopyValue(oT_3);
-                oT_3.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeters));
+                oT_3.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
                 oT_3.OutlineProperties.DashStyle = LineDashStyle.Dot;
 
                 engine.Graphics.SetStyle(oT_3);
@@ -218,9 +218,9 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // A size without units is converted to metres after every size or position change.
-            if(Size.GetUnitType() == MeasurementUnitType.Dimensionless)
+            if(Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size.SetUnitType(MeasurementUnitType.Meters);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 

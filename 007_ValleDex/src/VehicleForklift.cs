@@ -16,8 +16,8 @@ namespace ValleDex
         {
             // The default size is 1.5 m by 1.5 m. OnAddToDiagram resets the size to these values
             // when it arrives in inches.
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Metre),
-                new MeasurementUnit(1.5, MeasurementUnitType.Metre));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             Behavior.Protection = Protection.Nooverride;
             // This second assignment overwrites the first, so Protection ends up as
             // NoSerialization alone. Both assignments go through the same property, so only the
@@ -251,7 +251,7 @@ namespace ValleDex
             outline.AddToTail(line06);
             // Closing the figure joins the last point back to the first, so the six lines form a
             // shape that can be filled.
-            outline.CloseFigure(engine);
+            outline.CloseFigure();
 
             var outline01 = new Polyspline();
 
@@ -280,7 +280,7 @@ namespace ValleDex
             outline04.AddToTail(line21);
             outline04.AddToTail(line22);
             outline04.AddToTail(line23);
-            outline04.CloseFigure(engine);
+            outline04.CloseFigure();
 
             var outline05 = new Polyspline();
 
@@ -335,8 +335,8 @@ namespace ValleDex
                 // An inch-based size is discarded outright here, not converted, so the symbol
                 // always starts at its 1.5 m by 1.5 m default once it is on a diagram. Keep these
                 // values in step with the constructor.
-                Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Metre),
-                    new MeasurementUnit(1.5, MeasurementUnitType.Metre));
+                Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                    new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
         }
 
@@ -354,7 +354,7 @@ namespace ValleDex
                 // Converts only the unit type of the existing size, unlike OnAddToDiagram, which
                 // replaces the size with 1.5 m by 1.5 m. A resize that arrives in inches therefore
                 // stays in metres from then on.
-                Size.SetUnitType(MeasurementUnitType.Metre);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
