@@ -63,15 +63,10 @@ namespace ScientificComputing.Tests.DrxLib
             typeAssembly.LoadFromAssembly(typeof(TestBoxElement).Assembly, null);
             TypeAssemblyManager manager = new TypeAssemblyManager();
             manager.TypeAssemblies.Add(typeAssembly.AssemblyName, typeAssembly);
-            RegistrationManager.ForceRegistryCreation = true;
-            try
-            {
-                RegistrationManager.AddRegistryComponent(folder, manager);
-            }
-            finally
-            {
-                RegistrationManager.ForceRegistryCreation = false;
-            }
+            // An existing (empty) Registry.xml is written to without forcing its creation, a
+            // static switch other tests set too.
+            File.WriteAllText(Path.Combine(folder, "Registry.xml"), "<Registry Version=\"1.0.0.0\" />");
+            RegistrationManager.AddRegistryComponent(folder, manager);
 
             // Another spelling of the folder is not cached, so Registry.xml is read again.
             RegistryComponentDictionary reread = RegistrationManager.GetRegistryComponents(folder + Path.DirectorySeparatorChar);
