@@ -19,7 +19,7 @@ namespace ValleDex
             // Default symbol is twice as tall as wide.
             Size = new Size2D( new MeasurementUnit( 1.25, MeasurementUnitType.Millimeter ), new MeasurementUnit( 2.5, MeasurementUnitType.Millimeter ) );
 
-            Behavior.Protection = Protection.Partial;
+            Behavior.Protection = Protection.None;
         }
 
         [Description( "Constructor." )]

@@ -28,7 +28,7 @@ namespace ValleDex
                 new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             // Move and Rotate are both protected.
-            this.Behavior.Protection = Protection.Move | Protection.Rotate;
+            this.Behavior.Protection = Protection.Location | Protection.FromRotation;
         }
 
         [Description("Constructor.")]

@@ -340,7 +340,7 @@ namespace ValleDex
                 {
                     polyheigh = BoundingRectangle.Height;
                     MeasurementUnit width = BoundingRectangle.Width;
-                    Cycad2DVector offset = new Cycad2DVector();
+                    Point2D offset = new Point2D();
                     // Five percent of the width is used only for the "Wash Water" offset; at 1
                     // inch wide it is 0.05 inch.
                     MeasurementUnit delta = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;

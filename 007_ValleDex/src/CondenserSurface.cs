@@ -23,7 +23,7 @@ namespace ValleDex
 
 		public CondenserSurface()
 		{
-			this.Size = new Size2D(1.5 * MeasurementUnit.Inch, 0.75 * MeasurementUnit.Inch);
+			this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
 		}
 
 		#region Serialization and deserialization and clone
@@ -409,19 +409,19 @@ namespace ValleDex
 
 			//Default positions
 			Point2D offsetIn1 = new Point2D();
-			offsetIn1.X = 0.0 * MeasurementUnit.Inch;
-			offsetIn1.Y = 0.0 * MeasurementUnit.Inch;
+			offsetIn1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+			offsetIn1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 			Point2D offsetOut1 = new Point2D();
-			offsetOut1.X = 0.0 * MeasurementUnit.Inch;
-			offsetOut1.Y = 0.0 * MeasurementUnit.Inch;
+			offsetOut1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+			offsetOut1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 
 
 			// Each port takes its offset from zero for the position type it uses, and the offsets
 			// are not shared between ports, so the order of these blocks does not matter.
 			if (output1 != null)
 			{
-				offsetOut1.Y = 0.0 * MeasurementUnit.Inch;
-				offsetOut1.X = 0.0 * MeasurementUnit.Inch;
+				offsetOut1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+				offsetOut1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetOut1.X = offsetOut1.X - xg - xg / 2;
 				offsetOut1.Y = offsetOut1.Y - yg;
 				output1.PositionType = ElementPointPositionType.ExactlyAtPositionWithFreeOffset;
@@ -431,8 +431,8 @@ namespace ValleDex
 
 			if (input1 != null)
 			{
-				offsetIn1.Y = 0.0 * MeasurementUnit.Inch;
-				offsetIn1.X = 0.0 * MeasurementUnit.Inch;
+				offsetIn1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+				offsetIn1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetIn1.X = offsetIn1.X;
 				offsetIn1.Y = offsetIn1.Y - yg;
 				// The feed port routes around the element instead of sitting at a fixed point, so
@@ -443,8 +443,8 @@ namespace ValleDex
 
 			if (heatTransferPtIn != null)
 			{
-				offsetOut1.Y = 0.0 * MeasurementUnit.Inch;
-				offsetOut1.X = 0.0 * MeasurementUnit.Inch;
+				offsetOut1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+				offsetOut1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetOut1.X = offsetOut1.X + xg / 2;
 				// Every null check lets the element be laid out before some of its ports exist,
 				// and it skips only the ports that are missing.
@@ -456,8 +456,8 @@ namespace ValleDex
 
 			if (heatTransferPtOut != null)
 			{
-				offsetIn1.Y = 0.0 * MeasurementUnit.Inch;
-				offsetIn1.X = 0.0 * MeasurementUnit.Inch;
+				offsetIn1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+				offsetIn1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetIn1.X = offsetIn1.X - xg / 2;
 				offsetIn1.Y = offsetIn1.Y - yg;
 				heatTransferPtOut.PositionType = ElementPointPositionType.ExactlyAtPositionWithFreeOffset;
@@ -467,8 +467,8 @@ namespace ValleDex
 
 			if (condensate != null)
 			{
-				offsetIn1.Y = 0.0 * MeasurementUnit.Inch;
-				offsetIn1.X = 0.0 * MeasurementUnit.Inch;
+				offsetIn1.Y = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
+				offsetIn1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetIn1.X = offsetIn1.X;
 				// The condensate port sits at the bottom, two yg down, which lines it up with the
 				// foot of the lower nozzle.

@@ -93,7 +93,7 @@ namespace ValleDex
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            DottedVersion version = archive.ReadVersion(2, 0, 0, 13);
+            int version = archive.ReadVersion(2, 0, 0, 13);
             if (version < DottedVersion.BuildVersion(2, 0, 0, 11))
             {
                 Int32 count = archive.ReadInt32();

@@ -585,7 +585,7 @@ namespace ValleDex
             s.OutlineProperties = Style.OutlineProperties;
 
             s.OutlineProperties.DashStyle = LineDashStyle.Dots;
-            s.OutlineProperties.Weight = new LineWeight ( LineWeightType.OnePointFive );
+            s.OutlineProperties.Weight = new LineWeight ( LineWeightType.Thick );
             engine.Graphics.SetStyle ( s );
             Rendering.DrawGeometryPrimitive ( engine, poly2 );
             Rendering.DrawGeometryPrimitive ( engine, poly3 );

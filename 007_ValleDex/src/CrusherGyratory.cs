@@ -27,7 +27,7 @@ namespace ValleDex
             Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
             // Users may resize the symbol, and the drawing follows because all points are
             // fractions of the bounding rectangle.
-            Behavior.Protection = Protection.AllowUserResize;
+            Behavior.Protection = Protection.None;
             // The bevel join cuts the corners where outline segments meet at sharp angles.
             Style.OutlineProperties.JoinStyle = LineJoinStyle.Bevel;
         }

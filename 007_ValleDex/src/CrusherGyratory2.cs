@@ -24,7 +24,7 @@ namespace ValleDex
         {
             this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meter), new MeasurementUnit(3.2, MeasurementUnitType.Meter));
             // Editing is restricted for this element from construction on.
-            this.Behavior.Protection = Protection.EditingRestricted;
+            this.Behavior.Protection = Protection.FromEditingText;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace ValleDex
             Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so the connection point positions below never have to account
             // for a turned symbol.
-            Behavior.Protection = Protection.NoRotation;
+            Behavior.Protection = Protection.FromRotation;
         }
         #region Codus Element specific
 
@@ -163,7 +163,7 @@ namespace ValleDex
             // Twenty teeth at 18 degree steps cover the full 360 degrees once.
             for (int i = 0; i < 20; i++)
             {
-                Angle angle = new Angle(i * 18);
+                Angle angle = new Angle(i * 18, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 // Rotation happens about the corner where Tooth builds its square, before the move
@@ -212,7 +212,7 @@ namespace ValleDex
             {
                 // The 9 degree offset, half a tooth step, staggers the right roll's teeth against
                 // the left roll's.
-                Angle angle = new Angle((i * 18) + 9);
+                Angle angle = new Angle((i * 18) + 9, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));

@@ -24,7 +24,7 @@ namespace ValleDex
             this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter), new MeasurementUnit(2.0 * 68.0 / 77.0, MeasurementUnitType.Centimeter));
             // The resize protection flag is set so the symbol keeps the proportions its drawing
             // grid is built on.
-            Behavior.Protection = Protection.Resize;
+            Behavior.Protection = Protection.Size;
         }
 
         [Description("Constructor.")]

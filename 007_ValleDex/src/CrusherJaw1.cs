@@ -26,8 +26,8 @@ namespace ValleDex
             // across and d = 1.50/65 ≈ 0.0231 dm down.
             Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Centimeter),
                                                         new MeasurementUnit(1.50, MeasurementUnitType.Centimeter));
-            this.Behavior.Protection = Protection.Copyable | Protection.Deletable | Protection.Size |
-                    Protection.Rotation | Protection.Location | Protection.Readable;
+            this.Behavior.Protection = Protection.None | Protection.FromDeletion | Protection.Size |
+                    Protection.FromRotation | Protection.Location | Protection.FromEditingText;
         }
 
         [Description("Constructor.")]

@@ -27,7 +27,7 @@ namespace ValleDex
             // from it.
             Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so connection anchors stay fixed to the unrotated box.
-            Behavior.Protection = Protection.NoRotation;
+            Behavior.Protection = Protection.FromRotation;
         }
         #region Codus Element specific
 
@@ -151,7 +151,7 @@ namespace ValleDex
             // Eight teeth at 45 degree steps go once around the roll.
             for (int i = 0; i < 8; i++)
             {
-                Angle angle = new Angle(i * 45);
+                Angle angle = new Angle(i * 45, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 // Rotating about the corner before moving to the roll centre keeps each tooth
@@ -196,7 +196,7 @@ namespace ValleDex
             {
                 // The 22.5 degree offset, half a tooth step, staggers the right roll's teeth
                 // against the left roll's.
-                Angle angle = new Angle((i * 45) + 22.5);
+                Angle angle = new Angle((i * 45) + 22.5, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));

@@ -33,7 +33,7 @@ namespace ValleDex
 				new MeasurementUnit(0.75, MeasurementUnitType.Meter),
 				new MeasurementUnit(0.8, MeasurementUnitType.Meter));
 
-			this.Behavior.Protection = Protection.Hazop;
+			this.Behavior.Protection = Protection.None;
 		}
 
     #region Serialization

@@ -92,7 +92,7 @@ namespace ValleDex
             point20.Y = this.BoundingRectangle.Top + this.BoundingRectangle.Height * 1 / 4;
 
             // A zero-degree rotation leaves the labels upright.
-            Angle rotateAngle = new Angle(0, AngleUnitType.Degrees);
+            Angle rotateAngle = new Angle(0, AngleUnitType.Degree);
             TransformOperationQueue transformQueue = new TransformOperationQueue();
             Point2D centerPoint = new Point2D();
 

@@ -23,7 +23,7 @@ namespace ValleDex
             Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
                         new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             // Saveable protection lets the element be stored with the diagram.
-            Behavior.Protection = Protection.Saveable;
+            Behavior.Protection = Protection.None;
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace ValleDex
             : base()
         {
             Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
-            Behavior.Protection = Protection.Password;
+            Behavior.Protection = Protection.FromEditingText;
         }
 
         [Description("Constructor.")]

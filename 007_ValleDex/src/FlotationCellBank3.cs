@@ -24,7 +24,7 @@ namespace ValleDex
 			Size = new Size2D(new MeasurementUnit(number +0.5, MeasurementUnitType.Meter),
 				new MeasurementUnit(2, MeasurementUnitType.Meter));
 
-			this.Behavior.Protection = Protection.AllowMoveDisconnected;
+			this.Behavior.Protection = Protection.None;
 		}
 
 		[Description("Constructor.")]

@@ -25,7 +25,7 @@ namespace ValleDex
             // The default width is number + 0.5 = 4.5 and the height is 2. That gives the 9-part
             // split used in DrawSymbol.
             Size = new Size2D(new MeasurementUnit( number + 0.5,MeasurementUnitType.Meter),new MeasurementUnit(2, MeasurementUnitType.Meter));
-            Behavior.Protection = Protection.Size | NonConnectedPointProtection;
+            Behavior.Protection = Protection.Size;
         }
         /// <summary>
         /// Constructor.

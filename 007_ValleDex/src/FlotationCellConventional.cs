@@ -122,7 +122,7 @@ namespace ValleDex
                 // never change the element's own Style.
                 Style.CopyValue(style);
 
-                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Outline1) ;
+                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Normal) ;
                 style.OutlineProperties.JoinStyle = LineJoinStyle.Miter;
                 engine.Graphics.SetStyle(style);
 

@@ -25,7 +25,7 @@ namespace ValleDex
             Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             // Rotation, reflection and resizing are blocked, so the symbol is always drawn left to
             // right at its set size.
-            Behavior.Protection = Protection.CannotRotate | Protection.CannotReflectX | Protection.CannotResize;
+            Behavior.Protection = Protection.FromRotation | Protection.FromFlippingX | Protection.Size;
         }
 
         // Serialization/Deserialization

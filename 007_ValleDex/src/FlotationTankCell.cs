@@ -293,7 +293,7 @@ namespace ValleDex
     /// </summary>
     protected override void PositionConnectionPoints()
     {
-      ElementPointCollection pts = this.ConnectionPoints;
+      ConnectionPointCollection pts = this.ConnectionPoints;
       if (pts.Contains("Feed"))
       {
         if (DrawAsBlock)

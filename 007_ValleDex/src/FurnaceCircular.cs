@@ -286,9 +286,9 @@ namespace ValleDex
 
                 // The flash outlet becomes the slag tap: it is placed, renamed from Outlet2 to
                 // Slag, and given the Slag product.
-                if (ConnectionPoints.Contains(ConnectionPointsNamesConstants.flashOut))
+                if (ConnectionPoints.Contains("Outlet2"))
                 {
-                    ConnectionPoint con = ConnectionPoints[ConnectionPointsNamesConstants.flashOut];
+                    ConnectionPoint con = ConnectionPoints["Outlet2"];
                     offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.35 * height;
@@ -296,7 +296,7 @@ namespace ValleDex
                     con.Offset = new Point2DExtended(offset);
 
                     // This repeats the outer check and is always true here.
-                    if (ConnectionPoints.Contains(ConnectionPointsNamesConstants.flashOut))
+                    if (ConnectionPoints.Contains("Outlet2"))
                     {
                         this.ReplaceConnectionPointName("Outlet2", "Slag");
                     }

@@ -28,7 +28,7 @@ namespace ValleDex
 
             // Every protection flag is set except Delete, so the element can still be removed but
             // not otherwise edited as the other flags allow.
-            Behavior.Protection = Protection.All & ~Protection.Delete;
+            Behavior.Protection = Protection.All & ~Protection.FromDeletion;
         }
 
         [Description("Constructor.")]

@@ -30,7 +30,7 @@ namespace ValleDex
 		{
 
 			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
-			Behavior.Protection = Protection.OverridePolicy;
+			Behavior.Protection = Protection.None;
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace ValleDex
             // The default size of 3.2 by 1.5 gives roughly the 126:55 grid ratio used when
             // drawing. Reshape protection is turned on for the element.
             this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.2), new MeasurementUnit(1.5));
-            this.Behavior.Protection = IxdaLio.DrariRix.Protection.Reshape;
+            this.Behavior.Protection = IxdaLio.DrariRix.Protection.Size;
         }
         #endregion
         #region Construction|Serialization
@@ -348,7 +348,7 @@ namespace ValleDex
             // This rectangle starts at (10d, 20s) and measures 17d by 9s. It is turned 15 degrees
             // about its own centre, so the rotation does not move it out of position.
             Rectangle2D rect2 = new Rectangle2D(p1.X, p1.Y, 17 * d, s*9);
-            transformOperations.Enqueue(new IxdaLio.DrariRix.Geometry2D.TransformRotate(new IxdaLio.DrariRix.Measurement.Angle(15, IxdaLio.DrariRix.Measurement.AngleUnitType.Degrees), rect2.Center));
+            transformOperations.Enqueue(new IxdaLio.DrariRix.Geometry2D.TransformRotate(new IxdaLio.DrariRix.Measurement.Angle(15, IxdaLio.DrariRix.Measurement.AngleUnitType.Degree), rect2.Center));
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, rect2.Transform(transformOperations));
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, rect2.Transform(transformOperations));
             Polyspline plsp1 = new Polyspline();

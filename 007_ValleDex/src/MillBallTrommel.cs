@@ -37,7 +37,7 @@ namespace ValleDex
             //Default Size
             Size = new Size2D(new MeasurementUnit(3.7, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             // This protection setting allows the equipment code to be edited on this element.
-            Behavior.Protection = Protection.CanEditEquipmentCode;
+            Behavior.Protection = Protection.None;
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace ValleDex
 
             // Only ConnectAble and Editable remain enabled. Moving and resizing the element is
             // blocked.
-            Behavior.Protection = Protection.ConnectAble | Protection.DisablePositionChange | Protection.DisableResizing | Protection.Editable;
+            Behavior.Protection = Protection.None | Protection.Location | Protection.Size | Protection.FromEditingText;
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace ValleDex
 
             Rectangle2D rr = new Rectangle2D(s1.X, s1.Y, 24.0 * d, s * 9.0);
             // The same queue transforms both the fill and the outline, so the two always line up.
-            transformOperationList.Enqueue(new TransformRotate(new Angle(25), rr.Center));
+            transformOperationList.Enqueue(new TransformRotate(new Angle(25, AngleUnitType.Degree), rr.Center));
             Rendering.FillGeometryPrimitive(engine, rr.Transform(transformOperationList));
             Rendering.DrawGeometryPrimitive(engine, rr.Transform(transformOperationList));
 

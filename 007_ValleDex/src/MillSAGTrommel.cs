@@ -19,7 +19,7 @@ namespace ValleDex
         {
             this.Size = new Size2D(new MeasurementUnit(3.5, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
             // The element is set as transferrable and flagged when renamed.
-            this.Behavior.Protection = Protection.transferrable | Protection.renameChanged;
+            this.Behavior.Protection = Protection.None | Protection.None;
         }
 
         #region Construction from XML

@@ -97,6 +97,15 @@ namespace ValleDex
 				return "MixerSettler" ;
 			}
 		}
+				/// <summary>
+		/// Draws the agitator on the shaft, a quarter of the width in from the right edge.
+		/// </summary>
+		private void DrawAgitator ( IRenderEngine engine )
+		{
+			agitator.Location = new Point2D ( BoundingRectangle.Right - ( BoundingRectangle.Right - BoundingRectangle.Left ) / 4, BoundingRectangle.Top ) ;
+			agitator.Render ( engine ) ;
+		}
+
 		protected override void DrawShape ( IRenderEngine engine )
 		{
 			// We assume the correct style has already been setup for the object.

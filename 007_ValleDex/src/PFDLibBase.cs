@@ -690,7 +690,7 @@ namespace ValleDex
 				// disposed or disposing element gets null instead.
 				if (unitDesigners == null && !Disposed && !Disposing)
 				{
-					unitDesigners = new UnitDesignerCollection(this as global::IxdaLio.BrinorioDOM.Element);
+					unitDesigners = new UnitDesignerCollection(this as global::IxdaLio.DrariRix.Element);
 					bUnitDesigners = true;
 				}
 				return unitDesigners;

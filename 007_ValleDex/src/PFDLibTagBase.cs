@@ -548,10 +548,10 @@ namespace ValleDex
                     // A new rectangle replaces the one built earlier in this method, so the style
                     // values set above are overwritten by the CopyValue below.
                     eleRectTag = new ElementRectangle(tagRect);
-                    eleRectTag.Behavior.Protection = Protection.Anchored;
+                    eleRectTag.Behavior.Protection = Protection.Location;
                     // The second assignment replaces the first, so the protection ends up as
                     // Bounded only.
-                    eleRectTag.Behavior.Protection = Protection.Bounded;
+                    eleRectTag.Behavior.Protection = Protection.None;
 
                     tagStyle.CopyValue(eleRectTag.Style);
                     eleRectTag.Text = strim;
@@ -672,8 +672,8 @@ namespace ValleDex
                     Rectangle2D an = new Rectangle2D(descPoint.X.Millimeter, descPoint.Y.Millimeter, descMeasureSize.Width.Millimeter, descMeasureSize.Height.Millimeter, MeasurementUnitType.Millimeter);
                     eleRectDes = new ElementRectangle(an);
                     eleRectDes.Text = descriptionText;
-                    eleRectDes.Behavior.Protection = Protection.Anchored;
-                    eleRectDes.Behavior.Protection = Protection.Bounded;
+                    eleRectDes.Behavior.Protection = Protection.Location;
+                    eleRectDes.Behavior.Protection = Protection.None;
 
                     descStyle.CopyValue(eleRectDes.Style);
 
@@ -698,7 +698,7 @@ namespace ValleDex
             {
                 tagStyle.OutlineProperties.Weight = LineWeight.Thin;
                 tagStyle.TextProperties.HorizontalAlignment = StringAlignment.Center;
-                tagStyle.TextProperties.VerticalAlignment = VerticalAlignment.Center;
+                tagStyle.TextProperties.VerticalAlignment = VerticalAlignment.Middle;
 
                 using (Font tagFont = new Font(this.Style.TextProperties.Font.Name, this.Style.TextProperties.Font.Size, this.Style.TextProperties.Font.Style))
                 {

@@ -111,11 +111,11 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
         Rendering.DrawGeometryPrimitive(engine, rectCount);
         // The triangle's apex is at the centre, 10% of the height down. Its base corners are the
         // two bottom corners, so the triangle spans the full width at the foot of the box.
-        Point2D point1 = new() { X = center.X, Y = pointOrigin.Y + height * 0.1 };
+        Point2D point1 = new Point2D() { X = center.X, Y = pointOrigin.Y + height * 0.1 };
 
-        Point2D point2 = new() { X = pointOrigin.X, Y = pointOrigin.Y + height };
+        Point2D point2 = new Point2D() { X = pointOrigin.X, Y = pointOrigin.Y + height };
 
-        Point2D point3 = new() { X = pointOrigin.X + width, Y = pointOrigin.Y + height };
+        Point2D point3 = new Point2D() { X = pointOrigin.X + width, Y = pointOrigin.Y + height };
 
         var line1 = new Line(point1, point2);
         var line2 = new Line(point2, point3);
@@ -158,7 +158,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // Resizing is blocked because the connection offsets below are fixed against this symbol's
         // proportions.
-        Behavior.Protection = Protection.SizeChangesDenied;
+        Behavior.Protection = Protection.Size;
         PositionConnectionPoints();
 
         ColorAllConnectionPoints();
@@ -207,12 +207,12 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
                 return;
             }
 
-            MeasurementUnit width = new();
+            MeasurementUnit width = new MeasurementUnit();
             width = BoundingRectangle.Right - BoundingRectangle.Left;
-            MeasurementUnit height = new();
+            MeasurementUnit height = new MeasurementUnit();
             height = BoundingRectangle.Bottom - BoundingRectangle.Top;
 
-            Point2D point = new();
+            Point2D point = new Point2D();
             if (ConnectionPoints.Contains("Inlet"))
             {
                 // The X offset always works out to zero, so the inlet sits on the left edge.

@@ -241,12 +241,12 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
                 return;
             }
 
-            MeasurementUnit width = new();
+            MeasurementUnit width = new MeasurementUnit();
             width = BoundingRectangle.Right - BoundingRectangle.Left;
-            MeasurementUnit height = new();
+            MeasurementUnit height = new MeasurementUnit();
             height = BoundingRectangle.Bottom - BoundingRectangle.Top;
 
-            Point2D offset = new();
+            Point2D offset = new Point2D();
             // Both offsets always work out to zero, so the inlet sits exactly on the bottom-left
             // corner and the outlet exactly on the bottom-right corner.
             offset.X = BoundingRectangle.Left - BoundingRectangle.Left;

@@ -248,7 +248,7 @@ namespace ValleDex
                     mStyle1.FillProperties.Color = Color.Black;
                     mStyle1.OutlineProperties = Style.OutlineProperties;
                     mStyle1.OutlineProperties.EndCap = LineCap.Flat;
-                    mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Wide);
+                    mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                     engine.Graphics.SetStyle(mStyle1);
                     Rendering.FillGeometryPrimitive(engine, polyline);
                     Rendering.DrawGeometryPrimitive(engine, polyline);
@@ -283,7 +283,7 @@ namespace ValleDex
                         mStyle1.FillProperties.Color = Color.Black;
                         mStyle1.OutlineProperties = Style.OutlineProperties;
                         mStyle1.OutlineProperties.EndCap = LineCap.Flat;
-                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Wide);
+                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                         engine.Graphics.SetStyle(mStyle1);
                         Rendering.FillGeometryPrimitive(engine, polyl);
                         Rendering.DrawGeometryPrimitive(engine, polyl);
@@ -310,7 +310,7 @@ namespace ValleDex
                         mStyle1.FillProperties.Color = Color.Black;
                         mStyle1.OutlineProperties = Style.OutlineProperties;
                         mStyle1.OutlineProperties.EndCap = LineCap.Flat;
-                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Wide);
+                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                         engine.Graphics.SetStyle(mStyle1);
                         Rendering.FillGeometryPrimitive(engine, polyl2);
                         Rendering.DrawGeometryPrimitive(engine, polyl2);

@@ -250,7 +250,7 @@ namespace ValleDex
 				styleClone.FillProperties.Color = Color.Black;
 				styleClone.OutlineProperties = this.Style.OutlineProperties;
 				styleClone.OutlineProperties.EndCap = LineCap.Flat;
-				styleClone.OutlineProperties.Weight = new LineWeight(LineWeightType.Zero);
+				styleClone.OutlineProperties.Weight = new LineWeight(LineWeightType.Thin);
 
 				engine.Graphics.SetStyle(styleClone);
 

@@ -300,7 +300,7 @@ namespace ValleDex
                 // style.
                 newStyle.OutlineProperties = this.Style.OutlineProperties;
                 newStyle.OutlineProperties.EndCap = LineCap.Flat;
-                newStyle.OutlineProperties.Weight = new LineWeight(LineWeightType.Medium2pt);
+                newStyle.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                 engine.Graphics.SetStyle(newStyle);
                 Rendering.FillGeometryPrimitive(engine, outline1);
                 Rendering.DrawGeometryPrimitive(engine, outline1);

@@ -24,7 +24,7 @@ namespace ValleDex
 		/// </summary>
 		public void Serialize(StructuredSerializationArchive archive)
 		{
-			archive.WriteVersion(2, 0, 0, 1);
+			archive.WriteVersion(2, 0, 0, 2);
 			archive.WriteObject(deck1_oversize);
 			archive.WriteObject(deck1_oversize_moisture);
 			archive.Write(deck1_wash_ratio);
@@ -45,12 +45,17 @@ namespace ValleDex
 			archive.WriteObject(deck1_partition_curve);
 			// Written last so older readers that stop before it stay aligned.
 			archive.Write(deck_panel);
+			archive.WriteObject(partitionCurvesClass);
+			archive.WriteObject(screenAngle);
+			archive.WriteObject(wireThickness);
+			archive.WriteObject(efficiency);
+			archive.WriteObject(undersizeEfficiency);
 		}
 
 		public void Deserialize(StructuredDeserializationArchive archive)
 		{
 			// Returns the version stored in the file, which may be older than 2.0.0.1.
-			int version = archive.ReadVersion(2, 0, 0, 1);
+			int version = archive.ReadVersion(2, 0, 0, 2);
 
 			// A stored object of another type becomes null through the as casts instead of
 			// throwing.
@@ -75,6 +80,14 @@ namespace ValleDex
 
 			if (version > DottedVersion.BuildVersion(2, 0, 0, 0))
 				deck_panel = archive.ReadString();
+			if (version > DottedVersion.BuildVersion(2, 0, 0, 1))
+			{
+				partitionCurvesClass = archive.ReadObject() as PartitionCurves;
+				screenAngle = archive.ReadObject() as DegreeAndUnit;
+				wireThickness = archive.ReadObject() as LengthAndUnit;
+				efficiency = archive.ReadObject() as ValueAndPercentage;
+				undersizeEfficiency = archive.ReadObject() as ValueAndPercentage;
+			}
 		}
 
 		#endregion
@@ -464,6 +477,54 @@ namespace ValleDex
 			get { return deck_panel; }
 		}
 
+		/// <summary>
+		/// The overall and per-component partition curves of the deck in a multi-deck screen.
+		/// </summary>
+		[Category("Deck Parameters")]
+		[Description("Partition curves of the deck.")]
+		[CycadElement()]
+		public virtual PartitionCurves PartitionCurvesClass
+		{
+			set { partitionCurvesClass = value; }
+			get { return partitionCurvesClass; }
+		}
+
+		[Category("Deck Parameters")]
+		[Description("Inclination of the deck.")]
+		[CycadElement()]
+		public virtual DegreeAndUnit ScreenAngle
+		{
+			set { screenAngle = value; }
+			get { return screenAngle; }
+		}
+
+		[Category("Deck Parameters")]
+		[Description("Wire thickness of the deck panel.")]
+		[CycadElement()]
+		public virtual LengthAndUnit WireThickness
+		{
+			set { wireThickness = value; }
+			get { return wireThickness; }
+		}
+
+		[Category("Deck Parameters")]
+		[Description("Calculated screening efficiency of the deck.")]
+		[CycadElement()]
+		public virtual ValueAndPercentage Efficiency
+		{
+			set { efficiency = value; }
+			get { return efficiency; }
+		}
+
+		[Category("Deck Parameters")]
+		[Description("Calculated undersize efficiency of the deck.")]
+		[CycadElement()]
+		public virtual ValueAndPercentage UndersizeEfficiency
+		{
+			set { undersizeEfficiency = value; }
+			get { return undersizeEfficiency; }
+		}
+
 		#endregion
 
 		#region Protected Members
@@ -501,6 +562,11 @@ namespace ValleDex
 		private AreaAndUnit deck1_selected_area = new AreaAndUnit();
 		private PartitionCurve deck1_partition_curve = new PartitionCurve();
 		private string deck_panel = "SQ 1.2 Ap";
+		private PartitionCurves partitionCurvesClass = new PartitionCurves();
+		private DegreeAndUnit screenAngle = new DegreeAndUnit();
+		private LengthAndUnit wireThickness = new LengthAndUnit();
+		private ValueAndPercentage efficiency = new ValueAndPercentage("100.0");
+		private ValueAndPercentage undersizeEfficiency = new ValueAndPercentage("100.0");
 
 		#endregion
 

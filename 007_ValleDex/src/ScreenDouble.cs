@@ -32,7 +32,7 @@ namespace ValleDex
 			// offsets scale from these values.
 			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
 				new MeasurementUnit(0.75, MeasurementUnitType.Meter));
-			Behavior.Protection = Protection.DeleteChange;
+			Behavior.Protection = Protection.FromDeletion;
 		}
 
 		#region Serialization/Deserialization/Clone

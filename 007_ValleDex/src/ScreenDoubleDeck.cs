@@ -50,7 +50,7 @@ namespace ValleDex
 			// Default symbol size is 1.5 by 0.75 metric units, so the width-to-height ratio is
 			// 2:1.
 			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(0.75, MeasurementUnitType.Meter));
-			Behavior.Protection = Protection.Screen;
+			Behavior.Protection = Protection.None;
 
 			// The order of the decks matters. Index 0 is the top deck and index 1 is the lower
 			// deck, and UpdateMoistureFromDeck reads them in that order.
@@ -307,12 +307,12 @@ namespace ValleDex
 				ScreenDeck decktop = ScreenDecks[0];
 				// Only the percentage is copied. The ValueAndPercentage instance held by this
 				// element is kept.
-				this.MoistureInOversize.Percentage = decktop.MoistureInOversize.Percentage;
+				this.MoistureInOversize.Percentage = decktop.DeckMoistureInOversize.Percentage;
 			}
 			if (ScreenDecks.Count > 1)
 			{
 				ScreenDeck decklower = ScreenDecks[1];
-				overLowerSizeMoisture.Percentage = decklower.MoistureInOversize.Percentage;
+				overLowerSizeMoisture.Percentage = decklower.DeckMoistureInOversize.Percentage;
 			}
 		}
 		#endregion

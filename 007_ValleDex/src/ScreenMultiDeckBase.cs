@@ -542,12 +542,12 @@ namespace ValleDex
                 for (int i = 0; i < this.screenDecks.Count; i++)
                 {
                     XmlElement screenDeck = screenDeckList.OwnerDocument.CreateElement("ScreenDeck");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Moisture", this.screenDecks[i].MoistureInOversize.Percentage, "");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Fraction", this.screenDecks[i].OversizePercentage.Percentage, "");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Wash Water Ratio", this.screenDecks[i].WashWaterRatio.ToString(), "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Moisture", this.screenDecks[i].DeckMoistureInOversize.Percentage, "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Fraction", this.screenDecks[i].DeckOversizePercentage.Percentage, "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Wash Water Ratio", this.screenDecks[i].DeckWashWaterRatio.ToString(), "");
                     // Only the aperture carries its unit here; wire thickness and the other values
                     // are written without one.
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Aperture", this.screenDecks[i].Aperture.Length.ToString(), this.screenDecks[i].Aperture.Unit);
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Aperture", this.screenDecks[i].DeckAperture.Length.ToString(), this.screenDecks[i].DeckAperture.Unit);
                     xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Wire Thickness", this.screenDecks[i].WireThickness.Length.ToString(), "");
                     xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Screen Angle", this.screenDecks[i].ScreenAngle.ToString(), "");
 
@@ -576,10 +576,10 @@ namespace ValleDex
                 for (int i = 0; i < this.screenDecks.Count; i++)
                 {
                     XmlElement screenDeck = screenDeckList.OwnerDocument.CreateElement("ScreenDeck");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Moisture", this.screenDecks[i].MoistureInOversize.Percentage, "");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Fraction", this.screenDecks[i].OversizePercentage.Percentage, "");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Wash Water Ratio", this.screenDecks[i].WashWaterRatio.ToString(), "");
-                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Aperture", this.screenDecks[i].Aperture.Length.ToString(), "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Moisture", this.screenDecks[i].DeckMoistureInOversize.Percentage, "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Oversize Fraction", this.screenDecks[i].DeckOversizePercentage.Percentage, "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Wash Water Ratio", this.screenDecks[i].DeckWashWaterRatio.ToString(), "");
+                    xmlProcessingObject.AppendXmlParameterNode(screenDeck, "Aperture", this.screenDecks[i].DeckAperture.Length.ToString(), "");
 
 
 

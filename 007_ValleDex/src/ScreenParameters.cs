@@ -151,7 +151,7 @@ namespace ValleDex
 		{
             // The default size is 1.5 by 0.75 English units, giving a 2:1 symbol.
             this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
-			this.Behavior.Protection = (Protection)(Protection.AllowResize);
+			this.Behavior.Protection = (Protection)(Protection.None);
 
 			// A new grizzly starts with exactly one deck; more decks come from the multi-deck
 			// base.
@@ -471,7 +471,7 @@ namespace ValleDex
         {
             // The default size is 1.5 by 0.75 English units, giving a 2:1 symbol.
             this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
-            this.Behavior.Protection = (Protection)(Protection.AllowResize);            
+            this.Behavior.Protection = (Protection)(Protection.None);            
         }
 
         [Description("Constructor.")]

@@ -24,7 +24,7 @@ namespace ValleDex
             // The default symbol is 2 by 1.2 inches; the drawing helpers divide width into 100 and
             // height into 60 steps against this ratio.
             Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), new MeasurementUnit(1.2, MeasurementUnitType.Inch));
-            Behavior.Protection = Protection.MoveAndSize;
+            Behavior.Protection = Protection.Location | Protection.Size;
             ScreenDeck screenDeck = new ScreenDeck();
             // A single-deck screen starts with exactly one deck; UpdateMoistureFromDeck reads deck
             // index 0.

@@ -31,12 +31,12 @@ namespace ValleDex
     {
       Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeter),
         new MeasurementUnit(1.2, MeasurementUnitType.Centimeter));
-      Behavior.Protection = Protection.VirtualNoPropagation;
+      Behavior.Protection = Protection.None;
 
       // Post-initialization
-      DorvoTec.ScreenDeck deck = new DorvoTec.ScreenDeck();
+      ScreenDeck deck = new ScreenDeck();
       ScreenDecks.Add(deck);
-      deck = new DorvoTec.ScreenDeck();
+      deck = new ScreenDeck();
       ScreenDecks.Add(deck);
     }
 

@@ -27,7 +27,7 @@ namespace ValleDex
         {
             this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(1.2, MeasurementUnitType.Meter));
             // Disables all editing protections for this element.
-            this.Behavior.Protection = Protection.DisableAll;
+            this.Behavior.Protection = Protection.All;
 
             // Set one screen by default
             ScreenDeck screenDeck = new ScreenDeck();

@@ -157,9 +157,9 @@ namespace ValleDex
 				// made inside the current list raise none.
 				if (separationsList != value)
 				{
-					RaisePropertyChangingEvent("SeparationsList", bottomLevelChange: true);
+					RaisePropertyChangingEvent("SeparationsList", true);
 					separationsList = value;
-					RaisePropertyChangedEvent("SeparationsList", bottomLevelChange: true);
+					RaisePropertyChangedEvent("SeparationsList", true);
 				}
 			}
 		}
@@ -179,9 +179,9 @@ namespace ValleDex
 			{
 				if (recoveryFactorsList != value)
 				{
-					RaisePropertyChangingEvent("RecoveryFactors", bottomLevelChange: true);
+					RaisePropertyChangingEvent("RecoveryFactors", true);
 					recoveryFactorsList = value;
-					RaisePropertyChangedEvent("RecoveryFactors", bottomLevelChange: true);
+					RaisePropertyChangedEvent("RecoveryFactors", true);
 				}
 			}
 		}
@@ -201,9 +201,9 @@ namespace ValleDex
 			{
 				if (phaseSeparationsList != value)
 				{
-					RaisePropertyChangingEvent("PhaseSeparations", bottomLevelChange: true);
+					RaisePropertyChangingEvent("PhaseSeparations", true);
 					phaseSeparationsList = value;
-					RaisePropertyChangedEvent("PhaseSeparations", bottomLevelChange: true);
+					RaisePropertyChangedEvent("PhaseSeparations", true);
 				}
 			}
 		}

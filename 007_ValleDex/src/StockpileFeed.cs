@@ -531,7 +531,7 @@ namespace ValleDex
 
 			using (Style tmpStyle = new Style())
 			{
-				tmpStyle.TextProperties.VerticalAlignment = VerticalAlignment.Center;
+				tmpStyle.TextProperties.VerticalAlignment = VerticalAlignment.Middle;
 				tmpStyle.TextProperties.HorizontalAlignment = System.Drawing.StringAlignment.Near;
 				// A copy of the element's font is made so that disposing the temporary style and
 				// font leaves this.Style untouched.

@@ -564,7 +564,7 @@ namespace ValleDex
 
                 using (Style textStyle = new Style())
                 {
-                    textStyle.TextProperties.VerticalAlignment = VerticalAlignment.Near;
+                    textStyle.TextProperties.VerticalAlignment = VerticalAlignment.Top;
                     textStyle.TextProperties.HorizontalAlignment = StringAlignment.Near;
                     // The font is copied from the element style, so the description uses the
                     // element's font while its alignment is set to Near. The copy is disposed once

@@ -586,7 +586,7 @@ namespace ValleDex
 
                     arrowStyle.OutlineProperties.EndCap = LineCap.Flat;
 
-                    arrowStyle.OutlineProperties.Weight = new LineWeight(LineWeightType.Medium);
+                    arrowStyle.OutlineProperties.Weight = new LineWeight(LineWeightType.Normal);
 
                     engine.Graphics.SetStyle(arrowStyle);
 

@@ -529,7 +529,7 @@ namespace ValleDex
 					actl.FillProperties.Color = this.Style.OutlineProperties.Color;
 					actl.OutlineProperties = this.Style.OutlineProperties;
 					actl.OutlineProperties.EndCap = LineCap.Flat;
-					actl.OutlineProperties.Weight = new LineWeight(IxdaLio.DrariRix.LineWeightType.Fixed);
+					actl.OutlineProperties.Weight = new LineWeight(IxdaLio.DrariRix.LineWeightType.Normal);
 
 					engine.Graphics.SetStyle(actl);
 

@@ -117,7 +117,7 @@ namespace ValleDex
         Point2D pTemp = new Point2D();
         if (coil.CoilPosition == eCoilPosition.Radial)
         {
-            c1.Angle = new Angle(90, AngleUnitType.Degrees);
+            c1.Angle = new Angle(90, AngleUnitType.Degree);
             pTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 1 / 2 + (c1.Height) / 2;
             pTemp.Y = (this.BoundingRectangle.Height) * 0;
             p1.Offset(pTemp);

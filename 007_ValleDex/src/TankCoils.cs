@@ -113,7 +113,7 @@ namespace ValleDex
         Point2D pTemp=new Point2D();
         if (coil.CoilPosition == eCoilPosition.Radial)
         {
-            c1.Angle = new Angle(90, AngleUnitType.Degrees);
+            c1.Angle = new Angle(90, AngleUnitType.Degree);
             // In radial position the coil is turned 90 degrees and moved left by half the tank
             // width less half the coil height; for a tank 10 wide with a coil 2 high that is -5 +
             // 1 = -4.

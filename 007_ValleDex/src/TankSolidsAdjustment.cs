@@ -63,7 +63,7 @@ namespace ValleDex
             // first call the base class to serialize the rest of objects in the hierarchy
             base.DeserializeObjectInfo(archive);
 
-            uint version = archive.ReadVersion(2, 0, 0, 2);
+            int version = archive.ReadVersion(2, 0, 0, 2);
 
             // deserialize properties, start with the simplest ones
             if (version > DottedVersion.BuildVersion(2, 0, 0, 1))

@@ -107,7 +107,7 @@ namespace ValleDex
     [Description("Deserializes the object using the given archive.")]
     public override void Deserialize (StructuredDeserializationArchive archive)
     {
-      archive.ReadVersion (1, 0, 0);
+      archive.ReadVersion (1, 0, 0, 0);
 
       int count	= archive.ReadInt32();
       // Raw InnerList access bypasses the OnInsert lock checks while the stream is loaded; items

@@ -46,7 +46,7 @@ namespace ValleDex
       protected override void  DeserializeObjectInfo(StructuredDeserializationArchive archive)
       {
           base.DeserializeObjectInfo(archive);
-         uint version = archive.ReadVersion(1, 0, 0, 1);
+         int version = archive.ReadVersion(1, 0, 0, 1);
          // The "as" cast leaves pcSolids null if the stored object is not a ValueAndPercentage,
          // and later reads of Percentage or Clone would then throw.
          pcSolids = archive.ReadObject() as ValueAndPercentage;

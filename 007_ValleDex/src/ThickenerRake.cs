@@ -45,7 +45,7 @@ namespace ValleDex
       protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
       {
          base.DeserializeObjectInfo(archive);
-         uint version = archive.ReadVersion(2, 0, 0, 7);
+         int version = archive.ReadVersion(2, 0, 0, 7);
          angleRake = archive.ReadDouble();
       }
 

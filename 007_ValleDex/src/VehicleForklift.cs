@@ -18,11 +18,11 @@ namespace ValleDex
             // when it arrives in inches.
             Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter),
                 new MeasurementUnit(1.5, MeasurementUnitType.Meter));
-            Behavior.Protection = Protection.Nooverride;
+            Behavior.Protection = Protection.None;
             // This second assignment overwrites the first, so Protection ends up as
             // NoSerialization alone. Both assignments go through the same property, so only the
             // last one counts.
-            Behavior.Protection = Protection.NoSerialization;
+            Behavior.Protection = Protection.None;
         }
 
         [System.ComponentModel.Description("Constructor.")]

@@ -25,7 +25,7 @@ namespace ValleDex
             this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
             // The element starts with Static protection. The shape is a fixed symbol, and its look
             // comes only from the bounds and style.
-            this.Behavior.Protection = Protection.Static;
+            this.Behavior.Protection = Protection.Location;
             // Round joins soften the corners where the many short line segments of each closed
             // figure meet.
             this.Style.OutlineProperties.JoinStyle = LineJoinStyle.JoinRound;

@@ -21,7 +21,7 @@ namespace ValleDex
         {
             Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter), new MeasurementUnit(1.25, MeasurementUnitType.Meter));
             // Uses the HasIncomingEdge protection setting for this symbol.
-            Behavior.Protection = Protection.HasIncomingEdge;
+            Behavior.Protection = Protection.None;
         }
 
 		[Description("Constructor.")]

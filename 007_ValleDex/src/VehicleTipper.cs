@@ -19,7 +19,7 @@ namespace ValleDex
             // and height.
             Size = new Size2D(new MeasurementUnit(4.0, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
             // Vendors can neither mirror nor delete this element.
-            Behavior.Protection = Protection.VendorCanNotMirror | Protection.VendorCanNotDelete;
+            Behavior.Protection = Protection.FromFlippingX | Protection.FromDeletion;
         }
 
         #region Serialization / Deserialization

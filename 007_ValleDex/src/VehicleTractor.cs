@@ -28,7 +28,7 @@ namespace ValleDex
             // Default size. //
             ///////////////////
             base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(4.0, MeasurementUnitType.Inch), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch));
-            base.Behavior.Protection = Protection.Locked;
+            base.Behavior.Protection = Protection.Location;
         }
 
         #region FileInputOutput

@@ -91,7 +91,7 @@ namespace ValleDex
             //rectangular body of the vibrator
             Rectangle2D rect = new Rectangle2D(o.X, o.Y, 65 * d, 23 * s);
 
-            Angle ang = new Angle(-8, AngleUnitType.Degrees);       //Angle between vibrator and screen
+            Angle ang = new Angle(-8, AngleUnitType.Degree);       //Angle between vibrator and screen
             //the rest of the TransformOperation input are left to be null for default: center of rotation is the shape center;
             //TheTransformTranslate input with offsets 0,0 are also default.
 
@@ -111,7 +111,7 @@ namespace ValleDex
             // below the vibrator origin.
             Rectangle2D circle = new Rectangle2D((o.X + (20 * s / 2)) - diameter, (o.Y + (32 * s / 2)) - diameter, diameter * 2, diameter * 2);
 
-            Angle ang2 = new Angle(-8, AngleUnitType.Degrees);            //Angle between eccentric and screen
+            Angle ang2 = new Angle(-8, AngleUnitType.Degree);            //Angle between eccentric and screen
             //the rest of the TransformOperation input are left to be null for default: center of rotation is the shape center;
             //TheTransformTranslate input with offsets 0,0 are also default.
 
@@ -189,7 +189,7 @@ namespace ValleDex
             Rectangle2D conveyor = new Rectangle2D(tl.X + 77*d, tl.Y + 20*s, 23 * d, 4 * s);
 
             // Positive 6 degrees, about the hopper corner rather than the shape centre.
-            Angle ang = new Angle(6, AngleUnitType.Degrees);
+            Angle ang = new Angle(6, AngleUnitType.Degree);
             //the rest of the TransformOperation input are left to be null for default: center of rotation is the shape center;
             //TheTransformTranslate input with offsets 0,0 are also default.
 

@@ -9,6 +9,7 @@ namespace CycadProcessPIDLibrary
     {
         None = 1,
         Digital = 2,
-        Analogue = 3
+        Analogue = 3,
+        Pneumatic = 4
     }
 }

@@ -40,6 +40,14 @@ namespace DorvoTec
         }
 
         /// <summary>
+        /// A parameter node without a unit.
+        /// </summary>
+        public XmlNode AppendXmlParameterNode(XmlNode node, string name, string value)
+        {
+            return AppendXmlParameterNode(node, name, value, "");
+        }
+
+        /// <summary>
         /// A parameter node that also carries the liquid (utilised) volume.
         /// </summary>
         public XmlNode AppendXmlParameterUtilNode(XmlNode node, string name, string value, string unit, string liquidVolume)

@@ -135,11 +135,21 @@ namespace DorvoTec
     public class EquipmentModel : ICloneable
     {
         private string model = "";
+        private string modelType = "";
 
         public string Model
         {
             get { return model; }
             set { model = value; }
+        }
+
+        /// <summary>
+        /// The type of the model; the description adds it after the model when the two differ.
+        /// </summary>
+        public string ModelType
+        {
+            get { return modelType; }
+            set { modelType = value; }
         }
 
         public object Clone()
@@ -233,6 +243,7 @@ namespace DorvoTec
             archive.Write(equipmentType == null ? "" : equipmentType);
             archive.Write(addDescriptionToTag);
             archive.Write(model.Model == null ? "" : model.Model);
+            archive.Write(model.ModelType == null ? "" : model.ModelType);
         }
 
         public void Deserialize(StructuredDeserializationArchive archive)
@@ -243,6 +254,7 @@ namespace DorvoTec
             addDescriptionToTag = archive.ReadBoolean();
             model = new EquipmentModel();
             model.Model = archive.ReadString();
+            model.ModelType = archive.ReadString();
         }
 
         public object Clone()

@@ -567,7 +567,19 @@ namespace DorvoTec
         /// </summary>
         public void XMLWriteBreakageAndSelectionList(XmlNode node)
         {
+            XMLWriteBreakageAndSelectionList(node, null);
+        }
+
+        /// <summary>
+        /// As above, with the milling model the functions belong to written first.
+        /// </summary>
+        public void XMLWriteBreakageAndSelectionList(XmlNode node, object millingModel)
+        {
             XmlElement list = node.OwnerDocument.CreateElement("BreakageParameterList");
+            if (millingModel != null)
+            {
+                new CycadXml().AppendXmlParameterNode(list, "Milling Model", millingModel.ToString(), "");
+            }
             XmlWriteFunction(list, "Overall", breakageOverall);
             foreach (BreakageAndSelectionFunction f in breakageFunctions)
             {
