@@ -103,7 +103,7 @@ namespace ValleDex
             // The element's own style is copied into s1 before the dash is changed. Only the cone
             // is drawn dashed, and the element style is restored before the next part.
             Style.CopyValue ( s1 );
-            s1.OutlineProperties.DashStyle = LineDashStyle.Dash2;
+            s1.OutlineProperties.DashStyle = LineDashStyle.Dash;
             engine.Graphics.SetStyle ( s1 );
             DrawCone ( engine, pTl, d, s );
             engine.Graphics.SetStyle ( Style );
@@ -584,7 +584,7 @@ namespace ValleDex
          {
             s.OutlineProperties = Style.OutlineProperties;
 
-            s.OutlineProperties.DashStyle = LineDashStyle.Dots;
+            s.OutlineProperties.DashStyle = LineDashStyle.Dot;
             s.OutlineProperties.Weight = new LineWeight ( LineWeightType.Thick );
             engine.Graphics.SetStyle ( s );
             Rendering.DrawGeometryPrimitive ( engine, poly2 );

@@ -29,7 +29,7 @@ namespace ValleDex
             // fractions of the bounding rectangle.
             Behavior.Protection = Protection.None;
             // The bevel join cuts the corners where outline segments meet at sharp angles.
-            Style.OutlineProperties.JoinStyle = LineJoinStyle.Bevel;
+            Style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
         }
 
         #endregion

@@ -215,7 +215,7 @@ namespace ValleDex
             // restored afterwards so later drawing is unaffected.
             using (Style tempStyle = new Style())
             {
-                tempStyle.OutlineProperties.DashStyle = LineDashStyle.Dotted;
+                tempStyle.OutlineProperties.DashStyle = LineDashStyle.Dot;
                 engine.Graphics.SetStyle(tempStyle);
                 Rendering.DrawGeometryPrimitive(engine, L9);
                 Rendering.DrawGeometryPrimitive(engine, L10);

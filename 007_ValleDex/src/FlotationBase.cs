@@ -274,7 +274,7 @@ namespace ValleDex
             CycadXml cxml = new CycadXml();
             // The rate list is built into a detached element and is attached to the ParameterList
             // only after the water recovery node.
-            this.flotationRates.XmlWriteFlotationRates(this.flotationRates, frList);
+            this.XmlWriteFlotationRates(this.flotationRates, frList);
             cxml.AppendXmlParameterNode(paramNode, "Gassing Rate", this.GassingRate.VolumeFlow, this.GassingRate.Unit);
             cxml.AppendXmlParameterNode(paramNode, "Froth Surface Area", this.FrothSurfaceArea.Area, this.FrothSurfaceArea.Unit);
             cxml.AppendXmlParameterNode(paramNode, "Flotation Model", this.flotationModel.ToString(),"");

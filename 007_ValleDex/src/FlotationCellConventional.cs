@@ -123,7 +123,7 @@ namespace ValleDex
                 Style.CopyValue(style);
 
                 style.OutlineProperties.Weight = new LineWeight(LineWeightType.Normal) ;
-                style.OutlineProperties.JoinStyle = LineJoinStyle.Miter;
+                style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
                 engine.Graphics.SetStyle(style);
 
 

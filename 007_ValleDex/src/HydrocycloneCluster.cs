@@ -299,7 +299,7 @@ namespace ValleDex
 			// The arc's box starts at rotationCenter, so the 30 degree turn is about the top left
 			// corner of that box, not about the arc's middle. The rotated arc is added to the same
 			// outline as the straight lines.
-			OF.AddToTail(cycloneOFA.Transform(myQueue));
+			OF.AddToTail((IGeometry1DPrimitive)cycloneOFA.Transform(myQueue));
 
 			// OVERFLOW TUBE
 			// TX = (O - 41)d, TY = (49 +1+2)s, BX = (O - 3)d, BY = (49 +1+3-1)s
@@ -597,7 +597,7 @@ namespace ValleDex
 			// degrees about the same corner, then shift. Reordering them moves the mirrored cone
 			// somewhere else, because a flip and a rotation about the same point do not give the
 			// same result in either order.
-			myQueue.Enqueue(new TransformFlip(FlipType.Horizontal, TL));
+			myQueue.Enqueue(new TransformFlip(FlipType.FlipX, TL));
 			myQueue.Enqueue(new TransformRotate(new Angle(20, AngleUnitType.Degree), TL));
 			// The shift is built from d and s, so it grows and shrinks with the box. It brings the
 			// mirrored and rotated cone back across to the right side of the symbol.

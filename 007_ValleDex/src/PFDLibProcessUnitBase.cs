@@ -1031,7 +1031,7 @@ namespace ValleDex
                     ColorConnectionPoints();
                     Behavior.Cursor = CursorStyle.User;
                     Behavior.ConnectorRouting = ConnectorRouting.Rectilinear;
-                    Style.OutlineProperties.JoinStyle = LineJoinStyle.MiterInside;
+                    Style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
 
                     // Both points share one list instance with the unit, so later changes to
                     // componentsList show through them unless the property setter replaces the

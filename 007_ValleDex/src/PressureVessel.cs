@@ -349,8 +349,8 @@ namespace ValleDex
             {
                 // The Block and Image1 drawings use the shared block layout instead of the vessel
                 // port layout.
-                if (DrawingSelection == DorvoTec.eDrawingSelection.Block ||
-                    DrawingSelection == DorvoTec.eDrawingSelection.Image1)
+                if (DrawingSelection == eDrawingSelection.Block ||
+                    DrawingSelection == eDrawingSelection.Image1)
                 {
                     PositionConnectionPointsDrawAsABlock();
                 }

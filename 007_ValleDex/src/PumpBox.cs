@@ -45,7 +45,7 @@ namespace ValleDex
 		protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
 		{
 			base.DeserializeObjectInfo(archive);
-            DottedVersion dotVer = archive.ReadVersion(2,0,0,8);
+            int dotVer = archive.ReadVersion(2,0,0,8);
             if (dotVer > IxdaLio.Serialization.DottedVersion.BuildVersion(2,0,0,7))
             {
                 // Written as an int and cast through short, so only values that fit in 16 bits are

@@ -93,11 +93,11 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
         // each bulging to a third of the width at mid-height.
         Rendering.DrawRectangle(engine, BoundingRectangle);
 
-        Point2D point1 = new(new MeasurementUnit(BoundingRectangle.Left),
+        Point2D point1 = new Point2D(new MeasurementUnit(BoundingRectangle.Left),
             new MeasurementUnit(BoundingRectangle.Top));
-        Point2D point2 = new(new MeasurementUnit(BoundingRectangle.Left + width / 3),
+        Point2D point2 = new Point2D(new MeasurementUnit(BoundingRectangle.Left + width / 3),
             new MeasurementUnit(BoundingRectangle.Top + height / 2));
-        Point2D point3 = new(new MeasurementUnit(BoundingRectangle.Left),
+        Point2D point3 = new Point2D(new MeasurementUnit(BoundingRectangle.Left),
             new MeasurementUnit(BoundingRectangle.Bottom));
         // The three points lie on one circle: the top-left corner, a point one third in at
         // mid-height, and the bottom-left corner.

@@ -395,7 +395,7 @@ namespace ValleDex
                 ScreenDeck deck = ScreenDecks[0];
                 // The deck's oversize percentage is written into the moisture field, not into
                 // Oversize.
-                MoistureInOversize.Percentage = deck.OversizePercentage.Percentage;
+                MoistureInOversize.Percentage = deck.DeckOversizePercentage.Percentage;
             }
         }
 

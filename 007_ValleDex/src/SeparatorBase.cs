@@ -330,11 +330,11 @@ namespace ValleDex
 				num2 = num;
 				pdc.Cells[num, 1].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
 				pdc.Cells[num, 1].Text = "Formula";
-				pdc.Models.Span.Add(num, 1, 1, 2);
+				pdc.Cells[num, 1].ColumnSpan = 2;
 				pdc.Cells[num, 2].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
 				pdc.Cells[num, 3].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
 				pdc.Cells[num, 3].Text = "Separation Factor";
-				pdc.Models.Span.Add(num, 3, 1, 2);
+				pdc.Cells[num, 3].ColumnSpan = 2;
 				for (int i = 0; i < separationsList.Count; i++)
 				{
 					string expression = ((Separation)separationsList[i]).Expression;
@@ -345,8 +345,8 @@ namespace ValleDex
 					if (result > 0.0)
 					{
 						num++;
-						pdc.Models.Span.Add(num, 1, 1, 2);
-						pdc.Models.Span.Add(num, 3, 1, 2);
+						pdc.Cells[num, 1].ColumnSpan = 2;
+						pdc.Cells[num, 3].ColumnSpan = 2;
 						pdc.Cells[num, 1].Text = ((Separation)separationsList[i]).ChemicalFormulaName;
 						pdc.Cells[num, 3].Text = ((Separation)separationsList[i]).Expression;
 					}

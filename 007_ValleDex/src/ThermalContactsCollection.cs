@@ -259,7 +259,7 @@ namespace ValleDex
     [Description("Serializes the object using the given archive.")]
     public override void Serialize (StructuredSerializationArchive archive)
     {
-      archive.WriteVersion (1, 0, 0);
+      archive.WriteVersion (1, 0, 0, 0);
 
       // The count comes first; Deserialize reads exactly that many objects, then the extra data.
       archive.Write (Count);

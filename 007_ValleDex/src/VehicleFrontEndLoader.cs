@@ -28,7 +28,7 @@ namespace ValleDex
             this.Behavior.Protection = Protection.Location;
             // Round joins soften the corners where the many short line segments of each closed
             // figure meet.
-            this.Style.OutlineProperties.JoinStyle = LineJoinStyle.JoinRound;
+            this.Style.OutlineProperties.JoinStyle = LineJoinStyle.Round;
         }
 
         /// <summary>

@@ -390,7 +390,7 @@ namespace CycadProcessPIDLibrary
 
 		public override ElementCapabilities Capabilities
 		{
-			get { return Element.DefaultElementCapabilities; }
+			get { return base.Capabilities; }
 		}
 
 		/// <summary>

@@ -352,6 +352,7 @@ namespace DorvoTec
         private int processStreamID = -1;
         private ProcessStreamTagAndPosition processStreamTagAndPosition = new ProcessStreamTagAndPosition();
         private MassBalanceStream mbStream = new MassBalanceStream();
+        private string connectionTag = "";
 
         public ProcessStream()
         {
@@ -368,6 +369,7 @@ namespace DorvoTec
             archive.Write(processStreamID);
             archive.WriteObject(processStreamTagAndPosition);
             archive.WriteObject(mbStream);
+            archive.Write(connectionTag == null ? "" : connectionTag);
         }
 
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
@@ -377,6 +379,7 @@ namespace DorvoTec
             processStreamID = archive.ReadInt32();
             processStreamTagAndPosition = archive.ReadObject() as ProcessStreamTagAndPosition;
             mbStream = archive.ReadObject() as MassBalanceStream;
+            connectionTag = archive.ReadString();
         }
 
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
@@ -403,6 +406,16 @@ namespace DorvoTec
         {
             get { return processStreamTagAndPosition; }
             set { processStreamTagAndPosition = value; }
+        }
+
+        /// <summary>
+        /// The tag of the splitter outlet the stream leaves from.
+        /// </summary>
+        [Browsable(false)]
+        public string ConnectionTag
+        {
+            get { return connectionTag; }
+            set { connectionTag = value; }
         }
 
         [Browsable(false)]
