@@ -78,7 +78,7 @@ namespace ValleDex
         {
             // The bin symbol is drawn only in the standard drawing mode. The base drawing runs in
             // every mode.
-            if (this.DrawingSelection == IxdaLio.DrariRix.eDrawingSelection.Standard)
+            if (this.DrawingSelection == eDrawingSelection.Standard)
                 DrawSymbol(engine);
 
             base.DrawShape(engine);
