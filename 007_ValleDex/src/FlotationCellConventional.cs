@@ -122,8 +122,8 @@ namespace ValleDex
                 // never change the element's own Style.
                 Style.CopyValue(style);
 
-                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Outline1) ;
-                style.OutlineProperties.JoinStyle = LineJoinStyle.Miter;
+                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Normal) ;
+                style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
                 engine.Graphics.SetStyle(style);
 
 
