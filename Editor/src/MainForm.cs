@@ -551,7 +551,7 @@ namespace IxdaLio.Editor
 		}
 
 		/// <summary>Pastes a dropped template package onto the page at the given screen point.</summary>
-		public void DropTemplatePackage(IDataObject data, Point screenPoint)
+		private void DropTemplatePackage(IDataObject data, Point screenPoint)
 		{
 			Template template = TemplatePackageDataObject.GetTemplatePackageObject(data);
 			IxdaLio.DesktopHost.PageViewer viewer = this.host.PageViewer;

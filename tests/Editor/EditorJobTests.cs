@@ -1,0 +1,329 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using IxdaLio.DesktopHost;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Library;
+using IxdaLio.Editor;
+using IxdaLio.Registrar;
+using Xunit;
+
+namespace ScientificComputing.Tests.Editor
+{
+	/// <summary>An element type of this test assembly, registered as an element library's are.</summary>
+	[CustomElementType("Editor box")]
+	public class EditorBoxElement : ElementRectangle
+	{
+	}
+
+	/// <summary>The editor's jobs, each run on the editor's main window as the program joins it.</summary>
+	public class EditorJobTests
+	{
+		private static string TempFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			return folder;
+		}
+
+		private static MainForm OpenEditor()
+		{
+			MainForm form = new MainForm(Path.Combine(TempFolder(), "Library.library"));
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		private static void Mouse(Control control, string method, int x, int y)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+		}
+
+		/// <summary>Drops the data on the control as Windows Forms does at the end of a drag.</summary>
+		private static void Drop(Control control, IDataObject data, Point client)
+		{
+			Point screen = control.PointToScreen(client);
+			DragEventArgs e = new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.Copy);
+			typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+			typeof(Control).GetMethod("OnDragOver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+			typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+			Application.DoEvents();
+		}
+
+		/// <summary>Presses the left button at one point of the page viewer and releases it at another.</summary>
+		private static void Drag(MainForm form, int x1, int y1, int x2, int y2)
+		{
+			PageViewer viewer = form.Host.PageViewer;
+			Mouse(viewer, "OnMouseMove", x1, y1);
+			Mouse(viewer, "OnMouseDown", x1, y1);
+			Mouse(viewer, "OnMouseMove", (x1 + x2) / 2, (y1 + y2) / 2);
+			Mouse(viewer, "OnMouseMove", x2, y2);
+			Mouse(viewer, "OnMouseUp", x2, y2);
+			Application.DoEvents();
+		}
+
+		private static Element DrawRectangle(MainForm form)
+		{
+			form.FireCommand("Tool.Rectangle");
+			Drag(form, 150, 150, 250, 220);
+			Page page = form.Host.Document.ActivePage;
+			return page.Elements[page.Elements.Count - 1];
+		}
+
+		[Fact]
+		public void OpensOnAnEmptyPageAndDrawsSelectsMovesAndStyles()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Page page = form.Host.Document.ActivePage;
+				Assert.Equal(1, form.Host.Document.Pages.Count);
+				Assert.Equal(0, page.Elements.Count);
+
+				foreach (string tool in new string[] { "Line", "Rectangle", "Ellipse" })
+				{
+					form.FireCommand("Tool." + tool);
+					Assert.Equal(tool, form.Host.CurrentTool);
+					Drag(form, 150, 150, 250, 220);
+				}
+				Assert.Equal(3, page.Elements.Count);
+
+				// Select the ellipse and move it with the selection tool.
+				form.FireCommand("Tool.Selection");
+				Element ellipse = page.Elements[2];
+				PageFunctionality.SelectElements(new SimpleElementCollection(ellipse));
+				Rectangle2D before = ellipse.Bounds;
+				Drag(form, 200, 185, 260, 235);
+				Assert.NotEqual(before.Location, ellipse.Bounds.Location);
+
+				// A style modifier applies to the selected element.
+				IxdaLio.DesktopHost.Modifiers.IDesktopLatchedModifier bold = null;
+				foreach (System.Collections.DictionaryEntry entry in form.Host.Modifiers)
+				{
+					if (entry.Value is IxdaLio.DesktopHost.Modifiers.IDesktopLatchedModifier)
+						bold = entry.Value as IxdaLio.DesktopHost.Modifiers.IDesktopLatchedModifier;
+				}
+				bool latched = bold.Value.Latched;
+				bold.SetLatched(!latched);
+				Assert.NotEqual(latched, bold.Value.Latched);
+
+				// The zoom tool zooms in where it is clicked.
+				int zoom = form.Host.PageViewer.ZoomLevel.Value;
+				form.FireCommand("Tool.Zoom");
+				Drag(form, 200, 200, 200, 200);
+				Assert.NotEqual(zoom, form.Host.PageViewer.ZoomLevel.Value);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void DropsARegisteredElementTypeFromTheLibraryPanelOntoThePage()
+		{
+			TypeAssemblyManager manager = RegistrationManager.RegistryComponents["TypeAssemblyManager"] as TypeAssemblyManager;
+			if (manager == null)
+			{
+				manager = new TypeAssemblyManager();
+				RegistrationManager.AddRegistryComponent(manager);
+			}
+			ElementTypeAssembly typeAssembly = new ElementTypeAssembly();
+			typeAssembly.LoadFromAssembly(typeof(EditorBoxElement).Assembly, null);
+			if (!manager.TypeAssemblies.Contains(typeAssembly.AssemblyName))
+				manager.TypeAssemblies.Add(typeAssembly.AssemblyName, typeAssembly);
+
+			MainForm form = OpenEditor();
+			try
+			{
+				MainForm.LibraryItem boxItem = null;
+				foreach (MainForm.LibraryItem item in form.LibraryList.Items)
+				{
+					if (item.ElementType != null && item.ElementType.TypeName == typeof(EditorBoxElement).FullName)
+						boxItem = item;
+				}
+				Assert.NotNull(boxItem);
+
+				Drop(form.Host.PageViewer, form.BuildTemplatePackage(boxItem), new Point(200, 200));
+
+				Page page = form.Host.Document.ActivePage;
+				Assert.Equal(1, page.Elements.Count);
+				Assert.IsType<EditorBoxElement>(page.Elements[0]);
+				Assert.Same(page.Elements[0], form.PropertyGrid.SelectedObject);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void UndoesAndRedoesAMove()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Element rectangle = DrawRectangle(form);
+				form.FireCommand("Tool.Selection");
+				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
+				Rectangle2D drawn = rectangle.Bounds;
+				Drag(form, 200, 185, 260, 235);
+				Rectangle2D moved = rectangle.Bounds;
+				Assert.NotEqual(drawn.Location, moved.Location);
+
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(drawn.Location, rectangle.Bounds.Location);
+				form.FireCommand("Edit.Redo");
+				Assert.Equal(moved.Location, rectangle.Bounds.Location);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void SavesClosesAndOpensTheSameDrawing()
+		{
+			string file = Path.Combine(TempFolder(), "Drawing.diagram");
+			MainForm form = OpenEditor();
+			Rectangle2D bounds;
+			try
+			{
+				bounds = DrawRectangle(form).Bounds;
+				form.SaveDocument(file);
+			}
+			finally
+			{
+				form.Close();
+			}
+
+			form = OpenEditor();
+			try
+			{
+				form.OpenDocument(file);
+				Page page = form.Host.Document.ActivePage;
+				Assert.Equal(1, page.Elements.Count);
+				Assert.IsType<ElementRectangle>(page.Elements[0]);
+				Assert.Equal(bounds, page.Elements[0].Bounds);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void ExportsThePageImagesAndDrawsThePrintPage()
+		{
+			string folder = TempFolder();
+			MainForm form = OpenEditor();
+			try
+			{
+				DrawRectangle(form);
+				Page page = form.Host.Document.ActivePage;
+				foreach (ExportFileType type in new ExportFileType[] { ExportFileType.Png, ExportFileType.Jpeg, ExportFileType.Bmp })
+				{
+					string file = Path.Combine(folder, "Page." + type);
+					Assert.True(ImageExportHandler.ExportImage(file, new ExportFileOptions(type, 200, 150, 96, 96), page));
+					using (Image image = Image.FromFile(file))
+						Assert.Equal(200, image.Width);
+				}
+
+				PrintDocument printDocument = form.CreatePrintDocument();
+				using (Bitmap sheet = new Bitmap(850, 1100))
+				using (Graphics graphics = Graphics.FromImage(sheet))
+				{
+					graphics.Clear(Color.White);
+					Rectangle bounds = new Rectangle(0, 0, 850, 1100);
+					typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(printDocument, new object[] { new PrintPageEventArgs(graphics, bounds, bounds, new PageSettings()) });
+					Assert.True(HasInk(sheet));
+				}
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		private static bool HasInk(Bitmap bitmap)
+		{
+			for (int x = 0; x < bitmap.Width; x += 5)
+				for (int y = 0; y < bitmap.Height; y += 5)
+					if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+						return true;
+			return false;
+		}
+
+		[Fact]
+		public void CutsCopiesPastesAndDeletesElementsAndPagesAndAddsALayer()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Element rectangle = DrawRectangle(form);
+				Page page = form.Host.Document.ActivePage;
+				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
+				form.FireCommand("Edit.Copy");
+				form.FireCommand("Edit.Paste");
+				Assert.Equal(2, page.Elements.Count);
+				form.FireCommand("Edit.Cut");
+				Assert.Equal(1, page.Elements.Count);
+				PageFunctionality.SelectElements(new SimpleElementCollection(page.Elements[0]));
+				form.FireCommand("Edit.Delete");
+				Assert.Equal(0, page.Elements.Count);
+
+				// With nothing selected the page itself is copied, pasted and deleted.
+				form.FireCommand("Edit.Copy");
+				form.FireCommand("Edit.Paste");
+				Assert.Equal(2, form.Host.Document.Pages.Count);
+				form.FireCommand("Edit.Delete");
+				Assert.Equal(1, form.Host.Document.Pages.Count);
+
+				int layers = form.Host.Document.ActivePage.Layers.Count;
+				form.FireCommand("Edit.AddLayer");
+				Assert.Equal(layers + 1, form.Host.Document.ActivePage.Layers.Count);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void ExportsTheLibraryAndImportsItBack()
+		{
+			string file = Path.Combine(TempFolder(), "Library.libexport");
+			MainForm form = OpenEditor();
+			try
+			{
+				// A template dropped on the library panel goes into its library.
+				Template template = new Template();
+				template.Name = "Box";
+				LibraryDatabase database = form.LibraryDatabase;
+				Library library = form.TargetLibrary();
+				IDataObject package = IxdaLio.DrariRix.Clipboard.TemplatePackageDataObject.BuildDragDropTemplatePackage(template, null, database);
+				Drop(form.LibraryList, package, new Point(20, 20));
+				Assert.Equal(1, library.Templates.Count);
+				Assert.Equal("Box", (form.LibraryList.Items[form.LibraryList.Items.Count - 1] as MainForm.LibraryItem).Template.Name);
+
+				Assert.True(database.ExportLibrary(library, file, false));
+				database.RemoveLibrary(library);
+				Assert.Equal(0, database.LibraryObjects.Count);
+				Assert.True(database.ImportLibrary(file, false));
+				Assert.Equal(1, database.GetLibrary("Library").Templates.Count);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+	}
+}
