@@ -10,7 +10,7 @@ using IxdaLio.DesktopHost.Modifiers;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Clipboard;
-using IxdaLio.DrariRix.Geometry2D;
+using Point2D = IxdaLio.DrariRix.Geometry2D.Point2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.EditorBase.DocumentManager;
@@ -492,9 +492,10 @@ namespace IxdaLio.Editor
 				ShowSelections(new object[] { page });
 			else
 			{
-				object[] elements = new object[page.SelectedElements.Count];
-				page.SelectedElements.CopyTo(elements, 0);
-				ShowSelections(elements);
+				ArrayList elements = new ArrayList();
+				foreach (Element element in page.SelectedElements)
+					elements.Add(element);
+				ShowSelections(elements.ToArray());
 			}
 		}
 

@@ -9,6 +9,7 @@ using IxdaLio.DesktopHost;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Library;
+using Rectangle2D = IxdaLio.DrariRix.Geometry2D.Rectangle2D;
 using IxdaLio.Editor;
 using IxdaLio.Registrar;
 using Xunit;
@@ -39,8 +40,10 @@ namespace ScientificComputing.Tests.Editor
 			return form;
 		}
 
+		/// <summary>Moves the pointer to the point (the viewer reads it) and raises the mouse event there.</summary>
 		private static void Mouse(Control control, string method, int x, int y)
 		{
+			Cursor.Position = control.PointToScreen(new Point(x, y));
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
 				.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
 		}
@@ -99,7 +102,7 @@ namespace ScientificComputing.Tests.Editor
 				Element ellipse = page.Elements[2];
 				PageFunctionality.SelectElements(new SimpleElementCollection(ellipse));
 				Rectangle2D before = ellipse.Bounds;
-				Drag(form, 200, 185, 260, 235);
+				Drag(form, 150, 185, 210, 235);
 				Assert.NotEqual(before.Location, ellipse.Bounds.Location);
 
 				// A style modifier applies to the selected element.
@@ -114,10 +117,10 @@ namespace ScientificComputing.Tests.Editor
 				Assert.NotEqual(latched, bold.Value.Latched);
 
 				// The zoom tool zooms in where it is clicked.
-				int zoom = form.Host.PageViewer.ZoomLevel.Value;
+				double zoom = page.PageView.ZoomLevel.Value;
 				form.FireCommand("Tool.Zoom");
 				Drag(form, 200, 200, 200, 200);
-				Assert.NotEqual(zoom, form.Host.PageViewer.ZoomLevel.Value);
+				Assert.NotEqual(zoom, page.PageView.ZoomLevel.Value);
 			}
 			finally
 			{
@@ -173,7 +176,7 @@ namespace ScientificComputing.Tests.Editor
 				form.FireCommand("Tool.Selection");
 				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
 				Rectangle2D drawn = rectangle.Bounds;
-				Drag(form, 200, 185, 260, 235);
+				Drag(form, 150, 185, 210, 235);
 				Rectangle2D moved = rectangle.Bounds;
 				Assert.NotEqual(drawn.Location, moved.Location);
 
