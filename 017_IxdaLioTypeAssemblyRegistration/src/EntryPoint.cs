@@ -62,8 +62,9 @@ namespace IxdaLio.TypeAssemblyRegistration
 
          foreach (string argument in arguments)
          {
-            // Switches may start with either '-' or '/', and they are compared case-insensitively.
-            if ((argument[0] == '-') || (argument[0] == '/'))
+            // Switches may start with either '-' or, where '/' does not start a path, '/'; they are
+            // compared case-insensitively.
+            if ((argument[0] == '-') || (argument[0] == '/' && Path.DirectorySeparatorChar != '/'))
             {
                if ((argument.Substring(1).ToLower() == "c") || (argument.Substring(1).ToLower() == "console"))
                {
@@ -139,7 +140,7 @@ namespace IxdaLio.TypeAssemblyRegistration
             bool registerMode = true;
             foreach (string argument in arguments)
             {
-               if ((argument[0] == '-') || (argument[0] == '/'))
+               if ((argument[0] == '-') || (argument[0] == '/' && Path.DirectorySeparatorChar != '/'))
                {
                   if ((argument.Substring(1).ToLower() == "u") || (argument.Substring(1).ToLower() == "unreg"))
                   {

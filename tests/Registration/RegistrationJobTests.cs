@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Library;
+using RegistrationWorker = IxdaLio.TypeAssemblyRegistration.RegistrationWorker;
+using IxdaLio.Registrar;
+using IxdaLio.ToolBox.Utility;
+using IxdaLio.TypeAssemblyRegistration;
+using Xunit;
+
+namespace ScientificComputing.Tests.Registration
+{
+    // The element type the tests register: this test assembly stands for an element library.
+    [CustomElementType("Registration Test Shape")]
+    public class RegistrationTestShape : Shape
+    {
+    }
+
+    public class CollectedOutput : IResultOutput
+    {
+        public List<string> Lines = new List<string>();
+        public void OutputResult(ResultOutputType resultType, string message) { Lines.Add(resultType + ": " + message); }
+        public void Indent() { }
+        public void Unindent() { }
+    }
+
+    [Collection("Registry")]
+    public class RegistrationJobTests
+    {
+        static readonly string TestAssembly = new Uri(typeof(RegistrationTestShape).Assembly.CodeBase).LocalPath;
+
+        static int RunMain(out string output, params string[] arguments)
+        {
+            StringWriter writer = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(writer);
+            try
+            {
+                MethodInfo main = typeof(EntryPoint).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+                return (int)main.Invoke(null, new object[] { arguments });
+            }
+            finally
+            {
+                Console.SetOut(console);
+                RegistrationManager.ForceRegistryCreation = false;
+                output = writer.ToString();
+            }
+        }
+
+        static string[] RegisteredAssemblies(string folder)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(Path.Combine(folder, "Registry.xml"));
+            return document.SelectNodes("//TypeAssembly").Cast<XmlNode>().Select(n => n.Attributes["Name"].Value).ToArray();
+        }
+
+        [Fact]
+        public void ConsoleWithoutFileOrWithHelpShowsUsage()
+        {
+            string output;
+            Assert.Equal(0, RunMain(out output, "-c"));
+            Assert.Contains("Usage:", output);
+            Assert.Equal(0, RunMain(out output, "-c", "-h"));
+            Assert.Contains("-u or -unreg", output);
+        }
+
+        [Fact]
+        public void RegisterKeepsAndUnregisterRemovesTheAssembly()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "registration-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            RegistrationManager.ForceRegistryCreation = true;
+            try
+            {
+                CollectedOutput output = new CollectedOutput();
+                RegistrationWorker worker = new RegistrationWorker(folder, output, false);
+                worker.BeginWork();
+                worker.Register(TestAssembly);
+                worker.EndWork();
+                Assert.Contains(output.Lines, l => l.Contains("Register: ScientificComputing.Tests.dll, 0 instance types and ") && l.EndsWith(" element types registered"));
+                Assert.Contains("ScientificComputing.Tests", RegisteredAssemblies(folder));
+
+                // A second run reads Registry.xml anew (the folder under another spelling) and finds the entry.
+                string again = folder + Path.DirectorySeparatorChar;
+                TypeAssemblyManager manager = RegistrationManager.GetRegistryComponents(again)["TypeAssemblyManager"] as TypeAssemblyManager;
+                Assert.True(manager.TypeAssemblies.Contains("ScientificComputing.Tests"));
+                worker = new RegistrationWorker(again, output, false);
+                worker.BeginWork();
+                worker.Unregister(TestAssembly);
+                worker.EndWork();
+                Assert.Empty(RegisteredAssemblies(folder));
+            }
+            finally
+            {
+                RegistrationManager.ForceRegistryCreation = false;
+            }
+        }
+
+        [Fact]
+        public void MissingFileIsFatalButOthersRunAndUnknownSwitchStops()
+        {
+            string output;
+            Assert.Equal(0, RunMain(out output, "-c", "-v", "no-such-library.dll", TestAssembly));
+            Assert.Contains("FATAL: The file 'no-such-library.dll' was not found for registration", output);
+            Assert.Contains("INFO: Registration started", output);
+            Assert.Contains("Found CustomElementType Element type: RegistrationTestShape", output);
+
+            Assert.Equal(1, RunMain(out output, "-c", "-x", TestAssembly));
+            Assert.Contains("FATAL: Unknown switch parameter '-x'", output);
+        }
+
+        [Fact]
+        public void ResultFormShowsResultsAndAboutBox()
+        {
+            ResultForm form = new ResultForm("Registration");
+            form.Show();
+            form.OutputResult(ResultOutputType.Information, "first");
+            form.Indent();
+            form.OutputResult(ResultOutputType.Success, "nested");
+            form.Complete();
+            TreeView tree = form.Controls.OfType<TreeView>().Single();
+            Assert.Equal("nested", tree.Nodes[0].Nodes[0].Text);
+            MenuItem help = form.Menu.MenuItems[1];
+            MenuItem about = help.MenuItems[help.MenuItems.Count - 1];
+            Assert.True(form.Menu.MenuItems[0].MenuItems[0].Enabled);
+
+            // The about box is modal: a timer running inside its message loop notes it and closes it.
+            string seen = null;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is IxdaLio.ToolBox.AboutBox.AboutBox);
+                if (box != null) { seen = box.GetType().Name; timer.Stop(); box.Close(); }
+            };
+            timer.Start();
+            about.PerformClick();
+            timer.Dispose();
+            form.Close();
+            Assert.Equal("AboutBox", seen);
+        }
+    }
+}
