@@ -132,6 +132,9 @@ namespace IxdaLio.TypeAssemblyRegistration
 			// other folders, are left where they are.
 			foreach (AssemblyName referencedAssemblyName in assembly.GetReferencedAssemblies())
 			{
+				// A reference that sits beside the source is loaded from there when it is not found by name.
+				if (System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sourceAssembly), referencedAssemblyName.Name + ".dll")))
+					referencedAssemblyName.CodeBase = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sourceAssembly), referencedAssemblyName.Name + ".dll");
 				Assembly referencedAssembly = Assembly.Load(referencedAssemblyName);
 				if (Utility.AssemblyLocationHelper.GetAssemblyLocation(referencedAssembly) != null)
 				if (Utility.AssemblyLocationHelper.GetAssemblyPath(referencedAssembly).ToLower() == System.IO.Path.GetDirectoryName(sourceAssembly).ToLower())
@@ -163,6 +166,8 @@ namespace IxdaLio.TypeAssemblyRegistration
 		[Description("Ensures the given assembly is local to the application.")]
 		private string EnsureAssemblyIsLocal(string assemblyLocation)
 		{
+			// A path typed relative to the working folder is made full, so folders compare as they are.
+			assemblyLocation = System.IO.Path.GetFullPath(assemblyLocation);
 			string localAssemblyLocation = assemblyLocation;
 			try
 			{
