@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -82,7 +83,8 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
-		/// Indicates whether the point lies on the outline of the primitive drawn with the given weight.
+		/// Indicates whether the point lies on the outline of the primitive drawn with the given
+		/// weight: within half the weight of the flattened outline.
 		/// </summary>
 		public static bool ContainsOnOutline(IGeometryPrimitive primitive, Point2D point, IMeasurementUnit outlineWeight)
 		{
@@ -95,12 +97,54 @@ namespace IxdaLio.DrariRix.Geometry2D
 				if (path.PointCount == 0)
 					return false;
 
-				float width = (float)MeasurementUnit.ConvertValue(outlineWeight, WorkUnitType);
-				using (Pen pen = new Pen(Color.Black, width > 0 ? width : (float)MeasurementUnit.ConvertValue(DefaultOutlineWeight, WorkUnitType)))
-				{
-					return path.IsOutlineVisible(point.ToPointF(WorkUnitType), pen);
-				}
+				double width = MeasurementUnit.ConvertValue(outlineWeight, WorkUnitType);
+				if (width <= 0)
+					width = MeasurementUnit.ConvertValue(DefaultOutlineWeight, WorkUnitType);
+				return DistanceToOutline(path, point.ToPointF(WorkUnitType)) <= width / 2;
 			}
+		}
+
+		/// <summary>
+		/// Gets the distance from the point to the nearest line of the flattened path; the
+		/// closing line of a closed figure counts.
+		/// </summary>
+		private static double DistanceToOutline(GraphicsPath path, PointF point)
+		{
+			using (GraphicsPath flat = (GraphicsPath)path.Clone())
+			{
+				flat.Flatten();
+				PointF[] points = flat.PathPoints;
+				byte[] types = flat.PathTypes;
+				double distance = double.MaxValue;
+				int figureStart = 0;
+				for (int i = 0; i < points.Length; i++)
+				{
+					if ((types[i] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Start)
+						figureStart = i;
+					else
+						distance = Math.Min(distance, DistanceToSegment(point, points[i - 1], points[i]));
+
+					bool lastOfFigure = i == points.Length - 1 || (types[i + 1] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Start;
+					if (lastOfFigure)
+					{
+						if ((types[i] & (byte)PathPointType.CloseSubpath) != 0)
+							distance = Math.Min(distance, DistanceToSegment(point, points[i], points[figureStart]));
+						else if (i == figureStart)
+							distance = Math.Min(distance, DistanceToSegment(point, points[i], points[i]));
+					}
+				}
+				return distance;
+			}
+		}
+
+		private static double DistanceToSegment(PointF point, PointF a, PointF b)
+		{
+			double dx = b.X - a.X, dy = b.Y - a.Y;
+			double lengthSquared = dx * dx + dy * dy;
+			double t = lengthSquared == 0 ? 0 : ((point.X - a.X) * dx + (point.Y - a.Y) * dy) / lengthSquared;
+			t = Math.Max(0, Math.Min(1, t));
+			double x = a.X + t * dx - point.X, y = a.Y + t * dy - point.Y;
+			return Math.Sqrt(x * x + y * y);
 		}
 
 		/// <summary>
@@ -180,8 +224,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 
 		/// <summary>
-		/// Replaces the path by the area its outline covers when drawn with the pen. A path that
-		/// GDI+ cannot widen (no extent) is left as it is.
+		/// Replaces the path by the area its outline covers when drawn with the pen: every line
+		/// of the flattened outline becomes a band as wide as the pen, with round joins, all
+		/// turning the same way so that the winding fill mode unites them.
 		/// </summary>
 		public static void WidenGraphicsPath(GraphicsPath path, Pen pen)
 		{
@@ -191,19 +236,57 @@ namespace IxdaLio.DrariRix.Geometry2D
 			if (path.PointCount == 0)
 				return;
 
-			try
+			float half = pen.Width / 2;
+			ArrayList segments = new ArrayList();
+			using (GraphicsPath flat = (GraphicsPath)path.Clone())
 			{
-				path.Widen(pen);
+				flat.Flatten();
+				PointF[] points = flat.PathPoints;
+				byte[] types = flat.PathTypes;
+				int figureStart = 0;
+				for (int i = 0; i < points.Length; i++)
+				{
+					if ((types[i] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Start)
+						figureStart = i;
+					else
+						segments.Add(new PointF[] { points[i - 1], points[i] });
+
+					bool lastOfFigure = i == points.Length - 1 || (types[i + 1] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Start;
+					if (lastOfFigure && ((types[i] & (byte)PathPointType.CloseSubpath) != 0 || i == figureStart))
+						segments.Add(new PointF[] { points[i], points[figureStart] });
+				}
 			}
-			catch (OutOfMemoryException)
+
+			path.Reset();
+			path.FillMode = FillMode.Winding;
+			if (half <= 0)
+				return;
+
+			foreach (PointF[] segment in segments)
 			{
-				// GDI+ reports degenerate figures (all points equal) as out of memory.
+				PointF a = segment[0], b = segment[1];
+				double length = Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
+				if (length > 0)
+				{
+					float nx = (float)(-(b.Y - a.Y) / length * half);
+					float ny = (float)((b.X - a.X) / length * half);
+					PointF[] band = new PointF[] { new PointF(a.X + nx, a.Y + ny), new PointF(b.X + nx, b.Y + ny), new PointF(b.X - nx, b.Y - ny), new PointF(a.X - nx, a.Y - ny) };
+					// The ellipses below run with a positive signed area; the band is turned the same way.
+					double area = 0;
+					for (int j = 0; j < 4; j++)
+						area += band[j].X * band[(j + 1) % 4].Y - band[(j + 1) % 4].X * band[j].Y;
+					if (area < 0)
+						Array.Reverse(band);
+					path.AddPolygon(band);
+				}
+				path.AddEllipse(a.X - half, a.Y - half, 2 * half, 2 * half);
+				path.AddEllipse(b.X - half, b.Y - half, 2 * half, 2 * half);
 			}
 		}
 
 		/// <summary>
-		/// Indicates whether the point hits the path: inside its area or, if asked, within
-		/// fattening of its outline.
+		/// Indicates whether the point hits the path: inside its area or, if asked (open
+		/// figures), within half the fattening of its outline.
 		/// </summary>
 		public static bool HitTestGraphicsPath(GraphicsPath path, PointF point, float fattening, bool checkWideHit)
 		{
@@ -213,13 +296,11 @@ namespace IxdaLio.DrariRix.Geometry2D
 			if (path.PointCount == 0)
 				return false;
 
-			if (!checkWideHit && path.IsVisible(point))
+			if (path.IsVisible(point))
 				return true;
 
-			using (Pen pen = new Pen(Color.Black, fattening))
-			{
-				return path.IsOutlineVisible(point, pen);
-			}
+			// An open figure also takes hits within half the fattening of its area's outline.
+			return checkWideHit && DistanceToOutline(path, point) <= fattening / 2;
 		}
 
 		/// <summary>
