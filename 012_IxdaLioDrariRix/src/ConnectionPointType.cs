@@ -3,61 +3,64 @@ using System;
 namespace IxdaLio.DrariRix
 {
 	/// <summary>
-	/// The kind of connection a connection point accepts.
+	/// The kind of connection a connection point accepts; the values are flags tested with &amp;.
 	/// </summary>
+	[Flags]
 	public enum ConnectionPointType
 	{
 		/// <summary>
 		/// Connections come in.
 		/// </summary>
-		Input,
+		Input = 1,
 		/// <summary>
 		/// Connections go out.
 		/// </summary>
-		Output,
+		Output = 2,
 		/// <summary>
 		/// Connections come in and go out.
 		/// </summary>
-		InputOutput,
+		InputOutput = Input | Output,
 		/// <summary>
 		/// Any kind of connection.
 		/// </summary>
-		Any,
+		Any = Input | Output,
 		/// <summary>
-		/// A flow connection.
+		/// The points walked for incoming flow: where connections come in.
 		/// </summary>
-		Flow,
+		Flow = Input,
 		/// <summary>
-		/// A reverse flow connection.
+		/// The points walked against the flow: where connections go out.
 		/// </summary>
-		Reverse,
-		// Names used by the element libraries.
-		BidirectionalTransferConnection,
-		CPT_OUT,
-		ConnectionPointOutput,
-		Control,
-		INPUT,
-		In,
-		In1,
-		InComing,
-		InConnectionPoint,
-		InPoint,
-		InTerminal,
-		Inlet,
-		Material,
-		OUT,
-		OUTPUT,
-		Out,
-		Out1,
-		OutConnectionPoint,
-		OutGoing,
-		OutPoint,
-		OutTerminal,
-		Outlet,
-		PlugPoint,
-		SocketPoint,
-		StreamInlet,
-		StreamOutlet,
-		Through
+		Reverse = Output,
+		// Named by the element libraries for points connections come in at.
+		INPUT = Input,
+		In = Input,
+		In1 = Input,
+		InComing = Input,
+		InConnectionPoint = Input,
+		InPoint = Input,
+		InTerminal = Input,
+		Inlet = Input,
+		PlugPoint = Input,
+		StreamInlet = Input,
+		// Named by the element libraries for points connections go out from.
+		CPT_OUT = Output,
+		ConnectionPointOutput = Output,
+		OUT = Output,
+		OUTPUT = Output,
+		Out = Output,
+		Out1 = Output,
+		OutConnectionPoint = Output,
+		OutGoing = Output,
+		OutPoint = Output,
+		OutTerminal = Output,
+		Outlet = Output,
+		SocketPoint = Output,
+		StreamOutlet = Output,
+		// Named by the element libraries for points connections come in at and go out from.
+		BidirectionalTransferConnection = InputOutput,
+		Control = InputOutput,
+		Material = InputOutput,
+		Through = InputOutput
 	}
 }
