@@ -32,7 +32,7 @@ namespace IxdaLio.DrariRix.Actions
 		private static Element Finish(Element source, Element converted, bool replace, string name)
 		{
 			ShowElementAttributes attributes = converted.Behavior.ShowInSelectedState;
-			Element.CopyInternalData(source, converted);
+			CopyData(source, converted);
 			converted.Behavior.ShowInSelectedState = attributes;
 			if (replace && source.Page != null)
 			{
@@ -49,6 +49,21 @@ namespace IxdaLio.DrariRix.Actions
 				}
 			}
 			return converted;
+		}
+
+		/// <summary>
+		/// Copies the data of the source element (style, text, transforms, ...) to the target,
+		/// which keeps its own geometry: copying the internals would otherwise give it the
+		/// source's geometry, or a polyspline of it, and hand its own to disposal.
+		/// </summary>
+		private static void CopyData(Element source, Element target)
+		{
+			PrimitiveElement primitive = target as PrimitiveElement;
+			IGeometryPrimitive geometry = primitive == null ? null : primitive.InternalGeometry;
+			IGeometryPrimitive copy = geometry == null ? null : (IGeometryPrimitive)geometry.Clone();
+			Element.CopyInternalData(source, target);
+			if (primitive != null && copy != null && primitive.InternalGeometry != geometry)
+				primitive.InternalGeometry = copy;
 		}
 
 		/// <summary>
@@ -792,7 +807,7 @@ namespace IxdaLio.DrariRix.Actions
 			Edit(element, atomic, name, delegate
 			{
 				PrimitiveElement second = build(rest);
-				Element.CopyInternalData(element, second);
+				CopyData(element, second);
 				while (points.Count > sectionIndex + 1)
 					points.RemoveAt(points.Count - 1);
 				AddBeside(element, second);
@@ -869,8 +884,7 @@ namespace IxdaLio.DrariRix.Actions
 					for (int i = count - 1; i >= elementIndex; i--)
 						polyspline.RemoveAt(i);
 					ElementPolyspline second = new ElementPolyspline(rest);
-					Element.CopyInternalData(element, second);
-					second.InternalPolyspline = rest;
+					CopyData(element, second);
 					AddBeside(element, second);
 				}
 			});
@@ -897,8 +911,7 @@ namespace IxdaLio.DrariRix.Actions
 				if (curveIndex != 0 && curveIndex != count - 1)
 				{
 					ElementBezierCurves second = new ElementBezierCurves(Chain(chain, curveIndex + 1, count - 1));
-					Element.CopyInternalData(element, second);
-					second.InternalCurve = Chain(chain, curveIndex + 1, count - 1);
+					CopyData(element, second);
 					AddBeside(element, second);
 				}
 				chain.CopyFrom(kept);

@@ -1,0 +1,55 @@
+using System;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
+using Xunit;
+
+namespace ScientificComputing.Tests.DrariRix
+{
+    public class PrimitiveFunctionalityTests
+    {
+        static Point2D Mm(double x, double y) { return new Point2D(x, y, MeasurementUnitType.Millimeter); }
+
+        static ElementLines Zigzag(Page page)
+        {
+            ElementLines lines = new ElementLines(new Lines(new Point2D[] { Mm(0, 0), Mm(10, 0), Mm(10, 10), Mm(20, 10) }, 0));
+            PageFunctionality.AddElementToPage(page, lines);
+            return lines;
+        }
+
+        [Fact]
+        public void ConvertingALineSectionReplacesThePolylineByAPolysplineOfTheSameShape()
+        {
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            new Document().Pages.Add(page);
+            ElementLines lines = Zigzag(page);
+            Rectangle2D bounds = lines.Bounds;
+
+            Element converted = PrimitiveElementFunctionality.ConvertToBezierCurve(lines, 1, true);
+
+            Assert.IsType<ElementPolyspline>(converted);
+            Assert.Same(converted, page.Elements[0]);
+            Assert.Equal(1, page.Elements.Count);
+            Assert.Equal(bounds.Width.Millimeter, converted.Bounds.Width.Millimeter, 1);
+            Assert.Equal(bounds.Height.Millimeter, converted.Bounds.Height.Millimeter, 1);
+            // The middle section is a Bezier curve now: it can be broken as a curve at its middle.
+            Assert.True(converted.HitTest(Mm(10, 5)));
+        }
+
+        [Fact]
+        public void DeletingAnInnerLineSplitsThePolylineInTwo()
+        {
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            new Document().Pages.Add(page);
+            ElementLines lines = Zigzag(page);
+
+            PrimitiveElementFunctionality.DeleteLine(lines, 1, true);
+
+            Assert.Equal(2, page.Elements.Count);
+            Assert.Equal(Mm(10, 0), page.Elements[0].EndPoint);
+            Assert.Equal(Mm(10, 10), page.Elements[1].StartPoint);
+            Assert.Throws<InvalidOperationException>(() => PrimitiveElementFunctionality.DeleteLine((ElementLines)page.Elements[0], 0, true));
+        }
+    }
+}
