@@ -232,7 +232,7 @@ namespace ValleDex
 				// Multiplying by zero leaves no vertical shift, so the aqueous outlet sits exactly
 				// at the bottom-right anchor.
 				attachmentOffset.Y = -height / 4.0 * 0.0;
-				ConnectionPoints["Aqueous Out"].Offset = attachmentOffset;
+				ConnectionPoints["Aqueous Out"].Offset = (Point2DExtended)(attachmentOffset);
                 ConnectionPoints["Aqueous Out"].PositionType = ElementPointPositionType.BottomRight;
 				ConnectionPoints["Aqueous Out"].Product = "SX Aqueous Product";
 			}
@@ -242,7 +242,7 @@ namespace ValleDex
 				// The organic outlet drops a tenth of the height from the top-right anchor, which
 				// is 0.1 m at the default size.
 				attachmentOffset.Y = height / 10.0;
-				ConnectionPoints["Organic Out"].Offset = attachmentOffset;
+				ConnectionPoints["Organic Out"].Offset = (Point2DExtended)(attachmentOffset);
                 ConnectionPoints["Organic Out"].PositionType = ElementPointPositionType.TopRight;
 				ConnectionPoints["Organic Out"].Product = "SX Organic Product";
 			}
@@ -250,7 +250,7 @@ namespace ValleDex
 			{
 				attachmentOffset.X = width * 0.0;
 				attachmentOffset.Y = height / 4.0 * 0.0;
-				ConnectionPoints["Vent"].Offset = attachmentOffset;
+				ConnectionPoints["Vent"].Offset = (Point2DExtended)(attachmentOffset);
 				ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Vent"].Product = "SX Vent";
 			}

@@ -348,7 +348,7 @@ namespace ValleDex
                     posn.Y = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
                     posn.X = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
 
-                    posn.Y = posn.Y + (0);
+                    posn.Y = posn.Y;
                     // Gas inlet on the top edge at 0.4 of the width, matching the lance drawn near
                     // the left.
                     posn.X = posn.X + (wnp1 / 2);
@@ -363,7 +363,7 @@ namespace ValleDex
                     posn.Y = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
                     posn.X = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
 
-                    posn.Y = posn.Y + (0);
+                    posn.Y = posn.Y;
                     // Half of 1.55 of the width puts the vent at 0.775 of the width along the top
                     // edge; with a 10 mm wide symbol that is 7.75 mm from the left.
                     posn.X = posn.X + (wid * 1.5499999999999998 / 2);

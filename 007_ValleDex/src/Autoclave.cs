@@ -326,7 +326,7 @@ namespace ValleDex
                 {
                     updateOffset.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.1;
                     updateOffset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
-                    ConnectionPoints["Inlet2"].Offset = updateOffset;
+                    ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(updateOffset);
                     ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Left;
                 }
 
@@ -344,7 +344,7 @@ namespace ValleDex
                 {
                     updateOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.2;
                     updateOffset.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.2;
-                    ConnectionPoints["Outlet2"].Offset = updateOffset;
+                    ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(updateOffset);
                     ConnectionPoints["Outlet2"].Product = "Autoclave Flash";
                 }
 
@@ -352,7 +352,7 @@ namespace ValleDex
                 {
                     updateOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.1;
                     updateOffset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
-                    ConnectionPoints["Vent"].Offset = updateOffset;
+                    ConnectionPoints["Vent"].Offset = (Point2DExtended)(updateOffset);
                     ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Bottom;
                     ConnectionPoints["Vent"].Product = "AutoclaveFirst Vent";
                 }

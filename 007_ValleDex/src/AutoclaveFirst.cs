@@ -483,7 +483,7 @@ namespace ValleDex
 						offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.10;
 						// Top minus Top is always zero, so this offset has no vertical shift.
 						offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 0;
-						this.ConnectionPoints["Inlet2"].Offset = offset;
+						this.ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
 						this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Left;
 					}
 					if (this.ConnectionPoints.Contains("Outlet"))
@@ -495,14 +495,14 @@ namespace ValleDex
 					{
 						offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2;
 						offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
-						this.ConnectionPoints["Outlet2"].Offset = offset;
+						this.ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
 						this.ConnectionPoints["Outlet2"].Product = "Autoclave Flash";
 					}
 					if (this.ConnectionPoints.Contains("Vent"))
 					{
 						offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
 						offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 0;
-						this.ConnectionPoints["Vent"].Offset = offset;
+						this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
 						this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
 						this.ConnectionPoints["Vent"].Product = "Autoclave Vent";
 					}

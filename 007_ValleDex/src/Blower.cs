@@ -121,7 +121,7 @@ namespace ValleDex
 			Point2D pt4 = new Point2D();
 
 			//Left bottom
-			pt1.X = TopLeft.X + 0;
+			pt1.X = TopLeft.X;
 			// The two lines converge from the left edge and open toward the right. Take Height 30
 			// and Width 20: the left ends sit at 13 and 17, and the right ends sit at x 18, y 6
 			// and y 24.
@@ -132,7 +132,7 @@ namespace ValleDex
 			pt2.Y = TopLeft.Y + Height * 0.2000;
 
 			//Left top
-			pt3.X = TopLeft.X + 0;
+			pt3.X = TopLeft.X;
 			pt3.Y = TopLeft.Y + Height * 0.5667;
 
 			//Right bottom

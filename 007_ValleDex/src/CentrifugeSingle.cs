@@ -23,7 +23,7 @@ namespace ValleDex
     {
       // Default size is 2 wide by 1 high; all symbol proportions below are fractions of the
       // bounding rectangle, so the symbol stretches with the element.
-      this.Size = new Size2D(new MeasurementUnit(2),new MeasurementUnit(1));
+      this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter),new MeasurementUnit(1, MeasurementUnitType.Centimeter));
     }
 
     /// <summary>
@@ -481,8 +481,8 @@ namespace ValleDex
           }
           if(ConnectionPoints.Contains("Cake"))
           {
-            offsetPoint.X=new MeasurementUnit(0.0);
-            offsetPoint.Y=new MeasurementUnit(0.0);
+            offsetPoint.X=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+            offsetPoint.Y=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
 
             // Offsets are measured from the element centre along the bottom: the cake outlet sits
             // 30% of the width left of centre; with width 2 that is 0.6.
@@ -497,8 +497,8 @@ namespace ValleDex
 
           if(ConnectionPoints.Contains("Centrate"))
           {
-            offsetPoint.X=new MeasurementUnit(0.0);
-            offsetPoint.Y=new MeasurementUnit(0.0);
+            offsetPoint.X=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+            offsetPoint.Y=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
 
             offsetPoint.Y=offsetPoint.Y-height1 * 0.05;
             // Centrate sits 20% of the width right of centre; with width 2 that is 0.4, placing it

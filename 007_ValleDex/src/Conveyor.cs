@@ -287,7 +287,7 @@ namespace ValleDex
 					point.X = height;
 					point.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Undefined;
-					((ElementPoint)ConnectionPoints["Inlet"]).Offset = point;
+					((ElementPoint)ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{

@@ -372,7 +372,7 @@ namespace ValleDex
 				if ( ConnectionPoints.Contains("Inlet") )
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopRight;
-					ConnectionPoints["Inlet"].Offset = pointOffset;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pointOffset);
 				}
 
 				// The X offset is xSize*0 rather than a literal zero, so the value keeps the unit
@@ -382,7 +382,7 @@ namespace ValleDex
 				if ( ConnectionPoints.Contains("Outlet") )
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
-					ConnectionPoints["Outlet"].Offset = pointOffset;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pointOffset);
 					ConnectionPoints["Outlet"].Product = "Conveyor Discharge";
 				}
 			}

@@ -127,7 +127,7 @@ namespace ValleDex
       private void DrawCone ( IRenderEngine engine, Point2D tl, MeasurementUnit d, MeasurementUnit s )
       {
          MeasurementUnit width = BoundingRectangle.Width;
-         Point2D pt1, pt2;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D();
          Line line = new Line ();
          MeasurementUnit a = d * 114;
          Polyspline poly = new Polyspline ();
@@ -172,7 +172,7 @@ namespace ValleDex
       private void DrawBottomSection ( IRenderEngine engine, Point2D tl, MeasurementUnit d, MeasurementUnit s )
       {
          MeasurementUnit width = BoundingRectangle.Width;
-         Point2D pt1, pt2;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D();
          Line line = new Line ();
          MeasurementUnit a = d * 114;
          Polyspline poly = new Polyspline ();
@@ -226,7 +226,7 @@ namespace ValleDex
       private void DrawBottomFlange ( IRenderEngine engine, Point2D tl, MeasurementUnit d, MeasurementUnit s )
       {
          MeasurementUnit width = BoundingRectangle.Width;
-         Point2D pt1, pt2;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D();
          Line line = new Line ();
          MeasurementUnit a = d * 114;
          Rectangle2D r;
@@ -238,7 +238,7 @@ namespace ValleDex
       private void DrawBodySection ( IRenderEngine engine, Point2D tl, MeasurementUnit d, MeasurementUnit s )
       {
          MeasurementUnit width = BoundingRectangle.Width;
-         Point2D pt1, pt2;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D();
          Line line = new Line ();
          MeasurementUnit a = d * 114;
          Polyspline poly = new Polyspline ();
@@ -318,7 +318,7 @@ namespace ValleDex
       private void DrawTopSection ( IRenderEngine engine, Point2D tl, MeasurementUnit d, MeasurementUnit s )
       {
          MeasurementUnit width = BoundingRectangle.Width;
-         Point2D pt1, pt2;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D();
          Line line = new Line ();
          Polyspline poly = new Polyspline ();
 
@@ -443,7 +443,7 @@ namespace ValleDex
       private void DrawHead ( IRenderEngine engine, Point2D tl, MeasurementUnit d, MeasurementUnit s )
       {
          MeasurementUnit width = BoundingRectangle.Width;
-         Point2D pt1, pt2;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D();
          Line line = new Line ();
          // The head is a 45d x 5s cap followed by a trapezoid that narrows 8d on each side, from
          // 45d at 5s to 29d at 18s, where the top flange begins.
@@ -493,7 +493,7 @@ namespace ValleDex
          Point2D pOutTL = new Point2D ( BoundingRectangle.Left, BoundingRectangle.Top );
          MeasurementUnit width = BoundingRectangle.Width;
          MeasurementUnit height = BoundingRectangle.Height;
-         Point2D pt1, pt2, pt3, pt4, pt5, pt6, pt7, pt8, pt9, pt10, pt11, pt12, pt13, pt14, pt15, pt16, pt17, pt18, pt19, pt20;
+         Point2D pt1 = new Point2D(), pt2 = new Point2D(), pt3 = new Point2D(), pt4 = new Point2D(), pt5 = new Point2D(), pt6 = new Point2D(), pt7 = new Point2D(), pt8 = new Point2D(), pt9 = new Point2D(), pt10 = new Point2D(), pt11 = new Point2D(), pt12 = new Point2D(), pt13 = new Point2D(), pt14 = new Point2D(), pt15 = new Point2D(), pt16 = new Point2D(), pt17 = new Point2D(), pt18 = new Point2D(), pt19 = new Point2D(), pt20 = new Point2D();
          pt1.X = pOutTL.X;
          pt1.Y = pOutTL.Y + height * 0.16;
          pt2.X = pOutTL.X;
@@ -676,7 +676,7 @@ namespace ValleDex
                offset.X = - ( BoundingRectangle.Right - BoundingRectangle.Left ) * 0.0;
                offset.Y = ( BoundingRectangle.Top - BoundingRectangle.Top ) * 0.0;
                ConnectionPoints [ "Inlet" ].PositionType = ElementPointPositionType.OffsetFromBoundingRectangle;
-               ConnectionPoints [ "Inlet" ].Offset = offset;
+               ConnectionPoints [ "Inlet" ].Offset = (Point2DExtended)(offset);
             }
             if ( ConnectionPoints.Contains ( "Outlet" ) )
             {
@@ -685,7 +685,7 @@ namespace ValleDex
                offset.X = - ( BoundingRectangle.Right - BoundingRectangle.Left ) * 0.0;
                offset.Y = ( BoundingRectangle.Top - BoundingRectangle.Bottom ) * 0.00;
                ConnectionPoints [ "Outlet" ].PositionType = ElementPointPositionType.OffsetFromBottomCenter;
-               ConnectionPoints [ "Outlet" ].Offset = offset;
+               ConnectionPoints [ "Outlet" ].Offset = (Point2DExtended)(offset);
                // The outlet carries the product stream name for this unit.
                ConnectionPoints [ "Outlet" ].Product = "Cone Crusher Product";
             }

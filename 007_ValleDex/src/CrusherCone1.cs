@@ -19,7 +19,7 @@ namespace ValleDex
 		{
 			// New elements start at one unit square; the symbol and connection points scale from
 			// this rectangle.
-			Size = new Size2D(new MeasurementUnit(1),new MeasurementUnit(1));
+			Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter),new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 		}
 
 		[Description("Constructor.")]
@@ -1334,7 +1334,7 @@ namespace ValleDex
 					pt2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
 					pt2D.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-					ConnectionPoints["Inlet"].Offset = pt2D;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pt2D);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
@@ -1346,7 +1346,7 @@ namespace ValleDex
 					// corner of the bounding rectangle.
 					pt2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
-					ConnectionPoints["Outlet"].Offset = pt2D;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pt2D);
 					// Names the product stream leaving this unit; connected elements see this text
 					// as the outlet's product.
 					ConnectionPoints["Outlet"].Product = "Cone Crusher Product";

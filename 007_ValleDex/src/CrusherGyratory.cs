@@ -1388,7 +1388,7 @@ namespace ValleDex
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
-                    ConnectionPoints["Inlet"].Offset = pos;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pos);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -1398,7 +1398,7 @@ namespace ValleDex
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LeftEdge;
-                    ConnectionPoints["Outlet"].Offset = pos;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pos);
                     // This product name labels the stream leaving this unit.
                     this.ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                 }

@@ -568,7 +568,7 @@ namespace ValleDex
                         // With an offset of zero the inlet is placed at the base position for an
                         // offset type.
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.PositionOffset;
-                        this.ConnectionPoints["Inlet"].Offset = extendedOffset;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(extendedOffset);
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))
                     {
@@ -576,7 +576,7 @@ namespace ValleDex
                         extendedOffset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0;
                         // The outlet is fixed at the bottom centre of the box, with a zero offset.
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
-                        this.ConnectionPoints["Outlet"].Offset = extendedOffset;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(extendedOffset);
                         // Names the product stream carried by the outlet.
                         this.ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                     }

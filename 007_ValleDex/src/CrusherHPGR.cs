@@ -383,7 +383,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
@@ -392,7 +392,7 @@ namespace ValleDex
                     // does not inherit inlet values.
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Labels the stream leaving this element.
                     ConnectionPoints["Outlet"].Product = "HPGR Product";
                 }

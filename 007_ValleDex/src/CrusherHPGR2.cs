@@ -646,7 +646,7 @@ namespace ValleDex
                     // The position type must be set together with the offset, because the offset
                     // is measured from that corner.
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToElementTopLeft;
-                    ConnectionPoints["Inlet"].Offset = vector;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(vector);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -656,7 +656,7 @@ namespace ValleDex
                     // The outlet uses the same across offset as the inlet but is measured from the
                     // bottom-left corner, so it sits on the bottom edge directly below the inlet.
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToElementBottomLeft;
-                    ConnectionPoints["Outlet"].Offset = vector;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(vector);
 
                     this.ConnectionPoints["Outlet"].Product = "HPGR Product";
                 }

@@ -428,7 +428,7 @@ namespace ValleDex
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0d;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0d;
                         ConnectionPoints[@"Inlet"].PositionType = ElementPointPositionType.AbsoluteOffsetFromTopLeft;
-                        ConnectionPoints[@"Inlet"].Offset = offset;
+                        ConnectionPoints[@"Inlet"].Offset = (Point2DExtended)(offset);
                     }
                     if (ConnectionPoints.Contains(@"Outlet"))
                     {
@@ -437,7 +437,7 @@ namespace ValleDex
                         // bottom-left corner.
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0d;
                         ConnectionPoints[@"Outlet"].PositionType = ElementPointPositionType.AbsoluteOffsetFromBottomLeft;
-                        ConnectionPoints[@"Outlet"].Offset = offset;
+                        ConnectionPoints[@"Outlet"].Offset = (Point2DExtended)(offset);
                         // This label names the stream leaving the outlet.
                         ConnectionPoints[@"Outlet"].Product = @"Jaw Crusher Product";
                     }

@@ -349,7 +349,7 @@ namespace ValleDex
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                         p.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
-                        ConnectionPoints["Inlet"].Offset = p;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
@@ -358,7 +358,7 @@ namespace ValleDex
                         // bottom-left corner.
                         p.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
-                        ConnectionPoints["Outlet"].Offset = p;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p);
                         // The product name is assigned every time the points are positioned, so it
                         // replaces any earlier value.
                         ConnectionPoints["Outlet"].Product = "Jaw Crusher Product";

@@ -95,10 +95,10 @@ namespace ValleDex
         {
             Point2D tl =new Point2D(BoundingRectangle.Left,BoundingRectangle.Top);
 
-            MeasurementUnit w =new MeasurementUnit(0.0);
+            MeasurementUnit w =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             w = BoundingRectangle.Width;
 
-            MeasurementUnit h =new MeasurementUnit(0.0);
+            MeasurementUnit h =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             h = BoundingRectangle.Height;
 
             Point2D p1=new Point2D();
@@ -208,7 +208,7 @@ namespace ValleDex
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                        ConnectionPoints["Inlet"].Offset = offset;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
@@ -216,7 +216,7 @@ namespace ValleDex
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-                        ConnectionPoints["Outlet"].Offset = offset;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         ConnectionPoints["Outlet"].Product = "Roll Crusher Product";
                     }
                 }

@@ -335,15 +335,15 @@ namespace ValleDex
                 {
                     // Offsets are fractions of the bounding box. For a 7 by 1 mm box the inlet is
                     // at (2.1, 0.25) mm and the tailings outlet at (5.6, 0.75) mm.
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.3);
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Inlet"].Offset = p;
                 }
                 if (ConnectionPoints.Contains("Run Off"))
                 {
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.7;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.7);
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
                     ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Run Off"].Offset = p;
                     ConnectionPoints["Run Off"].Product = "Dam Run-off";
@@ -352,16 +352,16 @@ namespace ValleDex
                 {
                     // The vent is placed on the boundary at the left edge (X fraction 0), a
                     // quarter of the way down.
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0);
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
                     ConnectionPoints["Vent"].PositionType = ElementPointPositionType.AtBoundary;
                     ConnectionPoints["Vent"].Offset = p;
                     ConnectionPoints["Vent"].Product = "Dam Evaporation";
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.8 ;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.8) ;
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75);
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Tailings"].Offset = p;
                     ConnectionPoints["Tailings"].Product = "Dam Tailings";

@@ -305,14 +305,14 @@ namespace ValleDex
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Relative;
-                    ConnectionPoints["Inlet"].Offset = p;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
                 }
                 if (ConnectionPoints.Contains("Run Off"))
                 {
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.7 ;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25 ;
                     ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.Relative;
-                    ConnectionPoints["Run Off"].Offset = p;
+                    ConnectionPoints["Run Off"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Run Off"].Product = "Dam Run Off";
                 }
                 if (ConnectionPoints.Contains("Evaporation"))
@@ -322,7 +322,7 @@ namespace ValleDex
                     // Evaporation and Vent use the Auto position type, so the X and Y set here are
                     // not the only thing deciding where they appear.
                     ConnectionPoints["Evaporation"].PositionType = ElementPointPositionType.Auto;
-                    ConnectionPoints["Evaporation"].Offset = p;
+                    ConnectionPoints["Evaporation"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Evaporation"].Product = "Dam Evaporation";
                 }
                 if (ConnectionPoints.Contains("Vent"))
@@ -330,7 +330,7 @@ namespace ValleDex
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
                     ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Auto;
-                    ConnectionPoints["Vent"].Offset = p;
+                    ConnectionPoints["Vent"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Vent"].Product = "Dam Evaporation";
                 }
                 if (ConnectionPoints.Contains("Tailings"))
@@ -338,7 +338,7 @@ namespace ValleDex
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.8 ;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75 ;
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.Relative;
-                    ConnectionPoints["Tailings"].Offset = p;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Tailings"].Product = "Dam Tailings";
                 }
                 

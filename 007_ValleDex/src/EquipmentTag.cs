@@ -25,7 +25,7 @@ namespace ValleDex
     {
       // Default size is 1.5 by 1 measurement units, wider than tall so a short tag text fits on
       // one line.
-      this.Size = new Size2D(new MeasurementUnit(1.5d),new MeasurementUnit(1));
+      this.Size = new Size2D(new MeasurementUnit(1.5d, MeasurementUnitType.Centimeter),new MeasurementUnit(1, MeasurementUnitType.Centimeter));
     }
 
     /// <summary>

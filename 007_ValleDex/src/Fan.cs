@@ -251,7 +251,7 @@ namespace ValleDex
 					// lines it up with the housing circle rather than the full height.
 					offset.Y = diameter / 2;
 					((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
-					((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = offset;
+					((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(offset);
 				}
 
 				// Outlet point
@@ -264,7 +264,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Outlet"))
 				{
 					((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Top;
-					((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = offset;
+					((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(offset);
           this.ConnectionPoints["Outlet"].Product = "Fan Discharge";
 				}
 			}

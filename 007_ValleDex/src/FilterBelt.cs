@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // Default size is 4 wide by 1 high; the belt and hopper fractions below are set as
             // quarters of the width.
-            this.Size = new Size2D(new MeasurementUnit(4d), new MeasurementUnit(1d));
+            this.Size = new Size2D(new MeasurementUnit(4d, MeasurementUnitType.Centimeter), new MeasurementUnit(1d, MeasurementUnitType.Centimeter));
         }
 
         #endregion Constructors
@@ -98,7 +98,7 @@ namespace ValleDex
             Point2D pnt0 = new Point2D();
             Point2D pnt1 = new Point2D();
 
-            MeasurementUnit r = new MeasurementUnit(0.0);
+            MeasurementUnit r = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             // Roller diameter is 0.7 of the height; at the default height of 1 each roller box is
             // 0.7 square, set in from the top corners.
             r = dblH * 0.7d;
@@ -159,7 +159,7 @@ namespace ValleDex
                 Rendering.FillGeometryPrimitive(engine, ps2);
                 Rendering.DrawGeometryPrimitive(engine, ps2);
 
-                MeasurementUnit r2 = new MeasurementUnit(0.0);
+                MeasurementUnit r2 = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // Inner roller circles are 0.8 of the roller diameter, centred on each roller's
                 // bounding box.
                 r2 = r * 0.8d;
@@ -237,8 +237,8 @@ namespace ValleDex
             if (ConnectionPoints.Contains("Inlet") == true)
             {
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // The feed sits 0.7/4 of the width from the top left corner, where the roller arc
                 // meets the top of the belt: 0.7 at the default width of 4.
                 pnt.X = pnt.X + dblW * 0.7d / 4.0d;
@@ -251,8 +251,8 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Filtrate") == true)
             {
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.BottomLeft;
                 // Filtrate leaves at the first hopper tip, 1.5/4 of the width from the left: 1.5
                 // at the default width of 4.
@@ -262,7 +262,7 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Wash Water") == true)
             {
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // A negative Y lifts wash water above the centre top, by 0.2 of the height.
                 pnt.Y = -dblE;
                 ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.CenterTop;
@@ -270,8 +270,8 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Wash") == true)
             {
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // Wash leaves at the second hopper tip, 6.15/8 of the width from the left: about
                 // 3.075 at the default width of 4.
                 pnt.X = pnt.X + dblW * 6.15d / 2.0d / 4.0d;

@@ -215,7 +215,7 @@ namespace ValleDex
                     offset.X = boundW * 0.0;
                     offset.Y = boundH * 0.2;
                     this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.Left;
-                    this.ConnectionPoints["Filtrate"].Offset = offset;
+                    this.ConnectionPoints["Filtrate"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Filtrate"].Product = "Candle Filter Filtrate";
                 }
 

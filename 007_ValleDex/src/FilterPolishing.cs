@@ -25,7 +25,7 @@ namespace ValleDex
         {
             // Default size is 1 wide by 1.5 high, so the two end caps, each two fifths of the
             // height, leave a straight middle section.
-            this.Size = new Size2D(new MeasurementUnit(1d), new MeasurementUnit(1.5));
+            this.Size = new Size2D(new MeasurementUnit(1d, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
         }
 
         #endregion Constructors
@@ -224,8 +224,8 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Cake") == true)
             {
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // Moved down by one fifth from the top right corner, to the top of the straight
                 // section.
                 pnt.Y = pnt.Y + dblE;
@@ -235,16 +235,16 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Filtrate") == true)
             {
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.CenterBottom;
                 ConnectionPoints["Filtrate"].Offset = new Point2DExtended(pnt);
                 ConnectionPoints["Filtrate"].Product = "Filtrate";
             }
             if (ConnectionPoints.Contains("Wash Water") == true)
             {
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // Wash water enters on the left, one fifth below the top corner, opposite the cake
                 // point.
                 pnt.Y = pnt.Y + dblE;
@@ -253,8 +253,8 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Wash") == true)
             {
-                pnt.Y = new MeasurementUnit(0.0);
-                pnt.X = new MeasurementUnit(0.0);
+                pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+                pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // Moved up by one fifth from the bottom right corner, to the bottom of the
                 // straight section.
                 pnt.Y = pnt.Y - dblE;

@@ -237,13 +237,13 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Feed"))
 				{
 					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.WEST;
-					this.ConnectionPoints["Feed"].Offset = op;
+					this.ConnectionPoints["Feed"].Offset = (Point2DExtended)(op);
 				}
 
 				if (this.ConnectionPoints.Contains("Bottoms"))
 				{
 					this.ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.SOUTHWEST;
-					this.ConnectionPoints["Bottoms"].Offset = op;
+					this.ConnectionPoints["Bottoms"].Offset = (Point2DExtended)(op);
 					// The product names set here are what ColorAllConnectionPoints later uses for
 					// the stream colours.
 					this.ConnectionPoints["Bottoms"].Product = "Flash Drum Discharge";
@@ -252,7 +252,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Vent"))
 				{
 					this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.NORTHWEST;
-					this.ConnectionPoints["Vent"].Offset = op;
+					this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(op);
 					this.ConnectionPoints["Vent"].Product = "Flash Drum Vent";
 				}
 			}

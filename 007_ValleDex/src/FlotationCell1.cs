@@ -78,7 +78,7 @@ namespace ValleDex
         private void DrawOneSymbol(IRenderEngine engine, Point2D topleft, MeasurementUnit w, MeasurementUnit h)
         {
             Point2D point;
-            Point2D point2;
+            Point2D point2 = new Point2D();
             // The square cell body is anchored at the bottom: its top edge sits w above the
             // bounding bottom, so a 1 m x 1.5 m element draws a 1 m square in the lower part and
             // leaves 0.5 m above for the feed pipe and drive.
@@ -276,7 +276,7 @@ namespace ValleDex
                     return;
                 }
                 //Declarations
-                Point2D thePoint;
+                Point2D thePoint = new Point2D();
                 MeasurementUnit h = BoundingRectangle.Height;
                 MeasurementUnit w = BoundingRectangle.Width;
 
@@ -287,7 +287,7 @@ namespace ValleDex
                     thePoint.X = -(base.BoundingRectangle.Right - base.BoundingRectangle.Left) * 0.0;
                     thePoint.Y = h * 0.2;
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.ElementPointPositionAuto;
-                    ConnectionPoints["Feed"].Offset = thePoint;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(thePoint);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -296,7 +296,7 @@ namespace ValleDex
                     // Tailings uses the same 0.2 h offset as the feed but on the right side, so
                     // the two sit level across from each other.
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.ElementPointPositionRight;
-                    ConnectionPoints["Tailings"].Offset = thePoint;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(thePoint);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
                 if (ConnectionPoints.Contains("Concentrate"))
@@ -307,7 +307,7 @@ namespace ValleDex
                     thePoint.Y = -w / 2;
                     thePoint.X = (base.BoundingRectangle.Width) * -0.0;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.ElementPointPositionOutside;
-                    ConnectionPoints["Concentrate"].Offset = thePoint;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(thePoint);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

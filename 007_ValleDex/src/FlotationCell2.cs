@@ -94,12 +94,12 @@ namespace ValleDex
         {
             Point2D tl =new Point2D(BoundingRectangle.Left,BoundingRectangle.Top);
 
-            MeasurementUnit w =new MeasurementUnit(0.0);
+            MeasurementUnit w =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             // The tank is two thirds of the bounding width, so a 1.5 inch box gives a 1.0 inch
             // tank.
             w = BoundingRectangle.Width*2/3;
 
-            MeasurementUnit h =new MeasurementUnit(0.0);
+            MeasurementUnit h =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             h = BoundingRectangle.Height;
 
             // The tank is square (side w) and sits on the bottom edge, starting a sixth of the
@@ -340,9 +340,9 @@ namespace ValleDex
 
                 Point2D offset = new Point2D();
 
-                MeasurementUnit h = new MeasurementUnit(0.0);
+                MeasurementUnit h = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 h = BoundingRectangle.Height;
-                MeasurementUnit w = new MeasurementUnit(0.0);
+                MeasurementUnit w = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 w = BoundingRectangle.Width;
 
                 if (ConnectionPoints.Contains("Feed"))
@@ -353,7 +353,7 @@ namespace ValleDex
                     // from h. For a 1.5 x 1.5 box that is 0.3 inches.
                     offset.Y = h - w*2/3*1.2;
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Feed"].Offset = offset;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (ConnectionPoints.Contains("Tailings"))
@@ -364,7 +364,7 @@ namespace ValleDex
                     // Tailings sits one tenth of the height above the middle of the right edge.
                     offset.Y = -h * 0.1;
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.MiddleRight;
-                    ConnectionPoints["Tailings"].Offset = offset;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
 
@@ -375,7 +375,7 @@ namespace ValleDex
                     offset.Y = BoundingRectangle.Width * -0.0;
                     offset.X = BoundingRectangle.Width * -0.0;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomRight;
-                    ConnectionPoints["Concentrate"].Offset = offset;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

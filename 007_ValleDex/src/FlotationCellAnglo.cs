@@ -140,36 +140,36 @@ namespace ValleDex
 			Point2D MB11 = new Point2D();
 			Point2D MB12 = new Point2D();
 
-			P1.X = defaultPoint.X + 0;
-			P1.Y = defaultPoint.Y + 0;
+			P1.X = defaultPoint.X;
+			P1.Y = defaultPoint.Y;
 
 			P2.X = defaultPoint.X + width;
-			P2.Y = defaultPoint.Y + 0;
+			P2.Y = defaultPoint.Y;
 
 			P3.X = defaultPoint.X + width;
 			// The tank occupies the top 61% of the height; the lower part is left for the gauges
 			// and the motor.
 			P3.Y = defaultPoint.Y + height * 0.61;
 
-			P4.X = defaultPoint.X + 0;
+			P4.X = defaultPoint.X;
 			P4.Y = defaultPoint.Y + 0.61 * height;
 
 			// Three vertical dividers at quarter widths split the tank into four banks, one per
 			// mixer.
 			LG_P1.X = defaultPoint.X + 0.25 * width;
-			LG_P1.Y = defaultPoint.Y + 0;
+			LG_P1.Y = defaultPoint.Y;
 
 			LG_P2.X = defaultPoint.X + 0.25 * width;
 			LG_P2.Y = defaultPoint.Y + 0.61 * height;
 
 			LG_P3.X = defaultPoint.X + 0.50 * width;
-			LG_P3.Y = defaultPoint.Y + 0;
+			LG_P3.Y = defaultPoint.Y;
 
 			LG_P4.X = defaultPoint.X + 0.50 * width;
 			LG_P4.Y = defaultPoint.Y + 0.61 * height;
 
 			LG_P5.X = defaultPoint.X + 0.75 * width;
-			LG_P5.Y = defaultPoint.Y + 0;
+			LG_P5.Y = defaultPoint.Y;
 
 			LG_P6.X = defaultPoint.X + 0.75 * width;
 			LG_P6.Y = defaultPoint.Y + 0.61 * height;
@@ -489,7 +489,7 @@ namespace ValleDex
 
 					ConnectionPoints["Feed"].PositionType=ElementPointPositionType.Inline;
 
-					ConnectionPoints["Feed"].Offset=stdPoint;
+					ConnectionPoints["Feed"].Offset=(Point2DExtended)(stdPoint);
 
 																													
 				}
@@ -502,7 +502,7 @@ namespace ValleDex
 
 					ConnectionPoints["Tailings"].PositionType=ElementPointPositionType.Bottom;
 
-					ConnectionPoints["Tailings"].Offset=stdPoint;
+					ConnectionPoints["Tailings"].Offset=(Point2DExtended)(stdPoint);
 
 					// Product names tag the tailings and concentrate streams leaving this unit.
 					ConnectionPoints["Tailings"].Product = "Flotation Tailings";

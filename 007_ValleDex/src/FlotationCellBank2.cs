@@ -122,7 +122,7 @@ namespace ValleDex
         private void DrawOneSymbol(IRenderEngine engine, Point2D tl, MeasurementUnit w, MeasurementUnit h)
         {
             Point2D p;
-            Point2D q;
+            Point2D q = new Point2D();
 
             MeasurementUnit fixedHeight = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
@@ -371,7 +371,7 @@ namespace ValleDex
                         p.Y = h - (w * 0.56);
 
                         ConnectionPoints["Feed"].PositionType = ElementPointPositionType.Fixed;
-                        ConnectionPoints["Feed"].Offset = p;
+                        ConnectionPoints["Feed"].Offset = (Point2DExtended)(p);
                     }
 
                     if (ConnectionPoints.Contains("Tailings"))
@@ -382,7 +382,7 @@ namespace ValleDex
                         p.Y = -1 * h * 0.2;
 
                         ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomMiddle;
-                        ConnectionPoints["Tailings"].Offset = p;
+                        ConnectionPoints["Tailings"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
 
@@ -393,7 +393,7 @@ namespace ValleDex
                         p.X = BoundingRectangle.Width * -0.0;
 
                         ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.RightMiddle;
-                        ConnectionPoints["Concentrate"].Offset = p;
+                        ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                     }
                 }

@@ -324,7 +324,7 @@ namespace ValleDex
 					// 3.5*(2/7)*1.4 = 0.6.
 					offset.Y = top - left * (2.0 / (number * 2 + 1) * 1.4);
 					ConnectionPoints["Feed"].PositionType = ElementPointPositionType.BoundingRectangle;
-					ConnectionPoints["Feed"].Offset = offset;
+					ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
 				}
 
 				if (ConnectionPoints.Contains("Tailings"))
@@ -334,7 +334,7 @@ namespace ValleDex
 					// box.
 					offset.Y = -top * 0.2;
 					ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomRight;
-					ConnectionPoints["Tailings"].Offset = offset;
+					ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
 					ConnectionPoints["Tailings"].Product = "Flotation Tailings";
 				}
 
@@ -343,7 +343,7 @@ namespace ValleDex
 					offset.Y = 0.0 * BoundingRectangle.Width;
 					offset.X = 0.0 * BoundingRectangle.Width;
 					ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomLeft;
-					ConnectionPoints["Concentrate"].Offset = offset;
+					ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
 					ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
 				}
 			}

@@ -343,7 +343,7 @@ namespace ValleDex
                     // = 2 - 4.5*(2/9*1.4) = 0.6, which sits just above the cell tops at 0.8.
                     point2D.Y = h - w * ( 2 / ((double)number * 2 + 1)*1.4);
                     ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.AbsolutePosition;
-                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(point2D);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -352,7 +352,7 @@ namespace ValleDex
                     point2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                     point2D.Y = -h * 0.2;
                     ((ElementPoint)ConnectionPoints["Tailings"]).PositionType = ElementPointPositionType.BottomRight;
-                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = (Point2DExtended)(point2D);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
                 if (ConnectionPoints.Contains("Concentrate"))
@@ -362,7 +362,7 @@ namespace ValleDex
                     point2D.Y = BoundingRectangle.Width * -0;
                     point2D.X = BoundingRectangle.Width * -0;
                     ((ElementPoint)ConnectionPoints["Concentrate"]).PositionType = ElementPointPositionType.TopRight;
-                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = (Point2DExtended)(point2D);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

@@ -223,7 +223,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Feed"))
                 {
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.LeftMiddle;
-                    ConnectionPoints["Feed"].Offset = v;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(v);
                 }
 
                 if (ConnectionPoints.Contains("Tailings"))
@@ -235,7 +235,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Tailings"))
                     {
                         ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightMiddle;
-                        ConnectionPoints["Tailings"].Offset = v;
+                        ConnectionPoints["Tailings"].Offset = (Point2DExtended)(v);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
                 }
@@ -247,7 +247,7 @@ namespace ValleDex
                     //*** position at 33.33% along the shape.
                     v.X =   BoundingRectangle.Width * (1.0 - 2.0 / 3.0);
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomMiddle;
-                    ConnectionPoints["Concentrate"].Offset = v;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(v);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

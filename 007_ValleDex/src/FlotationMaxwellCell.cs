@@ -416,7 +416,7 @@ namespace ValleDex
                     // sits 0.45 down.
                     pt2d.Y = height * 0.3;
                     ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.Relative2DCoordinates;
-                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = pt2d;
+                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(pt2d);
                 }
 
                 // The same pt2d is reused for each point. Every block sets both X and Y before
@@ -429,7 +429,7 @@ namespace ValleDex
                     // coordinates.
                     pt2d.Y = height * 0.4;
                     ((ElementPoint)ConnectionPoints["Tailings"]).PositionType = ElementPointPositionType.Middle;
-                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = pt2d;
+                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = (Point2DExtended)(pt2d);
                     // Product names are set on every repositioning, so the outgoing streams stay
                     // labelled even if the points are rebuilt.
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
@@ -442,7 +442,7 @@ namespace ValleDex
                     pt2d.Y = -0.75 * height;
                     pt2d.X = base.BoundingRectangle.Width * -0;
                     ((ElementPoint)ConnectionPoints["Concentrate"]).PositionType = ElementPointPositionType.Left;
-                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = pt2d;
+                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = (Point2DExtended)(pt2d);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
 

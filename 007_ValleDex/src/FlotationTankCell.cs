@@ -304,7 +304,7 @@ namespace ValleDex
 
         // offset is a struct whose X and Y are both set before each use; the same value is reused
         // for every connection point.
-        Point2D offset;
+        Point2D offset = new Point2D();
         MeasurementUnit unit;
 
         unit = this.BoundingRectangle.Height;
@@ -315,7 +315,7 @@ namespace ValleDex
           // 0.4 on the bottom.
           offset.Y = unit * 0.3;
           ConnectionPoints["Feed"].PositionType = ElementPointPositionType.Left;
-          ConnectionPoints["Feed"].Offset = offset;
+          ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
         }
 
         if (ConnectionPoints.Contains("Tailings"))
@@ -323,7 +323,7 @@ namespace ValleDex
           offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
           offset.Y = unit * 0.4;
           ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.Bottom;
-          ConnectionPoints["Tailings"].Offset = offset;
+          ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Tailings"].Product = "Flotation Tailings";
         }
 
@@ -334,7 +334,7 @@ namespace ValleDex
           offset.Y = -0.75 * unit;
           offset.X = this.BoundingRectangle.Width * -0.00;
           ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.Right;
-          ConnectionPoints["Concentrate"].Offset = offset;
+          ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
         }
       }

@@ -714,7 +714,7 @@ namespace ValleDex
 
 
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.OnTheWestSideMiddle;
-                    ConnectionPoints["Feed"].Offset = offs;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(offs);
                 }
 
                 if (ConnectionPoints.Contains("Tailings"))
@@ -727,7 +727,7 @@ namespace ValleDex
 
 
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.OnTheEastSideMiddle;
-                    ConnectionPoints["Tailings"].Offset = offs;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offs);
                
                     // The product name is set only when this point exists. The same holds for
                     // Concentrate below.
@@ -741,7 +741,7 @@ namespace ValleDex
                     offs.Y = -0.75 * h;
                     offs.X = (BoundingRectangle).Width * -0;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.OnTheTopSideMiddle;
-                    ConnectionPoints["Concentrate"].Offset = offs;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offs);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
 				}
 			}

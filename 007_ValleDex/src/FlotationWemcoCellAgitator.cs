@@ -753,7 +753,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = height*0.3d;
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.RightCenter;
-                    ConnectionPoints["Feed"].Offset = offset;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -762,7 +762,7 @@ namespace ValleDex
                     // With a 1.5 m height that is 0.6 m.
                     offset.Y = height*0.4d;
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightTop;
-                    ConnectionPoints["Tailings"].Offset = offset;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
                     // The product names set here label the streams leaving each connection.
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
@@ -774,7 +774,7 @@ namespace ValleDex
                     offset.Y = -0.75*height;
                     offset.X = BoundingRectangle.Width*-0.0f;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.LeftBottom;
-                    ConnectionPoints["Concentrate"].Offset = offset;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

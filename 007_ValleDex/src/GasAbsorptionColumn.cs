@@ -43,7 +43,7 @@ namespace ValleDex
 
 		public GasAbsorptionColumn()
 		{
-			base.Size = new Size2D(new MeasurementUnit(1.0), new MeasurementUnit(3.5));
+			base.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Centimeter), new MeasurementUnit(3.5, MeasurementUnitType.Centimeter));
 		}
 
 		[Description("Constructor.")]
@@ -290,7 +290,7 @@ namespace ValleDex
 
 			if (ConnectionPoints.Contains("Gas In"))
 			{
-				offset.Y = new MeasurementUnit(0); offset.X = new MeasurementUnit(0);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 				// Gas In sits on the top, offset up by half the width. Liquid In sits on the left,
 				// offset down by half the width.
 				offset.Y = -radius;
@@ -300,21 +300,21 @@ namespace ValleDex
 			}
 			if (ConnectionPoints.Contains("Liquid In"))
 			{
-				offset.Y = new MeasurementUnit(0); offset.X = new MeasurementUnit(0);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 				offset.Y = radius;
 				ConnectionPoints["Liquid In"].PositionType = ElementPointPositionType.Left;
 				ConnectionPoints["Liquid In"].Offset = new Point2DExtended(offset);
 			}
 			if (ConnectionPoints.Contains("Gas Out"))
 			{
-				offset.Y = new MeasurementUnit(0); offset.X = new MeasurementUnit(0);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 				ConnectionPoints["Gas Out"].PositionType = ElementPointPositionType.Right;
 				ConnectionPoints["Gas Out"].Offset = new Point2DExtended(offset);
 				ConnectionPoints["Gas Out"].Product = "Absorption Product Gas";
 			}
 			if (ConnectionPoints.Contains("Liquid Out"))
 			{
-				offset.Y = new MeasurementUnit(0); offset.X = new MeasurementUnit(0);
+				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 				ConnectionPoints["Liquid Out"].PositionType = ElementPointPositionType.Bottom;
 				ConnectionPoints["Liquid Out"].Offset = new Point2DExtended(offset);
 				ConnectionPoints["Liquid Out"].Product = "Absorption Column Liquid Discharge";

@@ -1011,7 +1011,7 @@ namespace ValleDex
 				CP.Y += BoundingRectangle.Height/100 * 8;
 				CP.X = CP.X;
 				output1.PositionType = ElementPointPositionType.Top;
-				ConnectionPoints["Overflow"].Offset = CP;
+				ConnectionPoints["Overflow"].Offset = (Point2DExtended)(CP);
 				ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Overflow"].Product = "Cyclone Overflow";
 			}

@@ -372,7 +372,7 @@ namespace ValleDex
 					transform.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
 					transform.Y = (BoundingRectangle.Top) - (BoundingRectangle.Top);
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Alignment;
-					ConnectionPoints["Inlet"].Offset = transform;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(transform);
 				}
 
 				//Position/align the outlet connection point. Position is a relative distance from original bounding rect 
@@ -383,7 +383,7 @@ namespace ValleDex
 					// The outlet uses RelativeAlignment, not Alignment as the inlet does, and its
 					// offset is also zero.
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeAlignment;
-					ConnectionPoints["Outlet"].Offset = transform;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(transform);
 					// This names the stream leaving the mill.
 					ConnectionPoints["Outlet"].Product = "Mill Product";
 				}

@@ -195,7 +195,7 @@ namespace ValleDex
                 // The private style starts as a copy of the element's own style, so only the fill
                 // and outline changes below differ from the normal look.
                 Style.CopyValue( style );
-                style.FillProperties.Type = FillType.GradientFill;
+                style.FillProperties.Type = FillType.Gradient;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
                 style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.Meter));
@@ -370,7 +370,7 @@ namespace ValleDex
             {
 
                 Style.CopyValue(style);
-                style.FillProperties.Type = FillType.GradientFill;
+                style.FillProperties.Type = FillType.Gradient;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
                 style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
@@ -712,7 +712,7 @@ namespace ValleDex
                     offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.InnerSide;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     
                 }
 
@@ -724,7 +724,7 @@ namespace ValleDex
                     offset.Y = (BoundingRectangle.Height / 55) * 0;
 
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.OuterProximal;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Marks the stream leaving this outlet as mill product.
                     ConnectionPoints["Outlet"].Product = "Mill Product";
                 }

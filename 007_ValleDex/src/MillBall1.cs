@@ -26,7 +26,7 @@ namespace ValleDex
         {
             // The default size of 3.2 by 1.5 gives roughly the 126:55 grid ratio used when
             // drawing. Reshape protection is turned on for the element.
-            this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.2), new MeasurementUnit(1.5));
+            this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.2, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
             this.Behavior.Protection = IxdaLio.DrariRix.Protection.Size;
         }
         #endregion
@@ -589,7 +589,7 @@ namespace ValleDex
                         p2dChange.Y = this.BoundingRectangle.Height / (double)55 * 5;
 
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                        this.ConnectionPoints["Inlet"].Offset = p2dChange;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p2dChange);
                     }
 
                     if ((ConnectionPoints.Contains("Recirculating Load")))
@@ -601,7 +601,7 @@ namespace ValleDex
                         p2dChange.Y = this.BoundingRectangle.Height / (double)55 * 5;
 
                         this.ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.TopLeft;
-                        this.ConnectionPoints["Recirculating Load"].Offset = p2dChange;
+                        this.ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(p2dChange);
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
@@ -612,7 +612,7 @@ namespace ValleDex
                         p2dChange.Y = this.BoundingRectangle.Height / (double)55 * 25;
 
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopRight;
-                        this.ConnectionPoints["Outlet"].Offset = p2dChange;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p2dChange);
                         // The outlet's product is set to "Mill Product" every time the points are
                         // repositioned.
                         ConnectionPoints["Outlet"].Product = "Mill Product";

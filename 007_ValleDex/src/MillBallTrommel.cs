@@ -318,7 +318,7 @@ namespace ValleDex
             using (Style Style2 = new Style())
             {
                 Style.CopyValue(Style2);
-                Style2.FillProperties.Type = FillType.Linear;
+                Style2.FillProperties.Type = FillType.Gradient;
                 Style2.FillProperties.GradientType = GradientType.Horizontal;
                 Style2.OutlineProperties.Color = Color.Transparent;
                 Style2.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
@@ -346,7 +346,7 @@ namespace ValleDex
             using (Style Style3 = new Style())
             {
                 Style.CopyValue(Style3);
-                Style3.FillProperties.Type = FillType.Linear;
+                Style3.FillProperties.Type = FillType.Gradient;
                 Style3.FillProperties.GradientType = GradientType.Horizontal;
                 Style3.FillProperties.Color = Color.White;
                 Style3.FillProperties.EndColor = Color.LightGray;
@@ -448,7 +448,7 @@ namespace ValleDex
             using (Style Style2 = new Style())
             {
                 Style.CopyValue(Style2);
-                Style2.FillProperties.Type = FillType.Linear;
+                Style2.FillProperties.Type = FillType.Gradient;
                 Style2.FillProperties.GradientType = GradientType.Horizontal;
                 Style2.FillProperties.Color = Color.White;
                 Style2.FillProperties.EndColor = Color.LightGray;
@@ -723,7 +723,7 @@ namespace ValleDex
                         aPosition.Y = (this.BoundingRectangle.Height / 55d) * 5;
 
                         ((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Regulated;
-                        ((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(aPosition);
                     }
 
                     //Recirculating Load Connection Point.
@@ -735,7 +735,7 @@ namespace ValleDex
                         aPosition.Y = (this.BoundingRectangle.Height / 55d) * 5;
 
                         ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).PositionType = ElementPointPositionType.Regulated;
-                        ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).Offset = (Point2DExtended)(aPosition);
                     }
 
                     //Connection point Outlet
@@ -747,7 +747,7 @@ namespace ValleDex
                         aPosition.Y = ((this.BoundingRectangle.Height) / 55d) * 36;
 
                         ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.FromRight;
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(aPosition);
                         // The product name is assigned every time the points are positioned, so it
                         // is restored after each layout change.
                         ConnectionPoints["Outlet"].Product = "Mill Product";
@@ -763,7 +763,7 @@ namespace ValleDex
                         ConnectionPoints["Oversize"].Product = "Mill Trommel Pebbles";
 
                         ((ElementPoint)this.ConnectionPoints["Oversize"]).PositionType = ElementPointPositionType.FromRight;
-                        ((ElementPoint)this.ConnectionPoints["Oversize"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Oversize"]).Offset = (Point2DExtended)(aPosition);
                     }
                 }
             }

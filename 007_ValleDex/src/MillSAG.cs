@@ -621,7 +621,7 @@ namespace ValleDex
                     // At 2 m tall that is about 0.533 m.
                     offset.Y = BoundingRectangle.Height / 75.0 * 20;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Free;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (ConnectionPoints.Contains("Recirculating Load"))
@@ -631,7 +631,7 @@ namespace ValleDex
                     offset.X = BoundingRectangle.Width / 125.0 * 15.0;
                     offset.Y = BoundingRectangle.Height / 75.0 * 20;
                     ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.Free;
-                    ConnectionPoints["Recirculating Load"].Offset = offset;
+                    ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (ConnectionPoints.Contains("Outlet"))
@@ -641,7 +641,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = BoundingRectangle.Height * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // The product name is set every time the points are positioned.
                     ConnectionPoints["Outlet"].Product = "Mill Product";
                 }

@@ -320,7 +320,7 @@ namespace ValleDex
                 // The temporary style starts as a copy of the element's style, so only the
                 // properties set below differ from it.
                 Style.CopyValue(temporaryStyle);
-                temporaryStyle.FillProperties.Type = FillType.LinearGradient;
+                temporaryStyle.FillProperties.Type = FillType.Gradient;
                 temporaryStyle.FillProperties.GradientType = GradientType.LinearHorizontal;
                 temporaryStyle.OutlineProperties.Color = Color.Transparent;
                 temporaryStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
@@ -347,7 +347,7 @@ namespace ValleDex
             using (Style temporaryStyle = new Style())
             {
                 Style.CopyValue(temporaryStyle);
-                temporaryStyle.FillProperties.Type = FillType.LinearGradient;
+                temporaryStyle.FillProperties.Type = FillType.Gradient;
                 temporaryStyle.FillProperties.GradientType = GradientType.LinearHorizontal;
                 temporaryStyle.FillProperties.Color = Color.White;
                 temporaryStyle.FillProperties.EndColor = Color.LightGray;
@@ -454,7 +454,7 @@ namespace ValleDex
             using (Style temporaryStyle = new Style())
             {
                 Style.CopyValue(temporaryStyle);
-                temporaryStyle.FillProperties.Type = FillType.LinearGradient;
+                temporaryStyle.FillProperties.Type = FillType.Gradient;
                 temporaryStyle.FillProperties.GradientType = GradientType.LinearHorizontal;
                 temporaryStyle.FillProperties.Color = Color.White;
                 temporaryStyle.FillProperties.EndColor = Color.LightGray;
@@ -687,7 +687,7 @@ namespace ValleDex
                     tmp.Y = this.BoundingRectangle.Height / 75.0 * 20.0;
 
                     this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                    this.ConnectionPoints["Inlet"].Offset = tmp;
+                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tmp);
                 }
 
                 if (this.ConnectionPoints.Contains("Recirculating Load"))
@@ -698,7 +698,7 @@ namespace ValleDex
                     tmp.Y = this.BoundingRectangle.Height / 75.0 * 20.0;
 
                     this.ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.TopLeft;
-                    this.ConnectionPoints["Recirculating Load"].Offset = tmp;
+                    this.ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(tmp);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -710,7 +710,7 @@ namespace ValleDex
                     tmp.Y = this.BoundingRectangle.Height / 75.0 * 51.5;
 
                     this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
-                    this.ConnectionPoints["Outlet"].Offset = tmp;
+                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tmp);
                     // Product labels are reassigned every time the points are positioned, so they
                     // follow the point names.
                     this.ConnectionPoints["Outlet"].Product = "Mill Product";
@@ -725,7 +725,7 @@ namespace ValleDex
                     tmp.Y = 0.0 * this.BoundingRectangle.Height;
 
                     this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.Right;
-                    this.ConnectionPoints["Oversize"].Offset = tmp;
+                    this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(tmp);
                     this.ConnectionPoints["Oversize"].Product = "Mill Oversize Product";
                 }
                 

@@ -390,7 +390,7 @@ namespace ValleDex
                 tempPoint.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;
                 tempPoint.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                ConnectionPoints["Inlet"].Offset = tempPoint;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tempPoint);
             }
             if (ConnectionPoints.Contains("Outlet"))
             {
@@ -399,7 +399,7 @@ namespace ValleDex
                 // anchor. On the default height of 3.0 that is -0.375. The X term is always zero.
                 tempPoint.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.125;
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
-                ConnectionPoints["Outlet"].Offset = tempPoint;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tempPoint);
                 // Labels the stream leaving this port, so downstream material is identified as
                 // coming from the tower mill.
                 ConnectionPoints["Outlet"].Product = "Tower Mill Product";

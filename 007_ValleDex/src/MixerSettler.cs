@@ -508,7 +508,7 @@ namespace ValleDex
                 pt.Y = -height / 4;
 
                 // The same pt instance is assigned to every port here.
-                ConnectionPoints["Aqueous Out"].Offset = pt;
+                ConnectionPoints["Aqueous Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Aqueous Out"].PositionType = ElementPointPositionType.BottomLeft;
                 ConnectionPoints["Aqueous Out"].Product = "SX Aqueous Product";
             }
@@ -518,7 +518,7 @@ namespace ValleDex
                 pt.X = width * 0;
                 pt.Y = height / 4;
 
-                ConnectionPoints["Organic Out"].Offset = pt;
+                ConnectionPoints["Organic Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Organic Out"].PositionType = ElementPointPositionType.TopRight;
                 ConnectionPoints["Organic Out"].Product = "SX Organic Product";
             }
@@ -530,7 +530,7 @@ namespace ValleDex
                 pt.X = width * 0;
                 pt.Y = height /4 * 0;
 
-                ConnectionPoints["Vent"].Offset = pt;
+                ConnectionPoints["Vent"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
 
                 ConnectionPoints["Vent"].Product = "SX Vent";

@@ -382,7 +382,7 @@ namespace ValleDex
             {
                 pt.X = dx * 0;
                 pt.Y = -dy / 4;
-                ConnectionPoints["Aqueous Out"].Offset = pt;
+                ConnectionPoints["Aqueous Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Aqueous Out"].PositionType = ElementPointPositionType.BottomRight;
                 ConnectionPoints["Aqueous Out"].Product = "SX Aqueous Product";
             }
@@ -391,7 +391,7 @@ namespace ValleDex
             {
                 pt.X = dx * 0;
                 pt.Y = dy / 4;
-                ConnectionPoints["Organic Out"].Offset = pt;
+                ConnectionPoints["Organic Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Organic Out"].PositionType = ElementPointPositionType.TopRight;
                 ConnectionPoints["Organic Out"].Product = "SX Organic Product";
             }
@@ -401,7 +401,7 @@ namespace ValleDex
                 pt.X = dx * 0;
                 // The vent is centred on the right edge with a zero offset.
                 pt.Y = dy / 4 * 0;
-                ConnectionPoints["Vent"].Offset = pt;
+                ConnectionPoints["Vent"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Right;
                 ConnectionPoints["Vent"].Product = "SX Vent";
             }

@@ -338,7 +338,7 @@ Description("Separation factors for each component in feed stream")]
                 pt.Y = -(BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
 
                 // The same pt instance is assigned to both ports here.
-                ConnectionPoints["Concentrate"].Offset = pt;
+                ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Concentrate"].Product = "Nanofiltration Concentrate";
             }
@@ -348,7 +348,7 @@ Description("Separation factors for each component in feed stream")]
                 pt.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                 pt.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
 
-                ConnectionPoints["Permeate"].Offset = pt;
+                ConnectionPoints["Permeate"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Permeate"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Permeate"].Product = "Nanofiltration Permeate";
             }

@@ -621,12 +621,12 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Hadron;
-					ConnectionPoints["Inlet"].Offset = point;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Quark;
-					ConnectionPoints["Outlet"].Offset = point;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 				}
 
 
@@ -635,12 +635,12 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Quark;
-					ConnectionPoints["Inlet"].Offset = point;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Hadron;
-					ConnectionPoints["Outlet"].Offset = point;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 				}
 			}
 		}

@@ -1003,10 +1003,10 @@ namespace ValleDex
                     // below the centre; for a height of 60 the offsets are -10 and +10.
                     vOffset.Y = -height / 6.0;
                     designpt.PositionType = ElementPointPositionType.Center;
-                    designpt.Offset = vOffset;
+                    designpt.Offset = (Point2DExtended)(vOffset);
                     vOffset.Y = height / 6.0;
                     datapt.PositionType = ElementPointPositionType.Center;
-                    datapt.Offset = vOffset;
+                    datapt.Offset = (Point2DExtended)(vOffset);
                     // Default points are added only to a unit that has none yet, so subclasses
                     // that set up their own points keep them.
                     if (ConnectionPoints.Count == 0)

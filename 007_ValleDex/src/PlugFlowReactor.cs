@@ -228,7 +228,7 @@ namespace ValleDex
 						P.X = U*(0);
 						P.Y = V*(0);
 
-						ConnectionPoints["Inlet"].Offset = P;
+						ConnectionPoints["Inlet"].Offset = (Point2DExtended)(P);
 					}
 
 					if (ConnectionPoints.Contains("Outlet"))
@@ -236,7 +236,7 @@ namespace ValleDex
 						P.X = U*(0);
 						P.Y = V*(0);
 
-						ConnectionPoints["Outlet"].Offset = P;
+						ConnectionPoints["Outlet"].Offset = (Point2DExtended)(P);
 
 						ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RightCenter;
 						ConnectionPoints["Outlet"].Product = "Kiln Discharge";

@@ -175,7 +175,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.45;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Inlet"].Offset = PTemp;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(PTemp);
                     }
 
                     if (ConnectionPoints.Contains("Inlet2") == true)
@@ -183,7 +183,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.35;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Inlet2"].Offset = PTemp;
+                        ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(PTemp);
                     }
 
                     if (ConnectionPoints.Contains("Outlet") == true)
@@ -197,14 +197,14 @@ namespace ValleDex
                             PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.44999999999999996;
                             PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                             ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
-                            ConnectionPoints["Outlet"].Offset = PTemp;
+                            ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         }
                         else if (PortPosition == eTankPortPosition.Bottom)
                         {
                             PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                             PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                             ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Center;
-                            ConnectionPoints["Outlet"].Offset = PTemp;
+                            ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         }
                         // The product label is set whatever the port position.
                         ConnectionPoints["Outlet"].Product = "Pressure Vessel Product";
@@ -215,7 +215,7 @@ namespace ValleDex
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.35;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                         ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Vent"].Offset = PTemp;
+                        ConnectionPoints["Vent"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Vent"].Product = "Pressure Vessel Vent";
                     }
 
@@ -226,7 +226,7 @@ namespace ValleDex
                         // Outlet2 and Gas In use zero offsets from the East and West anchors, so
                         // they sit exactly on those sides.
                         ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.East;
-                        ConnectionPoints["Outlet2"].Offset = PTemp;
+                        ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Outlet2"].Product = "Pressure Vessel Flash";
                     }
 
@@ -235,7 +235,7 @@ namespace ValleDex
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                         ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.West;
-                        ConnectionPoints["Gas In"].Offset = PTemp;
+                        ConnectionPoints["Gas In"].Offset = (Point2DExtended)(PTemp);
                     }
                 }
             }

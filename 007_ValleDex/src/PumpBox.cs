@@ -193,7 +193,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Inlet"].Offset = PTemp;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(PTemp);
                     }
 
                     if (ConnectionPoints.Contains("Outlet") == true)
@@ -203,7 +203,7 @@ namespace ValleDex
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.05;
                         PTemp.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.3;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.West;
-                        ConnectionPoints["Outlet"].Offset = PTemp;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Outlet"].Product = "Pumpbox Discharge";
                     }
 
@@ -214,7 +214,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.25;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Water"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Water"].Offset = PTemp;
+                        ConnectionPoints["Water"].Offset = (Point2DExtended)(PTemp);
                     }
                 }
             }

@@ -221,7 +221,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
                 // points at the circle's centre line.
                 point.Y = width / 2;
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                ConnectionPoints["Inlet"].Offset = point;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
             }
 
             point.X = (BoundingRectangle.Left - BoundingRectangle.Left) * 0;
@@ -230,7 +230,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
             if (ConnectionPoints.Contains("Outlet"))
             {
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
-                ConnectionPoints["Outlet"].Offset = point;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
                 ConnectionPoints["Outlet"].Product = "Pump Discharge";
             }
         }

@@ -254,7 +254,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
             if (ConnectionPoints.Contains("Inlet"))
             {
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-                ConnectionPoints["Inlet"].Offset = offset;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
             }
 
             offset.X = BoundingRectangle.Left - BoundingRectangle.Left;
@@ -262,7 +262,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
             if (ConnectionPoints.Contains("Outlet"))
             {
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-                ConnectionPoints["Outlet"].Offset = offset;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                 ConnectionPoints["Outlet"].Product = "Diaphragm Pump Discharge";
             }
         }

@@ -226,7 +226,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Inlet") == true)
 				{
 					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
-					this.ConnectionPoints["Inlet"].Offset = offset;
+					this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 				}
 
 				// Both subtractions give zero, so the outlet sits exactly at the top anchor.
@@ -236,7 +236,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Outlet") == true)
 				{
 					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
-					this.ConnectionPoints["Outlet"].Offset = offset;
+					this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 					this.ConnectionPoints["Outlet"].Product = "Reciprocating Pump Discharge";
 				}
 			}

@@ -378,7 +378,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Inlet") == true)
 				{
 					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-					this.ConnectionPoints["Inlet"].Offset = offset;
+					this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 				}
 
 				// Both terms subtract to zero, so only the vertical offset of one sixth of the
@@ -389,7 +389,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Outlet") == true)
 				{
 					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-					this.ConnectionPoints["Outlet"].Offset = offset;
+					this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 					this.ConnectionPoints["Outlet"].Product = "Pump Discharge";
 				}
 			}

@@ -156,9 +156,9 @@ namespace ValleDex
             // The discharge triangle has a fixed size of 8/3 with a half-base of a quarter of
             // that, so it does not grow or shrink with the element. Its apex is the top-right
             // corner, line4.EndPoint.
-            dia1 = new MeasurementUnit(8.0 / 3.0);
+            dia1 = new MeasurementUnit(8.0 / 3.0, MeasurementUnitType.Centimeter);
             MeasurementUnit width1 = new MeasurementUnit();
-            width1 = new MeasurementUnit(dia1.Value / 4);
+            width1 = new MeasurementUnit(dia1.Value / 4, MeasurementUnitType.Centimeter);
 
             Polyspline outline1 = new Polyspline();
             Point2D pl1 = new Point2D();
@@ -450,7 +450,7 @@ namespace ValleDex
                     {
 
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AbsoluteNoWrap;
-                        ConnectionPoints["Inlet"].Offset = offset;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     }
 
                     // The outlet uses the same half-drum vertical offset as the inlet, but under
@@ -461,7 +461,7 @@ namespace ValleDex
                     {
 
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Relative180;
-                        ConnectionPoints["Outlet"].Offset = offset;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         // Every repositioning sets the discharge product name again, so it is
                         // never left unset once an "Outlet" point exists.
                         ConnectionPoints["Outlet"].Product = "Slurry Pump Discharge";
@@ -476,7 +476,7 @@ namespace ValleDex
                     {
 
                         ConnectionPoints["Gland Seal Water"].PositionType = ElementPointPositionType.Relative270;
-                        ConnectionPoints["Gland Seal Water"].Offset = offset;
+                        ConnectionPoints["Gland Seal Water"].Offset = (Point2DExtended)(offset);
 
                     }
                 }

@@ -315,7 +315,7 @@ namespace ValleDex
 					{
 						((ElementPoint)(ConnectionPoints["Inlet"])).PositionType =
 							ElementPointPositionType.BottomLeft;
-						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(TPointL);
 					}
 
 					// This evaluates to zero, so the outlet lies exactly on the right edge, half
@@ -327,7 +327,7 @@ namespace ValleDex
 					{
 
 						((ElementPoint)(ConnectionPoints["Outlet"])).PositionType = ElementPointPositionType.BottomRight;
-						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(TPointL);
 						ConnectionPoints["Outlet"].Product = "Submerged Pump Discharge";
 					}
 				}

@@ -27,8 +27,8 @@ namespace ValleDex
 		{
 			// Initial sump size before it joins a diagram. The pump below gets the same fixed size
 			// that DrawPump reapplies on every draw.
-			base.Size = new Size2D(new MeasurementUnit(2.5), new MeasurementUnit(0.35));
-			this.pump.Size = new Size2D(new MeasurementUnit(0.25), new MeasurementUnit(0.75));
+			base.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Centimeter), new MeasurementUnit(0.35, MeasurementUnitType.Centimeter));
+			this.pump.Size = new Size2D(new MeasurementUnit(0.25, MeasurementUnitType.Centimeter), new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
 			// The pump only serves as a drawn part of the sump and is switched off as an element
 			// of its own.
 			this.pump.Active = false;
@@ -90,7 +90,7 @@ namespace ValleDex
 		{
 			// The pump size is reset on every draw, so any size loaded or set elsewhere is
 			// overridden.
-			this.pump.Size = new Size2D(new MeasurementUnit(0.25), new MeasurementUnit(0.75));
+			this.pump.Size = new Size2D(new MeasurementUnit(0.25, MeasurementUnitType.Centimeter), new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
 			Point2D origin = default(Point2D);
 			origin = base.Location;
 			// X offset is always zero. Y places the pump bottom at about 40% of the sump height.
@@ -120,7 +120,7 @@ namespace ValleDex
 			// 1.5 m size.
 			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				base.Size = new Size2D(new MeasurementUnit(1.0), new MeasurementUnit(1.5));
+				base.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
 			}
 			this.PositionConnectionPoints();
 		}
@@ -210,7 +210,7 @@ namespace ValleDex
 			if (base.ConnectionPoints.Contains("Inlet"))
 			{
 				base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
-				base.ConnectionPoints["Inlet"].Offset = offset;
+				base.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 			}
 			// Bottom minus Bottom is always zero, so the outlet is centred horizontally and lifted
 			// by half the inlet offset.
@@ -219,7 +219,7 @@ namespace ValleDex
 			if (base.ConnectionPoints.Contains("Outlet"))
 			{
 				base.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Center;
-				base.ConnectionPoints["Outlet"].Offset = offset;
+				base.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 				base.ConnectionPoints["Outlet"].Product = "Sump Pump Discharge";
 			}
 		}

@@ -168,7 +168,7 @@ namespace ValleDex
 					{
 						((ElementPoint)(ConnectionPoints["Inlet"])).PositionType =
 							ElementPointPositionType.MiddleLeft;
-						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(TPointL);
 					}
 
 					// Both offsets evaluate to zero, so the outlet lies exactly at the top centre.
@@ -179,7 +179,7 @@ namespace ValleDex
 					{
 
 						((ElementPoint)(ConnectionPoints["Outlet"])).PositionType = ElementPointPositionType.TopCenter;
-						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(TPointL);
 						ConnectionPoints["Outlet"].Product = "Vacuum Pump Discharge";
 					}
 				}

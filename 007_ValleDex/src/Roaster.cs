@@ -77,7 +77,7 @@ namespace ValleDex
 
             // Point2D must be a value type, since these locals get their fields set without
             // construction. Each point is a separate copy.
-            CycadDOMGeometryLibrary.Point2D p1, p2, p3, p4, p5, p6, p7, p8, p9, p10, p11, p12, p13, p14;//Drawing points.
+            CycadDOMGeometryLibrary.Point2D p1 = new CycadDOMGeometryLibrary.Point2D(), p2 = new CycadDOMGeometryLibrary.Point2D(), p3 = new CycadDOMGeometryLibrary.Point2D(), p4 = new CycadDOMGeometryLibrary.Point2D(), p5 = new CycadDOMGeometryLibrary.Point2D(), p6 = new CycadDOMGeometryLibrary.Point2D(), p7 = new CycadDOMGeometryLibrary.Point2D(), p8 = new CycadDOMGeometryLibrary.Point2D(), p9 = new CycadDOMGeometryLibrary.Point2D(), p10 = new CycadDOMGeometryLibrary.Point2D(), p11 = new CycadDOMGeometryLibrary.Point2D(), p12 = new CycadDOMGeometryLibrary.Point2D(), p13 = new CycadDOMGeometryLibrary.Point2D(), p14 = new CycadDOMGeometryLibrary.Point2D();//Drawing points.
 
             p1.X = upperLeft.X + originalWidth_x * 0;
             p1.Y = upperLeft.Y + originalHeight_y * 0.12;
@@ -303,14 +303,14 @@ namespace ValleDex
                         ConnectionPoints["Inlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRightVertical;
                         connectionPointOffset.X = (originalWidth_x * 0.13);
                         connectionPointOffset.Y = (originalHeight_y * 0.15);
-                        ConnectionPoints["Inlet"].Offset = connectionPointOffset;
+                        ConnectionPoints["Inlet"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
                     }
                     
                     if (ConnectionPoints.Contains("Gas In"))
                     {
                         connectionPointOffset.X = (originalWidth_x * 0.26);
                         connectionPointOffset.Y = (originalHeight_y * 0.40);
-                        ConnectionPoints["Gas In"].Offset = connectionPointOffset;
+                        ConnectionPoints["Gas In"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
                         ConnectionPoints["Gas In"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRightVertical;
 
                     }
@@ -321,7 +321,7 @@ namespace ValleDex
                         // A negative Y moves this point the opposite way from the positive offsets
                         // used for the other points.
                         connectionPointOffset.Y = -(originalHeight_y * 0.1);
-                        ConnectionPoints["Inlet2"].Offset = connectionPointOffset;
+                        ConnectionPoints["Inlet2"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
                         ConnectionPoints["Inlet2"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRightVertical;
                     }
 
@@ -329,7 +329,7 @@ namespace ValleDex
                     {
                         connectionPointOffset.X = -(originalWidth_x * 0.23);
                         connectionPointOffset.Y = (originalHeight_y * 0.30);
-                        ConnectionPoints["Outlet"].Offset = connectionPointOffset;
+                        ConnectionPoints["Outlet"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
 
                         ConnectionPoints["Outlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.TopRightHorizontal;
                         ConnectionPoints["Outlet"].Product = "Roaster Discharge";
@@ -340,7 +340,7 @@ namespace ValleDex
                         // Height/4 minus 0.035 of the height gives 0.215h. At height 2.0 that is
                         // 0.43. The X part is always zero.
                         connectionPointOffset.Y = originalHeight_y / (4) - (originalHeight_y * 0.035);
-                        ConnectionPoints["Vent"].Offset = connectionPointOffset;
+                        ConnectionPoints["Vent"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
                         ConnectionPoints["Vent"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.LeftCenterHorizontal;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }

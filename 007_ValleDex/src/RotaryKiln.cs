@@ -279,27 +279,27 @@ namespace ValleDex
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Edge;
                         point.X = width * 0;
                         point.Y = height * 0.1;
-                        ConnectionPoints["Inlet"].Offset = point;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
                     }
                     if (ConnectionPoints.Contains("Gas In"))
                     {
                         point.X = width * 0;
                         point.Y = -height * 0.2;
-                        ConnectionPoints["Gas In"].Offset = point;
+                        ConnectionPoints["Gas In"].Offset = (Point2DExtended)(point);
                         ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Edge;
                     }
                     if (ConnectionPoints.Contains("Inlet2"))
                     {
                         point.X = width * 0;
                         point.Y = height * 0.2;
-                        ConnectionPoints["Inlet2"].Offset = point;
+                        ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(point);
                         ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Edge;
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
                         point.X = width * 0;
                         point.Y = height * 0.35;
-                        ConnectionPoints["Outlet"].Offset = point;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
                         // Outlet and Vent use the top position type with opposite 35% offsets,
                         // which puts them at mirrored heights.
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
@@ -309,7 +309,7 @@ namespace ValleDex
                     {
                         point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                         point.Y = -height * 0.35;
-                        ConnectionPoints["Vent"].Offset = point;
+                        ConnectionPoints["Vent"].Offset = (Point2DExtended)(point);
                         ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }

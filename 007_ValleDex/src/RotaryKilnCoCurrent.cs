@@ -351,27 +351,27 @@ namespace ValleDex
                         // Offsets are fractions of the current bounds, so the points follow the
                         // unit when it is resized; for a height of 1.5, 0.40 gives 0.6.
                         newOffset.Y = unitsHeight * (0.40);
-                        ((ElementPoint)ConnectionPoints["Inlet"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(newOffset);
                     }
                     if (ConnectionPoints.Contains("Primary Air"))//Primary Air
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = -unitsHeight * (0.40);
-                        ((ElementPoint)ConnectionPoints["Primary Air"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Primary Air"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Primary Air"]).PositionType = ElementPointPositionType.Bottom;
                     }
                     if (ConnectionPoints.Contains("Burner Feed"))//Burner Feed
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = unitsHeight * (0.00);
-                        ((ElementPoint)ConnectionPoints["Burner Feed"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Burner Feed"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Burner Feed"]).PositionType = ElementPointPositionType.Bottom;
                     }
                     if (ConnectionPoints.Contains("Outlet"))//Kiln Outlet
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = unitsHeight * (0.35);
-                        ((ElementPoint)ConnectionPoints["Outlet"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
                         // This name is always overwritten below, after this branch.
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
@@ -380,7 +380,7 @@ namespace ValleDex
                     {
                         newOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * (0);
                         newOffset.Y = -unitsHeight * (0.35);
-                        ((ElementPoint)ConnectionPoints["Vent"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Vent"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }

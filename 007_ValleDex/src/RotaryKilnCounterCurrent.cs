@@ -295,7 +295,7 @@ namespace ValleDex
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                         p.X = w * 0.0;
                         p.Y = h * 0.4;
-                        ConnectionPoints["Inlet"].Offset = p;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
                     }
 
                     if(ConnectionPoints.Contains("Primary Air"))
@@ -305,7 +305,7 @@ namespace ValleDex
                         // m they are 0.15 m apart each way.
                         p.X = h * 0.1;
                         p.Y = -h * 0.1;
-                        ConnectionPoints["Primary Air"].Offset = p;
+                        ConnectionPoints["Primary Air"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Primary Air"].PositionType = ElementPointPositionType.Right;
                     }
 
@@ -313,7 +313,7 @@ namespace ValleDex
                     {
                         p.X = h * 0.1;
                         p.Y = h * 0.1;
-                        ConnectionPoints["Burner Feed"].Offset = p;
+                        ConnectionPoints["Burner Feed"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Burner Feed"].PositionType = ElementPointPositionType.Right;
                     }
 
@@ -321,7 +321,7 @@ namespace ValleDex
                     {
                         p.X = (w) * 0.0;
                         p.Y = h * 0.35;
-                        ConnectionPoints["Outlet"].Offset = p;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
                     }
@@ -330,7 +330,7 @@ namespace ValleDex
                     {
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         p.Y = -h * 0.35;
-                        ConnectionPoints["Vent"].Offset = p;
+                        ConnectionPoints["Vent"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }
@@ -341,7 +341,7 @@ namespace ValleDex
                     {
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         p.Y = -h * 0.35;
-                        ConnectionPoints["Secondary Air"].Offset = p;
+                        ConnectionPoints["Secondary Air"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Secondary Air"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Secondary Air"].Product = "Secondary Air";
                     }

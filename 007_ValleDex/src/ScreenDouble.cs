@@ -336,7 +336,7 @@ namespace ValleDex
 						pos.X = -((this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0);
 						pos.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
 						this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-						this.ConnectionPoints["Inlet"].Offset = pos;
+						this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pos);
 					}
 
 					if (this.ConnectionPoints.Contains("Undersize"))
@@ -346,7 +346,7 @@ namespace ValleDex
 						pos.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
 						pos.Y = -((this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1);
 						this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Absolute;
-						this.ConnectionPoints["Undersize"].Offset = pos;
+						this.ConnectionPoints["Undersize"].Offset = (Point2DExtended)(pos);
 						// Product name kept unique per outlet
 						this.ConnectionPoints["Undersize"].Product = "Screen Undersize";
 					}
@@ -358,7 +358,7 @@ namespace ValleDex
 						// height of 0.75 this is 0.075.
 						pos.Y = -((this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1);
 						this.ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.Center;
-						this.ConnectionPoints["TopDeck"].Offset = pos;
+						this.ConnectionPoints["TopDeck"].Offset = (Point2DExtended)(pos);
 						// Product name kept unique per outlet
 						this.ConnectionPoints["TopDeck"].Product = "Screen TopDeck Product";
 					}
@@ -370,7 +370,7 @@ namespace ValleDex
 						// of 0.75 this is 0.225.
 						pos.Y = -((this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.3);
 						this.ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.Center;
-						this.ConnectionPoints["LowerDeck"].Offset = pos;
+						this.ConnectionPoints["LowerDeck"].Offset = (Point2DExtended)(pos);
 						// Product name kept unique per outlet
 						this.ConnectionPoints["LowerDeck"].Product = "Screen LowerDeck Product";
 					}

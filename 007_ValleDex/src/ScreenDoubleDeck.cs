@@ -350,17 +350,17 @@ namespace ValleDex
 			Point2D pt0 = new Point2D(), pt1 = new Point2D(), pt2 = new Point2D(), pt3 = new Point2D(), pt4 = new Point2D(), pt5 = new Point2D(), pt6 = new Point2D();
 
 
-			pt0.X = ptLeft.X + 0;
-			pt0.Y = ptLeft.Y + 0;
+			pt0.X = ptLeft.X;
+			pt0.Y = ptLeft.Y;
 			pt1.X = ptLeft.X + width;
-			pt1.Y = ptLeft.Y + 0;
+			pt1.Y = ptLeft.Y;
 			pt2.X = ptLeft.X + width;
 			pt2.Y = ptLeft.Y + heigth * 0.4;
 			pt3.X = ptLeft.X + width * 0.667;
 			pt3.Y = ptLeft.Y + heigth;
-			pt4.X = ptLeft.X + 0;
+			pt4.X = ptLeft.X;
 			pt4.Y = ptLeft.Y + heigth * 0.4;
-			pt5.X = ptLeft.X + 0;
+			pt5.X = ptLeft.X;
 			// pt5 and pt6 mark the line between the decks at 20% of the height, which is 0.15 for
 			// the default size.
 			pt5.Y = ptLeft.Y + heigth * 0.2;
@@ -472,7 +472,7 @@ namespace ValleDex
 					position.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
 					position.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-					ConnectionPoints["Inlet"].Offset = position;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(position);
 				}
 
 				if (ConnectionPoints.Contains("Undersize"))
@@ -483,7 +483,7 @@ namespace ValleDex
 					position.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
 					position.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.0;
 					ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Absolute;
-					ConnectionPoints["Undersize"].Offset = position;
+					ConnectionPoints["Undersize"].Offset = (Point2DExtended)(position);
 					ConnectionPoints["Undersize"].Product = "Screen Undersize";
 				}
 				//position connect topdeck
@@ -494,7 +494,7 @@ namespace ValleDex
 					position.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
 					position.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1;
 					ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.AbsoluteFractional;
-					ConnectionPoints["TopDeck"].Offset = position;
+					ConnectionPoints["TopDeck"].Offset = (Point2DExtended)(position);
 					ConnectionPoints["TopDeck"].Product = "Screen TopDeck Product";
 				}
 				//position connect lower deck
@@ -506,7 +506,7 @@ namespace ValleDex
 					position.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
 					position.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.3;
 					ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.AbsoluteFractional;
-					ConnectionPoints["LowerDeck"].Offset = position;
+					ConnectionPoints["LowerDeck"].Offset = (Point2DExtended)(position);
 					ConnectionPoints["LowerDeck"].Product = "Screen LowerDeck Product";
 				}
 			}

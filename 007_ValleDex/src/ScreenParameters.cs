@@ -408,7 +408,7 @@ namespace ValleDex
 					ptOffset.Y = this.BoundingRectangle.Top - (this.BoundingRectangle.Top);
 					((ElementPoint)(this.ConnectionPoints["Inlet"])).PositionType =
 						ElementPointPositionType.DeltaLeftTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(ptOffset);
 				}
 				// "Outlet" and "Undersize" get the same placement, so the result holds whether or
 				// not the rename has happened yet.
@@ -424,7 +424,7 @@ namespace ValleDex
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
 					((ElementPoint)(this.ConnectionPoints["Outlet"])).PositionType =
 						ElementPointPositionType.DeltaLeftTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Outlet"].Product = "Grizzy Screen Undersize Product";
 				}
 				if (this.ConnectionPoints.Contains("Undersize"))
@@ -434,7 +434,7 @@ namespace ValleDex
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
 					((ElementPoint)(this.ConnectionPoints["Undersize"])).PositionType =
 						ElementPointPositionType.DeltaLeftTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Undersize"].Product = "Grizzy Screen Undersize Product";
 				}
 				if (this.ConnectionPoints.Contains("Oversize"))
@@ -446,7 +446,7 @@ namespace ValleDex
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
 					((ElementPoint)(this.ConnectionPoints["Oversize"])).PositionType =
 						ElementPointPositionType.DeltaRightTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Oversize"].Product = "Grizzy Screen Oversize Product";
 				}
 			}
@@ -742,7 +742,7 @@ namespace ValleDex
                     ptOffset.Y = this.BoundingRectangle.Top - (this.BoundingRectangle.Top);
                     ((ElementPoint)(this.ConnectionPoints["Inlet"])).PositionType =
                         ElementPointPositionType.DeltaLeftTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(ptOffset);
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
@@ -753,7 +753,7 @@ namespace ValleDex
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
                     ((ElementPoint)(this.ConnectionPoints["Outlet"])).PositionType =
                         ElementPointPositionType.DeltaLeftTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Outlet"].Product = "Screen Undersize Product";
                 }
                 if (this.ConnectionPoints.Contains("Undersize"))
@@ -763,7 +763,7 @@ namespace ValleDex
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
                     ((ElementPoint)(this.ConnectionPoints["Undersize"])).PositionType =
                         ElementPointPositionType.DeltaLeftTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Undersize"].Product = "Screen Undersize Product";
                 }
                 if (this.ConnectionPoints.Contains("Oversize"))
@@ -775,7 +775,7 @@ namespace ValleDex
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                     ((ElementPoint)(this.ConnectionPoints["Oversize"])).PositionType =
                         ElementPointPositionType.DeltaRightTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Oversize"].Product = "Screen Oversize Product";
                 }
             }

@@ -121,8 +121,8 @@ namespace ValleDex
         private void DrawVibrator(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s) 
         {
             Polyspline ps = new Polyspline();
-            Point2D center;
-            Point2D secondPoint;
+            Point2D center = new Point2D();
+            Point2D secondPoint = new Point2D();
             
             center.X = tl.X + 68 * d;
             center.Y = tl.Y;
@@ -182,8 +182,8 @@ namespace ValleDex
         /// </summary>
         private void DrawTop(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s) 
         {
-            Point2D start;
-            Point2D end;
+            Point2D start = new Point2D();
+            Point2D end = new Point2D();
             Polyspline ps = new Polyspline();
             Line l = new Line();
             
@@ -224,8 +224,8 @@ namespace ValleDex
 
         private void DrawScreenDeck(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
         {
-            Point2D start;
-            Point2D end;           
+            Point2D start = new Point2D();
+            Point2D end = new Point2D();           
             Line l = new Line();
 
             start.X = tl.X + 2 * d;
@@ -244,8 +244,8 @@ namespace ValleDex
         /// </summary>
         private void DrawBody(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s) 
         {
-            Point2D start;
-            Point2D end;
+            Point2D start = new Point2D();
+            Point2D end = new Point2D();
             Line l = new Line();
             Polyspline ps = new Polyspline();
             
@@ -290,8 +290,8 @@ namespace ValleDex
         /// </summary>
         private void DrawUndersizeChute(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s) 
         {
-            Point2D start;
-            Point2D end;
+            Point2D start = new Point2D();
+            Point2D end = new Point2D();
             Line l = new Line();
             Polyspline ps = new Polyspline();
             
@@ -337,11 +337,11 @@ namespace ValleDex
             Point2D tl = new Point2D(BoundingRectangle.Left, BoundingRectangle.Top);
             MeasurementUnit w = BoundingRectangle.Width;
             MeasurementUnit h = BoundingRectangle.Height;      // definicion de propiedades del rectangulo
-            Point2D p1;
-            Point2D p2;
-            Point2D p3;
-            Point2D p4;
-            Point2D p5;
+            Point2D p1 = new Point2D();
+            Point2D p2 = new Point2D();
+            Point2D p3 = new Point2D();
+            Point2D p4 = new Point2D();
+            Point2D p5 = new Point2D();
 
             p1.X = tl.X;
             p1.Y = tl.Y;
@@ -459,7 +459,7 @@ namespace ValleDex
                 point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                 point.Y = BoundingRectangle.Height * 0;
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToElementBoundingRectangleCenter;
-                ConnectionPoints["Inlet"].Offset = point;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
             }
 
             if (ConnectionPoints.Contains("Outlet"))
@@ -469,7 +469,7 @@ namespace ValleDex
                 point.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
                 point.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1;
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToElementBoundingRectangleCenter;
-                ConnectionPoints["Outlet"].Offset = point;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 
                 ConnectionPoints["Outlet"].Product = "Screen Undersize Product";
             }
@@ -481,7 +481,7 @@ namespace ValleDex
                 point.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
                 point.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1;
                 ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.RelativeToElementBoundingRectangleCenter;
-                ConnectionPoints["Undersize"].Offset = point;
+                ConnectionPoints["Undersize"].Offset = (Point2DExtended)(point);
 
                 ConnectionPoints["Undersize"].Product = "Screen Undersize Product";
             }
@@ -493,7 +493,7 @@ namespace ValleDex
                 point.X = -(BoundingRectangle.Width) / 100 * 0;
                 point.Y = (BoundingRectangle.Height) / 60 * 0;
                 ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.RelativeToElementCenter;
-                ConnectionPoints["Oversize"].Offset = point;
+                ConnectionPoints["Oversize"].Offset = (Point2DExtended)(point);
 
                 ConnectionPoints["Oversize"].Product = "Screen Oversize Product";
             }

@@ -219,8 +219,8 @@ namespace ValleDex
 
     private void DrawSymbol(IRenderEngine engine)
     {
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
 
       pt1 = new Point2D(BoundingRectangle.Left,
         BoundingRectangle.Top);
@@ -290,8 +290,8 @@ namespace ValleDex
       // steps right and 10 stepY down. At the default size that is (0.3 cm, 0.2 cm).
       tQueue.Enqueue(new TransformTranslate(new Point2D(15.0 / 10.0 * d.Millimeter, 10.0 / 10.0 * s.Millimeter, MeasurementUnitType.Centimeter)));
 
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
       Line line = new Line();
 
       using (Style clonedStyle = new Style())
@@ -349,8 +349,8 @@ namespace ValleDex
 
     private void DrawSecondDeckChute(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
     {
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
       Polyspline spline = new Polyspline();
       Line line = new Line();
 
@@ -376,8 +376,8 @@ namespace ValleDex
     private void DrawVibrator(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
     {
       Polyspline spline = new Polyspline();
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
 
       pt1.X = tl.X + 68 * d;
       pt1.Y = tl.Y;
@@ -440,8 +440,8 @@ namespace ValleDex
     private void DrawTop(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
     {
 
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
       Polyspline spline = new Polyspline();
       Line line = new Line();
 
@@ -484,8 +484,8 @@ namespace ValleDex
 
     private void DrawScreenDeck(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
     {
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
       Line line = new Line();
 
       pt1.X = tl.X + 0 * d;
@@ -506,8 +506,8 @@ namespace ValleDex
 
     private void DrawBody(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
     {
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
       Line line = new Line();
       Polyspline spline = new Polyspline();
 
@@ -551,8 +551,8 @@ namespace ValleDex
 
     private void DrawUndersizeChute(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
     {
-      Point2D pt1;
-      Point2D pt2;
+      Point2D pt1 = new Point2D();
+      Point2D pt2 = new Point2D();
       Line line = new Line();
       Polyspline spline = new Polyspline();
 
@@ -658,7 +658,7 @@ namespace ValleDex
         return;
       }
 
-      Point2D offset;
+      Point2D offset = new Point2D();
 
       if (ConnectionPoints.Contains("Inlet"))
       {
@@ -668,7 +668,7 @@ namespace ValleDex
         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
         offset.Y = BoundingRectangle.Height / 60.0 * 26.0;
         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Custom;
-        ConnectionPoints["Inlet"].Offset = offset;
+        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
       }
 
       if (ConnectionPoints.Contains("TopDeck"))
@@ -678,7 +678,7 @@ namespace ValleDex
         offset.X = -BoundingRectangle.Width / 100.0 * 2.5;
         offset.Y = BoundingRectangle.Height / 60.0 * 50.0;
         ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.UpperRight;
-        ConnectionPoints["TopDeck"].Offset = offset;
+        ConnectionPoints["TopDeck"].Offset = (Point2DExtended)(offset);
         ConnectionPoints["TopDeck"].Product = "Vibrating Screen TopDeck Product";
       }
 
@@ -689,7 +689,7 @@ namespace ValleDex
         offset.X = -BoundingRectangle.Width / 100.0 * 7.5;
         offset.Y = BoundingRectangle.Height / 60.0 * 60.0;
         ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.UpperRight;
-        ConnectionPoints["LowerDeck"].Offset = offset;
+        ConnectionPoints["LowerDeck"].Offset = (Point2DExtended)(offset);
         ConnectionPoints["LowerDeck"].Product = "Vibrating Screen LowerDeck Product";
 
         // Undersize is positioned only when LowerDeck also exists, because the check is nested
@@ -701,7 +701,7 @@ namespace ValleDex
           offset.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
           offset.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.00;
           ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Custom;
-          ConnectionPoints["Undersize"].Offset = offset;
+          ConnectionPoints["Undersize"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Undersize"].Product = "Vibrating Screen Undersize";
         }
       }
@@ -713,7 +713,7 @@ namespace ValleDex
         offset.X = BoundingRectangle.Width / 100.0 * 17.0;
         offset.Y = BoundingRectangle.Height / 60.0 * 10.0;
         ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Custom;
-        ConnectionPoints["Wash Water"].Offset = offset;
+        ConnectionPoints["Wash Water"].Offset = (Point2DExtended)(offset);
       }
     }
 

@@ -162,7 +162,7 @@ namespace ValleDex
             // interprets it that way. The same pattern is used for the vibrator translation.
             tq.Enqueue(new TransformTranslate(new Point2D((d.Millimeter / 10 * 15), (s.Millimeter / 10 * 10), MeasurementUnitType.Meter)));
 
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Line line = new Line();
             // Unlike the other styles, this one starts from a new Style rather than a copy of the
             // element style, so only the outline weight is set explicitly.
@@ -218,8 +218,8 @@ namespace ValleDex
         {
             Polyspline p = new Polyspline();
 
-            Point2D p1;
-            Point2D p2;
+            Point2D p1 = new Point2D();
+            Point2D p2 = new Point2D();
 
             p1.X = tl.X + (68 * d);
             p1.Y = tl.Y;
@@ -277,7 +277,7 @@ namespace ValleDex
 
         private void DrawTop(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
         {
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Polyspline p = new Polyspline();
             Line line = new Line();
 
@@ -327,7 +327,7 @@ namespace ValleDex
 
         private void DrawScreenDeck(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
         {
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Line line = new Line();
 
             // The deck runs from 32 s at the left edge to 40 s at 90 d. It lies between the top
@@ -348,7 +348,7 @@ namespace ValleDex
 
         private void DrawBody(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
         {
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Line line = new Line();
             Polyspline p = new Polyspline();
 
@@ -395,7 +395,7 @@ namespace ValleDex
 
         private void DrawUndersizeChute(IRenderEngine engine, Point2D tl, Point2D tr, MeasurementUnit d, MeasurementUnit s)
         {
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Line line = new Line();
             Polyspline p = new Polyspline();
 
@@ -442,7 +442,7 @@ namespace ValleDex
             MeasurementUnit width = this.BoundingRectangle.Width;
             MeasurementUnit height = this.BoundingRectangle.Height;
 
-            Point2D p1, p2, p3, p4, p5;
+            Point2D p1 = new Point2D(), p2 = new Point2D(), p3 = new Point2D(), p4 = new Point2D(), p5 = new Point2D();
 
             p1.X = tl.X;
             p1.Y = tl.Y;
@@ -563,7 +563,7 @@ namespace ValleDex
                     // of the top plate at 28 units.
                     offset.Y = (this.BoundingRectangle.Height / 60) * 26;
                     this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-                    this.ConnectionPoints["Inlet"].Offset = offset;
+                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -574,7 +574,7 @@ namespace ValleDex
                     // is 1.333 m across and 1.2 m down.
                     offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1d;
                     this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
-                    this.ConnectionPoints["Outlet"].Offset = offset;
+                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Outlet"].Product = "Vibrating Screen Undersize";
                 }
 
@@ -583,7 +583,7 @@ namespace ValleDex
                     offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                     offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1d;
                     this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Absolute;
-                    this.ConnectionPoints["Undersize"].Offset = offset;
+                    this.ConnectionPoints["Undersize"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Undersize"].Product = "Vibrating Screen Undersize";
                 }
 
@@ -595,7 +595,7 @@ namespace ValleDex
                     offset.X = -(this.BoundingRectangle.Width / 100) * 5;
                     offset.Y = (this.BoundingRectangle.Height / 60) * 50;
                     this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.DesignAttachPoint;
-                    this.ConnectionPoints["Oversize"].Offset = offset;
+                    this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Oversize"].Product = "Vibrating Screen Oversize";
                 }
 
@@ -606,7 +606,7 @@ namespace ValleDex
                     offset.X = (this.BoundingRectangle.Width / 100) * 17;
                     offset.Y = (this.BoundingRectangle.Height / 60) * 10;
                     this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Absolute;
-                    this.ConnectionPoints["Wash Water"].Offset = offset;
+                    this.ConnectionPoints["Wash Water"].Offset = (Point2DExtended)(offset);
                 }
             }
         }

@@ -86,9 +86,9 @@ namespace ValleDex
       // x 1.85.
       MeasurementUnit pitch = BoundingRectangle.Width * .85 / 9;
             double ti = 0.15;
-            Point2D p1, p2, p3, p4,
-                p5, p6, p7, p8, p9, p10, p11, p12,
-                p13;
+            Point2D p1 = new Point2D(), p2 = new Point2D(), p3 = new Point2D(), p4 = new Point2D(),
+                p5 = new Point2D(), p6 = new Point2D(), p7 = new Point2D(), p8 = new Point2D(), p9 = new Point2D(), p10 = new Point2D(), p11 = new Point2D(), p12 = new Point2D(),
+                p13 = new Point2D();
             // Trough band spans from half the height down to three quarters (ht is a quarter of
             // h), so the upper half is left free for the inlet hopper and the lower quarter for
             // the discharge chute.
@@ -190,9 +190,9 @@ namespace ValleDex
             MeasurementUnit ht = h / 4;
             MeasurementUnit pitch = BoundingRectangle.Width * .85 / 9;
             double ti = 0.15;
-            Point2D p1, p2, p3, p4,
-                p5, p6, p7, p8, p9, p10, p11, p12,
-                p13;
+            Point2D p1 = new Point2D(), p2 = new Point2D(), p3 = new Point2D(), p4 = new Point2D(),
+                p5 = new Point2D(), p6 = new Point2D(), p7 = new Point2D(), p8 = new Point2D(), p9 = new Point2D(), p10 = new Point2D(), p11 = new Point2D(), p12 = new Point2D(),
+                p13 = new Point2D();
             Point2D start = new Point2D(point.X, point.Y + h * 2.0 / 4.0);
             p1.X = start.X; p1.Y = start.Y;
             p2.X = start.X + w; p2.Y = start.Y;
@@ -338,7 +338,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Inlet"))
                 {
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 // Outlet sits back from the bottom-right corner by three quarters of a ninth of
                 // the width, e.g. width 2.5 gives about -0.208, between the chute walls drawn at
@@ -349,7 +349,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Outlet"))
                 {
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // The outlet's product label is set again on every repositioning.
                     ConnectionPoints["Outlet"].Product = "Screw Conveyor Discharge";
                 }

@@ -69,7 +69,7 @@ namespace ValleDex
             Point2D loc = new Point2D(this.BoundingRectangle.Left, this.BoundingRectangle.Top);
             MeasurementUnit dx = this.BoundingRectangle.Width;
             MeasurementUnit dy = this.BoundingRectangle.Height;
-            Point2D ptCurr, ptNext;
+            Point2D ptCurr = new Point2D(), ptNext = new Point2D();
             // Symbol layout: the width is split into thirds. The middle third is the vertical
             // column. The outer thirds form an upper hopper on the right and a lower hopper on the
             // left, each dx/3 tall.
@@ -168,7 +168,7 @@ namespace ValleDex
             Point2D loc = new Point2D(this.BoundingRectangle.Left, this.BoundingRectangle.Top);
             MeasurementUnit dx = this.BoundingRectangle.Width;
             MeasurementUnit dy = this.BoundingRectangle.Height;
-            Point2D ptCurr, ptNext;
+            Point2D ptCurr = new Point2D(), ptNext = new Point2D();
             MeasurementUnit tab = dy / 9;
             MeasurementUnit dx3 = dx / 3;
             ptCurr.X = loc.X + dx3;
@@ -304,7 +304,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Inlet"))
                     {
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AtPosition;
-                        ConnectionPoints["Inlet"].Offset = bottony;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(bottony);
                     }
                     // The outlet reuses the inlet offset with both parts negated, measured from
                     // the Bottom position type rather than an absolute position.
@@ -313,7 +313,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Outlet"))
                     {
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
-                        ConnectionPoints["Outlet"].Offset = bottony;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(bottony);
                         // Sets the product label on the discharge stream each time the points are
                         // repositioned.
                         this.ConnectionPoints["Outlet"].Product = "Screw Elevator Discharge";

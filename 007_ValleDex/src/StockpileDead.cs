@@ -86,14 +86,14 @@ namespace ValleDex
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
 
-            Point2D point11;
-            Point2D point12;
-            Point2D point13;
-            Point2D point14;
-            Point2D point15;
-            Point2D point16;
-            Point2D point17;
-            Point2D point18;
+            Point2D point11 = new Point2D();
+            Point2D point12 = new Point2D();
+            Point2D point13 = new Point2D();
+            Point2D point14 = new Point2D();
+            Point2D point15 = new Point2D();
+            Point2D point16 = new Point2D();
+            Point2D point17 = new Point2D();
+            Point2D point18 = new Point2D();
 
             // The curve points rise from 90% of the height at both ends to the top edge between
             // 45% and 55% of the width, so the heap is symmetric. With the 5 m default, the peak
@@ -197,7 +197,7 @@ namespace ValleDex
                 }
                 else
                 {
-                    Point2D pointOffset;
+                    Point2D pointOffset = new Point2D();
                     pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
                     pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 

@@ -91,7 +91,7 @@ namespace ValleDex
 
             Polyspline poHourglassSolid = new Polyspline();
             Point2D before;
-            Point2D after;
+            Point2D after = new Point2D();
             Line oLine;
             
             // Traces the top section clockwise from the top-left corner: right, down, left, then

@@ -330,7 +330,7 @@ namespace ValleDex
                         pt2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
                         pt2D.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                        ConnectionPoints["Inlet"].Offset = pt2D;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pt2D);
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
@@ -341,7 +341,7 @@ namespace ValleDex
                         // 3.75 height).
                         pt2D.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * .8;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Left;
-                        ConnectionPoints["Outlet"].Offset = pt2D;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pt2D);
                     }
                 }
 			}

@@ -233,10 +233,10 @@ namespace ValleDex
 			point11.Y = tlConerFp.Y + height * 0.1;
 
 			point12.X = tlConerFp.X + width * 0.45;
-			point12.Y = tlConerFp.Y + 0;
+			point12.Y = tlConerFp.Y;
 
 			point13.X = tlConerFp.X + width * 0.55;
-			point13.Y = tlConerFp.Y + 0;
+			point13.Y = tlConerFp.Y;
 
 			point14.X = tlConerFp.X + width * 0.65;
 			point14.Y = tlConerFp.Y + height * 0.2;

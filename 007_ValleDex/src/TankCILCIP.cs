@@ -667,7 +667,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopEdge;
-                            ConnectionPoints["Inlet"].Offset = offset;
+                            ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Outlet"))
@@ -677,7 +677,7 @@ namespace ValleDex
                             // for example 3 mm for a 20 mm tall tank.
                             offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15;
                             ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomEdge;
-                            ConnectionPoints["Outlet"].Offset = offset;
+                            ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             // Product names label the streams leaving Outlet and Outlet2.
                             ConnectionPoints["Outlet"].Product = "CIL Slurry Product";
                         }
@@ -689,7 +689,7 @@ namespace ValleDex
                             // Inlet2 takes the enum's default position type rather than a named
                             // edge.
                             ConnectionPoints["Inlet2"].PositionType = default(ElementPointPositionType);
-                            ConnectionPoints["Inlet2"].Offset = offset;
+                            ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Gas In"))
@@ -697,7 +697,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
                             ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Surface;
-                            ConnectionPoints["Gas In"].Offset = offset;
+                            ConnectionPoints["Gas In"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Vent"))
@@ -705,7 +705,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.0;
                             ConnectionPoints["Vent"].PositionType = ElementPointPositionType.BottomEdge;
-                            ConnectionPoints["Vent"].Offset = offset;
+                            ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Outlet2"))
@@ -713,7 +713,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
                             ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.BottomEdge;
-                            ConnectionPoints["Outlet2"].Offset = offset;
+                            ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
                             ConnectionPoints["Outlet2"].Product = "CIL Carbon Transfer";
                         }
                     }

@@ -612,7 +612,7 @@ namespace ValleDex
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
-            MeasurementUnit offsetPort = 0;
+            MeasurementUnit offsetPort = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
             if (portPosition == eTankPortPosition.Bottom)
             {
                 // A bottom port sits at 90 % of the height and a top port at 15 %. For example,
@@ -659,7 +659,7 @@ namespace ValleDex
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
-            MeasurementUnit offsetPort = 0;
+            MeasurementUnit offsetPort = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
             if (portPosition == eTankPortPosition.Bottom)
             {
                 // On a conical bottom the bottom port is raised to 80 %, so it stays on the
@@ -856,7 +856,7 @@ namespace ValleDex
                             // rectangle's own units.
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeLeft;
-                            this.ConnectionPoints["Inlet"].Offset = offset;
+                            this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Outlet"))
@@ -872,7 +872,7 @@ namespace ValleDex
                                 // DrawSidePort.
                                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                             else if (this.portPosition == eTankPortPosition.Top)
                             {
@@ -882,7 +882,7 @@ namespace ValleDex
                                 // port.
                                 offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeTopRight;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
 
                         }
@@ -892,7 +892,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.NodeTop;
-                            this.ConnectionPoints["Inlet2"].Offset = offset;
+                            this.ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Gas In"))
@@ -900,7 +900,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2f;
                             this.ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.NodeBottomLeft;
-                            this.ConnectionPoints["Gas In"].Offset = offset;
+                            this.ConnectionPoints["Gas In"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Vent"))
@@ -908,7 +908,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.0f;
                             this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.NodeTopRight;
-                            this.ConnectionPoints["Vent"].Offset = offset;
+                            this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Outlet2"))
@@ -916,7 +916,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2f;
                             this.ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.NodeTopRight;
-                            this.ConnectionPoints["Outlet2"].Offset = offset;
+                            this.ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
                         }
                     }
                     else if (this.Bottom == eTankBottom.Conical)
@@ -926,7 +926,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
-                            this.ConnectionPoints["Inlet"].Offset = offset;
+                            this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Outlet"))
@@ -938,14 +938,14 @@ namespace ValleDex
                                 // 80 % port height drawn by DrawSidePortConical.
                                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.2f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                             else if (this.portPosition == eTankPortPosition.Top)
                             {
                                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0f;
                                 offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeTopRight;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                         }
                     }
@@ -956,7 +956,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
-                            this.ConnectionPoints["Inlet"].Offset = offset;
+                            this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
                         if (this.ConnectionPoints.Contains("Outlet"))
                         {
@@ -966,7 +966,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.25f;
                             offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1f;
                             this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
-                            this.ConnectionPoints["Outlet"].Offset = offset;
+                            this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         }
                     }
                 }

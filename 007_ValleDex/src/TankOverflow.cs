@@ -138,7 +138,7 @@ namespace ValleDex
 
             // Traces an outward ledge, down the left side, across the base, up the right side and
             // out again, ending at the same height it began.
-            p1.X = origin.X + 0.0;
+            p1.X = origin.X;
             p1.Y = origin.Y + vertDist;
             p2.X = origin.X + wall;
             p2.Y = p1.Y;
@@ -174,10 +174,10 @@ namespace ValleDex
 
             // Lid line drawn separately across the full width at the top edge, above the shell
             // start.
-            p1.X = origin.X + 0.0;
-            p1.Y = origin.Y + 0.0;
+            p1.X = origin.X;
+            p1.Y = origin.Y;
             p2.X = p1.X + width;
-            p2.Y = origin.Y + 0.0;
+            p2.Y = origin.Y;
             line = new Line(p1, p2);
             Rendering.DrawGeometryPrimitive(engine, line);
         }

@@ -407,14 +407,14 @@ namespace ValleDex
                     // This always evaluates to zero.
                     ptCenter.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Apeiron;
-                    ConnectionPoints["Inlet"].Offset = ptCenter;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(ptCenter);
                 }
                 if (ConnectionPoints.Contains("Water"))
                 {
                     ptCenter.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.25f;
                     ptCenter.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Water"].PositionType = ElementPointPositionType.Apeiron;
-                    ConnectionPoints["Water"].Offset = ptCenter;
+                    ConnectionPoints["Water"].Offset = (Point2DExtended)(ptCenter);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
@@ -423,7 +423,7 @@ namespace ValleDex
                     // with the default 1.0 height that is 0.1.
                     ptCenter.Y = -(BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.10f;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Nadir;
-                    ConnectionPoints["Outlet"].Offset = ptCenter;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(ptCenter);
                     ConnectionPoints["Outlet"].Product = "Tank Outlet";
                 }
             }

@@ -18,7 +18,7 @@ namespace ValleDex
 
 		public FilterPress():base()
 		{
-			Size = new Size2D(new MeasurementUnit(2.0),new MeasurementUnit(1.0));
+			Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeter),new MeasurementUnit(1.0, MeasurementUnitType.Centimeter));
 		}
 
 		#endregion
@@ -316,7 +316,7 @@ namespace ValleDex
 				}
 				if (ConnectionPoints.Contains("Wash Water"))
 				{
-					tmpOffset.X = new MeasurementUnit(0);
+					tmpOffset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 					tmpOffset.Y = -tmpVerticalSpacing;
 					this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.ept_Left;
 					this.ConnectionPoints["Wash Water"].Offset = new Point2DExtended(tmpOffset);
@@ -324,7 +324,7 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Wash"))
 				{
 					tmpOffset.Y = -tmpVerticalSpacing;
-					tmpOffset.X = new MeasurementUnit(0);
+					tmpOffset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 					this.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.ept_Right;
 					this.ConnectionPoints["Wash"].Offset = new Point2DExtended(tmpOffset);
 					this.ConnectionPoints["Wash"].Product = "Filter Wash";
@@ -355,7 +355,7 @@ namespace ValleDex
 			// The default size is 2 x 0.25. DrawSymbol uses the height as the diameter of each end
 			// roller, so the width must stay greater than twice the height for the symbol to hold
 			// together.
-			Size = new Size2D(new MeasurementUnit(2),new MeasurementUnit(0.25));
+			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter),new MeasurementUnit(0.25, MeasurementUnitType.Centimeter));
         }
         #endregion
 
@@ -467,7 +467,7 @@ namespace ValleDex
 
 
             double i = 0;
-            MeasurementUnit spacer = new MeasurementUnit(0);
+            MeasurementUnit spacer = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
             using (Style	myStyle = new Style())
             {
                 myStyle.FillProperties.Color = System.Drawing.Color.Gray;

@@ -105,15 +105,15 @@ namespace ValleDex
             Point2D p0 = new Point2D(base.BoundingRectangle.Left, base.BoundingRectangle.Top);
             MeasurementUnit w = base.BoundingRectangle.Width;
             MeasurementUnit h = base.BoundingRectangle.Height;
-            Point2D p1;
-            Point2D p2;
-            Point2D p3;
-            Point2D p4;
-            Point2D p5;
-            Point2D p6;
-            Point2D p7;
-            Point2D p8;
-            Point2D p9;
+            Point2D p1 = new Point2D();
+            Point2D p2 = new Point2D();
+            Point2D p3 = new Point2D();
+            Point2D p4 = new Point2D();
+            Point2D p5 = new Point2D();
+            Point2D p6 = new Point2D();
+            Point2D p7 = new Point2D();
+            Point2D p8 = new Point2D();
+            Point2D p9 = new Point2D();
 
             // p1 to p5 form the cab outline; p5 shares the x of p4, so line4 is vertical.
             p1.X = p0.X + w * 0.345;

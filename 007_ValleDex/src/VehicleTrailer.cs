@@ -105,16 +105,16 @@ namespace ValleDex
             Point2D p0 = new Point2D(base.BoundingRectangle.Left, base.BoundingRectangle.Top);
             MeasurementUnit w = base.BoundingRectangle.Width;
             MeasurementUnit h = base.BoundingRectangle.Height;
-            Point2D p1;
-            Point2D p2;
-            Point2D p3;
-            Point2D p4;
-            Point2D p5;
-            Point2D p6;
-            Point2D p7;
-            Point2D p8;
-            Point2D p9;
-            Point2D p10;
+            Point2D p1 = new Point2D();
+            Point2D p2 = new Point2D();
+            Point2D p3 = new Point2D();
+            Point2D p4 = new Point2D();
+            Point2D p5 = new Point2D();
+            Point2D p6 = new Point2D();
+            Point2D p7 = new Point2D();
+            Point2D p8 = new Point2D();
+            Point2D p9 = new Point2D();
+            Point2D p10 = new Point2D();
 
             // p1 to p8 trace the body outline clockwise from the top-left corner, with a notch
             // dipping to 0.818 of the height between p4 and p7.

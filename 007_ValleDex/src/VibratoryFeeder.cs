@@ -131,7 +131,7 @@ namespace ValleDex
         {
             //The vibratory chute 
             Polyspline polyspline = new Polyspline();
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Line line = new Line();
 
             // Starting at 100 width steps puts the chute's first corner on the right edge of the
@@ -241,7 +241,7 @@ namespace ValleDex
         {
             MeasurementUnit width;
             MeasurementUnit height;
-            Point2D tl;
+            Point2D tl = new Point2D();
 
             // Nothing is repositioned until an Inlet point exists, even when an Outlet is present.
             if (this.ConnectionPoints.Contains("Inlet")) 
@@ -262,7 +262,7 @@ namespace ValleDex
                     if (this.ConnectionPoints.Contains("Inlet"))
                     {
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ByXYOffset;
-                        this.ConnectionPoints["Inlet"].Offset = tl;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tl);
                     }
 
                     if (this.ConnectionPoints.Contains("Outlet"))

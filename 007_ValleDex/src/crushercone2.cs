@@ -901,7 +901,7 @@ namespace ValleDex
                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 0.0;
                 this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftTop;
-                this.ConnectionPoints["Inlet"].Offset = offset;
+                this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
             }
 
             if (this.ConnectionPoints.Contains("Outlet"))
@@ -911,7 +911,7 @@ namespace ValleDex
                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LeftBottom;
-                this.ConnectionPoints["Outlet"].Offset = offset;
+                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                 // The outlet's product name is set each time the points are positioned, so it is
                 // set again when the element is added to a diagram.
                 this.ConnectionPoints["Outlet"].Product = "Cone Crusher Product";
