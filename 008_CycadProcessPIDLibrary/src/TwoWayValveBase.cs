@@ -72,10 +72,10 @@ namespace CycadProcessPIDLibrary
 			Point2D point = new Point2D();
 			point.X = valveRect.Left - BoundingRectangle.Left;
 			point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-			input.Offset = point;
+			input.Offset = (Point2DExtended)(point);
 			point.X = valveRect.Right - BoundingRectangle.Left;
 			point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-			output.Offset = point;
+			output.Offset = (Point2DExtended)(point);
 		}
 
 		/// <summary>
@@ -490,34 +490,34 @@ namespace CycadProcessPIDLibrary
 				case eTwoWayValveDirection.Left:
 					point.X = valveRect.Left - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Right - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					break;
 				case eTwoWayValveDirection.Right:
 					point.X = valveRect.Left - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Right - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					break;
 				case eTwoWayValveDirection.Up:
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Bottom - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Top - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					break;
 				case eTwoWayValveDirection.Down:
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Top - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Bottom - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					break;
 			}
 		}
@@ -710,17 +710,17 @@ namespace CycadProcessPIDLibrary
 			{
 				// At scale 1 the default tag for Left or Right is 2.2 to the right and 1.3 above
 				// the element's location.
-				point.X = location.X + (valveWidth * 1.5 + (MeasurementUnit)1) * scaleFactor;
-				point.Y = location.Y - (valveWidth + (MeasurementUnit)0.5) * scaleFactor;
+				point.X = location.X + (valveWidth * 1.5 + new MeasurementUnit(1, MeasurementUnitType.Millimeter)) * scaleFactor;
+				point.Y = location.Y - (valveWidth + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 			}
 			else
 			{
 				if(ValveDirection == eTwoWayValveDirection.Up)
-					point.X = location.X - (valveWidth * 1.5 + (MeasurementUnit)1) * scaleFactor;
+					point.X = location.X - (valveWidth * 1.5 + new MeasurementUnit(1, MeasurementUnitType.Millimeter)) * scaleFactor;
 				else
-					point.X = location.X + (valveWidth + valveHeight + (MeasurementUnit)1) * scaleFactor;
+					point.X = location.X + (valveWidth + valveHeight + new MeasurementUnit(1, MeasurementUnitType.Millimeter)) * scaleFactor;
 
-				point.Y = location.Y - (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+				point.Y = location.Y - (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 			}
 
 			ActuatorTagPosition = point;
@@ -742,7 +742,7 @@ namespace CycadProcessPIDLibrary
 				valveSizeTextRect.X = location.X;
 				// The size label sits below the valve. At scale 1 its top is 0.2 + 0.9 = 1.1 below
 				// location.
-				valveSizeTextRect.Y = valveRect.Center.Y + (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+				valveSizeTextRect.Y = valveRect.Center.Y + (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 				valveSizeTextRect.Width = valveWidth * scaleFactor;
 				valveSizeTextRect.Height = valveHeight * scaleFactor;
 			}
@@ -765,7 +765,7 @@ namespace CycadProcessPIDLibrary
 					valveCodeTextRect.X = location.X;
 				}
 
-				valveCodeTextRect.Y = location.Y - (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+				valveCodeTextRect.Y = location.Y - (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 				valveCodeTextRect.Width = valveWidth * scaleFactor;
 				valveCodeTextRect.Height = valveHeight * scaleFactor;
 			}
@@ -851,9 +851,9 @@ namespace CycadProcessPIDLibrary
 				// The size label goes on the side opposite the code box. It is to the right for Up
 				// and to the left for Down.
 				if (ValveDirection == eTwoWayValveDirection.Up)
-					valveSizeTextRect.X = location.X + (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+					valveSizeTextRect.X = location.X + (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 				else
-					valveSizeTextRect.X = location.X - (valveWidth + (MeasurementUnit)0.5) * scaleFactor;
+					valveSizeTextRect.X = location.X - (valveWidth + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 
 				valveSizeTextRect.Y = valveRect.Center.Y - valveHeight * scaleFactor / 2;
 				valveSizeTextRect.Width = valveWidth * scaleFactor;
@@ -868,9 +868,9 @@ namespace CycadProcessPIDLibrary
 			if (HasCodeText())
 			{
 				if (ValveDirection == eTwoWayValveDirection.Up)
-					valveCodeTextRect.X = location.X - (valveWidth + (MeasurementUnit)1.0) * scaleFactor;
+					valveCodeTextRect.X = location.X - (valveWidth + new MeasurementUnit(1.0, MeasurementUnitType.Millimeter)) * scaleFactor;
 				else
-					valveCodeTextRect.X = location.X + (valveHeight + (MeasurementUnit)1.0) * scaleFactor;
+					valveCodeTextRect.X = location.X + (valveHeight + new MeasurementUnit(1.0, MeasurementUnitType.Millimeter)) * scaleFactor;
 
 				if (actuatorType == eActuatorType.Digital || actuatorType == eActuatorType.Analogue)
 				{
@@ -1092,7 +1092,7 @@ namespace CycadProcessPIDLibrary
 			{
 				ElementRectangle rect = new ElementRectangle(valveCodeTextRect);
 				rect.Style.OutlineProperties.Weight = Style.OutlineProperties.Weight;
-				rect.Style.OutlineProperties.Rounding = valveCodeTextRect.Height / 2;
+				rect.Style.OutlineProperties.Rounding = (MeasurementUnitExtended)(valveCodeTextRect.Height / 2);
 				rect.Render(engine);
 
 				if (scaleFactor != 1f)
