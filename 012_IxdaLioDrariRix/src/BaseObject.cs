@@ -687,7 +687,7 @@ namespace IxdaLio.DrariRix
                     BrowseInCartesianCoordinatesAttribute browseAttribute = propertyDescriptor.Attributes[typeof(BrowseInCartesianCoordinatesAttribute)] as BrowseInCartesianCoordinatesAttribute;
                     if (browseAttribute != null && browseAttribute.BrowseInCartesianCoordinates)
                     {
-                        propertyDescriptorArray[propertyIndex] = new ValueInCartesianCoordinatesPropertyDescriptor(container, propertyDescriptor);
+                        propertyDescriptorArray[propertyIndex] = new Design.ValueInCartesianCoordinatesPropertyDescriptor(container, propertyDescriptor);
                     }
                 }
             }
