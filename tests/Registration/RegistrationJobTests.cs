@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Windows.Forms;
 using System.Xml;
 using IxdaLio.DrariRix;
@@ -98,6 +99,43 @@ namespace ScientificComputing.Tests.Registration
             finally
             {
                 RegistrationManager.ForceRegistryCreation = false;
+            }
+        }
+
+        [Fact]
+        public void LibraryFromAnotherFolderIsCopiedWithItsReferenceBesideIt()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "library-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string id = Guid.NewGuid().ToString("N");
+            AssemblyBuilder dependency = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Dep" + id), AssemblyBuilderAccess.Save, folder);
+            Type dependencyType = dependency.DefineDynamicModule("Dep" + id, "Dep" + id + ".dll").DefineType("Dep", TypeAttributes.Public).CreateType();
+            dependency.Save("Dep" + id + ".dll");
+            AssemblyBuilder library = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Lib" + id), AssemblyBuilderAccess.Save, folder);
+            TypeBuilder pump = library.DefineDynamicModule("Lib" + id, "Lib" + id + ".dll").DefineType("Pump", TypeAttributes.Public, typeof(Shape));
+            pump.SetCustomAttribute(new CustomAttributeBuilder(typeof(CustomElementTypeAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "Pump" }));
+            pump.DefineField("dependency", dependencyType, FieldAttributes.Public);
+            pump.DefineDefaultConstructor(MethodAttributes.Public);
+            pump.CreateType();
+            library.Save("Lib" + id + ".dll");
+
+            string programFolder = Path.GetDirectoryName(new Uri(typeof(EntryPoint).Assembly.CodeBase).LocalPath);
+            RegistrationManager.ForceRegistryCreation = true;
+            try
+            {
+                CollectedOutput output = new CollectedOutput();
+                RegistrationWorker worker = new RegistrationWorker(folder, output, false);
+                worker.BeginWork();
+                worker.Register(Path.Combine(folder, "Lib" + id + ".dll"));
+                worker.EndWork();
+                Assert.Contains(output.Lines, l => l.EndsWith("Register: Lib" + id + ".dll, 0 instance types and 1 element types registered"));
+                Assert.True(File.Exists(Path.Combine(programFolder, "Dep" + id + ".dll")));
+            }
+            finally
+            {
+                RegistrationManager.ForceRegistryCreation = false;
+                File.Delete(Path.Combine(programFolder, "Lib" + id + ".dll"));
+                File.Delete(Path.Combine(programFolder, "Dep" + id + ".dll"));
             }
         }
 
