@@ -22,6 +22,7 @@ namespace IxdaLio.DrariRix
         private ConnectionCollection connections;
         private MaxLimit connectionsLimit;
         private string name;
+        private string product = string.Empty;
         private ConnectionPointType type;
         private bool visible;
 
@@ -143,6 +144,7 @@ namespace IxdaLio.DrariRix
             newPoint.ShapeSize = this.ShapeSize;
             newPoint.ShapeType = this.ShapeType;
             newPoint.ConnectionsLimit = this.ConnectionsLimit;
+            newPoint.product = this.product;
             // SetVisibility is used because Visible has no setter here.
             newPoint.SetVisibility(this.Visible);
             newPoint.Locked = this.Locked;
@@ -160,7 +162,7 @@ namespace IxdaLio.DrariRix
         {
             base.Deserialize(archive);
 
-            int version = archive.ReadVersion((byte)1, 0, 0, 3);
+            int version = archive.ReadVersion((byte)1, 0, 0, 4);
 
             this.type = (ConnectionPointType)archive.ReadInt32();
             this.connectionsLimit = DomSerializationHelper.ReadMaxLimit(archive);
@@ -178,6 +180,11 @@ namespace IxdaLio.DrariRix
                 this.visible = true;
             else
                 this.visible = archive.ReadBoolean();
+
+            if (version < DottedVersion.BuildVersion((byte)1, 0, 0, 4))
+                this.product = string.Empty;
+            else
+                this.product = archive.ReadString();
 
             // Older files carry no flag, so the flag is set whenever the loaded look differs from
             // the RoyalBlue cross default.
@@ -260,7 +267,7 @@ namespace IxdaLio.DrariRix
         {
             base.Serialize(archive);
 
-            archive.WriteVersion((byte)1, 0, 0, 3);
+            archive.WriteVersion((byte)1, 0, 0, 4);
 
             archive.Write((int)this.type);
             DomSerializationHelper.WriteMaxLimit(archive, this.connectionsLimit);
@@ -274,6 +281,7 @@ namespace IxdaLio.DrariRix
             archive.Write(this.name);
 
             archive.Write(this.visible);
+            archive.Write(this.product);
         }
 
         #endregion
@@ -494,6 +502,33 @@ namespace IxdaLio.DrariRix
                     this.name = value;
 
                     this.RaisePropertyChangedEvent("Name");
+                }
+            }
+        }
+
+        /// <summary>Gets or sets the name of the product (stream) that passes the connection point.</summary>
+        [Category("Data")]
+        [Description("Name of the product (stream) that passes the connection point.")]
+        [DefaultValue("")]
+        [Recordable(true)]
+        public string Product
+        {
+            get
+            {
+                return product;
+            }
+
+            set
+            {
+                if (value == null)
+                    value = string.Empty;
+                if (this.product != value)
+                {
+                    this.RaisePropertyChangingEvent("Product");
+
+                    this.product = value;
+
+                    this.RaisePropertyChangedEvent("Product");
                 }
             }
         }
