@@ -239,13 +239,13 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					// Only the position type is set. Any existing Offset is left unchanged.
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Alignment;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
 				}
 
 
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeAlignment;
+					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
 					// This names the stream leaving the blower.
 					ConnectionPoints["Outlet"].Product = "Blower Discharge";
 				}

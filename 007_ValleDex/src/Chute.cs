@@ -209,11 +209,11 @@ namespace ValleDex
                 else
                 {
                     if (ConnectionPoints.Contains("Inlet"))
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
 
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
                         // Whatever leaves the Outlet is labelled as chute discharge.
                         ConnectionPoints["Outlet"].Product = "Chute Discharge";
                     }

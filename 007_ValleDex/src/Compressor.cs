@@ -220,10 +220,10 @@ namespace ValleDex
 					return;
 				}
 				if (ConnectionPoints.Contains("Inlet"))
-					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.West;
+					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.East;
+					((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
 					// Labels the Outlet product each time the points are positioned, which also
 					// happens on every add to a diagram.
 					ConnectionPoints["Outlet"].Product = "Compressor Discharge";

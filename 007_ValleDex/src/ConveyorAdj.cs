@@ -407,14 +407,14 @@ namespace ValleDex
 			// them by reference, so a fresh instance would no longer match.
 			if ( leftControlPoint == null )
 			{
-				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.XDimensionPoint,Point2DExtended.Empty);
+				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.Custom,Point2DExtended.Empty);
 				leftControlPoint.FillColor = Color.Yellow;
 				cps.Add(leftControlPoint);
 			}
 
 			if ( rightControlPoint == null )
 			{
-				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.XDimensionPoint,Point2DExtended.Empty);
+				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.Custom,Point2DExtended.Empty);
 				rightControlPoint.FillColor = Color.Orange;
 				cps.Add(rightControlPoint);
 			}

@@ -225,7 +225,7 @@ namespace ValleDex
                     // the left of the right post at 0.75.
                     offset.X = offset.X + 0.425 * width;
                     ConnectionPoints["Inlet"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleCenter;
                 }
 
                 if (ConnectionPoints.Contains("Outlet"))
@@ -237,7 +237,7 @@ namespace ValleDex
                     offset.Y = offset.Y + -0.05 * height;
                     offset.X = offset.X + 0.425 * width;
                     ConnectionPoints["Outlet"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
                     ConnectionPoints["Outlet"].Product = "Furnace Product";
                 }
 
@@ -248,7 +248,7 @@ namespace ValleDex
                     offset.X = offset.X + -0.075 * width;
 
                     ConnectionPoints["Vent"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Left;
+                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleLeft;
                     ConnectionPoints["Vent"].Product = "Furnace Off-gas";
                 }
 

@@ -228,22 +228,22 @@ namespace ValleDex
                 {
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
                     }
 
                     // An outlet named Outlet remains only if it was not renamed to Bottoms; the
                     // check covers both cases.
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
                     }
                     if (ConnectionPoints.Contains("Tops"))
                     {
-                        ConnectionPoints["Tops"].PositionType = ElementPointPositionType.Top;
+                        ConnectionPoints["Tops"].PositionType = ElementPointPositionType.TopCenter;
                     }
                     if (ConnectionPoints.Contains("Bottoms"))
                     {
-                        ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.Bottom;
+                        ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.BottomCenter;
                     }
 
                 }

@@ -223,7 +223,7 @@ namespace ValleDex
 
 					if (ConnectionPoints.Contains("Inlet"))
 					{
-						ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Explicit;
+						ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
 
 						P.X = U*(0);
 						P.Y = V*(0);
@@ -238,7 +238,7 @@ namespace ValleDex
 
 						ConnectionPoints["Outlet"].Offset = (Point2DExtended)(P);
 
-						ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RightCenter;
+						ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
 						ConnectionPoints["Outlet"].Product = "Kiln Discharge";
 					}
 				}

@@ -321,12 +321,12 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftCenter;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RightCenter;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
                     this.ConnectionPoints["Outlet"].Product = "Reactor Product";
                 }
             }
@@ -509,12 +509,12 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftCenter;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeftEndToEnd;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
                     this.ConnectionPoints["Outlet"].Product = "Silo Discharge";
                 }
             }
@@ -711,7 +711,7 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeftEndToEnd;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
                 }
 
                 if (this.ConnectionPoints.Contains("Inlet2"))
@@ -723,14 +723,14 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeftEndToEnd;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
                     this.ConnectionPoints["Outlet"].Product = "Hopper Discharge";
                 }
 
                 if (this.ConnectionPoints.Contains("Vent"))
                 {
 
-                    this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopRightEndToEnd;
+                    this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopRight;
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet2"))

@@ -205,7 +205,7 @@ namespace ValleDex
 
                     if(ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
                     }
 
                     if(ConnectionPoints.Contains("Outlet"))

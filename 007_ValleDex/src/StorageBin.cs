@@ -285,23 +285,23 @@ namespace ValleDex
                 {
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
                     }
                 
                     if (ConnectionPoints.Contains("Inlet2"))
                     {
-                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.FloatingCenter;
+                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.MiddleCenter;
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
                         ConnectionPoints["Outlet"].Product = "Storage Bin Discharge";
                     }
 
                     if (ConnectionPoints.Contains("Vent"))
                     {
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.FloatingCenter;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleCenter;
                     }
 
                     // Outlet2 and GasIn are removed whenever they are present in non-block mode,

@@ -192,21 +192,21 @@ namespace ValleDex
 				}
 							if (ConnectionPoints.Contains("Inlet"))
 				(ConnectionPoints["Inlet"]).PositionType =
-				ElementPointPositionType.LeftMiddle;
+				ElementPointPositionType.MiddleLeft;
 			if (ConnectionPoints.Contains("Inlet2"))
 				(ConnectionPoints["Inlet2"]).PositionType =
-							ElementPointPositionType.RightMiddle;
+							ElementPointPositionType.MiddleRight;
 			if (ConnectionPoints.Contains("Outlet"))
 			{
 				(ConnectionPoints["Outlet"]).PositionType =
-							ElementPointPositionType.BottomMiddle;
+							ElementPointPositionType.BottomCenter;
 				// The outlet carries this product name so the tank's discharge stream is labelled.
 				ConnectionPoints["Outlet"].Product = "Storage Tank Discharge";
 
 			}
 			if (ConnectionPoints.Contains("Vent"))
 				(ConnectionPoints["Vent"]).PositionType =
- 							ElementPointPositionType.TopMiddle;
+ 							ElementPointPositionType.TopCenter;
 			// "Outlet2" and "GasIn" are removed whenever present, so this symbol never keeps them.
 			if (ConnectionPoints.Contains("Outlet2"))
 				ConnectionPoints.Remove(ConnectionPoints["Outlet2"]);

@@ -399,11 +399,11 @@ namespace ValleDex
 				// product name.
 				if (ConnectionPoints.Contains("Inlet"))
 					(ConnectionPoints["Inlet"]).PositionType =
-					ElementPointPositionType.TopMiddle;
+					ElementPointPositionType.TopCenter;
 				if (ConnectionPoints.Contains("Outlet"))
 				{
 					(ConnectionPoints["Outlet"]).PositionType =
-								ElementPointPositionType.RightMiddle;
+								ElementPointPositionType.MiddleRight;
 					ConnectionPoints["Outlet"].Product = "Stockpile Discharge";
 
 				}

@@ -112,7 +112,7 @@ namespace ValleDex
                     // the top middle.
                     if (this.ConnectionPoints.Contains("Inlet1"))
                     {
-                        ((ElementPoint)this.ConnectionPoints["Inlet1"]).PositionType = ElementPointPositionType.LeftOfTop;
+                        ((ElementPoint)this.ConnectionPoints["Inlet1"]).PositionType = ElementPointPositionType.TopLeft;
                     }
                     if (this.ConnectionPoints.Contains("Inlet2"))
                     {
@@ -120,13 +120,13 @@ namespace ValleDex
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))
                     {
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.RightOfMiddle;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))
                     {
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.RightOfMiddle;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
                     }
-                    ((ElementPoint)PinPoint).PositionType = ElementPointPositionType.TopOfMiddle;
+                    ((ElementPoint)PinPoint).PositionType = ElementPointPositionType.MiddleCenter;
                 }
             }
         }

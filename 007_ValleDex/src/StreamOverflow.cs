@@ -41,10 +41,10 @@ namespace ValleDex
 		/// named "Calculated".
 		/// </summary>
 		private ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.INPUT,
-	 		ElementPointPositionType.SOUTHWEST, "Calculated");
+	 		ElementPointPositionType.BottomLeft, "Calculated");
 
 		private ConnectionPoint input3 = new ConnectionPoint(ConnectionPointType.OUTPUT,
-	 		ElementPointPositionType.NORTHWEST, "Excess");
+	 		ElementPointPositionType.TopLeft, "Excess");
 
 		public StreamOverflow()
 			: base()
@@ -227,12 +227,12 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Feed"))
 				{
-					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.WEST;
+					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleLeft;
 				}
 
 				if (this.ConnectionPoints.Contains("Outlet"))
 				{
-					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.EAST;
+					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
 				}
 			}
 		}

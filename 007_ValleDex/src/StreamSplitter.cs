@@ -236,12 +236,12 @@ namespace ValleDex
                 {
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
                     }
                 }
             }

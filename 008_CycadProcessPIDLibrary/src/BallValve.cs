@@ -17,6 +17,10 @@ namespace CycadProcessPIDLibrary
 		{
 		}		
 
+		protected BallValve(StructuredDeserializationArchive archive) : base(archive)
+		{
+		}
+
 		[Description("Serializes the object info part for the element.")]
 		protected override void SerializeObjectInfo(StructuredSerializationArchive archive)
 		{

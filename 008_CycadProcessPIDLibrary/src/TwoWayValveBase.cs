@@ -41,8 +41,8 @@ namespace CycadProcessPIDLibrary
 		private eTwoWayValveState valveState = eTwoWayValveState.Open;
 		private eTwoWayValveDirection valveDirection = eTwoWayValveDirection.Right;
 
-		private ConnectionPoint input = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Relative, "");
-		private ConnectionPoint output = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Relative, "");
+		private ConnectionPoint input = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.TopLeft, "");
+		private ConnectionPoint output = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.TopLeft, "");
 
 		private IxdaLio.DrariRix.Geometry2D.Point2D actuatorTagPosition = Point2D.Empty;
 
@@ -135,7 +135,7 @@ namespace CycadProcessPIDLibrary
 			CheckActuatorProperties(actuatorType);
 			if ((cpActuatorTag == null) && HasActText())
 			{
-				cpActuatorTag = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
+				cpActuatorTag = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				cpActuatorTag.FillColor = Color.Yellow;
 				RaisePropertyChangingEvent("ControlPoints");
 				ControlPoints.Add(cpActuatorTag);
@@ -547,7 +547,7 @@ namespace CycadProcessPIDLibrary
 			// The copy gets its own control point. It is never shared with the source element.
 			if ((castObject.cpActuatorTag == null) && castObject.HasActText())
 			{
-				castObject.cpActuatorTag = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
+				castObject.cpActuatorTag = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				castObject.cpActuatorTag.FillColor = Color.Yellow;
 				castObject.RaisePropertyChangingEvent("ControlPoints");
 				castObject.ControlPoints.Add(castObject.cpActuatorTag);
@@ -628,6 +628,12 @@ namespace CycadProcessPIDLibrary
 
 		#region Actuator Helpers.
 
+		// The field behind BrowsableAttribute.Browsable: "browsable" in the .NET Framework, the
+		// property's backing field in Mono.
+		private static readonly System.Reflection.FieldInfo browsableField =
+			typeof(BrowsableAttribute).GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) ??
+			typeof(BrowsableAttribute).GetField("<Browsable>k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
 		/// <summary>
 		/// Checks to see, if the properties for the actuator has to be available.
 		/// </summary>
@@ -640,18 +646,18 @@ namespace CycadProcessPIDLibrary
 					// TypeDescriptor returns for the type. The change is therefore made on the
 					// type's attribute, not on this instance only.
 					BrowsableAttribute attribute = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActTopText"].Attributes[typeof(BrowsableAttribute)];
-					attribute.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute, false);
+					browsableField.SetValue(attribute, false);
 					attribute = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActBottomText"].Attributes[typeof(BrowsableAttribute)];
-					attribute.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute, false);
+					browsableField.SetValue(attribute, false);
 					break;
 				// Analogue is not listed, so it falls to default and leaves browsability as it
 				// was.
 				case eActuatorType.Pneumatic:
 				case eActuatorType.Digital:
 					BrowsableAttribute attribute2 = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActTopText"].Attributes[typeof(BrowsableAttribute)];
-					attribute2.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute2, true);
+					browsableField.SetValue(attribute2, true);
 					attribute2 = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActBottomText"].Attributes[typeof(BrowsableAttribute)];
-					attribute2.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute2, true);
+					browsableField.SetValue(attribute2, true);
 					break;
 				default:
 					return;
@@ -667,7 +673,7 @@ namespace CycadProcessPIDLibrary
 					// The default position is set before the point exists, so the first drawn
 					// bubble has a location.
 					PositionActuatorTagControlPoint();
-					cpActuatorTag = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
+					cpActuatorTag = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 					cpActuatorTag.FillColor = Color.Yellow;
 					RaisePropertyChangingEvent("ControlPoints");
 					ControlPoints.Add(cpActuatorTag);
