@@ -209,14 +209,14 @@ namespace ValleDex
 				// the default size. The second inlet uses the same distance in the opposite
 				// direction.
 				attachmentOffset.Y = height / 4.0;
-                input1.PositionType = ElementPointPositionType.TopLeft;
+                input1.PositionType = ElementPointPositionType.Custom;
 				input1.Offset = new Point2DExtended(attachmentOffset);
 			}
 			if (input2 != null)
 			{
 				attachmentOffset.X = width * 0.0;
 				attachmentOffset.Y = -height / 4.0;
-				input2.PositionType = ElementPointPositionType.TopLeft;
+				input2.PositionType = ElementPointPositionType.Outside;
 				input2.Offset = new Point2DExtended(attachmentOffset);
             }
 
@@ -251,7 +251,7 @@ namespace ValleDex
 				attachmentOffset.X = width * 0.0;
 				attachmentOffset.Y = height / 4.0 * 0.0;
 				ConnectionPoints["Vent"].Offset = (Point2DExtended)(attachmentOffset);
-				ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
+				ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Vent"].Product = "SX Vent";
 			}
 		}

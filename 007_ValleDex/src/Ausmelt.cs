@@ -325,7 +325,7 @@ namespace ValleDex
                     // at 0.2 of the width.
                     posn.X = posn.X + (wnp1 / 2 / 4);
 
-                    input1.PositionType = ElementPointPositionType.MiddleLeft;
+                    input1.PositionType = ElementPointPositionType.OnLeftSide;
 
                     input1.Offset = new Point2DExtended( posn );
                 }
@@ -338,7 +338,7 @@ namespace ValleDex
                     posn.Y = posn.Y + hnp3;
                     posn.X = posn.X + (wnp1 / 2 / 4 * 2);
 
-                    input2.PositionType = ElementPointPositionType.MiddleLeft;
+                    input2.PositionType = ElementPointPositionType.OnLeftSide;
 
                     input2.Offset = new Point2DExtended( posn );
                 }
@@ -353,7 +353,7 @@ namespace ValleDex
                     // the left.
                     posn.X = posn.X + (wnp1 / 2);
 
-                    gasIn.PositionType = ElementPointPositionType.MiddleLeft;
+                    gasIn.PositionType = ElementPointPositionType.OnLeftSide;
 
                     gasIn.Offset = new Point2DExtended( posn );
                 }
@@ -368,7 +368,7 @@ namespace ValleDex
                     // edge; with a 10 mm wide symbol that is 7.75 mm from the left.
                     posn.X = posn.X + (wid * 1.5499999999999998 / 2);
 
-                    gasOut.PositionType = ElementPointPositionType.MiddleLeft;
+                    gasOut.PositionType = ElementPointPositionType.OnLeftSide;
 
                     gasOut.Offset = new Point2DExtended( posn );
                     gasOut.Product = "Ausmelt Vent";
@@ -387,7 +387,7 @@ namespace ValleDex
                     // than the outer bound; at 10 mm wide that is 2 mm in.
                     posn.X = posn.X - (wid - wnp1);
 
-                    output1.PositionType = ElementPointPositionType.MiddleRight;
+                    output1.PositionType = ElementPointPositionType.OnRightSide;
 
                     output1.Offset = new Point2DExtended( posn );
                     output1.Product = "Ausmelt Metal Discharge";
@@ -406,7 +406,7 @@ namespace ValleDex
                     posn.Y = posn.Y + (hith * 0.125);
                     posn.X = posn.X - (wid - wnp1);
 
-                    flashOutlet.PositionType = ElementPointPositionType.MiddleRight;
+                    flashOutlet.PositionType = ElementPointPositionType.OnRightSide;
 
                     flashOutlet.Offset = new Point2DExtended( posn );
 

@@ -319,7 +319,7 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Inlet"))
                 {
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
                 }
 
                 if (ConnectionPoints.Contains("Inlet2"))
@@ -327,12 +327,12 @@ namespace ValleDex
                     updateOffset.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.1;
                     updateOffset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(updateOffset);
-                    ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.MiddleLeft;
+                    ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Left;
                 }
 
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                     // The product names come from FriendlyProcessName and are the stream labels
                     // shown for each connection.
                     ConnectionPoints["Outlet"].Product = "AutoclaveFirst Discharge";
@@ -353,7 +353,7 @@ namespace ValleDex
                     updateOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.1;
                     updateOffset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     ConnectionPoints["Vent"].Offset = (Point2DExtended)(updateOffset);
-                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.BottomCenter;
+                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Bottom;
                     ConnectionPoints["Vent"].Product = "AutoclaveFirst Vent";
                 }
             }

@@ -390,13 +390,13 @@ namespace ValleDex
 			shift = this.coil.Width / 2;
 			if (this.heatTransferPtIn == null)
 			{
-				this.heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Inlet, ElementPointPositionType.MiddleCenter);
+				this.heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Inlet, ElementPointPositionType.CenterCenter);
 				this.heatTransferPtIn.Name = "Heat Transfer Inlet";
 			}
 
 			if (this.heatTransferPtOut == null)
 			{
-				this.heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Outlet, ElementPointPositionType.MiddleCenter);
+				this.heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Outlet, ElementPointPositionType.CenterCenter);
 				this.heatTransferPtOut.Name = "Heat Transfer Outlet";
 			}
 
@@ -484,7 +484,7 @@ namespace ValleDex
 						// Top minus Top is always zero, so this offset has no vertical shift.
 						offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 0;
 						this.ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
-						this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.MiddleLeft;
+						this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Left;
 					}
 					if (this.ConnectionPoints.Contains("Outlet"))
 					{
@@ -503,7 +503,7 @@ namespace ValleDex
 						offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
 						offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 0;
 						this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
-						this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
+						this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
 						this.ConnectionPoints["Vent"].Product = "Autoclave Vent";
 					}
 

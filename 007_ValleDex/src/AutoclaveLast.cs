@@ -444,12 +444,12 @@ namespace ValleDex
                 // objects and connections stay attached.
                 if (heatTransferPtIn == null)
                 {
-                    heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Input, ElementPointPositionType.MiddleCenter);
+                    heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Input, ElementPointPositionType.Center);
                     this.heatTransferPtIn.Name = "Heat Transfer Inlet";
                 }
                if(this.heatTransferPtOut == null)
                 {
-                    heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Output, ElementPointPositionType.MiddleCenter);
+                    heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Output, ElementPointPositionType.Center);
                     this.heatTransferPtOut.Name = "Heat Transfer Outlet";
                 }
 
@@ -524,7 +524,7 @@ namespace ValleDex
                         Point2D cpO = new Point2D();
                         if (ConnectionPoints.Contains("Inlet"))
                         {
-                            ((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+                            ((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
                         }
                         if (ConnectionPoints.Contains("Inlet2"))
                         {
@@ -534,11 +534,11 @@ namespace ValleDex
                             cpO.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.1; ;
                             cpO.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                             ((ElementPoint)this.ConnectionPoints["Inlet2"]).Offset = (Point2DExtended)cpO;
-                            ((ElementPoint)this.ConnectionPoints["Inlet2"]).PositionType = ElementPointPositionType.TopCenter;
+                            ((ElementPoint)this.ConnectionPoints["Inlet2"]).PositionType = ElementPointPositionType.Top;
                         }
                         if (ConnectionPoints.Contains("Outlet"))
                         {
-                            ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                            ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
                             ConnectionPoints["Outlet"].Product = "Autoclave Discharge";
                         }
                         if (ConnectionPoints.Contains("Outlet2"))
@@ -557,7 +557,7 @@ namespace ValleDex
                             cpO.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.1; ;
                             cpO.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                             ((ElementPoint)this.ConnectionPoints["Vent"]).Offset = (Point2DExtended)cpO;
-                            ((ElementPoint)this.ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.BottomCenter;
+                            ((ElementPoint)this.ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.Bottom;
                             ConnectionPoints["Vent"].Product = "Autoclave Vent";
                         }
 

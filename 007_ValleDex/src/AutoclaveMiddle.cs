@@ -408,7 +408,7 @@ namespace ValleDex
                 heatTransferPtIn = new HeatTransferPoint
                         (
                         ConnectionPointType.In,
-                        ElementPointPositionType.MiddleCenter
+                        ElementPointPositionType.Center
                         );
                 heatTransferPtIn.Name = "Heat Transfer Inlet";
             }
@@ -417,7 +417,7 @@ namespace ValleDex
                 heatTransferPtOut = new HeatTransferPoint
                       (
                         ConnectionPointType.Out,
-                        ElementPointPositionType.MiddleCenter
+                        ElementPointPositionType.Center
                       );
                 heatTransferPtOut.Name = "Heat Transfer Outlet";
             }
@@ -495,7 +495,7 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Inlet"))
                 {
-                    (ConnectionPoints["Inlet"] as ElementPoint).PositionType = ElementPointPositionType.BottomCenter;
+                    (ConnectionPoints["Inlet"] as ElementPoint).PositionType = ElementPointPositionType.Bottom;
                 }
                 if (ConnectionPoints.Contains("Inlet2"))
                 {
@@ -504,11 +504,11 @@ namespace ValleDex
                     // sideways by a tenth of the width.
                     pt.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     (ConnectionPoints["Inlet2"] as ElementPoint).Offset = (Point2DExtended)pt;
-                    (ConnectionPoints["Inlet2"] as ElementPoint).PositionType = ElementPointPositionType.TopCenter;
+                    (ConnectionPoints["Inlet2"] as ElementPoint).PositionType = ElementPointPositionType.Top;
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    (ConnectionPoints["Outlet"] as ElementPoint).PositionType = ElementPointPositionType.MiddleRight;
+                    (ConnectionPoints["Outlet"] as ElementPoint).PositionType = ElementPointPositionType.Right;
                     ConnectionPoints["Outlet"].Product = "Autoclave Discharge";
 
                 }
@@ -528,7 +528,7 @@ namespace ValleDex
                     pt.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.1;
                     pt.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     (ConnectionPoints["Vent"] as ElementPoint).Offset = (Point2DExtended)pt;
-                    (ConnectionPoints["Vent"] as ElementPoint).PositionType = ElementPointPositionType.MiddleLeft;
+                    (ConnectionPoints["Vent"] as ElementPoint).PositionType = ElementPointPositionType.Left;
                     ConnectionPoints["Vent"].Product = "Autoclave Vent";
                 }
 

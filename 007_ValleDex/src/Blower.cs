@@ -239,13 +239,13 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					// Only the position type is set. Any existing Offset is left unchanged.
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Alignment;
 				}
 
 
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeAlignment;
 					// This names the stream leaving the blower.
 					ConnectionPoints["Outlet"].Product = "Blower Discharge";
 				}

@@ -401,7 +401,7 @@ namespace ValleDex
                     pnt = new Point2D();
                     pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                     pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
-                    this.input1.PositionType = ElementPointPositionType.MiddleLeft;
+                    this.input1.PositionType = ElementPointPositionType.LeftCenter;
                     this.input1.Offset = new Point2DExtended(pnt);
                 }
                 if (this.output1 != null)
@@ -409,7 +409,7 @@ namespace ValleDex
                     pnt = new Point2D();
                     pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                     pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
-                    this.output1.PositionType = ElementPointPositionType.MiddleRight;
+                    this.output1.PositionType = ElementPointPositionType.RightCenter;
                     this.output1.Offset = new Point2DExtended(pnt);
                     // The outlet's product label names the stream as anodes.
                     this.output1.Product = "Casting Wheel Anodes";

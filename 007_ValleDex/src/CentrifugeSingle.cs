@@ -477,7 +477,7 @@ namespace ValleDex
 
           if(ConnectionPoints.Contains("Inlet"))
           {
-            ConnectionPoints["Inlet"].PositionType=ElementPointPositionType.MiddleLeft;
+            ConnectionPoints["Inlet"].PositionType=ElementPointPositionType.LeftEdgeCenter;
           }
           if(ConnectionPoints.Contains("Cake"))
           {
@@ -490,7 +490,7 @@ namespace ValleDex
             offsetPoint.X=offsetPoint.X-width1 * 0.3;
 
             ConnectionPoints["Cake"].Offset=new Point2DExtended(offsetPoint);
-            ConnectionPoints["Cake"].PositionType=ElementPointPositionType.MiddleCenter;
+            ConnectionPoints["Cake"].PositionType=ElementPointPositionType.BottomOffsetFromElementCenter;
 
             ConnectionPoints["Cake"].Product="Filter Cake";
           }
@@ -506,19 +506,19 @@ namespace ValleDex
             offsetPoint.X=offsetPoint.X+width1 * 0.2;
 
             ConnectionPoints["Centrate"].Offset=new Point2DExtended(offsetPoint);
-            ConnectionPoints["Centrate"].PositionType=ElementPointPositionType.MiddleCenter;
+            ConnectionPoints["Centrate"].PositionType=ElementPointPositionType.BottomOffsetFromElementCenter;
             ConnectionPoints["Centrate"].Product="Centrate";
           }
 
           if(ConnectionPoints.Contains("Wash Water"))
           {
-            ConnectionPoints["Wash Water"].PositionType=ElementPointPositionType.TopLeft;
+            ConnectionPoints["Wash Water"].PositionType=ElementPointPositionType.TopEdgeQuaterLeft;
           }
           // "Wash" was removed in OnAddToDiagram, so this branch applies only when that point
           // still exists.
           if(ConnectionPoints.Contains("Wash"))
           {
-            ConnectionPoints["Wash"].PositionType=ElementPointPositionType.MiddleCenter;
+            ConnectionPoints["Wash"].PositionType=ElementPointPositionType.TopOffsetFromElementCenter;
             ConnectionPoints["Wash"].Product="Filter Wash";
 
           }

@@ -18,7 +18,7 @@ namespace ValleDex {
         /// The recovery outlet anchors at the bottom position until PositionConnectionPoints moves
         /// it.
         /// </summary>
-        private ConnectionPoint output3 = new ConnectionPoint(ConnectionPointType.OUT, ElementPointPositionType.BottomCenter, "Organic Recovery");
+        private ConnectionPoint output3 = new ConnectionPoint(ConnectionPointType.OUT, ElementPointPositionType.B, "Organic Recovery");
 
         public CentrifugeTricanter() {
             // The default size is 2 by 1 metric, wider than tall, and the symbol's fractions are
@@ -356,7 +356,7 @@ namespace ValleDex {
                     MeasurementUnit yVal = base.BoundingRectangle.Height;
                     MeasurementUnit xVal = base.BoundingRectangle.Width;
                     if (base.ConnectionPoints.Contains("Inlet")) {
-                        base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LMid;
                     }
                     if (base.ConnectionPoints.Contains("Cake")) {
                         point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
@@ -366,7 +366,7 @@ namespace ValleDex {
                         point4.Y -= yVal * 0.05;
                         point4.X -= xVal * 0.3;
                         base.ConnectionPoints["Cake"].Offset = new Point2DExtended(point4);
-                        base.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.BottomCenter;
+                        base.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.B;
                         base.ConnectionPoints["Cake"].Product = "Filter Cake";
                     }
                     if (base.ConnectionPoints.Contains("Centrate")) {
@@ -377,14 +377,14 @@ namespace ValleDex {
                         // and 0.05 up. This keeps it clear of Cake.
                         point4.X += xVal * 0.2;
                         base.ConnectionPoints["Centrate"].Offset = new Point2DExtended(point4);
-                        base.ConnectionPoints["Centrate"].PositionType = ElementPointPositionType.BottomCenter;
+                        base.ConnectionPoints["Centrate"].PositionType = ElementPointPositionType.B;
                         base.ConnectionPoints["Centrate"].Product = "Centrate";
                     }
                     if (base.ConnectionPoints.Contains("Wash Water")) {
-                        base.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopCenter;
+                        base.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.UMid;
                     }
                     if (base.ConnectionPoints.Contains("Wash")) {
-                        base.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.BottomRight;
+                        base.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.LRCorner;
                         base.ConnectionPoints["Wash"].Product = "Filter Wash";
                     }
                     if (base.ConnectionPoints.Contains("Organic Recovery")) {
@@ -393,7 +393,7 @@ namespace ValleDex {
                         point4.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                         point4.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                         base.ConnectionPoints["Organic Recovery"].Offset = new Point2DExtended(point4);
-                        base.ConnectionPoints["Organic Recovery"].PositionType = ElementPointPositionType.BottomRight;
+                        base.ConnectionPoints["Organic Recovery"].PositionType = ElementPointPositionType.LRCorner;
                         base.ConnectionPoints["Organic Recovery"].Product = "Organic Recovery";
                     }
                 }

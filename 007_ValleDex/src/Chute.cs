@@ -209,11 +209,11 @@ namespace ValleDex
                 else
                 {
                     if (ConnectionPoints.Contains("Inlet"))
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
 
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                         // Whatever leaves the Outlet is labelled as chute discharge.
                         ConnectionPoints["Outlet"].Product = "Chute Discharge";
                     }

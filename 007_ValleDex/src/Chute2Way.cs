@@ -22,7 +22,7 @@ namespace ValleDex
         /// <summary>
         /// The second discharge point is created here and added to the element in OnAddToDiagram.
         /// </summary>
-        private ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.Material, ElementPointPositionType.MiddleRight,"Stream Out 2");
+        private ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.Material, ElementPointPositionType.Right,"Stream Out 2");
         /// <summary>
         /// New chutes start with an even split.
         /// </summary>
@@ -296,23 +296,23 @@ namespace ValleDex
                 {
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
                         ConnectionPoints["Outlet"].Product = "Chute Discharge 1";
                     }
                     if (ConnectionPoints.Contains("Stream Out 1"))
                     {
-                        ConnectionPoints["Stream Out 1"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Stream Out 1"].PositionType = ElementPointPositionType.Bottom;
                         ConnectionPoints["Stream Out 1"].Product = "Chute Discharge 1";
                     }
                     if (ConnectionPoints.Contains("Stream Out 2"))
                     {
                         // In non-block layout the second discharge sits at the top, and the first
                         // discharge points at the bottom.
-                        ConnectionPoints["Stream Out 2"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Stream Out 2"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Stream Out 2"].Product = "Chute Discharge 2";
                     }
                 }

@@ -347,7 +347,7 @@ namespace ValleDex
 
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                     }
                     if (ConnectionPoints.Contains("Underflow"))
                     {
@@ -355,7 +355,7 @@ namespace ValleDex
                         // components before setting its own.
                         offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
-                        ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.Bottom;
                         ConnectionPoints["Underflow"].Offset = new Point2DExtended(offset);
                         ConnectionPoints["Underflow"].Product = "Clarifier Underflow";
                     }
@@ -367,7 +367,7 @@ namespace ValleDex
                         // band drawn in DrawSymbol. At the default 1.5 inch height that is 0.2
                         // inch.
                         offset.Y = offset.Y + polyheigh / 15 * 2;
-                        ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Overflow"].Offset = new Point2DExtended(offset);
                         ConnectionPoints["Overflow"].Product = "Clarifier Overflow";
                     }
@@ -376,7 +376,7 @@ namespace ValleDex
                         offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                         offset.Y = offset.Y + delta;
-                        ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Wash Water"].Offset = new Point2DExtended(offset);
                     }
                     if (ConnectionPoints.Contains("Backwash"))
@@ -389,7 +389,7 @@ namespace ValleDex
                         // width, 0.25 inch at the default size.
                         offset.Y = offset.Y + polyheigh * 2.0 / 3.0 + polyheigh * 0.1;
                         offset.X = offset.X - width / 4.0;
-                        ConnectionPoints["Backwash"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Backwash"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Backwash"].Offset = new Point2DExtended(offset);
                         ConnectionPoints["Backwash"].Product = "Clarifier BackWash";
                     }

@@ -220,10 +220,10 @@ namespace ValleDex
 					return;
 				}
 				if (ConnectionPoints.Contains("Inlet"))
-					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.West;
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+					((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.East;
 					// Labels the Outlet product each time the points are positioned, which also
 					// happens on every add to a diagram.
 					ConnectionPoints["Outlet"].Product = "Compressor Discharge";

@@ -756,7 +756,7 @@ namespace ValleDex
                 // draw they are still 0, so the offset collapses to the X term only.
                 offset.Y = offset.Y + y * 2 + len * 0.05;
 
-                output1.PositionType = ElementPointPositionType.TopLeft;
+                output1.PositionType = ElementPointPositionType.Custom;
                 output1.Offset = new Point2DExtended(offset);
                 output1.Product = "Condenser Product";
             }
@@ -769,7 +769,7 @@ namespace ValleDex
                 offset1.X = (offset1.X + (width * prop / 2)) - (len * 0.1);
                 offset1.Y = offset1.Y + len - y * 2 - len * 0.05;
 
-                input1.PositionType = ElementPointPositionType.TopLeft;
+                input1.PositionType = ElementPointPositionType.Default;
                 input1.Offset = new Point2DExtended(offset1);
             }
             if (heatTransferPtIn != null)
@@ -780,7 +780,7 @@ namespace ValleDex
                 offset.X = offset.X;
                 offset.Y = offset.Y;
 
-                heatTransferPtIn.PositionType = ElementPointPositionType.MiddleLeft;
+                heatTransferPtIn.PositionType = ElementPointPositionType.Left;
                 heatTransferPtIn.Offset = new Point2DExtended(offset);
                 heatTransferPtIn.Product = "Cooling Fluid In";
             }

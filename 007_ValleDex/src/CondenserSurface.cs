@@ -424,7 +424,7 @@ namespace ValleDex
 				offsetOut1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetOut1.X = offsetOut1.X - xg - xg / 2;
 				offsetOut1.Y = offsetOut1.Y - yg;
-				output1.PositionType = ElementPointPositionType.TopLeft;
+				output1.PositionType = ElementPointPositionType.ExactlyAtPositionWithFreeOffset;
 				output1.Offset = new Point2DExtended(offsetOut1);
 				output1.Product = "Condenser Product";
 			}
@@ -437,7 +437,7 @@ namespace ValleDex
 				offsetIn1.Y = offsetIn1.Y - yg;
 				// The feed port routes around the element instead of sitting at a fixed point, so
 				// only its vertical offset of -yg is set here.
-				input1.PositionType = ElementPointPositionType.TopLeft;
+				input1.PositionType = ElementPointPositionType.RouteAround;
 				input1.Offset = new Point2DExtended(offsetIn1);
 			}
 
@@ -449,7 +449,7 @@ namespace ValleDex
 				// Every null check lets the element be laid out before some of its ports exist,
 				// and it skips only the ports that are missing.
 				offsetOut1.Y = offsetOut1.Y + yg;
-				heatTransferPtIn.PositionType = ElementPointPositionType.TopCenter;
+				heatTransferPtIn.PositionType = ElementPointPositionType.ExactlyAtTop;
 				heatTransferPtIn.Offset = new Point2DExtended(offsetOut1);
 				heatTransferPtIn.Product = "Cooling Fluid In";
 			}
@@ -460,7 +460,7 @@ namespace ValleDex
 				offsetIn1.X = new MeasurementUnit(0.0, MeasurementUnitType.Inch);
 				offsetIn1.X = offsetIn1.X - xg / 2;
 				offsetIn1.Y = offsetIn1.Y - yg;
-				heatTransferPtOut.PositionType = ElementPointPositionType.TopLeft;
+				heatTransferPtOut.PositionType = ElementPointPositionType.ExactlyAtPositionWithFreeOffset;
 				heatTransferPtOut.Offset = new Point2DExtended(offsetIn1);
 				heatTransferPtOut.Product = "Cooling Fluid Out";
 			}
@@ -473,7 +473,7 @@ namespace ValleDex
 				// The condensate port sits at the bottom, two yg down, which lines it up with the
 				// foot of the lower nozzle.
 				offsetIn1.Y = offsetIn1.Y + yg * 2;
-				condensate.PositionType = ElementPointPositionType.BottomCenter;
+				condensate.PositionType = ElementPointPositionType.ExactlyAtBottom;
 				condensate.Offset = new Point2DExtended(offsetIn1);
 				condensate.Product = "Condensate";
 			}

@@ -479,7 +479,7 @@ namespace ValleDex
                 point.X = point.X + condencerSize + condencerSize/2;
                 point.Y = point.Y - assemblySize;
 
-                this.output1.PositionType = ElementPointPositionType.TopLeft;
+                this.output1.PositionType = ElementPointPositionType.Free;
                 this.output1.Offset = new Point2DExtended(point);
                 // The Product labels are set here each time the points are positioned.
                 this.output1.Product = "Condenser Product";
@@ -493,7 +493,7 @@ namespace ValleDex
                 // assemblySize down: (-0.3375, 0.075) at the default width.
                 input1Temp.X = input1Temp.X - condencerSize - condencerSize / 2;
                 input1Temp.Y = input1Temp.Y + assemblySize;
-                this.input1.PositionType = ElementPointPositionType.MiddleLeft ;
+                this.input1.PositionType = ElementPointPositionType.LeftBalanced ;
                 this.input1.Offset = new Point2DExtended(input1Temp);
             }
             if (this.heatTransferPtIn != null)
@@ -505,7 +505,7 @@ namespace ValleDex
                 point.X = point.X + condencerSize / 2;
                 point.Y = point.Y + assemblySize;
 
-                this.heatTransferPtIn.PositionType = ElementPointPositionType.BottomCenter;
+                this.heatTransferPtIn.PositionType = ElementPointPositionType.BottomBalanced;
                 this.heatTransferPtIn.Offset = new Point2DExtended(point);
                 this.heatTransferPtIn.Product = "Cooling Fluid In";
             }
@@ -517,7 +517,7 @@ namespace ValleDex
                 // top anchor.
                 input1Temp.X = input1Temp.X - condencerSize / 2;
                 input1Temp.Y = input1Temp.Y -assemblySize;
-                this.heatTransferPtOut.PositionType = ElementPointPositionType.TopCenter;
+                this.heatTransferPtOut.PositionType = ElementPointPositionType.TopBalanced;
                 this.heatTransferPtOut.Offset = new Point2DExtended(input1Temp);
                 this.heatTransferPtOut.Product = "Cooling Fluid Out";
             }
@@ -530,7 +530,7 @@ namespace ValleDex
                 // anchor.
                 input1Temp.X = input1Temp.X + condencerSize + condencerSize/2;
                 input1Temp.Y = input1Temp.Y ;
-                this.condensate.PositionType = ElementPointPositionType.BottomCenter;
+                this.condensate.PositionType = ElementPointPositionType.BottomBalanced;
                 this.condensate.Offset = new Point2DExtended(input1Temp);
                 this.condensate.Product = "Condensate";
             }

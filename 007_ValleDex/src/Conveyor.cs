@@ -286,12 +286,12 @@ namespace ValleDex
 					// compass side.
 					point.X = height;
 					point.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
-					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.TopLeft;
+					((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Undefined;
 					((ElementPoint)ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+					((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.East;
 					// Labels the Outlet product on every positioning pass, including each add to a
 					// diagram.
 					ConnectionPoints["Outlet"].Product = "Conveyor Discharge";

@@ -675,7 +675,7 @@ namespace ValleDex
                // exactly at its bounding-rectangle reference.
                offset.X = - ( BoundingRectangle.Right - BoundingRectangle.Left ) * 0.0;
                offset.Y = ( BoundingRectangle.Top - BoundingRectangle.Top ) * 0.0;
-               ConnectionPoints [ "Inlet" ].PositionType = ElementPointPositionType.TopLeft;
+               ConnectionPoints [ "Inlet" ].PositionType = ElementPointPositionType.OffsetFromBoundingRectangle;
                ConnectionPoints [ "Inlet" ].Offset = (Point2DExtended)(offset);
             }
             if ( ConnectionPoints.Contains ( "Outlet" ) )
@@ -684,7 +684,7 @@ namespace ValleDex
                // itself. The same offset value is reused, with both fields set again.
                offset.X = - ( BoundingRectangle.Right - BoundingRectangle.Left ) * 0.0;
                offset.Y = ( BoundingRectangle.Top - BoundingRectangle.Bottom ) * 0.00;
-               ConnectionPoints [ "Outlet" ].PositionType = ElementPointPositionType.BottomCenter;
+               ConnectionPoints [ "Outlet" ].PositionType = ElementPointPositionType.OffsetFromBottomCenter;
                ConnectionPoints [ "Outlet" ].Offset = (Point2DExtended)(offset);
                // The outlet carries the product stream name for this unit.
                ConnectionPoints [ "Outlet" ].Product = "Cone Crusher Product";

@@ -1387,7 +1387,7 @@ namespace ValleDex
                     // level with the centre.
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleCenter;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
                     ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pos);
                 }
 
@@ -1397,7 +1397,7 @@ namespace ValleDex
                     // not the centre. Its Y term multiplies by zero, so Y is always zero.
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LeftEdge;
                     ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pos);
                     // This product name labels the stream leaving this unit.
                     this.ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";

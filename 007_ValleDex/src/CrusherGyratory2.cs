@@ -567,7 +567,7 @@ namespace ValleDex
                         extendedOffset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         // With an offset of zero the inlet is placed at the base position for an
                         // offset type.
-                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.PositionOffset;
                         this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(extendedOffset);
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))

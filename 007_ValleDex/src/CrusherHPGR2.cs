@@ -645,7 +645,7 @@ namespace ValleDex
                     vector.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     // The position type must be set together with the offset, because the offset
                     // is measured from that corner.
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToElementTopLeft;
                     ConnectionPoints["Inlet"].Offset = (Point2DExtended)(vector);
                 }
 
@@ -655,7 +655,7 @@ namespace ValleDex
                     vector.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     // The outlet uses the same across offset as the inlet but is measured from the
                     // bottom-left corner, so it sits on the bottom edge directly below the inlet.
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToElementBottomLeft;
                     ConnectionPoints["Outlet"].Offset = (Point2DExtended)(vector);
 
                     this.ConnectionPoints["Outlet"].Product = "HPGR Product";

@@ -427,7 +427,7 @@ namespace ValleDex
                         // the inlet sits exactly on the top-left corner.
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0d;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0d;
-                        ConnectionPoints[@"Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints[@"Inlet"].PositionType = ElementPointPositionType.AbsoluteOffsetFromTopLeft;
                         ConnectionPoints[@"Inlet"].Offset = (Point2DExtended)(offset);
                     }
                     if (ConnectionPoints.Contains(@"Outlet"))
@@ -436,7 +436,7 @@ namespace ValleDex
                         // This offset is also (0, 0), which anchors the outlet exactly at the
                         // bottom-left corner.
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0d;
-                        ConnectionPoints[@"Outlet"].PositionType = ElementPointPositionType.BottomLeft;
+                        ConnectionPoints[@"Outlet"].PositionType = ElementPointPositionType.AbsoluteOffsetFromBottomLeft;
                         ConnectionPoints[@"Outlet"].Offset = (Point2DExtended)(offset);
                         // This label names the stream leaving the outlet.
                         ConnectionPoints[@"Outlet"].Product = @"Jaw Crusher Product";

@@ -22,8 +22,8 @@ namespace ValleDex
         /// Tailings and run-off outlets are fields so OnAddToDiagram can add these same instances
         /// when the names are missing from ConnectionPoints.
         /// </summary>
-        public ConnectionPoint tailingsOut = new ConnectionPoint(ConnectionPointType.Out, ElementPointPositionType.TopLeft, "Tailings");
-        public ConnectionPoint runOff = new ConnectionPoint(ConnectionPointType.Out, ElementPointPositionType.TopLeft, "Run Off");
+        public ConnectionPoint tailingsOut = new ConnectionPoint(ConnectionPointType.Out, ElementPointPositionType.AtSide, "Tailings");
+        public ConnectionPoint runOff = new ConnectionPoint(ConnectionPointType.Out, ElementPointPositionType.AtSide, "Run Off");
 
         /// <summary>
         /// Holds the tailings moisture; XmlProcessUnit exports only its Percentage and Unit.
@@ -337,14 +337,14 @@ namespace ValleDex
                     // at (2.1, 0.25) mm and the tailings outlet at (5.6, 0.75) mm.
                     p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.3);
                     p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleCenter;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Inlet"].Offset = p;
                 }
                 if (ConnectionPoints.Contains("Run Off"))
                 {
                     p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.7);
                     p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
-                    ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.MiddleCenter;
+                    ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Run Off"].Offset = p;
                     ConnectionPoints["Run Off"].Product = "Dam Run-off";
                 }
@@ -354,7 +354,7 @@ namespace ValleDex
                     // quarter of the way down.
                     p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0);
                     p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
-                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.AtBoundary;
                     ConnectionPoints["Vent"].Offset = p;
                     ConnectionPoints["Vent"].Product = "Dam Evaporation";
                 }
@@ -362,7 +362,7 @@ namespace ValleDex
                 {
                     p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.8) ;
                     p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75);
-                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.MiddleCenter;
+                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Tailings"].Offset = p;
                     ConnectionPoints["Tailings"].Product = "Dam Tailings";
                 }

@@ -22,9 +22,9 @@ namespace ValleDex
         /// These names are the keys the ConnectionPoints lookups use, so renaming one breaks the
         /// Contains and indexer checks below.
         /// </summary>
-        public ConnectionPoint tailingsOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.TopLeft, "Tailings");
-        public ConnectionPoint runOff = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.TopLeft, "Run Off");
-        public ConnectionPoint evapRate = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.TopLeft, "Evaporation");
+        public ConnectionPoint tailingsOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Absolute, "Tailings");
+        public ConnectionPoint runOff = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Absolute, "Run Off");
+        public ConnectionPoint evapRate = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Absolute, "Evaporation");
 
         /// <summary>
         /// Starts as a default instance, so drawing and XML output have a value before anything is
@@ -304,14 +304,14 @@ namespace ValleDex
                 {
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Relative;
                     ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
                 }
                 if (ConnectionPoints.Contains("Run Off"))
                 {
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.7 ;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25 ;
-                    ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.Relative;
                     ConnectionPoints["Run Off"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Run Off"].Product = "Dam Run Off";
                 }
@@ -321,7 +321,7 @@ namespace ValleDex
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25 ;
                     // Evaporation and Vent use the Auto position type, so the X and Y set here are
                     // not the only thing deciding where they appear.
-                    ConnectionPoints["Evaporation"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Evaporation"].PositionType = ElementPointPositionType.Auto;
                     ConnectionPoints["Evaporation"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Evaporation"].Product = "Dam Evaporation";
                 }
@@ -329,7 +329,7 @@ namespace ValleDex
                 {
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
-                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Auto;
                     ConnectionPoints["Vent"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Vent"].Product = "Dam Evaporation";
                 }
@@ -337,7 +337,7 @@ namespace ValleDex
                 {
                     p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.8 ;
                     p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75 ;
-                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.Relative;
                     ConnectionPoints["Tailings"].Offset = (Point2DExtended)(p);
                     ConnectionPoints["Tailings"].Product = "Dam Tailings";
                 }

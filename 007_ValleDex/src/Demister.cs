@@ -262,7 +262,7 @@ namespace ValleDex
 				input.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 				input.X = input.X - diameter - diameter / 2;
 				input.Y = input.Y + radius;
-				input1.PositionType = ElementPointPositionType.BottomLeft;
+				input1.PositionType = ElementPointPositionType.LeftBottom;
 			}
 			// The condensate point is configured only when it is actually attached to this
 			// element. It can be missing if OnAddToDiagram has not run yet.
@@ -274,7 +274,7 @@ namespace ValleDex
 					input.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 					input.X = input.X + diameter + diameter / 2;
 					input.Y = input.Y;
-					condensate.PositionType = ElementPointPositionType.BottomRight;
+					condensate.PositionType = ElementPointPositionType.RightBottom;
 					condensate.Product = "Demister Condensate";
 
 				}

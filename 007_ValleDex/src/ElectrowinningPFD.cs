@@ -24,8 +24,8 @@ namespace ValleDex
 		/// Vent outlet on top of the tank, added to the connection points only when the unit is
 		/// placed on a diagram.
 		/// </summary>
-		private ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Outlet,ElementPointPositionType.TopCenter,"Vent");
-		private ConnectionPoint cathodeOut = new ConnectionPoint(ConnectionPointType.Outlet,ElementPointPositionType.MiddleCenter,"Cathode");
+		private ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Outlet,ElementPointPositionType.Top,"Vent");
+		private ConnectionPoint cathodeOut = new ConnectionPoint(ConnectionPointType.Outlet,ElementPointPositionType.Center,"Cathode");
 		/// <summary>
 		/// Each instance owns its own settings object; CloneInternals gives copies a separate
 		/// instance rather than sharing this one.
@@ -382,7 +382,7 @@ namespace ValleDex
 				// The inlet sits just outside the left wall and half an offset below the middle,
 				// so it lines up with the feed stubs.
 				offset.Y = offset.Y + connectionPointDistance/2;
-				((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+				((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
 				((ElementPoint)ConnectionPoints["Inlet"]).Offset = new Point2DExtended(offset);
 			}
 
@@ -392,7 +392,7 @@ namespace ValleDex
 				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.X = offset.X + connectionPointDistance;
 				offset.Y = offset.Y + connectionPointDistance/2;
-				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
 				((ElementPoint)ConnectionPoints["Outlet"]).Offset = new Point2DExtended(offset);
 				// The product label is set on every reposition, so any other value on these points
 				// is overwritten.
@@ -404,7 +404,7 @@ namespace ValleDex
 				offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.Y = offset.Y - tankWidth/2;
-				((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.TopCenter;
+				((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.Top;
 				((ElementPoint)ConnectionPoints["Vent"]).Offset = new Point2DExtended(offset);
 				ConnectionPoints["Vent"].Product = "Mist";
 			}
@@ -414,7 +414,7 @@ namespace ValleDex
 				offset.Y = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.X = new MeasurementUnit(0,MeasurementUnitType.Meter);
 				offset.Y = offset.Y + connectionPointDistance;
-				((ElementPoint)ConnectionPoints["Cathode"]).PositionType = ElementPointPositionType.BottomCenter;
+				((ElementPoint)ConnectionPoints["Cathode"]).PositionType = ElementPointPositionType.Bottom;
 				((ElementPoint)ConnectionPoints["Cathode"]).Offset = new Point2DExtended(offset);
 				ConnectionPoints["Cathode"].Product = "Cathode";
 			}

@@ -18,7 +18,7 @@ namespace ValleDex
 		/// <summary>
 		/// Vapour outlet on top, added when the unit is placed on a diagram.
 		/// </summary>
-		private ConnectionPoint			vapOut				= new ConnectionPoint(ConnectionPointType.Outlet,ElementPointPositionType.TopCenter,"Vapour");
+		private ConnectionPoint			vapOut				= new ConnectionPoint(ConnectionPointType.Outlet,ElementPointPositionType.Top,"Vapour");
 		#region Construction and serialization
 
 		public EvaporatorBase()

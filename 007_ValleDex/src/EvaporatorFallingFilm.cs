@@ -371,7 +371,7 @@ namespace ValleDex
                 // The inlet offset is one tenth of the height plus half of each side pipe's size;
                 // at default size 0.25 + 0.0375 + 0.125 = 0.4125.
                 ptIn.Y = ptIn.Y + (EvapHeight / 10) + (EvapWidth * 0.1 / 2) + (EvapHeight * 0.1) / 2;
-                ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.TopLeft;
+                ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Auto;
                 ((ElementPoint)ConnectionPoints["Inlet"]).Offset = new Point2DExtended(ptIn);
             }
 
@@ -379,7 +379,7 @@ namespace ValleDex
             {
                 ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
-                ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.BottomCenter;
+                ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Bottom;
                 ((ElementPoint)ConnectionPoints["Outlet"]).Offset = new Point2DExtended(ptIn);
                 // Outlet sits at the bottom with no offset and carries the product name
                 // "Evaporate".
@@ -391,7 +391,7 @@ namespace ValleDex
             {
                 ptIn.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
                 ptIn.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
-                ((ElementPoint)ConnectionPoints["Vapour"]).PositionType = ElementPointPositionType.TopCenter;
+                ((ElementPoint)ConnectionPoints["Vapour"]).PositionType = ElementPointPositionType.Top;
                 ((ElementPoint)ConnectionPoints["Vapour"]).Offset = new Point2DExtended(ptIn);
                 ConnectionPoints["Vapour"].Product = "Vapour";
 
@@ -405,7 +405,7 @@ namespace ValleDex
                 // width outward on opposite sides.
                 ptIn.Y = ptIn.Y - EvapHeight / 5;
                 ptIn.X = ptIn.X + EvapWidth * 0.1;
-                ((ElementPoint)ConnectionPoints["Heat Transfer Inlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                ((ElementPoint)ConnectionPoints["Heat Transfer Inlet"]).PositionType = ElementPointPositionType.RightOut;
                 ((ElementPoint)ConnectionPoints["Heat Transfer Inlet"]).Offset = new Point2DExtended(ptIn);
 
             }
@@ -418,7 +418,7 @@ namespace ValleDex
                 // zero before it is changed.
                 ptOut.Y = ptOut.Y - EvapHeight / 5;
                 ptOut.X = ptOut.X - EvapWidth * 0.1;
-                ((ElementPoint)ConnectionPoints["Heat Transfer Outlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+                ((ElementPoint)ConnectionPoints["Heat Transfer Outlet"]).PositionType = ElementPointPositionType.LeftOut;
                 ((ElementPoint)ConnectionPoints["Heat Transfer Outlet"]).Offset = new Point2DExtended(ptOut);
                 ConnectionPoints["Heat Transfer Outlet"].Product = "Cooling Fluid";
             }

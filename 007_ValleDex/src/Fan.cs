@@ -250,7 +250,7 @@ namespace ValleDex
 					// The inlet sits on the left edge at half the width below the anchor, which
 					// lines it up with the housing circle rather than the full height.
 					offset.Y = diameter / 2;
-					((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+					((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
 					((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(offset);
 				}
 
@@ -263,7 +263,7 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Outlet"))
 				{
-					((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.TopCenter;
+					((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Top;
 					((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(offset);
           this.ConnectionPoints["Outlet"].Product = "Fan Discharge";
 				}

@@ -246,7 +246,7 @@ namespace ValleDex
             }
             if (ConnectionPoints.Contains("Cake") == true)
             {
-                ConnectionPoints["Cake"].PositionType = ElementPointPositionType.MiddleRight;
+                ConnectionPoints["Cake"].PositionType = ElementPointPositionType.Right;
                 ConnectionPoints["Cake"].Product = "Filter Cake";
             }
             if (ConnectionPoints.Contains("Filtrate") == true)
@@ -265,7 +265,7 @@ namespace ValleDex
                 pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 // A negative Y lifts wash water above the centre top, by 0.2 of the height.
                 pnt.Y = -dblE;
-                ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopCenter;
+                ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.CenterTop;
                 ConnectionPoints["Wash Water"].Offset = new Point2DExtended(pnt);
             }
             if (ConnectionPoints.Contains("Wash") == true)

@@ -200,13 +200,13 @@ namespace ValleDex
 
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Default;
                     
                 }
 
                 if (this.ConnectionPoints.Contains("Cake"))
                 {
-                    this.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.BottomCenter;
+                    this.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.Bottom;
                                      this.ConnectionPoints["Cake"].Product = "Candle Filter Filter Solids";
                 }
 
@@ -214,19 +214,19 @@ namespace ValleDex
                 {
                     offset.X = boundW * 0.0;
                     offset.Y = boundH * 0.2;
-                    this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.MiddleLeft;
+                    this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.Left;
                     this.ConnectionPoints["Filtrate"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Filtrate"].Product = "Candle Filter Filtrate";
                 }
 
                 if (this.ConnectionPoints.Contains("Wash Water"))
                 {
-                    this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.MiddleRight;
+                    this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Right;
                 }
 
                 if (this.ConnectionPoints.Contains("Wash"))
                 {
-                    this.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.MiddleRight;
+                    this.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.Right;
                     this.ConnectionPoints["Wash"].Product = "Candle Filter Wash";
                 }
             }

@@ -169,21 +169,21 @@ namespace ValleDex
 				{
 					if (ConnectionPoints.Contains("Inlet"))
 					{
-						ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleRight;
+						ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Right;
 					}
 					if (ConnectionPoints.Contains("Cake"))
 					{
-						ConnectionPoints["Cake"].PositionType = ElementPointPositionType.TopCenter;
+						ConnectionPoints["Cake"].PositionType = ElementPointPositionType.Top;
 						ConnectionPoints["Cake"].Product = "Filter Cake";
 					}
 					if (ConnectionPoints.Contains("Filtrate"))
 					{
-						ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.BottomCenter;
+						ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.Bottom;
 						ConnectionPoints["Filtrate"].Product = "Filtrate";
 					}
 					if (ConnectionPoints.Contains("Wash Water"))
 					{
-						ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.MiddleLeft;
+						ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Left;
 					}
 					if (ConnectionPoints.Contains("Wash"))
 					{

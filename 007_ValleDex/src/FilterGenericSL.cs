@@ -214,23 +214,23 @@ namespace ValleDex
                 {
                     if (this.ConnectionPoints.Contains("Inlet"))
                     {
-                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                     }
                     if (this.ConnectionPoints.Contains("Cake"))
                     {
-                        this.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.BottomCenter;
+                        this.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.Bottom;
                         // The outlet points carry a product name. Inlet and Wash Water get only a
                         // position.
                         this.ConnectionPoints["Cake"].Product = "Filter Cake";
                     }
                     if (this.ConnectionPoints.Contains("Filtrate"))
                     {
-                        this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.MiddleRight;
+                        this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.Right;
                         this.ConnectionPoints["Filtrate"].Product = "Filtrate";
                     }
                     if (this.ConnectionPoints.Contains("Wash Water"))
                     {
-                        this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopCenter;
+                        this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Top;
                     }
                     if (this.ConnectionPoints.Contains("Wash"))
                     {

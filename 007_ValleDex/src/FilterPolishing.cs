@@ -220,7 +220,7 @@ namespace ValleDex
             if (ConnectionPoints.Contains("Inlet") == true)
             {
                 // The feed sits at the centre of the top with no offset.
-                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.CenterTop;
             }
             if (ConnectionPoints.Contains("Cake") == true)
             {
@@ -237,7 +237,7 @@ namespace ValleDex
             {
                 pnt.Y = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 pnt.X = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
-                ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.BottomCenter;
+                ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.CenterBottom;
                 ConnectionPoints["Filtrate"].Offset = new Point2DExtended(pnt);
                 ConnectionPoints["Filtrate"].Product = "Filtrate";
             }

@@ -27,7 +27,7 @@ namespace ValleDex
 		private EnergyLoss heatloss = new EnergyLoss();
 
 		public ConnectionPoint outlet2 = new ConnectionPoint(ConnectionPointType.OUTPUT, 
-			ElementPointPositionType.BottomLeft, "Bottoms");
+			ElementPointPositionType.SOUTHWEST, "Bottoms");
 
 		public FlashDrum()
 			: base()
@@ -236,13 +236,13 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Feed"))
 				{
-					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleLeft;
+					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.WEST;
 					this.ConnectionPoints["Feed"].Offset = (Point2DExtended)(op);
 				}
 
 				if (this.ConnectionPoints.Contains("Bottoms"))
 				{
-					this.ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.BottomLeft;
+					this.ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.SOUTHWEST;
 					this.ConnectionPoints["Bottoms"].Offset = (Point2DExtended)(op);
 					// The product names set here are what ColorAllConnectionPoints later uses for
 					// the stream colours.
@@ -251,7 +251,7 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Vent"))
 				{
-					this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopLeft;
+					this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.NORTHWEST;
 					this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(op);
 					this.ConnectionPoints["Vent"].Product = "Flash Drum Vent";
 				}

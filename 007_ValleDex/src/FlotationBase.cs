@@ -38,11 +38,11 @@ namespace ValleDex
         /// OnAddToDiagram adds them in that order.
         /// </summary>
         private ConnectionPoint input11 =
-			new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.MiddleLeft, "Feed");
+			new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.West, "Feed");
 		private ConnectionPoint output11 =
-			new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.MiddleRight, "Concentrate");
+			new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.East, "Concentrate");
 		private ConnectionPoint output2 =
-			new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.BottomCenter, "Tailings");
+			new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.South, "Tailings");
 		#endregion Connection Points
 		#region Constructors
 

@@ -286,7 +286,7 @@ namespace ValleDex
                     // offset; with h = 1.5 m it sits 0.3 m down.
                     thePoint.X = -(base.BoundingRectangle.Right - base.BoundingRectangle.Left) * 0.0;
                     thePoint.Y = h * 0.2;
-                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.ElementPointPositionAuto;
                     ConnectionPoints["Feed"].Offset = (Point2DExtended)(thePoint);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
@@ -295,7 +295,7 @@ namespace ValleDex
                     thePoint.Y = h * 0.2;
                     // Tailings uses the same 0.2 h offset as the feed but on the right side, so
                     // the two sit level across from each other.
-                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.ElementPointPositionRight;
                     ConnectionPoints["Tailings"].Offset = (Point2DExtended)(thePoint);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
@@ -306,7 +306,7 @@ namespace ValleDex
                     // bounding top in the default size.
                     thePoint.Y = -w / 2;
                     thePoint.X = (base.BoundingRectangle.Width) * -0.0;
-                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.ElementPointPositionOutside;
                     ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(thePoint);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }

@@ -487,7 +487,7 @@ namespace ValleDex
 					// this is -0.195 cm.
 					stdPoint.Y =Hig * (-0.195);// top
 
-					ConnectionPoints["Feed"].PositionType=ElementPointPositionType.TopLeft;
+					ConnectionPoints["Feed"].PositionType=ElementPointPositionType.Inline;
 
 					ConnectionPoints["Feed"].Offset=(Point2DExtended)(stdPoint);
 
@@ -500,7 +500,7 @@ namespace ValleDex
 
 					stdPoint.Y = Hig * (-0.195);
 
-					ConnectionPoints["Tailings"].PositionType=ElementPointPositionType.BottomCenter;
+					ConnectionPoints["Tailings"].PositionType=ElementPointPositionType.Bottom;
 
 					ConnectionPoints["Tailings"].Offset=(Point2DExtended)(stdPoint);
 

@@ -370,7 +370,7 @@ namespace ValleDex
                         p.X = (BoundingRectangle.Right - BoundingRectangle.Left) / 20.0;
                         p.Y = h - (w * 0.56);
 
-                        ConnectionPoints["Feed"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Feed"].PositionType = ElementPointPositionType.Fixed;
                         ConnectionPoints["Feed"].Offset = (Point2DExtended)(p);
                     }
 
@@ -381,7 +381,7 @@ namespace ValleDex
                         // height.
                         p.Y = -1 * h * 0.2;
 
-                        ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomMiddle;
                         ConnectionPoints["Tailings"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
@@ -392,7 +392,7 @@ namespace ValleDex
                         p.Y = BoundingRectangle.Width * -0.0;
                         p.X = BoundingRectangle.Width * -0.0;
 
-                        ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.RightMiddle;
                         ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                     }

@@ -323,7 +323,7 @@ namespace ValleDex
 					// Feed Y is 1.4 cell widths above the bottom: height 2, width 3.5 gives 2 -
 					// 3.5*(2/7)*1.4 = 0.6.
 					offset.Y = top - left * (2.0 / (number * 2 + 1) * 1.4);
-					ConnectionPoints["Feed"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Feed"].PositionType = ElementPointPositionType.BoundingRectangle;
 					ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
 				}
 

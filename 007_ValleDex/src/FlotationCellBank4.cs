@@ -342,7 +342,7 @@ namespace ValleDex
                     // The full width stands in for the cell width here. At the default 4.5 x 2, Y
                     // = 2 - 4.5*(2/9*1.4) = 0.6, which sits just above the cell tops at 0.8.
                     point2D.Y = h - w * ( 2 / ((double)number * 2 + 1)*1.4);
-                    ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.TopLeft;
+                    ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.AbsolutePosition;
                     ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(point2D);
                 }
                 if (ConnectionPoints.Contains("Tailings"))

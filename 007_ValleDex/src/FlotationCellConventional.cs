@@ -222,7 +222,7 @@ namespace ValleDex
                 v.Y = BoundingRectangle.Height * 0.00;
                 if (ConnectionPoints.Contains("Feed"))
                 {
-                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleLeft;
+                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.LeftMiddle;
                     ConnectionPoints["Feed"].Offset = (Point2DExtended)(v);
                 }
 
@@ -234,7 +234,7 @@ namespace ValleDex
 
                     if (ConnectionPoints.Contains("Tailings"))
                     {
-                        ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightMiddle;
                         ConnectionPoints["Tailings"].Offset = (Point2DExtended)(v);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
@@ -246,7 +246,7 @@ namespace ValleDex
                     v.Y =   -2 * BoundingRectangle.Height / 3;
                     //*** position at 33.33% along the shape.
                     v.X =   BoundingRectangle.Width * (1.0 - 2.0 / 3.0);
-                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomCenter;
+                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomMiddle;
                     ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(v);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }

@@ -301,7 +301,7 @@ namespace ValleDex
                     cellOffset.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.31;
                     cellOffset.Y = height * 0.5;
 
-                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.StartPoint;
+                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.DependantFromStart;
                     ConnectionPoints["Feed"].Offset = (Point2DExtended)cellOffset;
                 }
 
@@ -312,7 +312,7 @@ namespace ValleDex
                     cellOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.31;
                     cellOffset.Y = height * 0.5;
 
-                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.EndPoint;
+                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.DependantFromEnd;
                     ConnectionPoints["Tailings"].Offset = (Point2DExtended)cellOffset;
                     // The product label is set on each call, so it is applied again whenever the
                     // points are repositioned.
@@ -326,7 +326,7 @@ namespace ValleDex
                     cellOffset.Y = -height * 0.371;
                     cellOffset.X = BoundingRectangle.Width * -0.0;
 
-                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.EndPoint;
+                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.DependantFromEnd;
                     ConnectionPoints["Concentrate"].Offset = (Point2DExtended)cellOffset;
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }

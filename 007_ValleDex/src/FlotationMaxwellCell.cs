@@ -415,7 +415,7 @@ namespace ValleDex
                     // The Y offset scales with the height. For a height of 1.5 screen units, Feed
                     // sits 0.45 down.
                     pt2d.Y = height * 0.3;
-                    ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.TopLeft;
+                    ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.Relative2DCoordinates;
                     ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(pt2d);
                 }
 
@@ -428,7 +428,7 @@ namespace ValleDex
                     // the same kind of number means something different than Feed's relative
                     // coordinates.
                     pt2d.Y = height * 0.4;
-                    ((ElementPoint)ConnectionPoints["Tailings"]).PositionType = ElementPointPositionType.MiddleCenter;
+                    ((ElementPoint)ConnectionPoints["Tailings"]).PositionType = ElementPointPositionType.Middle;
                     ((ElementPoint)ConnectionPoints["Tailings"]).Offset = (Point2DExtended)(pt2d);
                     // Product names are set on every repositioning, so the outgoing streams stay
                     // labelled even if the points are rebuilt.
@@ -441,7 +441,7 @@ namespace ValleDex
                     // Left anchor. For a height of 1.5 that is 1.125 units.
                     pt2d.Y = -0.75 * height;
                     pt2d.X = base.BoundingRectangle.Width * -0;
-                    ((ElementPoint)ConnectionPoints["Concentrate"]).PositionType = ElementPointPositionType.MiddleLeft;
+                    ((ElementPoint)ConnectionPoints["Concentrate"]).PositionType = ElementPointPositionType.Left;
                     ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = (Point2DExtended)(pt2d);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }

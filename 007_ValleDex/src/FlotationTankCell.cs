@@ -314,7 +314,7 @@ namespace ValleDex
           // Offsets are fractions of the bounding height: Feed 0.3 down the left side, Tailings
           // 0.4 on the bottom.
           offset.Y = unit * 0.3;
-          ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleLeft;
+          ConnectionPoints["Feed"].PositionType = ElementPointPositionType.Left;
           ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
         }
 
@@ -322,7 +322,7 @@ namespace ValleDex
         {
           offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
           offset.Y = unit * 0.4;
-          ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomCenter;
+          ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.Bottom;
           ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Tailings"].Product = "Flotation Tailings";
         }
@@ -333,7 +333,7 @@ namespace ValleDex
           // with a 1.5 ft height this is 1.125 ft.
           offset.Y = -0.75 * unit;
           offset.X = this.BoundingRectangle.Width * -0.00;
-          ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.MiddleRight;
+          ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.Right;
           ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
         }

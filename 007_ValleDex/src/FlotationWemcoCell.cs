@@ -713,7 +713,7 @@ namespace ValleDex
                     offs.Y = h * 0.3;
 
 
-                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleLeft;
+                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.OnTheWestSideMiddle;
                     ConnectionPoints["Feed"].Offset = (Point2DExtended)(offs);
                 }
 
@@ -726,7 +726,7 @@ namespace ValleDex
                     offs.Y = h * 0.4;
 
 
-                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.OnTheEastSideMiddle;
                     ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offs);
                
                     // The product name is set only when this point exists. The same holds for
@@ -740,7 +740,7 @@ namespace ValleDex
                     // top side middle. For example, with a 1.5 inch height it moves by 1.125 inch.
                     offs.Y = -0.75 * h;
                     offs.X = (BoundingRectangle).Width * -0;
-                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.TopCenter;
+                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.OnTheTopSideMiddle;
                     ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offs);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
 				}

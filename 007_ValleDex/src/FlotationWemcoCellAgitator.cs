@@ -752,7 +752,7 @@ namespace ValleDex
                     // on the right centre, 0.3 of the height below it.
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = height*0.3d;
-                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.RightCenter;
                     ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
@@ -761,7 +761,7 @@ namespace ValleDex
                     // Tailings is anchored at the right top and shifted down 0.4 of the height.
                     // With a 1.5 m height that is 0.6 m.
                     offset.Y = height*0.4d;
-                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.TopRight;
+                    ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightTop;
                     ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
                     // The product names set here label the streams leaving each connection.
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
@@ -773,7 +773,7 @@ namespace ValleDex
                     // height, which is 1.125 m at a 1.5 m height.
                     offset.Y = -0.75*height;
                     offset.X = BoundingRectangle.Width*-0.0f;
-                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomLeft;
+                    ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.LeftBottom;
                     ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }

@@ -225,7 +225,7 @@ namespace ValleDex
                     // the left of the right post at 0.75.
                     offset.X = offset.X + 0.425 * width;
                     ConnectionPoints["Inlet"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleCenter;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
                 }
 
                 if (ConnectionPoints.Contains("Outlet"))
@@ -237,7 +237,7 @@ namespace ValleDex
                     offset.Y = offset.Y + -0.05 * height;
                     offset.X = offset.X + 0.425 * width;
                     ConnectionPoints["Outlet"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
                     ConnectionPoints["Outlet"].Product = "Furnace Product";
                 }
 
@@ -248,7 +248,7 @@ namespace ValleDex
                     offset.X = offset.X + -0.075 * width;
 
                     ConnectionPoints["Vent"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleLeft;
+                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Left;
                     ConnectionPoints["Vent"].Product = "Furnace Off-gas";
                 }
 

@@ -251,7 +251,7 @@ namespace ValleDex
                     offset.Y = offset.Y + -0.45 * height;
 
                     ConnectionPoints["Inlet"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomCenter;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Bottom;
                 }
 
                 if (ConnectionPoints.Contains("Vent"))
@@ -260,7 +260,7 @@ namespace ValleDex
                     offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.45 * height;
                     ConnectionPoints["Vent"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
+                    ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
                     ConnectionPoints["Vent"].Product = "Furnace Off-gases";
                 }
 
@@ -269,7 +269,7 @@ namespace ValleDex
                     offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     ConnectionPoints["Inlet2"].Offset = new Point2DExtended(offset);
-                    ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Right;
                 }
 
                 if (ConnectionPoints.Contains("Metal"))
@@ -279,7 +279,7 @@ namespace ValleDex
                     offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.25 * height;
-                    ConnectionPoints["Metal"].PositionType = ElementPointPositionType.TopCenter;
+                    ConnectionPoints["Metal"].PositionType = ElementPointPositionType.Top;
                     ConnectionPoints["Metal"].Offset = new Point2DExtended(offset);
                     ConnectionPoints["Metal"].Product = "Furnace Product";
                 }
@@ -292,7 +292,7 @@ namespace ValleDex
                     offset.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     offset.Y = offset.Y + -0.35 * height;
-                    con.PositionType = ElementPointPositionType.TopCenter;
+                    con.PositionType = ElementPointPositionType.Top;
                     con.Offset = new Point2DExtended(offset);
 
                     // This repeats the outer check and is always true here.

@@ -295,27 +295,27 @@ namespace ValleDex
 				// offset down by half the width.
 				offset.Y = -radius;
 				ConnectionPoints["Gas In"].Type = ConnectionPointType.Input;
-				ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.TopCenter;
+				ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Gas In"].Offset = new Point2DExtended(offset);
 			}
 			if (ConnectionPoints.Contains("Liquid In"))
 			{
 				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 				offset.Y = radius;
-				ConnectionPoints["Liquid In"].PositionType = ElementPointPositionType.MiddleLeft;
+				ConnectionPoints["Liquid In"].PositionType = ElementPointPositionType.Left;
 				ConnectionPoints["Liquid In"].Offset = new Point2DExtended(offset);
 			}
 			if (ConnectionPoints.Contains("Gas Out"))
 			{
 				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
-				ConnectionPoints["Gas Out"].PositionType = ElementPointPositionType.MiddleRight;
+				ConnectionPoints["Gas Out"].PositionType = ElementPointPositionType.Right;
 				ConnectionPoints["Gas Out"].Offset = new Point2DExtended(offset);
 				ConnectionPoints["Gas Out"].Product = "Absorption Product Gas";
 			}
 			if (ConnectionPoints.Contains("Liquid Out"))
 			{
 				offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter); offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
-				ConnectionPoints["Liquid Out"].PositionType = ElementPointPositionType.BottomCenter;
+				ConnectionPoints["Liquid Out"].PositionType = ElementPointPositionType.Bottom;
 				ConnectionPoints["Liquid Out"].Offset = new Point2DExtended(offset);
 				ConnectionPoints["Liquid Out"].Product = "Absorption Column Liquid Discharge";
 			}

@@ -63,14 +63,14 @@ namespace ValleDex
         DailyWeatherConditions weatherConditions;
         ConnectionPointCollection designPoints;
 
-        ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.MiddleRight, "Solids In");
+        ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Right, "Solids In");
         ThermalContactsCollection thermalContacts = new ThermalContactsCollection();
-        ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomCenter, "Solids Out");
+        ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Bottom, "Solids Out");
 
-        ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.MiddleLeft, "Gas In");
-        ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.TopCenter, "Gas Out");
-        ConnectionPoint stackingIn = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.MiddleRight, "Stacking");
-        ConnectionPoint reclaimingOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomCenter, "Reclaiming");
+        ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, "Gas In");
+        ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Top, "Gas Out");
+        ConnectionPoint stackingIn = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Right, "Stacking");
+        ConnectionPoint reclaimingOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Bottom, "Reclaiming");
 
         /// <summary>
         /// The default symbol box is 4 by 1 length units, and the heap itself defaults to 6 m high,
@@ -789,9 +789,9 @@ namespace ValleDex
                 // The inherited input1 and output1 are renamed and moved so that solution enters
                 // on the left and leaves at the top. Solids and gas points are placed by their own
                 // constructors.
-                input1.PositionType = ElementPointPositionType.MiddleLeft;
+                input1.PositionType = ElementPointPositionType.Left;
                 input1.Name = "Solution In";
-                output1.PositionType = ElementPointPositionType.TopCenter;
+                output1.PositionType = ElementPointPositionType.Top;
                 output1.Name = "Solution Out";
 
                 ConnectionPoints.Add(input1);

@@ -194,23 +194,23 @@ namespace ValleDex
         {
             if (this.ConnectionPoints.Contains("Inlet"))
             {
-                this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Default;
             }
 
             if (this.ConnectionPoints.Contains("Outlet"))
             {
-                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopCenter;
+                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
                 this.ConnectionPoints["Outlet"].Product = "Heat Exchange Product";
             }
 
             if (this.ConnectionPoints.Contains("Heat Transfer Inlet"))
             {
-                this.ConnectionPoints["Heat Transfer Inlet"].PositionType = ElementPointPositionType.MiddleRight;
+                this.ConnectionPoints["Heat Transfer Inlet"].PositionType = ElementPointPositionType.Right;
             }
 
             if (this.ConnectionPoints.Contains("Heat Transfer Outlet"))
             {
-                this.ConnectionPoints["Heat Transfer Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                this.ConnectionPoints["Heat Transfer Outlet"].PositionType = ElementPointPositionType.Bottom;
                 this.ConnectionPoints["Heat Transfer Outlet"].Product = "Heat Transfer Fluid";
             }
         }

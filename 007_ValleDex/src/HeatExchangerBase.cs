@@ -37,12 +37,12 @@ namespace ValleDex
         /// <summary>
         /// Heat transfer connection points.
         /// </summary>
-        public HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Inlet, ElementPointPositionType.BottomCenter, "Heat Transfer Inlet");
+        public HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Inlet, ElementPointPositionType.Bottom, "Heat Transfer Inlet");
         /// <summary>
         /// Both heat transfer points are created with every instance and added to ConnectionPoints
         /// on placement, not in the constructor.
         /// </summary>
-        public HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomCenter, "Heat Transfer Outlet");
+        public HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Outlet, ElementPointPositionType.Bottom, "Heat Transfer Outlet");
 
         /// <summary>
         /// Constructor.

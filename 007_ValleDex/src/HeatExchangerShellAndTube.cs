@@ -417,7 +417,7 @@ namespace ValleDex
                 // At the default size the heat-transfer inlet is 0.5625 along the left side and
                 // 0.125 up, which is 1.5r and -xx.
                 p.X = p.X + r + r / 2; p.Y = p.Y - xx;
-                heatTransferPtIn.PositionType = ElementPointPositionType.MiddleLeft;
+                heatTransferPtIn.PositionType = ElementPointPositionType.Left;
                 heatTransferPtIn.Offset = new Point2DExtended(p);
             }
 
@@ -428,7 +428,7 @@ namespace ValleDex
                 p1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // The heat-transfer outlet mirrors the inlet: -1.5r and +xx from the right side.
                 p1.X = p1.X - r - r / 2; p1.Y = p1.Y + xx;
-                heatTransferPtOut.PositionType = ElementPointPositionType.MiddleRight;
+                heatTransferPtOut.PositionType = ElementPointPositionType.Right;
                 heatTransferPtOut.Offset = new Point2DExtended(p1);
                 // Only the outlets are given product names. The inlets keep whatever product name
                 // they already have.
@@ -442,7 +442,7 @@ namespace ValleDex
                 // The feed inlet sits r/2 along the top (0.1875 at the default size) and xx out
                 // from it.
                 p.X = p.X + r / 2; p.Y = p.Y + xx;
-                input1.PositionType = ElementPointPositionType.TopCenter;
+                input1.PositionType = ElementPointPositionType.Top;
                 input1.Offset = new Point2DExtended(p);
             }
 
@@ -452,7 +452,7 @@ namespace ValleDex
                 p1.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
                 // The product outlet mirrors the inlet: -r/2 along the bottom and -xx.
                 p1.X = p1.X - r / 2; ; p1.Y = p1.Y - xx;
-                output1.PositionType = ElementPointPositionType.BottomCenter;
+                output1.PositionType = ElementPointPositionType.Bottom;
                 output1.Offset = new Point2DExtended(p1);
 
                 output1.Product = "Heat Exchanger Product";

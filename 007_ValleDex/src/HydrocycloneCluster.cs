@@ -997,7 +997,7 @@ namespace ValleDex
 				CP.Y = new MeasurementUnit (0, MeasurementUnitType.Meter);
 				CP.X = new MeasurementUnit (0, MeasurementUnitType.Meter);
 				CP.X = CP.X;
-				input1.PositionType = ElementPointPositionType.MiddleLeft;
+				input1.PositionType = ElementPointPositionType.Left;
 				input1.Offset = new Point2DExtended (CP);
 			}
 
@@ -1010,9 +1010,9 @@ namespace ValleDex
 				// m default that is 0.16 m.
 				CP.Y += BoundingRectangle.Height/100 * 8;
 				CP.X = CP.X;
-				output1.PositionType = ElementPointPositionType.TopCenter;
+				output1.PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Overflow"].Offset = (Point2DExtended)(CP);
-				ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.TopCenter;
+				ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Overflow"].Product = "Cyclone Overflow";
 			}
 
@@ -1025,7 +1025,7 @@ namespace ValleDex
 				// move this point to the outer bottom right corner of the collection chamber
 				CP.X +=  BoundingRectangle.Width/120 * 32;
 				ConnectionPoints["Underflow"].Offset = new Point2DExtended(CP);
-				ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.BottomCenter;
+				ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.Bottom;
 				ConnectionPoints["Underflow"].Product = "Cyclone Underflow";
 			}
 

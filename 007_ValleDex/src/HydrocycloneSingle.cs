@@ -454,7 +454,7 @@ namespace ValleDex
         // with the feed pipe drawn on the left. The pipe height is a height over eight, the same
         // as overflowPipeHeight in DrawSymbol, so the two keep in step.
         pos.Y = pos.Y + pipeHeight + pipeHeight / 4.0;
-        input1.PositionType = ElementPointPositionType.TopLeft;
+        input1.PositionType = ElementPointPositionType.Straight;
         input1.Offset = new Point2DExtended(pos);
       }
 
@@ -468,7 +468,7 @@ namespace ValleDex
         pos.Y = pos.Y + pipeHeight / 4.0;
         pos.X = pos.X - (pipeHeight / 2.0);
         ConnectionPoints["Overflow"].Offset = (Point2DExtended)pos;
-        ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.MiddleLeft;
+        ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.Left;
         ConnectionPoints["Overflow"].Product = "Cyclone Overflow";
       }
       if (ConnectionPoints.Contains("Underflow"))
@@ -480,7 +480,7 @@ namespace ValleDex
         pos.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
         pos.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.0;
         ConnectionPoints["Underflow"].Offset = (Point2DExtended)pos;
-        ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.BottomCenter;
+        ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.Bottom;
         ConnectionPoints["Underflow"].Product = "Cyclone Underflow";
       }
       // Wash points are hidden first and then removed by name, so any that stay in the collection

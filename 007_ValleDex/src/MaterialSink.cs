@@ -248,11 +248,11 @@ namespace ValleDex
 			// sink has no outlet here.
 			if (ConnectionPoints.Contains("Inlet"))
 			{
-				((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+				((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
 			}
 			if (ConnectionPoints.Contains("Outlet"))
 			{
-				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
 			}
 		}
 

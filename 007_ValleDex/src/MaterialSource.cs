@@ -251,11 +251,11 @@ namespace ValleDex
 			// from failing on a missing point.
 			if (ConnectionPoints.Contains("Inlet"))
 			{
-				((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+				((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
 			}
 			if (ConnectionPoints.Contains("Outlet"))
 			{
-				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+				((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
 				// The outlet product is set to "Feed" each time the points are positioned outside
 				// block mode.
 				ConnectionPoints["Outlet"].Product = "Feed";

@@ -371,7 +371,7 @@ namespace ValleDex
 					// Both components evaluate to zero, so the inlet offset is zero.
 					transform.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
 					transform.Y = (BoundingRectangle.Top) - (BoundingRectangle.Top);
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Alignment;
 					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(transform);
 				}
 
@@ -382,7 +382,7 @@ namespace ValleDex
 					transform.Y = ((BoundingRectangle.Top) - (BoundingRectangle.Bottom)) * 0.0;
 					// The outlet uses RelativeAlignment, not Alignment as the inlet does, and its
 					// offset is also zero.
-					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeAlignment;
 					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(transform);
 					// This names the stream leaving the mill.
 					ConnectionPoints["Outlet"].Product = "Mill Product";

@@ -711,7 +711,7 @@ namespace ValleDex
                     offset.X = BoundingRectangle.Width / 125 * 5;
                     offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.InnerSide;
                     ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     
                 }
@@ -723,7 +723,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * (0.0 / 1.0);
                     offset.Y = (BoundingRectangle.Height / 55) * 0;
 
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.OuterProximal;
                     ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Marks the stream leaving this outlet as mill product.
                     ConnectionPoints["Outlet"].Product = "Mill Product";

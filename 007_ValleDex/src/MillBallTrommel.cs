@@ -23,7 +23,7 @@ namespace ValleDex
         /// This oversize outlet is not one of the base connection points. It is only added to the
         /// element when the element is placed on a diagram.
         /// </summary>
-        public ConnectionPoint outputA = new ConnectionPoint(ConnectionPointType.Out, ElementPointPositionType.MiddleRight, "Oversize");
+        public ConnectionPoint outputA = new ConnectionPoint(ConnectionPointType.Out, ElementPointPositionType.FromRight, "Oversize");
 
         #endregion Connection Points
 
@@ -722,7 +722,7 @@ namespace ValleDex
                         aPosition.X = (this.BoundingRectangle.Width / 125d) * 5;
                         aPosition.Y = (this.BoundingRectangle.Height / 55d) * 5;
 
-                        ((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.TopLeft;
+                        ((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Regulated;
                         ((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(aPosition);
                     }
 
@@ -734,7 +734,7 @@ namespace ValleDex
                         aPosition.X = (this.BoundingRectangle.Width / 125d) * 15;
                         aPosition.Y = (this.BoundingRectangle.Height / 55d) * 5;
 
-                        ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).PositionType = ElementPointPositionType.TopLeft;
+                        ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).PositionType = ElementPointPositionType.Regulated;
                         ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).Offset = (Point2DExtended)(aPosition);
                     }
 
@@ -746,7 +746,7 @@ namespace ValleDex
                         aPosition.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.06;
                         aPosition.Y = ((this.BoundingRectangle.Height) / 55d) * 36;
 
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.FromRight;
                         ((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(aPosition);
                         // The product name is assigned every time the points are positioned, so it
                         // is restored after each layout change.
@@ -762,7 +762,7 @@ namespace ValleDex
                         aPosition.Y = this.BoundingRectangle.Height / 55d * 25;
                         ConnectionPoints["Oversize"].Product = "Mill Trommel Pebbles";
 
-                        ((ElementPoint)this.ConnectionPoints["Oversize"]).PositionType = ElementPointPositionType.MiddleRight;
+                        ((ElementPoint)this.ConnectionPoints["Oversize"]).PositionType = ElementPointPositionType.FromRight;
                         ((ElementPoint)this.ConnectionPoints["Oversize"]).Offset = (Point2DExtended)(aPosition);
                     }
                 }

@@ -63,7 +63,7 @@ namespace ValleDex
         /// <summary>
         /// An input stream.
         /// </summary>
-        public ConnectionPoint inputRecirculatingLoad = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.MiddleCenter, "Recirculating Load");
+        public ConnectionPoint inputRecirculatingLoad = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Center, "Recirculating Load");
         #endregion Connection Points
         #region Constructors
         /// <summary>

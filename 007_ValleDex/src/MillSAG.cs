@@ -620,7 +620,7 @@ namespace ValleDex
                     // This places the point at 20/75 of the height, the top line of the feed bin.
                     // At 2 m tall that is about 0.533 m.
                     offset.Y = BoundingRectangle.Height / 75.0 * 20;
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Free;
                     ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
 
@@ -630,7 +630,7 @@ namespace ValleDex
                     // to the right of the inlet.
                     offset.X = BoundingRectangle.Width / 125.0 * 15.0;
                     offset.Y = BoundingRectangle.Height / 75.0 * 20;
-                    ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.Free;
                     ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(offset);
                 }
 

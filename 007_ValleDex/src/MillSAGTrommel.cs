@@ -13,7 +13,7 @@ namespace ValleDex
     [CustomElementType("MillSAGTrommel", "Syterix", "Steady State"), TypeConverter(typeof(CycadElementTypeConverter))]
     class MillSAGTrommel : MillBase, IGradationCurves, ISagMill        
     {
-        public ConnectionPoint outputA = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.MiddleRight, "Oversize");
+        public ConnectionPoint outputA = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Right, "Oversize");
 
         public MillSAGTrommel()
         {
@@ -709,7 +709,7 @@ namespace ValleDex
                     tmp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left)*0.06;
                     tmp.Y = this.BoundingRectangle.Height / 75.0 * 51.5;
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                     this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tmp);
                     // Product labels are reassigned every time the points are positioned, so they
                     // follow the point names.
@@ -724,7 +724,7 @@ namespace ValleDex
                     tmp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                     tmp.Y = 0.0 * this.BoundingRectangle.Height;
 
-                    this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.MiddleRight;
+                    this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.Right;
                     this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(tmp);
                     this.ConnectionPoints["Oversize"].Product = "Mill Oversize Product";
                 }

@@ -389,7 +389,7 @@ namespace ValleDex
                 // On the default 1.5 × 3.0 size that is an offset of (0.075, 0.9).
                 tempPoint.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;
                 tempPoint.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
-                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tempPoint);
             }
             if (ConnectionPoints.Contains("Outlet"))
@@ -398,7 +398,7 @@ namespace ValleDex
                 // The Y offset is negative: an eighth of the height upward from the right-side
                 // anchor. On the default height of 3.0 that is -0.375. The X term is always zero.
                 tempPoint.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.125;
-                ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                 ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tempPoint);
                 // Labels the stream leaving this port, so downstream material is identified as
                 // coming from the tower mill.

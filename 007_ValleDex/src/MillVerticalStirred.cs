@@ -389,7 +389,7 @@ namespace ValleDex
                     // nozzle drawn in DrawSymbol.
                     Offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.05;
                     Offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.30;
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.PercentageFromTopLeftClockwise;
                     this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)Offset;
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -399,7 +399,7 @@ namespace ValleDex
                     // follows that of the bottom-right reference.
                     Offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.00;
                     Offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.125;
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.PercentageFromBottomRightClockwise;
                     this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)Offset;
                     // The outlet stream is labelled so that downstream equipment can identify the
                     // product.

@@ -479,7 +479,7 @@ namespace ValleDex
                 // from the anchor.
                 pt.X = width / 36;
 
-                input1.PositionType = ElementPointPositionType.TopLeft;
+                input1.PositionType = ElementPointPositionType.Specified;
                 input1.Offset = new Point2DExtended(pt);
             }
 
@@ -488,7 +488,7 @@ namespace ValleDex
                 pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 pt.X = width / 18;
 
-                input2.PositionType = ElementPointPositionType.TopLeft;
+                input2.PositionType = ElementPointPositionType.Specified;
                 input2.Offset = new Point2DExtended(pt);
 
             }

@@ -359,7 +359,7 @@ namespace ValleDex
                 // With the default 1 cm height, input1 sits 0.25 cm from its anchor and input2
                 // sits -0.25 cm from the bottom left.
                 pt.Y = dy / 4;
-                input1.PositionType = ElementPointPositionType.TopLeft;
+                input1.PositionType = ElementPointPositionType.Free;
                 input1.Offset = new Point2DExtended(pt);
             }
 
@@ -402,7 +402,7 @@ namespace ValleDex
                 // The vent is centred on the right edge with a zero offset.
                 pt.Y = dy / 4 * 0;
                 ConnectionPoints["Vent"].Offset = (Point2DExtended)(pt);
-                ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleRight;
+                ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Right;
                 ConnectionPoints["Vent"].Product = "SX Vent";
             }
         }

@@ -339,7 +339,7 @@ Description("Separation factors for each component in feed stream")]
 
                 // The same pt instance is assigned to both ports here.
                 ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(pt);
-                ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.MiddleLeft;
+                ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Concentrate"].Product = "Nanofiltration Concentrate";
             }
 
@@ -349,7 +349,7 @@ Description("Separation factors for each component in feed stream")]
                 pt.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
 
                 ConnectionPoints["Permeate"].Offset = (Point2DExtended)(pt);
-                ConnectionPoints["Permeate"].PositionType = ElementPointPositionType.MiddleLeft;
+                ConnectionPoints["Permeate"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Permeate"].Product = "Nanofiltration Permeate";
             }
         }

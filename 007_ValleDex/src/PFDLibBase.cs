@@ -620,12 +620,12 @@ namespace ValleDex
 
 				if (ConnectionPoints.Contains("Inlet"))
 				{
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Hadron;
 					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Quark;
 					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 				}
 
@@ -634,12 +634,12 @@ namespace ValleDex
 				// gets Hadron.
 				if (ConnectionPoints.Contains("Inlet"))
 				{
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Quark;
 					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
-					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Hadron;
 					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 				}
 			}

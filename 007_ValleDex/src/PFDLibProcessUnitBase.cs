@@ -69,15 +69,15 @@ namespace ValleDex
         private ArrayList selectedList = new ArrayList();
 
         public ConnectionPoint input1 = new ConnectionPoint(
-            ConnectionPointType.PlugPoint, ElementPointPositionType.MiddleLeft, "Inlet");
+            ConnectionPointType.PlugPoint, ElementPointPositionType.CenterLeft, "Inlet");
         public ConnectionPoint output1 = new ConnectionPoint(
-            ConnectionPointType.SocketPoint, ElementPointPositionType.MiddleRight, "Outlet");
+            ConnectionPointType.SocketPoint, ElementPointPositionType.CenterRight, "Outlet");
         public DesignPoint designpt = new DesignPoint(
-           ConnectionPointType.PlugPoint, ElementPointPositionType.MiddleCenter, "Design Point");
+           ConnectionPointType.PlugPoint, ElementPointPositionType.Center, "Design Point");
         private ControllerPoint controllerPoint = new ControllerPoint(
-          ConnectionPointType.PlugPoint, ElementPointPositionType.MiddleRight, "Control Point");
+          ConnectionPointType.PlugPoint, ElementPointPositionType.CenterRight, "Control Point");
         public DataPoint datapt = new DataPoint(
-           ConnectionPointType.PlugPoint, ElementPointPositionType.MiddleCenter, "Data Point");
+           ConnectionPointType.PlugPoint, ElementPointPositionType.Center, "Data Point");
         private bool active = true;
         private ReactionExtList reactionExtList = new ReactionExtList();
 
@@ -249,7 +249,7 @@ namespace ValleDex
             datapt = archive.ReadObject() as DataPoint;
             if (datapt == null)
             {
-                datapt = new DataPoint(ConnectionPointType.SocketPoint, ElementPointPositionType.MiddleLeft);
+                datapt = new DataPoint(ConnectionPointType.SocketPoint, ElementPointPositionType.CenterLeft);
             }
             
             //Now the Control Input points
@@ -1002,10 +1002,10 @@ namespace ValleDex
                     // The design and data points sit one sixth of the symbol height above and
                     // below the centre; for a height of 60 the offsets are -10 and +10.
                     vOffset.Y = -height / 6.0;
-                    designpt.PositionType = ElementPointPositionType.MiddleCenter;
+                    designpt.PositionType = ElementPointPositionType.Center;
                     designpt.Offset = (Point2DExtended)(vOffset);
                     vOffset.Y = height / 6.0;
-                    datapt.PositionType = ElementPointPositionType.MiddleCenter;
+                    datapt.PositionType = ElementPointPositionType.Center;
                     datapt.Offset = (Point2DExtended)(vOffset);
                     // Default points are added only to a unit that has none yet, so subclasses
                     // that set up their own points keep them.

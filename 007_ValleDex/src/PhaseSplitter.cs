@@ -228,22 +228,22 @@ namespace ValleDex
                 {
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                     }
 
                     // An outlet named Outlet remains only if it was not renamed to Bottoms; the
                     // check covers both cases.
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                     }
                     if (ConnectionPoints.Contains("Tops"))
                     {
-                        ConnectionPoints["Tops"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Tops"].PositionType = ElementPointPositionType.Top;
                     }
                     if (ConnectionPoints.Contains("Bottoms"))
                     {
-                        ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.Bottom;
                     }
 
                 }

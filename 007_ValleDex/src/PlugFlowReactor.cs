@@ -223,7 +223,7 @@ namespace ValleDex
 
 					if (ConnectionPoints.Contains("Inlet"))
 					{
-						ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+						ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Explicit;
 
 						P.X = U*(0);
 						P.Y = V*(0);
@@ -238,7 +238,7 @@ namespace ValleDex
 
 						ConnectionPoints["Outlet"].Offset = (Point2DExtended)(P);
 
-						ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+						ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RightCenter;
 						ConnectionPoints["Outlet"].Product = "Kiln Discharge";
 					}
 				}

@@ -364,14 +364,14 @@ namespace ValleDex
                         // the left.
                         tempPoint2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * .45;
                         tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tempPoint2D);
                     }
                     if (ConnectionPoints.Contains("Inlet2"))
                     {
                         tempPoint2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * .35;
                         tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
-                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(tempPoint2D);
                     }
 
@@ -385,14 +385,14 @@ namespace ValleDex
                         {
                             tempPoint2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.44999999999999996;
                             tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
-                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
                             ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tempPoint2D);
                         }
                         else if (portPosition == eTankPortPosition.Bottom)
                         {
                             tempPoint2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                             tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
-                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
                             ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tempPoint2D);
                         }
                         // Product labels are set whichever position is chosen, so downstream
@@ -406,7 +406,7 @@ namespace ValleDex
                     {
                         tempPoint2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * .35;
                         tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Vent"].Offset = (Point2DExtended)(tempPoint2D);
                         ConnectionPoints["Vent"].Product = "Pressure Vessel Vent";
                     }
@@ -417,7 +417,7 @@ namespace ValleDex
                         tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.00;
                         // The flash outlet is anchored to the top edge and the gas inlet to the
                         // left edge. A zero offset places each one at its edge anchor.
-                        ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(tempPoint2D);
                         ConnectionPoints["Outlet2"].Product = "Pressure Vessel Flash";
                     }
@@ -426,7 +426,7 @@ namespace ValleDex
                     {
                         tempPoint2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         tempPoint2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.00;
-                        ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Gas In"].Offset = (Point2DExtended)(tempPoint2D);
                     }
                 }

@@ -174,7 +174,7 @@ namespace ValleDex
                         // always zero.
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.45;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(PTemp);
                     }
 
@@ -182,7 +182,7 @@ namespace ValleDex
                     {
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.35;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
-                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(PTemp);
                     }
 
@@ -196,14 +196,14 @@ namespace ValleDex
                             // zero vertical offset.
                             PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.44999999999999996;
                             PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
-                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
                             ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         }
                         else if (PortPosition == eTankPortPosition.Bottom)
                         {
                             PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                             PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
-                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleCenter;
+                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Center;
                             ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         }
                         // The product label is set whatever the port position.
@@ -214,7 +214,7 @@ namespace ValleDex
                     {
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.35;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Vent"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Vent"].Product = "Pressure Vessel Vent";
                     }
@@ -225,7 +225,7 @@ namespace ValleDex
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                         // Outlet2 and Gas In use zero offsets from the East and West anchors, so
                         // they sit exactly on those sides.
-                        ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.East;
                         ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Outlet2"].Product = "Pressure Vessel Flash";
                     }
@@ -234,7 +234,7 @@ namespace ValleDex
                     {
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
-                        ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.West;
                         ConnectionPoints["Gas In"].Offset = (Point2DExtended)(PTemp);
                     }
                 }

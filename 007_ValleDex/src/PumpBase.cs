@@ -20,7 +20,7 @@ namespace ValleDex
         /// <summary>
         /// Connection point for gland seal water use
         /// </summary>
-        public ConnectionPoint glandsealwater = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.MiddleLeft, "Gland Seal Water");
+        public ConnectionPoint glandsealwater = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, "Gland Seal Water");
 
         #endregion
 

@@ -192,7 +192,7 @@ namespace ValleDex
                         // is always zero.
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(PTemp);
                     }
 
@@ -202,7 +202,7 @@ namespace ValleDex
                         // height down; a 1.5 by 1.0 box gives 0.075 and 0.3.
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.05;
                         PTemp.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.3;
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.West;
                         ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Outlet"].Product = "Pumpbox Discharge";
                     }
@@ -213,7 +213,7 @@ namespace ValleDex
                         // for 1.5 wide that is 0.375.
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.25;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
-                        ConnectionPoints["Water"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Water"].PositionType = ElementPointPositionType.Absolute;
                         ConnectionPoints["Water"].Offset = (Point2DExtended)(PTemp);
                     }
                 }

@@ -220,7 +220,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
                 // Half the width is the circle's radius, so this offset from the left anchor
                 // points at the circle's centre line.
                 point.Y = width / 2;
-                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
             }
 
@@ -229,7 +229,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
             point.Y = -BoundingRectangle.Height / 2 + BoundingRectangle.Width * 0.125;
             if (ConnectionPoints.Contains("Outlet"))
             {
-                ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopCenter;
+                ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
                 ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
                 ConnectionPoints["Outlet"].Product = "Pump Discharge";
             }

@@ -485,14 +485,14 @@ namespace ValleDex
                 offset.Y = base.BoundingRectangle.Top - base.BoundingRectangle.Top;
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
-                    this.ConnectionPoints["Inlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.AbsoluteFromTopLeftCorner;
                     this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 // The outlet also gets its product name here, so it is set again each time the
                 // points are placed.
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
-                    this.ConnectionPoints["Outlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRight;
+                    this.ConnectionPoints["Outlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.AbsoluteFromBottomRightCorner;
                     this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Outlet"].Product = "Mono Pump Discharge";
                 }

@@ -225,7 +225,7 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Inlet") == true)
 				{
-					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleCenter;
+					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
 					this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 				}
 
@@ -235,7 +235,7 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Outlet") == true)
 				{
-					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopCenter;
+					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
 					this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 					this.ConnectionPoints["Outlet"].Product = "Reciprocating Pump Discharge";
 				}

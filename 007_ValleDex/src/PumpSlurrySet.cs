@@ -449,7 +449,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Inlet"))
                     {
 
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AbsoluteNoWrap;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     }
 
@@ -460,7 +460,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Outlet"))
                     {
 
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Relative180;
                         ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         // Every repositioning sets the discharge product name again, so it is
                         // never left unset once an "Outlet" point exists.
@@ -475,7 +475,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Gland Seal Water"))
                     {
 
-                        ConnectionPoints["Gland Seal Water"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Gland Seal Water"].PositionType = ElementPointPositionType.Relative270;
                         ConnectionPoints["Gland Seal Water"].Offset = (Point2DExtended)(offset);
 
                     }

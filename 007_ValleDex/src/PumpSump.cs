@@ -209,7 +209,7 @@ namespace ValleDex
 			offset.Y = -num;
 			if (base.ConnectionPoints.Contains("Inlet"))
 			{
-				base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+				base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
 				base.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 			}
 			// Bottom minus Bottom is always zero, so the outlet is centred horizontally and lifted
@@ -218,7 +218,7 @@ namespace ValleDex
 			offset.Y = -num / 2.0;
 			if (base.ConnectionPoints.Contains("Outlet"))
 			{
-				base.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleCenter;
+				base.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Center;
 				base.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 				base.ConnectionPoints["Outlet"].Product = "Sump Pump Discharge";
 			}

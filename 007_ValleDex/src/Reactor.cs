@@ -321,12 +321,12 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftCenter;
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RightCenter;
                     this.ConnectionPoints["Outlet"].Product = "Reactor Product";
                 }
             }
@@ -509,12 +509,12 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftCenter;
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeftEndToEnd;
                     this.ConnectionPoints["Outlet"].Product = "Silo Discharge";
                 }
             }
@@ -711,7 +711,7 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeftEndToEnd;
                 }
 
                 if (this.ConnectionPoints.Contains("Inlet2"))
@@ -723,14 +723,14 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
 
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeftEndToEnd;
                     this.ConnectionPoints["Outlet"].Product = "Hopper Discharge";
                 }
 
                 if (this.ConnectionPoints.Contains("Vent"))
                 {
 
-                    this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopRight;
+                    this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopRightEndToEnd;
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet2"))

@@ -300,7 +300,7 @@ namespace ValleDex
 
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRight;
+                        ConnectionPoints["Inlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRightVertical;
                         connectionPointOffset.X = (originalWidth_x * 0.13);
                         connectionPointOffset.Y = (originalHeight_y * 0.15);
                         ConnectionPoints["Inlet"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
@@ -311,7 +311,7 @@ namespace ValleDex
                         connectionPointOffset.X = (originalWidth_x * 0.26);
                         connectionPointOffset.Y = (originalHeight_y * 0.40);
                         ConnectionPoints["Gas In"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
-                        ConnectionPoints["Gas In"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRight;
+                        ConnectionPoints["Gas In"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRightVertical;
 
                     }
                     if (ConnectionPoints.Contains("Inlet2"))
@@ -322,7 +322,7 @@ namespace ValleDex
                         // used for the other points.
                         connectionPointOffset.Y = -(originalHeight_y * 0.1);
                         ConnectionPoints["Inlet2"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
-                        ConnectionPoints["Inlet2"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRight;
+                        ConnectionPoints["Inlet2"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.BottomRightVertical;
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
@@ -331,7 +331,7 @@ namespace ValleDex
                         connectionPointOffset.Y = (originalHeight_y * 0.30);
                         ConnectionPoints["Outlet"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
 
-                        ConnectionPoints["Outlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.TopRight;
+                        ConnectionPoints["Outlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.TopRightHorizontal;
                         ConnectionPoints["Outlet"].Product = "Roaster Discharge";
                     }
                     if (ConnectionPoints.Contains("Vent"))
@@ -341,7 +341,7 @@ namespace ValleDex
                         // 0.43. The X part is always zero.
                         connectionPointOffset.Y = originalHeight_y / (4) - (originalHeight_y * 0.035);
                         ConnectionPoints["Vent"].Offset = (CycadDOMGeometryLibrary.Point2DExtended)(connectionPointOffset);
-                        ConnectionPoints["Vent"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Vent"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.LeftCenterHorizontal;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }
                 }

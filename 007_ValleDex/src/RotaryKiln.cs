@@ -276,7 +276,7 @@ namespace ValleDex
                     {
                         // Inlet sits on the left edge (X is 0), one tenth of the height down. Gas
                         // In is one fifth up and Inlet2 one fifth down from that reference.
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Edge;
                         point.X = width * 0;
                         point.Y = height * 0.1;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
@@ -286,14 +286,14 @@ namespace ValleDex
                         point.X = width * 0;
                         point.Y = -height * 0.2;
                         ConnectionPoints["Gas In"].Offset = (Point2DExtended)(point);
-                        ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Edge;
                     }
                     if (ConnectionPoints.Contains("Inlet2"))
                     {
                         point.X = width * 0;
                         point.Y = height * 0.2;
                         ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(point);
-                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Edge;
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
@@ -302,7 +302,7 @@ namespace ValleDex
                         ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
                         // Outlet and Vent use the top position type with opposite 35% offsets,
                         // which puts them at mirrored heights.
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
                     }
                     if (ConnectionPoints.Contains("Vent"))
@@ -310,7 +310,7 @@ namespace ValleDex
                         point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                         point.Y = -height * 0.35;
                         ConnectionPoints["Vent"].Offset = (Point2DExtended)(point);
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }
                 }

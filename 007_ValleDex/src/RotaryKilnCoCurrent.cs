@@ -303,9 +303,9 @@ namespace ValleDex
 
         //these are the connection points of the reactor, 
         //they can be linked to other process units
-        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.TopLeft, "Burner Feed");
-        public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.BottomCenter, "Primary Air");
-        public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.TopCenter, "Vent");
+        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.LeftTop, "Burner Feed");
+        public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Bottom, "Primary Air");
+        public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Top, "Vent");
 
         [Browsable(false)]
         public override string FriendlyProcessName
@@ -346,7 +346,7 @@ namespace ValleDex
                     //position each connection point with a slot number
                     if (ConnectionPoints.Contains("Inlet"))//Kiln Feed
                     {
-                        ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.BottomCenter;
+                        ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Bottom;
                         newOffset.X = unitsWidth * (0);
                         // Offsets are fractions of the current bounds, so the points follow the
                         // unit when it is resized; for a height of 1.5, 0.40 gives 0.6.
@@ -358,21 +358,21 @@ namespace ValleDex
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = -unitsHeight * (0.40);
                         ((ElementPoint)ConnectionPoints["Primary Air"]).Offset = (Point2DExtended)(newOffset);
-                        ((ElementPoint)ConnectionPoints["Primary Air"]).PositionType = ElementPointPositionType.BottomCenter;
+                        ((ElementPoint)ConnectionPoints["Primary Air"]).PositionType = ElementPointPositionType.Bottom;
                     }
                     if (ConnectionPoints.Contains("Burner Feed"))//Burner Feed
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = unitsHeight * (0.00);
                         ((ElementPoint)ConnectionPoints["Burner Feed"]).Offset = (Point2DExtended)(newOffset);
-                        ((ElementPoint)ConnectionPoints["Burner Feed"]).PositionType = ElementPointPositionType.BottomCenter;
+                        ((ElementPoint)ConnectionPoints["Burner Feed"]).PositionType = ElementPointPositionType.Bottom;
                     }
                     if (ConnectionPoints.Contains("Outlet"))//Kiln Outlet
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = unitsHeight * (0.35);
                         ((ElementPoint)ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(newOffset);
-                        ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                        ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
                         // This name is always overwritten below, after this branch.
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
                     }
@@ -381,7 +381,7 @@ namespace ValleDex
                         newOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * (0);
                         newOffset.Y = -unitsHeight * (0.35);
                         ((ElementPoint)ConnectionPoints["Vent"]).Offset = (Point2DExtended)(newOffset);
-                        ((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.MiddleRight;
+                        ((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }
                 }

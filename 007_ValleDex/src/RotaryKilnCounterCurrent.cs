@@ -21,10 +21,10 @@ namespace ValleDex
         IRoasterCocurrent, IPlugFlowReactor, IProfileResults
     {
         FlameDimensions flameDimensions = new FlameDimensions();
-        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.TopLeft, "Burner Feed");
-        public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.MiddleLeft, "Primary Air");
-        public ConnectionPoint gasIn2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.MiddleRight, "Secondary Air");
-        public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.BottomCenter, "Vent");
+        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Custom, "Burner Feed");
+        public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Left, "Primary Air");
+        public ConnectionPoint gasIn2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Right, "Secondary Air");
+        public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Bottom, "Vent");
 
         public RotaryKilnCounterCurrent()
         {
@@ -292,7 +292,7 @@ namespace ValleDex
 
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                         p.X = w * 0.0;
                         p.Y = h * 0.4;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
@@ -306,7 +306,7 @@ namespace ValleDex
                         p.X = h * 0.1;
                         p.Y = -h * 0.1;
                         ConnectionPoints["Primary Air"].Offset = (Point2DExtended)(p);
-                        ConnectionPoints["Primary Air"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Primary Air"].PositionType = ElementPointPositionType.Right;
                     }
 
                     if (ConnectionPoints.Contains("Burner Feed"))
@@ -314,7 +314,7 @@ namespace ValleDex
                         p.X = h * 0.1;
                         p.Y = h * 0.1;
                         ConnectionPoints["Burner Feed"].Offset = (Point2DExtended)(p);
-                        ConnectionPoints["Burner Feed"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Burner Feed"].PositionType = ElementPointPositionType.Right;
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
@@ -322,7 +322,7 @@ namespace ValleDex
                         p.X = (w) * 0.0;
                         p.Y = h * 0.35;
                         ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p);
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
                     }
 
@@ -331,7 +331,7 @@ namespace ValleDex
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         p.Y = -h * 0.35;
                         ConnectionPoints["Vent"].Offset = (Point2DExtended)(p);
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }
 
@@ -342,7 +342,7 @@ namespace ValleDex
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         p.Y = -h * 0.35;
                         ConnectionPoints["Secondary Air"].Offset = (Point2DExtended)(p);
-                        ConnectionPoints["Secondary Air"].PositionType = ElementPointPositionType.MiddleRight;
+                        ConnectionPoints["Secondary Air"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Secondary Air"].Product = "Secondary Air";
                     }
                 }

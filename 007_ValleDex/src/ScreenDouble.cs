@@ -335,7 +335,7 @@ namespace ValleDex
 						// the bounding rectangle.
 						pos.X = -((this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0);
 						pos.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-						this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+						this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
 						this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pos);
 					}
 
@@ -345,7 +345,7 @@ namespace ValleDex
 						// by 0.75 size this is X about 1.0 and a vertical offset of 0.75.
 						pos.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
 						pos.Y = -((this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1);
-						this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.TopLeft;
+						this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Absolute;
 						this.ConnectionPoints["Undersize"].Offset = (Point2DExtended)(pos);
 						// Product name kept unique per outlet
 						this.ConnectionPoints["Undersize"].Product = "Screen Undersize";
@@ -357,7 +357,7 @@ namespace ValleDex
 						// TopDeck is offset by a tenth of the height from centre. At the default
 						// height of 0.75 this is 0.075.
 						pos.Y = -((this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1);
-						this.ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.MiddleCenter;
+						this.ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.Center;
 						this.ConnectionPoints["TopDeck"].Offset = (Point2DExtended)(pos);
 						// Product name kept unique per outlet
 						this.ConnectionPoints["TopDeck"].Product = "Screen TopDeck Product";
@@ -369,7 +369,7 @@ namespace ValleDex
 						// LowerDeck is offset by three tenths of the height. At the default height
 						// of 0.75 this is 0.225.
 						pos.Y = -((this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.3);
-						this.ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.MiddleCenter;
+						this.ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.Center;
 						this.ConnectionPoints["LowerDeck"].Offset = (Point2DExtended)(pos);
 						// Product name kept unique per outlet
 						this.ConnectionPoints["LowerDeck"].Product = "Screen LowerDeck Product";

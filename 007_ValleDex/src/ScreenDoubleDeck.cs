@@ -38,7 +38,7 @@ namespace ValleDex
 		/// TopDeck is a third outlet on top of the base class's outlets. It is added to the
 		/// collection only in OnAddToDiagram.
 		/// </summary>
-		private ConnectionPoint outputT = new ConnectionPoint(ConnectionPointType.CPT_OUT, ElementPointPositionType.TopLeft, "TopDeck");
+		private ConnectionPoint outputT = new ConnectionPoint(ConnectionPointType.CPT_OUT, ElementPointPositionType.RelativeFractional, "TopDeck");
 
 		#region Constructors
 
@@ -471,7 +471,7 @@ namespace ValleDex
 					// The inlet sits at the top-left corner, which is an offset of 0, 0.
 					position.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
 					position.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
 					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(position);
 				}
 
@@ -482,7 +482,7 @@ namespace ValleDex
 					// 0.75.
 					position.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
 					position.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.0;
-					ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Absolute;
 					ConnectionPoints["Undersize"].Offset = (Point2DExtended)(position);
 					ConnectionPoints["Undersize"].Product = "Screen Undersize";
 				}
@@ -493,7 +493,7 @@ namespace ValleDex
 					// inlet and undersize outlet, it uses AbsoluteFractional positioning.
 					position.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
 					position.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1;
-					ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.AbsoluteFractional;
 					ConnectionPoints["TopDeck"].Offset = (Point2DExtended)(position);
 					ConnectionPoints["TopDeck"].Product = "Screen TopDeck Product";
 				}
@@ -505,7 +505,7 @@ namespace ValleDex
 					// below the deck line drawn at 20%.
 					position.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
 					position.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.3;
-					ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.TopLeft;
+					ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.AbsoluteFractional;
 					ConnectionPoints["LowerDeck"].Offset = (Point2DExtended)(position);
 					ConnectionPoints["LowerDeck"].Product = "Screen LowerDeck Product";
 				}

@@ -407,7 +407,7 @@ namespace ValleDex
 					ptOffset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.000;
 					ptOffset.Y = this.BoundingRectangle.Top - (this.BoundingRectangle.Top);
 					((ElementPoint)(this.ConnectionPoints["Inlet"])).PositionType =
-						ElementPointPositionType.BottomRight;
+						ElementPointPositionType.DeltaLeftTopRightBottom;
 					((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(ptOffset);
 				}
 				// "Outlet" and "Undersize" get the same placement, so the result holds whether or
@@ -423,7 +423,7 @@ namespace ValleDex
 					// the bottom edge.
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
 					((ElementPoint)(this.ConnectionPoints["Outlet"])).PositionType =
-						ElementPointPositionType.BottomRight;
+						ElementPointPositionType.DeltaLeftTopRightBottom;
 					((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Outlet"].Product = "Grizzy Screen Undersize Product";
 				}
@@ -433,7 +433,7 @@ namespace ValleDex
 					ptOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .667;
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
 					((ElementPoint)(this.ConnectionPoints["Undersize"])).PositionType =
-						ElementPointPositionType.BottomRight;
+						ElementPointPositionType.DeltaLeftTopRightBottom;
 					((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Undersize"].Product = "Grizzy Screen Undersize Product";
 				}
@@ -445,7 +445,7 @@ namespace ValleDex
 					ptOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.00;
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
 					((ElementPoint)(this.ConnectionPoints["Oversize"])).PositionType =
-						ElementPointPositionType.BottomRight;
+						ElementPointPositionType.DeltaRightTopRightBottom;
 					((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Oversize"].Product = "Grizzy Screen Oversize Product";
 				}
@@ -741,7 +741,7 @@ namespace ValleDex
                     ptOffset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.000;
                     ptOffset.Y = this.BoundingRectangle.Top - (this.BoundingRectangle.Top);
                     ((ElementPoint)(this.ConnectionPoints["Inlet"])).PositionType =
-                        ElementPointPositionType.BottomRight;
+                        ElementPointPositionType.DeltaLeftTopRightBottom;
                     ((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(ptOffset);
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -752,7 +752,7 @@ namespace ValleDex
                     ptOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * (.667);
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
                     ((ElementPoint)(this.ConnectionPoints["Outlet"])).PositionType =
-                        ElementPointPositionType.BottomRight;
+                        ElementPointPositionType.DeltaLeftTopRightBottom;
                     ((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Outlet"].Product = "Screen Undersize Product";
                 }
@@ -762,7 +762,7 @@ namespace ValleDex
                     ptOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .667;
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
                     ((ElementPoint)(this.ConnectionPoints["Undersize"])).PositionType =
-                        ElementPointPositionType.BottomRight;
+                        ElementPointPositionType.DeltaLeftTopRightBottom;
                     ((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Undersize"].Product = "Screen Undersize Product";
                 }
@@ -774,7 +774,7 @@ namespace ValleDex
                     ptOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.00;
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                     ((ElementPoint)(this.ConnectionPoints["Oversize"])).PositionType =
-                        ElementPointPositionType.BottomRight;
+                        ElementPointPositionType.DeltaRightTopRightBottom;
                     ((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Oversize"].Product = "Screen Oversize Product";
                 }

@@ -458,7 +458,7 @@ namespace ValleDex
                 // Both factors are zero, so the inlet sits at the bounding rectangle center.
                 point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                 point.Y = BoundingRectangle.Height * 0;
-                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleCenter;
+                ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToElementBoundingRectangleCenter;
                 ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
             }
 
@@ -468,7 +468,7 @@ namespace ValleDex
                 // thirds of the width; Y is the full height, since Bottom minus Top is the height.
                 point.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
                 point.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1;
-                ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleCenter;
+                ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToElementBoundingRectangleCenter;
                 ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 
                 ConnectionPoints["Outlet"].Product = "Screen Undersize Product";
@@ -480,7 +480,7 @@ namespace ValleDex
             {
                 point.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
                 point.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1;
-                ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.MiddleCenter;
+                ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.RelativeToElementBoundingRectangleCenter;
                 ConnectionPoints["Undersize"].Offset = (Point2DExtended)(point);
 
                 ConnectionPoints["Undersize"].Product = "Screen Undersize Product";
@@ -492,7 +492,7 @@ namespace ValleDex
                 // measured differently from the others, which use the bounding rectangle center.
                 point.X = -(BoundingRectangle.Width) / 100 * 0;
                 point.Y = (BoundingRectangle.Height) / 60 * 0;
-                ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.MiddleCenter;
+                ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.RelativeToElementCenter;
                 ConnectionPoints["Oversize"].Offset = (Point2DExtended)(point);
 
                 ConnectionPoints["Oversize"].Product = "Screen Oversize Product";

@@ -20,7 +20,7 @@ namespace ValleDex
     private ValueAndPercentage overLowerSizeFraction = new ValueAndPercentage();
     private ConnectionPoint outputT = new ConnectionPoint(
       ConnectionPointType.ConnectionPointOutput,
-      ElementPointPositionType.BottomLeft,
+      ElementPointPositionType.LowerLeft,
       "TopDeck");
 
     /// <summary>
@@ -667,7 +667,7 @@ namespace ValleDex
         // 28 units.
         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
         offset.Y = BoundingRectangle.Height / 60.0 * 26.0;
-        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Custom;
         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
       }
 
@@ -677,7 +677,7 @@ namespace ValleDex
         // -2.0/100*2.5 = -0.05 cm and Y = 1.2/60*50 = 1.0 cm.
         offset.X = -BoundingRectangle.Width / 100.0 * 2.5;
         offset.Y = BoundingRectangle.Height / 60.0 * 50.0;
-        ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.TopRight;
+        ConnectionPoints["TopDeck"].PositionType = ElementPointPositionType.UpperRight;
         ConnectionPoints["TopDeck"].Offset = (Point2DExtended)(offset);
         ConnectionPoints["TopDeck"].Product = "Vibrating Screen TopDeck Product";
       }
@@ -688,7 +688,7 @@ namespace ValleDex
         // places the point at the bottom right.
         offset.X = -BoundingRectangle.Width / 100.0 * 7.5;
         offset.Y = BoundingRectangle.Height / 60.0 * 60.0;
-        ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.TopRight;
+        ConnectionPoints["LowerDeck"].PositionType = ElementPointPositionType.UpperRight;
         ConnectionPoints["LowerDeck"].Offset = (Point2DExtended)(offset);
         ConnectionPoints["LowerDeck"].Product = "Vibrating Screen LowerDeck Product";
 
@@ -700,7 +700,7 @@ namespace ValleDex
           // size it is (1.334 cm, 1.2 cm).
           offset.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
           offset.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.00;
-          ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.TopLeft;
+          ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Custom;
           ConnectionPoints["Undersize"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Undersize"].Product = "Vibrating Screen Undersize";
         }
@@ -712,7 +712,7 @@ namespace ValleDex
         // the spray head.
         offset.X = BoundingRectangle.Width / 100.0 * 17.0;
         offset.Y = BoundingRectangle.Height / 60.0 * 10.0;
-        ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopLeft;
+        ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Custom;
         ConnectionPoints["Wash Water"].Offset = (Point2DExtended)(offset);
       }
     }

@@ -562,7 +562,7 @@ namespace ValleDex
                     // height is 1.2 / 60 × 26 = 0.52 m below the top, which is near the feed end
                     // of the top plate at 28 units.
                     offset.Y = (this.BoundingRectangle.Height / 60) * 26;
-                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
                     this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
 
@@ -573,7 +573,7 @@ namespace ValleDex
                     // sits on the bottom edge at two thirds of the width. At the default size that
                     // is 1.333 m across and 1.2 m down.
                     offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1d;
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
                     this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Outlet"].Product = "Vibrating Screen Undersize";
                 }
@@ -582,7 +582,7 @@ namespace ValleDex
                 {
                     offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                     offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1d;
-                    this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Absolute;
                     this.ConnectionPoints["Undersize"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Undersize"].Product = "Vibrating Screen Undersize";
                 }
@@ -594,7 +594,7 @@ namespace ValleDex
                     // At 2 m × 1.2 m that is -0.1 m and 1.0 m.
                     offset.X = -(this.BoundingRectangle.Width / 100) * 5;
                     offset.Y = (this.BoundingRectangle.Height / 60) * 50;
-                    this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.DesignAttachPoint;
                     this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Oversize"].Product = "Vibrating Screen Oversize";
                 }
@@ -605,7 +605,7 @@ namespace ValleDex
                     // down. This matches where DrawSpray translates the spray symbol to.
                     offset.X = (this.BoundingRectangle.Width / 100) * 17;
                     offset.Y = (this.BoundingRectangle.Height / 60) * 10;
-                    this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopLeft;
+                    this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Absolute;
                     this.ConnectionPoints["Wash Water"].Offset = (Point2DExtended)(offset);
                 }
             }

@@ -303,7 +303,7 @@ namespace ValleDex
                     bottony.Y = dy - dx / 3;
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AtPosition;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(bottony);
                     }
                     // The outlet reuses the inlet offset with both parts negated, measured from
@@ -312,7 +312,7 @@ namespace ValleDex
                     bottony.Y = -(dy - dx / 3);
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
                         ConnectionPoints["Outlet"].Offset = (Point2DExtended)(bottony);
                         // Sets the product label on the discharge stream each time the points are
                         // repositioned.

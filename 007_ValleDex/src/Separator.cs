@@ -260,7 +260,7 @@ namespace ValleDex
             {
                 // Bottoms is placed on the centre left; Tops keeps the position the base class
                 // gave it.
-                this.ConnectionPoints[ "Bottoms" ].PositionType = ElementPointPositionType.MiddleLeft;
+                this.ConnectionPoints[ "Bottoms" ].PositionType = ElementPointPositionType.CenterLeft;
                 this.ConnectionPoints[ "Bottoms" ].Product = "Separator Bottoms";
             }
         }

@@ -30,11 +30,11 @@ namespace ValleDex
 
 		private ArrayList phaseSeparationsList = new ArrayList();
 
-		public ConnectionPoint inputA = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.MiddleLeft, "Wash Water");
+		public ConnectionPoint inputA = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Left, "Wash Water");
 
-		public ConnectionPoint outputA = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.MiddleRight, "Separated");
+		public ConnectionPoint outputA = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Right, "Separated");
 
-		public ConnectionPoint outputB = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.MiddleRight, "Wash");
+		public ConnectionPoint outputB = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Right, "Wash");
 
 		public SeparatorBase()
 		{

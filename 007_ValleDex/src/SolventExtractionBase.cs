@@ -23,9 +23,9 @@ namespace ValleDex
         private ConcentrationAndUnit organicEntrainment = new ConcentrationAndUnit();
         private ConcentrationAndUnit aqueousEntrainment = new ConcentrationAndUnit();
 
-        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.InConnectionPoint, ElementPointPositionType.TopLeft, "Inlet2");
-        private ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.OutConnectionPoint, ElementPointPositionType.BottomRight, "Aqueous Out");
-        private ConnectionPoint output3 = new ConnectionPoint(ConnectionPointType.OutConnectionPoint, ElementPointPositionType.MiddleRight, "Organic Out");
+        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.InConnectionPoint, ElementPointPositionType.LeftOfTop, "Inlet2");
+        private ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.OutConnectionPoint, ElementPointPositionType.RightOfBottom, "Aqueous Out");
+        private ConnectionPoint output3 = new ConnectionPoint(ConnectionPointType.OutConnectionPoint, ElementPointPositionType.RightOfMiddle, "Organic Out");
 
 
         public SolventExtractionBase() : base()

@@ -205,7 +205,7 @@ namespace ValleDex
 
                     if(ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
                     }
 
                     if(ConnectionPoints.Contains("Outlet"))

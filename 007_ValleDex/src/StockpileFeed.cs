@@ -24,7 +24,7 @@ namespace ValleDex
 		/// </summary>
 		bool isConnected = false;
 		MeasurementUnit dent;
-		ConnectionPoint output1 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomCenter, "Feed Stream");
+		ConnectionPoint output1 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomMiddle, "Feed Stream");
 
 		/// <summary>
 		/// A value of -1 means no stream or ID has been assigned. This is also the state a new
@@ -558,7 +558,7 @@ namespace ValleDex
 
 		private void PositionConnectionPoints()
 		{
-			output1.PositionType = ElementPointPositionType.BottomCenter;
+			output1.PositionType = ElementPointPositionType.BottomMiddle;
 		}
 
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)

@@ -18,7 +18,7 @@ namespace ValleDex
     {
         private bool isConnected = false;
         private MeasurementUnit dent;
-        private ConnectionPoint input1 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.BottomCenter, "Feed Stream");
+        private ConnectionPoint input1 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.South, "Feed Stream");
         /// <summary>
         /// A value of -1 in these identifiers means no stream or flag has been assigned yet.
         /// </summary>
@@ -599,7 +599,7 @@ namespace ValleDex
         void PositionConnectionPoints()
         {
 
-            input1.PositionType = ElementPointPositionType.BottomCenter;
+            input1.PositionType = ElementPointPositionType.South;
         }
 
         #endregion Overrides

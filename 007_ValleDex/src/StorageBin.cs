@@ -285,23 +285,23 @@ namespace ValleDex
                 {
                     if (ConnectionPoints.Contains("Inlet"))
                     {
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
                     }
                 
                     if (ConnectionPoints.Contains("Inlet2"))
                     {
-                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.MiddleCenter;
+                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.FloatingCenter;
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
                     {
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
                         ConnectionPoints["Outlet"].Product = "Storage Bin Discharge";
                     }
 
                     if (ConnectionPoints.Contains("Vent"))
                     {
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleCenter;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.FloatingCenter;
                     }
 
                     // Outlet2 and GasIn are removed whenever they are present in non-block mode,

@@ -304,16 +304,16 @@ namespace ValleDex
                 else
                 {
                     if (ConnectionPoints.Contains("Inlet"))
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
                     if (ConnectionPoints.Contains("Inlet2"))
-                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Left;
                     if (ConnectionPoints.Contains("Outlet"))
                     {
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
                         ConnectionPoints["Outlet"].Product = "Surge Bin Discharge";
                     }
                     if (ConnectionPoints.Contains("Vent"))
-                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Left;
                     // A surge bin keeps only the inlet, second inlet, outlet and vent points.
                     // "Outlet2" and "GasIn" are removed whenever the symbol is drawn as a shape
                     // rather than as a block.
@@ -329,7 +329,7 @@ namespace ValleDex
                         // with no vertical offset. This overrides the Top position set above.
                         pt2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
                         pt2D.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
-                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pt2D);
                     }
 
@@ -340,7 +340,7 @@ namespace ValleDex
                         // outlet sits at 80% of the height on the right edge (3.0 for the default
                         // 3.75 height).
                         pt2D.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * .8;
-                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pt2D);
                     }
                 }

@@ -192,21 +192,21 @@ namespace ValleDex
 				}
 							if (ConnectionPoints.Contains("Inlet"))
 				(ConnectionPoints["Inlet"]).PositionType =
-				ElementPointPositionType.MiddleLeft;
+				ElementPointPositionType.LeftMiddle;
 			if (ConnectionPoints.Contains("Inlet2"))
 				(ConnectionPoints["Inlet2"]).PositionType =
-							ElementPointPositionType.MiddleRight;
+							ElementPointPositionType.RightMiddle;
 			if (ConnectionPoints.Contains("Outlet"))
 			{
 				(ConnectionPoints["Outlet"]).PositionType =
-							ElementPointPositionType.BottomCenter;
+							ElementPointPositionType.BottomMiddle;
 				// The outlet carries this product name so the tank's discharge stream is labelled.
 				ConnectionPoints["Outlet"].Product = "Storage Tank Discharge";
 
 			}
 			if (ConnectionPoints.Contains("Vent"))
 				(ConnectionPoints["Vent"]).PositionType =
- 							ElementPointPositionType.TopCenter;
+ 							ElementPointPositionType.TopMiddle;
 			// "Outlet2" and "GasIn" are removed whenever present, so this symbol never keeps them.
 			if (ConnectionPoints.Contains("Outlet2"))
 				ConnectionPoints.Remove(ConnectionPoints["Outlet2"]);

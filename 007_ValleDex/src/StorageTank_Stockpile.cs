@@ -399,11 +399,11 @@ namespace ValleDex
 				// product name.
 				if (ConnectionPoints.Contains("Inlet"))
 					(ConnectionPoints["Inlet"]).PositionType =
-					ElementPointPositionType.TopCenter;
+					ElementPointPositionType.TopMiddle;
 				if (ConnectionPoints.Contains("Outlet"))
 				{
 					(ConnectionPoints["Outlet"]).PositionType =
-								ElementPointPositionType.MiddleRight;
+								ElementPointPositionType.RightMiddle;
 					ConnectionPoints["Outlet"].Product = "Stockpile Discharge";
 
 				}

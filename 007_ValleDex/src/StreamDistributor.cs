@@ -27,7 +27,7 @@ namespace ValleDex
         /// Extra inlet named "Fixed Feed"; it is added to ConnectionPoints only when the element
         /// joins a diagram, so it is absent before OnAddToDiagram runs.
         /// </summary>
-        private ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.TopLeft, "Fixed Feed");
+        private ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Free, "Fixed Feed");
         #endregion
         #region Constructor
         public StreamDistributor()
@@ -176,11 +176,11 @@ namespace ValleDex
                 if (DrawAsBlock) { PositionConnectionPointsDrawAsABlock(); return; }
                 if (ConnectionPoints.Contains("Inlet"))
                 {
-                    ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+                    ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                    ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
                 }
             }
         }

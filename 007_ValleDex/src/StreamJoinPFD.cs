@@ -112,7 +112,7 @@ namespace ValleDex
                     // the top middle.
                     if (this.ConnectionPoints.Contains("Inlet1"))
                     {
-                        ((ElementPoint)this.ConnectionPoints["Inlet1"]).PositionType = ElementPointPositionType.TopLeft;
+                        ((ElementPoint)this.ConnectionPoints["Inlet1"]).PositionType = ElementPointPositionType.LeftOfTop;
                     }
                     if (this.ConnectionPoints.Contains("Inlet2"))
                     {
@@ -120,13 +120,13 @@ namespace ValleDex
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))
                     {
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.RightOfMiddle;
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))
                     {
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.RightOfMiddle;
                     }
-                    ((ElementPoint)PinPoint).PositionType = ElementPointPositionType.MiddleCenter;
+                    ((ElementPoint)PinPoint).PositionType = ElementPointPositionType.TopOfMiddle;
                 }
             }
         }

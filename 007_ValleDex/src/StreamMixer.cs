@@ -118,11 +118,11 @@ namespace ValleDex
                 if (DrawAsBlock) { PositionConnectionPointsDrawAsABlock(); return; }
                 if (ConnectionPoints.Contains("Inlet"))
                 {
-                    ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.MiddleLeft;
+                    ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Left;
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.MiddleRight;
+                    ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
                 }
             }
         }

@@ -41,10 +41,10 @@ namespace ValleDex
 		/// named "Calculated".
 		/// </summary>
 		private ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.INPUT,
-	 		ElementPointPositionType.BottomLeft, "Calculated");
+	 		ElementPointPositionType.SOUTHWEST, "Calculated");
 
 		private ConnectionPoint input3 = new ConnectionPoint(ConnectionPointType.OUTPUT,
-	 		ElementPointPositionType.TopLeft, "Excess");
+	 		ElementPointPositionType.NORTHWEST, "Excess");
 
 		public StreamOverflow()
 			: base()
@@ -227,12 +227,12 @@ namespace ValleDex
 
 				if (this.ConnectionPoints.Contains("Feed"))
 				{
-					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.MiddleLeft;
+					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.WEST;
 				}
 
 				if (this.ConnectionPoints.Contains("Outlet"))
 				{
-					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.EAST;
 				}
 			}
 		}

@@ -36,7 +36,7 @@ namespace ValleDex
 
         //
         // connection points
-        private ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomRight,
+        private ConnectionPoint output2 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Lowerright,
 
            "Stream Out 2");
 
@@ -484,7 +484,7 @@ namespace ValleDex
 
             if (b)
             {
-                if (port.PositionType == ElementPointPositionType.MiddleLeft)
+                if (port.PositionType == ElementPointPositionType.Left)
                 {
                     // For a left inlet, the triangle's tip is at the top-centre point, and its
                     // base lies one arrow length to the left, spread one offset above and below
@@ -516,7 +516,7 @@ namespace ValleDex
 
                 // This handles an inlet at the top. The arrow's base lies one length below the
                 // tip, spread one offset either side of it.
-                if (port.PositionType == ElementPointPositionType.TopCenter)
+                if (port.PositionType == ElementPointPositionType.Upper)
                 {
                     pt1 = rightLine.EndPoint;
 
@@ -544,7 +544,7 @@ namespace ValleDex
                 }
                 // This handles an inlet at the lower right. The triangle is built the same way as
                 // the left case, but extends to the right of the symbol's centre line.
-                if (port.PositionType == ElementPointPositionType.BottomRight)
+                if (port.PositionType == ElementPointPositionType.Lowerright)
                 {
                     pt1 = downLine.EndPoint;
 
@@ -641,22 +641,22 @@ namespace ValleDex
                 {
                     if (this.ConnectionPoints.Contains("Inlet"))
                     {
-                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                     }
 
                     // Outlet 1 sits at the lower right and outlet 2 at the top. DrawSymbol's arrow
                     // cases rely on these same position types.
                     if (this.ConnectionPoints.Contains("Stream Out 1"))
                     {
-                        this.ConnectionPoints["Stream Out 1"].PositionType = ElementPointPositionType.BottomRight;
+                        this.ConnectionPoints["Stream Out 1"].PositionType = ElementPointPositionType.Lowerright;
                     }
 
                     if (this.ConnectionPoints.Contains("Stream Out 2"))
                     {
-                        this.ConnectionPoints["Stream Out 2"].PositionType = ElementPointPositionType.TopCenter;
+                        this.ConnectionPoints["Stream Out 2"].PositionType = ElementPointPositionType.Upper;
                     }
 
-                    this.PinPoint.PositionType = ElementPointPositionType.MiddleCenter;
+                    this.PinPoint.PositionType = ElementPointPositionType.Center;
                 }
             }
         }

@@ -30,7 +30,7 @@ namespace ValleDex
 		private double	splitFraction;
 		private int    streamOut;
 		
-		private ConnectionPoint      output2 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.BottomCenter, "Stream Out 2");
+		private ConnectionPoint      output2 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Bottom, "Stream Out 2");
 		
 		public StreamSplit2PFD()
 		{
@@ -471,7 +471,7 @@ namespace ValleDex
 
 			if(isDrawLine)
 			{
-				if(plugPointDrawArrow.PositionType == ElementPointPositionType.MiddleLeft)
+				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Left)
 				{
 					start1 = line1.EndPoint;
 					end1.X = start1.X - arrowLeng;
@@ -488,7 +488,7 @@ namespace ValleDex
 					arrow.CloseFigure();
 				}		
 			
-				if(plugPointDrawArrow.PositionType == ElementPointPositionType.MiddleRight)
+				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Right)
 				{
 					start1 = line2.EndPoint;
 					end1.X = start1.X + arrowLeng1;
@@ -504,7 +504,7 @@ namespace ValleDex
 					arrow.CloseFigure();
 				}
 
-				if(plugPointDrawArrow.PositionType == ElementPointPositionType.BottomCenter)
+				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Bottom)
 				{
 					start1 = line3.EndPoint;
 					end1.X = start1.X + arrowLeng;
@@ -576,12 +576,12 @@ namespace ValleDex
 				else
 				{
 					if ((this.ConnectionPoints.Contains("Inlet")))
-						this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleRight;
+						this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Right;
 					if (this.ConnectionPoints.Contains("Stream Out 1"))
-                        this.ConnectionPoints["Stream Out 1"].PositionType = ElementPointPositionType.MiddleLeft;
+                        this.ConnectionPoints["Stream Out 1"].PositionType = ElementPointPositionType.Left;
                     if (this.ConnectionPoints.Contains("Stream Out 2"))
-                        this.ConnectionPoints["Stream Out 2"].PositionType = ElementPointPositionType.BottomCenter;               
-					this.PinPoint.PositionType = ElementPointPositionType.TopCenter;
+                        this.ConnectionPoints["Stream Out 2"].PositionType = ElementPointPositionType.Bottom;               
+					this.PinPoint.PositionType = ElementPointPositionType.Top;
 				}
 			}
 		}

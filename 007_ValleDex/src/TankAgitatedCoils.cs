@@ -191,7 +191,7 @@ namespace ValleDex
         MeasurementUnit d = new MeasurementUnit();
         if (heatTransferPtIn != null)
         {
-            heatTransferPtIn.PositionType = ElementPointPositionType.TopLeft;
+            heatTransferPtIn.PositionType = ElementPointPositionType.Relative;
 
             p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
@@ -209,7 +209,7 @@ namespace ValleDex
         }
         if (heatTransferPtOut != null)
         {
-            heatTransferPtOut.PositionType = ElementPointPositionType.TopLeft;
+            heatTransferPtOut.PositionType = ElementPointPositionType.Relative;
             p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 

@@ -27,17 +27,17 @@ namespace ValleDex
     string agitatorTag = "";
     int agitatorNumberOf = 0;
     //Connection points - for multiple non-specific i.e. wet heat transfer
-    public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.In1, ElementPointPositionType.TopCenter, "Inlet2");
-    ConnectionPoint outputMain = new ConnectionPoint(ConnectionPointType.Out1, ElementPointPositionType.MiddleRight, "Main Outlet");
+    public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.In1, ElementPointPositionType.Top, "Inlet2");
+    ConnectionPoint outputMain = new ConnectionPoint(ConnectionPointType.Out1, ElementPointPositionType.Right, "Main Outlet");
 
     //Ventilation options only.
-    public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.In1, ElementPointPositionType.MiddleLeft, "Gas In");
-    public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Out1, ElementPointPositionType.BottomCenter, "Vent");
+    public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.In1, ElementPointPositionType.Left, "Gas In");
+    public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Out1, ElementPointPositionType.Bottom, "Vent");
     //Flash or evaporation include second outlet - final or concentrated stream.
-    public ConnectionPoint flashOut = new ConnectionPoint(ConnectionPointType.Out1, ElementPointPositionType.BottomCenter, "Outlet2");
+    public ConnectionPoint flashOut = new ConnectionPoint(ConnectionPointType.Out1, ElementPointPositionType.Bottom, "Outlet2");
     //heat transfer points like a reactor
-    public HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.In1, ElementPointPositionType.MiddleCenter, "Heat Transfer Inlet");
-    public HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Out1, ElementPointPositionType.MiddleCenter, "Heat Transfer Outlet");
+    public HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.In1, ElementPointPositionType.Center, "Heat Transfer Inlet");
+    public HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Out1, ElementPointPositionType.Center, "Heat Transfer Outlet");
     
     public TankBase()
     {
@@ -109,7 +109,7 @@ namespace ValleDex
       }
       if (heatTransferPoints != null)
       {
-        HeatTransferPoint htpt = new HeatTransferPoint(ConnectionPointType.In1, ElementPointPositionType.TopCenter);
+        HeatTransferPoint htpt = new HeatTransferPoint(ConnectionPointType.In1, ElementPointPositionType.North);
         for (Int32 i = 0; i < iCount; i++)
         {
           // A null point is not added but is still counted against iCount, so the stream position

@@ -666,7 +666,7 @@ namespace ValleDex
                             // and Top - Top makes Y zero.
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                            ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                            ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopEdge;
                             ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -676,7 +676,7 @@ namespace ValleDex
                             // -(Top - Bottom) equals the height, so the outlet moves by 15% of it,
                             // for example 3 mm for a 20 mm tall tank.
                             offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15;
-                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                            ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomEdge;
                             ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             // Product names label the streams leaving Outlet and Outlet2.
                             ConnectionPoints["Outlet"].Product = "CIL Slurry Product";
@@ -696,7 +696,7 @@ namespace ValleDex
                         {
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
-                            ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.TopLeft;
+                            ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Surface;
                             ConnectionPoints["Gas In"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -704,7 +704,7 @@ namespace ValleDex
                         {
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.0;
-                            ConnectionPoints["Vent"].PositionType = ElementPointPositionType.BottomCenter;
+                            ConnectionPoints["Vent"].PositionType = ElementPointPositionType.BottomEdge;
                             ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -712,7 +712,7 @@ namespace ValleDex
                         {
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
-                            ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.BottomCenter;
+                            ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.BottomEdge;
                             ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
                             ConnectionPoints["Outlet2"].Product = "CIL Carbon Transfer";
                         }

@@ -855,7 +855,7 @@ namespace ValleDex
                             // Top minus Top is always zero, which gives a zero Y offset in the
                             // rectangle's own units.
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeLeft;
                             this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -871,7 +871,7 @@ namespace ValleDex
                                 // by 10 % of the height, close to the 90 % port height drawn by
                                 // DrawSidePort.
                                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1f;
-                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
                                 this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                             else if (this.portPosition == eTankPortPosition.Top)
@@ -881,7 +881,7 @@ namespace ValleDex
                                 // height down from the top-right node. This matches the 15 % top
                                 // port.
                                 offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15f;
-                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopRight;
+                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeTopRight;
                                 this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
 
@@ -891,7 +891,7 @@ namespace ValleDex
                         {
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                            this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.TopCenter;
+                            this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.NodeTop;
                             this.ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -899,7 +899,7 @@ namespace ValleDex
                         {
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2f;
-                            this.ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.BottomLeft;
+                            this.ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.NodeBottomLeft;
                             this.ConnectionPoints["Gas In"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -907,7 +907,7 @@ namespace ValleDex
                         {
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.0f;
-                            this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopRight;
+                            this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.NodeTopRight;
                             this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -915,7 +915,7 @@ namespace ValleDex
                         {
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2f;
-                            this.ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.TopRight;
+                            this.ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.NodeTopRight;
                             this.ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
                         }
                     }
@@ -925,7 +925,7 @@ namespace ValleDex
                         {
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
                             this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
@@ -937,14 +937,14 @@ namespace ValleDex
                                 // On a conical bottom the outlet is moved up by 20 %, matching the
                                 // 80 % port height drawn by DrawSidePortConical.
                                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.2f;
-                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
                                 this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                             else if (this.portPosition == eTankPortPosition.Top)
                             {
                                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0f;
                                 offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15f;
-                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopRight;
+                                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeTopRight;
                                 this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                         }
@@ -955,7 +955,7 @@ namespace ValleDex
                         {
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
                             this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
                         if (this.ConnectionPoints.Contains("Outlet"))
@@ -965,7 +965,7 @@ namespace ValleDex
                             // whatever PortPosition is, matching DrawSidePortDeepCone.
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.25f;
                             offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1f;
-                            this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                            this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
                             this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         }
                     }

@@ -209,7 +209,7 @@ namespace ValleDex
             for (int index = 0; index < numberOutputPoints; index++)
             {
                 outputPoints[index] = new ConnectionPoint(ConnectionPointType.Output,
-                    ElementPointPositionType.BottomCenter);
+                    ElementPointPositionType.StackedCenterTopToBottom);
                 // Index 0 is always the overflow point; the others are numbered from 1 as Output1,
                 // Output2 and so on.
                 if (index == 0)
@@ -370,7 +370,7 @@ namespace ValleDex
                 }
                 else
                 {
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.StackedLeftToRight;
                     // This X is reset to zero just below, so every output point is placed on the
                     // centre line.
                     location.X = -BoundingRectangle.Width * 0.3;
@@ -388,7 +388,7 @@ namespace ValleDex
             {
                 // Indexes the entry before the null check below, so an unset entry below the count
                 // throws here.
-                outputPoints[index].PositionType = ElementPointPositionType.BottomCenter;
+                outputPoints[index].PositionType = ElementPointPositionType.StackedCenterTopToBottom;
 
                 location.Y = pHeight * (double)index;
 
@@ -414,7 +414,7 @@ namespace ValleDex
                 {
                     outputPoints[index] = new ConnectionPoint(
                         ConnectionPointType.Output,
-                        ElementPointPositionType.BottomCenter);
+                        ElementPointPositionType.StackedCenterTopToBottom);
                     outputPoints[index].Name = "Output" + index.ToString();
                     outputPoints[index].Product = "Overflow Tank Product " + index.ToString();
                 }

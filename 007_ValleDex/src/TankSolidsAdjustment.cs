@@ -96,7 +96,7 @@ namespace ValleDex
         #region Rendering Functionality
 
         private ValueAndPercentage solids = new ValueAndPercentage("30.0");
-        public ConnectionPoint inputA = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.TopLeft, "Water");
+        public ConnectionPoint inputA = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Apeiron, "Water");
 
         [Category("Calculation")]
         [Description("The percentage solids in the discharge.")]
@@ -406,14 +406,14 @@ namespace ValleDex
                     ptCenter.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                     // This always evaluates to zero.
                     ptCenter.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Apeiron;
                     ConnectionPoints["Inlet"].Offset = (Point2DExtended)(ptCenter);
                 }
                 if (ConnectionPoints.Contains("Water"))
                 {
                     ptCenter.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.25f;
                     ptCenter.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
-                    ConnectionPoints["Water"].PositionType = ElementPointPositionType.TopLeft;
+                    ConnectionPoints["Water"].PositionType = ElementPointPositionType.Apeiron;
                     ConnectionPoints["Water"].Offset = (Point2DExtended)(ptCenter);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
@@ -422,7 +422,7 @@ namespace ValleDex
                     // The outlet is raised from the Nadir position by 10 percent of the height;
                     // with the default 1.0 height that is 0.1.
                     ptCenter.Y = -(BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.10f;
-                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
+                    ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Nadir;
                     ConnectionPoints["Outlet"].Offset = (Point2DExtended)(ptCenter);
                     ConnectionPoints["Outlet"].Product = "Tank Outlet";
                 }

@@ -369,13 +369,13 @@ namespace ValleDex
                         // a 3 unit wide box, the feed well is 0.6 and the offset is −0.225.
                         pointOffset.X = -0.375 * screwWidth;
 
-                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AlongBoundingRectangle;
                         this.ConnectionPoints["Inlet"].Offset = new Point2DExtended(pointOffset);
                     }
 
                     if (this.ConnectionPoints.Contains("Underflow"))
                     {
-                        this.ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.TopLeft;
+                        this.ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.AlongCustomPolyline;
 
                         this.ConnectionPoints["Underflow"].Product = "Thickener Underflow";
                     }
@@ -386,7 +386,7 @@ namespace ValleDex
                         // halfway between the top and the dotted cover line.
                         pointOffset.Y = 0.5 * edge;
 
-                        this.ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.TopLeft;
+                        this.ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.AlongRotatedBoundingRectangle;
                         this.ConnectionPoints["Overflow"].Offset = new Point2DExtended(pointOffset);
                         this.ConnectionPoints["Overflow"].Product = "Thickener Overflow";
                     }
@@ -395,7 +395,7 @@ namespace ValleDex
                     {
                         pointOffset.X = edge;
                         pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
-                        this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopLeft;
+                        this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.AlongAngle;
                         this.ConnectionPoints["Wash Water"].Offset = new Point2DExtended(pointOffset);
                     }
 

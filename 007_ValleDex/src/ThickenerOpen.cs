@@ -383,7 +383,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Inlet"))
                 {
 
-                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopCenter;
+                    ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
                     pos.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
                     // For a 3 m width this places the feed 225 mm left of the top centre.
@@ -394,7 +394,7 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Underflow"))
                 {
-                    ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.MiddleCenter;
+                    ConnectionPoints["Underflow"].PositionType = ElementPointPositionType.Center;
                     ConnectionPoints["Underflow"].Product = "Thickener Underflow";
                 }
                 if (ConnectionPoints.Contains("Overflow"))
@@ -404,7 +404,7 @@ namespace ValleDex
                     // pos is reused from the Inlet step, so X is reset here before Y is set. For a
                     // 3 m width, Y is 75 mm.
                     pos.Y = 0.5 * VerticalOffset;
-                    ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.MiddleRight;
+                    ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.Right;
                     ConnectionPoints["Overflow"].Offset = new Point2DExtended(pos);
                     ConnectionPoints["Overflow"].Product = "Thickener Overflow";
                 }
@@ -415,7 +415,7 @@ namespace ValleDex
                 {
                     pos.X = VerticalOffset;
                     pos.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
-                    ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.MiddleLeft;
+                    ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Left;
                     ConnectionPoints["Wash Water"].Offset = new Point2DExtended(pos);
                 }
 

@@ -302,30 +302,30 @@ namespace ValleDex
 
 				if (ConnectionPoints.Contains("Inlet"))
 				{
-					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
+					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ept_Left;
 				}
 				if (ConnectionPoints.Contains("Cake"))
 				{
-					this.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.BottomCenter;
+					this.ConnectionPoints["Cake"].PositionType = ElementPointPositionType.ept_Bottom;
 					this.ConnectionPoints["Cake"].Product = "Filter Cake";
 				}
 				if (ConnectionPoints.Contains("Filtrate"))
 				{
-					this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.MiddleRight;
+					this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.ept_Right;
 					this.ConnectionPoints["Filtrate"].Product = "Filtrate";
 				}
 				if (ConnectionPoints.Contains("Wash Water"))
 				{
 					tmpOffset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 					tmpOffset.Y = -tmpVerticalSpacing;
-					this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.MiddleLeft;
+					this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.ept_Left;
 					this.ConnectionPoints["Wash Water"].Offset = new Point2DExtended(tmpOffset);
 				}
 				if (ConnectionPoints.Contains("Wash"))
 				{
 					tmpOffset.Y = -tmpVerticalSpacing;
 					tmpOffset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
-					this.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.MiddleRight;
+					this.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.ept_Right;
 					this.ConnectionPoints["Wash"].Offset = new Point2DExtended(tmpOffset);
 					this.ConnectionPoints["Wash"].Product = "Filter Wash";
 				}
@@ -540,7 +540,7 @@ namespace ValleDex
 
                 if (ConnectionPoints.Contains("Outlet"))
                 {
-                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                    this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.ept_Right;
                     this.ConnectionPoints["Outlet"].Product = "Apron Feeder Discharge";
                 }
 

@@ -40,23 +40,23 @@ namespace ValleDex
         #region New Connetion Points
 
         // New Connectionpoint
-        public ConnectionPoint input2 = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.InTerminal, ElementPointPositionType.TopLeft, "Inlet2");
+        public ConnectionPoint input2 = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.InTerminal, ElementPointPositionType.None, "Inlet2");
 
-        private ConnectionPoint outputMain = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.BottomLeft, "Main Outlet");
+        private ConnectionPoint outputMain = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.LeftBottom, "Main Outlet");
 
         /// <summary>
         /// The gas points are added to the unit's connection points in OnAddToDiagram.
         /// </summary>
-        public ConnectionPoint gasIn = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.InTerminal, ElementPointPositionType.TopCenter, "Gas In");
-        public ConnectionPoint gasOut = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.BottomCenter, "Vent");
+        public ConnectionPoint gasIn = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.InTerminal, ElementPointPositionType.Top, "Gas In");
+        public ConnectionPoint gasOut = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.Bottom, "Vent");
 
-        public ConnectionPoint flashOut = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.BottomCenter, "Outlet2");
+        public ConnectionPoint flashOut = new ConnectionPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.Bottom, "Outlet2");
 
         // a HeatTransferpoint for an In terminal on the right
-        private HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(IxdaLio.DrariRix.ConnectionPointType.InTerminal, ElementPointPositionType.MiddleRight, "Heat Transfer Inlet");
+        private HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(IxdaLio.DrariRix.ConnectionPointType.InTerminal, ElementPointPositionType.Right, "Heat Transfer Inlet");
 
         // a HeatTransferpoint for an Out terminal on the right
-        private HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.MiddleRight, "Heat Transfer Outlet");
+        private HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(IxdaLio.DrariRix.ConnectionPointType.OutTerminal, ElementPointPositionType.Right, "Heat Transfer Outlet");
 
         #endregion
 

@@ -15,8 +15,8 @@ namespace ValleDex {
 		/// Both gas points start at the centre. PositionConnectionPoints moves them once the
 		/// element is on a diagram.
 		/// </summary>
-		ConnectionPoint		gasIn = new ConnectionPoint(ConnectionPointType.Input,	ElementPointPositionType.MiddleCenter, "Gas In");
-		ConnectionPoint		gasOut = new ConnectionPoint(ConnectionPointType.Output,	ElementPointPositionType.MiddleCenter, "Gas Out");
+		ConnectionPoint		gasIn = new ConnectionPoint(ConnectionPointType.Input,	ElementPointPositionType.Center, "Gas In");
+		ConnectionPoint		gasOut = new ConnectionPoint(ConnectionPointType.Output,	ElementPointPositionType.Center, "Gas Out");
 		#endregion
 		
 		/// Default constructor.
@@ -378,7 +378,7 @@ namespace ValleDex {
 					MeasurementUnit		four5xHeight	= BoundingRectangle.Height * 0.25;
 					if(ConnectionPoints.Contains("Inlet")) {
 						ptUnitOffset.Y		= d1Height;
-						ConnectionPoints["Inlet"].PositionType		= ElementPointPositionType.TopLeft;
+						ConnectionPoints["Inlet"].PositionType		= ElementPointPositionType.Standard;
 						ConnectionPoints["Inlet"].Offset			= new Point2DExtended(ptUnitOffset);
 					}
 					if(ConnectionPoints.Contains("Outlet")) {
@@ -386,7 +386,7 @@ namespace ValleDex {
 						// height of 3. The X of 31.25% of the width is 0.625 at a width of 2.
 						ptUnitOffset.Y		= -four5xHeight/2;
 						ptUnitOffset.X		= BoundingRectangle.Width * 0.3125;
-						ConnectionPoints["Outlet"].PositionType		= ElementPointPositionType.MiddleRight;
+						ConnectionPoints["Outlet"].PositionType		= ElementPointPositionType.RightMiddle;
 						ConnectionPoints["Outlet"].Offset			= new Point2DExtended(ptUnitOffset);
 						ConnectionPoints["Outlet"].Product			= "Venturi Product Gas";
 					}
@@ -394,12 +394,12 @@ namespace ValleDex {
 						// This sets X to zero, but no offset is assigned to "Gas In", so the point
 						// sits at its Center position.
 						ptUnitOffset.X		= four5xHeight*0;
-						ConnectionPoints["Gas In"].PositionType		= ElementPointPositionType.MiddleCenter;
+						ConnectionPoints["Gas In"].PositionType		= ElementPointPositionType.Center;
 					}
 					if(ConnectionPoints.Contains("Gas Out")) {
 						// The Y is reset here, but X is left as it was from the "Outlet" branch.
 						ptUnitOffset.Y		= -four5xHeight/2;
-						ConnectionPoints["Gas Out"].PositionType	= ElementPointPositionType.BottomCenter;
+						ConnectionPoints["Gas Out"].PositionType	= ElementPointPositionType.BottomMiddle;
 						ConnectionPoints["Gas Out"].Offset			= new Point2DExtended(ptUnitOffset);
 						ConnectionPoints["Gas Out"].Product			= "Venturi Product Gas";
 					}

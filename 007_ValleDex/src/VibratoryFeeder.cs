@@ -261,7 +261,7 @@ namespace ValleDex
 
                     if (this.ConnectionPoints.Contains("Inlet"))
                     {
-                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                        this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ByXYOffset;
                         this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tl);
                     }
 
@@ -269,7 +269,7 @@ namespace ValleDex
                     {
                         // The outlet follows the right side of the shape instead of a fixed
                         // offset, so it moves with resizing.
-                        this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
+                        this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.ScreenRight;
                         this.ConnectionPoints["Outlet"].Product = "Vibratory Feeder Discharge";
                     }
                 }

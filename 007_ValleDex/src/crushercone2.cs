@@ -900,7 +900,7 @@ namespace ValleDex
                 // exactly on the top-left corner.
                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 0.0;
-                this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
+                this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftTop;
                 this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
             }
 
@@ -910,7 +910,7 @@ namespace ValleDex
                 // and both come to zero, so the outlet sits exactly on the bottom-left corner.
                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
-                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
+                this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LeftBottom;
                 this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                 // The outlet's product name is set each time the points are positioned, so it is
                 // set again when the element is added to a diagram.

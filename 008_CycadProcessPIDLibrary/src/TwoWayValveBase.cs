@@ -41,8 +41,8 @@ namespace CycadProcessPIDLibrary
 		private eTwoWayValveState valveState = eTwoWayValveState.Open;
 		private eTwoWayValveDirection valveDirection = eTwoWayValveDirection.Right;
 
-		private ConnectionPoint input = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.TopLeft, "");
-		private ConnectionPoint output = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.TopLeft, "");
+		private ConnectionPoint input = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Relative, "");
+		private ConnectionPoint output = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Relative, "");
 
 		private IxdaLio.DrariRix.Geometry2D.Point2D actuatorTagPosition = Point2D.Empty;
 
