@@ -5,7 +5,6 @@ using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 using DorvoTec;
 
 namespace ValleDex
@@ -28,7 +27,7 @@ namespace ValleDex
 		{
 			// The default footprint is 1.5 m wide and 1.0 m high. The connection point offsets
 			// below scale from these values.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meters), new MeasurementUnit(1.0, MeasurementUnitType.Meters));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>Constructor.</summary>
@@ -199,8 +198,8 @@ namespace ValleDex
 			Point2D attachmentOffset = default(Point2D);
 			MeasurementUnit width = BoundingRectangle.Width;
 			MeasurementUnit height = BoundingRectangle.Height;
-			attachmentOffset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meters);
-			attachmentOffset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meters);
+			attachmentOffset.X = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
+			attachmentOffset.Y = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
 
 			if (input1 != null)
@@ -233,7 +232,7 @@ namespace ValleDex
 				// Multiplying by zero leaves no vertical shift, so the aqueous outlet sits exactly
 				// at the bottom-right anchor.
 				attachmentOffset.Y = -height / 4.0 * 0.0;
-				ConnectionPoints["Aqueous Out"].Offset = attachmentOffset;
+				ConnectionPoints["Aqueous Out"].Offset = (Point2DExtended)(attachmentOffset);
                 ConnectionPoints["Aqueous Out"].PositionType = ElementPointPositionType.BottomRight;
 				ConnectionPoints["Aqueous Out"].Product = "SX Aqueous Product";
 			}
@@ -243,7 +242,7 @@ namespace ValleDex
 				// The organic outlet drops a tenth of the height from the top-right anchor, which
 				// is 0.1 m at the default size.
 				attachmentOffset.Y = height / 10.0;
-				ConnectionPoints["Organic Out"].Offset = attachmentOffset;
+				ConnectionPoints["Organic Out"].Offset = (Point2DExtended)(attachmentOffset);
                 ConnectionPoints["Organic Out"].PositionType = ElementPointPositionType.TopRight;
 				ConnectionPoints["Organic Out"].Product = "SX Organic Product";
 			}
@@ -251,7 +250,7 @@ namespace ValleDex
 			{
 				attachmentOffset.X = width * 0.0;
 				attachmentOffset.Y = height / 4.0 * 0.0;
-				ConnectionPoints["Vent"].Offset = attachmentOffset;
+				ConnectionPoints["Vent"].Offset = (Point2DExtended)(attachmentOffset);
 				ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Vent"].Product = "SX Vent";
 			}

@@ -19,7 +19,7 @@ namespace ValleDex
             // Default symbol is twice as tall as wide.
             Size = new Size2D( new MeasurementUnit( 1.25, MeasurementUnitType.Millimeter ), new MeasurementUnit( 2.5, MeasurementUnitType.Millimeter ) );
 
-            Behavior.Protection = Protection.Partial;
+            Behavior.Protection = Protection.None;
         }
 
         [Description( "Constructor." )]
@@ -191,7 +191,7 @@ namespace ValleDex
             ps1.AddToTail( line8 );
 
             // Closing joins line8's end back to line1's start before fill and outline are drawn.
-            ps1.CloseFigure( engine );
+            ps1.CloseFigure();
 
             Rendering.FillGeometryPrimitive( engine, ps1 );
             Rendering.DrawGeometryPrimitive( engine, ps1 );
@@ -226,7 +226,7 @@ namespace ValleDex
 
             // A percentage size is converted back to millimetres so the symbol keeps absolute
             // dimensions.
-            if ( Size.GetUnitType() == MeasurementUnitType.Percent )
+            if ( Size.GetUnitType() == MeasurementUnitType.Meter )
                 Size.SetUnitType( MeasurementUnitType.Millimeter );
         }
 
@@ -348,7 +348,7 @@ namespace ValleDex
                     posn.Y = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
                     posn.X = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
 
-                    posn.Y = posn.Y + (0);
+                    posn.Y = posn.Y;
                     // Gas inlet on the top edge at 0.4 of the width, matching the lance drawn near
                     // the left.
                     posn.X = posn.X + (wnp1 / 2);
@@ -363,7 +363,7 @@ namespace ValleDex
                     posn.Y = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
                     posn.X = new MeasurementUnit( 0, MeasurementUnitType.Millimeter );
 
-                    posn.Y = posn.Y + (0);
+                    posn.Y = posn.Y;
                     // Half of 1.55 of the width puts the vent at 0.775 of the width along the top
                     // edge; with a 10 mm wide symbol that is 7.75 mm from the left.
                     posn.X = posn.X + (wid * 1.5499999999999998 / 2);

@@ -2,13 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.DataValues;
-using IxdaLio.DrariRix.DataValues.Text;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.IStatusMenu;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.Serialization;
 using DorvoTec;
 
@@ -30,8 +26,8 @@ namespace ValleDex
 		public Blower()
 		{
 			// The default is 0.75 by 0.75, so the symbol starts as a circle.
-			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.CentimetresPerMillisecond),
-                              new MeasurementUnit(0.75, MeasurementUnitType.CentimetresPerMillisecond));
+			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Centimeter),
+                              new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
 		}
 
 		/// <summary>
@@ -125,7 +121,7 @@ namespace ValleDex
 			Point2D pt4 = new Point2D();
 
 			//Left bottom
-			pt1.X = TopLeft.X + 0;
+			pt1.X = TopLeft.X;
 			// The two lines converge from the left edge and open toward the right. Take Height 30
 			// and Width 20: the left ends sit at 13 and 17, and the right ends sit at x 18, y 6
 			// and y 24.
@@ -136,7 +132,7 @@ namespace ValleDex
 			pt2.Y = TopLeft.Y + Height * 0.2000;
 
 			//Left top
-			pt3.X = TopLeft.X + 0;
+			pt3.X = TopLeft.X;
 			pt3.Y = TopLeft.Y + Height * 0.5667;
 
 			//Right bottom
@@ -168,10 +164,10 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// After the base runs, a unitless size is replaced with 0.5 by 0.75. The constructor's
 			// 0.75 by 0.75 is kept when a unit is present.
-			if (Size.GetUnitType() == MeasurementUnitType.None)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.CentimetresPerMillisecond),
-					  new MeasurementUnit(0.75, MeasurementUnitType.CentimetresPerMillisecond));
+				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter),
+					  new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
 			}
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
@@ -186,10 +182,10 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
         {
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.None)             //// this section is for velocity diagram when it drags with twisted line
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)             //// this section is for velocity diagram when it drags with twisted line
 			{
                 // This keeps the size values but gives them a unit again after a move or resize.
-                Size.SetUnitType(MeasurementUnitType.CentimetresPerMillisecond);
+                Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 

@@ -23,7 +23,7 @@ namespace ValleDex
     {
       // Default size is 2 wide by 1 high; all symbol proportions below are fractions of the
       // bounding rectangle, so the symbol stretches with the element.
-      this.Size = new Size2D(new MeasurementUnit(2),new MeasurementUnit(1));
+      this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter),new MeasurementUnit(1, MeasurementUnitType.Centimeter));
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ namespace ValleDex
         MeasurementUnit newLineWeight;
         // The line weight is relative to the view window's short side, so the outline thickness
         // does not scale with the element size.
-        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.ViewWindowShortSideRelative);
+        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Meter);
         newStyle.OutlineProperties.Weight=new LineWeight(newLineWeight);
         // The style is applied to the engine before drawing and the style object is disposed at
         // the end of this block.
@@ -273,7 +273,7 @@ namespace ValleDex
         polySpline2.AddToTail(botDownLine);
         polySpline2.AddToTail(botLeftLine);
         polySpline2.AddToTail(leftLine);
-        polySpline2.CloseFigure(engine);
+        polySpline2.CloseFigure();
         Rendering.FillGeometryPrimitive(engine, polySpline2);
         Rendering.DrawGeometryPrimitive(engine, polySpline2);
 
@@ -346,7 +346,7 @@ namespace ValleDex
         polySpline3.AddToTail(line28);
         polySpline3.AddToTail(line29);
         polySpline3.AddToTail(line30);
-        polySpline3.CloseFigure(engine);
+        polySpline3.CloseFigure();
 
         Rendering.FillGeometryPrimitive(engine, polySpline3);
         Rendering.DrawGeometryPrimitive(engine, polySpline3);
@@ -376,7 +376,7 @@ namespace ValleDex
       using(Style newStyle=new Style())
       {
         MeasurementUnit newLineWeight;
-        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.ViewWindowShortSideRelative);
+        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Meter);
         newStyle.OutlineProperties.Weight=new LineWeight(newLineWeight);
         engine.Graphics.SetStyle(newStyle);
 
@@ -481,8 +481,8 @@ namespace ValleDex
           }
           if(ConnectionPoints.Contains("Cake"))
           {
-            offsetPoint.X=new MeasurementUnit(0.0);
-            offsetPoint.Y=new MeasurementUnit(0.0);
+            offsetPoint.X=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+            offsetPoint.Y=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
 
             // Offsets are measured from the element centre along the bottom: the cake outlet sits
             // 30% of the width left of centre; with width 2 that is 0.6.
@@ -497,8 +497,8 @@ namespace ValleDex
 
           if(ConnectionPoints.Contains("Centrate"))
           {
-            offsetPoint.X=new MeasurementUnit(0.0);
-            offsetPoint.Y=new MeasurementUnit(0.0);
+            offsetPoint.X=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
+            offsetPoint.Y=new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
 
             offsetPoint.Y=offsetPoint.Y-height1 * 0.05;
             // Centrate sits 20% of the width right of centre; with width 2 that is 0.4, placing it

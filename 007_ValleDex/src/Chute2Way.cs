@@ -5,7 +5,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Structure;
 using IxdaLio.Serialization;
 using DorvoTec;
 
@@ -33,8 +32,8 @@ namespace ValleDex
 
         public Chute2Way()
         {
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeters),
-                new MeasurementUnit(1, MeasurementUnitType.Centimeters));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter),
+                new MeasurementUnit(1, MeasurementUnitType.Centimeter));
         }
 
         [Description("Constructor.")]
@@ -184,7 +183,7 @@ namespace ValleDex
             Chute.AddToTail(IAline);
             // The nine segments go from the feed neck down to both discharge legs and back up; the
             // figure is closed before filling.
-            Chute.CloseFigure(engine);
+            Chute.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, Chute);
             Rendering.DrawGeometryPrimitive(engine, Chute);

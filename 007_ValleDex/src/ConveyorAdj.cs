@@ -6,7 +6,6 @@ using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Measurement;
 using DorvoTec;
 
@@ -29,7 +28,7 @@ namespace ValleDex
 			// The default left handle is 1.5 wheel sizes in from the left edge and the right
 			// handle is 1.5 wheel sizes in from the right edge. This matches the clamps applied
 			// when the handles are dragged.
-			this.Size = new Size2D(new MeasurementUnit( 5, MeasurementUnitType.Meters), new MeasurementUnit( 0.35, MeasurementUnitType.Meters));
+			this.Size = new Size2D(new MeasurementUnit( 5, MeasurementUnitType.Meter), new MeasurementUnit( 0.35, MeasurementUnitType.Meter));
 			leftPoint.X = wheelSize*1.5;
 			rightPoint.X = -wheelSize*1.5;
 		}
@@ -155,9 +154,9 @@ namespace ValleDex
 			// becomes yLen, so the belt ends are moved along the incline by the tangent length.
 			double y = length*System.Math.Cos(theta);
 			double x = length*System.Math.Sin(theta);
-			MeasurementUnit xLen = new MeasurementUnit(y,MeasurementUnitType.Meters);
-			MeasurementUnit yLen = new MeasurementUnit(x,MeasurementUnitType.Meters);
-			MeasurementUnit length2 = new MeasurementUnit(length,MeasurementUnitType.Meters);
+			MeasurementUnit xLen = new MeasurementUnit(y,MeasurementUnitType.Meter);
+			MeasurementUnit yLen = new MeasurementUnit(x,MeasurementUnitType.Meter);
+			MeasurementUnit length2 = new MeasurementUnit(length,MeasurementUnitType.Meter);
 
 			// Each belt bend is an arc of diameter 2*diameter that joins the flat wheel run to the
 			// inclined belt. Its sweep equals the incline: theta of 0.5 rad sweeps about 28.6
@@ -220,7 +219,7 @@ namespace ValleDex
 
 			using ( Style boltStyle = new Style() )
 			{
-				boltStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4,MeasurementUnitType.Millimeters));
+				boltStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4,MeasurementUnitType.Millimeter));
 				engine.Graphics.SetStyle(boltStyle);
 				Rendering.FillGeometryPrimitive(engine,leftBoltCurve);
 				Rendering.DrawGeometryPrimitive(engine,leftBoltCurve);
@@ -234,7 +233,7 @@ namespace ValleDex
 			using ( Style wheelStyle = new Style() )
 			{
 				wheelStyle.FillProperties.Color = Color.Black;
-				wheelStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.3,MeasurementUnitType.Millimeters));
+				wheelStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.3,MeasurementUnitType.Millimeter));
 				engine.Graphics.SetStyle(wheelStyle);
 				Rendering.FillGeometryPrimitive(engine,boltCircleWhite);
 				Rendering.FillGeometryPrimitive(engine,boltCircleWhite2);
@@ -280,7 +279,7 @@ namespace ValleDex
 
 		#region Data
 
-		private MeasurementUnit wheelSize = new MeasurementUnit(0.35,MeasurementUnitType.Meters);
+		private MeasurementUnit wheelSize = new MeasurementUnit(0.35,MeasurementUnitType.Meter);
 
 		[Category("Appearance"), Description("Change the size of the ConveyorAdj belt wheels."), CycadElement]
 		public MeasurementUnit WheelSize
@@ -322,8 +321,8 @@ namespace ValleDex
 
 			// A size with no unit type means none was set. The element then gets a default size
 			// before the connection points are placed against it.
-			if ( this.Size.GetUnitType() == MeasurementUnitType.None )
-				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meters), new MeasurementUnit( 2, MeasurementUnitType.Meters));
+			if ( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meter), new MeasurementUnit( 2, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
 			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Top;
@@ -373,7 +372,7 @@ namespace ValleDex
 				if ( ConnectionPoints.Contains("Inlet") )
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopRight;
-					ConnectionPoints["Inlet"].Offset = pointOffset;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pointOffset);
 				}
 
 				// The X offset is xSize*0 rather than a literal zero, so the value keeps the unit
@@ -383,7 +382,7 @@ namespace ValleDex
 				if ( ConnectionPoints.Contains("Outlet") )
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
-					ConnectionPoints["Outlet"].Offset = pointOffset;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pointOffset);
 					ConnectionPoints["Outlet"].Product = "Conveyor Discharge";
 				}
 			}
@@ -408,14 +407,14 @@ namespace ValleDex
 			// them by reference, so a fresh instance would no longer match.
 			if ( leftControlPoint == null )
 			{
-				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.XDimensionPoint,Point2DExtended.Empty);
+				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.Custom,Point2DExtended.Empty);
 				leftControlPoint.FillColor = Color.Yellow;
 				cps.Add(leftControlPoint);
 			}
 
 			if ( rightControlPoint == null )
 			{
-				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.XDimensionPoint,Point2DExtended.Empty);
+				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.Custom,Point2DExtended.Empty);
 				rightControlPoint.FillColor = Color.Orange;
 				cps.Add(rightControlPoint);
 			}
@@ -588,7 +587,7 @@ namespace ValleDex
 
 
 				// Y is always stored as zero. Only the X distance of a handle matters.
-				LeftPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meters));
+				LeftPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meter));
 				Page.Invalidate();
 				return;
 			}
@@ -611,15 +610,15 @@ namespace ValleDex
 				}
 
 
-				RightPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meters));
+				RightPoint = new Point2D(newLeft,new MeasurementUnit(0,MeasurementUnitType.Meter));
 				Page.Invalidate();
 				return;
 			}
 		}
 		#endregion
 
-		private Point2D leftPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meters), new MeasurementUnit(0,MeasurementUnitType.Meters));
-		private Point2D rightPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meters), new MeasurementUnit(0,MeasurementUnitType.Meters));
+		private Point2D leftPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meter), new MeasurementUnit(0,MeasurementUnitType.Meter));
+		private Point2D rightPoint = new Point2D( new MeasurementUnit(0.35,MeasurementUnitType.Meter), new MeasurementUnit(0,MeasurementUnitType.Meter));
 
 		#endregion
 	}

@@ -11,7 +11,6 @@ using DorvoTec;
 using System;
 using System.Xml;
 using System.Xml.Serialization;
-using CycadHeapLeachLibrary;
 
 namespace ValleDex
 {
@@ -56,7 +55,7 @@ namespace ValleDex
         public CrusherBase()
         {
             // Set a default size.
-            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Metric), new MeasurementUnit(1, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
 
         #region Serialize
@@ -94,7 +93,7 @@ namespace ValleDex
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            DottedVersion version = archive.ReadVersion(2, 0, 0, 13);
+            int version = archive.ReadVersion(2, 0, 0, 13);
             if (version < DottedVersion.BuildVersion(2, 0, 0, 11))
             {
                 Int32 count = archive.ReadInt32();
@@ -205,7 +204,7 @@ namespace ValleDex
         InvalidateOnChanged(true),
         MergableProperty(false),
         CycadElement,
-		Editor(typeof(UIMineralProcessParameterEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string Parameters
         {
             get

@@ -19,7 +19,7 @@ namespace ValleDex
 		{
 			// New elements start at one unit square; the symbol and connection points scale from
 			// this rectangle.
-			Size = new Size2D(new MeasurementUnit(1),new MeasurementUnit(1));
+			Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter),new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 		}
 
 		[Description("Constructor.")]
@@ -772,7 +772,7 @@ namespace ValleDex
 			middle.AddToTail(LeftCircle23);
 			// Closing the figure joins the last vertex back to the first so the fill covers a
 			// closed region; the open paths below are only stroked, never filled.
-			middle.CloseFigure(engine);
+			middle.CloseFigure();
 
 			// Filling before stroking keeps the outline visible on top of the fill.
 			Rendering.FillGeometryPrimitive(engine, middle);
@@ -889,7 +889,7 @@ namespace ValleDex
 			rightcle.AddToTail(RightCircle69);
 			rightcle.AddToTail(RightCircle70);
 			rightcle.AddToTail(RightCircle71);
-			rightcle.CloseFigure(engine);
+			rightcle.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, rightcle);
 			Rendering.DrawGeometryPrimitive(engine, rightcle);
 
@@ -1052,7 +1052,7 @@ namespace ValleDex
 
 			// The closing segment runs from point 112 back to point 70, both on the bottom edge,
 			// sealing the cone base.
-			rightline.CloseFigure(engine);
+			rightline.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, rightline);
 			Rendering.DrawGeometryPrimitive(engine, rightline);
@@ -1174,7 +1174,7 @@ namespace ValleDex
 			Top.AddToTail(TopCircle3);
 			Top.AddToTail(TopCircle4);
 
-			Top.CloseFigure(engine);
+			Top.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, Top);
 			Rendering.DrawGeometryPrimitive(engine, Top);
@@ -1200,7 +1200,7 @@ namespace ValleDex
 			Circle1.AddToTail(CircleTop4);
 
 
-			Circle1.CloseFigure(engine);
+			Circle1.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, Circle1);
 			Rendering.DrawGeometryPrimitive(engine, Circle1);
@@ -1226,7 +1226,7 @@ namespace ValleDex
 			Circle2.AddToTail(CircleTop8);
 
 
-			Circle2.CloseFigure(engine);
+			Circle2.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, Circle2);
 			Rendering.DrawGeometryPrimitive(engine, Circle2);
@@ -1252,7 +1252,7 @@ namespace ValleDex
 			funnel.AddToTail(Funnel3);
 			funnel.AddToTail(Funnel4);
 
-			funnel.CloseFigure(engine);
+			funnel.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, funnel);
 			Rendering.DrawGeometryPrimitive(engine, funnel);
@@ -1269,7 +1269,7 @@ namespace ValleDex
 			funnelOutlet.AddToTail(Funnel7);
 			funnelOutlet.AddToTail(Funnel8);
 
-			funnelOutlet.CloseFigure(engine);
+			funnelOutlet.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, funnelOutlet);
 			Rendering.DrawGeometryPrimitive(engine, funnelOutlet);
@@ -1334,7 +1334,7 @@ namespace ValleDex
 					pt2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
 					pt2D.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-					ConnectionPoints["Inlet"].Offset = pt2D;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pt2D);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
@@ -1346,7 +1346,7 @@ namespace ValleDex
 					// corner of the bounding rectangle.
 					pt2D.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
-					ConnectionPoints["Outlet"].Offset = pt2D;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pt2D);
 					// Names the product stream leaving this unit; connected elements see this text
 					// as the outlet's product.
 					ConnectionPoints["Outlet"].Product = "Cone Crusher Product";

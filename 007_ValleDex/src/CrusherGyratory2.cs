@@ -22,9 +22,9 @@ namespace ValleDex
         /// </summary>
         public CrusherGyratory2() : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meters), new MeasurementUnit(3.2, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meter), new MeasurementUnit(3.2, MeasurementUnitType.Meter));
             // Editing is restricted for this element from construction on.
-            this.Behavior.Protection = Protection.EditingRestricted;
+            this.Behavior.Protection = Protection.FromEditingText;
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace ValleDex
             line = new Line(start, end);
             polyspline.AddToTail(line);
             // Each outline is closed before filling so the fill covers the whole shape.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
 
@@ -300,7 +300,7 @@ namespace ValleDex
             end.Y = topLeft.Y + 130 * s;
             line = new Line(start, end);
             polyspline.AddToTail(line);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -340,7 +340,7 @@ namespace ValleDex
             end.Y = topLeft.Y + 35 * s;
             line = new Line(start, end);
             polyspline.AddToTail(line);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
 
@@ -484,7 +484,7 @@ namespace ValleDex
             line = new Line(start, end);
             polyspline.AddToTail(line);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             // Draw and fill spider structure.
             Rendering.FillGeometryPrimitive(engine, polyspline);
@@ -500,7 +500,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meters), new MeasurementUnit(1.35, MeasurementUnitType.Meters));
+            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1.35, MeasurementUnitType.Meter));
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
         }
@@ -568,7 +568,7 @@ namespace ValleDex
                         // With an offset of zero the inlet is placed at the base position for an
                         // offset type.
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.PositionOffset;
-                        this.ConnectionPoints["Inlet"].Offset = extendedOffset;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(extendedOffset);
                     }
                     if (this.ConnectionPoints.Contains("Outlet"))
                     {
@@ -576,7 +576,7 @@ namespace ValleDex
                         extendedOffset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0;
                         // The outlet is fixed at the bottom centre of the box, with a zero offset.
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
-                        this.ConnectionPoints["Outlet"].Offset = extendedOffset;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(extendedOffset);
                         // Names the product stream carried by the outlet.
                         this.ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                     }

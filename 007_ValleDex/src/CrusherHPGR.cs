@@ -1,9 +1,8 @@
 using System;
-using ImageProvider;
+using DorneNor.ImageProvider;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using DorvoTec;
@@ -27,10 +26,10 @@ namespace ValleDex
             // Default footprint is 1.65 by 1.0 metric units, a width-to-height ratio of 1.65;
             // every symbol dimension below is a fraction of the bounding rectangle, so the drawing
             // scales with this size.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Metric), new MeasurementUnit(1.0, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so the connection point positions below never have to account
             // for a turned symbol.
-            Behavior.Protection = Protection.NoRotation;
+            Behavior.Protection = Protection.FromRotation;
         }
         #region Codus Element specific
 
@@ -164,7 +163,7 @@ namespace ValleDex
             // Twenty teeth at 18 degree steps cover the full 360 degrees once.
             for (int i = 0; i < 20; i++)
             {
-                Angle angle = new Angle(i * 18);
+                Angle angle = new Angle(i * 18, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 // Rotation happens about the corner where Tooth builds its square, before the move
@@ -175,7 +174,7 @@ namespace ValleDex
                 // Pushes the tooth outward along its angle by half the radius, with the millimetre
                 // value divided by ten; changing the unit here changes how far teeth sit from the
                 // centre.
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 // A fresh tooth is built each pass so the transformed copy is never reused between
                 // angles.
@@ -213,12 +212,12 @@ namespace ValleDex
             {
                 // The 9 degree offset, half a tooth step, staggers the right roll's teeth against
                 // the left roll's.
-                Angle angle = new Angle((i * 18) + 9);
+                Angle angle = new Angle((i * 18) + 9, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));
                 transformQueue.Enqueue(new TransformTranslate(translateCenter));
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 Polyspline toothCopy = Tooth(engine);
                 using (Style style = new Style())
@@ -291,7 +290,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             poly.AddToTail(line);
             // Closing the figure lets the square be filled, not only outlined.
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
 
             return poly;
         }
@@ -384,7 +383,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
@@ -393,7 +392,7 @@ namespace ValleDex
                     // does not inherit inlet values.
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Labels the stream leaving this element.
                     ConnectionPoints["Outlet"].Product = "HPGR Product";
                 }

@@ -6,10 +6,8 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Persistence;
 using IxdaLio.Serialization;
 using DorvoTec;
-using IxdaLio.DrariRix.Connection;
 
 namespace ValleDex
 {
@@ -26,7 +24,7 @@ namespace ValleDex
             this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter), new MeasurementUnit(2.0 * 68.0 / 77.0, MeasurementUnitType.Centimeter));
             // The resize protection flag is set so the symbol keeps the proportions its drawing
             // grid is built on.
-            Behavior.Protection = Protection.Resize;
+            Behavior.Protection = Protection.Size;
         }
 
         [Description("Constructor.")]
@@ -408,7 +406,7 @@ namespace ValleDex
             l = new Line(p0, p1);
             polyspline.AddToTail(l);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
@@ -483,7 +481,7 @@ namespace ValleDex
 
             l = new Line(p0, p1);
             polyspline.AddToTail(l);
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
@@ -530,7 +528,7 @@ namespace ValleDex
             l = new Line(p0, p1);
             polyspline.AddToHead(l);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
@@ -584,7 +582,7 @@ namespace ValleDex
             l = new Line(p0, p1);
             polyspline.AddToTail(l);
 
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
             return polyspline;
         }
@@ -648,7 +646,7 @@ namespace ValleDex
                     // The position type must be set together with the offset, because the offset
                     // is measured from that corner.
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToElementTopLeft;
-                    ConnectionPoints["Inlet"].Offset = vector;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(vector);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -658,7 +656,7 @@ namespace ValleDex
                     // The outlet uses the same across offset as the inlet but is measured from the
                     // bottom-left corner, so it sits on the bottom edge directly below the inlet.
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToElementBottomLeft;
-                    ConnectionPoints["Outlet"].Offset = vector;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(vector);
 
                     this.ConnectionPoints["Outlet"].Product = "HPGR Product";
                 }

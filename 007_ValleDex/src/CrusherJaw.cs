@@ -24,7 +24,7 @@ namespace ValleDex
         public CrusherJaw()
             : base()
         {
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Metric), new MeasurementUnit(1.5, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace ValleDex
             polyspline1.AddToTail(line3);
             polyspline1.AddToTail(line4);
             polyspline1.AddToTail(line5);
-            polyspline1.CloseFigure(engine);
+            polyspline1.CloseFigure();
 
             smallVertex1LowerLeft.X = topLeft.X + (width * 0.16);
             smallVertex1LowerLeft.Y = topRight.Y + (height * 0.45);
@@ -267,7 +267,7 @@ namespace ValleDex
             bigPolyspline.AddToTail(bigVertexLeftLine3);
             bigPolyspline.AddToTail(bigVertexLeftLine4);
             bigPolyspline.AddToTail(bigVertexRightBottomLine);
-            bigPolyspline.CloseFigure(engine);
+            bigPolyspline.CloseFigure();
 
             // additionalLine closes the small triangle back to leftBottomThirdVertex, so the
             // triangle shares an edge with the big shape.
@@ -276,7 +276,7 @@ namespace ValleDex
             smallPolyspline.AddToTail(bigVertexMiddleLine);
             smallPolyspline.AddToTail(bigVertexLeftLine);
             smallPolyspline.AddToTail(additionalLine);
-            smallPolyspline.CloseFigure(engine);
+            smallPolyspline.CloseFigure();
 
             ecStart.X = topRight.X - width * 0.23;
             // This evaluates as (height × 1) / 9.5. At the default height of 1.5 it gives about
@@ -428,7 +428,7 @@ namespace ValleDex
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0d;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0d;
                         ConnectionPoints[@"Inlet"].PositionType = ElementPointPositionType.AbsoluteOffsetFromTopLeft;
-                        ConnectionPoints[@"Inlet"].Offset = offset;
+                        ConnectionPoints[@"Inlet"].Offset = (Point2DExtended)(offset);
                     }
                     if (ConnectionPoints.Contains(@"Outlet"))
                     {
@@ -437,7 +437,7 @@ namespace ValleDex
                         // bottom-left corner.
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0d;
                         ConnectionPoints[@"Outlet"].PositionType = ElementPointPositionType.AbsoluteOffsetFromBottomLeft;
-                        ConnectionPoints[@"Outlet"].Offset = offset;
+                        ConnectionPoints[@"Outlet"].Offset = (Point2DExtended)(offset);
                         // This label names the stream leaving the outlet.
                         ConnectionPoints[@"Outlet"].Product = @"Jaw Crusher Product";
                     }

@@ -24,10 +24,10 @@ namespace ValleDex
         {
             // The default size is 1.65 x 1.50 dm, so one drawing unit is u = 1.65/75 = 0.022 dm
             // across and d = 1.50/65 ≈ 0.0231 dm down.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Decimeters),
-                                                        new MeasurementUnit(1.50, MeasurementUnitType.Decimeters));
-            this.Behavior.Protection = Protection.Copyable | Protection.Deletable | Protection.Size |
-                    Protection.Rotation | Protection.Location | Protection.Readable;
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Centimeter),
+                                                        new MeasurementUnit(1.50, MeasurementUnitType.Centimeter));
+            this.Behavior.Protection = Protection.None | Protection.FromDeletion | Protection.Size |
+                    Protection.FromRotation | Protection.Location | Protection.FromEditingText;
         }
 
         [Description("Constructor.")]
@@ -349,7 +349,7 @@ namespace ValleDex
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                         p.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.MiddleLeft;
-                        ConnectionPoints["Inlet"].Offset = p;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
@@ -358,7 +358,7 @@ namespace ValleDex
                         // bottom-left corner.
                         p.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
-                        ConnectionPoints["Outlet"].Offset = p;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p);
                         // The product name is assigned every time the points are positioned, so it
                         // replaces any earlier value.
                         ConnectionPoints["Outlet"].Product = "Jaw Crusher Product";

@@ -21,9 +21,9 @@ namespace ValleDex
         {
             // Default symbol is 1.65 x 1.0 inches, wider than it is tall, so both rolls fit side
             // by side.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inches), 
-                      new MeasurementUnit(1.0, MeasurementUnitType.Inches));
-            Behavior.Protection = Protection.Editable;            
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inch), 
+                      new MeasurementUnit(1.0, MeasurementUnitType.Inch));
+            Behavior.Protection = Protection.FromEditingText;            
         }
 
         #region Serialization
@@ -95,10 +95,10 @@ namespace ValleDex
         {
             Point2D tl =new Point2D(BoundingRectangle.Left,BoundingRectangle.Top);
 
-            MeasurementUnit w =new MeasurementUnit(0.0);
+            MeasurementUnit w =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             w = BoundingRectangle.Width;
 
-            MeasurementUnit h =new MeasurementUnit(0.0);
+            MeasurementUnit h =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             h = BoundingRectangle.Height;
 
             Point2D p1=new Point2D();
@@ -140,18 +140,18 @@ namespace ValleDex
             spline.AddToTail(line2);
             spline.AddToTail(line3);
             spline.AddToTail(line4);
-            spline.CloseFigure(engine);
+            spline.CloseFigure();
 
             // The frame is filled before its outline and before the rolls, so the rolls are
             // painted on top of it.
-            FillGeometryPrimitive(engine,spline);
-            DrawGeometryPrimitive(engine,spline);
+            Rendering.FillGeometryPrimitive(engine,spline);
+            Rendering.DrawGeometryPrimitive(engine,spline);
 
-            FillGeometryPrimitive(engine,arc1);
-            DrawGeometryPrimitive(engine,arc1);
+            Rendering.FillGeometryPrimitive(engine,arc1);
+            Rendering.DrawGeometryPrimitive(engine,arc1);
 
-            FillGeometryPrimitive(engine,arc2);
-            DrawGeometryPrimitive(engine,arc2);
+            Rendering.FillGeometryPrimitive(engine,arc2);
+            Rendering.DrawGeometryPrimitive(engine,arc2);
         }//end of drawsymbol
 
         /// Overridden from OnAddToDiagram to perform initializations after adding to the diagram
@@ -208,7 +208,7 @@ namespace ValleDex
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                        ConnectionPoints["Inlet"].Offset = offset;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
@@ -216,7 +216,7 @@ namespace ValleDex
                         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-                        ConnectionPoints["Outlet"].Offset = offset;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         ConnectionPoints["Outlet"].Product = "Roll Crusher Product";
                     }
                 }

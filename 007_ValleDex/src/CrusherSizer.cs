@@ -1,9 +1,8 @@
 using System;
-using ImageProvider;
+using DorneNor.ImageProvider;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using DorvoTec;
@@ -26,9 +25,9 @@ namespace ValleDex
         {
             // Same 1.65 by 1.0 default footprint as the grinding roll; all symbol dimensions scale
             // from it.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Metric), new MeasurementUnit(1.0, MeasurementUnitType.Metric));
+            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so connection anchors stay fixed to the unrotated box.
-            Behavior.Protection = Protection.NoRotation;
+            Behavior.Protection = Protection.FromRotation;
         }
         #region Codus Element specific
 
@@ -152,7 +151,7 @@ namespace ValleDex
             // Eight teeth at 45 degree steps go once around the roll.
             for (int i = 0; i < 8; i++)
             {
-                Angle angle = new Angle(i * 45);
+                Angle angle = new Angle(i * 45, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 // Rotating about the corner before moving to the roll centre keeps each tooth
@@ -161,7 +160,7 @@ namespace ValleDex
                 transformQueue.Enqueue(new TransformTranslate(translateCenter));
                 // Moves the tooth out along its angle by half the radius, with the millimetre
                 // value divided by ten.
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 Polyspline toothCopy = Tooth(engine);
 
@@ -197,12 +196,12 @@ namespace ValleDex
             {
                 // The 22.5 degree offset, half a tooth step, staggers the right roll's teeth
                 // against the left roll's.
-                Angle angle = new Angle((i * 45) + 22.5);
+                Angle angle = new Angle((i * 45) + 22.5, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));
                 transformQueue.Enqueue(new TransformTranslate(translateCenter));
-                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Metric)));
+                transformQueue.Enqueue(new TransformTranslate(new Point2D(radius.Millimeter / 10.0 / 2.0 * Math.Cos(angle.Radian), radius.Millimeter / 10.0 / 2.0 * Math.Sin(angle.Radian), MeasurementUnitType.Meter)));
 
                 Polyspline toothCopy = Tooth(engine);
                 using (Style style = new Style())
@@ -257,7 +256,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             poly.AddToTail(line);
             // Closing the figure lets the triangle be filled.
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
 
             return poly;
         }
@@ -349,14 +348,14 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Labels the stream leaving this element.
                     ConnectionPoints["Outlet"].Product = "Sizer Product";
                 }

@@ -13,7 +13,7 @@ namespace ValleDex
   /// <summary>
   /// A tag to tag equipment in diagram
   /// </summary>
-  [CustomElementType("EquipmentTag", "Alex Morgan", "Steady State", "Common")]
+  [CustomElementType("EquipmentTag", "Alex Morgan", "Steady State")]
   [TypeConverter(typeof(CycadElementTypeConverter))]
   public class EquipmentTag : PFDLibTagBase
   {
@@ -25,7 +25,7 @@ namespace ValleDex
     {
       // Default size is 1.5 by 1 measurement units, wider than tall so a short tag text fits on
       // one line.
-      this.Size = new Size2D(new MeasurementUnit(1.5d),new MeasurementUnit(1));
+      this.Size = new Size2D(new MeasurementUnit(1.5d, MeasurementUnitType.Centimeter),new MeasurementUnit(1, MeasurementUnitType.Centimeter));
     }
 
     /// <summary>

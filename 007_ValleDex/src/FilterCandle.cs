@@ -20,7 +20,7 @@ namespace ValleDex
         /// </summary>
         public FilterCandle() : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Feet), new MeasurementUnit(1.5, MeasurementUnitType.Feet)); ;
+            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Foot), new MeasurementUnit(1.5, MeasurementUnitType.Foot)); ;
         }
 
         /// <summary>
@@ -111,21 +111,21 @@ namespace ValleDex
             Polyspline outLine = new Polyspline();
             outLine.AddToTail(arc1);
             outLine.AddToTail(arc2);
-            outLine.CloseFigure(engine);
+            outLine.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, outLine);
             Rendering.DrawGeometryPrimitive(engine, outLine);
 
             using (var myStyle = new IxdaLio.DrariRix.Style())
             {
-                myStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Thousandth));
+                myStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(myStyle);
                 for (int i = 0; i < 7; i++)
                 {
                     int n = 7;
                     MeasurementUnit g = 0.05 * w;
 
-                    MeasurementUnit f = new MeasurementUnit((w.Value * 0.8 - g.Value * (n - 1)) / n, MeasurementUnitType.Feet);
+                    MeasurementUnit f = new MeasurementUnit((w.Value * 0.8 - g.Value * (n - 1)) / n, MeasurementUnitType.Foot);
 
                     pt1.X = firstP.X + w * 0.1 + ((f + g) * i);
                     pt1.Y = firstP.Y + h * 0.2;
@@ -215,7 +215,7 @@ namespace ValleDex
                     offset.X = boundW * 0.0;
                     offset.Y = boundH * 0.2;
                     this.ConnectionPoints["Filtrate"].PositionType = ElementPointPositionType.Left;
-                    this.ConnectionPoints["Filtrate"].Offset = offset;
+                    this.ConnectionPoints["Filtrate"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Filtrate"].Product = "Candle Filter Filtrate";
                 }
 

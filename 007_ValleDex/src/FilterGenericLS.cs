@@ -1,9 +1,7 @@
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Connect.TopologyConnection;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.PropertyClasses;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System;
@@ -19,7 +17,7 @@ namespace ValleDex
 		public FilterGenericLS()
 		{
 			// A new element starts as a 1 by 1 square in length units.
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]

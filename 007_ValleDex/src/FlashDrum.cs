@@ -34,7 +34,7 @@ namespace ValleDex
 		{
 			// Default symbol is 0.75 m wide by 1.5 m tall, so the drum is drawn upright with a
 			// height twice its width.
-			this.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Meters), new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+			this.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>
@@ -237,13 +237,13 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Feed"))
 				{
 					this.ConnectionPoints["Feed"].PositionType = ElementPointPositionType.WEST;
-					this.ConnectionPoints["Feed"].Offset = op;
+					this.ConnectionPoints["Feed"].Offset = (Point2DExtended)(op);
 				}
 
 				if (this.ConnectionPoints.Contains("Bottoms"))
 				{
 					this.ConnectionPoints["Bottoms"].PositionType = ElementPointPositionType.SOUTHWEST;
-					this.ConnectionPoints["Bottoms"].Offset = op;
+					this.ConnectionPoints["Bottoms"].Offset = (Point2DExtended)(op);
 					// The product names set here are what ColorAllConnectionPoints later uses for
 					// the stream colours.
 					this.ConnectionPoints["Bottoms"].Product = "Flash Drum Discharge";
@@ -252,7 +252,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Vent"))
 				{
 					this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.NORTHWEST;
-					this.ConnectionPoints["Vent"].Offset = op;
+					this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(op);
 					this.ConnectionPoints["Vent"].Product = "Flash Drum Vent";
 				}
 			}
@@ -320,7 +320,7 @@ namespace ValleDex
 			a = new Arc(rect2, Convert.ToSingle(0.0), Convert.ToSingle(180.0));
 			ps.AddToTail(a);
 
-			ps.CloseFigure(engine);
+			ps.CloseFigure();
 
 			// Filling comes before outlining so that the outline is drawn on top of the fill.
 			Rendering.FillGeometryPrimitive(engine, ps);

@@ -20,10 +20,10 @@ namespace ValleDex
         /// </summary>
         public FlotationCell1()
         {
-            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meters),
-                        new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+            Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                        new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             // Saveable protection lets the element be stored with the diagram.
-            Behavior.Protection = Protection.Saveable;
+            Behavior.Protection = Protection.None;
         }
 
         /// <summary>
@@ -78,12 +78,12 @@ namespace ValleDex
         private void DrawOneSymbol(IRenderEngine engine, Point2D topleft, MeasurementUnit w, MeasurementUnit h)
         {
             Point2D point;
-            Point2D point2;
+            Point2D point2 = new Point2D();
             // The square cell body is anchored at the bottom: its top edge sits w above the
             // bounding bottom, so a 1 m x 1.5 m element draws a 1 m square in the lower part and
             // leaves 0.5 m above for the feed pipe and drive.
             Point2D topright = new Point2D(BoundingRectangle.Left, BoundingRectangle.Bottom - w);
-            MeasurementUnit tempDim = new MeasurementUnit(0, MeasurementUnitType.Meters);
+            MeasurementUnit tempDim = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The square body uses the width for both sides, so its height tracks w, not h; the
             // vertical proportions below are fractions of this same width.
             tempDim = w;
@@ -112,7 +112,7 @@ namespace ValleDex
             outerCircle.AddToTail(rightLine);
             outerCircle.AddToTail(bottomLine);
             outerCircle.AddToTail(leftLine);
-            outerCircle.CloseFigure(engine);
+            outerCircle.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, outerCircle);
 
             point = topright;
@@ -189,7 +189,7 @@ namespace ValleDex
             steeringLine.AddToTail(steeringLine3);
             steeringLine.AddToTail(steeringLine4);
             steeringLine.AddToTail(steeringLine5);
-            steeringLine.CloseFigure(engine);
+            steeringLine.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, steeringLine);
         }
 
@@ -200,10 +200,10 @@ namespace ValleDex
 
             // Elements measured in millimetres are reset to the default 1 m x 1.5 m when added, so
             // the symbol proportions and the connection offsets below work from metre values.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meters),
-                        new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                        new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
 
             // Connection points are placed after the size is settled, since their offsets are
@@ -219,9 +219,9 @@ namespace ValleDex
 
             // Only the unit type is changed here, not the numbers, so a millimetre size after a
             // resize is read as the same value in metres.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size.SetUnitType(MeasurementUnitType.Meters);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -276,7 +276,7 @@ namespace ValleDex
                     return;
                 }
                 //Declarations
-                Point2D thePoint;
+                Point2D thePoint = new Point2D();
                 MeasurementUnit h = BoundingRectangle.Height;
                 MeasurementUnit w = BoundingRectangle.Width;
 
@@ -287,7 +287,7 @@ namespace ValleDex
                     thePoint.X = -(base.BoundingRectangle.Right - base.BoundingRectangle.Left) * 0.0;
                     thePoint.Y = h * 0.2;
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.ElementPointPositionAuto;
-                    ConnectionPoints["Feed"].Offset = thePoint;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(thePoint);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -296,7 +296,7 @@ namespace ValleDex
                     // Tailings uses the same 0.2 h offset as the feed but on the right side, so
                     // the two sit level across from each other.
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.ElementPointPositionRight;
-                    ConnectionPoints["Tailings"].Offset = thePoint;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(thePoint);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
                 if (ConnectionPoints.Contains("Concentrate"))
@@ -307,7 +307,7 @@ namespace ValleDex
                     thePoint.Y = -w / 2;
                     thePoint.X = (base.BoundingRectangle.Width) * -0.0;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.ElementPointPositionOutside;
-                    ConnectionPoints["Concentrate"].Offset = thePoint;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(thePoint);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

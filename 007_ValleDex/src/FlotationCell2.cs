@@ -23,8 +23,8 @@ namespace ValleDex
         {
             // Default symbol is 1.5 x 1.5 inches; OnAddToDiagram uses 1.0 x 1.5 instead when the
             // stored size has no valid unit.
-            Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Inches), new MeasurementUnit(1.5,MeasurementUnitType.Inches));
-            Behavior.Protection = Protection.Editable;
+            Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Inch), new MeasurementUnit(1.5,MeasurementUnitType.Inch));
+            Behavior.Protection = Protection.FromEditingText;
         }
 
         #region Serialization
@@ -94,12 +94,12 @@ namespace ValleDex
         {
             Point2D tl =new Point2D(BoundingRectangle.Left,BoundingRectangle.Top);
 
-            MeasurementUnit w =new MeasurementUnit(0.0);
+            MeasurementUnit w =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             // The tank is two thirds of the bounding width, so a 1.5 inch box gives a 1.0 inch
             // tank.
             w = BoundingRectangle.Width*2/3;
 
-            MeasurementUnit h =new MeasurementUnit(0.0);
+            MeasurementUnit h =new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
             h = BoundingRectangle.Height;
 
             // The tank is square (side w) and sits on the bottom edge, starting a sixth of the
@@ -118,12 +118,12 @@ namespace ValleDex
             // The left launder is a sixth of the width wide and rises a fifth of h above the tank
             // top.
             Rectangle2D rt1=new Rectangle2D(tl.X,tl.Y-h/5,w/6,h+h/5);
-            DrawGeometryPrimitive(engine,rt1);
+            Rendering.DrawGeometryPrimitive(engine,rt1);
 
             // The right launder starts at five sixths of the width, so its outer edge meets the
             // right edge of the bounding box.
             Rectangle2D rt2=new Rectangle2D(tl.X+w*5/6,tl.Y,w/6,h);
-            DrawGeometryPrimitive(engine,rt2);
+            Rendering.DrawGeometryPrimitive(engine,rt2);
         }
 
         private void DrawOneSymbol(IRenderEngine engine,Point2D tl,MeasurementUnit w,MeasurementUnit h)
@@ -131,7 +131,7 @@ namespace ValleDex
             Point2D p1=new Point2D();
             Point2D p2=new Point2D();
 
-            MeasurementUnit r=new MeasurementUnit(0.0,MeasurementUnitType.Inches);
+            MeasurementUnit r=new MeasurementUnit(0.0,MeasurementUnitType.Inch);
             // r is the vertical scale used for the tank side height and the drive parts; here it
             // always equals w, so the tank is square.
             r=w;
@@ -165,8 +165,8 @@ namespace ValleDex
             spline.AddToTail(line2);
             spline.AddToTail(line3);
             spline.AddToTail(line4);
-            spline.CloseFigure(engine);
-            DrawGeometryPrimitive(engine,spline);
+            spline.CloseFigure();
+            Rendering.DrawGeometryPrimitive(engine,spline);
 
             //second line
             p1.X=tl.X;
@@ -187,12 +187,12 @@ namespace ValleDex
             Polyspline spline1=new Polyspline();
             spline1.AddToTail(line5);
             spline1.AddToTail(line6);
-            DrawGeometryPrimitive(engine,spline1);
+            Rendering.DrawGeometryPrimitive(engine,spline1);
 
             p1.X=tl.X;
             p1.Y=tl.Y+w/8;
 
-            DrawLine(engine,p2,p1);
+            Rendering.DrawLine(engine,p2,p1);
 
             p1.X=tl.X+w/2;
             p1.Y=tl.Y+w/8+r/3;
@@ -200,7 +200,7 @@ namespace ValleDex
             // The shaft runs from the tip of the V down to the tank bottom at tl.Y + w.
             p2.Y=tl.Y+w;
 
-            DrawLine(engine,p1,p2);
+            Rendering.DrawLine(engine,p1,p2);
 
             // Two short posts at 47.5% and 52.5% of the width rise 0.2*r above the tank. They
             // carry the motor box, which is drawn from 0.35*r to 0.2*r above the top.
@@ -209,19 +209,19 @@ namespace ValleDex
             p2.X=p1.X;
             p2.Y=p1.Y-0.2*r;
             Line line7=new Line(p1,p2);
-            DrawGeometryPrimitive(engine,line7);
+            Rendering.DrawGeometryPrimitive(engine,line7);
 
             p1.X=tl.X+w*0.5250;
             p1.Y=tl.Y;
             p2.X=p1.X;
             p2.Y=p1.Y-0.2*r;
             Line line8=new Line(p1,p2);
-            DrawGeometryPrimitive(engine,line8);
+            Rendering.DrawGeometryPrimitive(engine,line8);
 
             p1.X=tl.X+0.4*w;
             p1.Y=tl.Y-0.35*r;
             Rectangle2D rct= new Rectangle2D(p1.X,p1.Y,w/2,r*0.15);            
-            DrawGeometryPrimitive(engine,rct);
+            Rendering.DrawGeometryPrimitive(engine,rct);
 
             // This hooked outline sits between 75% and 85% of the width, with a corner inset of
             // w*0.025, above the right part of the tank.
@@ -259,8 +259,8 @@ namespace ValleDex
             spline2.AddToTail(line11);
             spline2.AddToTail(line12);
             spline2.AddToTail(line13);
-            spline2.CloseFigure(engine);
-            DrawGeometryPrimitive(engine,spline2);
+            spline2.CloseFigure();
+            Rendering.DrawGeometryPrimitive(engine,spline2);
         }
         #endregion
        
@@ -273,9 +273,9 @@ namespace ValleDex
             
             // A size without a valid unit is replaced here with a 1.0 x 1.5 inch default before
             // the connection points are placed.
-            if(Size.GetUnitType() == MeasurementUnitType.InvalidMeasurementUnit)
+            if(Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inches), new MeasurementUnit(1.5, MeasurementUnitType.Inches));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inch), new MeasurementUnit(1.5, MeasurementUnitType.Inch));
             }
 
             PositionConnectionPoints();
@@ -286,10 +286,10 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
 
-            if(Size.GetUnitType() == MeasurementUnitType.InvalidMeasurementUnit)
+            if(Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Only the unit is forced to inches; the numeric size stays as it is.
-                Size.SetUnitType(MeasurementUnitType.Inches);
+                Size.SetUnitType(MeasurementUnitType.Inch);
             }
         }
        
@@ -340,9 +340,9 @@ namespace ValleDex
 
                 Point2D offset = new Point2D();
 
-                MeasurementUnit h = new MeasurementUnit(0.0);
+                MeasurementUnit h = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 h = BoundingRectangle.Height;
-                MeasurementUnit w = new MeasurementUnit(0.0);
+                MeasurementUnit w = new MeasurementUnit(0.0, MeasurementUnitType.Centimeter);
                 w = BoundingRectangle.Width;
 
                 if (ConnectionPoints.Contains("Feed"))
@@ -353,7 +353,7 @@ namespace ValleDex
                     // from h. For a 1.5 x 1.5 box that is 0.3 inches.
                     offset.Y = h - w*2/3*1.2;
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Feed"].Offset = offset;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (ConnectionPoints.Contains("Tailings"))
@@ -364,7 +364,7 @@ namespace ValleDex
                     // Tailings sits one tenth of the height above the middle of the right edge.
                     offset.Y = -h * 0.1;
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.MiddleRight;
-                    ConnectionPoints["Tailings"].Offset = offset;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
 
@@ -375,7 +375,7 @@ namespace ValleDex
                     offset.Y = BoundingRectangle.Width * -0.0;
                     offset.X = BoundingRectangle.Width * -0.0;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomRight;
-                    ConnectionPoints["Concentrate"].Offset = offset;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

@@ -6,9 +6,7 @@ using System.Drawing;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Library.ConnectionRules;
 using IxdaLio.Serialization;
 using DorvoTec;
 
@@ -21,8 +19,8 @@ namespace ValleDex
         public FlotationCellBank2()
             : base()
         {
-            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.SimUnit), new MeasurementUnit(2.0, MeasurementUnitType.SimUnit));
-            Behavior.Protection = Protection.Password;
+            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(2.0, MeasurementUnitType.Meter));
+            Behavior.Protection = Protection.FromEditingText;
         }
 
         [Description("Constructor.")]
@@ -124,9 +122,9 @@ namespace ValleDex
         private void DrawOneSymbol(IRenderEngine engine, Point2D tl, MeasurementUnit w, MeasurementUnit h)
         {
             Point2D p;
-            Point2D q;
+            Point2D q = new Point2D();
 
-            MeasurementUnit fixedHeight = new MeasurementUnit(0.0, MeasurementUnitType.SimUnit);
+            MeasurementUnit fixedHeight = new MeasurementUnit(0.0, MeasurementUnitType.Meter);
 
             // All heights inside one cell are taken from the cell width, so the cell stays square
             // whatever the element height.
@@ -162,7 +160,7 @@ namespace ValleDex
             poly.AddToTail(l2);
             poly.AddToTail(l3);
             poly.AddToTail(l4);
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, poly);
 
             // construting RPM SYMBOL IN THE MIDDLE OF THE TOP OF THE CELL
@@ -271,7 +269,7 @@ namespace ValleDex
             poly3.AddToTail(l14);
             poly3.AddToTail(l15);
 
-            poly3.CloseFigure(engine);
+            poly3.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, poly3);
         }
 
@@ -282,9 +280,9 @@ namespace ValleDex
             // An element placed with a millimetre size is reset to a fixed size in simulation
             // units before the connection points are placed, because their offsets are worked out
             // from the bounding rectangle.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.SimUnit), new MeasurementUnit(1.5, MeasurementUnitType.SimUnit));
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
 
             // Routing is set before the connection points are placed and coloured, so connectors
@@ -302,9 +300,9 @@ namespace ValleDex
 
             // Only the unit type is switched here and the numbers stay as they are, so the element
             // keeps working in simulation units after a resize or move.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Millimeter)
             {
-                Size.SetUnitType(MeasurementUnitType.SimUnit);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
 
 
@@ -373,7 +371,7 @@ namespace ValleDex
                         p.Y = h - (w * 0.56);
 
                         ConnectionPoints["Feed"].PositionType = ElementPointPositionType.Fixed;
-                        ConnectionPoints["Feed"].Offset = p;
+                        ConnectionPoints["Feed"].Offset = (Point2DExtended)(p);
                     }
 
                     if (ConnectionPoints.Contains("Tailings"))
@@ -384,7 +382,7 @@ namespace ValleDex
                         p.Y = -1 * h * 0.2;
 
                         ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomMiddle;
-                        ConnectionPoints["Tailings"].Offset = p;
+                        ConnectionPoints["Tailings"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
 
@@ -395,7 +393,7 @@ namespace ValleDex
                         p.X = BoundingRectangle.Width * -0.0;
 
                         ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.RightMiddle;
-                        ConnectionPoints["Concentrate"].Offset = p;
+                        ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                     }
                 }

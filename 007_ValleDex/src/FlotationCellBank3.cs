@@ -6,8 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.MassBalanceSheet;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.Serialization;
 
 namespace ValleDex
@@ -23,10 +21,10 @@ namespace ValleDex
 		{
 			// Width is number + 0.5 so the slot arithmetic in DrawSymbol stays consistent with
 			// number cells; three cells give 3.5 by 2.
-			Size = new Size2D(new MeasurementUnit(number +0.5, MeasurementUnitType.SystemUnits),
-				new MeasurementUnit(2, MeasurementUnitType.SystemUnits));
+			Size = new Size2D(new MeasurementUnit(number +0.5, MeasurementUnitType.Meter),
+				new MeasurementUnit(2, MeasurementUnitType.Meter));
 
-			this.Behavior.Protection = Protection.AllowMoveDisconnected;
+			this.Behavior.Protection = Protection.None;
 		}
 
 		[Description("Constructor.")]
@@ -133,7 +131,7 @@ namespace ValleDex
 		{
 			Point2D p1 = new Point2D();
 			Point2D p2 = new Point2D();
-			MeasurementUnit side = new MeasurementUnit(0, MeasurementUnitType.SystemUnits);
+			MeasurementUnit side = new MeasurementUnit(0, MeasurementUnitType.Meter);
 			side = w;
 
 			p1 = tl;
@@ -160,7 +158,7 @@ namespace ValleDex
 			pl.AddToTail(l2);
 			pl.AddToTail(l3);
 			pl.AddToTail(l4);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 			Rendering.DrawGeometryPrimitive(engine, pl);
 
 
@@ -243,7 +241,7 @@ namespace ValleDex
 			pline.AddToTail(la3);
 			pline.AddToTail(la4);
 			pline.AddToTail(la7);
-			pline.CloseFigure(engine);
+			pline.CloseFigure();
 			Rendering.DrawGeometryPrimitive(engine, pline);
 		}
 		#endregion
@@ -253,10 +251,10 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A size with an undefined unit is replaced by a 1 by 1.5 default before connection
 			// points are placed, because their offsets are derived from the bounding rectangle.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Undefined)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.SystemUnits),
-					new MeasurementUnit(1.5, MeasurementUnitType.SystemUnits));
+				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter),
+					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 			}
 			
 			// Points must be positioned before coloring so coloring sees their final placement.
@@ -267,9 +265,9 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Undefined)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				this.Size.SetUnitType(MeasurementUnitType.SystemUnits);
+				this.Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 		#region XML Code Generation
@@ -326,7 +324,7 @@ namespace ValleDex
 					// 3.5*(2/7)*1.4 = 0.6.
 					offset.Y = top - left * (2.0 / (number * 2 + 1) * 1.4);
 					ConnectionPoints["Feed"].PositionType = ElementPointPositionType.BoundingRectangle;
-					ConnectionPoints["Feed"].Offset = offset;
+					ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
 				}
 
 				if (ConnectionPoints.Contains("Tailings"))
@@ -336,7 +334,7 @@ namespace ValleDex
 					// box.
 					offset.Y = -top * 0.2;
 					ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomRight;
-					ConnectionPoints["Tailings"].Offset = offset;
+					ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
 					ConnectionPoints["Tailings"].Product = "Flotation Tailings";
 				}
 
@@ -345,7 +343,7 @@ namespace ValleDex
 					offset.Y = 0.0 * BoundingRectangle.Width;
 					offset.X = 0.0 * BoundingRectangle.Width;
 					ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomLeft;
-					ConnectionPoints["Concentrate"].Offset = offset;
+					ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
 					ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
 				}
 			}

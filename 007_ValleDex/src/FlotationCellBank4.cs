@@ -5,7 +5,6 @@ using System.Xml;
 
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Library;
@@ -25,8 +24,8 @@ namespace ValleDex
         {
             // The default width is number + 0.5 = 4.5 and the height is 2. That gives the 9-part
             // split used in DrawSymbol.
-            Size = new Size2D(new MeasurementUnit( number + 0.5,MeasurementUnitType.length),new MeasurementUnit(2, MeasurementUnitType.length));
-            Behavior.Protection = Protection.Size | NonConnectedPointProtection;
+            Size = new Size2D(new MeasurementUnit( number + 0.5,MeasurementUnitType.Meter),new MeasurementUnit(2, MeasurementUnitType.Meter));
+            Behavior.Protection = Protection.Size;
         }
         /// <summary>
         /// Constructor.
@@ -136,7 +135,7 @@ namespace ValleDex
         {
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
-            MeasurementUnit t = new MeasurementUnit(0, MeasurementUnitType.length);
+            MeasurementUnit t = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The height is taken equal to w, so each cell is drawn square.
             t = w;
             p1 = tl;
@@ -159,7 +158,7 @@ namespace ValleDex
             cycle.AddToTail(l2);
             cycle.AddToTail(l3);
             cycle.AddToTail(l4);
-            cycle.CloseFigure(engine);
+            cycle.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, cycle);
             p1.X = tl.X;
             // The V starts w/8 below the cell top and dips t/3 to the centre, then rises back on
@@ -238,7 +237,7 @@ namespace ValleDex
             cycle2.AddToTail(l13);
             cycle2.AddToTail(l14);
             cycle2.AddToTail(l15);
-            cycle2.CloseFigure(engine);
+            cycle2.CloseFigure();
             Rendering.DrawGeometryPrimitive(engine, cycle2);
         }
         /// <summary>
@@ -249,9 +248,9 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size still in percentage units is replaced by a fixed 1 x 1.5 length size before
             // the connection points are placed.
-            if (Size.GetUnitType() == MeasurementUnitType.percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                Size = new Size2D(new MeasurementUnit( 1,MeasurementUnitType.length),new MeasurementUnit(1.5, MeasurementUnitType.length));
+                Size = new Size2D(new MeasurementUnit( 1,MeasurementUnitType.Meter),new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
             // The points are positioned only after the size is final, because their offsets depend
             // on the bounding rectangle.
@@ -262,10 +261,10 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // The size is kept in length units, so later resizes never return to percentage.
-                Size.SetUnitType(MeasurementUnitType.length);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
         #region XML
@@ -344,7 +343,7 @@ namespace ValleDex
                     // = 2 - 4.5*(2/9*1.4) = 0.6, which sits just above the cell tops at 0.8.
                     point2D.Y = h - w * ( 2 / ((double)number * 2 + 1)*1.4);
                     ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.AbsolutePosition;
-                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(point2D);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -353,7 +352,7 @@ namespace ValleDex
                     point2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                     point2D.Y = -h * 0.2;
                     ((ElementPoint)ConnectionPoints["Tailings"]).PositionType = ElementPointPositionType.BottomRight;
-                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = (Point2DExtended)(point2D);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
                 if (ConnectionPoints.Contains("Concentrate"))
@@ -363,7 +362,7 @@ namespace ValleDex
                     point2D.Y = BoundingRectangle.Width * -0;
                     point2D.X = BoundingRectangle.Width * -0;
                     ((ElementPoint)ConnectionPoints["Concentrate"]).PositionType = ElementPointPositionType.TopRight;
-                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = (Point2DExtended)(point2D);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

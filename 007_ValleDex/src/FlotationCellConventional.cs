@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
-using IxdaLio.BrinorioDOM;
-using IxdaLio.BrinorioDOM.Geometry2D;
-using IxdaLio.BrinorioDOM.Measurement;
-using IxdaLio.BrinorioDOM.Library;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
+using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System.Xml;
@@ -11,7 +11,7 @@ using System.Xml;
 namespace ValleDex
 {
     [CustomElementType("FlotationCellConventional", "Orrin", "Steady State"),
-    TypeConverter(typeof(BrinorioElementTypeConverter))]
+    TypeConverter(typeof(CycadElementTypeConverter))]
     internal class FlotationCellConventional : FlotationBase
     {
         public FlotationCellConventional()
@@ -122,8 +122,8 @@ namespace ValleDex
                 // never change the element's own Style.
                 Style.CopyValue(style);
 
-                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Outline1) ;
-                style.OutlineProperties.JoinStyle = LineJoinStyle.Miter;
+                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Normal) ;
+                style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
                 engine.Graphics.SetStyle(style);
 
 
@@ -131,7 +131,7 @@ namespace ValleDex
 
                 pl.AddToTail(top);
                 pl.AddToTail(bottom);
-                pl.CloseFigure(engine);
+                pl.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, pl);
                 Rendering.DrawGeometryPrimitive(engine, pl);
                 // Restores the element's style on the engine so later drawing, including the base
@@ -151,9 +151,9 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A cell still on relative units is given a 2.5 by 1 metric default; sizes already in
             // absolute units are kept.
-            if (Size.GetUnitType() == MeasurementUnitType.Relative)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
-                this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Metric), new MeasurementUnit(1, MeasurementUnitType.Metric));
+                this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             }
             // Points are positioned after the default size is set, because their offsets are
             // derived from the bounding rectangle.
@@ -163,11 +163,11 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Relative)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // After a resize or move, relative units are switched to metric so the size stays
                 // absolute.
-                Size.SetUnitType(MeasurementUnitType.Metric);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -223,7 +223,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Feed"))
                 {
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.LeftMiddle;
-                    ConnectionPoints["Feed"].Offset = v;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(v);
                 }
 
                 if (ConnectionPoints.Contains("Tailings"))
@@ -235,7 +235,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Tailings"))
                     {
                         ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightMiddle;
-                        ConnectionPoints["Tailings"].Offset = v;
+                        ConnectionPoints["Tailings"].Offset = (Point2DExtended)(v);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
                 }
@@ -247,7 +247,7 @@ namespace ValleDex
                     //*** position at 33.33% along the shape.
                     v.X =   BoundingRectangle.Width * (1.0 - 2.0 / 3.0);
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomMiddle;
-                    ConnectionPoints["Concentrate"].Offset = v;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(v);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

@@ -7,8 +7,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using DorvoTec;
-using IxdaLio.DrariRix.Data;
-using IxdaLio.DrariRix.Methods;
 using IxdaLio.Serialization;
 using System.Xml;
 using IxdaLio.DrariRix.Design;
@@ -21,7 +19,7 @@ namespace ValleDex
 	{
 		public FlotationTankCell()
 		{
-      Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.feet),new MeasurementUnit(1.5,MeasurementUnitType.feet));
+      Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Foot),new MeasurementUnit(1.5,MeasurementUnitType.Foot));
     }
 		
 		[Description("Constructor.")]
@@ -125,7 +123,7 @@ namespace ValleDex
       p.AddToTail(l);
 
       // The figure is closed before filling so the fill and the outline cover the same area.
-      p.CloseFigure(engine);
+      p.CloseFigure();
 
       Rendering.FillGeometryPrimitive(engine, p);
       Rendering.DrawGeometryPrimitive(engine, p);
@@ -192,7 +190,7 @@ namespace ValleDex
       MeasurementUnit bw = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05f;
       // d is the inset of the outer flange from the box edge; at zero the inner and outer flanges
       // of each port are drawn on the same line.
-      MeasurementUnit d = new MeasurementUnit(0, MeasurementUnitType.feet);
+      MeasurementUnit d = new MeasurementUnit(0, MeasurementUnitType.Foot);
       Point2D p1 = new Point2D();
       Point2D p2 = new Point2D();
       Line l = new Line();
@@ -245,9 +243,9 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
       // A size given as a percentage is replaced by a fixed size in feet when the element is
       // placed.
-      if (Size.GetUnitType() == MeasurementUnitType.percentage)
+      if (Size.GetUnitType() == MeasurementUnitType.Meter)
       {
-        Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.feet), new MeasurementUnit(1.5, MeasurementUnitType.feet));
+        Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Foot), new MeasurementUnit(1.5, MeasurementUnitType.Foot));
       }
 
       // Connection points are positioned before they are coloured.
@@ -260,9 +258,9 @@ namespace ValleDex
       base.OnSizePositionChanged(e);
 
       // Switches a percentage size to feet after every size or position change.
-      if (Size.GetUnitType() == MeasurementUnitType.percentage)
+      if (Size.GetUnitType() == MeasurementUnitType.Meter)
       {
-        Size.SetUnitType(MeasurementUnitType.feet);
+        Size.SetUnitType(MeasurementUnitType.Foot);
       }
     }
     #region [Xml PFD and Unit Test]
@@ -295,7 +293,7 @@ namespace ValleDex
     /// </summary>
     protected override void PositionConnectionPoints()
     {
-      ElementPointCollection pts = this.ConnectionPoints;
+      ConnectionPointCollection pts = this.ConnectionPoints;
       if (pts.Contains("Feed"))
       {
         if (DrawAsBlock)
@@ -306,7 +304,7 @@ namespace ValleDex
 
         // offset is a struct whose X and Y are both set before each use; the same value is reused
         // for every connection point.
-        Point2D offset;
+        Point2D offset = new Point2D();
         MeasurementUnit unit;
 
         unit = this.BoundingRectangle.Height;
@@ -317,7 +315,7 @@ namespace ValleDex
           // 0.4 on the bottom.
           offset.Y = unit * 0.3;
           ConnectionPoints["Feed"].PositionType = ElementPointPositionType.Left;
-          ConnectionPoints["Feed"].Offset = offset;
+          ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
         }
 
         if (ConnectionPoints.Contains("Tailings"))
@@ -325,7 +323,7 @@ namespace ValleDex
           offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
           offset.Y = unit * 0.4;
           ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.Bottom;
-          ConnectionPoints["Tailings"].Offset = offset;
+          ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Tailings"].Product = "Flotation Tailings";
         }
 
@@ -336,7 +334,7 @@ namespace ValleDex
           offset.Y = -0.75 * unit;
           offset.X = this.BoundingRectangle.Width * -0.00;
           ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.Right;
-          ConnectionPoints["Concentrate"].Offset = offset;
+          ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
         }
       }

@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 
-using IxdaLio.DrariRix.DiagramRules;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 
@@ -300,7 +299,7 @@ namespace ValleDex
 			// The arc's box starts at rotationCenter, so the 30 degree turn is about the top left
 			// corner of that box, not about the arc's middle. The rotated arc is added to the same
 			// outline as the straight lines.
-			OF.AddToTail(cycloneOFA.Transform(myQueue));
+			OF.AddToTail((IGeometry1DPrimitive)cycloneOFA.Transform(myQueue));
 
 			// OVERFLOW TUBE
 			// TX = (O - 41)d, TY = (49 +1+2)s, BX = (O - 3)d, BY = (49 +1+3-1)s
@@ -322,7 +321,7 @@ namespace ValleDex
 
 			// CloseFigure joins the last segment back to the first one, so the shape can be filled
 			// as a single region.
-			OF.CloseFigure(engine);// get the poly spline to close up
+			OF.CloseFigure();// get the poly spline to close up
          
 			Rendering.FillGeometryPrimitive(engine, OF);
 			Rendering.DrawGeometryPrimitive(engine, OF);
@@ -421,7 +420,7 @@ namespace ValleDex
 			P2.Y = P1.Y - s * 6;
 			line = new Line(P1, P2);
 			Td.AddToTail(line);	// left lower part
-			Td.CloseFigure(engine);// get the poly spline to close up
+			Td.CloseFigure();// get the poly spline to close up
 
          
 			Rendering.FillGeometryPrimitive(engine, Td);
@@ -484,7 +483,7 @@ namespace ValleDex
 			line = new Line(P1,P2);
 			middleRect.AddToTail(line);
 
-			middleRect.CloseFigure(engine);// get the poly spline to close up
+			middleRect.CloseFigure();// get the poly spline to close up
 
 			
 			Rendering.FillGeometryPrimitive(engine, middleRect);
@@ -549,7 +548,7 @@ namespace ValleDex
 			line = new Line(P1,P2);
 			bpoly.AddToTail(line);
 
-			bpoly.CloseFigure(engine);
+			bpoly.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, bpoly); 
 			Rendering.DrawGeometryPrimitive(engine, bpoly);
@@ -598,7 +597,7 @@ namespace ValleDex
 			// degrees about the same corner, then shift. Reordering them moves the mirrored cone
 			// somewhere else, because a flip and a rotation about the same point do not give the
 			// same result in either order.
-			myQueue.Enqueue(new TransformFlip(FlipType.Horizontal, TL));
+			myQueue.Enqueue(new TransformFlip(FlipType.FlipX, TL));
 			myQueue.Enqueue(new TransformRotate(new Angle(20, AngleUnitType.Degree), TL));
 			// The shift is built from d and s, so it grows and shrinks with the box. It brings the
 			// mirrored and rotated cone back across to the right side of the symbol.
@@ -694,7 +693,7 @@ namespace ValleDex
 			line = new Line(P1,P2);
 			rsp.AddToTail(line);
 
-			rsp.CloseFigure (engine);
+			rsp.CloseFigure ();
 
 			Rendering.FillGeometryPrimitive(engine, rsp.Transform(myQueue));
 			Rendering.DrawGeometryPrimitive(engine, rsp.Transform(myQueue));
@@ -741,7 +740,7 @@ namespace ValleDex
             line = new Line(P1, P2);
             dysplan.AddToTail(line);
 
-			dysplan.CloseFigure (engine);
+			dysplan.CloseFigure ();
 
 			Rendering.FillGeometryPrimitive(engine, dysplan.Transform(myQueue));
 			Rendering.DrawGeometryPrimitive(engine, dysplan.Transform(myQueue));
@@ -874,7 +873,7 @@ namespace ValleDex
             line = new Line(P1,P2);
             rsp.AddToTail(line);
         
-            rsp.CloseFigure (engine);
+            rsp.CloseFigure ();
 
             Rendering.FillGeometryPrimitive(engine, rsp.Transform(myQueue));
             Rendering.DrawGeometryPrimitive(engine, rsp.Transform(myQueue)); 
@@ -924,7 +923,7 @@ namespace ValleDex
             line = new Line(P1, P2);
             dysplan.AddToTail(line);
 
-			dysplan.CloseFigure (engine);
+			dysplan.CloseFigure ();
 
 			Rendering.FillGeometryPrimitive(engine, dysplan.Transform(myQueue));
 			Rendering.DrawGeometryPrimitive(engine, dysplan.Transform(myQueue));
@@ -1012,7 +1011,7 @@ namespace ValleDex
 				CP.Y += BoundingRectangle.Height/100 * 8;
 				CP.X = CP.X;
 				output1.PositionType = ElementPointPositionType.Top;
-				ConnectionPoints["Overflow"].Offset = CP;
+				ConnectionPoints["Overflow"].Offset = (Point2DExtended)(CP);
 				ConnectionPoints["Overflow"].PositionType = ElementPointPositionType.Top;
 				ConnectionPoints["Overflow"].Product = "Cyclone Overflow";
 			}

@@ -10,7 +10,6 @@ using Rendering = IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Library;
 using System.Xml;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.BehaviorTrees;
 using System.Drawing;
 
 namespace ValleDex
@@ -30,8 +29,8 @@ namespace ValleDex
 			: base()
 		{
 
-			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Length));
-			Behavior.Protection = Protection.OverridePolicy;
+			Size = new Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.0,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
+			Behavior.Protection = Protection.None;
 		}
 
 		/// <summary>
@@ -192,7 +191,7 @@ namespace ValleDex
 			pl.AddToTail(l5);
 			pl.AddToTail(l6);
 			pl.AddToTail(l7);
-			pl.CloseFigure(engine);
+			pl.CloseFigure();
 
 			// The temporary style is used only for the arrow. The element's own Style is put back
 			// before disposal so that base.DrawShape draws with it.

@@ -2,13 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.DataValues;
-using IxdaLio.DrariRix.DataValues.Text;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.IStatusMenu;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Rendering;
 using IxdaLio.Serialization;
 using DorvoTec;
 
@@ -29,8 +25,8 @@ namespace ValleDex
 		/// </summary>
 		public MillAutogeneous()
 		{
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.CentimetresPerMillisecond),
-				new MeasurementUnit(1.0, MeasurementUnitType.CentimetresPerMillisecond));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Centimeter),
+				new MeasurementUnit(1.0, MeasurementUnitType.Centimeter));
 		}
 
 		/// <summary>
@@ -236,7 +232,7 @@ namespace ValleDex
             polyLine.AddToTail(Line20);
             polyLine.AddToTail(Line21);
             polyLine.AddToTail(Line22);
-            polyLine.CloseFigure(engine);
+            polyLine.CloseFigure();
             // Support structures
             Rectangle2D Supports = new Rectangle2D(BoundingRectangle.Left + BoundingRectangle.Width * 2.0 / 5.0,
                 BoundingRectangle.Top, BoundingRectangle.Width * 1.0 / 5.0, BoundingRectangle.Height);
@@ -376,7 +372,7 @@ namespace ValleDex
 					transform.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
 					transform.Y = (BoundingRectangle.Top) - (BoundingRectangle.Top);
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Alignment;
-					ConnectionPoints["Inlet"].Offset = transform;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(transform);
 				}
 
 				//Position/align the outlet connection point. Position is a relative distance from original bounding rect 
@@ -387,7 +383,7 @@ namespace ValleDex
 					// The outlet uses RelativeAlignment, not Alignment as the inlet does, and its
 					// offset is also zero.
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeAlignment;
-					ConnectionPoints["Outlet"].Offset = transform;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(transform);
 					// This names the stream leaving the mill.
 					ConnectionPoints["Outlet"].Product = "Mill Product";
 				}

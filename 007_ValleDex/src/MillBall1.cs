@@ -2,7 +2,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Theming;
 using IxdaLio.Serialization;
 using DorvoTec;
 using System.ComponentModel;
@@ -27,8 +26,8 @@ namespace ValleDex
         {
             // The default size of 3.2 by 1.5 gives roughly the 126:55 grid ratio used when
             // drawing. Reshape protection is turned on for the element.
-            this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.2), new MeasurementUnit(1.5));
-            this.Behavior.Protection = IxdaLio.DrariRix.Protection.Reshape;
+            this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.2, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
+            this.Behavior.Protection = IxdaLio.DrariRix.Protection.Size;
         }
         #endregion
         #region Construction|Serialization
@@ -190,7 +189,7 @@ namespace ValleDex
                 chuteproperties.FillProperties.GradientType = GradientType.Horizontal;
 
                 chuteproperties.OutlineProperties.Color = System.Drawing.Color.Transparent;
-                chuteproperties.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeters));
+                chuteproperties.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 chuteproperties.FillProperties.Color = System.Drawing.Color.White;
                 chuteproperties.FillProperties.EndColor = System.Drawing.Color.LightGray;
                 engine.Graphics.SetStyle(chuteproperties);
@@ -205,7 +204,7 @@ namespace ValleDex
                 chuteproperties1.FillProperties.Type = FillType.Solid;
 
                 chuteproperties1.OutlineProperties.Color = System.Drawing.Color.Transparent;
-                chuteproperties1.OutlineProperties.Weight = new IxdaLio.DrariRix.LineWeight(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.01, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeters));
+                chuteproperties1.OutlineProperties.Weight = new IxdaLio.DrariRix.LineWeight(new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.01, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter));
                 chuteproperties1.FillProperties.Color = System.Drawing.Color.LightGray;
                 chuteproperties1.FillProperties.EndColor = System.Drawing.Color.LightGray;
                 engine.Graphics.SetStyle(chuteproperties1);
@@ -299,7 +298,7 @@ namespace ValleDex
 
             // The figure has to be closed before it is filled, so the fill covers the whole shell
             // outline.
-            outerPSpline.CloseFigure(engine);
+            outerPSpline.CloseFigure();
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, outerPSpline);
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, outerPSpline);
         }
@@ -349,7 +348,7 @@ namespace ValleDex
             // This rectangle starts at (10d, 20s) and measures 17d by 9s. It is turned 15 degrees
             // about its own centre, so the rotation does not move it out of position.
             Rectangle2D rect2 = new Rectangle2D(p1.X, p1.Y, 17 * d, s*9);
-            transformOperations.Enqueue(new IxdaLio.DrariRix.Geometry2D.TransformRotate(new IxdaLio.DrariRix.Measurement.Angle(15, IxdaLio.DrariRix.Measurement.AngleUnitType.Degrees), rect2.Center));
+            transformOperations.Enqueue(new IxdaLio.DrariRix.Geometry2D.TransformRotate(new IxdaLio.DrariRix.Measurement.Angle(15, IxdaLio.DrariRix.Measurement.AngleUnitType.Degree), rect2.Center));
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, rect2.Transform(transformOperations));
             IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, rect2.Transform(transformOperations));
             Polyspline plsp1 = new Polyspline();
@@ -394,7 +393,7 @@ namespace ValleDex
             rtnLine = new Line(p1, p2);
             plsp1.AddToTail(rtnLine);
 
-            plsp1.CloseFigure(engine);
+            plsp1.CloseFigure();
 
 
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, plsp1);
@@ -495,7 +494,7 @@ namespace ValleDex
             plspl.AddToTail(rtnLine4);
             plspl.AddToTail(rtnLine5);
             plspl.AddToTail(rtnLine6);
-            plspl.CloseFigure(engine);
+            plspl.CloseFigure();
 
 
             IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, plspl);
@@ -590,7 +589,7 @@ namespace ValleDex
                         p2dChange.Y = this.BoundingRectangle.Height / (double)55 * 5;
 
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                        this.ConnectionPoints["Inlet"].Offset = p2dChange;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p2dChange);
                     }
 
                     if ((ConnectionPoints.Contains("Recirculating Load")))
@@ -602,7 +601,7 @@ namespace ValleDex
                         p2dChange.Y = this.BoundingRectangle.Height / (double)55 * 5;
 
                         this.ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.TopLeft;
-                        this.ConnectionPoints["Recirculating Load"].Offset = p2dChange;
+                        this.ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(p2dChange);
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
@@ -613,7 +612,7 @@ namespace ValleDex
                         p2dChange.Y = this.BoundingRectangle.Height / (double)55 * 25;
 
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopRight;
-                        this.ConnectionPoints["Outlet"].Offset = p2dChange;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p2dChange);
                         // The outlet's product is set to "Mill Product" every time the points are
                         // repositioned.
                         ConnectionPoints["Outlet"].Product = "Mill Product";

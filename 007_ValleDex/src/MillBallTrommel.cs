@@ -1,18 +1,9 @@
-using IxdaLio.Collections;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.Goal;
 using IxdaLio.Serialization;
 using DorvoTec;
-using ValleDex.Diagnostics;
-using ValleDex.EquipmentSizing.Mill;
-using ValleDex.EquipmentSizing.Thickener;
-using ValleDex.ProcessObjects;
-using ValleDex.ReportGenerator;
-using ValleDex.TransformPropagation;
-using Geometry;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -46,7 +37,7 @@ namespace ValleDex
             //Default Size
             Size = new Size2D(new MeasurementUnit(3.7, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             // This protection setting allows the equipment code to be edited on this element.
-            Behavior.Protection = Protection.CanEditEquipmentCode;
+            Behavior.Protection = Protection.None;
         }
 
         /// <summary>
@@ -327,7 +318,7 @@ namespace ValleDex
             using (Style Style2 = new Style())
             {
                 Style.CopyValue(Style2);
-                Style2.FillProperties.Type = FillType.Linear;
+                Style2.FillProperties.Type = FillType.Gradient;
                 Style2.FillProperties.GradientType = GradientType.Horizontal;
                 Style2.OutlineProperties.Color = Color.Transparent;
                 Style2.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
@@ -355,7 +346,7 @@ namespace ValleDex
             using (Style Style3 = new Style())
             {
                 Style.CopyValue(Style3);
-                Style3.FillProperties.Type = FillType.Linear;
+                Style3.FillProperties.Type = FillType.Gradient;
                 Style3.FillProperties.GradientType = GradientType.Horizontal;
                 Style3.FillProperties.Color = Color.White;
                 Style3.FillProperties.EndColor = Color.LightGray;
@@ -432,7 +423,7 @@ namespace ValleDex
             polyspline.AddToTail(A);
 
             // The figure is closed before filling so that the fill covers the whole shell.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -457,7 +448,7 @@ namespace ValleDex
             using (Style Style2 = new Style())
             {
                 Style.CopyValue(Style2);
-                Style2.FillProperties.Type = FillType.Linear;
+                Style2.FillProperties.Type = FillType.Gradient;
                 Style2.FillProperties.GradientType = GradientType.Horizontal;
                 Style2.FillProperties.Color = Color.White;
                 Style2.FillProperties.EndColor = Color.LightGray;
@@ -530,7 +521,7 @@ namespace ValleDex
             polyspline.AddToTail(A);
 
             // The bin is closed so that the fill does not leak past the final edge.
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, polyspline);
             Rendering.DrawGeometryPrimitive(engine, polyspline);
         }
@@ -627,7 +618,7 @@ namespace ValleDex
             a.AddToTail(t25);
             a.AddToTail(t26);
             a.AddToTail(t27);
-            a.CloseFigure(engine);
+            a.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, a);
             Rendering.DrawGeometryPrimitive(engine, a);
@@ -732,7 +723,7 @@ namespace ValleDex
                         aPosition.Y = (this.BoundingRectangle.Height / 55d) * 5;
 
                         ((ElementPoint)this.ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Regulated;
-                        ((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(aPosition);
                     }
 
                     //Recirculating Load Connection Point.
@@ -744,7 +735,7 @@ namespace ValleDex
                         aPosition.Y = (this.BoundingRectangle.Height / 55d) * 5;
 
                         ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).PositionType = ElementPointPositionType.Regulated;
-                        ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Recirculating Load"]).Offset = (Point2DExtended)(aPosition);
                     }
 
                     //Connection point Outlet
@@ -756,7 +747,7 @@ namespace ValleDex
                         aPosition.Y = ((this.BoundingRectangle.Height) / 55d) * 36;
 
                         ((ElementPoint)this.ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.FromRight;
-                        ((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(aPosition);
                         // The product name is assigned every time the points are positioned, so it
                         // is restored after each layout change.
                         ConnectionPoints["Outlet"].Product = "Mill Product";
@@ -772,7 +763,7 @@ namespace ValleDex
                         ConnectionPoints["Oversize"].Product = "Mill Trommel Pebbles";
 
                         ((ElementPoint)this.ConnectionPoints["Oversize"]).PositionType = ElementPointPositionType.FromRight;
-                        ((ElementPoint)this.ConnectionPoints["Oversize"]).Offset = aPosition;
+                        ((ElementPoint)this.ConnectionPoints["Oversize"]).Offset = (Point2DExtended)(aPosition);
                     }
                 }
             }

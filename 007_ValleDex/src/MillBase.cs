@@ -72,7 +72,7 @@ namespace ValleDex
         /// 
         public MillBase()
 		{
-            this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+            this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
         }
 		#endregion
 
@@ -171,7 +171,7 @@ namespace ValleDex
                 (shallowCopy as MillBase).millingModel = this.millingModel;
                 (shallowCopy as MillBase).crusherModel = this.crusherModel;
                 (shallowCopy as MillBase).gradation = (GradationCurves)this.gradation.Clone();
-                (shallowCopy as MillBase).millParameters = (MillParameters)((ValueParameters)this.millParameters).Clone();
+                (shallowCopy as MillBase).millParameters = (MillParameters)this.millParameters.Clone();
                 (shallowCopy as MillBase).millResults = (MillResults)this.millResults.Clone();
             }
         }
@@ -249,7 +249,7 @@ namespace ValleDex
         [MergableProperty(false)]
         [CycadElement]
         
-        [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor)) ]
+        [Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor)) ]
         public string Parameters
         {
             get

@@ -1,12 +1,9 @@
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Fill;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Line;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using QCChart2DNet;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -30,11 +27,11 @@ namespace ValleDex
         {
             // The symbol is laid out for this 2.8 by 2 aspect ratio. Resizing is disabled below,
             // so the proportions stay fixed.
-            Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meters), new MeasurementUnit(2, MeasurementUnitType.Meters));
+            Size = new Size2D(new MeasurementUnit(2.8, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
 
             // Only ConnectAble and Editable remain enabled. Moving and resizing the element is
             // blocked.
-            Behavior.Protection = Protection.ConnectAble | Protection.DisablePositionChange | Protection.DisableResizing | Protection.Editable;
+            Behavior.Protection = Protection.None | Protection.Location | Protection.Size | Protection.FromEditingText;
         }
 
         /// <summary>
@@ -211,7 +208,7 @@ namespace ValleDex
                 ss.FillProperties.Type = FillType.Gradient;
                 ss.FillProperties.GradientType = GradientType.Horizontal;
                 ss.OutlineProperties.Color = Color.Transparent;
-                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meters));
+                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 ss.FillProperties.Color = Color.White;
                 ss.FillProperties.EndColor = Color.LightGray;
 
@@ -226,7 +223,7 @@ namespace ValleDex
                 ss.CopyValue(sss);
                 sss.FillProperties.Type = FillType.Solid;
                 sss.OutlineProperties.Color = Color.Transparent;
-                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meters));
+                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 sss.FillProperties.Color = Color.LightGray;
                 sss.FillProperties.EndColor = Color.LightGray;
                 engine.Graphics.SetStyle(sss);
@@ -321,7 +318,7 @@ namespace ValleDex
 
             // Closing joins the last segment back to the start point, so the fill covers the whole
             // eight-sided drum.
-            flow.CloseFigure(engine);
+            flow.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, flow);
             Rendering.DrawGeometryPrimitive(engine, flow);
@@ -377,7 +374,7 @@ namespace ValleDex
 
             Rectangle2D rr = new Rectangle2D(s1.X, s1.Y, 24.0 * d, s * 9.0);
             // The same queue transforms both the fill and the outline, so the two always line up.
-            transformOperationList.Enqueue(new TransformRotate(new Angle(25), rr.Center));
+            transformOperationList.Enqueue(new TransformRotate(new Angle(25, AngleUnitType.Degree), rr.Center));
             Rendering.FillGeometryPrimitive(engine, rr.Transform(transformOperationList));
             Rendering.DrawGeometryPrimitive(engine, rr.Transform(transformOperationList));
 
@@ -430,7 +427,7 @@ namespace ValleDex
 
             // The last side, from the end point back to the start at the left edge, is added when
             // the figure is closed.
-            flow.CloseFigure(engine);
+            flow.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, flow);
             Rendering.DrawGeometryPrimitive(engine, flow);
@@ -526,7 +523,7 @@ namespace ValleDex
             flow.AddToTail(l5);
             flow.AddToTail(l6);
             flow.AddToTail(l7);
-            flow.CloseFigure(engine);
+            flow.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, flow);
             Rendering.DrawGeometryPrimitive(engine, flow);
@@ -624,7 +621,7 @@ namespace ValleDex
                     // At 2 m tall that is about 0.533 m.
                     offset.Y = BoundingRectangle.Height / 75.0 * 20;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Free;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (ConnectionPoints.Contains("Recirculating Load"))
@@ -634,7 +631,7 @@ namespace ValleDex
                     offset.X = BoundingRectangle.Width / 125.0 * 15.0;
                     offset.Y = BoundingRectangle.Height / 75.0 * 20;
                     ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.Free;
-                    ConnectionPoints["Recirculating Load"].Offset = offset;
+                    ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (ConnectionPoints.Contains("Outlet"))
@@ -644,7 +641,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = BoundingRectangle.Height * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.MiddleRight;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // The product name is set every time the points are positioned.
                     ConnectionPoints["Outlet"].Product = "Mill Product";
                 }

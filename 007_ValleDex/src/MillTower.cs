@@ -4,13 +4,10 @@ using System.Drawing;
 using System.Drawing.Printing;
 
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Drawing;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.MassBalance;
 
 using DorvoTec;
 
@@ -32,7 +29,7 @@ namespace ValleDex
             // The default footprint is 1.5 wide by 3.0 tall, in length units. Every symbol and
             // port offset below is a fraction of the bounding rectangle, so the drawing scales
             // with any later resize.
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Length), new MeasurementUnit(3.0, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(3.0, MeasurementUnitType.Meter));
         }
 
         #region "Serialization"
@@ -393,7 +390,7 @@ namespace ValleDex
                 tempPoint.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;
                 tempPoint.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                ConnectionPoints["Inlet"].Offset = tempPoint;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tempPoint);
             }
             if (ConnectionPoints.Contains("Outlet"))
             {
@@ -402,7 +399,7 @@ namespace ValleDex
                 // anchor. On the default height of 3.0 that is -0.375. The X term is always zero.
                 tempPoint.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.125;
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
-                ConnectionPoints["Outlet"].Offset = tempPoint;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tempPoint);
                 // Labels the stream leaving this port, so downstream material is identified as
                 // coming from the tower mill.
                 ConnectionPoints["Outlet"].Product = "Tower Mill Product";

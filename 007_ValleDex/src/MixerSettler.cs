@@ -27,8 +27,8 @@ namespace ValleDex
 
 			// Default symbol size is 2.6 by 1.0 inches, and all drawing and port offsets scale
 			// from the bounding rectangle.
-			this.Size = new Size2D (new MeasurementUnit ( 2.6 , MeasurementUnitType.inches ) ,
-									new MeasurementUnit ( 1.0 , MeasurementUnitType.inches )) ;
+			this.Size = new Size2D (new MeasurementUnit ( 2.6 , MeasurementUnitType.Inch ) ,
+									new MeasurementUnit ( 1.0 , MeasurementUnitType.Inch )) ;
 			
 			agitator.Behavior.ConnectorRouting = ConnectorRouting.DefaultAvoidingOthers;
 
@@ -97,6 +97,15 @@ namespace ValleDex
 				return "MixerSettler" ;
 			}
 		}
+				/// <summary>
+		/// Draws the agitator on the shaft, a quarter of the width in from the right edge.
+		/// </summary>
+		private void DrawAgitator ( IRenderEngine engine )
+		{
+			agitator.Location = new Point2D ( BoundingRectangle.Right - ( BoundingRectangle.Right - BoundingRectangle.Left ) / 4, BoundingRectangle.Top ) ;
+			agitator.Render ( engine ) ;
+		}
+
 		protected override void DrawShape ( IRenderEngine engine )
 		{
 			// We assume the correct style has already been setup for the object.
@@ -202,7 +211,7 @@ namespace ValleDex
 
 			using ( Style s = new Style ())
 			{
-				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.point ) ; 
+				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.Point ) ; 
 
 				s.OutlineProperties.Weight = new LineWeight ( outlineWeight ) ;
 				// This thin 0.5 point style stays in force until the using block disposes it, and
@@ -259,7 +268,7 @@ namespace ValleDex
 
 			using ( Style s = new Style ())
 			{
-				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.point ) ; 
+				MeasurementUnit			outlineWeight = new MeasurementUnit ( 0.5 , MeasurementUnitType.Point ) ; 
 
 				s.OutlineProperties.Weight = new LineWeight ( outlineWeight ) ;
 				engine.Graphics.SetStyle ( s ) ;
@@ -460,12 +469,12 @@ namespace ValleDex
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
 
-            pt.X = new MeasurementUnit(0, MeasurementUnitType.inches);
-            pt.Y = new MeasurementUnit(0, MeasurementUnitType.inches);
+            pt.X = new MeasurementUnit(0, MeasurementUnitType.Inch);
+            pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
 
             if (input1 != null)
             {
-                pt.Y = new MeasurementUnit(0, MeasurementUnitType.inches);
+                pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 // For the default 2.6 inch width, the two inputs sit about 0.072 and 0.144 inch
                 // from the anchor.
                 pt.X = width / 36;
@@ -476,7 +485,7 @@ namespace ValleDex
 
             if (input2 != null)
             {
-                pt.Y = new MeasurementUnit(0, MeasurementUnitType.inches);
+                pt.Y = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 pt.X = width / 18;
 
                 input2.PositionType = ElementPointPositionType.Specified;
@@ -499,7 +508,7 @@ namespace ValleDex
                 pt.Y = -height / 4;
 
                 // The same pt instance is assigned to every port here.
-                ConnectionPoints["Aqueous Out"].Offset = pt;
+                ConnectionPoints["Aqueous Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Aqueous Out"].PositionType = ElementPointPositionType.BottomLeft;
                 ConnectionPoints["Aqueous Out"].Product = "SX Aqueous Product";
             }
@@ -509,7 +518,7 @@ namespace ValleDex
                 pt.X = width * 0;
                 pt.Y = height / 4;
 
-                ConnectionPoints["Organic Out"].Offset = pt;
+                ConnectionPoints["Organic Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Organic Out"].PositionType = ElementPointPositionType.TopRight;
                 ConnectionPoints["Organic Out"].Product = "SX Organic Product";
             }
@@ -521,7 +530,7 @@ namespace ValleDex
                 pt.X = width * 0;
                 pt.Y = height /4 * 0;
 
-                ConnectionPoints["Vent"].Offset = pt;
+                ConnectionPoints["Vent"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
 
                 ConnectionPoints["Vent"].Product = "SX Vent";

@@ -13,13 +13,10 @@ using System.Collections;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.BehaviorHierarchy;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Geometry3D;
 using IxdaLio.DrariRix.Measurement;
 
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 
 using DorvoTec;
 
@@ -36,8 +33,8 @@ namespace ValleDex
         public Nanofiltration()
         {
 
-            this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.inches),
-                                    new MeasurementUnit(1.5, MeasurementUnitType.inches));
+            this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Inch),
+                                    new MeasurementUnit(1.5, MeasurementUnitType.Inch));
 
             	}
 
@@ -220,7 +217,7 @@ Description("Parameter Property Editor")]
 System.Xml.Serialization.XmlIgnore,
 HookableAttribute(true),
 System.ComponentModel.MergableProperty(false),
-System.ComponentModel.Editor(typeof(UISeparationEventEditor), typeof(UITypeEditor)),
+System.ComponentModel.Editor(typeof(UISeparatorBaseParameterEventEditor), typeof(UITypeEditor)),
 InvalidateOnChanged(true),
 Description("Separation factors for each component in feed stream")]
         public ArrayList SeparationsList
@@ -341,7 +338,7 @@ Description("Separation factors for each component in feed stream")]
                 pt.Y = -(BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
 
                 // The same pt instance is assigned to both ports here.
-                ConnectionPoints["Concentrate"].Offset = pt;
+                ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Concentrate"].Product = "Nanofiltration Concentrate";
             }
@@ -351,7 +348,7 @@ Description("Separation factors for each component in feed stream")]
                 pt.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                 pt.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
 
-                ConnectionPoints["Permeate"].Offset = pt;
+                ConnectionPoints["Permeate"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Permeate"].PositionType = ElementPointPositionType.Left;
                 ConnectionPoints["Permeate"].Product = "Nanofiltration Permeate";
             }

@@ -1003,10 +1003,10 @@ namespace ValleDex
                     // below the centre; for a height of 60 the offsets are -10 and +10.
                     vOffset.Y = -height / 6.0;
                     designpt.PositionType = ElementPointPositionType.Center;
-                    designpt.Offset = vOffset;
+                    designpt.Offset = (Point2DExtended)(vOffset);
                     vOffset.Y = height / 6.0;
                     datapt.PositionType = ElementPointPositionType.Center;
-                    datapt.Offset = vOffset;
+                    datapt.Offset = (Point2DExtended)(vOffset);
                     // Default points are added only to a unit that has none yet, so subclasses
                     // that set up their own points keep them.
                     if (ConnectionPoints.Count == 0)
@@ -1031,7 +1031,7 @@ namespace ValleDex
                     ColorConnectionPoints();
                     Behavior.Cursor = CursorStyle.User;
                     Behavior.ConnectorRouting = ConnectorRouting.Rectilinear;
-                    Style.OutlineProperties.JoinStyle = LineJoinStyle.MiterInside;
+                    Style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
 
                     // Both points share one list instance with the unit, so later changes to
                     // componentsList show through them unless the property setter replaces the
@@ -1368,14 +1368,14 @@ namespace ValleDex
             // file saved under another decimal separator can fail here.
             EquipmentTagAndPosition.LineWeight =
                 new IxdaLio.DrariRix.Measurement.MeasurementUnit(double.Parse(sxml),
-                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeters);
+                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter);
 
             sxml = cycXml.ReadXmlNode(xValueResultsParaNames, "EquipmentTagSpacing");
-            // Tag spacing is read back with MeasurementUnitType.Distance, although the writer
+            // Tag spacing is read back with MeasurementUnitType.Meter, although the writer
             // emitted its Millimeter value.
             EquipmentTagAndPosition.TagSpacing =
                 new IxdaLio.DrariRix.Measurement.MeasurementUnit(double.Parse(sxml),
-                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Distance);
+                               IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter);
 
             sxml = cycXml.ReadXmlNode(xValueResultsParaNames, "EquipmentDescription");
             EquipmentDescriptionAndType.EquipmentDescription = sxml;
@@ -1542,7 +1542,7 @@ namespace ValleDex
             // type just written to the same cell.
             if (this is PFDLibProcessUnitBase)
             {
-                string model = (this as IProcessUnit).EquipmentDescriptionAndType.Model.Model.Replace
+                string model = (this as ILibTagBase).EquipmentDescriptionAndType.Model.Model.Replace
                                 ('\n', ' ');
                 shv.Cells[rows, coloumn].Text = model;
             }

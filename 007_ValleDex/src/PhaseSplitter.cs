@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.ComponentModel;
 
-using IxdaLio.Database;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
@@ -50,7 +49,7 @@ namespace ValleDex
         {
             // New units start as half a length unit square, and the symbol is drawn to fit
             // whatever bounding rectangle results from this size.
-            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Length), new MeasurementUnit(0.5, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(0.5, MeasurementUnitType.Meter));
         }
         #endregion
 

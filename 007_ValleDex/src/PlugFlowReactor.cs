@@ -2,17 +2,13 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Xml;
-using Cycad;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Report;
-using IxdaLio.DrariRix.Text;
 using IxdaLio.Serialization;
-using CycadHeapLeachLibrary;
 using DorvoTec;
-using ImageProvider;
+using DorneNor.ImageProvider;
 
 namespace ValleDex
 {
@@ -31,7 +27,7 @@ namespace ValleDex
 		{
 			// This is the default symbol size for a new instance, giving a 3:1 width-to-height
 			// shape.
-			Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.cm), new MeasurementUnit(1.5, MeasurementUnitType.cm));
+			Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
 		}
 
 		#region Construction/Destruction/Cloning
@@ -114,7 +110,7 @@ namespace ValleDex
 			Spline.AddToTail(RightArc);
 			Spline.AddToTail(BottomLine);
 			Spline.AddToTail(LeftArc);
-			Spline.CloseFigure(engine);
+			Spline.CloseFigure();
 
 			// The fill comes first so the outline and the inner lines drawn after it stay visible
 			// on top.
@@ -136,9 +132,9 @@ namespace ValleDex
 
 			// A ratio-based size is converted to centimetres so the unit keeps an absolute size
 			// after any move or resize.
-			if (Size.GetUnitType() == MeasurementUnitType.ratio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size.SetUnitType(MeasurementUnitType.cm);
+				Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}
 
@@ -148,9 +144,9 @@ namespace ValleDex
 
 			// A ratio size still present when the unit is added to a diagram is replaced with a 1
 			// cm by 1 cm square.
-			if (Size.GetUnitType() == MeasurementUnitType.ratio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.cm), new MeasurementUnit(1, MeasurementUnitType.cm));
+				Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
 
 			EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
@@ -232,7 +228,7 @@ namespace ValleDex
 						P.X = U*(0);
 						P.Y = V*(0);
 
-						ConnectionPoints["Inlet"].Offset = P;
+						ConnectionPoints["Inlet"].Offset = (Point2DExtended)(P);
 					}
 
 					if (ConnectionPoints.Contains("Outlet"))
@@ -240,7 +236,7 @@ namespace ValleDex
 						P.X = U*(0);
 						P.Y = V*(0);
 
-						ConnectionPoints["Outlet"].Offset = P;
+						ConnectionPoints["Outlet"].Offset = (Point2DExtended)(P);
 
 						ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RightCenter;
 						ConnectionPoints["Outlet"].Product = "Kiln Discharge";

@@ -5,7 +5,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Script;
 using DorvoTec;
 
 namespace ValleDex
@@ -31,7 +30,7 @@ namespace ValleDex
 			agitator.Behavior.ConnectorRouting = ConnectorRouting.All;
 			// Default size is 1.5 wide by 1.75 high in length units, so connection points have
 			// real dimensions from the start.
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Length), new MeasurementUnit(1.75, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.75, MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]
@@ -97,7 +96,7 @@ namespace ValleDex
             xRatio = this.BoundingRectangle.Width.Value / 1.0;
             yRatio = this.BoundingRectangle.Height.Value / 1.0;
 
-            agitator.Size = new Size2D(new MeasurementUnit(0.5 * xRatio, MeasurementUnitType.Length), new MeasurementUnit(0.90 * yRatio, MeasurementUnitType.Length));
+            agitator.Size = new Size2D(new MeasurementUnit(0.5 * xRatio, MeasurementUnitType.Meter), new MeasurementUnit(0.90 * yRatio, MeasurementUnitType.Meter));
             
             Point2D P;
             P = new Point2D();
@@ -129,8 +128,8 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // Position connection points come out wanky if actual dimensions not set
-            if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-                this.Size.SetUnitType(MeasurementUnitType.Length);
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
 		}
 
 		/// <summary>
@@ -142,8 +141,8 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 
 			// Position connection points come out wanky if actual dimensions not set
-			if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 
             PositionConnectionPoints();
             ColorAllConnectionPoints();
@@ -176,7 +175,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.45;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Inlet"].Offset = PTemp;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(PTemp);
                     }
 
                     if (ConnectionPoints.Contains("Inlet2") == true)
@@ -184,7 +183,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.35;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Inlet2"].Offset = PTemp;
+                        ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(PTemp);
                     }
 
                     if (ConnectionPoints.Contains("Outlet") == true)
@@ -198,14 +197,14 @@ namespace ValleDex
                             PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.44999999999999996;
                             PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                             ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
-                            ConnectionPoints["Outlet"].Offset = PTemp;
+                            ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         }
                         else if (PortPosition == eTankPortPosition.Bottom)
                         {
                             PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                             PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                             ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Center;
-                            ConnectionPoints["Outlet"].Offset = PTemp;
+                            ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         }
                         // The product label is set whatever the port position.
                         ConnectionPoints["Outlet"].Product = "Pressure Vessel Product";
@@ -216,7 +215,7 @@ namespace ValleDex
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.35;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                         ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Vent"].Offset = PTemp;
+                        ConnectionPoints["Vent"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Vent"].Product = "Pressure Vessel Vent";
                     }
 
@@ -227,7 +226,7 @@ namespace ValleDex
                         // Outlet2 and Gas In use zero offsets from the East and West anchors, so
                         // they sit exactly on those sides.
                         ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.East;
-                        ConnectionPoints["Outlet2"].Offset = PTemp;
+                        ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Outlet2"].Product = "Pressure Vessel Flash";
                     }
 
@@ -236,7 +235,7 @@ namespace ValleDex
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                         ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.West;
-                        ConnectionPoints["Gas In"].Offset = PTemp;
+                        ConnectionPoints["Gas In"].Offset = (Point2DExtended)(PTemp);
                     }
                 }
             }

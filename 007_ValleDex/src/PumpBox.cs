@@ -5,7 +5,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Script;
 using DorvoTec;
 
 namespace ValleDex
@@ -24,7 +23,7 @@ namespace ValleDex
 
 		public PumpBox()
 		{
-			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		[Description("Constructor.")]
@@ -46,7 +45,7 @@ namespace ValleDex
 		protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
 		{
 			base.DeserializeObjectInfo(archive);
-            DottedVersion dotVer = archive.ReadVersion(2,0,0,8);
+            int dotVer = archive.ReadVersion(2,0,0,8);
             if (dotVer > IxdaLio.Serialization.DottedVersion.BuildVersion(2,0,0,7))
             {
                 // Written as an int and cast through short, so only values that fit in 16 bits are
@@ -194,7 +193,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Inlet"].Offset = PTemp;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(PTemp);
                     }
 
                     if (ConnectionPoints.Contains("Outlet") == true)
@@ -204,7 +203,7 @@ namespace ValleDex
                         PTemp.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.05;
                         PTemp.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.3;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.West;
-                        ConnectionPoints["Outlet"].Offset = PTemp;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(PTemp);
                         ConnectionPoints["Outlet"].Product = "Pumpbox Discharge";
                     }
 
@@ -215,7 +214,7 @@ namespace ValleDex
                         PTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.25;
                         PTemp.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top);
                         ConnectionPoints["Water"].PositionType = ElementPointPositionType.Absolute;
-                        ConnectionPoints["Water"].Offset = PTemp;
+                        ConnectionPoints["Water"].Offset = (Point2DExtended)(PTemp);
                     }
                 }
             }
@@ -226,8 +225,8 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 
             // Position connection points come out wanky if actual dimensions not set
-            if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-                this.Size.SetUnitType(MeasurementUnitType.Length);
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
 		}
 
 		protected override void OnAddToDiagram(Document document)
@@ -259,8 +258,8 @@ namespace ValleDex
             ColorConnectionPoints();
 
 			// Position connection points come out wanky if actual dimensions not set
-			if (this.Size.GetUnitType() == MeasurementUnitType.Bounding)
-				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
+			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 
             PositionConnectionPoints();
 

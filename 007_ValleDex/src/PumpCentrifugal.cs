@@ -8,7 +8,8 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
 
-namespace ValleDex;
+namespace ValleDex
+{
 
 /// <summary>
 /// The class for a centrifugal pump process unit.
@@ -24,8 +25,8 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
         // Default size is 0.5 wide by 0.55 high in construction units. The symbol's geometry is
         // derived from this box, so the extra height leaves room for the base triangle below the
         // circle.
-        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.inConstruction),
-            new MeasurementUnit(0.55, MeasurementUnitType.inConstruction));
+        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+            new MeasurementUnit(0.55, MeasurementUnitType.Meter));
     }
 
     //Deserialization constructor.
@@ -110,11 +111,11 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
         Rendering.DrawGeometryPrimitive(engine, rectCount);
         // The triangle's apex is at the centre, 10% of the height down. Its base corners are the
         // two bottom corners, so the triangle spans the full width at the foot of the box.
-        Point2D point1 = new() { X = center.X, Y = pointOrigin.Y + height * 0.1 };
+        Point2D point1 = new Point2D() { X = center.X, Y = pointOrigin.Y + height * 0.1 };
 
-        Point2D point2 = new() { X = pointOrigin.X, Y = pointOrigin.Y + height };
+        Point2D point2 = new Point2D() { X = pointOrigin.X, Y = pointOrigin.Y + height };
 
-        Point2D point3 = new() { X = pointOrigin.X + width, Y = pointOrigin.Y + height };
+        Point2D point3 = new Point2D() { X = pointOrigin.X + width, Y = pointOrigin.Y + height };
 
         var line1 = new Line(point1, point2);
         var line2 = new Line(point2, point3);
@@ -125,7 +126,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
         polysplineIn.AddToTail(line2);
         polysplineIn.AddToTail(line3);
         // The figure is closed before it is drawn so that the outline is one closed shape.
-        polysplineIn.CloseFigure(engine);
+        polysplineIn.CloseFigure();
         Rendering.DrawGeometryPrimitive(engine, polysplineIn);
         //圆
         var circle = new Arc(new Rectangle2D(new MeasurementUnit(pointOrigin.X),
@@ -149,15 +150,15 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // An element that arrives sized in pixels is reset to the construction-unit default. Sizes
         // in other units are kept.
-        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
+        if (Size.GetUnitType() == MeasurementUnitType.Display)
         {
-            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.inConstruction),
-                new MeasurementUnit(0.55, MeasurementUnitType.inConstruction));
+            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(0.55, MeasurementUnitType.Meter));
         }
 
         // Resizing is blocked because the connection offsets below are fixed against this symbol's
         // proportions.
-        Behavior.Protection = Protection.SizeChangesDenied;
+        Behavior.Protection = Protection.Size;
         PositionConnectionPoints();
 
         ColorAllConnectionPoints();
@@ -170,9 +171,9 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // Pixel sizes are converted to construction units after every move or resize, so the size
         // is always held in construction units.
-        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
+        if (Size.GetUnitType() == MeasurementUnitType.Display)
         {
-            Size.SetUnitType(MeasurementUnitType.inConstruction);
+            Size.SetUnitType(MeasurementUnitType.Meter);
         }
     }
 
@@ -206,12 +207,12 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
                 return;
             }
 
-            MeasurementUnit width = new();
+            MeasurementUnit width = new MeasurementUnit();
             width = BoundingRectangle.Right - BoundingRectangle.Left;
-            MeasurementUnit height = new();
+            MeasurementUnit height = new MeasurementUnit();
             height = BoundingRectangle.Bottom - BoundingRectangle.Top;
 
-            Point2D point = new();
+            Point2D point = new Point2D();
             if (ConnectionPoints.Contains("Inlet"))
             {
                 // The X offset always works out to zero, so the inlet sits on the left edge.
@@ -220,7 +221,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
                 // points at the circle's centre line.
                 point.Y = width / 2;
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                ConnectionPoints["Inlet"].Offset = point;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
             }
 
             point.X = (BoundingRectangle.Left - BoundingRectangle.Left) * 0;
@@ -229,9 +230,10 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
             if (ConnectionPoints.Contains("Outlet"))
             {
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
-                ConnectionPoints["Outlet"].Offset = point;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
                 ConnectionPoints["Outlet"].Product = "Pump Discharge";
             }
         }
     }
+}
 }

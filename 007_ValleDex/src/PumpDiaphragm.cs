@@ -7,7 +7,8 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
 
-namespace ValleDex;
+namespace ValleDex
+{
 
 /// <summary>
 /// The class for a diaphragm pump process unit.
@@ -21,8 +22,8 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
     public PumpDiaphragm()
     {
         // The diaphragm symbol's default box is square, 0.5 by 0.5 in construction units.
-        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.inConstruction),
-            new MeasurementUnit(0.5, MeasurementUnitType.inConstruction));
+        Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+            new MeasurementUnit(0.5, MeasurementUnitType.Meter));
     }
 
     //Deserialization constructor.
@@ -92,11 +93,11 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
         // each bulging to a third of the width at mid-height.
         Rendering.DrawRectangle(engine, BoundingRectangle);
 
-        Point2D point1 = new(new MeasurementUnit(BoundingRectangle.Left),
+        Point2D point1 = new Point2D(new MeasurementUnit(BoundingRectangle.Left),
             new MeasurementUnit(BoundingRectangle.Top));
-        Point2D point2 = new(new MeasurementUnit(BoundingRectangle.Left + width / 3),
+        Point2D point2 = new Point2D(new MeasurementUnit(BoundingRectangle.Left + width / 3),
             new MeasurementUnit(BoundingRectangle.Top + height / 2));
-        Point2D point3 = new(new MeasurementUnit(BoundingRectangle.Left),
+        Point2D point3 = new Point2D(new MeasurementUnit(BoundingRectangle.Left),
             new MeasurementUnit(BoundingRectangle.Bottom));
         // The three points lie on one circle: the top-left corner, a point one third in at
         // mid-height, and the bottom-left corner.
@@ -204,9 +205,9 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
     {
         base.OnSizePositionChanged(e);
 
-        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
+        if (Size.GetUnitType() == MeasurementUnitType.Display)
         {
-            Size.SetUnitType(MeasurementUnitType.inConstruction);
+            Size.SetUnitType(MeasurementUnitType.Meter);
         }
     }
 
@@ -240,12 +241,12 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
                 return;
             }
 
-            MeasurementUnit width = new();
+            MeasurementUnit width = new MeasurementUnit();
             width = BoundingRectangle.Right - BoundingRectangle.Left;
-            MeasurementUnit height = new();
+            MeasurementUnit height = new MeasurementUnit();
             height = BoundingRectangle.Bottom - BoundingRectangle.Top;
 
-            Point2D offset = new();
+            Point2D offset = new Point2D();
             // Both offsets always work out to zero, so the inlet sits exactly on the bottom-left
             // corner and the outlet exactly on the bottom-right corner.
             offset.X = BoundingRectangle.Left - BoundingRectangle.Left;
@@ -253,7 +254,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
             if (ConnectionPoints.Contains("Inlet"))
             {
                 ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-                ConnectionPoints["Inlet"].Offset = offset;
+                ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
             }
 
             offset.X = BoundingRectangle.Left - BoundingRectangle.Left;
@@ -261,9 +262,10 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
             if (ConnectionPoints.Contains("Outlet"))
             {
                 ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-                ConnectionPoints["Outlet"].Offset = offset;
+                ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                 ConnectionPoints["Outlet"].Product = "Diaphragm Pump Discharge";
             }
         }
     }
+}
 }

@@ -5,11 +5,8 @@ using IxdaLio.DrariRix;
 using IxdaLio.Serialization;
 using DorvoTec;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Customization;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.User;
-using IxdaLio.DrariRix.Utility;
 
 namespace ValleDex
 {
@@ -242,7 +239,7 @@ namespace ValleDex
                 polyline.AddToTail(line1_);
                 polyline.AddToTail(line2_);
                 polyline.AddToTail(line3_);
-                polyline.CloseFigure(engine);
+                polyline.CloseFigure();
 
                 // The arrows are filled black with a wide outline. This style is set apart from
                 // the thin white-fill style of the outer block.
@@ -251,7 +248,7 @@ namespace ValleDex
                     mStyle1.FillProperties.Color = Color.Black;
                     mStyle1.OutlineProperties = Style.OutlineProperties;
                     mStyle1.OutlineProperties.EndCap = LineCap.Flat;
-                    mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Wide);
+                    mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                     engine.Graphics.SetStyle(mStyle1);
                     Rendering.FillGeometryPrimitive(engine, polyline);
                     Rendering.DrawGeometryPrimitive(engine, polyline);
@@ -279,14 +276,14 @@ namespace ValleDex
                     polyl.AddToTail(line1_);
                     polyl.AddToTail(line2_);
                     polyl.AddToTail(line3_);
-                    polyl.CloseFigure(engine);
+                    polyl.CloseFigure();
 
                     using (Style mStyle1 = new Style())
                     {
                         mStyle1.FillProperties.Color = Color.Black;
                         mStyle1.OutlineProperties = Style.OutlineProperties;
                         mStyle1.OutlineProperties.EndCap = LineCap.Flat;
-                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Wide);
+                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                         engine.Graphics.SetStyle(mStyle1);
                         Rendering.FillGeometryPrimitive(engine, polyl);
                         Rendering.DrawGeometryPrimitive(engine, polyl);
@@ -307,13 +304,13 @@ namespace ValleDex
                     polyl2.AddToTail(line1_);
                     polyl2.AddToTail(line2_);
                     polyl2.AddToTail(line3_);
-                    polyl2.CloseFigure(engine);
+                    polyl2.CloseFigure();
                     using (Style mStyle1 = new Style())
                     {
                         mStyle1.FillProperties.Color = Color.Black;
                         mStyle1.OutlineProperties = Style.OutlineProperties;
                         mStyle1.OutlineProperties.EndCap = LineCap.Flat;
-                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Wide);
+                        mStyle1.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                         engine.Graphics.SetStyle(mStyle1);
                         Rendering.FillGeometryPrimitive(engine, polyl2);
                         Rendering.DrawGeometryPrimitive(engine, polyl2);
@@ -404,7 +401,7 @@ namespace ValleDex
 
             // A percent-of-parent size is switched to centimetres after every size or position
             // change. This keeps the element at an absolute size.
-            if (Size.GetUnitType() == MeasurementUnitType.PercentOfParentObjectType)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 Size.SetUnitType(MeasurementUnitType.Centimeter);
             }
@@ -415,7 +412,7 @@ namespace ValleDex
             this.PositionConnectionPoints();
             // When added to a diagram, a percent-of-parent size is replaced with the default 1 cm
             // by 1 cm square. This happens after the connection points are positioned.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PercentOfParentObjectType)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1d, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Centimeter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1d, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Centimeter));
             }
@@ -489,14 +486,14 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
                     this.ConnectionPoints["Inlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.AbsoluteFromTopLeftCorner;
-                    this.ConnectionPoints["Inlet"].Offset = offset;
+                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 // The outlet also gets its product name here, so it is set again each time the
                 // points are placed.
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
                     this.ConnectionPoints["Outlet"].PositionType = IxdaLio.DrariRix.ElementPointPositionType.AbsoluteFromBottomRightCorner;
-                    this.ConnectionPoints["Outlet"].Offset = offset;
+                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Outlet"].Product = "Mono Pump Discharge";
                 }
             }

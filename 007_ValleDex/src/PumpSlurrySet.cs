@@ -8,11 +8,6 @@ using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
 using System.ComponentModel;
 using System.Drawing;
-using IxdaLio.DrariRix.PropertyGridWrappers;
-using DorvoTec.MaterialData;
-using IxdaLio.Design;
-using DorvoTec.EquipmentSizing;
-using DorvoTec.ProcessAlgorithms;
 
 
 
@@ -138,7 +133,7 @@ namespace ValleDex
             outline.AddToTail(line4);
             outline.AddToTail(line2);
             outline.AddToTail(line3);
-            outline.CloseFigure(engine);
+            outline.CloseFigure();
 
 
             //Drawing Outline
@@ -147,7 +142,7 @@ namespace ValleDex
                 // Starts from a copy of the element's own style so that only the weight and fill
                 // are overridden.
                 Style.CopyValue(newStyle);
-                MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Pixel);
+                MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Display);
                 newStyle.OutlineProperties.Weight = new LineWeight(outlineThickness);
                 newStyle.FillProperties.Color = Color.White;
                 engine.Graphics.SetStyle(newStyle);
@@ -161,9 +156,9 @@ namespace ValleDex
             // The discharge triangle has a fixed size of 8/3 with a half-base of a quarter of
             // that, so it does not grow or shrink with the element. Its apex is the top-right
             // corner, line4.EndPoint.
-            dia1 = new MeasurementUnit(8.0 / 3.0);
+            dia1 = new MeasurementUnit(8.0 / 3.0, MeasurementUnitType.Centimeter);
             MeasurementUnit width1 = new MeasurementUnit();
-            width1 = new MeasurementUnit(dia1.Value / 4);
+            width1 = new MeasurementUnit(dia1.Value / 4, MeasurementUnitType.Centimeter);
 
             Polyspline outline1 = new Polyspline();
             Point2D pl1 = new Point2D();
@@ -188,7 +183,7 @@ namespace ValleDex
             outline1.AddToTail(line11);
             outline1.AddToTail(line21);
             outline1.AddToTail(line31);
-            outline1.CloseFigure(engine);
+            outline1.CloseFigure();
 
 
             using (Style newStyle = new Style())
@@ -215,7 +210,7 @@ namespace ValleDex
                 p.AddToTail(l1);
                 p.AddToTail(l2);
                 p.AddToTail(l3);
-                p.CloseFigure(engine);
+                p.CloseFigure();
 
                 Rendering.DrawGeometryPrimitive(engine, p);
 
@@ -247,7 +242,7 @@ namespace ValleDex
                 p.AddToTail(l1);
                 p.AddToTail(l2);
                 p.AddToTail(l3);
-                p.CloseFigure(engine);
+                p.CloseFigure();
 
                 Rendering.DrawGeometryPrimitive(engine, p);
 
@@ -265,7 +260,7 @@ namespace ValleDex
                 {
 
                     Style.CopyValue(newStyle2);
-                    MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Pixel);
+                    MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Display);
                     newStyle2.OutlineProperties.Weight = new LineWeight(outlineThickness);
                     newStyle2.FillProperties.Color = Color.White;
                     engine.Graphics.SetStyle(newStyle2);
@@ -305,7 +300,7 @@ namespace ValleDex
                 // style.
                 newStyle.OutlineProperties = this.Style.OutlineProperties;
                 newStyle.OutlineProperties.EndCap = LineCap.Flat;
-                newStyle.OutlineProperties.Weight = new LineWeight(LineWeightType.Medium2pt);
+                newStyle.OutlineProperties.Weight = new LineWeight(LineWeightType.Thick);
                 engine.Graphics.SetStyle(newStyle);
                 Rendering.FillGeometryPrimitive(engine, outline1);
                 Rendering.DrawGeometryPrimitive(engine, outline1);
@@ -325,7 +320,7 @@ namespace ValleDex
 
             // Screen-unit sizes are swapped for the 1 x 1 inch default so the symbol scales in
             // physical units.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Screen)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new Size2D(new MeasurementUnit(1d, MeasurementUnitType.Inch), new MeasurementUnit(1d, MeasurementUnitType.Inch));
 
@@ -374,7 +369,7 @@ namespace ValleDex
 
             // Sizes entered in screen units are turned into inches after each change, which keeps
             // the geometry in the units the drawing code expects.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Screen)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size.SetUnitType(MeasurementUnitType.Inch);
 
@@ -455,7 +450,7 @@ namespace ValleDex
                     {
 
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AbsoluteNoWrap;
-                        ConnectionPoints["Inlet"].Offset = offset;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     }
 
                     // The outlet uses the same half-drum vertical offset as the inlet, but under
@@ -466,7 +461,7 @@ namespace ValleDex
                     {
 
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Relative180;
-                        ConnectionPoints["Outlet"].Offset = offset;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         // Every repositioning sets the discharge product name again, so it is
                         // never left unset once an "Outlet" point exists.
                         ConnectionPoints["Outlet"].Product = "Slurry Pump Discharge";
@@ -481,7 +476,7 @@ namespace ValleDex
                     {
 
                         ConnectionPoints["Gland Seal Water"].PositionType = ElementPointPositionType.Relative270;
-                        ConnectionPoints["Gland Seal Water"].Offset = offset;
+                        ConnectionPoints["Gland Seal Water"].Offset = (Point2DExtended)(offset);
 
                     }
                 }

@@ -6,7 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.MathEngine;
 using IxdaLio.Serialization;
 using DorvoTec;
 
@@ -29,8 +28,8 @@ namespace ValleDex
 		{           
 			// Default size of 1.0 m wide by 1.5 m high; OnAddToDiagram applies the same size again
 			// when the size still has the AspectRatio unit type.
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.DistanceMeters),
-				new MeasurementUnit(1.5, MeasurementUnitType.DistanceMeters));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+				new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 		}
 
 		#region Construction / Serialization
@@ -111,7 +110,7 @@ namespace ValleDex
 
 			using (Style pumpUnitStyle = new Style())
 			{
-				MeasurementUnit outlineWeight = new MeasurementUnit(0.4, MeasurementUnitType.DistancePoints);
+				MeasurementUnit outlineWeight = new MeasurementUnit(0.4, MeasurementUnitType.Point);
 				// Copies the element style into the local style first, so that only the outline
 				// weight differs from the element style.
 				Style.CopyValue(pumpUnitStyle);
@@ -176,24 +175,24 @@ namespace ValleDex
 				MotorGeoP.AddToTail(LeftMotorLine);
 				// The six segments run clockwise from the top edge back to the start point, so the
 				// figure closes without a gap.
-				MotorGeoP.CloseFigure(engine);
+				MotorGeoP.CloseFigure();
 				if (addMotor)
 				{
-					engine.FillGeometryPrimitive(MotorGeoP);
-					engine.DrawGeometryPrimitive(MotorGeoP);
+					Rendering.FillGeometryPrimitive(engine, MotorGeoP);
+					Rendering.DrawGeometryPrimitive(engine, MotorGeoP);
 				}
 
 				SymTopCenterL.X = CenterX - (3 * YKernal);
 				SymTopCenterL.Y = YLine + KernalYPercentage;
 				SymTopCenterR.X = CenterX + (3 * YKernal);
 				SymTopCenterR.Y = YLine + KernalYPercentage;
-				engine.DrawLine(SymTopCenterL, SymTopCenterR);
+				Rendering.DrawLine(engine, SymTopCenterL, SymTopCenterR);
 
 				SymTopCenterL.X = CenterX - (3 * YKernal);
 				SymTopCenterL.Y = YLine + (5 * KernalYPercentage);
 				SymTopCenterR.X = CenterX + (3 * YKernal);
 				SymTopCenterR.Y = YLine + (5 * KernalYPercentage);
-				engine.DrawLine(SymTopCenterL, SymTopCenterR);
+				Rendering.DrawLine(engine, SymTopCenterL, SymTopCenterR);
 
 				SymTopCenterL.X = CenterX;
 				SymTopCenterL.Y = YLine + (6.5 * KernalYPercentage);
@@ -201,20 +200,20 @@ namespace ValleDex
 				// The shaft runs from the bottom of the motor down to the bottom edge of the
 				// bounding rectangle.
 				SymTopCenterR.Y = SymBottomLeft.Y;
-				engine.DrawLine(SymTopCenterL, SymTopCenterR);
+				Rendering.DrawLine(engine, SymTopCenterL, SymTopCenterR);
 				
 			}
 
 
 		//	Impeller - DrawPump
-			YKernal = new MeasurementUnit(0.1, MeasurementUnitType.DistanceMeters);
+			YKernal = new MeasurementUnit(0.1, MeasurementUnitType.Meter);
 			// The impeller uses a fixed 0.1 m square at each bottom corner, so its height does not
 			// change when the symbol is resized. If the width is under 0.1 m, the two end caps
 			// overlap.
 			Rectangle2D rectngleL = new Rectangle2D(SymTopLeft.X, SymBottomLeft.Y - YKernal, YKernal, YKernal);
 			Rectangle2D rectangleR = new Rectangle2D(SymTopRight.X - YKernal, SymBottomLeft.Y - YKernal, YKernal, YKernal);
-			engine.DrawArc(rectangleR, 270.0f, 180.0f);
-			engine.DrawArc(rectngleL, 90.0f, 180.0f);
+			Rendering.DrawArc(engine, rectangleR, 270.0f, 180.0f);
+			Rendering.DrawArc(engine, rectngleL, 90.0f, 180.0f);
 
 
 			SymTopCenterL.X = SymTopLeft.X + (YKernal / 2.0);
@@ -239,10 +238,10 @@ namespace ValleDex
 			GeometryPolyspline.AddToTail(rectangle2Line);
 			// The arc, line, arc, line order forms a closed rounded bar along the bottom edge.
 			// Changing this order changes the outline.
-			GeometryPolyspline.CloseFigure(engine);
+			GeometryPolyspline.CloseFigure();
 
-			engine.FillGeometryPrimitive(GeometryPolyspline);
-			engine.DrawGeometryPrimitive(GeometryPolyspline);
+			Rendering.FillGeometryPrimitive(engine, GeometryPolyspline);
+			Rendering.DrawGeometryPrimitive(engine, GeometryPolyspline);
 
 
 		}
@@ -253,10 +252,10 @@ namespace ValleDex
 
 			// An AspectRatio size at this point is replaced with the default size in metres before
 			// the connection points are placed from the bounding rectangle.
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
-				Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.DistanceMeters),
-					new MeasurementUnit(1.5, MeasurementUnitType.DistanceMeters));
+				Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 			}
 
 			PositionConnectionPoints();
@@ -269,11 +268,11 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.AspectRatio)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 			{
 				// Keeps the size in metres after a user resize, so the size does not stay in
 				// aspect ratio units.
-				Size.SetUnitType(MeasurementUnitType.DistanceMeters);
+				Size.SetUnitType(MeasurementUnitType.Meter);
 			}
 		}
 
@@ -316,7 +315,7 @@ namespace ValleDex
 					{
 						((ElementPoint)(ConnectionPoints["Inlet"])).PositionType =
 							ElementPointPositionType.BottomLeft;
-						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(TPointL);
 					}
 
 					// This evaluates to zero, so the outlet lies exactly on the right edge, half
@@ -328,7 +327,7 @@ namespace ValleDex
 					{
 
 						((ElementPoint)(ConnectionPoints["Outlet"])).PositionType = ElementPointPositionType.BottomRight;
-						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(TPointL);
 						ConnectionPoints["Outlet"].Product = "Submerged Pump Discharge";
 					}
 				}

@@ -6,7 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Library;
 using DorvoTec;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Graph;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 
@@ -19,7 +18,7 @@ namespace ValleDex
         public RotaryKilnCoCurrent()
         {
             Size =
-                new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.SI), new MeasurementUnit(1.5, MeasurementUnitType.SI));
+                new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
         [Description("Constructor.")]
@@ -186,7 +185,7 @@ namespace ValleDex
                       burnerInletRectDim * 6.0, burnerInletRectDim * 3.0),
                      194.5F - 180.0F, 75.5F);
             burnerConePrimaryPolySpline.AddToTail(primaryLowerArc);
-            burnerConePrimaryPolySpline.CloseFigure(engine);
+            burnerConePrimaryPolySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, burnerConePrimaryPolySpline);
             Rendering.DrawGeometryPrimitive(engine, burnerConePrimaryPolySpline);
 
@@ -211,7 +210,7 @@ namespace ValleDex
                      14.5F, 75.5F);
 
             burnerConeSecondaryPolySpline.AddToTail(secondaryLowerArc);
-            burnerConeSecondaryPolySpline.CloseFigure(engine);
+            burnerConeSecondaryPolySpline.CloseFigure();
             Rendering.FillGeometryPrimitive(engine, burnerConeSecondaryPolySpline);
             Rendering.DrawGeometryPrimitive(engine, burnerConeSecondaryPolySpline);
         }
@@ -221,11 +220,11 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             //if old measurement unit, convert
-            if (Size.GetUnitType() == MeasurementUnitType.Unknown)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Drawings saved with unitless sizes are switched to SI so later size maths works
                 // in known units.
-                Size.SetUnitType(MeasurementUnitType.SI);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -235,9 +234,9 @@ namespace ValleDex
 
             // A unitless size at this point is reset to 1 × 1 SI, which discards the 4.5 × 1.5
             // default from the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Unknown)
-                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.SI),
-                    new MeasurementUnit(1.0, MeasurementUnitType.SI));
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+                    new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // The checks stop the extra points being added twice when an element is added to a
             // diagram again, for example after a load or a copy.
             if (!ConnectionPoints.Contains(input2))
@@ -352,27 +351,27 @@ namespace ValleDex
                         // Offsets are fractions of the current bounds, so the points follow the
                         // unit when it is resized; for a height of 1.5, 0.40 gives 0.6.
                         newOffset.Y = unitsHeight * (0.40);
-                        ((ElementPoint)ConnectionPoints["Inlet"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(newOffset);
                     }
                     if (ConnectionPoints.Contains("Primary Air"))//Primary Air
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = -unitsHeight * (0.40);
-                        ((ElementPoint)ConnectionPoints["Primary Air"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Primary Air"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Primary Air"]).PositionType = ElementPointPositionType.Bottom;
                     }
                     if (ConnectionPoints.Contains("Burner Feed"))//Burner Feed
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = unitsHeight * (0.00);
-                        ((ElementPoint)ConnectionPoints["Burner Feed"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Burner Feed"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Burner Feed"]).PositionType = ElementPointPositionType.Bottom;
                     }
                     if (ConnectionPoints.Contains("Outlet"))//Kiln Outlet
                     {
                         newOffset.X = unitsWidth * (0);
                         newOffset.Y = unitsHeight * (0.35);
-                        ((ElementPoint)ConnectionPoints["Outlet"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.Right;
                         // This name is always overwritten below, after this branch.
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
@@ -381,7 +380,7 @@ namespace ValleDex
                     {
                         newOffset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * (0);
                         newOffset.Y = -unitsHeight * (0.35);
-                        ((ElementPoint)ConnectionPoints["Vent"]).Offset = newOffset;
+                        ((ElementPoint)ConnectionPoints["Vent"]).Offset = (Point2DExtended)(newOffset);
                         ((ElementPoint)ConnectionPoints["Vent"]).PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }

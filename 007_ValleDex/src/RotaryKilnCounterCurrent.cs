@@ -10,7 +10,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using DorvoTec.Properties;
 
 namespace ValleDex
 {
@@ -141,7 +140,7 @@ namespace ValleDex
             polyspline1.AddToTail(arc3);
 
             // The three arcs are joined and closed into one outline so the flame can be filled.
-            polyspline1.CloseFigure(engine);
+            polyspline1.CloseFigure();
 
             using (Style style = new Style())
             {
@@ -174,7 +173,7 @@ namespace ValleDex
             Arc arc12 = new Arc(new Rectangle2D(p1.X - d / 2 + d * 1.1 - d * 8, p1.Y + 0.65 * h / 2 - d * 1 / 2, d * 6, d * 3), 164, -74);
             polyspline2.AddToTail(arc12);
 
-            polyspline2.CloseFigure(engine);
+            polyspline2.CloseFigure();
 
             using (Style style = new Style())
             {
@@ -196,7 +195,7 @@ namespace ValleDex
 
             // Keeps the size in meters after each resize so the symbol keeps absolute dimensions
             // rather than a percentage of its parent.
-            if (Size.GetUnitType() == MeasurementUnitType.Percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
                 Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
@@ -206,7 +205,7 @@ namespace ValleDex
 
             // A size still in percentage units when added becomes 1 m by 1 m, not the 4.5 m by 1.5
             // m set in the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Contains checks keep a point from being added twice when the element is added to a
             // diagram again or was loaded with its points already present.
@@ -296,7 +295,7 @@ namespace ValleDex
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
                         p.X = w * 0.0;
                         p.Y = h * 0.4;
-                        ConnectionPoints["Inlet"].Offset = p;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p);
                     }
 
                     if(ConnectionPoints.Contains("Primary Air"))
@@ -306,7 +305,7 @@ namespace ValleDex
                         // m they are 0.15 m apart each way.
                         p.X = h * 0.1;
                         p.Y = -h * 0.1;
-                        ConnectionPoints["Primary Air"].Offset = p;
+                        ConnectionPoints["Primary Air"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Primary Air"].PositionType = ElementPointPositionType.Right;
                     }
 
@@ -314,7 +313,7 @@ namespace ValleDex
                     {
                         p.X = h * 0.1;
                         p.Y = h * 0.1;
-                        ConnectionPoints["Burner Feed"].Offset = p;
+                        ConnectionPoints["Burner Feed"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Burner Feed"].PositionType = ElementPointPositionType.Right;
                     }
 
@@ -322,7 +321,7 @@ namespace ValleDex
                     {
                         p.X = (w) * 0.0;
                         p.Y = h * 0.35;
-                        ConnectionPoints["Outlet"].Offset = p;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Outlet"].Product = "Kiln Discharge";
                     }
@@ -331,7 +330,7 @@ namespace ValleDex
                     {
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         p.Y = -h * 0.35;
-                        ConnectionPoints["Vent"].Offset = p;
+                        ConnectionPoints["Vent"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Vent"].PositionType = ElementPointPositionType.Left;
                         ConnectionPoints["Vent"].Product = "Gas Out";
                     }
@@ -342,7 +341,7 @@ namespace ValleDex
                     {
                         p.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
                         p.Y = -h * 0.35;
-                        ConnectionPoints["Secondary Air"].Offset = p;
+                        ConnectionPoints["Secondary Air"].Offset = (Point2DExtended)(p);
                         ConnectionPoints["Secondary Air"].PositionType = ElementPointPositionType.Right;
                         ConnectionPoints["Secondary Air"].Product = "Secondary Air";
                     }

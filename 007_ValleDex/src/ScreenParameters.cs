@@ -12,7 +12,6 @@ using IxdaLio.Serialization;
 using DorvoTec;
 using static IxdaLio.DrariRix.Rendering;
 using FarPoint.Win.Spread;
-using FarPoint.Win.Spread.Model;
 using System.Collections.Generic;
 
 namespace ValleDex
@@ -151,8 +150,8 @@ namespace ValleDex
 		public ScreenGrizzly()
 		{
             // The default size is 1.5 by 0.75 English units, giving a 2:1 symbol.
-            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.English), new MeasurementUnit(0.75, MeasurementUnitType.English));
-			this.Behavior.Protection = (Protection)(Protection.AllowResize);
+            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
+			this.Behavior.Protection = (Protection)(Protection.None);
 
 			// A new grizzly starts with exactly one deck; more decks come from the multi-deck
 			// base.
@@ -287,12 +286,12 @@ namespace ValleDex
 
                 for (i = 0; i < 7; i++)
                 {
-                    MeasurementUnit localspace = new MeasurementUnit(0, MeasurementUnitType.English);
+                    MeasurementUnit localspace = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     // Bar pitch is width/12 + (5·width/12)/6 = 11·width/72. The seventh bar (i =
                     // 6) starts at 66·width/72 and is width/12 = 6·width/72 wide, so it ends
                     // exactly on the right edge.
                     localspace = (width / 12) + (((width - (width * 7 / 12)) / 6));
-                    MeasurementUnit currentHeight = new MeasurementUnit(0, MeasurementUnitType.English);
+                    MeasurementUnit currentHeight = new MeasurementUnit(0, MeasurementUnitType.Inch);
                     currentHeight = (height * 0 / 3);
 
                     // Each bar is a square of side width/12, hanging from the top edge.
@@ -409,7 +408,7 @@ namespace ValleDex
 					ptOffset.Y = this.BoundingRectangle.Top - (this.BoundingRectangle.Top);
 					((ElementPoint)(this.ConnectionPoints["Inlet"])).PositionType =
 						ElementPointPositionType.DeltaLeftTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(ptOffset);
 				}
 				// "Outlet" and "Undersize" get the same placement, so the result holds whether or
 				// not the rename has happened yet.
@@ -425,7 +424,7 @@ namespace ValleDex
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
 					((ElementPoint)(this.ConnectionPoints["Outlet"])).PositionType =
 						ElementPointPositionType.DeltaLeftTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Outlet"].Product = "Grizzy Screen Undersize Product";
 				}
 				if (this.ConnectionPoints.Contains("Undersize"))
@@ -435,7 +434,7 @@ namespace ValleDex
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
 					((ElementPoint)(this.ConnectionPoints["Undersize"])).PositionType =
 						ElementPointPositionType.DeltaLeftTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Undersize"].Product = "Grizzy Screen Undersize Product";
 				}
 				if (this.ConnectionPoints.Contains("Oversize"))
@@ -447,7 +446,7 @@ namespace ValleDex
 					ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
 					((ElementPoint)(this.ConnectionPoints["Oversize"])).PositionType =
 						ElementPointPositionType.DeltaRightTopRightBottom;
-					((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = ptOffset;
+					((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = (Point2DExtended)(ptOffset);
 					this.ConnectionPoints["Oversize"].Product = "Grizzy Screen Oversize Product";
 				}
 			}
@@ -471,8 +470,8 @@ namespace ValleDex
         public ScreenSingle()
         {
             // The default size is 1.5 by 0.75 English units, giving a 2:1 symbol.
-            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.English), new MeasurementUnit(0.75, MeasurementUnitType.English));
-            this.Behavior.Protection = (Protection)(Protection.AllowResize);            
+            this.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(0.75, MeasurementUnitType.Inch));
+            this.Behavior.Protection = (Protection)(Protection.None);            
         }
 
         [Description("Constructor.")]
@@ -586,7 +585,7 @@ namespace ValleDex
             
             // The figure is closed before filling, so the fill covers the whole five-sided
             // outline.
-            pListofPrimitives.CloseFigure(engine);
+            pListofPrimitives.CloseFigure();
 
             FillGeometryPrimitive(engine, pListofPrimitives);
             DrawGeometryPrimitive(engine, pListofPrimitives);
@@ -743,7 +742,7 @@ namespace ValleDex
                     ptOffset.Y = this.BoundingRectangle.Top - (this.BoundingRectangle.Top);
                     ((ElementPoint)(this.ConnectionPoints["Inlet"])).PositionType =
                         ElementPointPositionType.DeltaLeftTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(ptOffset);
                 }
                 if (this.ConnectionPoints.Contains("Outlet"))
                 {
@@ -754,7 +753,7 @@ namespace ValleDex
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
                     ((ElementPoint)(this.ConnectionPoints["Outlet"])).PositionType =
                         ElementPointPositionType.DeltaLeftTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Outlet"].Product = "Screen Undersize Product";
                 }
                 if (this.ConnectionPoints.Contains("Undersize"))
@@ -764,7 +763,7 @@ namespace ValleDex
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.00;
                     ((ElementPoint)(this.ConnectionPoints["Undersize"])).PositionType =
                         ElementPointPositionType.DeltaLeftTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Undersize"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Undersize"].Product = "Screen Undersize Product";
                 }
                 if (this.ConnectionPoints.Contains("Oversize"))
@@ -776,7 +775,7 @@ namespace ValleDex
                     ptOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                     ((ElementPoint)(this.ConnectionPoints["Oversize"])).PositionType =
                         ElementPointPositionType.DeltaRightTopRightBottom;
-                    ((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = ptOffset;
+                    ((ElementPoint)(this.ConnectionPoints["Oversize"])).Offset = (Point2DExtended)(ptOffset);
                     this.ConnectionPoints["Oversize"].Product = "Screen Oversize Product";
                 }
             }

@@ -3,12 +3,10 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Collections;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.DrariRix.ColorManagement;
 
 using DorvoTec;
 using System.Windows.Forms.Design;
@@ -27,7 +25,7 @@ namespace ValleDex
         {
             // Default size of 2 by 1 in length units; OnAddToDiagram replaces it with 2.5 by 2
             // when the size is still in coordinate units.
-            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(1, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
         #endregion
 
@@ -88,9 +86,9 @@ namespace ValleDex
       // x 1.85.
       MeasurementUnit pitch = BoundingRectangle.Width * .85 / 9;
             double ti = 0.15;
-            Point2D p1, p2, p3, p4,
-                p5, p6, p7, p8, p9, p10, p11, p12,
-                p13;
+            Point2D p1 = new Point2D(), p2 = new Point2D(), p3 = new Point2D(), p4 = new Point2D(),
+                p5 = new Point2D(), p6 = new Point2D(), p7 = new Point2D(), p8 = new Point2D(), p9 = new Point2D(), p10 = new Point2D(), p11 = new Point2D(), p12 = new Point2D(),
+                p13 = new Point2D();
             // Trough band spans from half the height down to three quarters (ht is a quarter of
             // h), so the upper half is left free for the inlet hopper and the lower quarter for
             // the discharge chute.
@@ -123,7 +121,7 @@ namespace ValleDex
             Polyspline poly = new Polyspline();
             // The rectangle is closed before filling so the fill covers the whole trough; the
             // zigzag polyspline stays open and is only stroked.
-            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure(engine);
+            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             poly1.AddToTail(l5); poly1.AddToTail(l6); poly1.AddToTail(l7); poly1.AddToTail(l8);
             poly1.AddToTail(l9); poly1.AddToTail(l10); poly1.AddToTail(l11); poly1.AddToTail(l12);
@@ -134,7 +132,7 @@ namespace ValleDex
             Rendering.FillGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly1);
-            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Length) / 20;
+            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Meter) / 20;
             // Overwrites the value computed just above; the hopper step is always one fifteenth of
             // the width.
             length2_5 = w / 15;
@@ -192,9 +190,9 @@ namespace ValleDex
             MeasurementUnit ht = h / 4;
             MeasurementUnit pitch = BoundingRectangle.Width * .85 / 9;
             double ti = 0.15;
-            Point2D p1, p2, p3, p4,
-                p5, p6, p7, p8, p9, p10, p11, p12,
-                p13;
+            Point2D p1 = new Point2D(), p2 = new Point2D(), p3 = new Point2D(), p4 = new Point2D(),
+                p5 = new Point2D(), p6 = new Point2D(), p7 = new Point2D(), p8 = new Point2D(), p9 = new Point2D(), p10 = new Point2D(), p11 = new Point2D(), p12 = new Point2D(),
+                p13 = new Point2D();
             Point2D start = new Point2D(point.X, point.Y + h * 2.0 / 4.0);
             p1.X = start.X; p1.Y = start.Y;
             p2.X = start.X + w; p2.Y = start.Y;
@@ -219,7 +217,7 @@ namespace ValleDex
             l11 = new Line(p10, p11); l12 = new Line(p11, p12);
             l13 = new Line(p12, p13);
             Polyspline poly = new Polyspline();
-            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure(engine);
+            poly.AddToTail(l1); poly.AddToTail(l2); poly.AddToTail(l3); poly.AddToTail(l4); poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             poly1.AddToTail(l5); poly1.AddToTail(l6); poly1.AddToTail(l7); poly1.AddToTail(l8);
             poly1.AddToTail(l9); poly1.AddToTail(l10); poly1.AddToTail(l11); poly1.AddToTail(l12);
@@ -227,7 +225,7 @@ namespace ValleDex
             Rendering.FillGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly1);
-            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Length) / 20;
+            MeasurementUnit length2_5 = new MeasurementUnit(2.5, MeasurementUnitType.Meter) / 20;
             length2_5 = w / 15;
             Point2D topright = new Point2D(BoundingRectangle.Right, BoundingRectangle.Top);
             p1 = topright;
@@ -272,12 +270,12 @@ namespace ValleDex
             // Only coordinate-based sizes are replaced, so a size already set in length units is
             // kept.
             if (
-              Size.GetUnitType() == MeasurementUnitType.Coordinate
+              Size.GetUnitType() == MeasurementUnitType.Meter
               )
             {
                 Size = new Size2D(
-                  new MeasurementUnit(2.5, MeasurementUnitType.Length),
-                    new MeasurementUnit(2, MeasurementUnitType.Length)
+                  new MeasurementUnit(2.5, MeasurementUnitType.Meter),
+                    new MeasurementUnit(2, MeasurementUnitType.Meter)
                   );
 
             }
@@ -290,12 +288,12 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             if (
-              Size.GetUnitType() == MeasurementUnitType.Coordinate
+              Size.GetUnitType() == MeasurementUnitType.Meter
               )
             {
                 // Keeps the size in length units after every move or resize, so the drawing scales
                 // with real lengths.
-                Size.SetUnitType(MeasurementUnitType.Length);
+                Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
         [Browsable(false)]
@@ -340,7 +338,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Inlet"))
                 {
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 // Outlet sits back from the bottom-right corner by three quarters of a ninth of
                 // the width, e.g. width 2.5 gives about -0.208, between the chute walls drawn at
@@ -351,7 +349,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Outlet"))
                 {
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // The outlet's product label is set again on every repositioning.
                     ConnectionPoints["Outlet"].Product = "Screw Conveyor Discharge";
                 }

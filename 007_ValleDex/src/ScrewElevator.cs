@@ -5,7 +5,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using DorvoTec.PipingOld;
 using DorvoTec;
 
 
@@ -22,8 +21,8 @@ namespace ValleDex
             // Default size is 0.75 wide by 2 tall. The drawing and the connection offsets all
             // scale from these two lengths.
             Size = new Size2D(
-                (IMeasurementUnit)new MeasurementUnit(0.75, MeasurementUnitType.Length),
-                (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Length));
+                (IMeasurementUnit)new MeasurementUnit(0.75, MeasurementUnitType.Meter),
+                (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Meter));
         }
 
         [System.ComponentModel.Description("Constructor.")]
@@ -70,7 +69,7 @@ namespace ValleDex
             Point2D loc = new Point2D(this.BoundingRectangle.Left, this.BoundingRectangle.Top);
             MeasurementUnit dx = this.BoundingRectangle.Width;
             MeasurementUnit dy = this.BoundingRectangle.Height;
-            Point2D ptCurr, ptNext;
+            Point2D ptCurr = new Point2D(), ptNext = new Point2D();
             // Symbol layout: the width is split into thirds. The middle third is the vertical
             // column. The outer thirds form an upper hopper on the right and a lower hopper on the
             // left, each dx/3 tall.
@@ -124,7 +123,7 @@ namespace ValleDex
             poly.AddToTail(l8);
             // Closes the eight lines into one outline so it can be filled before the edge is
             // drawn.
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             // Fills first, then draws the edge, so the fill does not paint over the outline.
             Rendering.FillGeometryPrimitive(engine, poly);
@@ -169,7 +168,7 @@ namespace ValleDex
             Point2D loc = new Point2D(this.BoundingRectangle.Left, this.BoundingRectangle.Top);
             MeasurementUnit dx = this.BoundingRectangle.Width;
             MeasurementUnit dy = this.BoundingRectangle.Height;
-            Point2D ptCurr, ptNext;
+            Point2D ptCurr = new Point2D(), ptNext = new Point2D();
             MeasurementUnit tab = dy / 9;
             MeasurementUnit dx3 = dx / 3;
             ptCurr.X = loc.X + dx3;
@@ -214,7 +213,7 @@ namespace ValleDex
             poly.AddToTail(l6);
             poly.AddToTail(l7);
             poly.AddToTail(l8);
-            poly.CloseFigure(engine);
+            poly.CloseFigure();
             Polyspline poly1 = new Polyspline();
             Rendering.FillGeometryPrimitive(engine, poly);
             Rendering.DrawGeometryPrimitive(engine, poly);
@@ -258,11 +257,11 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size carrying a Pressure unit type is replaced with a 2.5 by 2 length size before
             // the connection points are placed from it.
-            if (Size.GetUnitType() == MeasurementUnitType.Pressure)
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 this.Size = new Size2D(
-               (IMeasurementUnit)new MeasurementUnit(2.5, MeasurementUnitType.Length),
-               (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Length)
+               (IMeasurementUnit)new MeasurementUnit(2.5, MeasurementUnitType.Meter),
+               (IMeasurementUnit)new MeasurementUnit(2, MeasurementUnitType.Meter)
                 );
             }
             // Connection points are placed before they are colored and before the tag position is
@@ -305,7 +304,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Inlet"))
                     {
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AtPosition;
-                        ConnectionPoints["Inlet"].Offset = bottony;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(bottony);
                     }
                     // The outlet reuses the inlet offset with both parts negated, measured from
                     // the Bottom position type rather than an absolute position.
@@ -314,7 +313,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Outlet"))
                     {
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
-                        ConnectionPoints["Outlet"].Offset = bottony;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(bottony);
                         // Sets the product label on the discharge stream each time the points are
                         // repositioned.
                         this.ConnectionPoints["Outlet"].Product = "Screw Elevator Discharge";

@@ -10,6 +10,7 @@ namespace ValleDex
     using System.Xml.Serialization;
     using FarPoint.Win.Spread;
     using IxdaLio.DrariRix;
+    using IxdaLio.DrariRix.Library;
     using IxdaLio.DrariRix.Geometry2D;
     using IxdaLio.DrariRix.Measurement;
     using IxdaLio.Serialization;
@@ -31,7 +32,7 @@ namespace ValleDex
         {
             // Default size is 1 in wide by 3.5 in tall, so the symbol draws as a tall column with
             // rounded ends.
-            this.Size = new Size2D( new MeasurementUnit( 1, MeasurementUnitType.IN ), new MeasurementUnit( 3.5, MeasurementUnitType.IN ) );
+            this.Size = new Size2D( new MeasurementUnit( 1, MeasurementUnitType.Inch ), new MeasurementUnit( 3.5, MeasurementUnitType.Inch ) );
         }
 
         [Description( "Constructor." )]
@@ -106,7 +107,7 @@ namespace ValleDex
             // can join them into one outline.
             fillPolyspline.AddToTail( new Arc( circleTop, 180, 180 ) );
             fillPolyspline.AddToTail( new Arc( circleBottom, 0, 180 ) );
-            fillPolyspline.CloseFigure( engine );
+            fillPolyspline.CloseFigure();
 
             // Fill first, then stroke, so the outline is not painted over by the fill.
             Rendering.FillGeometryPrimitive( engine, fillPolyspline );
@@ -114,7 +115,7 @@ namespace ValleDex
             Rendering.DrawRectangle( engine, circle );
         }
 
-        [Category( CategoryName.Calculation )]
+        [Category( "Calculation" )]
         [Description( "The type of model to be used." )]
         [CycadElement]
         public new eSeparationModel Model
@@ -135,7 +136,7 @@ namespace ValleDex
         }
 
         [XmlIgnore]
-        [Category( CategoryName.Calculation )]
+        [Category( "Calculation" )]
         [Description( "Parameter Property Editor" )]
         [Hookable( true )]
         [InvalidateOnChanged( true )]
@@ -155,12 +156,12 @@ namespace ValleDex
         }
 
         [XmlIgnore]
-        [Category( CategoryName.Calculation )]
+        [Category( "Calculation" )]
         [Description( "Separation factors for each component in feed stream" )]
         [Hookable( true )]
         [InvalidateOnChanged( true )]
         [MergableProperty( false )]
-        [Editor( typeof( UISeparationEventEditor ), typeof( UITypeEditor ) )]
+        [Editor( typeof( UISeparatorBaseParameterEventEditor ), typeof( UITypeEditor ) )]
         public new ArrayList SeparationsList
         {
             get

@@ -118,7 +118,7 @@ namespace ValleDex
 		[Hookable(true)]
 		[InvalidateOnChanged(true)]
 		[MergableProperty(false)]
-		[Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+		[Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
 		[CycadElement]
 		public string Parameters
 		{
@@ -137,7 +137,7 @@ namespace ValleDex
 		[Hookable(true)]
 		[InvalidateOnChanged(true)]
 		[MergableProperty(false)]
-		[Editor(typeof(UISeparationEventEditor), typeof(UITypeEditor))]
+		[Editor(typeof(UISeparatorBaseParameterEventEditor), typeof(UITypeEditor))]
 		public string Separations => separations;
 
 		[Browsable(false)]
@@ -157,9 +157,9 @@ namespace ValleDex
 				// made inside the current list raise none.
 				if (separationsList != value)
 				{
-					RaisePropertyChangingEvent("SeparationsList", bottomLevelChange: true);
+					RaisePropertyChangingEvent("SeparationsList", true);
 					separationsList = value;
-					RaisePropertyChangedEvent("SeparationsList", bottomLevelChange: true);
+					RaisePropertyChangedEvent("SeparationsList", true);
 				}
 			}
 		}
@@ -179,9 +179,9 @@ namespace ValleDex
 			{
 				if (recoveryFactorsList != value)
 				{
-					RaisePropertyChangingEvent("RecoveryFactors", bottomLevelChange: true);
+					RaisePropertyChangingEvent("RecoveryFactors", true);
 					recoveryFactorsList = value;
-					RaisePropertyChangedEvent("RecoveryFactors", bottomLevelChange: true);
+					RaisePropertyChangedEvent("RecoveryFactors", true);
 				}
 			}
 		}
@@ -201,9 +201,9 @@ namespace ValleDex
 			{
 				if (phaseSeparationsList != value)
 				{
-					RaisePropertyChangingEvent("PhaseSeparations", bottomLevelChange: true);
+					RaisePropertyChangingEvent("PhaseSeparations", true);
 					phaseSeparationsList = value;
-					RaisePropertyChangedEvent("PhaseSeparations", bottomLevelChange: true);
+					RaisePropertyChangedEvent("PhaseSeparations", true);
 				}
 			}
 		}
@@ -330,11 +330,11 @@ namespace ValleDex
 				num2 = num;
 				pdc.Cells[num, 1].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
 				pdc.Cells[num, 1].Text = "Formula";
-				pdc.Models.Span.Add(num, 1, 1, 2);
+				pdc.Cells[num, 1].ColumnSpan = 2;
 				pdc.Cells[num, 2].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
 				pdc.Cells[num, 3].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
 				pdc.Cells[num, 3].Text = "Separation Factor";
-				pdc.Models.Span.Add(num, 3, 1, 2);
+				pdc.Cells[num, 3].ColumnSpan = 2;
 				for (int i = 0; i < separationsList.Count; i++)
 				{
 					string expression = ((Separation)separationsList[i]).Expression;
@@ -345,8 +345,8 @@ namespace ValleDex
 					if (result > 0.0)
 					{
 						num++;
-						pdc.Models.Span.Add(num, 1, 1, 2);
-						pdc.Models.Span.Add(num, 3, 1, 2);
+						pdc.Cells[num, 1].ColumnSpan = 2;
+						pdc.Cells[num, 3].ColumnSpan = 2;
 						pdc.Cells[num, 1].Text = ((Separation)separationsList[i]).ChemicalFormulaName;
 						pdc.Cells[num, 3].Text = ((Separation)separationsList[i]).Expression;
 					}

@@ -21,8 +21,8 @@ namespace ValleDex
         {
             // Default size gives a 2:1 footprint; all drawing offsets below are fractions of the
             // bounding box, so the shape scales with any later resize.
-            MeasurementUnit width = new MeasurementUnit(5.0, MeasurementUnitType.Meters);
-            MeasurementUnit height = new MeasurementUnit(2.5, MeasurementUnitType.Meters);
+            MeasurementUnit width = new MeasurementUnit(5.0, MeasurementUnitType.Meter);
+            MeasurementUnit height = new MeasurementUnit(2.5, MeasurementUnitType.Meter);
             Size = new Size2D(width, height);
         }
 
@@ -86,14 +86,14 @@ namespace ValleDex
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
 
-            Point2D point11;
-            Point2D point12;
-            Point2D point13;
-            Point2D point14;
-            Point2D point15;
-            Point2D point16;
-            Point2D point17;
-            Point2D point18;
+            Point2D point11 = new Point2D();
+            Point2D point12 = new Point2D();
+            Point2D point13 = new Point2D();
+            Point2D point14 = new Point2D();
+            Point2D point15 = new Point2D();
+            Point2D point16 = new Point2D();
+            Point2D point17 = new Point2D();
+            Point2D point18 = new Point2D();
 
             // The curve points rise from 90% of the height at both ends to the top edge between
             // 45% and 55% of the width, so the heap is symmetric. With the 5 m default, the peak
@@ -197,9 +197,9 @@ namespace ValleDex
                 }
                 else
                 {
-                    Point2D pointOffset;
-                    pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meters);
-                    pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Meters);
+                    Point2D pointOffset = new Point2D();
+                    pointOffset.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+                    pointOffset.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
                     MeasurementUnit height = BoundingRectangle.Height;
 

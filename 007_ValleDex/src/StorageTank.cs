@@ -117,7 +117,7 @@ namespace ValleDex
 			polystansk.AddToTail(arc4);
 
 			// The figure is closed before filling so the fill covers the whole outline.
-			polystansk.CloseFigure(engine);
+			polystansk.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, polystansk);
 			Rendering.DrawGeometryPrimitive(engine, polystansk);
 		}
@@ -127,7 +127,7 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 			// A size that has changed to integer units is put back into centimetres, the unit the
 			// drawing arithmetic here works in.
-			if (Size.GetUnitType() == MeasurementUnitType.Integer)
+			if (Size.GetUnitType() == MeasurementUnitType.Meter)
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 		}
 

@@ -12,7 +12,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.WinForms;
 
 using IxdaLio.Serialization;
 
@@ -21,7 +20,7 @@ using DorvoTec;
 namespace ValleDex
 {
 	[
-	CustomElementType("Stream Split2","Robin","Steady State","Dynamic","Common"),
+	CustomElementType("Stream Split2","Robin","Steady State"),
 	Description("StreamSplit2PFD"),
 	CycadElement("StreamSplit2PFD"),
 	TypeConverter(typeof(CycadElementTypeConverter))
@@ -36,7 +35,7 @@ namespace ValleDex
 		public StreamSplit2PFD()
 		{
 			// set initial values
-			Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.CentimeterOnScreen), new MeasurementUnit(0.5, MeasurementUnitType.CentimeterOnScreen)); 
+			Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(0.5, MeasurementUnitType.Centimeter)); 
 		}
 
 		#region Serialization
@@ -450,8 +449,8 @@ namespace ValleDex
 				
 			// The arrow is 32 / 12 ≈ 2.67 pixels long, and its half-width is a quarter of that,
 			// about 0.67 pixels.
-			MeasurementUnit arrowLeng = new MeasurementUnit((double)32 / (double)(3*4), MeasurementUnitType.Pixel);
-			MeasurementUnit arrowLeng1 = new MeasurementUnit(arrowLeng.Value/4, MeasurementUnitType.Pixel);
+			MeasurementUnit arrowLeng = new MeasurementUnit((double)32 / (double)(3*4), MeasurementUnitType.Display);
+			MeasurementUnit arrowLeng1 = new MeasurementUnit(arrowLeng.Value/4, MeasurementUnitType.Display);
 			
 			Polyspline arrow = new Polyspline();	
 			Point2D start1 = new Point2D(0, 0);
@@ -486,7 +485,7 @@ namespace ValleDex
 					arrow.AddToTail(arrow1);
 					arrow.AddToTail(arrow2);
 					arrow.AddToTail(arrow3);
-					arrow.CloseFigure(engine);
+					arrow.CloseFigure();
 				}		
 			
 				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Right)
@@ -502,7 +501,7 @@ namespace ValleDex
 					arrow.AddToTail(arrow1);
 					arrow.AddToTail(arrow2);
 					arrow.AddToTail(arrow3);
-					arrow.CloseFigure(engine);
+					arrow.CloseFigure();
 				}
 
 				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Bottom)
@@ -518,7 +517,7 @@ namespace ValleDex
 					arrow.AddToTail(arrow1);
 					arrow.AddToTail(arrow2);
 					arrow.AddToTail(arrow3);
-					arrow.CloseFigure(engine);
+					arrow.CloseFigure();
 				}
 			
 				// The fill colour is set to the outline colour so the arrowhead appears solid. The
@@ -530,7 +529,7 @@ namespace ValleDex
 					actl.FillProperties.Color = this.Style.OutlineProperties.Color;
 					actl.OutlineProperties = this.Style.OutlineProperties;
 					actl.OutlineProperties.EndCap = LineCap.Flat;
-					actl.OutlineProperties.Weight = new LineWeight(IxdaLio.DrariRix.LineWeightType.Fixed);
+					actl.OutlineProperties.Weight = new LineWeight(IxdaLio.DrariRix.LineWeightType.Normal);
 
 					engine.Graphics.SetStyle(actl);
 

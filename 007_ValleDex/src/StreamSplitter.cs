@@ -6,13 +6,11 @@ using System.ComponentModel;
 using System.Xml;
 
 using IxdaLio;
-using IxdaLio.Database;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Base;
 
 using DorvoTec;
 
@@ -53,7 +51,7 @@ namespace ValleDex
         /// </summary>
         public StreamSplitter()
         {
-            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Length), new MeasurementUnit(0.5, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(0.5, MeasurementUnitType.Meter));
         }
         #endregion
 

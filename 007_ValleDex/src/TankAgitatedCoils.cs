@@ -7,7 +7,6 @@ using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
-using static IxdaLio.DrariRix.TextBox;
 
 namespace ValleDex
 {
@@ -15,9 +14,9 @@ namespace ValleDex
    /// Tank element that draws both an agitator and a heating coil over the generic tank body, with
    /// heat-transfer points like TankCoils.
    /// </summary>
-   [CustomElementType(Type = "TankAgitatedCoils",
-      ModuleName = "Syterix", 
-      ModuleType = "Steady State")]
+   [CustomElementType("TankAgitatedCoils",
+      "Syterix", 
+      "Steady State")]
   [TypeConverter(typeof(DorvoTec.CycadElementTypeConverter))]
   class TankAgitatedCoils : TankGeneric , IProcessUnitResultsExtended
   {
@@ -112,13 +111,13 @@ namespace ValleDex
 
         // c1 is the stored coil, so this size is the one PositionCoilPoints later uses; it is 40%
         // by 25% of the tank bounds.
-        c1.Size = new Size2D(new MeasurementUnit((0.4) * hsfac, MeasurementUnitType.Length), new MeasurementUnit((0.25) * vsfac, MeasurementUnitType.Length));
+        c1.Size = new Size2D(new MeasurementUnit((0.4) * hsfac, MeasurementUnitType.Meter), new MeasurementUnit((0.25) * vsfac, MeasurementUnitType.Meter));
         Point2D p1 = new Point2D();
         p1 = this.Location;
         Point2D pTemp = new Point2D();
         if (coil.CoilPosition == eCoilPosition.Radial)
         {
-            c1.Angle = new Angle(90, AngleUnitType.Degrees);
+            c1.Angle = new Angle(90, AngleUnitType.Degree);
             pTemp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 1 / 2 + (c1.Height) / 2;
             pTemp.Y = (this.BoundingRectangle.Height) * 0;
             p1.Offset(pTemp);
@@ -146,7 +145,7 @@ namespace ValleDex
 
         // The agitator is 50% of the tank width by 115% of its height, so it reaches past the tank
         // outline.
-        agitator.Size = new Size2D(new MeasurementUnit((0.5) * hsfac, MeasurementUnitType.Length), new MeasurementUnit((1.15) * vsfac, MeasurementUnitType.Length));
+        agitator.Size = new Size2D(new MeasurementUnit((0.5) * hsfac, MeasurementUnitType.Meter), new MeasurementUnit((1.15) * vsfac, MeasurementUnitType.Meter));
         Point2D p1 = new Point2D();
         p1 = this.Location;
         Point2D pTemp = new Point2D();
@@ -187,15 +186,15 @@ namespace ValleDex
     private void PositionCoilPoints()
     {
         Point2D p = new Point2D();
-        p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
-        p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
+        p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+        p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
         MeasurementUnit d = new MeasurementUnit();
         if (heatTransferPtIn != null)
         {
             heatTransferPtIn.PositionType = ElementPointPositionType.Relative;
 
-            p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-            p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+            p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
             // The inlet sits half a coil width above the middle of the tank and the outlet half a
             // coil width below; height 8 and coil width 4 give 2 and 6.
             d = (this.Height / 2) - (coil.Width / 2);
@@ -211,8 +210,8 @@ namespace ValleDex
         if (heatTransferPtOut != null)
         {
             heatTransferPtOut.PositionType = ElementPointPositionType.Relative;
-            p.Y = new MeasurementUnit(0, MeasurementUnitType.Length);
-            p.X = new MeasurementUnit(0, MeasurementUnitType.Length);
+            p.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            p.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
 
             d = (this.Height / 2) + (coil.Width / 2);
@@ -247,7 +246,7 @@ namespace ValleDex
         PositionCoilPoints();
         // Sets a fixed spacing of 0.8 length units on the agitator tag; this goes through the
         // AgitatorTagAndPosition getter, so it changes the agitator's own tag object.
-        AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Length);
+        AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
         ColorAllConnectionPoints();
       EquipmentTagAndPosition.Position = eEquipmentTagPosition.AboveEast;
     }

@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 using IxdaLio;
 using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.Serialization;
@@ -158,7 +159,7 @@ namespace ValleDex
             MeasurementUnit LineWeight;
             LineWeight = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
 
-            MeasurementUnit m = new MeasurementUnit(0.05, MeasurementUnitType.mm);
+            MeasurementUnit m = new MeasurementUnit(0.05, MeasurementUnitType.Millimeter);
             Point2D p2 = new Point2D();
             Point2D p3 = new Point2D();
 
@@ -182,7 +183,7 @@ namespace ValleDex
             // is put back so later drawing is unaffected.
             using (Style style = new Style())
             {
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.mm));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimeter));
                 style.OutlineProperties.DashStyle = LineDashStyle.Dash;
                 engine.Graphics.SetStyle(style);
                 Rendering.FillGeometryPrimitive(engine, spline);
@@ -201,8 +202,8 @@ namespace ValleDex
             pumpCellScaleX = this.BoundingRectangle.Width.Value / 1.0;
             pumpCellScaleY = this.BoundingRectangle.Height.Value / 1.0;
 
-            pumpcell.Size = new Size2D(new MeasurementUnit(0.15 * pumpCellScaleX, MeasurementUnitType.mm),
-                                   new MeasurementUnit(0.6 * pumpCellScaleY, MeasurementUnitType.mm));
+            pumpcell.Size = new Size2D(new MeasurementUnit(0.15 * pumpCellScaleX, MeasurementUnitType.Millimeter),
+                                   new MeasurementUnit(0.6 * pumpCellScaleY, MeasurementUnitType.Millimeter));
 
             Point2D location;
             location = this.Location;
@@ -219,7 +220,7 @@ namespace ValleDex
             using (Style styleTemp = new Style())
             {
                 Style.CopyValue(pumpcell.Style);
-                pumpcell.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.mm));
+                pumpcell.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimeter));
 
 
                 this.pumpcell.Render(engine);
@@ -237,8 +238,8 @@ namespace ValleDex
             agitatorScaleX = this.BoundingRectangle.Width.Value / 1.0;
             agitatorScaleY = this.BoundingRectangle.Height.Value / 1.0; 
 
-            this.agitator.Size = new Size2D(new MeasurementUnit(0.5 * agitatorScaleX, MeasurementUnitType.mm),
-                                   new MeasurementUnit(1.15 * agitatorScaleY, MeasurementUnitType.mm));
+            this.agitator.Size = new Size2D(new MeasurementUnit(0.5 * agitatorScaleX, MeasurementUnitType.Millimeter),
+                                   new MeasurementUnit(1.15 * agitatorScaleY, MeasurementUnitType.Millimeter));
 
             Point2D agitatorLocation;
             agitatorLocation = this.Location;        
@@ -270,7 +271,7 @@ namespace ValleDex
             using (Style styleTemp = new Style())
             {
                 Style.CopyValue(styleTemp);
-                styleTemp.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.mm));
+                styleTemp.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(styleTemp);
 
                 this.agitator.Render(engine);
@@ -290,7 +291,7 @@ namespace ValleDex
             PositionConnectionPoints();
 
             // Position the Agitator tag
-            this.AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.mm);
+            this.AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Millimeter);
             // Color the Connection points
             ColorAllConnectionPoints();
 
@@ -466,14 +467,14 @@ namespace ValleDex
         [Hookable( true ), InvalidateOnChanged( true )]
         [MergableProperty(false)]
         [CycadElement]
-        [Editor( typeof(UISeparationEventEditor),
+        [Editor( typeof(UISeparatorBaseParameterEventEditor),
              typeof( UITypeEditor ) )]
         public string Separations
         {
             get
             {
                 // This is display text only: the screen factors are edited through
-                // UISeparationEventEditor and kept in SeparationsList, and XmlIgnore keeps this
+                // UISeparatorBaseParameterEventEditor and kept in SeparationsList, and XmlIgnore keeps this
                 // text out of XML serialization.
                 return "Carbon screen";
             }
@@ -666,7 +667,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopEdge;
-                            ConnectionPoints["Inlet"].Offset = offset;
+                            ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Outlet"))
@@ -676,7 +677,7 @@ namespace ValleDex
                             // for example 3 mm for a 20 mm tall tank.
                             offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15;
                             ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomEdge;
-                            ConnectionPoints["Outlet"].Offset = offset;
+                            ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             // Product names label the streams leaving Outlet and Outlet2.
                             ConnectionPoints["Outlet"].Product = "CIL Slurry Product";
                         }
@@ -688,7 +689,7 @@ namespace ValleDex
                             // Inlet2 takes the enum's default position type rather than a named
                             // edge.
                             ConnectionPoints["Inlet2"].PositionType = default(ElementPointPositionType);
-                            ConnectionPoints["Inlet2"].Offset = offset;
+                            ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Gas In"))
@@ -696,7 +697,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
                             ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.Surface;
-                            ConnectionPoints["Gas In"].Offset = offset;
+                            ConnectionPoints["Gas In"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Vent"))
@@ -704,7 +705,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.0;
                             ConnectionPoints["Vent"].PositionType = ElementPointPositionType.BottomEdge;
-                            ConnectionPoints["Vent"].Offset = offset;
+                            ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (ConnectionPoints.Contains("Outlet2"))
@@ -712,7 +713,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2;
                             ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.BottomEdge;
-                            ConnectionPoints["Outlet2"].Offset = offset;
+                            ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
                             ConnectionPoints["Outlet2"].Product = "CIL Carbon Transfer";
                         }
                     }

@@ -26,8 +26,8 @@ namespace ValleDex
         public TankGeneric()
         {
             this.Size = new Size2D(
-                new MeasurementUnit(1.5, MeasurementUnitType.m),
-                new MeasurementUnit(1.5, MeasurementUnitType.m));
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.5, MeasurementUnitType.Meter));
         }
 
 
@@ -248,7 +248,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -292,8 +292,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
         }
 
         /// <summary>
@@ -306,7 +306,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -350,8 +350,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             // The lid line is drawn after the fill, so the fill does not cover it.
             p1.X = p.X;
@@ -360,7 +360,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -416,7 +416,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.DrawGeometryPrimitive(body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
         }
 
@@ -430,7 +430,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -474,8 +474,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             p1.X = p.X;
             p1.Y = p.Y;
@@ -483,7 +483,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
 
         }
@@ -498,7 +498,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Polyspline body = new Polyspline();
@@ -537,7 +537,7 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.DrawGeometryPrimitive(body);
+            Rendering.DrawGeometryPrimitive(engine, body);
 
             p1.X = p.X;
             p1.Y = p.Y;
@@ -545,7 +545,7 @@ namespace ValleDex
             p2.Y = p.Y;
             line = new Line(p1, p2);
 
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -593,8 +593,8 @@ namespace ValleDex
             line = new Line(p1, p2);
             body.AddToTail(line);
 
-            engine.FillGeometryPrimitive(body);
-            engine.DrawGeometryPrimitive(body);
+            Rendering.FillGeometryPrimitive(engine, body);
+            Rendering.DrawGeometryPrimitive(engine, body);
         }
 
         /// <summary>
@@ -608,11 +608,11 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
-            MeasurementUnit offsetPort = 0;
+            MeasurementUnit offsetPort = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
             if (portPosition == eTankPortPosition.Bottom)
             {
                 // A bottom port sits at 90 % of the height and a top port at 15 %. For example,
@@ -631,21 +631,21 @@ namespace ValleDex
             p2.X = p.X + px - offset;
             p2.Y = p1.Y;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px - offset;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         private void DrawSidePortConical(IRenderEngine engine)
@@ -655,11 +655,11 @@ namespace ValleDex
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
 
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
             Line line = new Line();
-            MeasurementUnit offsetPort = 0;
+            MeasurementUnit offsetPort = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
             if (portPosition == eTankPortPosition.Bottom)
             {
                 // On a conical bottom the bottom port is raised to 80 %, so it stays on the
@@ -676,21 +676,21 @@ namespace ValleDex
             p2.X = p.X + px - offset;
             p2.Y = p1.Y;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px - offset;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px;
             p1.Y = p.Y + offsetPort + py * 0.05f;
             p2.X = p1.X;
             p2.Y = p.Y + offsetPort - py * 0.05f;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace ValleDex
             MeasurementUnit py = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit px = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
             MeasurementUnit wall = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.m);
+            MeasurementUnit offset = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
             Line line = new Line();
 
             Point2D p1 = new Point2D();
@@ -716,20 +716,20 @@ namespace ValleDex
             p2.Y = p1.Y;
 
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
             p1.X = p.X + px * 0.75 - offset;
             p1.Y = p.Y + py * 0.95;
             p2.X = p1.X;
             p2.Y = p.Y + py * 0.85;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
             p1.X = p.X + px * 0.75;
             p1.Y = p.Y + py * 0.95;
             p2.X = p1.X;
             p2.Y = p.Y + py * 0.85;
             line = new Line(p1, p2);
-            engine.DrawGeometryPrimitive(line);
+            Rendering.DrawGeometryPrimitive(engine, line);
 
         }
 
@@ -741,9 +741,9 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
 
-            if (this.Size.GetUnitType() == MeasurementUnitType.inch)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
             {
-                this.Size.SetUnitType(MeasurementUnitType.m);
+                this.Size.SetUnitType(MeasurementUnitType.Meter);
             }
         }
 
@@ -752,10 +752,10 @@ namespace ValleDex
         protected override void OnAddToDiagram(Document document)
         {
             base.OnAddToDiagram(document);
-            if (this.Size.GetUnitType() == MeasurementUnitType.inch)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Inch)
             {
                 // An inch-based size is replaced with a 1 m square rather than being converted.
-                this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.m), new MeasurementUnit(1, MeasurementUnitType.m));
+                this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             }
 
@@ -856,7 +856,7 @@ namespace ValleDex
                             // rectangle's own units.
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeLeft;
-                            this.ConnectionPoints["Inlet"].Offset = offset;
+                            this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Outlet"))
@@ -872,7 +872,7 @@ namespace ValleDex
                                 // DrawSidePort.
                                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                             else if (this.portPosition == eTankPortPosition.Top)
                             {
@@ -882,7 +882,7 @@ namespace ValleDex
                                 // port.
                                 offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeTopRight;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
 
                         }
@@ -892,7 +892,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.3f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet2"].PositionType = ElementPointPositionType.NodeTop;
-                            this.ConnectionPoints["Inlet2"].Offset = offset;
+                            this.ConnectionPoints["Inlet2"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Gas In"))
@@ -900,7 +900,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1f;
                             offset.Y = -(this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2f;
                             this.ConnectionPoints["Gas In"].PositionType = ElementPointPositionType.NodeBottomLeft;
-                            this.ConnectionPoints["Gas In"].Offset = offset;
+                            this.ConnectionPoints["Gas In"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Vent"))
@@ -908,7 +908,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.0f;
                             this.ConnectionPoints["Vent"].PositionType = ElementPointPositionType.NodeTopRight;
-                            this.ConnectionPoints["Vent"].Offset = offset;
+                            this.ConnectionPoints["Vent"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Outlet2"))
@@ -916,7 +916,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.2f;
                             this.ConnectionPoints["Outlet2"].PositionType = ElementPointPositionType.NodeTopRight;
-                            this.ConnectionPoints["Outlet2"].Offset = offset;
+                            this.ConnectionPoints["Outlet2"].Offset = (Point2DExtended)(offset);
                         }
                     }
                     else if (this.Bottom == eTankBottom.Conical)
@@ -926,7 +926,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
-                            this.ConnectionPoints["Inlet"].Offset = offset;
+                            this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
                         if (this.ConnectionPoints.Contains("Outlet"))
@@ -938,14 +938,14 @@ namespace ValleDex
                                 // 80 % port height drawn by DrawSidePortConical.
                                 offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.2f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                             else if (this.portPosition == eTankPortPosition.Top)
                             {
                                 offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0f;
                                 offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.15f;
                                 this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeTopRight;
-                                this.ConnectionPoints["Outlet"].Offset = offset;
+                                this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                             }
                         }
                     }
@@ -956,7 +956,7 @@ namespace ValleDex
                             offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.2f;
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                             this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
-                            this.ConnectionPoints["Inlet"].Offset = offset;
+                            this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
                         if (this.ConnectionPoints.Contains("Outlet"))
                         {
@@ -966,7 +966,7 @@ namespace ValleDex
                             offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.25f;
                             offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.1f;
                             this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.NodeBottom;
-                            this.ConnectionPoints["Outlet"].Offset = offset;
+                            this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                         }
                     }
                 }

@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Xml.Serialization;
-using IxdaLio.Extension;
 using IxdaLio.Serialization;
 
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.LogicalLibrary;
 using IxdaLio.DrariRix.Measurement;
 
 using DorvoTec;
@@ -88,8 +86,8 @@ namespace ValleDex
             height = BoundingRectangle.Height.Value / 1.0;
             // ~ V2 function call, original measurements based on ScaleSize = 1.1875 
 
-            Agitator.Size = new Size2D(new MeasurementUnit(.50 * width, MeasurementUnitType.World),
-                new MeasurementUnit(1.15 * height, MeasurementUnitType.World));
+            Agitator.Size = new Size2D(new MeasurementUnit(.50 * width, MeasurementUnitType.Meter),
+                new MeasurementUnit(1.15 * height, MeasurementUnitType.Meter));
 
             Point2D newLocation = Location;
             Point2D offset = new Point2D();
@@ -114,7 +112,7 @@ namespace ValleDex
             {
                 Style.CopyValue(Agitator.Style);
 
-                Agitator.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.5, MeasurementUnitType.Pixel));
+                Agitator.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.5, MeasurementUnitType.Display));
 
                 ((BaseObject)Agitator).Render(engine);
                 Agitator.DrawTagText(engine);
@@ -131,7 +129,7 @@ namespace ValleDex
             // spans 0.8.
             MeasurementUnit wall = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.10f;
             // A fixed 0.05 world units, independent of the tank size.
-            MeasurementUnit vertDist = new MeasurementUnit(1, MeasurementUnitType.World) * 0.05;
+            MeasurementUnit vertDist = new MeasurementUnit(1, MeasurementUnitType.Meter) * 0.05;
 
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
@@ -140,7 +138,7 @@ namespace ValleDex
 
             // Traces an outward ledge, down the left side, across the base, up the right side and
             // out again, ending at the same height it began.
-            p1.X = origin.X + 0.0;
+            p1.X = origin.X;
             p1.Y = origin.Y + vertDist;
             p2.X = origin.X + wall;
             p2.Y = p1.Y;
@@ -176,10 +174,10 @@ namespace ValleDex
 
             // Lid line drawn separately across the full width at the top edge, above the shell
             // start.
-            p1.X = origin.X + 0.0;
-            p1.Y = origin.Y + 0.0;
+            p1.X = origin.X;
+            p1.Y = origin.Y;
             p2.X = p1.X + width;
-            p2.Y = origin.Y + 0.0;
+            p2.Y = origin.Y;
             line = new Line(p1, p2);
             Rendering.DrawGeometryPrimitive(engine, line);
         }
@@ -228,8 +226,8 @@ namespace ValleDex
 
             // Converts a relative size to world units after every size or position change, since
             // the drawing works in world units.
-            if (Size.GetUnitType() == MeasurementUnitType.Relative)
-                Size.SetUnitType(MeasurementUnitType.World);
+            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+                Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
         [System.ComponentModel.Category("Process Unit")]
@@ -360,8 +358,8 @@ namespace ValleDex
         {
             Point2DExtended offset;
             Point2D location = new Point2D();
-            location.X = new MeasurementUnit(0, MeasurementUnitType.World);
-            location.Y = new MeasurementUnit(0, MeasurementUnitType.World);
+            location.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            location.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
 
             if (ConnectionPoints.Contains("Inlet"))
             {
@@ -384,8 +382,8 @@ namespace ValleDex
             MeasurementUnit pHeight = BoundingRectangle.Height /
                                       (double)(numberOutputPoints - 1); //hight space between bays
 
-            location.X = new MeasurementUnit(0, MeasurementUnitType.World);
-            location.Y = new MeasurementUnit(0, MeasurementUnitType.World);
+            location.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
+            location.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
             for (int index = 0; index < numberOutputPoints; index++)
             {
                 // Indexes the entry before the null check below, so an unset entry below the count

@@ -12,11 +12,7 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.HeatTransfer;
-using IxdaLio.DrariRix.MaterialBalance;
-using IxdaLio.DrariRix.Component;
 using DorvoTec;
-using CycadProcessHeapLeach.ProcessHeapLeach;
 
 namespace ValleDex
 {
@@ -27,7 +23,7 @@ namespace ValleDex
         public TankSolidsAdjustment()
         {
             // default size of the element
-            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.LG), new MeasurementUnit(1.0, MeasurementUnitType.LG));
+            Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
         }
 
         /// <summary>
@@ -67,7 +63,7 @@ namespace ValleDex
             // first call the base class to serialize the rest of objects in the hierarchy
             base.DeserializeObjectInfo(archive);
 
-            uint version = archive.ReadVersion(2, 0, 0, 2);
+            int version = archive.ReadVersion(2, 0, 0, 2);
 
             // deserialize properties, start with the simplest ones
             if (version > DottedVersion.BuildVersion(2, 0, 0, 1))
@@ -288,7 +284,7 @@ namespace ValleDex
             MeasurementUnit parameterH = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit parameterL = BoundingRectangle.Right - BoundingRectangle.Left;
             MeasurementUnit parameterMinW = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.1f;
-            MeasurementUnit parameterH2 = new MeasurementUnit(0.05, MeasurementUnitType.LG);
+            MeasurementUnit parameterH2 = new MeasurementUnit(0.05, MeasurementUnitType.Meter);
 
             Point2D A = new Point2D();
             Point2D B = new Point2D();
@@ -411,14 +407,14 @@ namespace ValleDex
                     // This always evaluates to zero.
                     ptCenter.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Apeiron;
-                    ConnectionPoints["Inlet"].Offset = ptCenter;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(ptCenter);
                 }
                 if (ConnectionPoints.Contains("Water"))
                 {
                     ptCenter.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.25f;
                     ptCenter.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Water"].PositionType = ElementPointPositionType.Apeiron;
-                    ConnectionPoints["Water"].Offset = ptCenter;
+                    ConnectionPoints["Water"].Offset = (Point2DExtended)(ptCenter);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
@@ -427,7 +423,7 @@ namespace ValleDex
                     // with the default 1.0 height that is 0.1.
                     ptCenter.Y = -(BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.10f;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Nadir;
-                    ConnectionPoints["Outlet"].Offset = ptCenter;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(ptCenter);
                     ConnectionPoints["Outlet"].Product = "Tank Outlet";
                 }
             }
@@ -504,7 +500,7 @@ namespace ValleDex
         public PlugFlowReactorBase()
         {
             // default size of the element
-            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.LG), new MeasurementUnit(2.5, MeasurementUnitType.LG));
+            Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(2.5, MeasurementUnitType.Meter));
         }
         #region Persistence Functionality
 
@@ -672,7 +668,7 @@ namespace ValleDex
 
         [XmlIgnore]
         [Category("Calculation")]
-        [Editor(typeof(DorneNor.UIProfileEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor(typeof(UIProfileEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [Description("Profiles Property Editor")]
         [Hookable(true)]
         [InvalidateOnChanged(true)]

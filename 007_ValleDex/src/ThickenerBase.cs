@@ -19,7 +19,7 @@ namespace ValleDex
       public ThickenerBase()
       {
          // Default footprint is three units wide by one unit high in US customary units.
-         this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.UnitedStatesCustomary),new MeasurementUnit(1, MeasurementUnitType.UnitedStatesCustomary));
+         this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Inch),new MeasurementUnit(1, MeasurementUnitType.Inch));
       }
       [Description("Constructor.")]
       protected ThickenerBase(StructuredDeserializationArchive archive):base(archive)
@@ -46,7 +46,7 @@ namespace ValleDex
       protected override void  DeserializeObjectInfo(StructuredDeserializationArchive archive)
       {
           base.DeserializeObjectInfo(archive);
-         uint version = archive.ReadVersion(1, 0, 0, 1);
+         int version = archive.ReadVersion(1, 0, 0, 1);
          // The "as" cast leaves pcSolids null if the stored object is not a ValueAndPercentage,
          // and later reads of Percentage or Clone would then throw.
          pcSolids = archive.ReadObject() as ValueAndPercentage;

@@ -4,11 +4,9 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.UnitConversion;
 using IxdaLio.Serialization;
 using System.ComponentModel;
 using DorvoTec;
-using CycadProcessHeapLeachLibrary = CycadHeapLeachLibrary;
 
 namespace ValleDex
 {
@@ -20,7 +18,7 @@ namespace ValleDex
 
 		public FilterPress():base()
 		{
-			Size = new Size2D(new MeasurementUnit(2.0),new MeasurementUnit(1.0));
+			Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeter),new MeasurementUnit(1.0, MeasurementUnitType.Centimeter));
 		}
 
 		#endregion
@@ -171,7 +169,7 @@ namespace ValleDex
 			endCap.AddToTail(line5);
 			endCap.AddToTail(line6);
 
-			endCap.CloseFigure(engine);
+			endCap.CloseFigure();
 
 			Rendering.FillGeometryPrimitive(engine, endCap);
 			Rendering.DrawGeometryPrimitive(engine, endCap);
@@ -203,7 +201,7 @@ namespace ValleDex
 			using (Style	newStyle = new Style()) 
 			{
 				// A fixed 0.5 mm outline weight keeps the plate lines thin at any element size.
-				MeasurementUnit	tmpUnit = new MeasurementUnit(0.5,MeasurementUnitType.mut_mm);
+				MeasurementUnit	tmpUnit = new MeasurementUnit(0.5,MeasurementUnitType.Millimeter);
 
 				newStyle.OutlineProperties.Weight = new LineWeight(tmpUnit);
 				engine.Graphics.SetStyle(newStyle);
@@ -318,7 +316,7 @@ namespace ValleDex
 				}
 				if (ConnectionPoints.Contains("Wash Water"))
 				{
-					tmpOffset.X = new MeasurementUnit(0);
+					tmpOffset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 					tmpOffset.Y = -tmpVerticalSpacing;
 					this.ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.ept_Left;
 					this.ConnectionPoints["Wash Water"].Offset = new Point2DExtended(tmpOffset);
@@ -326,7 +324,7 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Wash"))
 				{
 					tmpOffset.Y = -tmpVerticalSpacing;
-					tmpOffset.X = new MeasurementUnit(0);
+					tmpOffset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 					this.ConnectionPoints["Wash"].PositionType = ElementPointPositionType.ept_Right;
 					this.ConnectionPoints["Wash"].Offset = new Point2DExtended(tmpOffset);
 					this.ConnectionPoints["Wash"].Product = "Filter Wash";
@@ -357,7 +355,7 @@ namespace ValleDex
 			// The default size is 2 x 0.25. DrawSymbol uses the height as the diameter of each end
 			// roller, so the width must stay greater than twice the height for the symbol to hold
 			// together.
-			Size = new Size2D(new MeasurementUnit(2),new MeasurementUnit(0.25));
+			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter),new MeasurementUnit(0.25, MeasurementUnitType.Centimeter));
         }
         #endregion
 
@@ -457,7 +455,7 @@ namespace ValleDex
             endCap.AddToTail(line);
             endCap.AddToTail(endCapLower);
             endCap.AddToTail(line5);
-            endCap.CloseFigure(engine);
+            endCap.CloseFigure();
 
             Rendering.FillGeometryPrimitive(engine, endCap);
             Rendering.DrawGeometryPrimitive(engine, endCap);
@@ -469,7 +467,7 @@ namespace ValleDex
 
 
             double i = 0;
-            MeasurementUnit spacer = new MeasurementUnit(0);
+            MeasurementUnit spacer = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
             using (Style	myStyle = new Style())
             {
                 myStyle.FillProperties.Color = System.Drawing.Color.Gray;

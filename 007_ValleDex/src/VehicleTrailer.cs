@@ -6,7 +6,6 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Shapes;
 using IxdaLio.Serialization;
 
 using DorvoTec;
@@ -28,8 +27,8 @@ namespace ValleDex
             ///////////////////
             // Default size. //
             ///////////////////
-            base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(4.0, MeasurementUnitType.Inches), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inches));
-            base.Behavior.Protection = Protection.Locked;
+            base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(4.0, MeasurementUnitType.Inch), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch));
+            base.Behavior.Protection = Protection.Location;
         }
 
         #region FileInputOutput
@@ -106,16 +105,16 @@ namespace ValleDex
             Point2D p0 = new Point2D(base.BoundingRectangle.Left, base.BoundingRectangle.Top);
             MeasurementUnit w = base.BoundingRectangle.Width;
             MeasurementUnit h = base.BoundingRectangle.Height;
-            Point2D p1;
-            Point2D p2;
-            Point2D p3;
-            Point2D p4;
-            Point2D p5;
-            Point2D p6;
-            Point2D p7;
-            Point2D p8;
-            Point2D p9;
-            Point2D p10;
+            Point2D p1 = new Point2D();
+            Point2D p2 = new Point2D();
+            Point2D p3 = new Point2D();
+            Point2D p4 = new Point2D();
+            Point2D p5 = new Point2D();
+            Point2D p6 = new Point2D();
+            Point2D p7 = new Point2D();
+            Point2D p8 = new Point2D();
+            Point2D p9 = new Point2D();
+            Point2D p10 = new Point2D();
 
             // p1 to p8 trace the body outline clockwise from the top-left corner, with a notch
             // dipping to 0.818 of the height between p4 and p7.
@@ -188,7 +187,7 @@ namespace ValleDex
             s0.AddToTail(line7);
             s0.AddToTail(line8);
             // The outline is filled before it is stroked, so the fill does not cover the border.
-            s0.CloseFigure(engine);
+            s0.CloseFigure();
 
             //--------------------------------------------------
             // Draw
@@ -224,11 +223,11 @@ namespace ValleDex
             //--------------------------
             // Size & position setting.
             //--------------------------
-            if (base.Size.GetUnitType() == MeasurementUnitType.Auto)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
             {
                 // Applies only while the size is still Auto when the element joins a diagram; a
                 // size set beforehand in any other unit is kept.
-                base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inches), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inches));
+                base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inch), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, MeasurementUnitType.Inch));
             }
         }
 
@@ -241,9 +240,9 @@ namespace ValleDex
             {
                 // Converts an Auto size to inches after each size or position change, once the
                 // base handling has run.
-                if (base.Size.GetUnitType() == MeasurementUnitType.Auto)
+                if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
                 {
-                    base.Size.SetUnitType(MeasurementUnitType.Inches);
+                    base.Size.SetUnitType(MeasurementUnitType.Inch);
                 }
             }
         }

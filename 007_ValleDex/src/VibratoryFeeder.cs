@@ -3,7 +3,6 @@ using System.Linq;
 using System.ComponentModel;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Designer;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
@@ -19,7 +18,7 @@ namespace ValleDex
 
         public VibratoryFeeder()
         {
-            this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Distance), new MeasurementUnit(1.0, MeasurementUnitType.Distance));   //Default size
+            this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));   //Default size
         }
         [Description("Constructor.")]
         protected VibratoryFeeder(StructuredDeserializationArchive archive) : base(archive)
@@ -92,7 +91,7 @@ namespace ValleDex
             //rectangular body of the vibrator
             Rectangle2D rect = new Rectangle2D(o.X, o.Y, 65 * d, 23 * s);
 
-            Angle ang = new Angle(-8, AngleUnitType.Degrees);       //Angle between vibrator and screen
+            Angle ang = new Angle(-8, AngleUnitType.Degree);       //Angle between vibrator and screen
             //the rest of the TransformOperation input are left to be null for default: center of rotation is the shape center;
             //TheTransformTranslate input with offsets 0,0 are also default.
 
@@ -112,7 +111,7 @@ namespace ValleDex
             // below the vibrator origin.
             Rectangle2D circle = new Rectangle2D((o.X + (20 * s / 2)) - diameter, (o.Y + (32 * s / 2)) - diameter, diameter * 2, diameter * 2);
 
-            Angle ang2 = new Angle(-8, AngleUnitType.Degrees);            //Angle between eccentric and screen
+            Angle ang2 = new Angle(-8, AngleUnitType.Degree);            //Angle between eccentric and screen
             //the rest of the TransformOperation input are left to be null for default: center of rotation is the shape center;
             //TheTransformTranslate input with offsets 0,0 are also default.
 
@@ -132,7 +131,7 @@ namespace ValleDex
         {
             //The vibratory chute 
             Polyspline polyspline = new Polyspline();
-            Point2D p1, p2;
+            Point2D p1 = new Point2D(), p2 = new Point2D();
             Line line = new Line();
 
             // Starting at 100 width steps puts the chute's first corner on the right edge of the
@@ -183,14 +182,14 @@ namespace ValleDex
             polyspline.AddToTail(line);
 
             //close the figure so that it can be filled
-            polyspline.CloseFigure(engine);
+            polyspline.CloseFigure();
 
 
             //The Conveyor
             Rectangle2D conveyor = new Rectangle2D(tl.X + 77*d, tl.Y + 20*s, 23 * d, 4 * s);
 
             // Positive 6 degrees, about the hopper corner rather than the shape centre.
-            Angle ang = new Angle(6, AngleUnitType.Degrees);
+            Angle ang = new Angle(6, AngleUnitType.Degree);
             //the rest of the TransformOperation input are left to be null for default: center of rotation is the shape center;
             //TheTransformTranslate input with offsets 0,0 are also default.
 
@@ -242,7 +241,7 @@ namespace ValleDex
         {
             MeasurementUnit width;
             MeasurementUnit height;
-            Point2D tl;
+            Point2D tl = new Point2D();
 
             // Nothing is repositioned until an Inlet point exists, even when an Outlet is present.
             if (this.ConnectionPoints.Contains("Inlet")) 
@@ -263,7 +262,7 @@ namespace ValleDex
                     if (this.ConnectionPoints.Contains("Inlet"))
                     {
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ByXYOffset;
-                        this.ConnectionPoints["Inlet"].Offset = tl;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tl);
                     }
 
                     if (this.ConnectionPoints.Contains("Outlet"))

@@ -17,6 +17,10 @@ namespace CycadProcessPIDLibrary
 		{
 		}		
 
+		protected BallValve(StructuredDeserializationArchive archive) : base(archive)
+		{
+		}
+
 		[Description("Serializes the object info part for the element.")]
 		protected override void SerializeObjectInfo(StructuredSerializationArchive archive)
 		{
@@ -86,7 +90,7 @@ namespace CycadProcessPIDLibrary
 					triangle.AddToTail(line8);
 					triangle.AddToTail(line9);
 				
-					triangle.CloseFigure(engine);
+					triangle.CloseFigure();
 					if (this.ValveState == eTwoWayValveState.Open)
 					{
 						Rendering.FillGeometryPrimitive(engine, triangle);

@@ -8,16 +8,9 @@ using System.Resources;
 using IxdaLio.Utility;
 using IxdaLio.Serialization;
 using IxdaLio.ToolboxCore;
-using IxdaLio.ToolboxCore.Attributes;
-using IxdaLio.ToolboxCore.Drawing;
-using IxdaLio.DrariRix.Taxonomy;
 using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Layout;
-using IxdaLio.DrariRix.Geometry2D.Taxonomy;
-using IxdaLio.DrariRix.Printing;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Utility;
 namespace IxdaLio.DrariRix
 {
 	/// <summary>
@@ -540,7 +533,7 @@ namespace IxdaLio.DrariRix
 				(e.Button == System.Windows.Forms.MouseButtons.Left || e.Button == System.Windows.Forms.MouseButtons.Right ) )
 			{
 				// .. adjust the Visible property of the control points.
-				if( ((PlugPoint) elementPoint).Type == BezierCurveSectionIndex.One )
+				if( ((PlugPoint) elementPoint).Type == PlugPointType.Start )
 				{
 					// Visibility is only turned on here, never off; the menu items toggle it both
 					// ways.

@@ -6,9 +6,8 @@ using System.Windows.Forms;
 using IxdaLio.Serialization;
 
 using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Layout;
-using IxdaLio.DrariRix.Behavior;
 
 using ComponentModel = System.ComponentModel;
 

@@ -31,7 +31,11 @@ namespace IxdaLio.DrariRix
 		/// <summary>
 		/// The FillProperties object fills areas using an image.
 		/// </summary>
-		Image
+		Image,
+		/// <summary>
+		/// The FillProperties object does not fill areas.
+		/// </summary>
+		None
 	}
 	
 	/// <summary>
