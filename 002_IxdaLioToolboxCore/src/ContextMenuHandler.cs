@@ -49,6 +49,9 @@ namespace IxdaLio.ToolboxCore
 
             // Show takes client coordinates of the form, so the screen point is converted.
             menu.Show(topLevelForm, topLevelForm.PointToClient(screenLocation));
+            // Show returns once the menu has closed. Mono raises MenuComplete only when an item is
+            // clicked, so a dismissed menu is restored here; after MenuComplete this does nothing.
+            ContextMenuHandler.topLevelForm_MenuComplete(topLevelForm, EventArgs.Empty);
         }
 
         [Description("Shows the menu for the given top-level form and location.")]
@@ -82,6 +85,7 @@ namespace IxdaLio.ToolboxCore
                 topLevelForm.ContextMenu = menu;
 
                 menu.Show(topLevelForm, topLevelForm.PointToClient(screenLocation));
+                ContextMenuHandler.topLevelForm_MenuComplete(topLevelForm, EventArgs.Empty);
             }
         }
         #endregion Public Methods

@@ -123,7 +123,7 @@ namespace ScientificComputing.Tests.ToolBox
                 }
                 Assert.True(popped);
                 Assert.NotNull(second);
-                ContextMenuHandler.topLevelForm_MenuComplete(form, EventArgs.Empty);
+                // Dismissed without a click (no MenuComplete on Mono): the form's own menu is back.
                 Assert.Same(original, form.ContextMenu);
                 form.Close();
             }
