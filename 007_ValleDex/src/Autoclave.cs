@@ -277,7 +277,7 @@ namespace ValleDex
                 // changing the shared Style. That style is set back below once the agitator has
                 // been drawn.
                 Style.CopyValue(lineStyle);
-                lineStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Meter));
+                lineStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(lineStyle);
                 agitator.Render(engine);
                 agitator.DrawTagText(engine);

@@ -324,7 +324,7 @@ namespace ValleDex
 						// Drawing uses a copy of the element style with a heavier outline, and the
 						// element style is restored afterwards so later drawing is not affected.
 						this.Style.CopyValue(st);
-						st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Meter));
+						st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.35, MeasurementUnitType.Millimeter));
 						engine.Graphics.SetStyle(st);
 						this.coil.Render(engine);
 						this.coil.DrawTagText(engine);
@@ -351,7 +351,7 @@ namespace ValleDex
 			using (Style st = new Style())
 			{
 				this.Style.CopyValue(st);
-				st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Meter));
+				st.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.45, MeasurementUnitType.Millimeter));
 				engine.Graphics.SetStyle(st);
 				agitator.Render(engine);
 				agitator.DrawTagText(engine);

@@ -189,7 +189,7 @@ namespace ValleDex
         MeasurementUnit newLineWeight;
         // The line weight is relative to the view window's short side, so the outline thickness
         // does not scale with the element size.
-        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Meter);
+        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Millimeter);
         newStyle.OutlineProperties.Weight=new LineWeight(newLineWeight);
         // The style is applied to the engine before drawing and the style object is disposed at
         // the end of this block.
@@ -376,7 +376,7 @@ namespace ValleDex
       using(Style newStyle=new Style())
       {
         MeasurementUnit newLineWeight;
-        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Meter);
+        newLineWeight=new MeasurementUnit(0.5, MeasurementUnitType.Millimeter);
         newStyle.OutlineProperties.Weight=new LineWeight(newLineWeight);
         engine.Graphics.SetStyle(newStyle);
 

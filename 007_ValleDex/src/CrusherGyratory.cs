@@ -542,7 +542,7 @@ namespace ValleDex
             // element style is put back on the engine before this block ends.
             using (Style symbolStyle = new Style())
             {
-                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Meter));
+                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(symbolStyle);
 
                 Point2D ptER = new Point2D();

@@ -919,7 +919,7 @@ namespace ValleDex
             point0 = new Point2D();
             using (var TempStyle = new Style())
             {
-                MeasurementUnit lineWidth = new MeasurementUnit(0.35, MeasurementUnitType.Meter);
+                MeasurementUnit lineWidth = new MeasurementUnit(0.35, MeasurementUnitType.Millimeter);
                 TempStyle.OutlineProperties.Weight = new LineWeight(lineWidth);
                 TempStyle.OutlineProperties.DashStyle = LineDashStyle.Solid;
 

@@ -198,7 +198,7 @@ namespace ValleDex
                 style.FillProperties.Type = FillType.Gradient;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.White;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -224,7 +224,7 @@ namespace ValleDex
                 Style.CopyValue(style);
                 style.FillProperties.Type = FillType.Solid;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.LightGray;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -373,7 +373,7 @@ namespace ValleDex
                 style.FillProperties.Type = FillType.Gradient;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.White;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -396,7 +396,7 @@ namespace ValleDex
                 Style.CopyValue(style);
                 style.FillProperties.Type = FillType.Solid;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.LightGray;
                 style.FillProperties.EndColor = Color.LightGray;
 

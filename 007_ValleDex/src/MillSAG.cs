@@ -208,7 +208,7 @@ namespace ValleDex
                 ss.FillProperties.Type = FillType.Gradient;
                 ss.FillProperties.GradientType = GradientType.Horizontal;
                 ss.OutlineProperties.Color = Color.Transparent;
-                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 ss.FillProperties.Color = Color.White;
                 ss.FillProperties.EndColor = Color.LightGray;
 
@@ -223,7 +223,7 @@ namespace ValleDex
                 ss.CopyValue(sss);
                 sss.FillProperties.Type = FillType.Solid;
                 sss.OutlineProperties.Color = Color.Transparent;
-                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 sss.FillProperties.Color = Color.LightGray;
                 sss.FillProperties.EndColor = Color.LightGray;
                 engine.Graphics.SetStyle(sss);

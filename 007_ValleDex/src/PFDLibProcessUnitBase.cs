@@ -1082,35 +1082,35 @@ namespace ValleDex
                 }
                 else if (curPoint.Name == "Data Point")
                 {
-                    curPoint.ShapeType = ElementPointShapeType.BoxSplit;
+                    curPoint.ShapeType = ElementPointShapeType.CrossedSquare;
                     curPoint.ShapeSize = ElementPointShapeSize.Small;
                     curPoint.OutlineColor = Color.RoyalBlue;
                     curPoint.FillColor = Color.LightBlue;
                 }
                 else if (curPoint.Name == "Heat Transfer Inlet")
                 {
-                    curPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                    curPoint.ShapeType = ElementPointShapeType.Circle;
                     curPoint.ShapeSize = ElementPointShapeSize.Small;
                     curPoint.OutlineColor = Color.RoyalBlue;
                     curPoint.FillColor = Color.LightBlue;
                 }
                 else if (curPoint.Name == "Heat Transfer Outlet")
                 {
-                    curPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                    curPoint.ShapeType = ElementPointShapeType.Circle;
                     curPoint.ShapeSize = ElementPointShapeSize.Small;
                     curPoint.OutlineColor = Color.RoyalBlue;
                     curPoint.FillColor = Color.LightBlue;
                 }
                 else if (curPoint.Type == ConnectionPointType.PlugPoint)
                 {
-                    curPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                    curPoint.ShapeType = ElementPointShapeType.Circle;
                     curPoint.ShapeSize = ElementPointShapeSize.Medium;
                     curPoint.OutlineColor = Color.OliveDrab;
                     curPoint.FillColor = Color.GreenYellow;
                 }
                 else if (curPoint.Type == ConnectionPointType.SocketPoint)
                 {
-                    curPoint.ShapeType = ElementPointShapeType.FilledArrowheadEx;
+                    curPoint.ShapeType = ElementPointShapeType.Diamond;
                     curPoint.ShapeSize = ElementPointShapeSize.Medium;
                     curPoint.OutlineColor = Color.DarkBlue;
                     curPoint.FillColor = Color.LightBlue;
@@ -1133,7 +1133,7 @@ namespace ValleDex
                 else if (connectionPoint.Type == ConnectionPointType.SocketPoint)
                 {
                     connectionPoint.FillColor = Color.Transparent;
-                    connectionPoint.ShapeType = ElementPointShapeType.DoubleArrow;
+                    connectionPoint.ShapeType = ElementPointShapeType.Cross;
                 }
             }
         }
@@ -1151,7 +1151,7 @@ namespace ValleDex
                     if (connectionPoint.ConnectionsCount==0)
                     {
                         connectionPoint.FillColor = Color.LightGreen;
-                        connectionPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                        connectionPoint.ShapeType = ElementPointShapeType.Circle;
                     }
                 }
                 else if (connectionPoint.Type == ConnectionPointType.SocketPoint)
@@ -1159,7 +1159,7 @@ namespace ValleDex
                     if (connectionPoint.ConnectionsCount==0)
                     {
                         connectionPoint.FillColor = Color.LightBlue;
-                        connectionPoint.ShapeType = ElementPointShapeType.FilledArrowheadEx;
+                        connectionPoint.ShapeType = ElementPointShapeType.Diamond;
                     }
                 }
             }

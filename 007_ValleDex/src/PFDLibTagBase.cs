@@ -495,9 +495,8 @@ namespace ValleDex
                     this.Style.CopyValue(tagStyle);
 
                     tagStyle.FillProperties.Color = Color.White;
-                    // This casts -1 to the gradient type. The same value is used below for
-                    // eleRectTag.
-                    tagStyle.FillProperties.GradientType = (GradientType)(short)-1;
+                    // No gradient; the same is used below for eleRectTag.
+                    tagStyle.FillProperties.GradientType = GradientType.None;
 
                     tagStyle.TextProperties.HorizontalAlignment = this.Style.TextProperties.HorizontalAlignment;
                     tagStyle.TextProperties.VerticalAlignment = this.Style.TextProperties.VerticalAlignment;
@@ -510,7 +509,7 @@ namespace ValleDex
 
                     // Add a text element to the library element.
                     eleRectTag.Style.FillProperties.Color = tagStyle.FillProperties.Color;
-                    eleRectTag.Style.FillProperties.GradientType = (GradientType)(short)-1;
+                    eleRectTag.Style.FillProperties.GradientType = GradientType.None;
                     eleRectTag.Style.TextProperties.HorizontalAlignment = this.Style.TextProperties.HorizontalAlignment;
                     eleRectTag.Style.TextProperties.VerticalAlignment = this.Style.TextProperties.VerticalAlignment;
                     eleRectTag.Style.OutlineProperties.Weight = new LineWeight(equipmentTagAndPosition.LineWeight);

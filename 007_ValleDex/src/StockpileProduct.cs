@@ -42,7 +42,7 @@ namespace ValleDex
             : base()
         {
             // The outline weight is 0.5 mm, and the base line drawn in DrawShape is 1.25 mm.
-            MeasurementUnit linewidth = new MeasurementUnit(0.5, MeasurementUnitType.Meter);
+            MeasurementUnit linewidth = new MeasurementUnit(0.5, MeasurementUnitType.Millimeter);
             Style.OutlineProperties.Weight = new LineWeight(linewidth);
             Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(1.2, MeasurementUnitType.Meter));
         }
@@ -532,7 +532,7 @@ namespace ValleDex
             {
                 heapLeachCellStyle.OutlineProperties.EndCap = LineCap.Flat;
                 heapLeachCellStyle.OutlineProperties.Weight =
-                    new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Meter));
+                    new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(heapLeachCellStyle);
                 Rendering.DrawGeometryPrimitive(engine, line);
                 engine.Graphics.SetStyle(Style);
