@@ -1,0 +1,271 @@
+// ValleDex (007) builds once 012's ConnectionPoint holds Product (see the core report); until then
+// these tests stay out of the compile: define VALLEDEX (and reference 007) to run them.
+#if VALLEDEX
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.IO;
+using System.Xml;
+using DorvoTec;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Library;
+using IxdaLio.DrariRix.Measurement;
+using IxdaLio.Rendering.GdiPlus;
+using ValleDex;
+using Xunit;
+
+namespace ScientificComputing.Tests.Process
+{
+    public class ValleDexJobTests
+    {
+        private static Element Create(string typeName)
+        {
+            return (Element)Activator.CreateInstance(typeof(PFDLibBase).Assembly.GetType("ValleDex." + typeName, true), true);
+        }
+
+        private static Page NewPage(out Document document)
+        {
+            document = new Document();
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            document.Pages.Add(page);
+            return page;
+        }
+
+        // Job: registering ValleDex.dll lists its element types.
+        [Fact]
+        public void RegisteringValleDexListsItsElementTypes()
+        {
+            ElementTypeAssembly typeAssembly = new ElementTypeAssembly();
+            typeAssembly.LoadFromAssembly(typeof(PFDLibBase).Assembly, null);
+
+            Assert.Equal(152, typeAssembly.ElementTypes.Count);
+        }
+
+        // Job: an element of each family is placed on a page, draws its symbol and tag, saves and loads back.
+        [Theory]
+        [InlineData("PumpCentrifugal")]
+        [InlineData("CrusherJaw")]
+        [InlineData("MillBall")]
+        [InlineData("ScreenSingleDeck")]
+        [InlineData("HydrocycloneBase")]
+        [InlineData("FilterPress")]
+        [InlineData("FlotationCell1")]
+        [InlineData("TankAgitated1")]
+        [InlineData("Reactor")]
+        [InlineData("HeatExchanger")]
+        [InlineData("FurnaceCircular")]
+        [InlineData("HeapLeachPFD")]
+        [InlineData("StreamSplit1PFD")]
+        [InlineData("StreamJoinPFD")]
+        [InlineData("MaterialSource")]
+        [InlineData("MaterialSink")]
+        public void ElementIsPlacedDrawnSavedAndLoadedBack(string typeName)
+        {
+            Document document;
+            Page page = NewPage(out document);
+            Element element = Create(typeName);
+            PageFunctionality.AddElementToPage(page, element);
+            ILibTagBase tagged = element as ILibTagBase;
+            if (tagged != null)
+                tagged.EquipmentTagAndPosition.EquipmentTag = "X-101";
+
+            using (Bitmap bitmap = new Bitmap(400, 400))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.White);
+                    // The symbols are drawn to scale (a mill is metres wide): shrink the page so the
+                    // element fits the picture.
+                    graphics.PageUnit = GraphicsUnit.Millimeter;
+                    float scale = (float)(80.0 / System.Math.Max(element.Bounds.Width.Millimeter, element.Bounds.Height.Millimeter));
+                    graphics.ScaleTransform(scale, scale);
+                    graphics.TranslateTransform(-(float)element.Bounds.Left.Millimeter + 5, -(float)element.Bounds.Top.Millimeter + 5);
+                    RenderToImageEngine engine = new RenderToImageEngine(graphics, MeasurementUnitType.Millimeter);
+                    element.Render(engine);
+                }
+                Assert.True(InkedPixels(bitmap) > 0, typeName + " drew nothing " + element.Bounds.Left.Millimeter + "," + element.Bounds.Top.Millimeter + " " + element.Bounds.Width.Millimeter + "x" + element.Bounds.Height.Millimeter);
+            }
+
+            MemoryStream stream = new MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            Element loaded = Document.LoadDocument(stream).Pages[0].Elements[0];
+
+            Assert.Equal(element.GetType(), loaded.GetType());
+            if (tagged != null)
+                Assert.Equal("X-101", ((ILibTagBase)loaded).EquipmentTagAndPosition.EquipmentTag);
+        }
+
+        // Job: XmlProcessUnit writes a unit's parameter list; XmlProcessUnitResults reads results back.
+        [Fact]
+        public void UnitWritesItsParametersAndReadsResultsBack()
+        {
+            PFDLibProcessUnitBase unit = (PFDLibProcessUnitBase)Create("Reactor");
+            unit.Temperature.Temperature = "65";
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+
+            ((IXmlProcessUnitResults)unit).XmlProcessUnit(unitNode, doc);
+
+            XmlNode temperature = unitNode.SelectSingleNode("ParameterList/Parameter[Name='Temperature']");
+            Assert.Equal("65", temperature.SelectSingleNode("Value").InnerText);
+            Assert.Equal(unit.Temperature.Unit, temperature.SelectSingleNode("Unit").InnerText);
+
+            temperature.SelectSingleNode("Value").InnerText = "80";
+            temperature.SelectSingleNode("Unit").InnerText = "K";
+            ((IXmlProcessUnitResults)unit).XmlProcessUnitResults(unitNode);
+
+            Assert.Equal("80", unit.Temperature.Temperature);
+            Assert.Equal("K", unit.Temperature.Unit);
+        }
+
+        // Job: a second stream on an outlet is refused with the message; a splitter takes several.
+        [Fact]
+        public void SecondStreamOnAnOutletIsRefusedButASplitterTakesIt()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            Element unit = Create("PumpCentrifugal");
+            Element next = Create("TankAgitated1");
+            Element splitter = Create("StreamSplitter");
+            PageFunctionality.AddElementToPage(page, unit);
+            PageFunctionality.AddElementToPage(page, next);
+            PageFunctionality.AddElementToPage(page, splitter);
+            ConnectionPoint outlet = unit.ConnectionPoints["Outlet"];
+            ConnectionPoint inlet = next.ConnectionPoints["Inlet"];
+
+            Assert.True(ElementFunctionality.ConnectElements(new ProcessStream(), outlet, inlet));
+            ProcessStream second = new ProcessStream();
+            Assert.False(ElementFunctionality.ConnectElements(second, outlet, inlet));
+            PageFunctionality.AddElementToPage(page, second);
+            Exception refused = Assert.ThrowsAny<Exception>(() => outlet.Connections.Add(second.GetPlugPoint(PlugPointType.Start)));
+            Assert.Contains("limit", refused.Message);
+
+            ConnectionPoint split = splitter.ConnectionPoints["Outlet"];
+            Assert.True(ElementFunctionality.ConnectElements(new ProcessStream(), split, inlet));
+            Assert.True(ElementFunctionality.ConnectElements(new ProcessStream(), split, next.ConnectionPoints["Inlet"]));
+            Assert.Equal(2, split.ConnectionsCount);
+        }
+
+        // Job: the property grid shows a unit's CycadElement properties; its editors open their dialogs and write back.
+        [Fact]
+        public void PropertyGridShowsProcessPropertiesAndEditorsWriteBack()
+        {
+            HeapLeachPFD heap = (HeapLeachPFD)Create("HeapLeachPFD");
+            PropertyDescriptorCollection shown = TypeDescriptor.GetConverter(heap).GetProperties(null, heap, null);
+            Assert.NotNull(shown.Find("Temperature", false));
+            Assert.NotNull(shown.Find("EquipmentTagAndPosition", false));
+            foreach (PropertyDescriptor property in shown)
+                Assert.NotNull(property.Attributes[typeof(CycadElementAttribute)]);
+
+            PropertyDescriptor vle = TypeDescriptor.GetProperties(heap)["VapourLiquidEquilibria"];
+            UITypeEditor editor = (UITypeEditor)vle.GetEditor(typeof(UITypeEditor));
+            object edited = WithDialog<TextEditForm>(form => form.Value = "Raoult", () => editor.EditValue(new Context(heap), null, vle.GetValue(heap)));
+            Assert.Equal("Raoult", edited);
+
+            PropertyDescriptor reactions = TypeDescriptor.GetProperties(heap)["Reactions"];
+            editor = (UITypeEditor)reactions.GetEditor(typeof(UITypeEditor));
+            WithDialog<ReactionsForm>(form => form.AddReaction(), () => editor.EditValue(new Context(heap), null, reactions.GetValue(heap)));
+            Assert.Equal(1, heap.ReactionList.ReactionList.Count);
+        }
+
+        // Job: HeapLeachPFD holds 004's heap parameters through save and load.
+        [Fact]
+        public void HeapLeachHoldsTheHeapParametersThroughSaveAndLoad()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            HeapLeachPFD heap = (HeapLeachPFD)Create("HeapLeachPFD");
+            PageFunctionality.AddElementToPage(page, heap);
+            Assert.Equal("6.0", heap.HeapDimensions.HeapHeight.Length);
+            heap.HeapDimensions.HeapHeight.Length = "8.5";
+
+            MemoryStream stream = new MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            HeapLeachPFD loaded = (HeapLeachPFD)Document.LoadDocument(stream).Pages[0].Elements[0];
+
+            Assert.Equal("8.5", loaded.HeapDimensions.HeapHeight.Length);
+            Assert.Equal("m", loaded.HeapDimensions.HeapHeight.Unit);
+        }
+
+        // Rule: the verbose XML (the undo snapshot) carries tag, position and energy balance to another unit.
+        [Fact]
+        public void VerboseXmlCarriesTagPositionAndEnergyBalance()
+        {
+            PFDLibProcessUnitBase source = (PFDLibProcessUnitBase)Create("Reactor");
+            source.EquipmentTagAndPosition.EquipmentTag = "R-7";
+            source.EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopLeft;
+            source.EnergyBalance = eEnergyBalance.NonIsothermal;
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+            source.XmlProcessUnitWriteVerbose(unitNode, doc);
+
+            PFDLibProcessUnitBase target = (PFDLibProcessUnitBase)Create("Reactor");
+            target.XmlProcessUnitReadVerbose(unitNode);
+
+            Assert.Equal("R-7", target.EquipmentTagAndPosition.EquipmentTag);
+            Assert.Equal(eEquipmentTagPosition.TopLeft, target.EquipmentTagAndPosition.Position);
+            Assert.Equal(eEnergyBalance.NonIsothermal, target.EnergyBalance);
+        }
+
+        // Runs the editor call while a timer edits and accepts the dialog it opens.
+        private static object WithDialog<T>(Action<T> edit, Func<object> run) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    T form = open as T;
+                    if (form != null)
+                    {
+                        timer.Stop();
+                        edit(form);
+                        form.DialogResult = DialogResult.OK;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                return run();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        private class Context : ITypeDescriptorContext
+        {
+            private readonly object instance;
+
+            public Context(object instance) { this.instance = instance; }
+            public IContainer Container { get { return null; } }
+            public object Instance { get { return instance; } }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        private static int InkedPixels(Bitmap bitmap)
+        {
+            int inked = 0;
+            for (int x = 0; x < bitmap.Width; x += 2)
+                for (int y = 0; y < bitmap.Height; y += 2)
+                    if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+                        inked++;
+            return inked;
+        }
+    }
+}
+#endif
