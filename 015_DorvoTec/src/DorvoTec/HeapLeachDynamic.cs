@@ -40,7 +40,7 @@ namespace DorvoTec
         private HeapThermalParameters thermalParameters = new HeapThermalParameters();
         private HeapDimensions heapDimensions = new HeapDimensions();
         private HeapBulkProperties heapBulkProperties = new HeapBulkProperties();
-        private DailyWeatherConditions weatherConditions = new DailyWeatherConditions();
+        private MiviLio.DailyWeatherConditions weatherConditions = new MiviLio.DailyWeatherConditions();
         private TemperatureAndUnit temperature = new TemperatureAndUnit();
         private PressureAndUnit pressure = new PressureAndUnit();
         private eEnergyBalance energyBalance = eEnergyBalance.Neither;
@@ -236,7 +236,7 @@ namespace DorvoTec
             thermalParameters = archive.ReadObject() as HeapThermalParameters;
             heapDimensions = archive.ReadObject() as HeapDimensions;
             heapBulkProperties = archive.ReadObject() as HeapBulkProperties;
-            weatherConditions = archive.ReadObject() as DailyWeatherConditions;
+            weatherConditions = archive.ReadObject() as MiviLio.DailyWeatherConditions;
             if (dataVersion > DottedVersion.BuildVersion(1, 0, 0, 0))
                 active = archive.ReadBoolean();
         }
@@ -277,7 +277,7 @@ namespace DorvoTec
             (shallowCopy as HeapLeachDynamic).thermalParameters = (HeapThermalParameters)thermalParameters.Clone();
             (shallowCopy as HeapLeachDynamic).heapDimensions = (HeapDimensions)heapDimensions.Clone();
             (shallowCopy as HeapLeachDynamic).heapBulkProperties = (HeapBulkProperties) heapBulkProperties.Clone();
-            (shallowCopy as HeapLeachDynamic).weatherConditions = (DailyWeatherConditions)weatherConditions.Clone();
+            (shallowCopy as HeapLeachDynamic).weatherConditions = (MiviLio.DailyWeatherConditions)weatherConditions.Clone();
         }
 
         #region IElement
@@ -916,7 +916,7 @@ namespace DorvoTec
         [Category("Calculation")]
         [Description("Sets the weather conditions for the heap.")]
         [CycadElement()]
-        public DailyWeatherConditions WeatherConditions
+        public MiviLio.DailyWeatherConditions WeatherConditions
         {
             get
             {
@@ -1347,7 +1347,7 @@ namespace DorvoTec
         {
             using (Style instrumentStyle = new Style())
             {
-                instrumentStyle.TextProperties.VerticalAlignment = VerticalAlignment.Baseline;
+                instrumentStyle.TextProperties.VerticalAlignment = VerticalAlignment.Bottom;
                 instrumentStyle.TextProperties.HorizontalAlignment = StringAlignment.Near;
                 instrumentStyle.OutlineProperties.Weight = LineWeight.Thin;
                 using (Font font = new Font(Style.TextProperties.Font.Name,
