@@ -589,7 +589,7 @@ namespace IxdaLio.DesktopHost
             {
                 this.pageNavigator.Size = Size.Empty;
             }
-            this.pageNavigator.PageSize = PageControl.PageNodeSize.NodeTiny;
+            this.pageNavigator.PageSize = PageControl.PageNodeSize.NodeHuge;
             this.pageNavigator.BorderStyle = BorderStyle.FixedSingle;
             this.pageNavigator.Dock = DockStyle.Left;
             this.pageNavigator.SelectedPageChanged += this.OnPageNavigatorSelectedPageChanged;
