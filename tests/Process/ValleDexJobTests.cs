@@ -1,6 +1,3 @@
-// ValleDex (007) builds once 012's ConnectionPoint holds Product (see the core report); until then
-// these tests stay out of the compile: define VALLEDEX (and reference 007) to run them.
-#if VALLEDEX
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -268,4 +265,3 @@ namespace ScientificComputing.Tests.Process
         }
     }
 }
-#endif
