@@ -52,7 +52,7 @@ namespace ZenleTor
         /// </summary>
         public FLSSAGMill() : base()
         {
-            Size = new Size2D(new MeasurementUnit(3.5, MeasurementUnitType.Length), new MeasurementUnit(3.0, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(3.5, MeasurementUnitType.Meter), new MeasurementUnit(3.0, MeasurementUnitType.Meter));
             DrawingSelection = eDrawingSelection.Both;
 
             _imageProvider = ImageProvider.GetInstance;
@@ -128,7 +128,7 @@ namespace ZenleTor
 
             // The size is set after the point list is final and before positioning and colouring,
             // so both work from the 3.05 x 3.0 outline.
-            Size = new Size2D(new MeasurementUnit(3.05, MeasurementUnitType.Length), new MeasurementUnit(3.0, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(3.05, MeasurementUnitType.Meter), new MeasurementUnit(3.0, MeasurementUnitType.Meter));
 
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
@@ -154,7 +154,7 @@ namespace ZenleTor
                     newPoint.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0;
                     newPoint.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 1;
                     this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                    this.ConnectionPoints["Inlet"].Offset = newPoint;
+                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(newPoint);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -162,7 +162,7 @@ namespace ZenleTor
                     newPoint.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0;
                     newPoint.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0;
                     this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
-                    this.ConnectionPoints["Outlet"].Offset = newPoint;
+                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(newPoint);
                     // Both names get the same product label, so the stream reads the same
                     // whichever name the point has.
                     this.ConnectionPoints["Outlet"].Product = "SAG Mill Product";
@@ -172,7 +172,7 @@ namespace ZenleTor
                     newPoint.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0;
                     newPoint.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0;
                     this.ConnectionPoints["Product"].PositionType = ElementPointPositionType.BottomRight;
-                    this.ConnectionPoints["Product"].Offset = newPoint;
+                    this.ConnectionPoints["Product"].Offset = (Point2DExtended)(newPoint);
                     this.ConnectionPoints["Product"].Product = "SAG Mill Product";
                 }
             }

@@ -199,7 +199,7 @@ namespace ZenleTor
                 // elsewhere and are not held back.
                 componentsList = millbase.ComponentsList.Clone() as ArrayList;
 
-                newEqParameters = (millbase.MillParameters as IxdaLio.DrariRix.ValueParameters).Clone() as DorvoTec.MillParameters;
+                newEqParameters = millbase.MillParameters.Clone() as DorvoTec.MillParameters;
                 millResults = millbase.MillResults.Clone() as DorvoTec.MillResults;
                 newFunc = (millbase.BreakageOverall as DorvoTec.BreakageAndSelectionFunction).Clone() as DorvoTec.BreakageAndSelectionFunction;
 
@@ -239,7 +239,7 @@ namespace ZenleTor
         /// </summary>
         private void Finalise()
         {
-            millbase.MillParameters = (newEqParameters as IxdaLio.DrariRix.ValueParameters).Clone() as DorvoTec.MillParameters;
+            millbase.MillParameters = newEqParameters.Clone() as DorvoTec.MillParameters;
             millbase.MillResults = millResults.Clone() as DorvoTec.MillResults;
             millbase.BreakageOverall = newFunc.Clone() as DorvoTec.BreakageAndSelectionFunction;
             millbase.gradation = gradationCurves.Clone() as DorvoTec.GradationCurves;

@@ -167,8 +167,8 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
       // A full 0 to 360 degree circle, with a diameter of half the width, touching the top edge
       // and centred; at 2.7 inch wide it is 1.35 inch across.
       Arc arc = new Arc(new Rectangle2D(BoundingRectangle.Center.X - (width / 4.0), BoundingRectangle.Top, width / 2.0, width / 2.0), 0, 360);
-      engine.DrawGeometryPrimitive(arc);
-      engine.FillGeometryPrimitive(arc);
+      IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, arc);
+      IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, arc);
 
 
       MeasurementUnit a = width * 0.75;
@@ -205,8 +205,8 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
       line = new Line(point1, point2);
       poly_spline.AddToTail(line);
 
-      engine.FillGeometryPrimitive(poly_spline);
-      engine.DrawGeometryPrimitive(poly_spline);
+      IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, poly_spline);
+      IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, poly_spline);
       poly_spline.CloseFigure();
 
       // Save & change graph paper.
@@ -216,18 +216,18 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
          LineWeight outline_weight = this.Style.OutlineProperties.Weight;
          // The strips get an outline 1.5 times the element's own weight in pen units; for example,
          // a weight of 2 becomes 3.
-         MeasurementUnit newWeight = new MeasurementUnit(1.5 * outline_weight.Weight.Value, MeasurementUnitType.TimesPen);
+         MeasurementUnit newWeight = new MeasurementUnit(1.5 * outline_weight.Weight.Value, outline_weight.Weight.UnitType);
          saveStyle.OutlineProperties.Weight = new LineWeight(newWeight);
          engine.Graphics.SetStyle(saveStyle);
 
 
          // Draw the rectangle
-         engine.DrawGeometryPrimitive(SmallRectangle_1);
-         engine.FillGeometryPrimitive(SmallRectangle_1);
+         IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, SmallRectangle_1);
+         IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, SmallRectangle_1);
 
          // Draw the rectangle
-         engine.DrawGeometryPrimitive(SmallRectangle_2);
-         engine.FillGeometryPrimitive(SmallRectangle_2);
+         IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, SmallRectangle_2);
+         IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, SmallRectangle_2);
       }
    }
 
@@ -278,7 +278,7 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
                point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                point.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.TopLeft;
-               ((ElementPoint)ConnectionPoints["Inlet"]).Offset = point;
+               ((ElementPoint)ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(point);
 
             }
 
@@ -288,7 +288,7 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
                point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                point.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.BottomLeft;
-               ((ElementPoint)ConnectionPoints["Outlet"]).Offset = point;
+               ((ElementPoint)ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(point);
                // Gives the outlet stream a product label. This is set only in detailed mode, not
                // in block mode.
                ConnectionPoints["Outlet"].Product = "Abon Sizer Product";

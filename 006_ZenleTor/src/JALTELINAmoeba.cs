@@ -118,7 +118,7 @@ namespace ZenleTor
 				{
 					solutions[i].vector[j] = (solutions[i].vector[j] +
 					  solutions[0].vector[j]) / 2;
-					solutions[i].value = AmoebaMinimization.ObjectiveFunction(solutions[i].vector, data);
+					solutions[i].value = JALTELINAmoebaMinimization.ObjectiveFunction(solutions[i].vector, data);
 				}
 			}
 			Array.Sort(solutions);

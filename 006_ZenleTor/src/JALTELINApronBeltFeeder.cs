@@ -199,8 +199,8 @@ namespace ZenleTor
          // A full circle with a diameter of half the width, centred at the top; at 2.0 inch wide
          // it is 1.0 inch across.
          Arc arc = new Arc(new Rectangle2D(BoundingRectangle.Center.X - (width / 4.0), BoundingRectangle.Top, width / 2.0, width / 2.0), 0, 360);
-         engine.DrawGeometryPrimitive(arc);
-         engine.FillGeometryPrimitive(arc);
+         IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, arc);
+         IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, arc);
 
 
          MeasurementUnit a = width * 0.75;
@@ -237,8 +237,8 @@ namespace ZenleTor
          line = new Line(point1, point2);
          poly_spline.AddToTail(line);
 
-         engine.FillGeometryPrimitive(poly_spline);
-         engine.DrawGeometryPrimitive(poly_spline);
+         IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, poly_spline);
+         IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, poly_spline);
          poly_spline.CloseFigure();
 
          // Save & change graph paper.
@@ -248,18 +248,18 @@ namespace ZenleTor
             LineWeight outline_weight = this.Style.OutlineProperties.Weight;
             // The strip outline is 1.5 times the element's outline weight in pen units; for
             // example, 1 becomes 1.5.
-            MeasurementUnit newWeight = new MeasurementUnit(1.5 * outline_weight.Weight.Value, MeasurementUnitType.TimesPen);
+            MeasurementUnit newWeight = new MeasurementUnit(1.5 * outline_weight.Weight.Value, outline_weight.Weight.UnitType);
             saveStyle.OutlineProperties.Weight = new LineWeight(newWeight);
             engine.Graphics.SetStyle(saveStyle);
 
 
             // Draw the rectangle
-            engine.DrawGeometryPrimitive(SmallRectangle_1);
-            engine.FillGeometryPrimitive(SmallRectangle_1);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, SmallRectangle_1);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, SmallRectangle_1);
 
             // Draw the rectangle
-            engine.DrawGeometryPrimitive(SmallRectangle_2);
-            engine.FillGeometryPrimitive(SmallRectangle_2);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, SmallRectangle_2);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, SmallRectangle_2);
          }
       }
 
@@ -315,7 +315,7 @@ namespace ZenleTor
                   point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                   point.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                   ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.TopRight;
-                  ((ElementPoint)ConnectionPoints["Inlet"]).Offset = point;
+                  ((ElementPoint)ConnectionPoints["Inlet"]).Offset = (Point2DExtended)(point);
 
                }
 
@@ -325,7 +325,7 @@ namespace ZenleTor
                   point.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                   point.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                   ((ElementPoint)ConnectionPoints["Outlet"]).PositionType = ElementPointPositionType.BottomRight;
-                  ((ElementPoint)ConnectionPoints["Outlet"]).Offset = point;
+                  ((ElementPoint)ConnectionPoints["Outlet"]).Offset = (Point2DExtended)(point);
                   // Labels the outlet stream. This happens only in detailed mode when an "Outlet"
                   // exists.
                   ConnectionPoints["Outlet"].Product = "Belt Feeder Discharge";

@@ -65,7 +65,7 @@ namespace ZenleTor
         /// </summary>
         public JALTELINBallMill()
         {
-            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.5, MeasurementUnitType.PercentageSmall), new MeasurementUnit(3.0, MeasurementUnitType.PercentageSmall));
+            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.5, MeasurementUnitType.Meter), new MeasurementUnit(3.0, MeasurementUnitType.Meter));
             DrawingSelection = eDrawingSelection.Image;
 
             _imageProvider = ImageProvider.GetInstance;
@@ -150,7 +150,7 @@ namespace ZenleTor
                 ConnectionPoints.Add(outputA);
             AssignPaternity();
             // Every add resets the size to 3.05 x 3.0, replacing any earlier size.
-            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.05, MeasurementUnitType.PercentageSmall), new MeasurementUnit(3.0, MeasurementUnitType.PercentageSmall));
+            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(3.05, MeasurementUnitType.Meter), new MeasurementUnit(3.0, MeasurementUnitType.Meter));
             // Points are positioned before they are colored, and only after the outlet has been
             // added, so the new outlet is included in both steps.
             this.PositionConnectionPoints();
@@ -189,7 +189,7 @@ namespace ZenleTor
                         lastPosition.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
 
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ContainerBottomCentered;
-                        this.ConnectionPoints["Inlet"].Offset = lastPosition;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(lastPosition);
                     }
                     if (ConnectionPoints.Contains("Outlet"))
                     {
@@ -198,7 +198,7 @@ namespace ZenleTor
                         lastPosition.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
 
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.ContainerRightCentered;
-                        this.ConnectionPoints["Outlet"].Offset = lastPosition;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(lastPosition);
                         // The product label is reassigned on every positioning pass.
                         this.ConnectionPoints["Outlet"].Product = "Ball Mill Product";
                     }

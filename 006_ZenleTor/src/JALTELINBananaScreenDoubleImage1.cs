@@ -29,8 +29,8 @@ namespace ZenleTor
 		/// These names are the keys looked up in PositionConnectionPoints, so a rename has to
 		/// change those strings as well.
 		/// </summary>
-		public ConnectionPoint inputB = new ConnectionPoint((ConnectionPointType) CycadConnectionPointType.Input, (ElementPointPositionType) ElementPointPositionType.Top, "Wash Water Deck 2");
-		public ConnectionPoint outputB = new ConnectionPoint((ConnectionPointType) CycadConnectionPointType.Output, (ElementPointPositionType) ElementPointPositionType.RightTop, "Deck2");
+		public ConnectionPoint inputB = new ConnectionPoint((ConnectionPointType) ConnectionPointType.Input, (ElementPointPositionType) ElementPointPositionType.Top, "Wash Water Deck 2");
+		public ConnectionPoint outputB = new ConnectionPoint((ConnectionPointType) ConnectionPointType.Output, (ElementPointPositionType) ElementPointPositionType.RightTop, "Deck2");
 		
 		#endregion
 
@@ -61,7 +61,7 @@ namespace ZenleTor
 		public JALTELINBananaScreenDoubleImage1()
 		{
 			// Size is set before the picture so the picture takes the 3 by 1.5 bounding rectangle.
-			this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Length), new MeasurementUnit(1.5, MeasurementUnitType.Length));
+			this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 
             this.DrawingSelection = eDrawingSelection.Picture;
 
@@ -306,7 +306,7 @@ namespace ZenleTor
 				lPoint.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 
 				ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-				ConnectionPoints["Inlet"].Offset = lPoint;
+				ConnectionPoints["Inlet"].Offset = (Point2DExtended)(lPoint);
 			}
 
             if (ConnectionPoints.Contains("Wash Water Deck 2"))
@@ -316,7 +316,7 @@ namespace ZenleTor
                 lPoint.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 
                 ConnectionPoints["Wash Water Deck 2"].PositionType = ElementPointPositionType.Right;
-                ConnectionPoints["Wash Water Deck 2"].Offset = lPoint;
+                ConnectionPoints["Wash Water Deck 2"].Offset = (Point2DExtended)(lPoint);
             }
 
             if (ConnectionPoints.Contains("Deck2"))
@@ -327,7 +327,7 @@ namespace ZenleTor
                 lPoint.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.2;
 
                 ConnectionPoints["Deck2"].PositionType = ElementPointPositionType.RightTop;
-                ConnectionPoints["Deck2"].Offset = lPoint;
+                ConnectionPoints["Deck2"].Offset = (Point2DExtended)(lPoint);
                 ConnectionPoints["Deck2"].Product = "Banana Screen Deck2";
                 ConnectionPoints["Deck2"].Name = "Deck2";
             }
@@ -340,7 +340,7 @@ namespace ZenleTor
 				lPoint.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
 				lPoint.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1;
 				ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Left;
-				ConnectionPoints["Undersize"].Offset = lPoint;
+				ConnectionPoints["Undersize"].Offset = (Point2DExtended)(lPoint);
 				ConnectionPoints["Undersize"].Product = "Banana Screen Undersize";
 			}
 
@@ -350,7 +350,7 @@ namespace ZenleTor
 				// A quarter of the height, 0.375 for the default body.
 				lPoint.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.25;
 				ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.Right;
-				ConnectionPoints["Oversize"].Offset = lPoint;
+				ConnectionPoints["Oversize"].Offset = (Point2DExtended)(lPoint);
 				ConnectionPoints["Oversize"].Product = "Banana Screen Oversize";
 			}
 			

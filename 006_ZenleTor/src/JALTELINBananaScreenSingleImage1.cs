@@ -48,7 +48,7 @@ namespace ZenleTor
         public JALTELINBananaScreenSingleImage1()
             : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(3.0), new MeasurementUnit(1.5));
+            this.Size = new Size2D(new MeasurementUnit(3.0, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             this.DrawingSelection = eDrawingSelection.PFD | eDrawingSelection.BFD;
             _imageProvider = ImageProvider.GetInstance;
             Image image = _imageProvider.GetImage("JALTELIN_Vibrating Banana Screen_1 Deck.png");
@@ -222,7 +222,7 @@ namespace ZenleTor
                         tempPositionSet.Y = (BoundingRectangle.Top - BoundingRectangle.Top);
 
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ExactPoint;
-                        ConnectionPoints["Inlet"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                     }
 
                     // Setting up Outlet due to backwards compatibility - always first output will be considered undersize
@@ -234,7 +234,7 @@ namespace ZenleTor
                         tempPositionSet.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.0;
 
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.ExactPoint;
-                        ConnectionPoints["Outlet"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                         ConnectionPoints["Outlet"].Product = "Banana Screen Undersize";
 						ConnectionPoints["Outlet"].Name = "Undersize";
                     }
@@ -246,7 +246,7 @@ namespace ZenleTor
                         tempPositionSet.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.0;
 
                         ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.ExactPoint;
-                        ConnectionPoints["Undersize"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Undersize"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                         ConnectionPoints["Undersize"].Product = "Banana Screen Undersize";
                     }
 
@@ -259,7 +259,7 @@ namespace ZenleTor
                         tempPositionSet.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.25;
 
                         ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.RightTop;
-                        ConnectionPoints["Oversize"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Oversize"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                         ConnectionPoints["Oversize"].Product = "Banana Screen Oversize";
                     }
                 }

@@ -217,7 +217,7 @@ namespace ZenleTor
                         offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0;
                         offset.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                        ConnectionPoints["Inlet"].Offset = offset;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     }
                     if (this.ConnectionPoints.Contains("Wash Water Deck 2"))
                     {
@@ -226,14 +226,14 @@ namespace ZenleTor
                         offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
                         offset.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                         ConnectionPoints["Wash Water Deck 2"].PositionType = ElementPointPositionType.BottomLeft;
-                        ConnectionPoints["Wash Water Deck 2"].Offset = offset;
+                        ConnectionPoints["Wash Water Deck 2"].Offset = (Point2DExtended)(offset);
                     }
                     if (this.ConnectionPoints.Contains("Wash Water Deck 3"))
                     {
                         offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.1;
                         offset.Y = BoundingRectangle.Top - this.BoundingRectangle.Top;
                         ConnectionPoints["Wash Water Deck 3"].PositionType = ElementPointPositionType.LeftCenter;
-                        ConnectionPoints["Wash Water Deck 3"].Offset = offset;
+                        ConnectionPoints["Wash Water Deck 3"].Offset = (Point2DExtended)(offset);
                     }
                     if (this.ConnectionPoints.Contains("Deck2"))
                     {
@@ -242,7 +242,7 @@ namespace ZenleTor
                         // default 1.5 m height.
                         offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.5;
                         ConnectionPoints["Deck2"].PositionType = ElementPointPositionType.TopRight;
-                        ConnectionPoints["Deck2"].Offset = offset;
+                        ConnectionPoints["Deck2"].Offset = (Point2DExtended)(offset);
                         ConnectionPoints["Deck2"].Product = "Banana Screen Deck 1";
                         ConnectionPoints["Deck2"].Name = "Deck2";
                     }
@@ -252,7 +252,7 @@ namespace ZenleTor
                         // A quarter of the height toward the top, 0.375 m for the default box.
                         offset.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                         ConnectionPoints["Deck3"].PositionType = ElementPointPositionType.TopRight;
-                        ConnectionPoints["Deck3"].Offset = offset;
+                        ConnectionPoints["Deck3"].Offset = (Point2DExtended)(offset);
                         ConnectionPoints["Deck3"].Product = "Banana Screen Deck 2";
                         ConnectionPoints["Deck3"].Name = "Deck3";
                     }
@@ -264,7 +264,7 @@ namespace ZenleTor
                         offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                         offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1;
                         ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.TopLeft;
-                        ConnectionPoints["Undersize"].Offset = offset;
+                        ConnectionPoints["Undersize"].Offset = (Point2DExtended)(offset);
                         ConnectionPoints["Undersize"].Product = "Banana Screen Undersize";
                         ConnectionPoints["Undersize"].Name = "Undersize";
                     }
@@ -275,7 +275,7 @@ namespace ZenleTor
                         // edge.
                         offset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                         ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.LeftCenter;
-                        ConnectionPoints["Oversize"].Offset = offset;
+                        ConnectionPoints["Oversize"].Offset = (Point2DExtended)(offset);
                         ConnectionPoints["Oversize"].Product = "Banana Screen Oversize";
                         ConnectionPoints["Oversize"].Name = "Oversize";
                     }

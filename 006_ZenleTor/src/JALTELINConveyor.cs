@@ -45,7 +45,7 @@ namespace ZenleTor
 			{
 				// This width of 1.8 applies only until the conveyor is added to a diagram, at
 				// which point OnAddToDiagram changes it to 2.
-				Size = new Size2D(new MeasurementUnit(1.8, MeasurementUnitType.TEENPHD_DOT_FIVE_INCH), new MeasurementUnit(2.7, MeasurementUnitType.TEENPHD_DOT_FIVE_INCH));
+				Size = new Size2D(new MeasurementUnit(1.8, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 				DrawingSelection = (eDrawingSelection.BLOCK_ENG_PLOT_OUTPUT);
 
 				_imageProvider = DorneNor.ImageProvider.ImageProvider.GetInstance;
@@ -78,7 +78,7 @@ namespace ZenleTor
 				//Deserialize the base.
 				base.DeserializeObjectInfo(archive);
 
-				DottedVersion dotted_version = archive.ReadVersion(1, 0, 0, 1);
+				int dotted_version = archive.ReadVersion(1, 0, 0, 1);
 
 				AssignPaternity();
 			}
@@ -150,8 +150,8 @@ namespace ZenleTor
 				// This is a circle with a diameter of half the width, centred horizontally at the
 				// top.
 				arc  = new Arc(new Rectangle2D(BoundingRectangle.Center.X - width / 4, BoundingRectangle.Top, width / 2, width / 2), 0, 360) ;
-				engine.DrawGeometryPrimitive(arc);
-				engine.FillGeometryPrimitive(arc);
+				IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, arc);
+				IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, arc);
 
 				p.X = p1.X + width / 8 ;
 				p.Y = BoundingRectangle.Bottom - minih - biggerminih ;
@@ -183,8 +183,8 @@ namespace ZenleTor
 				p.Y = BoundingRectangle.Bottom - minih - biggerminih ;
 				line = new Line (p, p3) ;
 				polyspline.AddToTail(line) ;
-				engine.FillGeometryPrimitive(polyspline);
-				engine.DrawGeometryPrimitive(polyspline);
+				IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, polyspline);
+				IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, polyspline);
 				polyspline.CloseFigure();
 				using (Style style = new IxdaLio.DrariRix.Style())
 				{
@@ -194,13 +194,13 @@ namespace ZenleTor
 					LineWeight originalWeight = base.Style.OutlineProperties.Weight;
 					// The outline weight becomes 1.5 times the base weight, so 2 becomes 3 X-axis
 					// pixels.
-					MeasurementUnit newWeight = new MeasurementUnit(1.5 * originalWeight.Weight.Value, MeasurementUnitType.X_AXIS_DATA_PIXEL);
+					MeasurementUnit newWeight = new MeasurementUnit(1.5 * originalWeight.Weight.Value, originalWeight.Weight.UnitType);
 					style.OutlineProperties.Weight = new LineWeight(newWeight);
 					engine.Graphics.SetStyle(style);
-					engine.DrawGeometryPrimitive(rect) ;
-					engine.FillGeometryPrimitive(rect) ;
-					engine.DrawGeometryPrimitive(rect2) ;
-					engine.FillGeometryPrimitive(rect2) ;
+					IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, rect) ;
+					IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, rect) ;
+					IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, rect2) ;
+					IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, rect2) ;
 				}
 			}
 		#endregion
@@ -215,7 +215,7 @@ namespace ZenleTor
 				AssignPaternity();
 				// The size is set before positioning, so the connection offsets below are computed
 				// from the 2 by 2.7 bounds.
-				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.TEENPHD_DOT_FIVE_INCH), new MeasurementUnit(2.7, MeasurementUnitType.TEENPHD_DOT_FIVE_INCH));
+				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 				this.PositionConnectionPoints();
 				this.ColorAllConnectionPoints();
 
@@ -244,7 +244,7 @@ namespace ZenleTor
 							offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 	
 							ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ARC;
-							ConnectionPoints["Inlet"].Offset = offset;
+							ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 						}
 
 						if (ConnectionPoints.Contains("Outlet"))
@@ -254,7 +254,7 @@ namespace ZenleTor
 							offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0 ;
 
 							ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LEFT_CENTER ;
-							ConnectionPoints["Outlet"].Offset = offset;
+							ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 
 							ConnectionPoints["Outlet"].Product = "Conveyor Discharge";
 						}

@@ -50,7 +50,7 @@ namespace ZenleTor
 		{
 			// Size is set before the picture is built, because the picture takes
 			// BoundingRectangle, which follows from Size.
-			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(2.7, MeasurementUnitType.Length));
+			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             this.DrawingSelection = eDrawingSelection.Both;
             _imageProvider = ImageProvider.GetInstance;
             var img = _imageProvider.GetImage("JALTELIN_RaptorConeCrusher.png");
@@ -183,7 +183,7 @@ namespace ZenleTor
 				// The outlet boxes are stroked at 1.5 times the element's outline weight, for
 				// example 2 becomes 3. This uses a separate style object that the using block
 				// disposes.
-				var drawingWeight = new MeasurementUnit(1.5 * borderWeight.Weight.Value, MeasurementUnitType.Locator);
+				var drawingWeight = new MeasurementUnit(1.5 * borderWeight.Weight.Value, borderWeight.Weight.UnitType);
 				style.OutlineProperties.Weight = new LineWeight(drawingWeight);
 
 				engine.Graphics.SetStyle(style);
@@ -204,7 +204,7 @@ namespace ZenleTor
 			AssignPaternity();
 			// The size is set again after the base handling and before PositionConnectionPoints,
 			// because the offsets are taken from BoundingRectangle, which follows from Size.
-			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(2.7, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
 			EquipmentTagAndPosition.Position = eEquipmentTagPosition.RightOfElement;
@@ -235,7 +235,7 @@ namespace ZenleTor
                     p2.X = -Width * 0;
                     p2.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToParentTopLeft;
-                    ConnectionPoints["Inlet"].Offset = p2;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p2);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
@@ -244,7 +244,7 @@ namespace ZenleTor
                     // its stream as the cone crusher product.
                     p2.Y = Height * 0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToParentBottomLeft;
-                    ConnectionPoints["Outlet"].Offset = p2;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p2);
                     ConnectionPoints["Outlet"].Product = "Cone Crusher Product";
                 }
             }

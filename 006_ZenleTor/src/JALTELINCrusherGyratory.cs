@@ -54,8 +54,8 @@ namespace ZenleTor
         public JALTELINCrusherGyratory()
         {
             // Height-to-width ratio 1.35 matches the picture version.
-            this.Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(1, CycadMES.MeasurementUnitType.Length),
-            new CycadMES.MeasurementUnit(1.35, CycadMES.MeasurementUnitType.Length));
+            this.Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(1, CycadMES.MeasurementUnitType.Meter),
+            new CycadMES.MeasurementUnit(1.35, CycadMES.MeasurementUnitType.Meter));
         }
         #endregion
         #region Constructor, Serialization / Deserialization
@@ -251,7 +251,7 @@ namespace ZenleTor
                 Style.CopyValue(tmpStyle);
                 CycadDOM.LineWeight wdOutlinecharacter = Style.OutlineProperties.Weight;
 
-                CycadMES.IMeasurementUnit characterunit = new CycadMES.MeasurementUnit(1.5 * wdOutlinecharacter.Weight.Value, CycadMES.MeasurementUnitType.Shown);
+                CycadMES.IMeasurementUnit characterunit = new CycadMES.MeasurementUnit(1.5 * wdOutlinecharacter.Weight.Value, wdOutlinecharacter.Weight.UnitType);
                 tmpStyle.OutlineProperties.Weight = new CycadDOM.LineWeight(characterunit);
                 engine.Graphics.SetStyle(tmpStyle);
 
@@ -282,8 +282,8 @@ namespace ZenleTor
             base.OnAddToDiagram(document);
             AssignPaternity();
             // Overwrites any earlier size, so every added element starts at 1 by 1.35.
-            Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(1, CycadMES.MeasurementUnitType.Length),
-            new CycadMES.MeasurementUnit(1.35, CycadMES.MeasurementUnitType.Length));
+            Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(1, CycadMES.MeasurementUnitType.Meter),
+            new CycadMES.MeasurementUnit(1.35, CycadMES.MeasurementUnitType.Meter));
 
             // Comes after the size, since the offsets below are taken from BoundingRectangle.
             PositionConnectionPoints();
@@ -316,14 +316,14 @@ namespace ZenleTor
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = CycadDOM.ElementPointPositionType.LeftEdge;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (CycadGeo.Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = CycadDOM.ElementPointPositionType.BottomEdge;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (CycadGeo.Point2DExtended)(offset);
                     ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                 }
             }

@@ -53,8 +53,8 @@ namespace ZenleTor
         {
             // Size is set before the picture is built, because the picture is placed in
             // BoundingRectangle as it stands at that moment.
-            this.Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(2, CycadMES.MeasurementUnitType.Length),
-            new CycadMES.MeasurementUnit(2.7, CycadMES.MeasurementUnitType.Length));
+            this.Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(2, CycadMES.MeasurementUnitType.Meter),
+            new CycadMES.MeasurementUnit(2.7, CycadMES.MeasurementUnitType.Meter));
              
             DrawingSelection = eDrawingSelection.FullBlock;
 
@@ -239,7 +239,7 @@ namespace ZenleTor
                 CycadDOM.LineWeight wdOutlinecharacter = this.Style.OutlineProperties.Weight;
 
                 // Example: an outline weight of 2 becomes 3, in Shown units.
-                CycadMES.IMeasurementUnit characterunit = new CycadMES.MeasurementUnit(1.5 * wdOutlinecharacter.Weight.Value, CycadMES.MeasurementUnitType.Shown);
+                CycadMES.IMeasurementUnit characterunit = new CycadMES.MeasurementUnit(1.5 * wdOutlinecharacter.Weight.Value, wdOutlinecharacter.Weight.UnitType);
                 tmpStyle.OutlineProperties.Weight = new CycadDOM.LineWeight(characterunit);
                 engine.Graphics.SetStyle(tmpStyle);
 
@@ -266,8 +266,8 @@ namespace ZenleTor
             base.OnAddToDiagram(document);
             AssignPaternity();
             // Overwrites any earlier size, so every added element starts at 2 by 2.7.
-            this.Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(2, CycadMES.MeasurementUnitType.Length),
-            new CycadMES.MeasurementUnit(2.7, CycadMES.MeasurementUnitType.Length));
+            this.Size = new CycadGeo.Size2D(new CycadMES.MeasurementUnit(2, CycadMES.MeasurementUnitType.Meter),
+            new CycadMES.MeasurementUnit(2.7, CycadMES.MeasurementUnitType.Meter));
             
             // Comes after the size, since the offsets below are taken from BoundingRectangle.
             this.PositionConnectionPoints();
@@ -301,14 +301,14 @@ namespace ZenleTor
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = CycadDOM.ElementPointPositionType.LeftEdge;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (CycadGeo.Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = CycadDOM.ElementPointPositionType.BottomEdge;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (CycadGeo.Point2DExtended)(offset);
                     // The product label is set on the Outlet only.
                     ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                 }

@@ -28,7 +28,7 @@ namespace ZenleTor
             DrawingSelection = eDrawingSelection.BlockAndSymbol;
             _imageProvider = ImageProvider.GetInstance;
             var image = _imageProvider.GetImage("JALTELIN_gyratory-model-cutouts.jpg");
-            ElePicture = new ElementPicture(new ImageDescriptor(image), BoundingRectangle);
+            ElePicture = new Picture(new ImageDescriptor(image), BoundingRectangle, 1.0f);
         }
         [Description("Constructor.")]
         protected JALTELINCrusherGyratoryImage2(StructuredDeserializationArchive archive)
@@ -138,7 +138,7 @@ namespace ZenleTor
                 // current weight, in millimetres.
                 Style.CopyValue(thickStyle);
                 var weight = Style.OutlineProperties.Weight;
-                var thickWeight = new MeasurementUnit(1.5 * weight.Weight.Value, MeasurementUnitType.Millimeter);
+                var thickWeight = new MeasurementUnit(1.5 * weight.Weight.Value, weight.Weight.UnitType);
                 thickStyle.OutlineProperties.Weight = new LineWeight(thickWeight);
                 engine.Graphics.SetStyle(thickStyle);
                 Rendering.DrawGeometryPrimitive(engine, baseRectangle);
@@ -173,14 +173,14 @@ namespace ZenleTor
           offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
           offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
           ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopIn;
-          ConnectionPoints["Inlet"].Offset = offset;
+          ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
         }
         if (!ConnectionPoints.Contains("Outlet"))
           return;
         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
         offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomOut;
-        ConnectionPoints["Outlet"].Offset = offset;
+        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
       }
     }
   }

@@ -42,8 +42,8 @@ namespace ZenleTor
         public JALTELINCrusherHPGR()
         {
             // OnAddToDiagram later replaces this with 2.7 x 2.9.
-            Size = new Size2D(new MeasurementUnit(2.7, MeasurementUnitType.micron),
-                              new MeasurementUnit(2.7, MeasurementUnitType.micron));
+            Size = new Size2D(new MeasurementUnit(2.7, MeasurementUnitType.Meter),
+                              new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 
             DrawingSelection = eDrawingSelection.Bitmap;
 
@@ -79,7 +79,7 @@ namespace ZenleTor
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            DottedVersion version = archive.ReadVersion(1, 0, 0, 2);
+            int version = archive.ReadVersion(1, 0, 0, 2);
             if (version > DottedVersion.BuildVersion(1, 0, 0, 1))
             {
                 motorSpeed = (archive.ReadObject() as ValueAndPercentage);
@@ -233,7 +233,7 @@ namespace ZenleTor
             {
                 Style.CopyValue(drawingStyle);
                 LineWeight lineWeight = Style.OutlineProperties.Weight;
-                MeasurementUnit weight = new MeasurementUnit(1.5 * lineWeight.Weight.Value, MeasurementUnitType.point);
+                MeasurementUnit weight = new MeasurementUnit(1.5 * lineWeight.Weight.Value, lineWeight.Weight.UnitType);
                 drawingStyle.OutlineProperties.Weight = new LineWeight(weight);
 
                 engine.Graphics.SetStyle(drawingStyle);
@@ -255,7 +255,7 @@ namespace ZenleTor
             AssignPaternity();
             // The size is reset every time the element joins a diagram, including after loading or
             // pasting. Connection points are positioned and coloured only afterwards.
-            Size = new Size2D(new MeasurementUnit(2.7, MeasurementUnitType.micron), new MeasurementUnit(2.9, MeasurementUnitType.micron));
+            Size = new Size2D(new MeasurementUnit(2.7, MeasurementUnitType.Meter), new MeasurementUnit(2.9, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
             EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;

@@ -53,7 +53,7 @@ namespace ZenleTor
 		{
 			// Size is set before the picture is built, because the picture takes
 			// BoundingRectangle.
-			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(2.7, MeasurementUnitType.Length));
+			this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             this.DrawingSelection = eDrawingSelection.Both;
             _imageProvider = ImageProvider.GetInstance;
             var img = _imageProvider.GetImage("JALTELIN_JawCrusher.png");
@@ -169,7 +169,7 @@ namespace ZenleTor
 
 				// The outlet boxes are stroked at 1.5 times the element's outline weight, for
 				// example 2 becomes 3.
-				var drawingWeight = new MeasurementUnit(1.5 * borderWeight.Weight.Value, MeasurementUnitType.Locator);
+				var drawingWeight = new MeasurementUnit(1.5 * borderWeight.Weight.Value, borderWeight.Weight.UnitType);
 				style.OutlineProperties.Weight = new LineWeight(drawingWeight);
 
 				engine.Graphics.SetStyle(style);
@@ -189,7 +189,7 @@ namespace ZenleTor
 			AssignPaternity();
 			// This comes before PositionConnectionPoints, because the offsets are taken from
 			// BoundingRectangle, which follows from Size.
-			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Length), new MeasurementUnit(2.7, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
 			EquipmentTagAndPosition.Position = eEquipmentTagPosition.RightOfElement;
@@ -219,14 +219,14 @@ namespace ZenleTor
                     p2.X = -Width * 0;
                     p2.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeToParentTopLeft;
-                    ConnectionPoints["Inlet"].Offset = p2;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(p2);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
                     p2.X = -Width * 0;
                     p2.Y = Height * 0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.RelativeToParentBottomLeft;
-                    ConnectionPoints["Outlet"].Offset = p2;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(p2);
                     ConnectionPoints["Outlet"].Product = "Jaw Crusher Product";
                 }
             }

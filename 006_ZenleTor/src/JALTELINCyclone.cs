@@ -57,7 +57,7 @@ namespace ZenleTor
         {
             // Size is set before the picture so the BoundingRectangle read when the picture is
             // built reflects the 3.5 by 3.0 distance-unit footprint.
-            base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(3.5, MeasurementUnitType.Distance), new IxdaLio.DrariRix.Measurement.MeasurementUnit(3.0, MeasurementUnitType.Distance));
+            base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(3.5, MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(3.0, MeasurementUnitType.Meter));
             base.DrawingSelection = eDrawingSelection.PFD;
             _imageProvider = ImageProvider.GetInstance;
             System.Drawing.Image image = _imageProvider.GetImage("JALTELIN_Cyclone.png");

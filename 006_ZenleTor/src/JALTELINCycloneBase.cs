@@ -32,7 +32,7 @@ namespace ZenleTor
         #region Category("Calculation")
         /// <summary>
         /// The string only labels the property in the grid. Editing goes through
-        /// UIMineralProcessParameterEventEditor, and XmlIgnore keeps it out of XML serialization.
+        /// UIPartitionCurveParameterPropertyEventEditor, and XmlIgnore keeps it out of XML serialization.
         /// </summary>
         [XmlIgnore]
         [Category("Calculation")]
@@ -40,7 +40,7 @@ namespace ZenleTor
         [Hookable(true), InvalidateOnChanged(true)]
         [MergableProperty(false)]
         [CycadElement]
-        [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+        [Editor(typeof(UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
         public string Parameters
         {
             get { return parameters; }

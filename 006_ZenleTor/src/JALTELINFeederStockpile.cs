@@ -27,7 +27,7 @@ namespace ZenleTor
 		#region Construction
 		public JALTELINFeederStockpile()
 		{
-			Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Length), new MeasurementUnit(2, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
 			DrawingSelection = eDrawingSelection.RenderDesignElement | eDrawingSelection.RenderDescription;
 			_imageProvider = ImageProvider.GetInstance;
 			Image iImage = _imageProvider.GetImage("TempStockpile.png");
@@ -359,7 +359,7 @@ namespace ZenleTor
 				LineWeight LW = Style.OutlineProperties.Weight;
 				// The outline is drawn 1.5 times as heavy as the element's current weight. For
 				// example, a weight of 2 gives 3.
-				MeasurementUnit L = new MeasurementUnit(1.5f * LW.Weight.Value, MeasurementUnitType.MediumLineWeight);
+				MeasurementUnit L = new MeasurementUnit(1.5f * LW.Weight.Value, LW.Weight.UnitType);
 				s.OutlineProperties.Weight = new LineWeight(L);
 				engine.Graphics.SetStyle(s);
 				//  recangle fo corps
@@ -379,7 +379,7 @@ namespace ZenleTor
 			AssignPaternity();
 			// The size is forced back to 4 by 2 each time the element joins a diagram, after the
 			// base has run. Connection points are positioned afterwards, so they follow this size.
-			Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Length), new MeasurementUnit(2, MeasurementUnitType.Length));
+			Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			// Coloring runs after positioning, once the Inlet points have been removed.
 			ColorAllConnectionPoints();
@@ -418,7 +418,7 @@ namespace ZenleTor
 					P.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0f;
 					P.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0f;
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Absolute;
-					ConnectionPoints["Outlet"].Offset = P;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(P);
 					// This tags the outlet's product as Feed.
 					ConnectionPoints["Outlet"].Product = "Feed";
 

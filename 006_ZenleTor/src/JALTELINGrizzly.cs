@@ -52,7 +52,7 @@ namespace ZenleTor
         {
             // The picture below takes the current BoundingRectangle, so the size must be set
             // before the picture is built.
-            this.Size = new Size2D((MeasurementUnit)1.8, (MeasurementUnit)2.7);
+            this.Size = new Size2D(new MeasurementUnit(1.8, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             DrawingSelection = eDrawingSelection.SYMBOL | eDrawingSelection.ICON;
             _imageProvider = ImageProvider.GetInstance;
             Image image = _imageProvider.GetImage("JALTELIN_Grizzly.png");
@@ -134,8 +134,8 @@ namespace ZenleTor
             // Circle half the width across, centred, touching the top; at width 2.0 it is 1.0
             // across starting 0.5 left of centre.
             Arc hopperTopRoll = new Arc(new Rectangle2D(BoundingRectangle.Center.X - matlWidth / 4, BoundingRectangle.Top, matlWidth / 2, matlWidth / 2), 0, 360);      // arc for hopper top
-            engine.DrawGeometryPrimitive(hopperTopRoll);
-            engine.FillGeometryPrimitive(hopperTopRoll);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, hopperTopRoll);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, hopperTopRoll);
 
             // Draw the line-ish hopper shape
             Point2D hFrom = new Point2D();
@@ -183,8 +183,8 @@ namespace ZenleTor
             hFrom.Y = BoundingRectangle.Bottom - grizzlyFeederBaseHeight - grizzlyFeederHorzLineHeight;
             hopperLine = new Line(hFrom, hTo); hopperPolyline.AddToTail(hopperLine);
 
-            engine.FillGeometryPrimitive(hopperPolyline);
-            engine.DrawGeometryPrimitive(hopperPolyline);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, hopperPolyline);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, hopperPolyline);
             hopperPolyline.CloseFigure();
 
             using (Style grizzlyFillStyle = new Style())
@@ -196,14 +196,14 @@ namespace ZenleTor
                 LineWeight lineWeight = Style.OutlineProperties.Weight;
                 // The base plate and bar outline is one and a half times the element's weight, so
                 // weight 2 draws as 3.
-                MeasurementUnit lineWeightNew = new MeasurementUnit(1.5 * lineWeight.Weight.Value, MeasurementUnitType.fromStdForLineWeight);
+                MeasurementUnit lineWeightNew = new MeasurementUnit(1.5 * lineWeight.Weight.Value, lineWeight.Weight.UnitType);
 
                 grizzlyFillStyle.OutlineProperties.Weight = new LineWeight(lineWeightNew);
                 engine.Graphics.SetStyle(grizzlyFillStyle);
-                engine.DrawGeometryPrimitive(grizzlyFeederBase);
-                engine.FillGeometryPrimitive(grizzlyFeederBase);
-                engine.DrawGeometryPrimitive(grizzlyFeederHorzLine);
-                engine.FillGeometryPrimitive(grizzlyFeederHorzLine);
+                IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, grizzlyFeederBase);
+                IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, grizzlyFeederBase);
+                IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, grizzlyFeederHorzLine);
+                IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, grizzlyFeederHorzLine);
             }
         }
         #endregion
@@ -215,7 +215,7 @@ namespace ZenleTor
             AssignPaternity();
             // Placement sets 2.0 by 2.7 before the ports are positioned, because every port offset
             // below is a fraction of the bounding rectangle.
-            this.Size = new Size2D((MeasurementUnit)2.0, (MeasurementUnit)2.7);
+            this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
             // The tag goes along the left, away from the undersize port near the bottom right.
@@ -242,7 +242,7 @@ namespace ZenleTor
                         c.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         c.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.START_TOP;
-                        this.ConnectionPoints["Inlet"].Offset = c;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(c);
                     }
 
                     if (this.ConnectionPoints.Contains("Outlet"))   // Process Stream portion
@@ -252,7 +252,7 @@ namespace ZenleTor
                         c.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                         c.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.0;
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.START_TOP;
-                        this.ConnectionPoints["Outlet"].Offset = c;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(c);
                         // The Undersize block below uses the same anchor and offset, so the port
                         // lands in the same place under either name.
                         this.ConnectionPoints["Outlet"].Name = "Undersize";
@@ -264,7 +264,7 @@ namespace ZenleTor
                         c.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                         c.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.0;
                         this.ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.START_TOP;
-                        this.ConnectionPoints["Undersize"].Offset = c;
+                        this.ConnectionPoints["Undersize"].Offset = (Point2DExtended)(c);
                     }
 
                     if (this.ConnectionPoints.Contains("Oversize"))   // Process Stream portion
@@ -274,7 +274,7 @@ namespace ZenleTor
                         // span; at height 2.7 that is 0.675.
                         c.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                         this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.END_RIGHT;
-                        this.ConnectionPoints["Oversize"].Offset = c;
+                        this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(c);
                     }
                 }
         }

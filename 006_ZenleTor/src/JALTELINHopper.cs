@@ -74,7 +74,7 @@ namespace ZenleTor
         {
             // Size is set first because the picture below is fitted to the current
             // BoundingRectangle.
-            this.Size = new Size2D((MeasurementUnit)1.8, (MeasurementUnit)2.7);
+            this.Size = new Size2D(new MeasurementUnit(1.8, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             DrawingSelection = eDrawingSelection.SYMBOL | eDrawingSelection.ICON;
             _imageProvider = ImageProvider.GetInstance;
             Image image = _imageProvider.GetImage("JALTELIN_Hopper.png");
@@ -139,8 +139,8 @@ namespace ZenleTor
 
             // Circle half the width across, centred at the top; at width 2.0 it is 1.0 across.
             Arc hopperTopRoll = new Arc(new Rectangle2D(BoundingRectangle.Center.X - matlWidth / 4, BoundingRectangle.Top, matlWidth / 2, matlWidth / 2), 0, 360);      // arc for hopper top
-            engine.DrawGeometryPrimitive(hopperTopRoll);
-            engine.FillGeometryPrimitive(hopperTopRoll);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, hopperTopRoll);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, hopperTopRoll);
 
             // Draw the line-ish hopper shape
             Point2D hFrom = new Point2D();
@@ -189,8 +189,8 @@ namespace ZenleTor
             hFrom.Y = BoundingRectangle.Bottom - grizzlyFeederBaseHeight - grizzlyFeederHorzLineHeight;
             hopperLine = new Line(hFrom, hTo); hopperPolyline.AddToTail(hopperLine);
 
-            engine.FillGeometryPrimitive(hopperPolyline);
-            engine.DrawGeometryPrimitive(hopperPolyline);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, hopperPolyline);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, hopperPolyline);
             hopperPolyline.CloseFigure();
 
             using (Style grizzlyFillStyle = new Style())
@@ -199,14 +199,14 @@ namespace ZenleTor
 
                 LineWeight lineWeight = Style.OutlineProperties.Weight;
                 // Outline is one and a half times the element's weight; weight 2 draws as 3.
-                MeasurementUnit lineWeightNew = new MeasurementUnit(1.5 * lineWeight.Weight.Value, MeasurementUnitType.fromStdForLineWeight);
+                MeasurementUnit lineWeightNew = new MeasurementUnit(1.5 * lineWeight.Weight.Value, lineWeight.Weight.UnitType);
 
                 grizzlyFillStyle.OutlineProperties.Weight = new LineWeight(lineWeightNew);
                 engine.Graphics.SetStyle(grizzlyFillStyle);
-                engine.DrawGeometryPrimitive(grizzlyFeederBase);
-                engine.FillGeometryPrimitive(grizzlyFeederBase);
-                engine.DrawGeometryPrimitive(grizzlyFeederHorzLine);
-                engine.FillGeometryPrimitive(grizzlyFeederHorzLine);
+                IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, grizzlyFeederBase);
+                IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, grizzlyFeederBase);
+                IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, grizzlyFeederHorzLine);
+                IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, grizzlyFeederHorzLine);
             }
         }
         #endregion
@@ -218,7 +218,7 @@ namespace ZenleTor
             AssignPaternity();
             // Resized before the ports are positioned, since port placement reads the bounding
             // rectangle.
-            this.Size = new Size2D((MeasurementUnit)2.0, (MeasurementUnit)2.7);
+            this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
             EquipmentTagAndPosition.Position = eEquipmentTagPosition.ALONG_LEFT;  // Changing the equipment tag position for JALTELIN Hopper
@@ -244,7 +244,7 @@ namespace ZenleTor
                         c.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                         c.Y = BoundingRectangle.Top - BoundingRectangle.Top;
                         this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.END_LEFT;
-                        this.ConnectionPoints["Inlet"].Offset = c;
+                        this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(c);
                     }
 
                     if (this.ConnectionPoints.Contains("Outlet"))   // Process Stream portion
@@ -253,7 +253,7 @@ namespace ZenleTor
                         // Zero offset puts the outlet exactly on its START_BOTTOM anchor.
                         c.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.0;
                         this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.START_BOTTOM;
-                        this.ConnectionPoints["Outlet"].Offset = c;
+                        this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(c);
                         this.ConnectionPoints["Outlet"].Product = "Hopper Discharge";
                     }
                 }

@@ -89,7 +89,7 @@ namespace ZenleTor
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            DottedVersion version = archive.ReadVersion(1, 0, 0, 5);
+            int version = archive.ReadVersion(1, 0, 0, 5);
             // The "as" casts yield null, rather than throwing, when the stored object is of
             // another type.
             feed_psd_data = (archive.ReadObject() as Distribution);
@@ -119,7 +119,7 @@ namespace ZenleTor
             {
                 (shallowCopy as JALTELINMillBase).feed_psd_data = (Distribution)feed_psd_data.Clone();
                 (shallowCopy as JALTELINMillBase).feed_parameters = (JALTELINCrusherFeedParameters)feed_parameters.Clone();
-                (shallowCopy as JALTELINMillBase).millParameters = (MillParameters)((ValueParameters)millParameters).Clone();
+                (shallowCopy as JALTELINMillBase).millParameters = (MillParameters)millParameters.Clone();
                 (shallowCopy as JALTELINMillBase).breakageList = (BreakageAndSelectionList)breakageList.Clone();
                 (shallowCopy as JALTELINMillBase).millingModel = millingModel;
                 (shallowCopy as JALTELINMillBase).gradation = (GradationCurves)gradation.Clone();

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Xml;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
+using IxdaLio.DrariRix.Measurement;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.Serialization;
 using DorneNor.ImageProvider;
@@ -1176,7 +1177,7 @@ namespace ZenleTor
                     // The offset applies from the corner named by PositionType, so both must be
                     // changed together.
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                    ConnectionPoints["Inlet"].Offset = conPos;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(conPos);
                 }
 
                 // This reuses conPos after its values have been assigned to the inlet.
@@ -1187,7 +1188,7 @@ namespace ZenleTor
                     conPos.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     conPos.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Outlet"].Offset = conPos;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(conPos);
                     // The product name is reassigned every time the points are repositioned, so
                     // any other value set on the outlet is overwritten here.
                     ConnectionPoints["Outlet"].Product = "Mill Sump Outlet";

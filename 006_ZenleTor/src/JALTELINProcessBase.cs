@@ -118,7 +118,7 @@ namespace ZenleTor
         public JALTELINProcessBase()
         {
             //default size    
-            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(1, MeasurementUnitType.PercentageSmall), new MeasurementUnit(1, MeasurementUnitType.PercentageSmall));
+            Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
         }
 
         #region Serialization

@@ -33,7 +33,7 @@ namespace ZenleTor
         {
             // Size is set before the Picture is made, so the picture fills the 3.0 × 1.5 m
             // bounding rectangle.
-            Size = new Size2D(new MeasurementUnit(3.0, MeasurementUnitType.Meters), new MeasurementUnit(1.5, MeasurementUnitType.Meters));
+            Size = new Size2D(new MeasurementUnit(3.0, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             DrawingSelection = eDrawingSelection.DrawAsBlock;
 
             // Get image provider instance
@@ -236,7 +236,7 @@ namespace ZenleTor
                     locationOffset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                     locationOffset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BoundingBox;
-                    ConnectionPoints["Inlet"].Offset = locationOffset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(locationOffset);
                 }
 
                 if (ConnectionPoints.Contains("Outlet"))
@@ -247,7 +247,7 @@ namespace ZenleTor
                     locationOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                     locationOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BoundingBox;
-                    ConnectionPoints["Outlet"].Offset = locationOffset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(locationOffset);
                     ConnectionPoints["Outlet"].Product = "Vibratory Screen Undersize";
                     ConnectionPoints["Outlet"].Name = "Undersize";
                 }
@@ -258,7 +258,7 @@ namespace ZenleTor
                     locationOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.667;
                     locationOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 1.0;
                     ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.BoundingBox;
-                    ConnectionPoints["Undersize"].Offset = locationOffset;
+                    ConnectionPoints["Undersize"].Offset = (Point2DExtended)(locationOffset);
                     ConnectionPoints["Undersize"].Product = "Vibratory Screen Undersize";
                 }
                 if (ConnectionPoints.Contains("Oversize"))
@@ -269,7 +269,7 @@ namespace ZenleTor
                     locationOffset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
                     locationOffset.Y = -(this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0.25;
                     ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.Relative;
-                    ConnectionPoints["Oversize"].Offset = locationOffset;
+                    ConnectionPoints["Oversize"].Offset = (Point2DExtended)(locationOffset);
 
                     ConnectionPoints["Oversize"].Product = "Vibratory Screen Oversize";
                 }

@@ -78,7 +78,7 @@ namespace ZenleTor
 			//Constructor.			
 			public JALTELINTank ()
 			{
-				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.TEENPHD_DOT_FIVE_INCH), new MeasurementUnit(1, MeasurementUnitType.TEENPHD_DOT_FIVE_INCH));
+				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
 				DrawingSelection = (eDrawingSelection.BLOCK_ENG_PLOT_OUTPUT);
 
 				_imageProvider = DorneNor.ImageProvider.ImageProvider.GetInstance;
@@ -112,7 +112,7 @@ namespace ZenleTor
 				//Deserialize the base.
 				base.DeserializeObjectInfo(archive);
 
-				DottedVersion dotted_version = archive.ReadVersion(2, 0, 0, 2);
+				int dotted_version = archive.ReadVersion(2, 0, 0, 2);
 				if (dotted_version > DottedVersion.BuildVersion(2, 0, 0, 1))
 				{
 					this.solids = archive.ReadObject() as ValueAndPercentage;
@@ -175,8 +175,8 @@ namespace ZenleTor
 				// This is a full circle with a diameter of half the width, centred horizontally
 				// against the top edge.
 				arc  = new Arc(new Rectangle2D(BoundingRectangle.Center.X - width / 4, BoundingRectangle.Top, width / 2, width / 2), 0, 360) ;
-				engine.DrawGeometryPrimitive(arc);
-				engine.FillGeometryPrimitive(arc);
+				IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, arc);
+				IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, arc);
 
 				p.X = p1.X + width / 8 ;
 				p.Y = BoundingRectangle.Bottom - minih - biggerminih ;
@@ -208,8 +208,8 @@ namespace ZenleTor
 				p.Y = BoundingRectangle.Bottom - minih - biggerminih ;
 				line = new Line (p, p3) ;
 				polyspline.AddToTail(line) ;
-				engine.FillGeometryPrimitive(polyspline);
-				engine.DrawGeometryPrimitive(polyspline);
+				IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, polyspline);
+				IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, polyspline);
 				polyspline.CloseFigure();
 				using (Style style = new IxdaLio.DrariRix.Style())
 				{
@@ -219,13 +219,13 @@ namespace ZenleTor
 					LineWeight originalWeight = base.Style.OutlineProperties.Weight;
 					// The outline weight is scaled to 1.5 times the current value in X-axis
 					// pixels. For example, a weight of 2 becomes 3.
-					MeasurementUnit newWeight = new MeasurementUnit(1.5 * originalWeight.Weight.Value, MeasurementUnitType.X_AXIS_DATA_PIXEL);
+					MeasurementUnit newWeight = new MeasurementUnit(1.5 * originalWeight.Weight.Value, originalWeight.Weight.UnitType);
 					style.OutlineProperties.Weight = new LineWeight(newWeight);
 					engine.Graphics.SetStyle(style);
-					engine.DrawGeometryPrimitive(rect) ;
-					engine.FillGeometryPrimitive(rect) ;
-					engine.DrawGeometryPrimitive(rect2) ;
-					engine.FillGeometryPrimitive(rect2) ;
+					IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, rect) ;
+					IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, rect) ;
+					IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, rect2) ;
+					IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, rect2) ;
 				}
 			}
 		#endregion
@@ -291,7 +291,7 @@ namespace ZenleTor
 							offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 	
 							ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ARC;
-							ConnectionPoints["Inlet"].Offset = offset;
+							ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 						}
 
 						if (ConnectionPoints.Contains("Water"))
@@ -302,7 +302,7 @@ namespace ZenleTor
 							offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 
 							ConnectionPoints["Water"].PositionType = ElementPointPositionType.ARC;
-							ConnectionPoints["Water"].Offset = offset;
+							ConnectionPoints["Water"].Offset = (Point2DExtended)(offset);
 						}
 
 						if (ConnectionPoints.Contains("Outlet"))
@@ -312,7 +312,7 @@ namespace ZenleTor
 							offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0 ;
 							offset.Y = (BoundingRectangle.Bottom  - BoundingRectangle.Top) * 0.35 ;
 							ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BOTTOM_CENTER ;
-							ConnectionPoints["Outlet"].Offset = offset;
+							ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 
 							ConnectionPoints["Outlet"].Product = "Tank Outlet";
 						}

@@ -1,4 +1,5 @@
 using IxdaLio.DrariRix;
+using static IxdaLio.DrariRix.Rendering;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
@@ -48,7 +49,7 @@ namespace ZenleTor
         public JALTELINTowerMill() : base()
         {
             // Starts at 1.8 x 2.7 length units. OnAddToDiagram later sets the width to 2.0.
-            Size = new Size2D(new MeasurementUnit(1.8, MeasurementUnitType.Length), new MeasurementUnit(2.7, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(1.8, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             DrawingSelection = eDrawingSelection.Both;
 
             _imageProvider = ImageProvider.GetInstance;
@@ -192,7 +193,7 @@ namespace ZenleTor
             {
                 Style.CopyValue(style);
                 LineWeight lineWeight = Style.OutlineProperties.Weight;
-                MeasurementUnit newWidth = new MeasurementUnit(1.5 * lineWeight.Weight.Value, MeasurementUnitType.InWidth);
+                MeasurementUnit newWidth = new MeasurementUnit(1.5 * lineWeight.Weight.Value, lineWeight.Weight.UnitType);
                 LineWeight newweight = new LineWeight(newWidth);
                 style.OutlineProperties.Weight = newweight;
                 engine.Graphics.SetStyle(style);
@@ -218,7 +219,7 @@ namespace ZenleTor
             AssignPaternity();
             // The size is set before positioning and colouring, so both work from the final 2.0 x
             // 2.7 outline rather than the constructor size.
-            Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Length), new MeasurementUnit(2.7, MeasurementUnitType.Length));
+            Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
@@ -245,7 +246,7 @@ namespace ZenleTor
                     newPoint.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0;
                     newPoint.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Top) * 1;
                     this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
-                    this.ConnectionPoints["Inlet"].Offset = newPoint;
+                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(newPoint);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -253,7 +254,7 @@ namespace ZenleTor
                     newPoint.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0;
                     newPoint.Y = (this.BoundingRectangle.Top - this.BoundingRectangle.Bottom) * 0;
                     this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Bottom;
-                    this.ConnectionPoints["Outlet"].Offset = newPoint;
+                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(newPoint);
                     // This label names the stream that leaves through the bottom outlet.
                     this.ConnectionPoints["Outlet"].Product = "Tower Mill Product";
                 }

@@ -56,7 +56,7 @@ namespace ZenleTor
         public JALTELINVibratingScreenDoubleImage1()
             : base()
         {
-            this.Size = new Size2D(new MeasurementUnit(3.0), new MeasurementUnit(1.5));
+            this.Size = new Size2D(new MeasurementUnit(3.0, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             this.DrawingSelection = eDrawingSelection.PFD | eDrawingSelection.BFD;
             _imageProvider = ImageProvider.GetInstance;
             Image image = _imageProvider.GetImage("JALTELIN_Vibrating Horizontal Screen _2 Deck.png");
@@ -235,7 +235,7 @@ namespace ZenleTor
                         tempPositionSet.Y = (BoundingRectangle.Top - BoundingRectangle.Top);
 
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.ExactPoint;
-                        ConnectionPoints["Inlet"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                     }
 
                     // Setting up Wash Water for the top deck
@@ -247,7 +247,7 @@ namespace ZenleTor
                         tempPositionSet.Y = (BoundingRectangle.Top - BoundingRectangle.Top);
 
                         ConnectionPoints["Wash Water Deck 2"].PositionType = ElementPointPositionType.RightTop;
-                        ConnectionPoints["Wash Water Deck 2"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Wash Water Deck 2"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                     }
 
                     // Setting up Deck2
@@ -259,7 +259,7 @@ namespace ZenleTor
                         tempPositionSet.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.20;
 
                         ConnectionPoints["Deck2"].PositionType = ElementPointPositionType.RightCenter;
-                        ConnectionPoints["Deck2"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Deck2"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                         ConnectionPoints["Deck2"].Product = "Vibratory Screen Middle Deck";
 						ConnectionPoints["Deck2"].Name = "Deck2";
                     }
@@ -273,7 +273,7 @@ namespace ZenleTor
                         tempPositionSet.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.0;
 
                         ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.ExactPoint;
-                        ConnectionPoints["Undersize"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Undersize"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                         ConnectionPoints["Undersize"].Product = "Vibratory Screen Undersize";
                     }
 
@@ -286,7 +286,7 @@ namespace ZenleTor
                         tempPositionSet.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.25;
 
                         ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.RightTop;
-                        ConnectionPoints["Oversize"].Offset = tempPositionSet;     // Set ElementPoint
+                        ConnectionPoints["Oversize"].Offset = (Point2DExtended)(tempPositionSet);     // Set ElementPoint
                         ConnectionPoints["Oversize"].Product = "Vibratory Screen Oversize";
                     }
                 }

@@ -138,7 +138,7 @@ namespace ZenleTor
             base.DeserializeObjectInfo(archive);
 
             // Read right after the base data, in the same order SerializeObjectInfo writes it.
-            DottedVersion object_info_version = archive.ReadVersion(2, 0, 0, 2);
+            int object_info_version = archive.ReadVersion(2, 0, 0, 2);
 
             if (object_info_version < DottedVersion.BuildVersion(2, 0, 0, 2))
             {
@@ -259,9 +259,9 @@ namespace ZenleTor
             polySpline.CloseFigure();
 
             // Fill
-            engine.FillGeometryPrimitive(polySpline);
+            IxdaLio.DrariRix.Rendering.FillGeometryPrimitive(engine, polySpline);
             // Filled before it is outlined, so the outline is drawn over the fill.
-            engine.DrawGeometryPrimitive(polySpline);
+            IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, polySpline);
 
 
             // Write Horizontal Dotted Line
@@ -278,7 +278,7 @@ namespace ZenleTor
                 // lines6 is drawn with it here.
                 engine.Graphics.SetStyle(dottedLineStyle);
 
-                engine.DrawGeometryPrimitive(lines6);
+                IxdaLio.DrariRix.Rendering.DrawGeometryPrimitive(engine, lines6);
 
             }
 
