@@ -837,7 +837,7 @@ namespace DorvoTec
 			base.OnSizePositionChanged (e);
 
 			// A percent-of-parent size is replaced by a fixed 2 cm by 2 cm size.
-			if(this.Size.GetUnitType()==MeasurementUnitType.PercentOfParent)
+			if(this.Size.GetUnitType()==MeasurementUnitType.Display)
 				base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeter), new MeasurementUnit(2.0, MeasurementUnitType.Centimeter));
 				
 			// The tag follows the element's location plus the stored offset, so it moves along
@@ -965,7 +965,7 @@ namespace DorvoTec
         [XmlIgnore]
 		[Category("Calculation"), Description("Edit parameters."), Hookable(true), InvalidateOnChanged(true), MergableProperty(false)]
 		[CycadElement]
-        [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+        [Editor(typeof(ValleDex.UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
 		public string Parameters
 		{
 			get {return parameters;}
@@ -1311,7 +1311,7 @@ namespace DorvoTec
 			drmotline.AddToTail (ln5);
 			drmotline.AddToTail (ln6);
 			drmotline.AddToTail (ln7);
-            drmotline.CloseFigure(engine);
+            drmotline.CloseFigure();
 			Rendering.FillGeometryPrimitive(engine, drmotline);
 			Rendering.DrawGeometryPrimitive(engine, drmotline);	
 

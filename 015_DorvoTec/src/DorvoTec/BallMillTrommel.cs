@@ -76,7 +76,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 		private string          equipmentType               = "";
 		private	eDesignMode		designMode					= eDesignMode.UserDefined;
 		private ControlPoint    pTagControlPoint;
-		private Point2D			pTagControlPointLocation	= new Point2D(0.5, 0.5, MeasurementUnitType.Length);
+		private Point2D			pTagControlPointLocation	= new Point2D(0.5, 0.5, MeasurementUnitType.Meter);
 		private Point2D			pTagControlPointOffset;
 		private int             numberOf					= 1;
 
@@ -104,7 +104,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
         // </summary>
 		public BallMillTrommel()
 		{
-			IxdaLio.DrariRix.Measurement.MeasurementUnit lineWidth = new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.75, IxdaLio.DrariRix.Measurement.MeasurementUnitType.ModelLength);
+			IxdaLio.DrariRix.Measurement.MeasurementUnit lineWidth = new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.75, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Point);
 			Style.OutlineProperties.Weight			= new LineWeight(lineWidth);
 			designPoints							= new ConnectionPointCollection(this);
 		}
@@ -890,8 +890,8 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 				// fractional geometry has a consistent scale.
 				if ( this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 				{
-					this.Size		= new Size2D( new MeasurementUnit(2.0, MeasurementUnitType.Length),
-						new MeasurementUnit(2.0, MeasurementUnitType.Length));
+					this.Size		= new Size2D( new MeasurementUnit(2.0, MeasurementUnitType.Meter),
+						new MeasurementUnit(2.0, MeasurementUnitType.Meter));
 				}
 
 				// The tag follows the element by adding the stored offset to Location.
@@ -1027,7 +1027,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 				[InvalidateOnChanged(true)]
 				[MergableProperty(false)]
 				[CycadElement()]
-				[System.ComponentModel.Editor(typeof(UIMineralProcessParameterEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
+				[System.ComponentModel.Editor(typeof(ValleDex.UIPartitionCurveParameterPropertyEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
 				public string Parameters
 				{
 					get{ return this.parameters; }
@@ -1422,7 +1422,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 
 				// The figure must be closed before filling, otherwise the fill would not follow
 				// the outline back to v1.
-				polyspline.CloseFigure ( engine );
+				polyspline.CloseFigure();
 
 				Rectangle2D drum_outline	= new Rectangle2D( 		 
 					BoundingRectangle.Left + BoundingRectangle.Width*8/10, 
@@ -1466,7 +1466,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 
 				using ( IxdaLio.DrariRix.Style matrixLine = new IxdaLio.DrariRix.Style())
 				{
-					IxdaLio.DrariRix.Measurement.MeasurementUnit size	= new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.ModelLength);
+					IxdaLio.DrariRix.Measurement.MeasurementUnit size	= new IxdaLio.DrariRix.Measurement.MeasurementUnit(0.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Point);
 					matrixLine.OutlineProperties.Weight = new LineWeight(size);
                     engine.Graphics.SetStyle(matrixLine);
 
@@ -1533,7 +1533,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 					Size2D size =  Rendering.MeasureString(engine, this.equipmentTag);
 					label.BoundingRectangle = new Rectangle2D(EquipmentTagControlPoint.X - size.Width/2, EquipmentTagControlPoint.Y - size.Height/2, size.Width, size.Height );
 					// The rotation angle is zero, so the transform leaves the label where it is.
-					Angle VA  = new Angle ( 0 , AngleUnitType.Degrees);
+					Angle VA  = new Angle ( 0 , AngleUnitType.Degree);
 					// The graphics state is saved before the transform is applied and restored
 					// after drawing, so later elements are drawn without it.
 					IRenderGraphicsState graphicsState	= g.SaveState();
@@ -1550,7 +1550,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 					opQueue.Enqueue(new TransformRotate( VA, rotationCenter ) );
 					g.Transform				= opQueue.GetCompositeMatrix( g.UnitType );
 
-					g.OutlineProperties.Weight	= new LineWeight( new MeasurementUnit(0.5, MeasurementUnitType.ModelLength));
+					g.OutlineProperties.Weight	= new LineWeight( new MeasurementUnit(0.5, MeasurementUnitType.Point));
 					// render the label in its new position and orientation
 					CoordinateConverter.WorldToPage( this, label ).RenderFill( g );
 					CoordinateConverter.WorldToPage( this, label.BoundingRectangle ).RenderOutline( g );

@@ -689,7 +689,7 @@ namespace DorvoTec
 			// A size given as a percentage is replaced with a fixed 2 m by 2 m square. Setting
 			// Size here may raise this event again, but the second time the size is no longer a
 			// percentage.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Percentage)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
             }
@@ -829,7 +829,7 @@ namespace DorvoTec
 		[System.Xml.Serialization.XmlIgnore]
 		[Category("Calculation"), Description("Edit parameters."), Hookable(true), InvalidateOnChanged(true), MergableProperty(false)]
 		[CycadElement()]
-        [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+        [Editor(typeof(ValleDex.UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
 		public string Parameters
 		{
 			// A fixed label used to open UIMineralProcessParameterEventEditor. The setter does not
@@ -1489,7 +1489,7 @@ namespace DorvoTec
                 s1.AddToTail(l29);
                 // The figure is closed before filling. Without it the fill would not form a closed
                 // region.
-                s1.CloseFigure(engine);
+                s1.CloseFigure();
 
                 Rendering.FillGeometryPrimitive(engine, s1);
                 Rendering.DrawGeometryPrimitive(engine, s1);
@@ -1564,7 +1564,7 @@ namespace DorvoTec
                 s4.AddToTail(l56);
                 s4.AddToTail(l57);
                 s4.AddToTail(l58);
-                s4.CloseFigure(engine);
+                s4.CloseFigure();
 
                 Rendering.FillGeometryPrimitive(engine, s4);
                 Rendering.DrawGeometryPrimitive(engine, s4);
@@ -1669,7 +1669,7 @@ namespace DorvoTec
                 s7.AddToTail(l101);
                 s7.AddToTail(l102);
                 s7.AddToTail(l103);
-                s7.CloseFigure(engine);
+                s7.CloseFigure();
 
                 Rendering.FillGeometryPrimitive(engine, s7);
                 Rendering.DrawGeometryPrimitive(engine, s7);
@@ -1742,7 +1742,7 @@ namespace DorvoTec
                 s12.AddToTail(l124);
                 s12.AddToTail(l125);
                 s12.AddToTail(l126);
-                s12.CloseFigure(engine);
+                s12.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, s12);
                 Rendering.DrawGeometryPrimitive(engine, s12);
 
@@ -1755,7 +1755,7 @@ namespace DorvoTec
                 s13.AddToTail(l128);
                 s13.AddToTail(l129);
                 s13.AddToTail(l130);
-                s13.CloseFigure(engine);
+                s13.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, s13);
                 Rendering.DrawGeometryPrimitive(engine, s13);
 
@@ -1768,7 +1768,7 @@ namespace DorvoTec
                 s14.AddToTail(l132);
                 s14.AddToTail(l133);
                 s14.AddToTail(l134);
-                s14.CloseFigure(engine);
+                s14.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, s14);
                 Rendering.DrawGeometryPrimitive(engine, s14);
 
@@ -1781,7 +1781,7 @@ namespace DorvoTec
                 s15.AddToTail(l136);
                 s15.AddToTail(l137);
                 s15.AddToTail(l138);
-                s15.CloseFigure(engine);
+                s15.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, s15);
                 Rendering.DrawGeometryPrimitive(engine, s15);
 
@@ -1794,7 +1794,7 @@ namespace DorvoTec
                 s16.AddToTail(l140);
                 s16.AddToTail(l141);
                 s16.AddToTail(l142);
-                s16.CloseFigure(engine);
+                s16.CloseFigure();
                 Rendering.FillGeometryPrimitive(engine, s16);
                 Rendering.DrawGeometryPrimitive(engine, s16);
             }
@@ -1842,7 +1842,7 @@ namespace DorvoTec
 
 					// The rotation is 0 degrees, so the transform currently leaves the text
 					// unrotated but keeps the rotation path in use.
-					Angle degree = new Angle(0, AngleUnitType.Degrees);
+					Angle degree = new Angle(0, AngleUnitType.Degree);
 
 					// The graphics state is saved before the transform is changed and restored
 					// afterwards, so later drawing is not affected by the transform or line

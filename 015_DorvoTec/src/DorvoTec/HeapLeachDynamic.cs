@@ -1347,7 +1347,7 @@ namespace DorvoTec
         {
             using (Style instrumentStyle = new Style())
             {
-                instrumentStyle.TextProperties.VerticalAlignment = VerticalAlignment.Baseline;
+                instrumentStyle.TextProperties.VerticalAlignment = VerticalAlignment.Bottom;
                 instrumentStyle.TextProperties.HorizontalAlignment = StringAlignment.Near;
                 instrumentStyle.OutlineProperties.Weight = LineWeight.Thin;
                 using (Font font = new Font(Style.TextProperties.Font.Name,
@@ -1406,7 +1406,7 @@ namespace DorvoTec
             thermalParameters.XmlHeapThermalParameters(processData, doc);
             heapDimensions.XmlHeapDimensions(processData, doc);
             heapBulkProperties.XmlheapBulkProperties(processData, doc);
-            weatherConditions.XmlDailyWeatherConditions(processData, doc);
+            weatherConditions.XmlDailyWeatherConditions(processData);
 
             reactionExtList.XmlWriteReactions(processData);
             node.AppendChild(processData);

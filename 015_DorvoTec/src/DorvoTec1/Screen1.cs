@@ -816,7 +816,7 @@ namespace DorvoTec1
 			base.OnSizePositionChanged(e);
 
 			// A size still in element units is replaced with a default 1.5 cm by 0.5 cm symbol.
-			if(base.Size.GetUnitType() == MeasurementUnitType.UnitElements)
+			if(base.Size.GetUnitType() == MeasurementUnitType.Display)
 				base.Size = new  Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter), 
 					new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
 
@@ -1042,7 +1042,7 @@ namespace DorvoTec1
 		[InvalidateOnChanged(true)]
 		[MergableProperty(false)]
 		[CycadElement()]
-		[Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
+		[Editor(typeof(ValleDex.UIPartitionCurveParameterPropertyEventEditor), typeof(UITypeEditor))]
 		public string Parameters
 		{
 			get
@@ -1373,7 +1373,7 @@ namespace DorvoTec1
 				retPath.AddToTail(l5);
 				// Closing the figure joins the last segment back to the first so the fill covers
 				// the whole outline.
-				retPath.CloseFigure(engine);
+				retPath.CloseFigure();
 
 				Rendering.FillGeometryPrimitive(engine, retPath);
 				Rendering.DrawGeometryPrimitive(engine, retPath);
