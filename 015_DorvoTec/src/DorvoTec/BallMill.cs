@@ -836,7 +836,7 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A percent-of-parent size is replaced by a fixed 2 cm by 2 cm size.
+			// A size in display units is replaced by a fixed 2 cm by 2 cm size.
 			if(this.Size.GetUnitType()==MeasurementUnitType.Display)
 				base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeter), new MeasurementUnit(2.0, MeasurementUnitType.Centimeter));
 				

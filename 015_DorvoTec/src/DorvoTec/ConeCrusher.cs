@@ -686,9 +686,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size given as a percentage is replaced with a fixed 2 m by 2 m square. Setting
+			// A size given in display units is replaced with a fixed 2 m by 2 m square. Setting
 			// Size here may raise this event again, but the second time the size is no longer a
-			// percentage.
+			// display size.
 			if (base.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));

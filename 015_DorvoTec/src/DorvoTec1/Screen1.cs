@@ -815,7 +815,7 @@ namespace DorvoTec1
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size still in element units is replaced with a default 1.5 cm by 0.5 cm symbol.
+			// A size still in display units is replaced with a default 1.5 cm by 0.5 cm symbol.
 			if(base.Size.GetUnitType() == MeasurementUnitType.Display)
 				base.Size = new  Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter), 
 					new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
