@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using DorvoTec;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
@@ -66,6 +67,22 @@ namespace ScientificComputing.Tests.DorvoTec
             BallMill loaded = (BallMill)Document.LoadDocument(stream).Pages[0].Elements[0];
 
             Assert.Equal("BM-101", loaded.EquipmentTag);
+        }
+
+        // The heap leach unit's parameter list carries its weather (004's MiviLio conditions) beside the heap data.
+        [Fact]
+        public void HeapLeachWritesItsParametersWithTheWeatherList()
+        {
+            HeapLeachDynamic heap = new HeapLeachDynamic();
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+
+            heap.XmlProcessUnit(unitNode, doc);
+
+            XmlNode list = unitNode.SelectSingleNode("ParameterList");
+            Assert.NotNull(list.SelectSingleNode("DailyWeatherConditionsList/Parameter[Name='Relative Humidity']"));
+            Assert.Equal(heap.WeatherConditions.RelativeHumidity.Unit, list.SelectSingleNode("DailyWeatherConditionsList/Parameter[Name='Relative Humidity']/Unit").InnerText);
         }
     }
 }
