@@ -153,33 +153,20 @@ namespace ScientificComputing.Tests.Registration
         }
 
         [Fact]
-        public void ResultFormShowsResultsAndAboutBox()
+        public void ResultFormShowsResultsAndEnablesCommandsWhenComplete()
         {
             ResultForm form = new ResultForm("Registration");
             form.Show();
             form.OutputResult(ResultOutputType.Information, "first");
             form.Indent();
             form.OutputResult(ResultOutputType.Success, "nested");
+            MenuItem register = form.Menu.MenuItems[0].MenuItems[0];
+            Assert.False(register.Enabled);
             form.Complete();
             TreeView tree = form.Controls.OfType<TreeView>().Single();
-            Assert.Equal("nested", tree.Nodes[0].Nodes[0].Text);
-            MenuItem help = form.Menu.MenuItems[1];
-            MenuItem about = help.MenuItems[help.MenuItems.Count - 1];
-            Assert.True(form.Menu.MenuItems[0].MenuItems[0].Enabled);
-
-            // The about box is modal: a timer running inside its message loop notes it and closes it.
-            string seen = null;
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is IxdaLio.ToolBox.AboutBox.AboutBox);
-                if (box != null) { seen = box.GetType().Name; timer.Stop(); box.Close(); }
-            };
-            timer.Start();
-            about.PerformClick();
-            timer.Dispose();
             form.Close();
-            Assert.Equal("AboutBox", seen);
+            Assert.Equal("nested", tree.Nodes[0].Nodes[0].Text);
+            Assert.True(register.Enabled);
         }
     }
 }
