@@ -88,7 +88,7 @@ namespace DorvoTec
     /// </summary>
     public enum eFeedPSDDefinition
     {
-        Equation,
+        Equation = 1,
         UserData,
         DataBase
     }

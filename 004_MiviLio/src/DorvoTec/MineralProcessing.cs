@@ -232,6 +232,139 @@ namespace DorvoTec
     }
 
     /// <summary>
+    /// The overall gradation (product size) curve of a crusher or mill: its model name and parameters, the pebble percentage, and the sizes and fractions passing.
+    /// </summary>
+    [Serializable()]
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class GradationCurve : ICloneable, IInlineSerialization
+    {
+        private string gradationCurveName = "";
+        private string sizeUnit = "mm";
+        private string gradationCurveParameter1 = "0.0";
+        private string gradationCurveParameter2 = "0.0";
+        private string pebblePercentage = "0.0";
+        private ArrayList gradationCurveXValues = new ArrayList();
+        private ArrayList gradationCurveYValues = new ArrayList();
+        private bool deserializing;
+
+        public GradationCurve()
+        {
+        }
+
+        protected GradationCurve(StructuredDeserializationArchive archive)
+        {
+        }
+
+        public string GradationCurveName
+        {
+            get { return gradationCurveName; }
+            set { gradationCurveName = value; }
+        }
+
+        public string SizeUnit
+        {
+            get { return sizeUnit; }
+            set { sizeUnit = value; }
+        }
+
+        public string GradationCurveParameter1
+        {
+            get { return gradationCurveParameter1; }
+            set { gradationCurveParameter1 = value; }
+        }
+
+        public string GradationCurveParameter2
+        {
+            get { return gradationCurveParameter2; }
+            set { gradationCurveParameter2 = value; }
+        }
+
+        public string PebblePercentage
+        {
+            get { return pebblePercentage; }
+            set { pebblePercentage = value; }
+        }
+
+        /// <summary>The sizes (doubles).</summary>
+        public ArrayList GradationCurveXValues
+        {
+            get { return gradationCurveXValues; }
+            set { gradationCurveXValues = value; }
+        }
+
+        /// <summary>The fractions passing at the sizes (doubles).</summary>
+        public ArrayList GradationCurveYValues
+        {
+            get { return gradationCurveYValues; }
+            set { gradationCurveYValues = value; }
+        }
+
+        [Browsable(false)]
+        public bool Deserializing
+        {
+            get { return deserializing; }
+            set { deserializing = value; }
+        }
+
+        public void Serialize(StructuredSerializationArchive archive)
+        {
+            archive.WriteVersion(1, 0, 0, 0);
+            archive.Write(gradationCurveName == null ? "" : gradationCurveName);
+            archive.Write(sizeUnit == null ? "" : sizeUnit);
+            archive.Write(gradationCurveParameter1 == null ? "" : gradationCurveParameter1);
+            archive.Write(gradationCurveParameter2 == null ? "" : gradationCurveParameter2);
+            archive.Write(pebblePercentage == null ? "" : pebblePercentage);
+            WriteDoubles(archive, gradationCurveXValues);
+            WriteDoubles(archive, gradationCurveYValues);
+        }
+
+        private static void WriteDoubles(StructuredSerializationArchive archive, ArrayList values)
+        {
+            archive.Write(values.Count);
+            foreach (object value in values)
+            {
+                archive.Write(Convert.ToDouble(value));
+            }
+        }
+
+        private static ArrayList ReadDoubles(StructuredDeserializationArchive archive)
+        {
+            ArrayList values = new ArrayList();
+            int count = archive.ReadInt32();
+            for (int i = 0; i < count; i++)
+            {
+                values.Add(archive.ReadDouble());
+            }
+            return values;
+        }
+
+        public void Deserialize(StructuredDeserializationArchive archive)
+        {
+            archive.ReadVersion(1, 0, 0, 0);
+            gradationCurveName = archive.ReadString();
+            sizeUnit = archive.ReadString();
+            gradationCurveParameter1 = archive.ReadString();
+            gradationCurveParameter2 = archive.ReadString();
+            pebblePercentage = archive.ReadString();
+            gradationCurveXValues = ReadDoubles(archive);
+            gradationCurveYValues = ReadDoubles(archive);
+        }
+
+        public object Clone()
+        {
+            GradationCurve c = MemberwiseClone() as GradationCurve;
+            c.gradationCurveXValues = new ArrayList(gradationCurveXValues);
+            c.gradationCurveYValues = new ArrayList(gradationCurveYValues);
+            return c;
+        }
+
+        public override string ToString()
+        {
+            return gradationCurveName;
+        }
+    }
+
+    /// <summary>
     /// The gradation (product size) model of a crusher or mill and its overall gradation curve.
     /// </summary>
     [Serializable()]
@@ -239,7 +372,7 @@ namespace DorvoTec
     public class GradationCurves : ICloneable, IInlineSerialization
     {
         private eGradationModel gradationModel = eGradationModel.Selection;
-        private PartitionCurve gradationOverallCurve = new PartitionCurve();
+        private GradationCurve gradationOverallCurve = new GradationCurve();
         private bool deserializing;
 
         public GradationCurves()
@@ -256,7 +389,7 @@ namespace DorvoTec
             set { gradationModel = value; }
         }
 
-        public PartitionCurve GradationOverallCurve
+        public GradationCurve GradationOverallCurve
         {
             get { return gradationOverallCurve; }
             set { gradationOverallCurve = value; }
@@ -280,13 +413,13 @@ namespace DorvoTec
         {
             archive.ReadVersion(1, 0, 0, 0);
             gradationModel = (eGradationModel)archive.ReadInt32();
-            gradationOverallCurve = archive.ReadObject() as PartitionCurve;
+            gradationOverallCurve = archive.ReadObject() as GradationCurve;
         }
 
         public object Clone()
         {
             GradationCurves c = MemberwiseClone() as GradationCurves;
-            c.gradationOverallCurve = gradationOverallCurve == null ? null : gradationOverallCurve.Clone() as PartitionCurve;
+            c.gradationOverallCurve = gradationOverallCurve == null ? null : gradationOverallCurve.Clone() as GradationCurve;
             return c;
         }
 
@@ -298,10 +431,9 @@ namespace DorvoTec
             CycadXml xml = new CycadXml();
             XmlElement data = node.OwnerDocument.CreateElement("GradationData");
             xml.AppendXmlParameterNode(data, "Gradation Model", gradationModel.ToString(), "");
-            xml.AppendXmlParameterNode(data, "Parameter1", gradationOverallCurve.PartitionCurveParameter1, "");
-            xml.AppendXmlParameterNode(data, "Parameter2", gradationOverallCurve.PartitionCurveParameter2, "");
-            xml.AppendXmlParameterNode(data, "Parameter3", gradationOverallCurve.PartitionCurveParameter3, "");
-            xml.AppendXmlParameterNode(data, "Parameter4", gradationOverallCurve.PartitionCurveParameter4, "");
+            xml.AppendXmlParameterNode(data, "Parameter1", gradationOverallCurve.GradationCurveParameter1, gradationOverallCurve.SizeUnit);
+            xml.AppendXmlParameterNode(data, "Parameter2", gradationOverallCurve.GradationCurveParameter2, "");
+            xml.AppendXmlParameterNode(data, "Pebble Percentage", gradationOverallCurve.PebblePercentage, "%");
             node.AppendChild(data);
         }
 
@@ -622,6 +754,7 @@ namespace DorvoTec
         private PowerAndUnit powerOverfilling = new PowerAndUnit();
         private PowerAndUnit powerProcess = new PowerAndUnit();
         private PowerAndUnit powerSlurry = new PowerAndUnit();
+        private MassFlowAndUnit selectedCapacity = new MassFlowAndUnit();
         private bool deserializing;
 
         public MillResults()
@@ -698,6 +831,27 @@ namespace DorvoTec
             set { powerSlurry = value; }
         }
 
+        public MassFlowAndUnit SelectedCapacity
+        {
+            get { return selectedCapacity; }
+            set { selectedCapacity = value; }
+        }
+
+        /// <summary>
+        /// Appends the mill results (product size, specific energy, powers, capacity) under node.
+        /// </summary>
+        public void XmlParameters(XmlNode node)
+        {
+            CycadXml xml = new CycadXml();
+            xml.AppendXmlParameterNode(node, "Feed D80", feedD80.Length, feedD80.Unit);
+            xml.AppendXmlParameterNode(node, "Product D80", productD80.Length, productD80.Unit);
+            xml.AppendXmlParameterNode(node, "Gross Specific Energy", grossSpecificEnergy.SpecificEnergy, grossSpecificEnergy.Unit);
+            xml.AppendXmlParameterNode(node, "Operating Work Index", operatingWorkIndex.WorkIndex, operatingWorkIndex.Unit);
+            xml.AppendXmlParameterNode(node, "Power Gross", powerGross.Power, powerGross.Unit);
+            xml.AppendXmlParameterNode(node, "Power Net", powerNet.Power, powerNet.Unit);
+            xml.AppendXmlParameterNode(node, "Selected Capacity", selectedCapacity.MassFlow, selectedCapacity.Unit);
+        }
+
         [Browsable(false)]
         public bool Deserializing
         {
@@ -719,6 +873,7 @@ namespace DorvoTec
             archive.WriteObject(powerOverfilling);
             archive.WriteObject(powerProcess);
             archive.WriteObject(powerSlurry);
+            archive.WriteObject(selectedCapacity);
         }
 
         public void Deserialize(StructuredDeserializationArchive archive)
@@ -735,6 +890,7 @@ namespace DorvoTec
             powerOverfilling = archive.ReadObject() as PowerAndUnit;
             powerProcess = archive.ReadObject() as PowerAndUnit;
             powerSlurry = archive.ReadObject() as PowerAndUnit;
+            selectedCapacity = archive.ReadObject() as MassFlowAndUnit;
         }
 
         public object Clone()
@@ -751,6 +907,7 @@ namespace DorvoTec
             c.powerOverfilling = powerOverfilling == null ? null : powerOverfilling.Clone() as PowerAndUnit;
             c.powerProcess = powerProcess == null ? null : powerProcess.Clone() as PowerAndUnit;
             c.powerSlurry = powerSlurry == null ? null : powerSlurry.Clone() as PowerAndUnit;
+            c.selectedCapacity = selectedCapacity == null ? null : selectedCapacity.Clone() as MassFlowAndUnit;
             return c;
         }
 
@@ -1582,4 +1739,387 @@ namespace DorvoTec
         }
     }
 
+    /// <summary>
+    /// Where a stream's particle size distribution comes from (one below eFeedPSDDefinition).
+    /// </summary>
+    public enum ePSDOrigin : short
+    {
+        Equation = 0,
+        UserData = 1,
+        DataBase = 2
+    }
+
+    /// <summary>
+    /// A particle size distribution: the class sizes and the cumulative values at them, or the
+    /// named model (Rosin Rammler, Swebrec, ...) with its parameters, and its P80.
+    /// </summary>
+    [Serializable()]
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class Distribution : ICloneable, IInlineSerialization
+    {
+        private string psdName = "";
+        private string psdType = "Size";
+        private string psdFunction = "Distribution";
+        private string psdIncrementType = "";
+        private string psdUnitXClass = "mm";
+        private string psdUnitYClass = "%";
+        private int psdDimension = 1;
+        private int psdMaxXClass;
+        private int psdXClasses;
+        private ArrayList psdXSizes = new ArrayList();
+        private ArrayList psdXValues = new ArrayList();
+        private double psdParameter1;
+        private double psdParameter2;
+        private double psdParameter3;
+        private double psdParameter4;
+        private ePSDOrigin psdOrigin = ePSDOrigin.Equation;
+        private LengthAndUnit p80 = new LengthAndUnit();
+        private bool deserializing;
+
+        public Distribution()
+        {
+        }
+
+        protected Distribution(StructuredDeserializationArchive archive)
+        {
+        }
+
+        public string PsdName { get { return psdName; } set { psdName = value; } }
+
+        public string PsdType { get { return psdType; } set { psdType = value; } }
+
+        public string PsdFunction { get { return psdFunction; } set { psdFunction = value; } }
+
+        public string PsdIncrementType { get { return psdIncrementType; } set { psdIncrementType = value; } }
+
+        public string PsdUnitXClass { get { return psdUnitXClass; } set { psdUnitXClass = value; } }
+
+        public string PsdUnitYClass { get { return psdUnitYClass; } set { psdUnitYClass = value; } }
+
+        public int PsdDimension { get { return psdDimension; } set { psdDimension = value; } }
+
+        public int PsdMaxXClass { get { return psdMaxXClass; } set { psdMaxXClass = value; } }
+
+        /// <summary>The number of size classes.</summary>
+        public int PsdXClasses { get { return psdXClasses; } set { psdXClasses = value; } }
+
+        /// <summary>The class sizes (doubles).</summary>
+        public ArrayList PsdXSizes { get { return psdXSizes; } set { psdXSizes = value; } }
+
+        /// <summary>The cumulative values at the class sizes (doubles).</summary>
+        public ArrayList PsdXValues { get { return psdXValues; } set { psdXValues = value; } }
+
+        public double PsdParameter1 { get { return psdParameter1; } set { psdParameter1 = value; } }
+
+        public double PsdParameter2 { get { return psdParameter2; } set { psdParameter2 = value; } }
+
+        public double PsdParameter3 { get { return psdParameter3; } set { psdParameter3 = value; } }
+
+        public double PsdParameter4 { get { return psdParameter4; } set { psdParameter4 = value; } }
+
+        public ePSDOrigin PSDOrigin { get { return psdOrigin; } set { psdOrigin = value; } }
+
+        public LengthAndUnit P80 { get { return p80; } set { p80 = value; } }
+
+        [Browsable(false)]
+        public bool Deserializing
+        {
+            get { return deserializing; }
+            set { deserializing = value; }
+        }
+
+        public void Serialize(StructuredSerializationArchive archive)
+        {
+            archive.WriteVersion(1, 0, 0, 0);
+            archive.Write(psdName == null ? "" : psdName);
+            archive.Write(psdType == null ? "" : psdType);
+            archive.Write(psdFunction == null ? "" : psdFunction);
+            archive.Write(psdIncrementType == null ? "" : psdIncrementType);
+            archive.Write(psdUnitXClass == null ? "" : psdUnitXClass);
+            archive.Write(psdUnitYClass == null ? "" : psdUnitYClass);
+            archive.Write(psdDimension);
+            archive.Write(psdMaxXClass);
+            archive.Write(psdXClasses);
+            archive.Write(psdXSizes.Count);
+            foreach (object size in psdXSizes)
+            {
+                archive.Write(Convert.ToDouble(size));
+            }
+            archive.Write(psdXValues.Count);
+            foreach (object value in psdXValues)
+            {
+                archive.Write(Convert.ToDouble(value));
+            }
+            archive.Write(psdParameter1);
+            archive.Write(psdParameter2);
+            archive.Write(psdParameter3);
+            archive.Write(psdParameter4);
+            archive.Write((int)psdOrigin);
+            archive.WriteObject(p80);
+        }
+
+        public void Deserialize(StructuredDeserializationArchive archive)
+        {
+            archive.ReadVersion(1, 0, 0, 0);
+            psdName = archive.ReadString();
+            psdType = archive.ReadString();
+            psdFunction = archive.ReadString();
+            psdIncrementType = archive.ReadString();
+            psdUnitXClass = archive.ReadString();
+            psdUnitYClass = archive.ReadString();
+            psdDimension = archive.ReadInt32();
+            psdMaxXClass = archive.ReadInt32();
+            psdXClasses = archive.ReadInt32();
+            psdXSizes = new ArrayList();
+            int count = archive.ReadInt32();
+            for (int i = 0; i < count; i++)
+            {
+                psdXSizes.Add(archive.ReadDouble());
+            }
+            psdXValues = new ArrayList();
+            count = archive.ReadInt32();
+            for (int i = 0; i < count; i++)
+            {
+                psdXValues.Add(archive.ReadDouble());
+            }
+            psdParameter1 = archive.ReadDouble();
+            psdParameter2 = archive.ReadDouble();
+            psdParameter3 = archive.ReadDouble();
+            psdParameter4 = archive.ReadDouble();
+            psdOrigin = (ePSDOrigin)archive.ReadInt32();
+            p80 = archive.ReadObject() as LengthAndUnit;
+        }
+
+        public object Clone()
+        {
+            Distribution d = MemberwiseClone() as Distribution;
+            d.psdXSizes = new ArrayList(psdXSizes);
+            d.psdXValues = new ArrayList(psdXValues);
+            d.p80 = p80.Clone() as LengthAndUnit;
+            return d;
+        }
+
+        /// <summary>
+        /// The fraction passing size x (in PsdUnitXClass) of the named model: "Rosin Rammler D80"
+        /// (parameter 1 the D80, 2 alpha; 80 % passes the D80), "Gaudin-Meloy" (D1, alpha) or
+        /// "Swebrec" (d50, b, F100). Without a model the class values are interpolated.
+        /// </summary>
+        public double GetDistributionAtSize(double x)
+        {
+            if (x <= 0)
+            {
+                return 0.0;
+            }
+            if (psdName == "Rosin Rammler D80" || psdName == "Rosin Rammler")
+            {
+                return 1.0 - Math.Exp(Math.Log(0.2) * Math.Pow(x / psdParameter1, psdParameter2));
+            }
+            if (psdName == "Gaudin-Meloy")
+            {
+                return Math.Min(1.0, Math.Pow(x / psdParameter1, psdParameter2));
+            }
+            if (psdName == "Swebrec")
+            {
+                if (x >= psdParameter3)
+                {
+                    return 1.0;
+                }
+                return 1.0 / (1.0 + Math.Pow(Math.Log(psdParameter3 / x) / Math.Log(psdParameter3 / psdParameter1), psdParameter2));
+            }
+            return Interpolate(x);
+        }
+
+        /// <summary>
+        /// Fills PsdXSizes with PsdXClasses sizes in the square-root-of-two (Tyler) series, rising
+        /// to PsdMaxXClass.
+        /// </summary>
+        public void CalculateXSizes()
+        {
+            psdXSizes = new ArrayList();
+            for (int i = psdXClasses - 1; i >= 0; i--)
+            {
+                psdXSizes.Add(psdMaxXClass / Math.Pow(Math.Sqrt(2.0), i));
+            }
+        }
+
+        /// <summary>
+        /// Fills PsdXValues with the model's fraction passing at each of PsdXSizes.
+        /// </summary>
+        public void CalculateXDistribution()
+        {
+            psdXValues = new ArrayList();
+            foreach (object size in psdXSizes)
+            {
+                psdXValues.Add(GetDistributionAtSize(Convert.ToDouble(size)));
+            }
+        }
+
+        private double Interpolate(double x)
+        {
+            for (int i = 0; i < psdXSizes.Count && i < psdXValues.Count; i++)
+            {
+                double xi = Convert.ToDouble(psdXSizes[i]);
+                if (x <= xi)
+                {
+                    if (i == 0)
+                    {
+                        return Convert.ToDouble(psdXValues[0]);
+                    }
+                    double x0 = Convert.ToDouble(psdXSizes[i - 1]);
+                    double y0 = Convert.ToDouble(psdXValues[i - 1]);
+                    return y0 + (Convert.ToDouble(psdXValues[i]) - y0) * (x - x0) / (xi - x0);
+                }
+            }
+            return psdXValues.Count > 0 ? Convert.ToDouble(psdXValues[psdXValues.Count - 1]) : 0.0;
+        }
+
+        public override string ToString()
+        {
+            return psdName;
+        }
+    }
+
+    /// <summary>
+    /// The solids properties of a stream that crushers, mills and screens size with: bulk and specific density, clay content, abrasion and work indices, strength, shape and material type.
+    /// </summary>
+    [Serializable()]
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class MaterialProperties : ICloneable, IInlineSerialization
+    {
+        private DensityAndUnit bulkDensity = new DensityAndUnit();
+        private DensityAndUnit specificDensity = new DensityAndUnit();
+        private ValueAndPercentage clayPercent = new ValueAndPercentage();
+        private AbrasionIndexAndUnit abrasionIndex = new AbrasionIndexAndUnit();
+        private WorkIndexAndUnit crusherWorkIndex = new WorkIndexAndUnit();
+        private WorkIndexAndUnit bondRodWorkIndex = new WorkIndexAndUnit();
+        private WorkIndexAndUnit bondBallWorkIndex = new WorkIndexAndUnit();
+        private PressureAndUnit uniaxialCompressiveStrength = new PressureAndUnit();
+        private eMaterialShape materialShape = eMaterialShape.Cubical;
+        private string materialType = "";
+        private bool deserializing;
+
+        public MaterialProperties()
+        {
+        }
+
+        protected MaterialProperties(StructuredDeserializationArchive archive)
+        {
+        }
+
+        public DensityAndUnit BulkDensity
+        {
+            get { return bulkDensity; }
+            set { bulkDensity = value; }
+        }
+
+        public DensityAndUnit SpecificDensity
+        {
+            get { return specificDensity; }
+            set { specificDensity = value; }
+        }
+
+        public ValueAndPercentage ClayPercent
+        {
+            get { return clayPercent; }
+            set { clayPercent = value; }
+        }
+
+        public AbrasionIndexAndUnit AbrasionIndex
+        {
+            get { return abrasionIndex; }
+            set { abrasionIndex = value; }
+        }
+
+        public WorkIndexAndUnit CrusherWorkIndex
+        {
+            get { return crusherWorkIndex; }
+            set { crusherWorkIndex = value; }
+        }
+
+        public WorkIndexAndUnit BondRodWorkIndex
+        {
+            get { return bondRodWorkIndex; }
+            set { bondRodWorkIndex = value; }
+        }
+
+        public WorkIndexAndUnit BondBallWorkIndex
+        {
+            get { return bondBallWorkIndex; }
+            set { bondBallWorkIndex = value; }
+        }
+
+        public PressureAndUnit UniaxialCompressiveStrength
+        {
+            get { return uniaxialCompressiveStrength; }
+            set { uniaxialCompressiveStrength = value; }
+        }
+
+        public eMaterialShape MaterialShape
+        {
+            get { return materialShape; }
+            set { materialShape = value; }
+        }
+
+        public string MaterialType
+        {
+            get { return materialType; }
+            set { materialType = value; }
+        }
+
+        [Browsable(false)]
+        public bool Deserializing
+        {
+            get { return deserializing; }
+            set { deserializing = value; }
+        }
+
+        public void Serialize(StructuredSerializationArchive archive)
+        {
+            archive.WriteVersion(1, 0, 0, 0);
+            archive.WriteObject(bulkDensity);
+            archive.WriteObject(specificDensity);
+            archive.WriteObject(clayPercent);
+            archive.WriteObject(abrasionIndex);
+            archive.WriteObject(crusherWorkIndex);
+            archive.WriteObject(bondRodWorkIndex);
+            archive.WriteObject(bondBallWorkIndex);
+            archive.WriteObject(uniaxialCompressiveStrength);
+            archive.Write((int)materialShape);
+            archive.Write(materialType == null ? "" : materialType);
+        }
+
+        public void Deserialize(StructuredDeserializationArchive archive)
+        {
+            archive.ReadVersion(1, 0, 0, 0);
+            bulkDensity = archive.ReadObject() as DensityAndUnit;
+            specificDensity = archive.ReadObject() as DensityAndUnit;
+            clayPercent = archive.ReadObject() as ValueAndPercentage;
+            abrasionIndex = archive.ReadObject() as AbrasionIndexAndUnit;
+            crusherWorkIndex = archive.ReadObject() as WorkIndexAndUnit;
+            bondRodWorkIndex = archive.ReadObject() as WorkIndexAndUnit;
+            bondBallWorkIndex = archive.ReadObject() as WorkIndexAndUnit;
+            uniaxialCompressiveStrength = archive.ReadObject() as PressureAndUnit;
+            materialShape = (eMaterialShape)archive.ReadInt32();
+            materialType = archive.ReadString();
+        }
+
+        public object Clone()
+        {
+            MaterialProperties c = MemberwiseClone() as MaterialProperties;
+            c.bulkDensity = bulkDensity == null ? null : bulkDensity.Clone() as DensityAndUnit;
+            c.specificDensity = specificDensity == null ? null : specificDensity.Clone() as DensityAndUnit;
+            c.clayPercent = clayPercent == null ? null : clayPercent.Clone() as ValueAndPercentage;
+            c.abrasionIndex = abrasionIndex == null ? null : abrasionIndex.Clone() as AbrasionIndexAndUnit;
+            c.crusherWorkIndex = crusherWorkIndex == null ? null : crusherWorkIndex.Clone() as WorkIndexAndUnit;
+            c.bondRodWorkIndex = bondRodWorkIndex == null ? null : bondRodWorkIndex.Clone() as WorkIndexAndUnit;
+            c.bondBallWorkIndex = bondBallWorkIndex == null ? null : bondBallWorkIndex.Clone() as WorkIndexAndUnit;
+            c.uniaxialCompressiveStrength = uniaxialCompressiveStrength == null ? null : uniaxialCompressiveStrength.Clone() as PressureAndUnit;
+            return c;
+        }
+
+        public override string ToString()
+        {
+            return "Material Properties";
+        }
+    }
 }

@@ -150,6 +150,9 @@ namespace DorvoTec
         private double volmetricFlow;
         private double temperature;
         private double pressure;
+        private Distribution psdOverall = new Distribution();
+        private bool psdOverallCheck;
+        private MaterialProperties materialProperties = new MaterialProperties();
         private bool deserializing;
 
         public MassBalanceStream()
@@ -229,6 +232,30 @@ namespace DorvoTec
             set { pressure = value; }
         }
 
+        /// <summary>
+        /// The particle size distribution of the stream's solids.
+        /// </summary>
+        public Distribution PSDOverall
+        {
+            get { return psdOverall; }
+            set { psdOverall = value; }
+        }
+
+        /// <summary>
+        /// True when the stream carries a particle size distribution.
+        /// </summary>
+        public bool PSDOverallCheck
+        {
+            get { return psdOverallCheck; }
+            set { psdOverallCheck = value; }
+        }
+
+        public MaterialProperties MaterialProperties
+        {
+            get { return materialProperties; }
+            set { materialProperties = value; }
+        }
+
         [Browsable(false)]
         public bool Deserializing
         {
@@ -254,6 +281,9 @@ namespace DorvoTec
             archive.Write(volmetricFlow);
             archive.Write(temperature);
             archive.Write(pressure);
+            archive.WriteObject(psdOverall);
+            archive.Write(psdOverallCheck);
+            archive.WriteObject(materialProperties);
         }
 
         public void Deserialize(StructuredDeserializationArchive archive)
@@ -275,6 +305,9 @@ namespace DorvoTec
             volmetricFlow = archive.ReadDouble();
             temperature = archive.ReadDouble();
             pressure = archive.ReadDouble();
+            psdOverall = archive.ReadObject() as Distribution;
+            psdOverallCheck = archive.ReadBoolean();
+            materialProperties = archive.ReadObject() as MaterialProperties;
         }
 
         public object Clone()
@@ -285,6 +318,8 @@ namespace DorvoTec
             {
                 m.flowList.Add(f.Clone());
             }
+            m.psdOverall = psdOverall.Clone() as Distribution;
+            m.materialProperties = materialProperties.Clone() as MaterialProperties;
             return m;
         }
     }
