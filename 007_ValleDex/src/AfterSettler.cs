@@ -209,7 +209,7 @@ namespace ValleDex
 				// the default size. The second inlet uses the same distance in the opposite
 				// direction.
 				attachmentOffset.Y = height / 4.0;
-                input1.PositionType = ElementPointPositionType.Custom;
+                input1.PositionType = ElementPointPositionType.TopLeft;
 				input1.Offset = new Point2DExtended(attachmentOffset);
 			}
 			if (input2 != null)

@@ -226,7 +226,7 @@ namespace ValleDex
 
             // A percentage size is converted back to millimetres so the symbol keeps absolute
             // dimensions.
-            if ( Size.GetUnitType() == MeasurementUnitType.Meter )
+            if ( Size.GetUnitType() == MeasurementUnitType.Display )
                 Size.SetUnitType( MeasurementUnitType.Millimeter );
         }
 

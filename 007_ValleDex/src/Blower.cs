@@ -164,7 +164,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// After the base runs, a unitless size is replaced with 0.5 by 0.75. The constructor's
 			// 0.75 by 0.75 is kept when a unit is present.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter),
 					  new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
@@ -182,7 +182,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
         {
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)             //// this section is for velocity diagram when it drags with twisted line
+			if (Size.GetUnitType() == MeasurementUnitType.Display)             //// this section is for velocity diagram when it drags with twisted line
 			{
                 // This keeps the size values but gives them a unit again after a move or resize.
                 Size.SetUnitType(MeasurementUnitType.Centimeter);

@@ -302,7 +302,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // A composite size unit is switched back to basic so the unit arithmetic in DrawSymbol
             // works in one unit type.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Meter);
             }
@@ -313,7 +313,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A composite size found on insertion is replaced with a 1 by 1 basic size before the
             // connection points are placed.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size = new Size2D(
                     new MeasurementUnit(1, MeasurementUnitType.Meter),

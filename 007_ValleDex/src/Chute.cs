@@ -139,7 +139,7 @@ namespace ValleDex
 
             // A size whose unit type has become Boolean after a move or resize is put back to
             // Distance.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
@@ -153,7 +153,7 @@ namespace ValleDex
 
             // A Boolean-typed size on insertion is replaced by the 1 x 1 default rather than just
             // retyped.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
 
             ColorAllConnectionPoints();

@@ -173,7 +173,7 @@ namespace ValleDex
       base.OnAddToDiagram(document);
 
       // Adjust from generalized element
-      if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+      if (this.Size.GetUnitType() == MeasurementUnitType.Display)
       {
         Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter),
                             new MeasurementUnit(1.5, MeasurementUnitType.Millimeter));
@@ -186,7 +186,7 @@ namespace ValleDex
 
       // If size is set, we can no longer have a generalized unit type.
 
-      if (Size.GetUnitType() == MeasurementUnitType.Meter)
+      if (Size.GetUnitType() == MeasurementUnitType.Display)
         Size.SetUnitType(MeasurementUnitType.Millimeter);
     }
     #endregion

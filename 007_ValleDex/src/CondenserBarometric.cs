@@ -756,7 +756,7 @@ namespace ValleDex
                 // draw they are still 0, so the offset collapses to the X term only.
                 offset.Y = offset.Y + y * 2 + len * 0.05;
 
-                output1.PositionType = ElementPointPositionType.Custom;
+                output1.PositionType = ElementPointPositionType.TopLeft;
                 output1.Offset = new Point2DExtended(offset);
                 output1.Product = "Condenser Product";
             }

@@ -321,7 +321,7 @@ namespace ValleDex
 
 			// A size with no unit type means none was set. The element then gets a default size
 			// before the connection points are placed against it.
-			if ( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+			if ( this.Size.GetUnitType() == MeasurementUnitType.Display )
 				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meter), new MeasurementUnit( 2, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();

@@ -231,7 +231,7 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             // A size with an unknown unit is reset to millimetres after every move or resize.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Millimeter);
             }
@@ -243,7 +243,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // Only a size with no unit gets a default here. A size loaded from file keeps its
                 // stored size.

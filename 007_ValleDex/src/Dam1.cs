@@ -220,7 +220,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Replaces an "auto" unit with inches after any size or position change, so later size
             // maths always sees a concrete unit.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Inch);
             }
@@ -231,7 +231,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // An "auto" unit marks an element that has not been sized yet. A loaded or resized
             // element already has real units and keeps its size.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)  // is first time
+            if (Size.GetUnitType() == MeasurementUnitType.Display)  // is first time
             {
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inch),
                     new MeasurementUnit(7.0, MeasurementUnitType.Inch));

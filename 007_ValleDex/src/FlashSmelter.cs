@@ -145,7 +145,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size in cell units is replaced with 1 by 1 in length units. Connection points are
             // then laid out against the final size, and coloured only after they are placed.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             }
@@ -159,7 +159,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Keeps the size in length units whenever it changes, so the symbol fractions scale
             // against real lengths.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size.SetUnitType(MeasurementUnitType.Meter);
             }

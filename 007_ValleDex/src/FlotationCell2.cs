@@ -273,7 +273,7 @@ namespace ValleDex
             
             // A size without a valid unit is replaced here with a 1.0 x 1.5 inch default before
             // the connection points are placed.
-            if(Size.GetUnitType() == MeasurementUnitType.Meter)
+            if(Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inch), new MeasurementUnit(1.5, MeasurementUnitType.Inch));
             }
@@ -286,7 +286,7 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
 
-            if(Size.GetUnitType() == MeasurementUnitType.Meter)
+            if(Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // Only the unit is forced to inches; the numeric size stays as it is.
                 Size.SetUnitType(MeasurementUnitType.Inch);

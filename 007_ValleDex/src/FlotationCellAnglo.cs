@@ -402,7 +402,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 
 			// A unit still sized in tiles when added gets a default size of 2 cm by 1 cm.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)  {
+			if (Size.GetUnitType() == MeasurementUnitType.Display)  {
 				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 
 			}
@@ -416,7 +416,7 @@ namespace ValleDex
 		{
 			base.OnSizePositionChanged(e);
 			// Tile sizing is switched to centimetres after every size or position change.
-			if(Size.GetUnitType() == MeasurementUnitType.Meter) {
+			if(Size.GetUnitType() == MeasurementUnitType.Display) {
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
 		}

@@ -251,7 +251,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A size with an undefined unit is replaced by a 1 by 1.5 default before connection
 			// points are placed, because their offsets are derived from the bounding rectangle.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter),
 					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
@@ -265,7 +265,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size.SetUnitType(MeasurementUnitType.Meter);
 			}

@@ -248,7 +248,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size still in percentage units is replaced by a fixed 1 x 1.5 length size before
             // the connection points are placed.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size = new Size2D(new MeasurementUnit( 1,MeasurementUnitType.Meter),new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
@@ -261,7 +261,7 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // The size is kept in length units, so later resizes never return to percentage.
                 Size.SetUnitType(MeasurementUnitType.Meter);

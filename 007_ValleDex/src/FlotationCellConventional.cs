@@ -151,7 +151,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A cell still on relative units is given a 2.5 by 1 metric default; sizes already in
             // absolute units are kept.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             }
@@ -163,7 +163,7 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // After a resize or move, relative units are switched to metric so the size stays
                 // absolute.

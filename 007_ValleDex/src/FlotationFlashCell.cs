@@ -246,7 +246,7 @@ namespace ValleDex
             // A size still in Enumerator units has no physical scale, so the cell falls back to
             // the same 1 m by 1.5 m default the constructor sets before the connection points are
             // placed from it.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
                 this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
@@ -257,7 +257,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Only the unit type is switched to metres here; the numbers are kept, so a size of 2
             // by 3 in Enumerator units becomes 2 m by 3 m.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
                 this.Size.SetUnitType(MeasurementUnitType.Meter);
         }
 

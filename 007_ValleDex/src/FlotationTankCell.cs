@@ -243,7 +243,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
       // A size given as a percentage is replaced by a fixed size in feet when the element is
       // placed.
-      if (Size.GetUnitType() == MeasurementUnitType.Meter)
+      if (Size.GetUnitType() == MeasurementUnitType.Display)
       {
         Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Foot), new MeasurementUnit(1.5, MeasurementUnitType.Foot));
       }
@@ -258,7 +258,7 @@ namespace ValleDex
       base.OnSizePositionChanged(e);
 
       // Switches a percentage size to feet after every size or position change.
-      if (Size.GetUnitType() == MeasurementUnitType.Meter)
+      if (Size.GetUnitType() == MeasurementUnitType.Display)
       {
         Size.SetUnitType(MeasurementUnitType.Foot);
       }

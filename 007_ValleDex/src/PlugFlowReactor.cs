@@ -132,7 +132,7 @@ namespace ValleDex
 
 			// A ratio-based size is converted to centimetres so the unit keeps an absolute size
 			// after any move or resize.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
@@ -144,7 +144,7 @@ namespace ValleDex
 
 			// A ratio size still present when the unit is added to a diagram is replaced with a 1
 			// cm by 1 cm square.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}

@@ -271,7 +271,7 @@ namespace ValleDex
 
             // Sizes without a unit are forced to metres, because the symbol math treats the
             // measurement values as metres.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Meter);
             }
@@ -284,7 +284,7 @@ namespace ValleDex
 
             // An element added with a unitless size is given a default 1 m × 1 m size before its
             // ports are placed. The ports depend on the bounding rectangle.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size = new Size2D(new MeasurementUnit(1d,
                         MeasurementUnitType.Meter), new MeasurementUnit(1d,

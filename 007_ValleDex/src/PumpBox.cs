@@ -225,7 +225,7 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 
             // Position connection points come out wanky if actual dimensions not set
-            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
                 this.Size.SetUnitType(MeasurementUnitType.Meter);
 		}
 
@@ -258,7 +258,7 @@ namespace ValleDex
             ColorConnectionPoints();
 
 			// Position connection points come out wanky if actual dimensions not set
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 
             PositionConnectionPoints();

@@ -401,7 +401,7 @@ namespace ValleDex
 
             // A percent-of-parent size is switched to centimetres after every size or position
             // change. This keeps the element at an absolute size.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Centimeter);
             }
@@ -412,7 +412,7 @@ namespace ValleDex
             this.PositionConnectionPoints();
             // When added to a diagram, a percent-of-parent size is replaced with the default 1 cm
             // by 1 cm square. This happens after the connection points are positioned.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(1d, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Centimeter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1d, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Centimeter));
             }

@@ -144,7 +144,7 @@ namespace ValleDex
 
 			// Applies the default size only when the unit type is unknown, so a size already set
 			// is left unchanged.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter), new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
 			}
@@ -159,7 +159,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				// Keeps the existing numbers and only sets the unit, so a resize never leaves the
 				// size without a unit.

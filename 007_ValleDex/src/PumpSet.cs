@@ -278,7 +278,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
@@ -292,7 +292,7 @@ namespace ValleDex
 		{
 			base.OnAddToDiagram(document);
 			this.PositionConnectionPoints();
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}

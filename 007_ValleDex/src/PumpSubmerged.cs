@@ -252,7 +252,7 @@ namespace ValleDex
 
 			// An AspectRatio size at this point is replaced with the default size in metres before
 			// the connection points are placed from the bounding rectangle.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
 					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
@@ -268,7 +268,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				// Keeps the size in metres after a user resize, so the size does not stay in
 				// aspect ratio units.

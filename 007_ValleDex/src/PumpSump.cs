@@ -118,7 +118,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A sump that still has an auto size when dropped onto a diagram gets a fixed 1.0 x
 			// 1.5 m size.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				base.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
 			}
@@ -128,7 +128,7 @@ namespace ValleDex
 		{
 			base.OnSizePositionChanged(e);
 			// After the first move or resize, an auto size becomes fixed in metres.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				base.Size.SetUnitType(MeasurementUnitType.Meter);
 			}

@@ -114,7 +114,7 @@ namespace ValleDex
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram(document);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
 					new MeasurementUnit(0.5, MeasurementUnitType.Meter));
@@ -127,7 +127,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size.SetUnitType(MeasurementUnitType.Meter);
 			}

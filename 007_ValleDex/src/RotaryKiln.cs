@@ -187,7 +187,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // A size that reverts to auto-size after a change is forced back to metric, so the
             // element keeps an explicit size.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
@@ -200,7 +200,7 @@ namespace ValleDex
             // An auto-sized kiln becomes 1 x 1 metric before the points are placed. The
             // positioning call must come after this, because the offsets scale with the bounding
             // rectangle.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();

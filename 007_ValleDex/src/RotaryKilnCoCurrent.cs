@@ -220,7 +220,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             //if old measurement unit, convert
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // Drawings saved with unitless sizes are switched to SI so later size maths works
                 // in known units.
@@ -234,7 +234,7 @@ namespace ValleDex
 
             // A unitless size at this point is reset to 1 × 1 SI, which discards the 4.5 × 1.5
             // default from the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
                     new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // The checks stop the extra points being added twice when an element is added to a

@@ -21,7 +21,7 @@ namespace ValleDex
         IRoasterCocurrent, IPlugFlowReactor, IProfileResults
     {
         FlameDimensions flameDimensions = new FlameDimensions();
-        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Custom, "Burner Feed");
+        public ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.TopLeft, "Burner Feed");
         public ConnectionPoint gasIn = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Left, "Primary Air");
         public ConnectionPoint gasIn2 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Right, "Secondary Air");
         public ConnectionPoint gasOut = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Bottom, "Vent");
@@ -195,7 +195,7 @@ namespace ValleDex
 
             // Keeps the size in meters after each resize so the symbol keeps absolute dimensions
             // rather than a percentage of its parent.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
@@ -205,7 +205,7 @@ namespace ValleDex
 
             // A size still in percentage units when added becomes 1 m by 1 m, not the 4.5 m by 1.5
             // m set in the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Contains checks keep a point from being added twice when the element is added to a
             // diagram again or was loaded with its points already present.

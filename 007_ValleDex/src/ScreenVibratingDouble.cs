@@ -667,7 +667,7 @@ namespace ValleDex
         // 28 units.
         offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.00;
         offset.Y = BoundingRectangle.Height / 60.0 * 26.0;
-        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Custom;
+        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
         ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
       }
 
@@ -700,7 +700,7 @@ namespace ValleDex
           // size it is (1.334 cm, 1.2 cm).
           offset.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
           offset.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.00;
-          ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Custom;
+          ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.TopLeft;
           ConnectionPoints["Undersize"].Offset = (Point2DExtended)(offset);
           ConnectionPoints["Undersize"].Product = "Vibrating Screen Undersize";
         }
@@ -712,7 +712,7 @@ namespace ValleDex
         // the spray head.
         offset.X = BoundingRectangle.Width / 100.0 * 17.0;
         offset.Y = BoundingRectangle.Height / 60.0 * 10.0;
-        ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.Custom;
+        ConnectionPoints["Wash Water"].PositionType = ElementPointPositionType.TopLeft;
         ConnectionPoints["Wash Water"].Offset = (Point2DExtended)(offset);
       }
     }

@@ -270,7 +270,7 @@ namespace ValleDex
             // Only coordinate-based sizes are replaced, so a size already set in length units is
             // kept.
             if (
-              Size.GetUnitType() == MeasurementUnitType.Meter
+              Size.GetUnitType() == MeasurementUnitType.Display
               )
             {
                 Size = new Size2D(
@@ -288,7 +288,7 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             if (
-              Size.GetUnitType() == MeasurementUnitType.Meter
+              Size.GetUnitType() == MeasurementUnitType.Display
               )
             {
                 // Keeps the size in length units after every move or resize, so the drawing scales

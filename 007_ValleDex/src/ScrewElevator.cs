@@ -257,7 +257,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size carrying a Pressure unit type is replaced with a 2.5 by 2 length size before
             // the connection points are placed from it.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new Size2D(
                (IMeasurementUnit)new MeasurementUnit(2.5, MeasurementUnitType.Meter),

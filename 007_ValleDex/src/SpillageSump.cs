@@ -141,7 +141,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram( document );
             // Ensure measurement unit.
-            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Display )
             {
                 // A size with no unit is replaced by 0.5 x 1.5 in, not by the 2 x 0.5 in the
                 // constructor sets.
@@ -155,7 +155,7 @@ namespace ValleDex
 
             // Changing the size or position can leave the size with no unit. Tagging the existing
             // numbers as inches keeps the element drawable without rescaling it.
-            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Display )
             {
                 this.Size.SetUnitType( MeasurementUnitType.Inch );
             }

@@ -415,7 +415,7 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 			// A percent-based size is replaced with a fixed 1.5 cm by 0.6 cm, and the unit type
 			// becomes centimetres.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 
 				base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter),

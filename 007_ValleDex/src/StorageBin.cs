@@ -218,7 +218,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
 
             // A size without units is converted to metres after every size or position change.
-            if(Size.GetUnitType() == MeasurementUnitType.Meter)
+            if(Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Meter);
             }

@@ -230,7 +230,7 @@ namespace ValleDex
 
             // Converts a ratio-based size back to length units. DrawSymbol multiplies the bounding
             // box as lengths.
-            if (this.Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display)
                 this.Size.SetUnitType(MeasurementUnitType.Meter);
         }
 

@@ -127,7 +127,7 @@ namespace ValleDex
 			base.OnSizePositionChanged(e);
 			// A size that has changed to integer units is put back into centimetres, the unit the
 			// drawing arithmetic here works in.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 				Size.SetUnitType(MeasurementUnitType.Centimeter);
 		}
 

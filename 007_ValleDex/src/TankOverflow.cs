@@ -226,7 +226,7 @@ namespace ValleDex
 
             // Converts a relative size to world units after every size or position change, since
             // the drawing works in world units.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
                 Size.SetUnitType(MeasurementUnitType.Meter);
         }
 

@@ -254,7 +254,7 @@ namespace ValleDex
          base.OnSizePositionChanged(e);
          // If the size ends up unitless SI after a move or resize, it is set back to US customary
          // so the drawing offsets stay in the same units.
-         if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+         if (this.Size.GetUnitType() == MeasurementUnitType.Display)
          {
             this.Size.SetUnitType(MeasurementUnitType.Inch);
          }

@@ -223,7 +223,7 @@ namespace ValleDex
             //--------------------------
             // Size & position setting.
             //--------------------------
-            if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // Applies only while the size is still Auto when the element joins a diagram; a
                 // size set beforehand in any other unit is kept.
@@ -240,7 +240,7 @@ namespace ValleDex
             {
                 // Converts an Auto size to inches after each size or position change, once the
                 // base handling has run.
-                if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+                if (base.Size.GetUnitType() == MeasurementUnitType.Display)
                 {
                     base.Size.SetUnitType(MeasurementUnitType.Inch);
                 }

@@ -87,7 +87,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram( document );
             // Ensure measurement unit.
-            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Display )
             {
                 // A size with no unit is replaced by 0.5 x 1.5 in, not by the 2 x 2 in the
                 // constructor sets.
@@ -100,7 +100,7 @@ namespace ValleDex
             base.OnSizePositionChanged( e );
 
             // A size left without a unit is treated as inches rather than rescaled.
-            if( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+            if( this.Size.GetUnitType() == MeasurementUnitType.Display )
             {
                 this.Size.SetUnitType( MeasurementUnitType.Inch );
             }
