@@ -16,7 +16,7 @@ namespace ZenleTor
 					xArr = new double[combined_feed_dist.PsdXSizes.Count];
 					for (int i = 0; i < combined_feed_dist.PsdXSizes.Count; i++)
 					{
-						xArr[i] = combined_feed_dist.PsdXSizes[i];
+						xArr[i] = (double)combined_feed_dist.PsdXSizes[i];
 					}
 				}
 			int m = xArr.Length;
