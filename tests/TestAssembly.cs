@@ -1,0 +1,2 @@
+// WinForms under Mono runs one message loop at a time: the tests run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
