@@ -321,7 +321,7 @@ namespace ValleDex
 
 			// A size with no unit type means none was set. The element then gets a default size
 			// before the connection points are placed against it.
-			if ( this.Size.GetUnitType() == MeasurementUnitType.Meter )
+			if ( this.Size.GetUnitType() == MeasurementUnitType.Display )
 				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meter), new MeasurementUnit( 2, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
@@ -372,7 +372,7 @@ namespace ValleDex
 				if ( ConnectionPoints.Contains("Inlet") )
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopRight;
-					ConnectionPoints["Inlet"].Offset = pointOffset;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pointOffset);
 				}
 
 				// The X offset is xSize*0 rather than a literal zero, so the value keeps the unit
@@ -382,7 +382,7 @@ namespace ValleDex
 				if ( ConnectionPoints.Contains("Outlet") )
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.TopLeft;
-					ConnectionPoints["Outlet"].Offset = pointOffset;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pointOffset);
 					ConnectionPoints["Outlet"].Product = "Conveyor Discharge";
 				}
 			}
@@ -407,14 +407,14 @@ namespace ValleDex
 			// them by reference, so a fresh instance would no longer match.
 			if ( leftControlPoint == null )
 			{
-				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.XDimensionPoint,Point2DExtended.Empty);
+				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.Custom,Point2DExtended.Empty);
 				leftControlPoint.FillColor = Color.Yellow;
 				cps.Add(leftControlPoint);
 			}
 
 			if ( rightControlPoint == null )
 			{
-				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.XDimensionPoint,Point2DExtended.Empty);
+				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.Custom,Point2DExtended.Empty);
 				rightControlPoint.FillColor = Color.Orange;
 				cps.Add(rightControlPoint);
 			}

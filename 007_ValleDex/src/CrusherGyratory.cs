@@ -542,7 +542,7 @@ namespace ValleDex
             // element style is put back on the engine before this block ends.
             using (Style symbolStyle = new Style())
             {
-                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Meter));
+                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(symbolStyle);
 
                 Point2D ptER = new Point2D();
@@ -1388,7 +1388,7 @@ namespace ValleDex
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
-                    ConnectionPoints["Inlet"].Offset = pos;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pos);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -1398,7 +1398,7 @@ namespace ValleDex
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LeftEdge;
-                    ConnectionPoints["Outlet"].Offset = pos;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pos);
                     // This product name labels the stream leaving this unit.
                     this.ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                 }

@@ -251,7 +251,7 @@ namespace ValleDex
 			base.OnAddToDiagram(document);
 			// A size with an undefined unit is replaced by a 1 by 1.5 default before connection
 			// points are placed, because their offsets are derived from the bounding rectangle.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Meter),
 					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
@@ -265,7 +265,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size.SetUnitType(MeasurementUnitType.Meter);
 			}
@@ -324,7 +324,7 @@ namespace ValleDex
 					// 3.5*(2/7)*1.4 = 0.6.
 					offset.Y = top - left * (2.0 / (number * 2 + 1) * 1.4);
 					ConnectionPoints["Feed"].PositionType = ElementPointPositionType.BoundingRectangle;
-					ConnectionPoints["Feed"].Offset = offset;
+					ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
 				}
 
 				if (ConnectionPoints.Contains("Tailings"))
@@ -334,7 +334,7 @@ namespace ValleDex
 					// box.
 					offset.Y = -top * 0.2;
 					ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.BottomRight;
-					ConnectionPoints["Tailings"].Offset = offset;
+					ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
 					ConnectionPoints["Tailings"].Product = "Flotation Tailings";
 				}
 
@@ -343,7 +343,7 @@ namespace ValleDex
 					offset.Y = 0.0 * BoundingRectangle.Width;
 					offset.X = 0.0 * BoundingRectangle.Width;
 					ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomLeft;
-					ConnectionPoints["Concentrate"].Offset = offset;
+					ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
 					ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
 				}
 			}

@@ -195,10 +195,10 @@ namespace ValleDex
                 // The private style starts as a copy of the element's own style, so only the fill
                 // and outline changes below differ from the normal look.
                 Style.CopyValue( style );
-                style.FillProperties.Type = FillType.GradientFill;
+                style.FillProperties.Type = FillType.Gradient;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01,MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.White;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -224,7 +224,7 @@ namespace ValleDex
                 Style.CopyValue(style);
                 style.FillProperties.Type = FillType.Solid;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.LightGray;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -370,10 +370,10 @@ namespace ValleDex
             {
 
                 Style.CopyValue(style);
-                style.FillProperties.Type = FillType.GradientFill;
+                style.FillProperties.Type = FillType.Gradient;
                 style.FillProperties.GradientType = GradientType.H;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.White;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -396,7 +396,7 @@ namespace ValleDex
                 Style.CopyValue(style);
                 style.FillProperties.Type = FillType.Solid;
                 style.OutlineProperties.Color = Color.Transparent;
-                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
+                style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
                 style.FillProperties.Color = Color.LightGray;
                 style.FillProperties.EndColor = Color.LightGray;
 
@@ -712,7 +712,7 @@ namespace ValleDex
                     offset.Y = BoundingRectangle.Top - BoundingRectangle.Top;
 
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.InnerSide;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                     
                 }
 
@@ -724,7 +724,7 @@ namespace ValleDex
                     offset.Y = (BoundingRectangle.Height / 55) * 0;
 
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.OuterProximal;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Marks the stream leaving this outlet as mill product.
                     ConnectionPoints["Outlet"].Product = "Mill Product";
                 }

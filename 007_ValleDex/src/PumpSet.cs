@@ -278,7 +278,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size.SetUnitType(MeasurementUnitType.Centimeter);
 			}
@@ -292,7 +292,7 @@ namespace ValleDex
 		{
 			base.OnAddToDiagram(document);
 			this.PositionConnectionPoints();
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
@@ -378,7 +378,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Inlet") == true)
 				{
 					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-					this.ConnectionPoints["Inlet"].Offset = offset;
+					this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 				}
 
 				// Both terms subtract to zero, so only the vertical offset of one sixth of the
@@ -389,7 +389,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Outlet") == true)
 				{
 					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomRight;
-					this.ConnectionPoints["Outlet"].Offset = offset;
+					this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 					this.ConnectionPoints["Outlet"].Product = "Pump Discharge";
 				}
 			}
