@@ -384,7 +384,7 @@ namespace IxdaLio.Editor
 		private void printDocument_PrintPage(object sender, PrintPageEventArgs e)
 		{
 			Page page = this.host.Document.ActivePage;
-			MeasurementUnitType unitType = MeasurementUnitType.Millimeter;
+			MeasurementUnitType unitType = MeasurementUnitType.Pixel;
 			RenderToPrinterEngine engine = new RenderToPrinterEngine(e.Graphics, unitType);
 			engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(unitType);
 			page.DrawBackground(engine);
