@@ -27,9 +27,9 @@ namespace ValleDex
             Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2, MeasurementUnitType.Meter));
             // Users may resize the symbol, and the drawing follows because all points are
             // fractions of the bounding rectangle.
-            Behavior.Protection = Protection.AllowUserResize;
+            Behavior.Protection = Protection.None;
             // The bevel join cuts the corners where outline segments meet at sharp angles.
-            Style.OutlineProperties.JoinStyle = LineJoinStyle.Bevel;
+            Style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
         }
 
         #endregion
@@ -542,7 +542,7 @@ namespace ValleDex
             // element style is put back on the engine before this block ends.
             using (Style symbolStyle = new Style())
             {
-                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Meter));
+                symbolStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.4, MeasurementUnitType.Millimeter));
                 engine.Graphics.SetStyle(symbolStyle);
 
                 Point2D ptER = new Point2D();
@@ -1388,7 +1388,7 @@ namespace ValleDex
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
-                    ConnectionPoints["Inlet"].Offset = pos;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pos);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -1398,7 +1398,7 @@ namespace ValleDex
                     pos.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * .25;
                     pos.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.LeftEdge;
-                    ConnectionPoints["Outlet"].Offset = pos;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pos);
                     // This product name labels the stream leaving this unit.
                     this.ConnectionPoints["Outlet"].Product = "Gyratory Crusher Product";
                 }

@@ -29,7 +29,7 @@ namespace ValleDex
             Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Rotation is blocked, so the connection point positions below never have to account
             // for a turned symbol.
-            Behavior.Protection = Protection.NoRotation;
+            Behavior.Protection = Protection.FromRotation;
         }
         #region Codus Element specific
 
@@ -163,7 +163,7 @@ namespace ValleDex
             // Twenty teeth at 18 degree steps cover the full 360 degrees once.
             for (int i = 0; i < 20; i++)
             {
-                Angle angle = new Angle(i * 18);
+                Angle angle = new Angle(i * 18, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 // Rotation happens about the corner where Tooth builds its square, before the move
@@ -212,7 +212,7 @@ namespace ValleDex
             {
                 // The 9 degree offset, half a tooth step, staggers the right roll's teeth against
                 // the left roll's.
-                Angle angle = new Angle((i * 18) + 9);
+                Angle angle = new Angle((i * 18) + 9, AngleUnitType.Degree);
 
                 TransformOperationQueue transformQueue = new TransformOperationQueue();
                 transformQueue.Enqueue(new TransformRotate(angle, center));
@@ -383,7 +383,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0.0;
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.BottomLeft;
-                    ConnectionPoints["Inlet"].Offset = offset;
+                    ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Outlet"))
                 {
@@ -392,7 +392,7 @@ namespace ValleDex
                     // does not inherit inlet values.
                     offset.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.0;
                     ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.BottomCenter;
-                    ConnectionPoints["Outlet"].Offset = offset;
+                    ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Labels the stream leaving this element.
                     ConnectionPoints["Outlet"].Product = "HPGR Product";
                 }

@@ -215,7 +215,7 @@ namespace ValleDex
             // restored afterwards so later drawing is unaffected.
             using (Style tempStyle = new Style())
             {
-                tempStyle.OutlineProperties.DashStyle = LineDashStyle.Dotted;
+                tempStyle.OutlineProperties.DashStyle = LineDashStyle.Dot;
                 engine.Graphics.SetStyle(tempStyle);
                 Rendering.DrawGeometryPrimitive(engine, L9);
                 Rendering.DrawGeometryPrimitive(engine, L10);
@@ -231,7 +231,7 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             // A size with an unknown unit is reset to millimetres after every move or resize.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size.SetUnitType(MeasurementUnitType.Millimeter);
             }
@@ -243,7 +243,7 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // Only a size with no unit gets a default here. A size loaded from file keeps its
                 // stored size.
@@ -335,15 +335,15 @@ namespace ValleDex
                 {
                     // Offsets are fractions of the bounding box. For a 7 by 1 mm box the inlet is
                     // at (2.1, 0.25) mm and the tailings outlet at (5.6, 0.75) mm.
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.3);
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
                     ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Inlet"].Offset = p;
                 }
                 if (ConnectionPoints.Contains("Run Off"))
                 {
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.7;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.7);
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
                     ConnectionPoints["Run Off"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Run Off"].Offset = p;
                     ConnectionPoints["Run Off"].Product = "Dam Run-off";
@@ -352,16 +352,16 @@ namespace ValleDex
                 {
                     // The vent is placed on the boundary at the left edge (X fraction 0), a
                     // quarter of the way down.
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0);
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.25);
                     ConnectionPoints["Vent"].PositionType = ElementPointPositionType.AtBoundary;
                     ConnectionPoints["Vent"].Offset = p;
                     ConnectionPoints["Vent"].Product = "Dam Evaporation";
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
-                    p.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.8 ;
-                    p.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75;
+                    p.X = (MeasurementUnitExtended)((BoundingRectangle.Right - BoundingRectangle.Left) * 0.8) ;
+                    p.Y = (MeasurementUnitExtended)((BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.75);
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.AtCenter;
                     ConnectionPoints["Tailings"].Offset = p;
                     ConnectionPoints["Tailings"].Product = "Dam Tailings";

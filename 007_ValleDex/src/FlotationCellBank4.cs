@@ -25,7 +25,7 @@ namespace ValleDex
             // The default width is number + 0.5 = 4.5 and the height is 2. That gives the 9-part
             // split used in DrawSymbol.
             Size = new Size2D(new MeasurementUnit( number + 0.5,MeasurementUnitType.Meter),new MeasurementUnit(2, MeasurementUnitType.Meter));
-            Behavior.Protection = Protection.Size | NonConnectedPointProtection;
+            Behavior.Protection = Protection.Size;
         }
         /// <summary>
         /// Constructor.
@@ -248,7 +248,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A size still in percentage units is replaced by a fixed 1 x 1.5 length size before
             // the connection points are placed.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 Size = new Size2D(new MeasurementUnit( 1,MeasurementUnitType.Meter),new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
@@ -261,7 +261,7 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // The size is kept in length units, so later resizes never return to percentage.
                 Size.SetUnitType(MeasurementUnitType.Meter);
@@ -343,7 +343,7 @@ namespace ValleDex
                     // = 2 - 4.5*(2/9*1.4) = 0.6, which sits just above the cell tops at 0.8.
                     point2D.Y = h - w * ( 2 / ((double)number * 2 + 1)*1.4);
                     ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.AbsolutePosition;
-                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(point2D);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -352,7 +352,7 @@ namespace ValleDex
                     point2D.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0;
                     point2D.Y = -h * 0.2;
                     ((ElementPoint)ConnectionPoints["Tailings"]).PositionType = ElementPointPositionType.BottomRight;
-                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Tailings"]).Offset = (Point2DExtended)(point2D);
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
                 if (ConnectionPoints.Contains("Concentrate"))
@@ -362,7 +362,7 @@ namespace ValleDex
                     point2D.Y = BoundingRectangle.Width * -0;
                     point2D.X = BoundingRectangle.Width * -0;
                     ((ElementPoint)ConnectionPoints["Concentrate"]).PositionType = ElementPointPositionType.TopRight;
-                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = point2D;
+                    ((ElementPoint)ConnectionPoints["Concentrate"]).Offset = (Point2DExtended)(point2D);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

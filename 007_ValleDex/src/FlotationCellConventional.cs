@@ -122,8 +122,8 @@ namespace ValleDex
                 // never change the element's own Style.
                 Style.CopyValue(style);
 
-                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Outline1) ;
-                style.OutlineProperties.JoinStyle = LineJoinStyle.Miter;
+                style.OutlineProperties.Weight = new LineWeight(LineWeightType.Normal) ;
+                style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
                 engine.Graphics.SetStyle(style);
 
 
@@ -151,7 +151,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // A cell still on relative units is given a 2.5 by 1 metric default; sizes already in
             // absolute units are kept.
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(1, MeasurementUnitType.Meter));
             }
@@ -163,7 +163,7 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // After a resize or move, relative units are switched to metric so the size stays
                 // absolute.
@@ -223,7 +223,7 @@ namespace ValleDex
                 if (ConnectionPoints.Contains("Feed"))
                 {
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.LeftMiddle;
-                    ConnectionPoints["Feed"].Offset = v;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(v);
                 }
 
                 if (ConnectionPoints.Contains("Tailings"))
@@ -235,7 +235,7 @@ namespace ValleDex
                     if (ConnectionPoints.Contains("Tailings"))
                     {
                         ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightMiddle;
-                        ConnectionPoints["Tailings"].Offset = v;
+                        ConnectionPoints["Tailings"].Offset = (Point2DExtended)(v);
                         ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                     }
                 }
@@ -247,7 +247,7 @@ namespace ValleDex
                     //*** position at 33.33% along the shape.
                     v.X =   BoundingRectangle.Width * (1.0 - 2.0 / 3.0);
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.BottomMiddle;
-                    ConnectionPoints["Concentrate"].Offset = v;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(v);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

@@ -111,7 +111,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawSymbol(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.UpperLeft;
+            Point2D start = (Point2D)BoundingRectangle.Location;
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
             Point2D p0 = new Point2D();
@@ -463,7 +463,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawLaunder(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.UpperLeft;
+            Point2D start = (Point2D)BoundingRectangle.Location;
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             Point2D p0 = new Point2D();
@@ -520,7 +520,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawShell(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.UpperLeft;
+            Point2D start = (Point2D)BoundingRectangle.Location;
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             // Each port is 5% of the width. The shell's bottom edge spans the width minus both
@@ -572,7 +572,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawSidePorts(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.UpperLeft;
+            Point2D start = (Point2D)BoundingRectangle.Location;
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             MeasurementUnit portWidth = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05f;
@@ -753,7 +753,7 @@ namespace ValleDex
                     offset.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                     offset.Y = height*0.3d;
                     ConnectionPoints["Feed"].PositionType = ElementPointPositionType.RightCenter;
-                    ConnectionPoints["Feed"].Offset = offset;
+                    ConnectionPoints["Feed"].Offset = (Point2DExtended)(offset);
                 }
                 if (ConnectionPoints.Contains("Tailings"))
                 {
@@ -762,7 +762,7 @@ namespace ValleDex
                     // With a 1.5 m height that is 0.6 m.
                     offset.Y = height*0.4d;
                     ConnectionPoints["Tailings"].PositionType = ElementPointPositionType.RightTop;
-                    ConnectionPoints["Tailings"].Offset = offset;
+                    ConnectionPoints["Tailings"].Offset = (Point2DExtended)(offset);
                     // The product names set here label the streams leaving each connection.
                     ConnectionPoints["Tailings"].Product = "Flotation Tailings";
                 }
@@ -774,7 +774,7 @@ namespace ValleDex
                     offset.Y = -0.75*height;
                     offset.X = BoundingRectangle.Width*-0.0f;
                     ConnectionPoints["Concentrate"].PositionType = ElementPointPositionType.LeftBottom;
-                    ConnectionPoints["Concentrate"].Offset = offset;
+                    ConnectionPoints["Concentrate"].Offset = (Point2DExtended)(offset);
                     ConnectionPoints["Concentrate"].Product = "Flotation Concentrate";
                 }
             }

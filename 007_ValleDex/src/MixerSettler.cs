@@ -97,6 +97,15 @@ namespace ValleDex
 				return "MixerSettler" ;
 			}
 		}
+				/// <summary>
+		/// Draws the agitator on the shaft, a quarter of the width in from the right edge.
+		/// </summary>
+		private void DrawAgitator ( IRenderEngine engine )
+		{
+			agitator.Location = new Point2D ( BoundingRectangle.Right - ( BoundingRectangle.Right - BoundingRectangle.Left ) / 4, BoundingRectangle.Top ) ;
+			agitator.Render ( engine ) ;
+		}
+
 		protected override void DrawShape ( IRenderEngine engine )
 		{
 			// We assume the correct style has already been setup for the object.
@@ -499,7 +508,7 @@ namespace ValleDex
                 pt.Y = -height / 4;
 
                 // The same pt instance is assigned to every port here.
-                ConnectionPoints["Aqueous Out"].Offset = pt;
+                ConnectionPoints["Aqueous Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Aqueous Out"].PositionType = ElementPointPositionType.BottomLeft;
                 ConnectionPoints["Aqueous Out"].Product = "SX Aqueous Product";
             }
@@ -509,7 +518,7 @@ namespace ValleDex
                 pt.X = width * 0;
                 pt.Y = height / 4;
 
-                ConnectionPoints["Organic Out"].Offset = pt;
+                ConnectionPoints["Organic Out"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Organic Out"].PositionType = ElementPointPositionType.TopRight;
                 ConnectionPoints["Organic Out"].Product = "SX Organic Product";
             }
@@ -521,7 +530,7 @@ namespace ValleDex
                 pt.X = width * 0;
                 pt.Y = height /4 * 0;
 
-                ConnectionPoints["Vent"].Offset = pt;
+                ConnectionPoints["Vent"].Offset = (Point2DExtended)(pt);
                 ConnectionPoints["Vent"].PositionType = ElementPointPositionType.TopCenter;
 
                 ConnectionPoints["Vent"].Product = "SX Vent";

@@ -621,12 +621,12 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Hadron;
-					ConnectionPoints["Inlet"].Offset = point;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Quark;
-					ConnectionPoints["Outlet"].Offset = point;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 				}
 
 
@@ -635,12 +635,12 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Quark;
-					ConnectionPoints["Inlet"].Offset = point;
+					ConnectionPoints["Inlet"].Offset = (Point2DExtended)(point);
 				}
 				if (ConnectionPoints.Contains("Outlet"))
 				{
 					ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Hadron;
-					ConnectionPoints["Outlet"].Offset = point;
+					ConnectionPoints["Outlet"].Offset = (Point2DExtended)(point);
 				}
 			}
 		}
@@ -690,7 +690,7 @@ namespace ValleDex
 				// disposed or disposing element gets null instead.
 				if (unitDesigners == null && !Disposed && !Disposing)
 				{
-					unitDesigners = new UnitDesignerCollection(this as global::IxdaLio.BrinorioDOM.Element);
+					unitDesigners = new UnitDesignerCollection(this as global::IxdaLio.DrariRix.Element);
 					bUnitDesigners = true;
 				}
 				return unitDesigners;

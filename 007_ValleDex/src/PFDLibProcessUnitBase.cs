@@ -1003,10 +1003,10 @@ namespace ValleDex
                     // below the centre; for a height of 60 the offsets are -10 and +10.
                     vOffset.Y = -height / 6.0;
                     designpt.PositionType = ElementPointPositionType.Center;
-                    designpt.Offset = vOffset;
+                    designpt.Offset = (Point2DExtended)(vOffset);
                     vOffset.Y = height / 6.0;
                     datapt.PositionType = ElementPointPositionType.Center;
-                    datapt.Offset = vOffset;
+                    datapt.Offset = (Point2DExtended)(vOffset);
                     // Default points are added only to a unit that has none yet, so subclasses
                     // that set up their own points keep them.
                     if (ConnectionPoints.Count == 0)
@@ -1031,7 +1031,7 @@ namespace ValleDex
                     ColorConnectionPoints();
                     Behavior.Cursor = CursorStyle.User;
                     Behavior.ConnectorRouting = ConnectorRouting.Rectilinear;
-                    Style.OutlineProperties.JoinStyle = LineJoinStyle.MiterInside;
+                    Style.OutlineProperties.JoinStyle = LineJoinStyle.Square;
 
                     // Both points share one list instance with the unit, so later changes to
                     // componentsList show through them unless the property setter replaces the
@@ -1082,35 +1082,35 @@ namespace ValleDex
                 }
                 else if (curPoint.Name == "Data Point")
                 {
-                    curPoint.ShapeType = ElementPointShapeType.BoxSplit;
+                    curPoint.ShapeType = ElementPointShapeType.CrossedSquare;
                     curPoint.ShapeSize = ElementPointShapeSize.Small;
                     curPoint.OutlineColor = Color.RoyalBlue;
                     curPoint.FillColor = Color.LightBlue;
                 }
                 else if (curPoint.Name == "Heat Transfer Inlet")
                 {
-                    curPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                    curPoint.ShapeType = ElementPointShapeType.Circle;
                     curPoint.ShapeSize = ElementPointShapeSize.Small;
                     curPoint.OutlineColor = Color.RoyalBlue;
                     curPoint.FillColor = Color.LightBlue;
                 }
                 else if (curPoint.Name == "Heat Transfer Outlet")
                 {
-                    curPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                    curPoint.ShapeType = ElementPointShapeType.Circle;
                     curPoint.ShapeSize = ElementPointShapeSize.Small;
                     curPoint.OutlineColor = Color.RoyalBlue;
                     curPoint.FillColor = Color.LightBlue;
                 }
                 else if (curPoint.Type == ConnectionPointType.PlugPoint)
                 {
-                    curPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                    curPoint.ShapeType = ElementPointShapeType.Circle;
                     curPoint.ShapeSize = ElementPointShapeSize.Medium;
                     curPoint.OutlineColor = Color.OliveDrab;
                     curPoint.FillColor = Color.GreenYellow;
                 }
                 else if (curPoint.Type == ConnectionPointType.SocketPoint)
                 {
-                    curPoint.ShapeType = ElementPointShapeType.FilledArrowheadEx;
+                    curPoint.ShapeType = ElementPointShapeType.Diamond;
                     curPoint.ShapeSize = ElementPointShapeSize.Medium;
                     curPoint.OutlineColor = Color.DarkBlue;
                     curPoint.FillColor = Color.LightBlue;
@@ -1133,7 +1133,7 @@ namespace ValleDex
                 else if (connectionPoint.Type == ConnectionPointType.SocketPoint)
                 {
                     connectionPoint.FillColor = Color.Transparent;
-                    connectionPoint.ShapeType = ElementPointShapeType.DoubleArrow;
+                    connectionPoint.ShapeType = ElementPointShapeType.Cross;
                 }
             }
         }
@@ -1151,7 +1151,7 @@ namespace ValleDex
                     if (connectionPoint.ConnectionsCount==0)
                     {
                         connectionPoint.FillColor = Color.LightGreen;
-                        connectionPoint.ShapeType = ElementPointShapeType.SizeableCircle;
+                        connectionPoint.ShapeType = ElementPointShapeType.Circle;
                     }
                 }
                 else if (connectionPoint.Type == ConnectionPointType.SocketPoint)
@@ -1159,7 +1159,7 @@ namespace ValleDex
                     if (connectionPoint.ConnectionsCount==0)
                     {
                         connectionPoint.FillColor = Color.LightBlue;
-                        connectionPoint.ShapeType = ElementPointShapeType.FilledArrowheadEx;
+                        connectionPoint.ShapeType = ElementPointShapeType.Diamond;
                     }
                 }
             }

@@ -495,9 +495,8 @@ namespace ValleDex
                     this.Style.CopyValue(tagStyle);
 
                     tagStyle.FillProperties.Color = Color.White;
-                    // This casts -1 to the gradient type. The same value is used below for
-                    // eleRectTag.
-                    tagStyle.FillProperties.GradientType = (GradientType)(short)-1;
+                    // No gradient; the same is used below for eleRectTag.
+                    tagStyle.FillProperties.GradientType = GradientType.None;
 
                     tagStyle.TextProperties.HorizontalAlignment = this.Style.TextProperties.HorizontalAlignment;
                     tagStyle.TextProperties.VerticalAlignment = this.Style.TextProperties.VerticalAlignment;
@@ -510,7 +509,7 @@ namespace ValleDex
 
                     // Add a text element to the library element.
                     eleRectTag.Style.FillProperties.Color = tagStyle.FillProperties.Color;
-                    eleRectTag.Style.FillProperties.GradientType = (GradientType)(short)-1;
+                    eleRectTag.Style.FillProperties.GradientType = GradientType.None;
                     eleRectTag.Style.TextProperties.HorizontalAlignment = this.Style.TextProperties.HorizontalAlignment;
                     eleRectTag.Style.TextProperties.VerticalAlignment = this.Style.TextProperties.VerticalAlignment;
                     eleRectTag.Style.OutlineProperties.Weight = new LineWeight(equipmentTagAndPosition.LineWeight);
@@ -548,10 +547,10 @@ namespace ValleDex
                     // A new rectangle replaces the one built earlier in this method, so the style
                     // values set above are overwritten by the CopyValue below.
                     eleRectTag = new ElementRectangle(tagRect);
-                    eleRectTag.Behavior.Protection = Protection.Anchored;
+                    eleRectTag.Behavior.Protection = Protection.Location;
                     // The second assignment replaces the first, so the protection ends up as
                     // Bounded only.
-                    eleRectTag.Behavior.Protection = Protection.Bounded;
+                    eleRectTag.Behavior.Protection = Protection.None;
 
                     tagStyle.CopyValue(eleRectTag.Style);
                     eleRectTag.Text = strim;
@@ -672,8 +671,8 @@ namespace ValleDex
                     Rectangle2D an = new Rectangle2D(descPoint.X.Millimeter, descPoint.Y.Millimeter, descMeasureSize.Width.Millimeter, descMeasureSize.Height.Millimeter, MeasurementUnitType.Millimeter);
                     eleRectDes = new ElementRectangle(an);
                     eleRectDes.Text = descriptionText;
-                    eleRectDes.Behavior.Protection = Protection.Anchored;
-                    eleRectDes.Behavior.Protection = Protection.Bounded;
+                    eleRectDes.Behavior.Protection = Protection.Location;
+                    eleRectDes.Behavior.Protection = Protection.None;
 
                     descStyle.CopyValue(eleRectDes.Style);
 
@@ -698,7 +697,7 @@ namespace ValleDex
             {
                 tagStyle.OutlineProperties.Weight = LineWeight.Thin;
                 tagStyle.TextProperties.HorizontalAlignment = StringAlignment.Center;
-                tagStyle.TextProperties.VerticalAlignment = VerticalAlignment.Center;
+                tagStyle.TextProperties.VerticalAlignment = VerticalAlignment.Middle;
 
                 using (Font tagFont = new Font(this.Style.TextProperties.Font.Name, this.Style.TextProperties.Font.Size, this.Style.TextProperties.Font.Style))
                 {

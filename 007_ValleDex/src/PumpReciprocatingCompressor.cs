@@ -144,7 +144,7 @@ namespace ValleDex
 
 			// Applies the default size only when the unit type is unknown, so a size already set
 			// is left unchanged.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter), new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
 			}
@@ -159,7 +159,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				// Keeps the existing numbers and only sets the unit, so a resize never leaves the
 				// size without a unit.
@@ -226,7 +226,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Inlet") == true)
 				{
 					this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Center;
-					this.ConnectionPoints["Inlet"].Offset = offset;
+					this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
 				}
 
 				// Both subtractions give zero, so the outlet sits exactly at the top anchor.
@@ -236,7 +236,7 @@ namespace ValleDex
 				if (this.ConnectionPoints.Contains("Outlet") == true)
 				{
 					this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Top;
-					this.ConnectionPoints["Outlet"].Offset = offset;
+					this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
 					this.ConnectionPoints["Outlet"].Product = "Reciprocating Pump Discharge";
 				}
 			}

@@ -252,7 +252,7 @@ namespace ValleDex
 
 			// An AspectRatio size at this point is replaced with the default size in metres before
 			// the connection points are placed from the bounding rectangle.
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
 					new MeasurementUnit(1.5, MeasurementUnitType.Meter));
@@ -268,7 +268,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				// Keeps the size in metres after a user resize, so the size does not stay in
 				// aspect ratio units.
@@ -315,7 +315,7 @@ namespace ValleDex
 					{
 						((ElementPoint)(ConnectionPoints["Inlet"])).PositionType =
 							ElementPointPositionType.BottomLeft;
-						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(TPointL);
 					}
 
 					// This evaluates to zero, so the outlet lies exactly on the right edge, half
@@ -327,7 +327,7 @@ namespace ValleDex
 					{
 
 						((ElementPoint)(ConnectionPoints["Outlet"])).PositionType = ElementPointPositionType.BottomRight;
-						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(TPointL);
 						ConnectionPoints["Outlet"].Product = "Submerged Pump Discharge";
 					}
 				}

@@ -114,7 +114,7 @@ namespace ValleDex
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram(document);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
 					new MeasurementUnit(0.5, MeasurementUnitType.Meter));
@@ -127,7 +127,7 @@ namespace ValleDex
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			if (Size.GetUnitType() == MeasurementUnitType.Meter)
+			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
 				Size.SetUnitType(MeasurementUnitType.Meter);
 			}
@@ -168,7 +168,7 @@ namespace ValleDex
 					{
 						((ElementPoint)(ConnectionPoints["Inlet"])).PositionType =
 							ElementPointPositionType.MiddleLeft;
-						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Inlet"])).Offset = (Point2DExtended)(TPointL);
 					}
 
 					// Both offsets evaluate to zero, so the outlet lies exactly at the top centre.
@@ -179,7 +179,7 @@ namespace ValleDex
 					{
 
 						((ElementPoint)(ConnectionPoints["Outlet"])).PositionType = ElementPointPositionType.TopCenter;
-						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = TPointL;
+						((ElementPoint)(ConnectionPoints["Outlet"])).Offset = (Point2DExtended)(TPointL);
 						ConnectionPoints["Outlet"].Product = "Vacuum Pump Discharge";
 					}
 				}

@@ -78,7 +78,7 @@ namespace ValleDex
         {
             // The bin symbol is drawn only in the standard drawing mode. The base drawing runs in
             // every mode.
-            if (this.DrawingSelection == IxdaLio.DrariRix.eDrawingSelection.Standard)
+            if (this.DrawingSelection == eDrawingSelection.Standard)
                 DrawSymbol(engine);
 
             base.DrawShape(engine);
@@ -230,7 +230,7 @@ namespace ValleDex
 
             // Converts a ratio-based size back to length units. DrawSymbol multiplies the bounding
             // box as lengths.
-            if (this.Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter)
+            if (this.Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display)
                 this.Size.SetUnitType(MeasurementUnitType.Meter);
         }
 
@@ -330,7 +330,7 @@ namespace ValleDex
                         pt2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.3;
                         pt2D.Y = (BoundingRectangle.Top - BoundingRectangle.Top) * 0;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Left;
-                        ConnectionPoints["Inlet"].Offset = pt2D;
+                        ConnectionPoints["Inlet"].Offset = (Point2DExtended)(pt2D);
                     }
 
                     if (ConnectionPoints.Contains("Outlet"))
@@ -341,7 +341,7 @@ namespace ValleDex
                         // 3.75 height).
                         pt2D.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * .8;
                         ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Left;
-                        ConnectionPoints["Outlet"].Offset = pt2D;
+                        ConnectionPoints["Outlet"].Offset = (Point2DExtended)(pt2D);
                     }
                 }
 			}

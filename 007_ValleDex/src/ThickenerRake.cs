@@ -45,7 +45,7 @@ namespace ValleDex
       protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
       {
          base.DeserializeObjectInfo(archive);
-         uint version = archive.ReadVersion(2, 0, 0, 7);
+         int version = archive.ReadVersion(2, 0, 0, 7);
          angleRake = archive.ReadDouble();
       }
 
@@ -254,7 +254,7 @@ namespace ValleDex
          base.OnSizePositionChanged(e);
          // If the size ends up unitless SI after a move or resize, it is set back to US customary
          // so the drawing offsets stay in the same units.
-         if (this.Size.GetUnitType() == MeasurementUnitType.Meter)
+         if (this.Size.GetUnitType() == MeasurementUnitType.Display)
          {
             this.Size.SetUnitType(MeasurementUnitType.Inch);
          }

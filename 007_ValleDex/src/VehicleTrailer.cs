@@ -28,7 +28,7 @@ namespace ValleDex
             // Default size. //
             ///////////////////
             base.Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(4.0, MeasurementUnitType.Inch), new IxdaLio.DrariRix.Measurement.MeasurementUnit(2.0, MeasurementUnitType.Inch));
-            base.Behavior.Protection = Protection.Locked;
+            base.Behavior.Protection = Protection.Location;
         }
 
         #region FileInputOutput
@@ -105,16 +105,16 @@ namespace ValleDex
             Point2D p0 = new Point2D(base.BoundingRectangle.Left, base.BoundingRectangle.Top);
             MeasurementUnit w = base.BoundingRectangle.Width;
             MeasurementUnit h = base.BoundingRectangle.Height;
-            Point2D p1;
-            Point2D p2;
-            Point2D p3;
-            Point2D p4;
-            Point2D p5;
-            Point2D p6;
-            Point2D p7;
-            Point2D p8;
-            Point2D p9;
-            Point2D p10;
+            Point2D p1 = new Point2D();
+            Point2D p2 = new Point2D();
+            Point2D p3 = new Point2D();
+            Point2D p4 = new Point2D();
+            Point2D p5 = new Point2D();
+            Point2D p6 = new Point2D();
+            Point2D p7 = new Point2D();
+            Point2D p8 = new Point2D();
+            Point2D p9 = new Point2D();
+            Point2D p10 = new Point2D();
 
             // p1 to p8 trace the body outline clockwise from the top-left corner, with a notch
             // dipping to 0.818 of the height between p4 and p7.
@@ -223,7 +223,7 @@ namespace ValleDex
             //--------------------------
             // Size & position setting.
             //--------------------------
-            if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Display)
             {
                 // Applies only while the size is still Auto when the element joins a diagram; a
                 // size set beforehand in any other unit is kept.
@@ -240,7 +240,7 @@ namespace ValleDex
             {
                 // Converts an Auto size to inches after each size or position change, once the
                 // base handling has run.
-                if (base.Size.GetUnitType() == MeasurementUnitType.Meter)
+                if (base.Size.GetUnitType() == MeasurementUnitType.Display)
                 {
                     base.Size.SetUnitType(MeasurementUnitType.Inch);
                 }

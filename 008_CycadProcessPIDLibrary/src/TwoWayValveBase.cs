@@ -72,10 +72,10 @@ namespace CycadProcessPIDLibrary
 			Point2D point = new Point2D();
 			point.X = valveRect.Left - BoundingRectangle.Left;
 			point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-			input.Offset = point;
+			input.Offset = (Point2DExtended)(point);
 			point.X = valveRect.Right - BoundingRectangle.Left;
 			point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-			output.Offset = point;
+			output.Offset = (Point2DExtended)(point);
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ namespace CycadProcessPIDLibrary
 			CheckActuatorProperties(actuatorType);
 			if ((cpActuatorTag == null) && HasActText())
 			{
-				cpActuatorTag = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
+				cpActuatorTag = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				cpActuatorTag.FillColor = Color.Yellow;
 				RaisePropertyChangingEvent("ControlPoints");
 				ControlPoints.Add(cpActuatorTag);
@@ -390,7 +390,7 @@ namespace CycadProcessPIDLibrary
 
 		public override ElementCapabilities Capabilities
 		{
-			get { return Element.DefaultElementCapabilities; }
+			get { return base.Capabilities; }
 		}
 
 		/// <summary>
@@ -490,34 +490,34 @@ namespace CycadProcessPIDLibrary
 				case eTwoWayValveDirection.Left:
 					point.X = valveRect.Left - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Right - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					break;
 				case eTwoWayValveDirection.Right:
 					point.X = valveRect.Left - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Right - BoundingRectangle.Left;
 					point.Y = valveRect.Center.Y - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					break;
 				case eTwoWayValveDirection.Up:
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Bottom - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Top - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					break;
 				case eTwoWayValveDirection.Down:
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Top - BoundingRectangle.Top;
-					input.Offset = point;
+					input.Offset = (Point2DExtended)(point);
 					point.X = valveRect.Center.X - BoundingRectangle.Left;
 					point.Y = valveRect.Bottom - BoundingRectangle.Top;
-					output.Offset = point;
+					output.Offset = (Point2DExtended)(point);
 					break;
 			}
 		}
@@ -547,7 +547,7 @@ namespace CycadProcessPIDLibrary
 			// The copy gets its own control point. It is never shared with the source element.
 			if ((castObject.cpActuatorTag == null) && castObject.HasActText())
 			{
-				castObject.cpActuatorTag = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
+				castObject.cpActuatorTag = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				castObject.cpActuatorTag.FillColor = Color.Yellow;
 				castObject.RaisePropertyChangingEvent("ControlPoints");
 				castObject.ControlPoints.Add(castObject.cpActuatorTag);
@@ -628,6 +628,12 @@ namespace CycadProcessPIDLibrary
 
 		#region Actuator Helpers.
 
+		// The field behind BrowsableAttribute.Browsable: "browsable" in the .NET Framework, the
+		// property's backing field in Mono.
+		private static readonly System.Reflection.FieldInfo browsableField =
+			typeof(BrowsableAttribute).GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) ??
+			typeof(BrowsableAttribute).GetField("<Browsable>k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
 		/// <summary>
 		/// Checks to see, if the properties for the actuator has to be available.
 		/// </summary>
@@ -640,18 +646,18 @@ namespace CycadProcessPIDLibrary
 					// TypeDescriptor returns for the type. The change is therefore made on the
 					// type's attribute, not on this instance only.
 					BrowsableAttribute attribute = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActTopText"].Attributes[typeof(BrowsableAttribute)];
-					attribute.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute, false);
+					browsableField.SetValue(attribute, false);
 					attribute = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActBottomText"].Attributes[typeof(BrowsableAttribute)];
-					attribute.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute, false);
+					browsableField.SetValue(attribute, false);
 					break;
 				// Analogue is not listed, so it falls to default and leaves browsability as it
 				// was.
 				case eActuatorType.Pneumatic:
 				case eActuatorType.Digital:
 					BrowsableAttribute attribute2 = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActTopText"].Attributes[typeof(BrowsableAttribute)];
-					attribute2.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute2, true);
+					browsableField.SetValue(attribute2, true);
 					attribute2 = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActBottomText"].Attributes[typeof(BrowsableAttribute)];
-					attribute2.GetType().GetField("browsable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(attribute2, true);
+					browsableField.SetValue(attribute2, true);
 					break;
 				default:
 					return;
@@ -667,7 +673,7 @@ namespace CycadProcessPIDLibrary
 					// The default position is set before the point exists, so the first drawn
 					// bubble has a location.
 					PositionActuatorTagControlPoint();
-					cpActuatorTag = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
+					cpActuatorTag = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 					cpActuatorTag.FillColor = Color.Yellow;
 					RaisePropertyChangingEvent("ControlPoints");
 					ControlPoints.Add(cpActuatorTag);
@@ -710,17 +716,17 @@ namespace CycadProcessPIDLibrary
 			{
 				// At scale 1 the default tag for Left or Right is 2.2 to the right and 1.3 above
 				// the element's location.
-				point.X = location.X + (valveWidth * 1.5 + (MeasurementUnit)1) * scaleFactor;
-				point.Y = location.Y - (valveWidth + (MeasurementUnit)0.5) * scaleFactor;
+				point.X = location.X + (valveWidth * 1.5 + new MeasurementUnit(1, MeasurementUnitType.Millimeter)) * scaleFactor;
+				point.Y = location.Y - (valveWidth + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 			}
 			else
 			{
 				if(ValveDirection == eTwoWayValveDirection.Up)
-					point.X = location.X - (valveWidth * 1.5 + (MeasurementUnit)1) * scaleFactor;
+					point.X = location.X - (valveWidth * 1.5 + new MeasurementUnit(1, MeasurementUnitType.Millimeter)) * scaleFactor;
 				else
-					point.X = location.X + (valveWidth + valveHeight + (MeasurementUnit)1) * scaleFactor;
+					point.X = location.X + (valveWidth + valveHeight + new MeasurementUnit(1, MeasurementUnitType.Millimeter)) * scaleFactor;
 
-				point.Y = location.Y - (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+				point.Y = location.Y - (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 			}
 
 			ActuatorTagPosition = point;
@@ -742,7 +748,7 @@ namespace CycadProcessPIDLibrary
 				valveSizeTextRect.X = location.X;
 				// The size label sits below the valve. At scale 1 its top is 0.2 + 0.9 = 1.1 below
 				// location.
-				valveSizeTextRect.Y = valveRect.Center.Y + (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+				valveSizeTextRect.Y = valveRect.Center.Y + (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 				valveSizeTextRect.Width = valveWidth * scaleFactor;
 				valveSizeTextRect.Height = valveHeight * scaleFactor;
 			}
@@ -765,7 +771,7 @@ namespace CycadProcessPIDLibrary
 					valveCodeTextRect.X = location.X;
 				}
 
-				valveCodeTextRect.Y = location.Y - (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+				valveCodeTextRect.Y = location.Y - (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 				valveCodeTextRect.Width = valveWidth * scaleFactor;
 				valveCodeTextRect.Height = valveHeight * scaleFactor;
 			}
@@ -851,9 +857,9 @@ namespace CycadProcessPIDLibrary
 				// The size label goes on the side opposite the code box. It is to the right for Up
 				// and to the left for Down.
 				if (ValveDirection == eTwoWayValveDirection.Up)
-					valveSizeTextRect.X = location.X + (valveHeight + (MeasurementUnit)0.5) * scaleFactor;
+					valveSizeTextRect.X = location.X + (valveHeight + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 				else
-					valveSizeTextRect.X = location.X - (valveWidth + (MeasurementUnit)0.5) * scaleFactor;
+					valveSizeTextRect.X = location.X - (valveWidth + new MeasurementUnit(0.5, MeasurementUnitType.Millimeter)) * scaleFactor;
 
 				valveSizeTextRect.Y = valveRect.Center.Y - valveHeight * scaleFactor / 2;
 				valveSizeTextRect.Width = valveWidth * scaleFactor;
@@ -868,9 +874,9 @@ namespace CycadProcessPIDLibrary
 			if (HasCodeText())
 			{
 				if (ValveDirection == eTwoWayValveDirection.Up)
-					valveCodeTextRect.X = location.X - (valveWidth + (MeasurementUnit)1.0) * scaleFactor;
+					valveCodeTextRect.X = location.X - (valveWidth + new MeasurementUnit(1.0, MeasurementUnitType.Millimeter)) * scaleFactor;
 				else
-					valveCodeTextRect.X = location.X + (valveHeight + (MeasurementUnit)1.0) * scaleFactor;
+					valveCodeTextRect.X = location.X + (valveHeight + new MeasurementUnit(1.0, MeasurementUnitType.Millimeter)) * scaleFactor;
 
 				if (actuatorType == eActuatorType.Digital || actuatorType == eActuatorType.Analogue)
 				{
@@ -1092,7 +1098,7 @@ namespace CycadProcessPIDLibrary
 			{
 				ElementRectangle rect = new ElementRectangle(valveCodeTextRect);
 				rect.Style.OutlineProperties.Weight = Style.OutlineProperties.Weight;
-				rect.Style.OutlineProperties.Rounding = valveCodeTextRect.Height / 2;
+				rect.Style.OutlineProperties.Rounding = (MeasurementUnitExtended)(valveCodeTextRect.Height / 2);
 				rect.Render(engine);
 
 				if (scaleFactor != 1f)

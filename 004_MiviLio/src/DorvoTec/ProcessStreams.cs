@@ -150,6 +150,9 @@ namespace DorvoTec
         private double volmetricFlow;
         private double temperature;
         private double pressure;
+        private Distribution psdOverall = new Distribution();
+        private bool psdOverallCheck;
+        private MaterialProperties materialProperties = new MaterialProperties();
         private bool deserializing;
 
         public MassBalanceStream()
@@ -229,6 +232,30 @@ namespace DorvoTec
             set { pressure = value; }
         }
 
+        /// <summary>
+        /// The particle size distribution of the stream's solids.
+        /// </summary>
+        public Distribution PSDOverall
+        {
+            get { return psdOverall; }
+            set { psdOverall = value; }
+        }
+
+        /// <summary>
+        /// True when the stream carries a particle size distribution.
+        /// </summary>
+        public bool PSDOverallCheck
+        {
+            get { return psdOverallCheck; }
+            set { psdOverallCheck = value; }
+        }
+
+        public MaterialProperties MaterialProperties
+        {
+            get { return materialProperties; }
+            set { materialProperties = value; }
+        }
+
         [Browsable(false)]
         public bool Deserializing
         {
@@ -254,6 +281,9 @@ namespace DorvoTec
             archive.Write(volmetricFlow);
             archive.Write(temperature);
             archive.Write(pressure);
+            archive.WriteObject(psdOverall);
+            archive.Write(psdOverallCheck);
+            archive.WriteObject(materialProperties);
         }
 
         public void Deserialize(StructuredDeserializationArchive archive)
@@ -275,6 +305,9 @@ namespace DorvoTec
             volmetricFlow = archive.ReadDouble();
             temperature = archive.ReadDouble();
             pressure = archive.ReadDouble();
+            psdOverall = archive.ReadObject() as Distribution;
+            psdOverallCheck = archive.ReadBoolean();
+            materialProperties = archive.ReadObject() as MaterialProperties;
         }
 
         public object Clone()
@@ -285,6 +318,8 @@ namespace DorvoTec
             {
                 m.flowList.Add(f.Clone());
             }
+            m.psdOverall = psdOverall.Clone() as Distribution;
+            m.materialProperties = materialProperties.Clone() as MaterialProperties;
             return m;
         }
     }
@@ -352,6 +387,7 @@ namespace DorvoTec
         private int processStreamID = -1;
         private ProcessStreamTagAndPosition processStreamTagAndPosition = new ProcessStreamTagAndPosition();
         private MassBalanceStream mbStream = new MassBalanceStream();
+        private string connectionTag = "";
 
         public ProcessStream()
         {
@@ -368,6 +404,7 @@ namespace DorvoTec
             archive.Write(processStreamID);
             archive.WriteObject(processStreamTagAndPosition);
             archive.WriteObject(mbStream);
+            archive.Write(connectionTag == null ? "" : connectionTag);
         }
 
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
@@ -377,6 +414,7 @@ namespace DorvoTec
             processStreamID = archive.ReadInt32();
             processStreamTagAndPosition = archive.ReadObject() as ProcessStreamTagAndPosition;
             mbStream = archive.ReadObject() as MassBalanceStream;
+            connectionTag = archive.ReadString();
         }
 
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
@@ -403,6 +441,16 @@ namespace DorvoTec
         {
             get { return processStreamTagAndPosition; }
             set { processStreamTagAndPosition = value; }
+        }
+
+        /// <summary>
+        /// The tag of the splitter outlet the stream leaves from.
+        /// </summary>
+        [Browsable(false)]
+        public string ConnectionTag
+        {
+            get { return connectionTag; }
+            set { connectionTag = value; }
         }
 
         [Browsable(false)]
