@@ -140,12 +140,20 @@ namespace ScientificComputing.Tests.Host
         [InlineData("ParagraphText", typeof(ElementParagraphText))]
         [InlineData("ArtisticText", typeof(ElementArtisticText))]
         [InlineData("FreehandLine", typeof(ElementFreeline))]
+        [InlineData("Curve", typeof(ElementCurve))]
+        [InlineData("CircularArc", typeof(ElementCircularArc))]
+        [InlineData("Bezier", typeof(ElementBezierCurve))]
         public void DragToolCreatesItsElement(string tool, Type elementType)
         {
             using (HostFixture f = new HostFixture())
             {
                 f.Host.CurrentTool = tool;
                 f.Drag(new Point(200, 150), new Point(240, 180), new Point(280, 210), new Point(320, 250));
+                // Curves take one more drag for each control point.
+                if (tool == "Curve" || tool == "CircularArc" || tool == "Bezier")
+                    f.Drag(new Point(260, 150), new Point(262, 140), new Point(265, 120));
+                if (tool == "Bezier")
+                    f.Drag(new Point(300, 250), new Point(302, 260), new Point(305, 280));
                 Assert.Equal(1, f.Page.Elements.Count);
                 Assert.IsType(elementType, f.Page.Elements[0]);
             }
