@@ -113,6 +113,11 @@ namespace ScientificComputing.Tests.Host
     [Collection("Host")]
     public class DesktopHostJobTests
     {
+        private static object Invoke(object target, string method, params object[] args)
+        {
+            return HostFixture.Invoke(target, method, args);
+        }
+
         [Fact]
         public void PagePaintsWithRulersAndGrid()
         {
@@ -143,6 +148,10 @@ namespace ScientificComputing.Tests.Host
         [InlineData("Curve", typeof(ElementCurve))]
         [InlineData("CircularArc", typeof(ElementCircularArc))]
         [InlineData("Bezier", typeof(ElementBezierCurve))]
+        [InlineData("CardinalCurve", typeof(ElementCardinalCurve))]
+        [InlineData("LineToLine", typeof(ElementLines))]
+        [InlineData("CloudConnector", typeof(ElementClouds))]
+        [InlineData("BezierToBezier", typeof(ElementBezierCurves))]
         public void DragToolCreatesItsElement(string tool, Type elementType)
         {
             using (HostFixture f = new HostFixture())
@@ -154,6 +163,12 @@ namespace ScientificComputing.Tests.Host
                     f.Drag(new Point(260, 150), new Point(262, 140), new Point(265, 120));
                 if (tool == "Bezier")
                     f.Drag(new Point(300, 250), new Point(302, 260), new Point(305, 280));
+                // Tools of several segments take one more and end with Return.
+                if (tool == "LineToLine" || tool == "CloudConnector" || tool == "BezierToBezier")
+                {
+                    f.Drag(new Point(320, 250), new Point(360, 250), new Point(400, 240));
+                    Invoke(f.Host.PageViewer, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                }
                 Assert.Equal(1, f.Page.Elements.Count);
                 Assert.IsType(elementType, f.Page.Elements[0]);
             }
