@@ -14,6 +14,7 @@ namespace ScientificComputing.Tests.Host
     {
         public readonly Form Form = new Form();
         public readonly DesktopHost Host = new DesktopHost(false);
+        private readonly Point cursor = Cursor.Position;
 
         public HostFixture()
         {
@@ -104,13 +105,12 @@ namespace ScientificComputing.Tests.Host
         {
             // A click timer still pending would fire on a closed viewer.
             Pump(SystemInformation.DoubleClickTime + 200);
+            Cursor.Position = cursor;
             Form.Close();
             Form.Dispose();
         }
     }
 
-    /// <summary>WinForms and GDI+ under Mono are not safe across threads: the host tests run one at a time.</summary>
-    [Collection("Host")]
     public class DesktopHostJobTests
     {
         private static object Invoke(object target, string method, params object[] args)

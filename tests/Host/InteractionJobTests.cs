@@ -10,8 +10,6 @@ using Xunit;
 
 namespace ScientificComputing.Tests.Host
 {
-    /// <summary>WinForms and GDI+ under Mono are not safe across threads: the host tests run one at a time.</summary>
-    [Collection("Host")]
     public class InteractionJobTests
     {
         private static ElementRectangle AddRectangle(HostFixture f)

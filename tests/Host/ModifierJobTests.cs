@@ -9,8 +9,6 @@ using Xunit;
 
 namespace ScientificComputing.Tests.Host
 {
-    /// <summary>WinForms and GDI+ under Mono are not safe across threads: the host tests run one at a time.</summary>
-    [Collection("Host")]
     public class ModifierJobTests
     {
         private static ElementRectangle AddSelectedRectangle(HostFixture f)
