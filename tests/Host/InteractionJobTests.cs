@@ -28,7 +28,7 @@ namespace ScientificComputing.Tests.Host
         }
 
         [Fact]
-        public void SelectionMovingAndResizing()
+        public void SelectionMovingResizingAndRotating()
         {
             using (HostFixture f = new HostFixture())
             {
@@ -66,6 +66,21 @@ namespace ScientificComputing.Tests.Host
                 f.Mouse("OnMouseMove", corner.X + 60, corner.Y + 60);
                 f.Mouse("OnMouseUp", corner.X + 60, corner.Y + 60);
                 Assert.True(rectangle.Bounds.Width.Inch > bounds.Width.Inch + 0.2, rectangle.Bounds.ToString());
+
+                // A rotation point dragged around the pin point turns the element.
+                ElementPoint rotation = null;
+                foreach (ElementPoint point in rectangle.RotationPoints)
+                    rotation = point;
+                Point2D at = CoordinateConverter.ContainerToPage(rectangle, rotation.Location);
+                Point start = ToControl(f, at.X, at.Y);
+                IxdaLio.DesktopHost.Tools.IDesktopTool rotating = new IxdaLio.DesktopHost.Tools.ElementPointTool(rotation);
+                rotating.Initialize(f.Host, f.Host.PageViewer);
+                HostFixture.Invoke(f.Host.PageViewer, "SetCurrentTool", rotating);
+                f.Mouse("OnMouseDown", start.X, start.Y);
+                f.Mouse("OnMouseMove", start.X + 20, start.Y + 40);
+                f.Mouse("OnMouseMove", start.X + 40, start.Y + 80);
+                f.Mouse("OnMouseUp", start.X + 40, start.Y + 80);
+                Assert.NotEqual(0.0, rectangle.Angle.Degree, 1);
             }
         }
 
