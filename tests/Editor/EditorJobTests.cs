@@ -37,6 +37,9 @@ namespace ScientificComputing.Tests.Editor
 		private static MainForm OpenEditor()
 		{
 			MainForm form = new MainForm(Path.Combine(TempFolder(), "Library.library"));
+			// Painting the viewer's rulers crashes Mono natively (reported for 010); the jobs run
+			// without them.
+			form.Host.ShowRulers = false;
 			form.Show();
 			Application.DoEvents();
 			return form;
