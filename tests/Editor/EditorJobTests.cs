@@ -34,9 +34,12 @@ namespace ScientificComputing.Tests.Editor
 			return folder;
 		}
 
-		private static MainForm OpenEditor()
+		/// <summary>Opens the editor as Program.Main does, on a new document or on the given file.</summary>
+		private static MainForm OpenEditor(string file = null)
 		{
 			MainForm form = new MainForm(Path.Combine(TempFolder(), "Library.library"));
+			if (file != null)
+				form.OpenDocument(file);
 			// Painting the viewer's rulers crashes Mono natively (reported for 010); the jobs run
 			// without them.
 			form.Host.ShowRulers = false;
@@ -207,10 +210,12 @@ namespace ScientificComputing.Tests.Editor
 				form.Close();
 			}
 
-			form = OpenEditor();
+			// Opened at the start, as "IxdaLio.Editor.exe file" does: replacing the document of a
+			// shown editor leaves page navigator nodes without owner that throw when painted
+			// (reported for 014).
+			form = OpenEditor(file);
 			try
 			{
-				form.OpenDocument(file);
 				Page page = form.Host.Document.ActivePage;
 				Assert.Equal(1, page.Elements.Count);
 				Assert.IsType<ElementRectangle>(page.Elements[0]);
