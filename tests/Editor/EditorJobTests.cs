@@ -326,5 +326,57 @@ namespace ScientificComputing.Tests.Editor
 				form.Close();
 			}
 		}
+			/// <summary>An internal action that counts its undos and redos.</summary>
+		private class CountingAction : IInternalAction
+		{
+			public int Undos;
+			public int Redos;
+			public void LogAction(IxdaLio.DrariRix.Logging.ILogSystem logSystem) { }
+			public void PlaybackAction() { }
+			public void Redo() { Redos++; }
+			public void Undo() { Undos++; }
+			public string ActionDescription { get { return "Count"; } }
+			public string ActionName { get { return "Count"; } }
+		}
+
+		[Fact]
+		public void UndoKeepsOnlyCompletedStepsOfItsOwnHostAsOneStepEach()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Guid id = form.Host.InstanceId;
+				CountingAction cancelled = new CountingAction();
+				ActionUtility.RaiseStartAtomicActionEvent(id, "Cancelled", "");
+				ActionUtility.RaiseStartInternalActionEvent(id);
+				ActionUtility.RaiseEndInternalActionEvent(id, false, cancelled);
+				ActionUtility.RaiseEndAtomicActionEvent(id, true);
+				CountingAction other = new CountingAction();
+				ActionUtility.RaiseStartInternalActionEvent(Guid.NewGuid());
+				ActionUtility.RaiseEndInternalActionEvent(Guid.NewGuid(), false, other);
+				Assert.False(form.UndoManager.CanUndo);
+
+				// Two internal actions inside one atomic action are undone as one step.
+				CountingAction first = new CountingAction();
+				CountingAction second = new CountingAction();
+				ActionUtility.RaiseStartAtomicActionEvent(id, "Both", "");
+				ActionUtility.RaiseStartInternalActionEvent(id);
+				ActionUtility.RaiseEndInternalActionEvent(id, false, first);
+				ActionUtility.RaiseStartInternalActionEvent(id);
+				ActionUtility.RaiseEndInternalActionEvent(id, false, second);
+				ActionUtility.RaiseEndAtomicActionEvent(id, false);
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(1, first.Undos);
+				Assert.Equal(1, second.Undos);
+				Assert.False(form.UndoManager.CanUndo);
+				form.FireCommand("Edit.Redo");
+				Assert.Equal(1, first.Redos);
+				Assert.Equal(0, cancelled.Undos + other.Undos);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
 	}
 }
