@@ -40,9 +40,6 @@ namespace ScientificComputing.Tests.Editor
 			MainForm form = new MainForm(Path.Combine(TempFolder(), "Library.library"));
 			if (file != null)
 				form.OpenDocument(file);
-			// Painting the viewer's rulers crashes Mono natively (reported for 010); the jobs run
-			// without them.
-			form.Host.ShowRulers = false;
 			form.Show();
 			Application.DoEvents();
 			return form;
