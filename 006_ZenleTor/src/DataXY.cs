@@ -22,8 +22,8 @@ namespace ZenleTor
     public enum eFeedPSDDefinition : short
     {
         None = 0,
-        DataBase = 1,
-        Equation = 2,
-        UserData = 3
+        Equation = 1,
+        UserData = 2,
+        DataBase = 3
     }
 }

@@ -1,0 +1,93 @@
+using System;
+using DorvoTec;
+using FarPoint.Win.Chart;
+using Xunit;
+using ZenleTor;
+
+namespace ScientificComputing.Tests.ZenleTorJobs
+{
+    public class ZenleTorJobTests
+    {
+        // Job: ball and SAG mill sizing - process power by Bond's law and the effective (inside
+        // liner) dimensions of the mill.
+        [Fact]
+        public void BallMillProcessAndLoadPowerAndDimensions()
+        {
+            JALTELINMillCalculations calc = new JALTELINMillCalculations(new JALTELINBallMill());
+
+            // 100 t/h, Wi 15 kWh/t, F80 2000 um to P80 100 um: 100 * 15 * 10 * (1/10 - 1/sqrt(2000)).
+            PowerAndUnit process = calc.ProcessPower(100, 15, 2000, 100, eMillType.MILL_BALL, 5.0, 1.0);
+            Assert.Equal(100 * 15 * 10 * (0.1 - 1 / Math.Sqrt(2000)), double.Parse(process.Power), 3);
+
+            LengthAndUnit inside = calc.EffectiveDiameter(eMillType.MILL_BALL, 5.0, eMillLinerType.Rubber, eMillLinerProfile.Wave, eMillLinerCondition.MILL_LINER_NEW);
+            Assert.InRange(double.Parse(inside.Length), 4.0, 5.0);
+            // New end liners take 0.5 ft off each mill length.
+            LengthAndUnit insideLength = calc.EffectiveLength(eMillType.MILL_BALL, 5.0, 8.0, eMillLinerType.Rubber, eMillLinerProfile.Wave, eMillLinerCondition.MILL_LINER_NEW);
+            Assert.Equal(8.0 - 0.3048 * 0.5, double.Parse(insideLength.Length), 6);
+        }
+
+        // Job: mill pump - speed, efficiency, NPSHr and power of a pump from the embedded pump
+        // curve tables, and the pump curve chart.
+        [Fact]
+        public void MillPumpPerformanceFromThePumpData()
+        {
+            JALTELINPumpCalculations calc = new JALTELINPumpCalculations();
+            Assert.Equal(0, calc.LoadPumpListData());
+            Assert.True(calc.tbl_pump_impeller_master.Rows.Count > 0);
+            calc.selected_pump_model_id = "101";
+            calc.UpdateSelectedPumpParameterFromDB();
+            calc.feed_volflow = 300;
+            calc.number_of_pumps = 2;
+            calc.selected_head = 20;
+            calc.selected_head_ratio = 0.9;
+            calc.feed_slurry_sg = 1.4;
+            calc.selected_froth_factor = 1;
+
+            calc.CalculateSelectedPumpPerformane();
+
+            Assert.Equal(150, calc.pump_perf_flow_per_pump, 6);
+            Assert.Equal(8 * 25.4, calc.selected_pump_suction_diameter, 6);
+            Assert.InRange(calc.pump_perf_speed, 600, 1200);
+            Assert.InRange(calc.pump_perf_efficiency, 60, 78);
+            Assert.True(calc.pump_perf_npshr > 0);
+            Assert.Equal(150 * 20 * 1.4 / (367.1 * calc.pump_perf_efficiency / 100), calc.pump_perf_power, 6);
+
+            FpChart chart = new FpChart();
+            chart.Model.PlotAreas.Add(new XYPlotArea());
+            calc.UpdatePumpCurve(chart);
+            Assert.True(chart.Model.PlotAreas[0].Series.Count > 4);
+        }
+
+        // Job: screen sizing - deck area and adjusted capacity of a two-deck banana screen.
+        [Fact]
+        public void TwoDeckScreenAreaAndAdjustedCapacity()
+        {
+            JALTELINScreenParameters p = new JALTELINBananaScreenDoubleImage1().Parameters;
+            p.NumberOfDecks = 2;
+            p.DesignFeedrate.MassFlow = "500";
+            p.DesignBulkDensity.Density = "1.6";
+            p.DesignTravelSpeed.Speed = "60";
+            p.DesignWidth.Length = "8";
+            JALTELINScreenDeckParameters[] decks = { new JALTELINScreenDeckParameters(), new JALTELINScreenDeckParameters() };
+            JALTELINScreenDeckCalcs[] calcs = { new JALTELINScreenDeckCalcs(), new JALTELINScreenDeckCalcs() };
+            decks[0].deck_aperture_mm = 50; decks[0].percent_open_area = 50; decks[0].slot_ratio = 1;
+            decks[0].percent_passing_aperture = 60; decks[0].percent_passing_half_aperture = 30;
+            decks[1].deck_aperture_mm = 20; decks[1].percent_open_area = 50; decks[1].slot_ratio = 1;
+            decks[1].percent_passing_aperture = 30; decks[1].percent_passing_half_aperture = 15;
+
+            JALTELINCalculateScreen calculate = new JALTELINCalculateScreen(p, decks, calcs);
+            calculate.CalculateScreen();
+
+            // Top deck: 40 % of the feed stays on it; second deck: half of its 300 t/h feed.
+            Assert.Equal(40, calcs[0].percent_oversize, 6);
+            Assert.Equal(50, calcs[1].percent_oversize, 6);
+            foreach (JALTELINScreenDeckCalcs c in calcs)
+            {
+                Assert.Equal(c.basic_capacity * c.m_factor * c.k_factor * c.q_combined, c.adjusted_capacity, 9);
+                Assert.True(c.adjusted_capacity > 0);
+            }
+            Assert.Equal(500 * 1.102 / calcs[0].adjusted_capacity / 10.7639111056, calcs[0].area_m2, 9);
+            Assert.Equal(300 * 1.102 / calcs[1].adjusted_capacity / 10.7639111056, calcs[1].area_m2, 9);
+        }
+    }
+}
