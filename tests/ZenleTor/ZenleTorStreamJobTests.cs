@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using DorvoTec;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Measurement;
+using Xunit;
+using ZenleTor;
+
+namespace ScientificComputing.Tests.ZenleTorJobs
+{
+    public class ZenleTorStreamJobTests
+    {
+        // Places the unit on a page with a solved feed stream plugged into its inlet: solids in t/h
+        // and a Rosin-Rammler size distribution (mm) with the given F80.
+        internal static ProcessStream PlaceWithFeed(JALTELINProcessBase unit, double solids_tph, double f80_mm)
+        {
+            Document document = new Document();
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            document.Pages.Add(page);
+            PageFunctionality.AddElementToPage(page, unit);
+            ProcessStream stream = new ProcessStream();
+            PageFunctionality.AddElementToPage(page, stream);
+            stream.MBStream.StreamTotalMassSolid = solids_tph;
+            stream.MBStream.StreamTotalMassLiquid = solids_tph * 0.05;
+            stream.MBStream.Moisture = 5;
+            stream.MBStream.DensitySolid = 2.7;
+            stream.MBStream.MaterialProperties.CrusherWorkIndex.WorkIndex = "15";
+            stream.MBStream.MaterialProperties.BulkDensity.Density = "1.6";
+            Distribution psd = stream.MBStream.PSDOverall;
+            psd.PsdName = "Rosin Rammler D80";
+            psd.PsdParameter1 = f80_mm;
+            psd.PsdParameter2 = 1.0;
+            psd.PsdXClasses = 24;
+            psd.PsdMaxXClass = 1024;
+            psd.CalculateXSizes();
+            psd.CalculateXDistribution();
+            foreach (PlugPoint plug in stream.PlugPoints)
+                if (plug.Location == stream.EndPoint)
+                    unit.ConnectionPoints["Inlet"].Connections.Add(plug);
+            return stream;
+        }
+
+        // Job: cone crusher - design capacity, power and product gradation from the feed and the
+        // entered design parameters.
+        [Fact]
+        public void ConeCrusherCapacityPowerAndGradation()
+        {
+            JALTELINCrusherConeImage1 cone = new JALTELINCrusherConeImage1();
+            PlaceWithFeed(cone, 300, 100);
+            JALTELINCalculateCone calc = new JALTELINCalculateCone(cone, cone.Parameters.DesignParameters, cone.Parameters.FeedParameters);
+            calc.LoadData();
+            Assert.Equal(1, calc.loaded_feed_stream_status);
+            calc.availability = 90;
+            calc.run_time_hrs = 20;
+            calc.number_of_crushers = 2;
+            calc.selected_closed_side_setting_mm = 25;
+
+            calc.UpdateAllCalculations();
+
+            // 300 t/h / (0.9 * 20 / 24) / 2 crushers.
+            Assert.Equal(200, calc.design_capacity_mtph, 6);
+            Assert.InRange(calc.final_product_p80_mm, 1, 100);
+            // Bond's law on the product P80, work index 15, times the design capacity and 1.1.
+            double bond = (1 / Math.Sqrt(calc.final_product_p80_mm * 1000) - 1 / Math.Sqrt(calc.feed_size_F80_mm * 1000)) * 10 * 15;
+            Assert.Equal(bond * 200 * 1.1, calc.average_power_kW, 6);
+            for (int i = 1; i < calc.product_gradation_data.Length; i++)
+                Assert.True(calc.product_gradation_data[i] <= calc.product_gradation_data[i - 1] + 1e-9);
+        }
+
+        // Job: feed definition - a Rosin-Rammler curve fitted to entered sieve data by the amoeba
+        // (simplex) minimizer.
+        [Fact]
+        public void FeedDefinitionFitsRosinRammlerToSieveData()
+        {
+            List<DataXY> points = new List<DataXY>();
+            foreach (double size in new double[] { 1, 2, 5, 10, 20, 40 })
+                points.Add(new DataXY(size, 100 * (1 - Math.Exp(Math.Log(0.2) * Math.Pow(size / 10.0, 1.2)))));
+            object data = Activator.CreateInstance(typeof(JALTELINAmoeba).Assembly.GetType("ZenleTor.ObjData"), points, "Rosin Rammler D80");
+            JALTELINAmoebaMinimization minimizer = new JALTELINAmoebaMinimization();
+
+            minimizer.Driver(data, new double[] { 20, 1.0, 1.0 });
+
+            Assert.InRange(minimizer.sln.vector[0], 9.0, 11.0);
+            Assert.InRange(minimizer.sln.vector[1], 1.05, 1.35);
+        }
+    }
+}
