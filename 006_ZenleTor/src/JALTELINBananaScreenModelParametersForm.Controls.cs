@@ -61,6 +61,9 @@ namespace ZenleTor
             InitializeComponent();
             cast_calling_class1 = calling_class;
             JALTELINScreenBase screen = (JALTELINScreenBase)calling_class;
+            // Reading the feed distribution first puts the feed stream's moisture into the
+            // screen's parameters, which the dialog then copies.
+            combined_feed_dist = screen.FeedDistribution;
             p = (JALTELINScreenParameters)screen.Parameters.Clone();
             p.NumberOfDecks = number_of_decks_;
             _sd = new JALTELINScreenDeck[] { p.ScreenDeck1, p.ScreenDeck2, p.ScreenDeck3 };
@@ -84,7 +87,15 @@ namespace ZenleTor
         private void JALTELINScreenParameters_Load(object sender, EventArgs e)
         {
             still_loading = true;
-            combined_feed_dist = ((JALTELINScreenBase)cast_calling_class1).FeedDistribution;
+            // Without a stored nominal rate the screen takes the solids of its feed streams, and
+            // without a stored bulk density that of the first feed.
+            foreach (ProcessStream feed in helper.GetInputStreamsToUnit((JALTELINProcessBase)cast_calling_class1))
+            {
+                if (p.NominalFeedrate.MassFlow == "" || helper.Parse(p.NominalFeedrate.MassFlow) == 0.0)
+                    calculate.nominal_dry_feed_rate += feed.MBStream.StreamTotalMassSolid;
+                if (calculate.bulk_density_tpm3 == 0.0)
+                    calculate.bulk_density_tpm3 = helper.Parse(feed.MBStream.MaterialProperties.BulkDensity.Density);
+            }
             if (calculate.design_feedrate_mtph == 0.0)
             {
                 CalculateDesignFeedRate();
