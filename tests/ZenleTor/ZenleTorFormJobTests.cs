@@ -44,5 +44,76 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 form.Close();
             }
         }
+
+        // Job: the mill pump form opened from its pump lists the pump types and models of the pump data.
+        [Fact]
+        public void PumpFormListsThePumps()
+        {
+            JALTELINMillPump pump = new JALTELINMillPump();
+            ZenleTorStreamJobTests.PlaceWithFeed(pump, 200, 0.2);
+            using (JALTELINMillMaxPumpParameters form = new JALTELINMillMaxPumpParameters(pump))
+            {
+                form.Show();
+                Assert.Equal(2, form.cmbBox_pumpTypes.Items.Count);
+                Assert.True(form.cmbBox_pumpModels.Items.Count > 0);
+                form.Close();
+            }
+        }
+
+        // Job: jaw crusher form opened from its crusher shows the design capacity of its feed.
+        [Fact]
+        public void JawFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherJawImage1 jaw = new JALTELINCrusherJawImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(jaw, 600, 300);
+            using (JALTELINJawCrusherParameterForms form = new JALTELINJawCrusherParameterForms(jaw))
+            {
+                form.Show();
+                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                form.Close();
+            }
+        }
+
+        // Job: HPGR form opened from its crusher shows the design capacity of its feed.
+        [Fact]
+        public void HpgrFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherHPGR hpgr = new JALTELINCrusherHPGR();
+            ZenleTorStreamJobTests.PlaceWithFeed(hpgr, 400, 20);
+            using (FLSHPGRParametersForm form = new FLSHPGRParametersForm(hpgr))
+            {
+                form.Show();
+                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                form.Close();
+            }
+        }
+
+        // Job: sizer form opened from its sizer shows the design capacity of its feed.
+        [Fact]
+        public void SizerFormOpenedFromItsSizerShowsTheCapacity()
+        {
+            JALTELINAbonSizer sizer = new JALTELINAbonSizer();
+            ZenleTorStreamJobTests.PlaceWithFeed(sizer, 400, 150);
+            using (JALTELINAbonParametersForm form = new JALTELINAbonParametersForm(sizer))
+            {
+                form.Show();
+                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                form.Close();
+            }
+        }
+
+        // Job: gyratory crusher form opened from its crusher shows the design capacity of its feed.
+        [Fact]
+        public void GyratoryFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherGyratoryImage1 gyratory = new JALTELINCrusherGyratoryImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(gyratory, 1200, 500);
+            using (JALTELINGyratoryCrusherParametersForm form = new JALTELINGyratoryCrusherParametersForm(gyratory))
+            {
+                form.Show();
+                Assert.Equal("1200", Field<TextBox>(form, "txtbox_feed_rate").Text);
+                form.Close();
+            }
+        }
     }
 }
