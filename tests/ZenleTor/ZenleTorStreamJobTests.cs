@@ -21,6 +21,8 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             PageFunctionality.AddElementToPage(page, unit);
             ProcessStream stream = new ProcessStream();
             PageFunctionality.AddElementToPage(page, stream);
+            stream.MBStream.FlowList.Add(new Flow(solids_tph, "Ore", "(s)", "t/h", "Ore", "Ore", ""));
+            stream.MBStream.FlowList.Add(new Flow(solids_tph * 0.05, "Water", "(l)", "t/h", "H2O", "Water", ""));
             stream.MBStream.StreamTotalMassSolid = solids_tph;
             stream.MBStream.StreamTotalMassLiquid = solids_tph * 0.05;
             stream.MBStream.Moisture = 5;
@@ -83,6 +85,54 @@ namespace ScientificComputing.Tests.ZenleTorJobs
 
             Assert.InRange(minimizer.sln.vector[0], 9.0, 11.0);
             Assert.InRange(minimizer.sln.vector[1], 1.05, 1.35);
+        }
+
+        // Plugs a new product stream's start into the unit's named outlet.
+        static void Outlet(JALTELINProcessBase unit, string name, double solids_tph, double water_tph)
+        {
+            ProcessStream stream = new ProcessStream();
+            PageFunctionality.AddElementToPage((Page)unit.Container, stream);
+            stream.MBStream.StreamTotalMassSolid = solids_tph;
+            stream.MBStream.StreamTotalMassLiquid = water_tph;
+            foreach (PlugPoint plug in stream.PlugPoints)
+                if (plug.Location == stream.StartPoint)
+                    unit.ConnectionPoints[name].Connections.Add(plug);
+        }
+
+        // Job: cyclone - corrected cut size D50c from a target, number of units and pressure drop
+        // from the solved feed and underflow.
+        [Fact]
+        public void CycloneCutSizeUnitsAndPressureDrop()
+        {
+            JALTELINCyclone cyclone = new JALTELINCyclone();
+            ProcessStream feed = PlaceWithFeed(cyclone, 100, 0.2);
+            ((Flow)feed.MBStream.FlowList[1]).Flowrate = 150;
+            feed.MBStream.StreamTotalMassLiquid = 150;
+            feed.MBStream.PSDOverall.P80.Length = "150";
+            feed.MBStream.PSDOverall.P80.Unit = "micron";
+            Outlet(cyclone, "Overflow", 40, 130);
+            Outlet(cyclone, "Underflow", 60, 20);
+            CycloneParameters c = cyclone.CycloneParameters;
+            c.Diameter.Length = "500";
+            c.Vortex.Length = "150";
+            c.Inlet.Length = "100";
+            c.Spigot.Length = "80";
+            c.ConeAngle.Degree = "20";
+            c.SpecifyPressure = true;
+            c.PressureDrop.Pressure = "80";
+            c.CapacityFactor = 50;
+            c.D50C.Length = "0";
+            c.D50Target.Length = "100";
+            c.Passing.Percentage = "80";
+            JALTELINCycloneCalculations calc = new JALTELINCycloneCalculations(cyclone);
+
+            double d50c = calc.CalculateD50C(c);
+            calc.CalculateCyclone(c);
+
+            Assert.Equal(100 / (0.51 * Math.Pow(-Math.Log(0.2), 1 / 1.09)), d50c, 9);
+            Assert.Equal(80, calc.PressureDrop);
+            Assert.True(calc.NumberOfCyclones >= 1);
+            Assert.True(calc.D50 > 0);
         }
     }
 }
