@@ -89,5 +89,30 @@ namespace ScientificComputing.Tests.Host
             Assert.Contains("<map id=\"map1\"", map);
             Assert.Contains("<area", map);
         }
+
+        [Fact]
+        public void GdiGraphicsRestoresSavedStateAndGivesTheGraphicsBack()
+        {
+            using (Bitmap bitmap = new Bitmap(100, 100))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                g.PageUnit = GraphicsUnit.Display;
+                using (GdiGraphics graphics = new GdiGraphics(g, MeasurementUnitType.Millimeter))
+                {
+                    graphics.ZoomLevel = 200;
+                    graphics.Origin = new PointF(5, 5);
+                    IxdaLio.DrariRix.IRenderGraphicsState state = graphics.SaveState();
+                    graphics.ZoomLevel = 50;
+                    graphics.Origin = PointF.Empty;
+                    graphics.RestoreState(state);
+                    Assert.Equal(200.0, graphics.ZoomLevel);
+                    Assert.Equal(new PointF(5, 5), graphics.Origin);
+                    // 10 mm at 200 % is 20 mm on the device.
+                    Assert.Equal(graphics.MeasurementUnitToGraphicsUnit(10), (float)UnitPixel.ToPixel(new MeasurementUnit(20, MeasurementUnitType.Millimeter), g.DpiX).Value, 2);
+                }
+                Assert.Equal(GraphicsUnit.Display, g.PageUnit);
+                Assert.True(g.Transform.IsIdentity);
+            }
+        }
     }
 }
