@@ -115,5 +115,21 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 form.Close();
             }
         }
+
+        // Job: the grizzly opens the one-deck screen form and sizes its deck.
+        [Fact]
+        public void GrizzlyFormSizesItsDeck()
+        {
+            JALTELINGrizzly grizzly = new JALTELINGrizzly();
+            ZenleTorStreamJobTests.PlaceWithFeed(grizzly, 800, 150);
+            grizzly.Parameters.ScreenDeck1.DeckPercentPassing.Percentage = "40";
+            grizzly.Parameters.ScreenDeck1.DeckPercentPassingHalf.Percentage = "20";
+            using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(grizzly, 1))
+            {
+                form.Show();
+                Assert.True(double.Parse(Field<TextBox>(form, "txtbox_area1").Text) > 0);
+                form.Close();
+            }
+        }
     }
 }

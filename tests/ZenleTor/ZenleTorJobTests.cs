@@ -8,12 +8,14 @@ namespace ScientificComputing.Tests.ZenleTorJobs
 {
     public class ZenleTorJobTests
     {
-        // Job: ball and SAG mill sizing - process power by Bond's law and the effective (inside
-        // liner) dimensions of the mill.
+        // Job: ball and SAG mill sizing - process power by Bond's law, the effective (inside liner)
+        // dimensions of the mill and its load power.
         [Fact]
         public void BallMillProcessAndLoadPowerAndDimensions()
         {
-            JALTELINMillCalculations calc = new JALTELINMillCalculations(new JALTELINBallMill());
+            JALTELINBallMill mill = new JALTELINBallMill();
+            ZenleTorStreamJobTests.PlaceWithFeed(mill, 150, 2);
+            JALTELINMillCalculations calc = new JALTELINMillCalculations(mill);
 
             // 100 t/h, Wi 15 kWh/t, F80 2000 um to P80 100 um: 100 * 15 * 10 * (1/10 - 1/sqrt(2000)).
             PowerAndUnit process = calc.ProcessPower(100, 15, 2000, 100, eMillType.MILL_BALL, 5.0, 1.0);
@@ -24,6 +26,9 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             // New end liners take 0.5 ft off each mill length.
             LengthAndUnit insideLength = calc.EffectiveLength(eMillType.MILL_BALL, 5.0, 8.0, eMillLinerType.Rubber, eMillLinerProfile.Wave, eMillLinerCondition.MILL_LINER_NEW);
             Assert.Equal(8.0 - 0.3048 * 0.5, double.Parse(insideLength.Length), 6);
+            PowerAndUnit load = calc.LoadPower(5.0, 8.0, eMillType.MILL_BALL, 0.35, 0.35, 0.75, eForged.eIsForged, eMillGearing.Gear,
+                eMillLinerType.Rubber, eMillLinerProfile.Wave, eMillLinerCondition.MILL_LINER_NEW);
+            Assert.True(double.Parse(load.Power) > 0);
         }
 
         // Job: mill pump - speed, efficiency, NPSHr and power of a pump from the embedded pump
