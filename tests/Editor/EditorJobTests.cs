@@ -207,9 +207,7 @@ namespace ScientificComputing.Tests.Editor
 				form.Close();
 			}
 
-			// Opened at the start, as "IxdaLio.Editor.exe file" does: replacing the document of a
-			// shown editor leaves page navigator nodes without owner that throw when painted
-			// (reported for 014).
+			// Opened at the start, as "IxdaLio.Editor.exe file" does.
 			form = OpenEditor(file);
 			try
 			{

@@ -83,6 +83,8 @@ namespace IxdaLio.ToolBox.PageControl
                 // holds every node here.
                 node.Owner=null;
                 owner.ContentPanel.Controls.Remove(node.Control);
+                // A cleared node is dropped: its window goes too, or it is still painted without owner.
+                node.Control.Dispose();
 
                 // If this is the selected page, clear the selected page member of the owner.
                 if(node==owner.SelectedPage)
