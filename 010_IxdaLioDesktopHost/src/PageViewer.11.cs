@@ -329,12 +329,14 @@ namespace IxdaLio.DesktopHost {
 		}
 
 		/// <summary>
-		/// Unhooks events before dropping references, and the base dispose runs even if cleanup
+		/// Revokes the current tool (so a tool's click timer cannot tick on the disposed viewer) and
+		/// unhooks events before dropping references, and the base dispose runs even if cleanup
 		/// throws.
 		/// </summary>
 		protected override void Dispose(bool disposing) {
 			try {
 				if (disposing == true) {
+					this.RevokeCurrentTool(true);
 					this.UnhookOwnerEvents();
 					this.UnhookPageEvents();
 					if (this.tooltip != null) {
