@@ -397,16 +397,20 @@ namespace IxdaLio.DesktopHost
 			gdiGraphics.Restore(gs);
 
 			// Queued ruler hint areas are painted synchronously after the main paint.
-			// drawingRulerHints makes that nested paint draw only the rulers, and it is cleared
-			// again once Update returns.
+			// drawingRulerHints makes those nested paints draw only the rulers, and it is cleared
+			// again once they return. Each area is painted by itself: Mono's X11 driver joins
+			// invalid areas into their bounding box, which would blank the view between the strips.
 			if (rulerHintInvalidatedAreas.Count > 0)
 			{
-				foreach (Rectangle r in rulerHintInvalidatedAreas)
-					Invalidate(r);
+				object[] areas = rulerHintInvalidatedAreas.ToArray();
 
 				rulerHintInvalidatedAreas.Clear();
 				drawingRulerHints = true;
-				Update();
+				foreach (Rectangle r in areas)
+				{
+					Invalidate(r);
+					Update();
+				}
 				drawingRulerHints = false;
 			}
 		}
