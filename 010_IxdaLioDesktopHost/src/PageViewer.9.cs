@@ -397,16 +397,19 @@ namespace IxdaLio.DesktopHost
 			gdiGraphics.Restore(gs);
 
 			// Queued ruler hint areas are painted synchronously after the main paint.
-			// drawingRulerHints makes that nested paint draw only the rulers, and it is cleared
-			// again once Update returns.
+			// drawingRulerHints makes those nested paints draw only the rulers, and it is cleared
+			// again once Update returns. Each area is painted on its own: a paint's clip may be the
+			// bounds of all invalid areas, which would blank the page between the two rulers.
 			if (rulerHintInvalidatedAreas.Count > 0)
 			{
-				foreach (Rectangle r in rulerHintInvalidatedAreas)
-					Invalidate(r);
-
+				object[] hintAreas = rulerHintInvalidatedAreas.ToArray();
 				rulerHintInvalidatedAreas.Clear();
 				drawingRulerHints = true;
-				Update();
+				foreach (Rectangle r in hintAreas)
+				{
+					Invalidate(r);
+					Update();
+				}
 				drawingRulerHints = false;
 			}
 		}
