@@ -29,6 +29,20 @@ namespace IxdaLio.DrariRix
 			return clone;
 		}
 
+		protected override void InitializeItem(object item)
+		{
+			base.InitializeItem(item);
+			((Element)item).selected = true;
+			((Element)item).Invalidate();
+		}
+
+		protected override void ResetItem(object item)
+		{
+			((Element)item).Invalidate();
+			((Element)item).selected = false;
+			base.ResetItem(item);
+		}
+
 		public bool Contains(Element element)
 		{
 			return this.List.Contains(element);
