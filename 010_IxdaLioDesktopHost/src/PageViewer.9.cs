@@ -398,14 +398,15 @@ namespace IxdaLio.DesktopHost
 
 			// Queued ruler hint areas are painted synchronously after the main paint.
 			// drawingRulerHints makes those nested paints draw only the rulers, and it is cleared
-			// again once Update returns. Each area is painted on its own: a paint's clip may be the
-			// bounds of all invalid areas, which would blank the page between the two rulers.
+			// again once they return. Each area is painted by itself: Mono's X11 driver joins
+			// invalid areas into their bounding box, which would blank the view between the strips.
 			if (rulerHintInvalidatedAreas.Count > 0)
 			{
-				object[] hintAreas = rulerHintInvalidatedAreas.ToArray();
+				object[] areas = rulerHintInvalidatedAreas.ToArray();
+
 				rulerHintInvalidatedAreas.Clear();
 				drawingRulerHints = true;
-				foreach (Rectangle r in hintAreas)
+				foreach (Rectangle r in areas)
 				{
 					Invalidate(r);
 					Update();

@@ -1,0 +1,135 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using ZenleTor;
+
+namespace ScientificComputing.Tests.ZenleTorJobs
+{
+    public class ZenleTorFormJobTests
+    {
+        static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+        }
+
+        // Job: the screen parameter form opened from a two-deck banana screen sizes both decks.
+        [Fact]
+        public void ScreenFormOpenedFromItsScreenSizesTheDecks()
+        {
+            JALTELINBananaScreenDoubleImage1 screen = new JALTELINBananaScreenDoubleImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(screen, 400, 60);
+            screen.Parameters.ScreenDeck1.DeckPercentPassing.Percentage = "60";
+            screen.Parameters.ScreenDeck1.DeckPercentPassingHalf.Percentage = "30";
+            screen.Parameters.ScreenDeck2.DeckPercentPassing.Percentage = "30";
+            screen.Parameters.ScreenDeck2.DeckPercentPassingHalf.Percentage = "15";
+            using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(screen, 2))
+            {
+                form.Show();
+                Assert.True(double.Parse(Field<TextBox>(form, "txtbox_area1").Text) > 0);
+                Assert.True(double.Parse(Field<TextBox>(form, "txtbox_adjusted_capacity2").Text) > 0);
+                form.Close();
+            }
+        }
+
+        // Job: the cone crusher form opened from its crusher shows the calculated capacity.
+        [Fact]
+        public void ConeFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherConeImage1 cone = new JALTELINCrusherConeImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(cone, 300, 100);
+            using (JALTELINConeCrusherParametersForm form = new JALTELINConeCrusherParametersForm(cone))
+            {
+                form.Show();
+                Assert.Equal("300", Field<TextBox>(form, "txtbox_feed_rate").Text);
+                form.Close();
+            }
+        }
+
+        // Job: the mill pump form opened from its pump lists the pump types and models of the pump data.
+        [Fact]
+        public void PumpFormListsThePumps()
+        {
+            JALTELINMillPump pump = new JALTELINMillPump();
+            ZenleTorStreamJobTests.PlaceWithFeed(pump, 200, 0.2);
+            using (JALTELINMillMaxPumpParameters form = new JALTELINMillMaxPumpParameters(pump))
+            {
+                form.Show();
+                Assert.Equal(2, form.cmbBox_pumpTypes.Items.Count);
+                Assert.True(form.cmbBox_pumpModels.Items.Count > 0);
+                form.Close();
+            }
+        }
+
+        // Job: jaw crusher form opened from its crusher shows the design capacity of its feed.
+        [Fact]
+        public void JawFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherJawImage1 jaw = new JALTELINCrusherJawImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(jaw, 600, 300);
+            using (JALTELINJawCrusherParameterForms form = new JALTELINJawCrusherParameterForms(jaw))
+            {
+                form.Show();
+                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                form.Close();
+            }
+        }
+
+        // Job: HPGR form opened from its crusher shows the design capacity of its feed.
+        [Fact]
+        public void HpgrFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherHPGR hpgr = new JALTELINCrusherHPGR();
+            ZenleTorStreamJobTests.PlaceWithFeed(hpgr, 400, 20);
+            using (FLSHPGRParametersForm form = new FLSHPGRParametersForm(hpgr))
+            {
+                form.Show();
+                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                form.Close();
+            }
+        }
+
+        // Job: sizer form opened from its sizer shows the design capacity of its feed.
+        [Fact]
+        public void SizerFormOpenedFromItsSizerShowsTheCapacity()
+        {
+            JALTELINAbonSizer sizer = new JALTELINAbonSizer();
+            ZenleTorStreamJobTests.PlaceWithFeed(sizer, 400, 150);
+            using (JALTELINAbonParametersForm form = new JALTELINAbonParametersForm(sizer))
+            {
+                form.Show();
+                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                form.Close();
+            }
+        }
+
+        // Job: gyratory crusher form opened from its crusher shows the design capacity of its feed.
+        [Fact]
+        public void GyratoryFormOpenedFromItsCrusherShowsTheCapacity()
+        {
+            JALTELINCrusherGyratoryImage1 gyratory = new JALTELINCrusherGyratoryImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(gyratory, 1200, 500);
+            using (JALTELINGyratoryCrusherParametersForm form = new JALTELINGyratoryCrusherParametersForm(gyratory))
+            {
+                form.Show();
+                Assert.Equal("1200", Field<TextBox>(form, "txtbox_feed_rate").Text);
+                form.Close();
+            }
+        }
+
+        // Job: the grizzly opens the one-deck screen form and sizes its deck.
+        [Fact]
+        public void GrizzlyFormSizesItsDeck()
+        {
+            JALTELINGrizzly grizzly = new JALTELINGrizzly();
+            ZenleTorStreamJobTests.PlaceWithFeed(grizzly, 800, 150);
+            grizzly.Parameters.ScreenDeck1.DeckPercentPassing.Percentage = "40";
+            grizzly.Parameters.ScreenDeck1.DeckPercentPassingHalf.Percentage = "20";
+            using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(grizzly, 1))
+            {
+                form.Show();
+                Assert.True(double.Parse(Field<TextBox>(form, "txtbox_area1").Text) > 0);
+                form.Close();
+            }
+        }
+    }
+}
