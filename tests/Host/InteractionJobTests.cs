@@ -41,14 +41,9 @@ namespace ScientificComputing.Tests.Host
                 Assert.Contains(rectangle, f.Page.SelectedElements.Cast<Element>());
                 f.Pump(SystemInformation.DoubleClickTime + 100);
 
-                IxdaLio.DesktopHost.Tools.IDesktopTool moving = new IxdaLio.DesktopHost.Tools.MovingTool();
-                moving.Initialize(f.Host, f.Host.PageViewer);
-                HostFixture.Invoke(f.Host.PageViewer, "SetCurrentTool", moving);
-                f.Mouse("OnMouseMove", centre.X, centre.Y);
-                f.Mouse("OnMouseDown", centre.X, centre.Y);
-                f.Mouse("OnMouseMove", centre.X + 30, centre.Y + 15);
-                f.Mouse("OnMouseMove", centre.X + 60, centre.Y + 30);
-                f.Mouse("OnMouseUp", centre.X + 60, centre.Y + 30);
+                // Dragging the selected element hands over from the Selection tool to the Moving tool.
+                Assert.True(rectangle.Selected);
+                f.Drag(centre, new Point(centre.X + 30, centre.Y + 15), new Point(centre.X + 60, centre.Y + 30));
                 Assert.True(rectangle.Bounds.Left.Inch > bounds.Left.Inch + 0.2, rectangle.Bounds.ToString());
                 Assert.Equal(bounds.Width.Inch, rectangle.Bounds.Width.Inch, 3);
 
