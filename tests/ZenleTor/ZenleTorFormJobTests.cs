@@ -131,5 +131,21 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 form.Close();
             }
         }
+
+        // Job: the mill form opened from a SAG mill shows its mill dimensions and powers.
+        [Fact]
+        public void SagMillFormOpenedFromItsMillShowsPowerAndDimensions()
+        {
+            FLSSAGMill mill = new FLSSAGMill();
+            ZenleTorStreamJobTests.PlaceWithFeed(mill, 500, 100);
+            ZenleTorStreamJobTests.Outlet(mill, "Product", 500, 300);
+            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+            {
+                form.Show();
+                Assert.NotEqual("", Field<TextBox>(form, "textBoxDiameter").Text);
+                Assert.NotEqual("", Field<TextBox>(form, "textBoxLoadPower").Text);
+                form.Close();
+            }
+        }
     }
 }

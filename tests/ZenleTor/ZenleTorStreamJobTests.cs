@@ -88,12 +88,20 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         }
 
         // Plugs a new product stream's start into the unit's named outlet.
-        static void Outlet(JALTELINProcessBase unit, string name, double solids_tph, double water_tph)
+        internal static void Outlet(JALTELINProcessBase unit, string name, double solids_tph, double water_tph)
         {
             ProcessStream stream = new ProcessStream();
             PageFunctionality.AddElementToPage((Page)unit.Container, stream);
             stream.MBStream.StreamTotalMassSolid = solids_tph;
             stream.MBStream.StreamTotalMassLiquid = water_tph;
+            Distribution psd = stream.MBStream.PSDOverall;
+            psd.PsdName = "Rosin Rammler D80";
+            psd.PsdParameter1 = 1.0;
+            psd.PsdParameter2 = 1.0;
+            psd.PsdXClasses = 24;
+            psd.PsdMaxXClass = 1024;
+            psd.CalculateXSizes();
+            psd.CalculateXDistribution();
             foreach (PlugPoint plug in stream.PlugPoints)
                 if (plug.Location == stream.StartPoint)
                     unit.ConnectionPoints[name].Connections.Add(plug);
