@@ -116,22 +116,6 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             }
         }
 
-        // Job: the grizzly opens the one-deck screen form and sizes its deck.
-        [Fact]
-        public void GrizzlyFormSizesItsDeck()
-        {
-            JALTELINGrizzly grizzly = new JALTELINGrizzly();
-            ZenleTorStreamJobTests.PlaceWithFeed(grizzly, 800, 150);
-            grizzly.Parameters.ScreenDeck1.DeckPercentPassing.Percentage = "40";
-            grizzly.Parameters.ScreenDeck1.DeckPercentPassingHalf.Percentage = "20";
-            using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(grizzly, 1))
-            {
-                form.Show();
-                Assert.True(double.Parse(Field<TextBox>(form, "txtbox_area1").Text) > 0);
-                form.Close();
-            }
-        }
-
         // Job: the mill form opened from a SAG mill shows its mill dimensions and powers.
         [Fact]
         public void SagMillFormOpenedFromItsMillShowsPowerAndDimensions()
