@@ -116,18 +116,18 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             }
         }
 
-        // Job: the grizzly opens the one-deck screen form and sizes its deck.
+        // Job: the mill form opened from a SAG mill shows its mill dimensions and powers.
         [Fact]
-        public void GrizzlyFormSizesItsDeck()
+        public void SagMillFormOpenedFromItsMillShowsPowerAndDimensions()
         {
-            JALTELINGrizzly grizzly = new JALTELINGrizzly();
-            ZenleTorStreamJobTests.PlaceWithFeed(grizzly, 800, 150);
-            grizzly.Parameters.ScreenDeck1.DeckPercentPassing.Percentage = "40";
-            grizzly.Parameters.ScreenDeck1.DeckPercentPassingHalf.Percentage = "20";
-            using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(grizzly, 1))
+            FLSSAGMill mill = new FLSSAGMill();
+            ZenleTorStreamJobTests.PlaceWithFeed(mill, 500, 100);
+            ZenleTorStreamJobTests.Outlet(mill, "Product", 500, 300);
+            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
             {
                 form.Show();
-                Assert.True(double.Parse(Field<TextBox>(form, "txtbox_area1").Text) > 0);
+                Assert.NotEqual("", Field<TextBox>(form, "textBoxDiameter").Text);
+                Assert.NotEqual("", Field<TextBox>(form, "textBoxLoadPower").Text);
                 form.Close();
             }
         }
