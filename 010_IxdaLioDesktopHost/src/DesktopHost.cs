@@ -2407,7 +2407,10 @@ namespace IxdaLio.DesktopHost
                 contextMenu.MenuItems.Add("-");
             }
 
-            this.FeatureEnabled("Diagram", "Layer", "Add");
+            if (this.FeatureEnabled("Diagram", "Layer", "Add"))
+            {
+                contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, new CoolMenuItem("Add &Layer", new EventHandler(this.pageContextMenu_AddLayer_Click)));
+            }
 
             SimpleElementCollection elements = new SimpleElementCollection();
             foreach (Element element in this.Document.ActivePage.Elements)
@@ -2416,7 +2419,10 @@ namespace IxdaLio.DesktopHost
             }
             if (elements.Count > 0 && this.ActivePage != null)
             {
-                this.FeatureEnabled("Diagram", "Element", "Layout");
+                if (this.FeatureEnabled("Diagram", "Element", "Layout"))
+                {
+                    contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, new CoolMenuItem("La&yout Elements", this.ActivePage.LayoutEngine != null, new EventHandler(this.pageContextMenu_LayoutElements_Clicked)));
+                }
             }
 
             bool needSeparator = false;

@@ -18,7 +18,7 @@ namespace ScientificComputing.Tests.Host
         /// Builds the host's context menu and takes it as it is handed to the form, before the
         /// modal popup, so its commands can be clicked.
         /// </summary>
-        private static Menu Capture(HostFixture f, Action show)
+        internal static Menu Capture(HostFixture f, Action show)
         {
             Menu captured = null;
             EventHandler handler = delegate
@@ -36,7 +36,7 @@ namespace ScientificComputing.Tests.Host
             return captured;
         }
 
-        private static void Click(Menu menu, params string[] path)
+        internal static void Click(Menu menu, params string[] path)
         {
             foreach (string text in path)
             {
