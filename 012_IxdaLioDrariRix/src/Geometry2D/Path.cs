@@ -115,7 +115,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 			using (GraphicsPath figure = new GraphicsPath(this.path.FillMode))
 			{
 				primitive.AddToGraphicsPath(figure, this.unitType);
-				this.path.AddPath(figure, false);
+				// An empty figure adds nothing (and libgdiplus fails on adding one).
+				if (figure.PointCount > 0)
+					this.path.AddPath(figure, false);
 			}
 		}
 
