@@ -670,6 +670,11 @@ namespace IxdaLio.Rendering.GdiPlus
 				{
 					renderArea = value;
 					OnPropertyChanged("RenderArea");
+					// Nothing is painted outside the render area (when one is set).
+					using (Region clip = value.IsEmpty ? new Region() : new Region(ToDevice(value)))
+					{
+						graphics.Clip = clip;
+					}
 				}
 			}
 		}

@@ -62,16 +62,16 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <summary>
 		/// Draws the text scaled into its rectangle, with the text properties of the graphics.
 		/// </summary>
-		public void RenderFill(IRenderGraphics graphics)
+		public void RenderOutline(IRenderGraphics graphics)
 		{
 			if (!IsEmpty)
 				graphics.DrawScaledString(Text, BoundingRectangle.ToRectangleF(graphics.UnitType));
 		}
 
 		/// <summary>
-		/// Text has no outline: nothing is drawn.
+		/// Text is not filled as a shape: nothing is drawn.
 		/// </summary>
-		public void RenderOutline(IRenderGraphics graphics)
+		public void RenderFill(IRenderGraphics graphics)
 		{
 		}
 

@@ -152,16 +152,16 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <summary>
 		/// Draws the text laid out in its rectangle, with the text properties of the graphics.
 		/// </summary>
-		public void RenderFill(IRenderGraphics graphics)
+		public void RenderOutline(IRenderGraphics graphics)
 		{
 			if (!IsEmpty)
 				graphics.DrawString(Text, BoundingRectangle.ToRectangleF(graphics.UnitType));
 		}
 
 		/// <summary>
-		/// Text has no outline: nothing is drawn.
+		/// Text is not filled as a shape: nothing is drawn.
 		/// </summary>
-		public void RenderOutline(IRenderGraphics graphics)
+		public void RenderFill(IRenderGraphics graphics)
 		{
 		}
 
