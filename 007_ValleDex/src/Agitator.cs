@@ -592,7 +592,7 @@ namespace ValleDex
 
 			// A size still in pixels when the element is added is replaced by the default 0.5 m ×
 			// 1.5 m size, the same as the constructor sets.
-			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display)
+			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Pixel)
 				Size = new IxdaLio.DrariRix.Geometry2D.Size2D(new IxdaLio.DrariRix.Measurement.MeasurementUnit(.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter), new IxdaLio.DrariRix.Measurement.MeasurementUnit(1.5, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter));
 		}
 
@@ -603,7 +603,7 @@ namespace ValleDex
 
 			// After a resize or move, a size left in pixels is switched back to metres, so that
 			// the metre-based drawing above still applies.
-			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Display)
+			if (Size.GetUnitType() == IxdaLio.DrariRix.Measurement.MeasurementUnitType.Pixel)
 				Size.SetUnitType(IxdaLio.DrariRix.Measurement.MeasurementUnitType.Meter);
 		}
 		#endregion

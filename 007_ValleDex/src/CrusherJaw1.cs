@@ -24,10 +24,10 @@ namespace ValleDex
         {
             // The default size is 1.65 x 1.50 dm, so one drawing unit is u = 1.65/75 = 0.022 dm
             // across and d = 1.50/65 ≈ 0.0231 dm down.
-            Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Centimeter),
-                                                        new MeasurementUnit(1.50, MeasurementUnitType.Centimeter));
-            this.Behavior.Protection = Protection.None | Protection.FromDeletion | Protection.Size |
-                    Protection.FromRotation | Protection.Location | Protection.FromEditingText;
+            Size = new Size2D(new MeasurementUnit(16.5, MeasurementUnitType.Centimeter),
+                                                        new MeasurementUnit(15.0, MeasurementUnitType.Centimeter));
+            this.Behavior.Protection = Protection.None | Protection.None | Protection.Size |
+                    Protection.FromRotation | Protection.Location | Protection.None;
         }
 
         [Description("Constructor.")]

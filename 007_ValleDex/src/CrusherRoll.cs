@@ -23,7 +23,7 @@ namespace ValleDex
             // by side.
             Size = new Size2D(new MeasurementUnit(1.65, MeasurementUnitType.Inch), 
                       new MeasurementUnit(1.0, MeasurementUnitType.Inch));
-            Behavior.Protection = Protection.FromEditingText;            
+            Behavior.Protection = Protection.None;            
         }
 
         #region Serialization

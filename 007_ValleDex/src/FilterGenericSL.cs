@@ -19,8 +19,8 @@ namespace ValleDex
             : base()
         {
             // The element starts at 1 by 1 pixel.
-            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Display),
-                new MeasurementUnit(1, MeasurementUnitType.Display));
+            this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Pixel),
+                new MeasurementUnit(1, MeasurementUnitType.Pixel));
         }
 
         /// <summary>

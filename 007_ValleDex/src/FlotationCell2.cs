@@ -24,7 +24,7 @@ namespace ValleDex
             // Default symbol is 1.5 x 1.5 inches; OnAddToDiagram uses 1.0 x 1.5 instead when the
             // stored size has no valid unit.
             Size = new Size2D(new MeasurementUnit(1.5,MeasurementUnitType.Inch), new MeasurementUnit(1.5,MeasurementUnitType.Inch));
-            Behavior.Protection = Protection.FromEditingText;
+            Behavior.Protection = Protection.None;
         }
 
         #region Serialization

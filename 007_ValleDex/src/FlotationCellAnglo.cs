@@ -332,7 +332,7 @@ namespace ValleDex
 				this.Style.CopyValue(style);
 				// A thin 0.4 pixel outline and black fill keep the level gauge triangles solid and
 				// small.
-				style.OutlineProperties.Weight=new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Display));
+				style.OutlineProperties.Weight=new LineWeight(new MeasurementUnit(0.4, MeasurementUnitType.Pixel));
 				style.FillProperties.Color=Color.Black;
 				engine.Graphics.SetStyle(style);
 				int i = 0;

@@ -124,7 +124,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // Sizes given in pixels are switched to US units so the fractional layout and
             // connection offsets stay in one unit system.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
@@ -138,7 +138,7 @@ namespace ValleDex
 
             // A pixel-sized element is reset to 1 x 1 US units before the connection points are
             // placed, because their offsets are fractions of this size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.0f, MeasurementUnitType.Inch));
             }

@@ -143,7 +143,7 @@ namespace ValleDex
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size.SetUnitType(MeasurementUnitType.Inch);
             }
@@ -161,7 +161,7 @@ namespace ValleDex
 
             // A pixel-sized element is reset to 1 x 1 US units before the connection points are
             // placed, because their offsets are fractions of this size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(1.0f, MeasurementUnitType.Inch), new MeasurementUnit(1.0f, MeasurementUnitType.Inch));
             }

@@ -31,7 +31,7 @@ namespace ValleDex
 
             // Only ConnectAble and Editable remain enabled. Moving and resizing the element is
             // blocked.
-            Behavior.Protection = Protection.None | Protection.Location | Protection.Size | Protection.FromEditingText;
+            Behavior.Protection = Protection.None | Protection.Location | Protection.Size | Protection.None;
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace ValleDex
                 ss.FillProperties.Type = FillType.Gradient;
                 ss.FillProperties.GradientType = GradientType.Horizontal;
                 ss.OutlineProperties.Color = Color.Transparent;
-                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
+                ss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 ss.FillProperties.Color = Color.White;
                 ss.FillProperties.EndColor = Color.LightGray;
 
@@ -223,7 +223,7 @@ namespace ValleDex
                 ss.CopyValue(sss);
                 sss.FillProperties.Type = FillType.Solid;
                 sss.OutlineProperties.Color = Color.Transparent;
-                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Millimeter));
+                sss.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.01, MeasurementUnitType.Meter));
                 sss.FillProperties.Color = Color.LightGray;
                 sss.FillProperties.EndColor = Color.LightGray;
                 engine.Graphics.SetStyle(sss);

@@ -150,7 +150,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // An element that arrives sized in pixels is reset to the construction-unit default. Sizes
         // in other units are kept.
-        if (Size.GetUnitType() == MeasurementUnitType.Display)
+        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
         {
             Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
                 new MeasurementUnit(0.55, MeasurementUnitType.Meter));
@@ -171,7 +171,7 @@ public class PumpCentrifugal : PumpBase, IProcessUnit, IControllerPointContainer
 
         // Pixel sizes are converted to construction units after every move or resize, so the size
         // is always held in construction units.
-        if (Size.GetUnitType() == MeasurementUnitType.Display)
+        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
         {
             Size.SetUnitType(MeasurementUnitType.Meter);
         }

@@ -205,7 +205,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
     {
         base.OnSizePositionChanged(e);
 
-        if (Size.GetUnitType() == MeasurementUnitType.Display)
+        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
         {
             Size.SetUnitType(MeasurementUnitType.Meter);
         }

@@ -142,7 +142,7 @@ namespace ValleDex
                 // Starts from a copy of the element's own style so that only the weight and fill
                 // are overridden.
                 Style.CopyValue(newStyle);
-                MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Display);
+                MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Pixel);
                 newStyle.OutlineProperties.Weight = new LineWeight(outlineThickness);
                 newStyle.FillProperties.Color = Color.White;
                 engine.Graphics.SetStyle(newStyle);
@@ -260,7 +260,7 @@ namespace ValleDex
                 {
 
                     Style.CopyValue(newStyle2);
-                    MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Display);
+                    MeasurementUnit outlineThickness = new MeasurementUnit(0.3, MeasurementUnitType.Pixel);
                     newStyle2.OutlineProperties.Weight = new LineWeight(outlineThickness);
                     newStyle2.FillProperties.Color = Color.White;
                     engine.Graphics.SetStyle(newStyle2);

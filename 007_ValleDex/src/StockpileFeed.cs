@@ -43,7 +43,7 @@ namespace ValleDex
 		public StockpileFeed()
 		{
 			MeasurementUnit outlineThickness;
-			outlineThickness = new MeasurementUnit(0.5, MeasurementUnitType.Display);
+			outlineThickness = new MeasurementUnit(0.5, MeasurementUnitType.Pixel);
 			Style.OutlineProperties.Weight = new LineWeight(outlineThickness);
 			this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Centimeter),
 				new MeasurementUnit(1.2, MeasurementUnitType.Centimeter));
@@ -503,7 +503,7 @@ namespace ValleDex
 				swStyle.OutlineProperties.EndCap = LineCap.Flat;
 				// The base line is drawn heavier than the outline, at 1.25 px against the 0.5 px
 				// set in the constructor.
-				swStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Display));
+				swStyle.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1.25, MeasurementUnitType.Pixel));
 				engine.Graphics.SetStyle(swStyle);
 				Rendering.DrawGeometryPrimitive(engine, line1);
 				engine.Graphics.SetStyle(this.Style);

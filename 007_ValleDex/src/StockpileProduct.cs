@@ -444,7 +444,7 @@ namespace ValleDex
             base.OnSizePositionChanged(e);
             // A size in pixels is replaced with a fixed 1.5 by 0.6 Royal size, and the unit type
             // is switched to Royal. This default is half the 3 by 1.2 size set in the constructor.
-            if (base.Size.GetUnitType() == MeasurementUnitType.Display)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(0.6, MeasurementUnitType.Meter));
                 UnitType = MeasurementUnitType.Meter;

@@ -449,8 +449,8 @@ namespace ValleDex
 				
 			// The arrow is 32 / 12 ≈ 2.67 pixels long, and its half-width is a quarter of that,
 			// about 0.67 pixels.
-			MeasurementUnit arrowLeng = new MeasurementUnit((double)32 / (double)(3*4), MeasurementUnitType.Display);
-			MeasurementUnit arrowLeng1 = new MeasurementUnit(arrowLeng.Value/4, MeasurementUnitType.Display);
+			MeasurementUnit arrowLeng = new MeasurementUnit((double)32 / (double)(3*4), MeasurementUnitType.Pixel);
+			MeasurementUnit arrowLeng1 = new MeasurementUnit(arrowLeng.Value/4, MeasurementUnitType.Pixel);
 			
 			Polyspline arrow = new Polyspline();	
 			Point2D start1 = new Point2D(0, 0);

@@ -112,7 +112,7 @@ namespace ValleDex
             {
                 Style.CopyValue(Agitator.Style);
 
-                Agitator.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.5, MeasurementUnitType.Display));
+                Agitator.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.5, MeasurementUnitType.Pixel));
 
                 ((BaseObject)Agitator).Render(engine);
                 Agitator.DrawTagText(engine);

@@ -422,7 +422,7 @@ namespace ValleDex
             base.OnAddToDiagram(document);
             // When the element arrives sized in pixels, it is replaced with a fixed 1.5 x 1.5 cm
             // size. This differs from the 2.0 x 1.5 cm set in the constructor.
-            if (Size.GetUnitType() == MeasurementUnitType.Display)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
             }
@@ -435,7 +435,7 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             // The size is kept in centimetres after any resize or move.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Display)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 // SetUnitType changes the unit on the existing Size. This differs from
                 // OnAddToDiagram, which replaces the size with fixed centimetre values.

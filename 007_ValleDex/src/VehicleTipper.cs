@@ -302,7 +302,7 @@ namespace ValleDex
 
             // A size still in pixels on placement is replaced by a fixed 1.5 m by 1.5 m, not
             // converted, so any pixel size given before adding is lost.
-            if (Size.GetUnitType() == MeasurementUnitType.Display)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             }
@@ -313,7 +313,7 @@ namespace ValleDex
 
             // Only the unit type changes here, not the numbers, so a size of 100 pixels becomes
             // 100 m.
-            if (Size.GetUnitType() == MeasurementUnitType.Display)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size.SetUnitType(MeasurementUnitType.Meter);
             }

@@ -62,7 +62,7 @@ namespace CycadProcessPIDLibrary
 			valveRect = BoundingRectangle;
 
 			scaleFactor = 1.0f;
-			MeasurementUnit lineWeight = new MeasurementUnit(0.5, MeasurementUnitType.Display);
+			MeasurementUnit lineWeight = new MeasurementUnit(0.5, MeasurementUnitType.Pixel);
 			Style.OutlineProperties.Weight = new LineWeight(lineWeight);
 
 			//set the font

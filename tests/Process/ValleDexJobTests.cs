@@ -170,6 +170,29 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal(1, heap.ReactionList.ReactionList.Count);
         }
 
+        // Job: the jaw crusher is deleted through the clipboard delete.
+        [Fact]
+        public void JawCrusherIsDeletedThroughTheClipboardDelete()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            Element jaw = Create("CrusherJaw1");
+            PageFunctionality.AddElementToPage(page, jaw);
+
+            Assert.True(ClipboardElementFunctionality.CanExecute(jaw, ClipboardOperation.Delete));
+            ClipboardElementFunctionality.Execute(null, jaw, ClipboardOperation.Delete);
+            Assert.Equal(0, page.Elements.Count);
+        }
+
+        // Rule: the jaw crusher keeps its first size, 1.65 x 1.50 dm.
+        [Fact]
+        public void JawCrusherIsOnePointSixFiveByOnePointFiveDecimetres()
+        {
+            Element jaw = Create("CrusherJaw1");
+            Assert.Equal(165.0, jaw.Size.Width.Millimeter, 6);
+            Assert.Equal(150.0, jaw.Size.Height.Millimeter, 6);
+        }
+
         // Job: HeapLeachPFD holds 004's heap parameters through save and load.
         [Fact]
         public void HeapLeachHoldsTheHeapParametersThroughSaveAndLoad()
