@@ -24,7 +24,7 @@ namespace ValleDex
 	public class SeparationsForm : ListEditForm
 	{
 		public SeparationsForm(object unit)
-			: base(unit is ISeparator && ((ISeparator)unit).SeparationsList != null ? ((ISeparator)unit).SeparationsList : new ArrayList(), "Separations")
+			: base(unit is ISeparator && ((ISeparator)unit).SeparationsList != null ? ((ISeparator)unit).SeparationsList : new ArrayList(), typeof(Separation), "Separations")
 		{
 		}
 
@@ -46,7 +46,7 @@ namespace ValleDex
 		}
 
 		public PhaseSeparationForm(object unit, string header)
-			: base(unit is IPhaseSeparator && ((IPhaseSeparator)unit).PhaseSeparationsList != null ? ((IPhaseSeparator)unit).PhaseSeparationsList : new ArrayList(),
+			: base(unit is IPhaseSeparator && ((IPhaseSeparator)unit).PhaseSeparationsList != null ? ((IPhaseSeparator)unit).PhaseSeparationsList : new ArrayList(), typeof(PhaseSeparation),
 				header == "" ? "Phase Separations" : "Phase Separations to " + header)
 		{
 		}

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using DorvoTec;
 using IxdaLio.DrariRix;
@@ -166,8 +167,26 @@ namespace ScientificComputing.Tests.Process
 
             PropertyDescriptor reactions = TypeDescriptor.GetProperties(heap)["Reactions"];
             editor = (UITypeEditor)reactions.GetEditor(typeof(UITypeEditor));
-            WithDialog<ReactionsForm>(form => form.AddReaction(), () => editor.EditValue(new Context(heap), null, reactions.GetValue(heap)));
+            WithDialog<ReactionsForm>(form => form.AddRow(), () => editor.EditValue(new Context(heap), null, reactions.GetValue(heap)));
             Assert.Equal(1, heap.ReactionList.ReactionList.Count);
+        }
+
+        // Job: a reaction added in the reactions dialog takes the equation typed into its grid row.
+        [Fact]
+        public void ReactionEquationIsTypedIntoTheReactionsGrid()
+        {
+            IReactor unit = (IReactor)Create("CentrifugeSingle");
+            using (ReactionsForm form = new ReactionsForm(unit.ReactionList))
+            {
+                form.Show();
+                form.AddRow();
+                DataGridView grid = form.Controls.OfType<DataGridView>().Single();
+                grid.CurrentCell = grid.Rows[0].Cells["Equation"];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "CuO + H2SO4 = CuSO4 + H2O";
+                Assert.True(grid.EndEdit());
+            }
+            Assert.Equal("CuO + H2SO4 = CuSO4 + H2O", ((Reaction)unit.ReactionList.ReactionList[0]).Equation);
         }
 
         // Job: the jaw crusher is deleted through the clipboard delete.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
@@ -53,7 +54,7 @@ namespace DorvoTec
 
     /// <summary>
     /// A dialog that edits the items of a list in place, one row per item and one column per
-    /// public property, with OK and Cancel.
+    /// public property, with OK and Cancel; where the item type is known, Add appends a new item.
     /// </summary>
     public class ListEditForm : Form
     {
@@ -61,8 +62,15 @@ namespace DorvoTec
         protected Button okButton = new Button();
         protected Button cancelButton = new Button();
         private IList list;
+        private IBindingList rows;
+        private Type type;
 
         public ListEditForm(IList list, string title)
+            : this(list, null, title)
+        {
+        }
+
+        public ListEditForm(IList list, Type itemType, string title)
         {
             this.list = list;
             this.Text = title;
@@ -86,7 +94,22 @@ namespace DorvoTec
             grid.Dock = DockStyle.Fill;
             grid.AllowUserToAddRows = false;
             grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            grid.DataSource = list;
+            // The grid edits a binding list of the item type (Mono makes a plain list's columns
+            // read-only and shows none for an empty one); its changes are copied back to the list.
+            type = itemType != null ? itemType : ListBindingHelper.GetListItemType(list);
+            rows = (IBindingList)Activator.CreateInstance(typeof(BindingList<>).MakeGenericType(type));
+            foreach (object item in list)
+                rows.Add(item);
+            rows.ListChanged += new ListChangedEventHandler(OnRowsChanged);
+            grid.DataSource = rows;
+            if (type != typeof(object))
+            {
+                Button addButton = new Button();
+                addButton.Text = "Add";
+                addButton.Dock = DockStyle.Left;
+                addButton.Click += new EventHandler(OnAddClick);
+                buttons.Controls.Add(addButton);
+            }
             this.Controls.Add(grid);
             this.Controls.Add(buttons);
             this.AcceptButton = okButton;
@@ -97,6 +120,26 @@ namespace DorvoTec
         public IList List
         {
             get { return list; }
+        }
+
+        /// <summary>
+        /// Appends a new item of the list's item type, shown as a new row.
+        /// </summary>
+        public void AddRow()
+        {
+            rows.Add(Activator.CreateInstance(type));
+        }
+
+        private void OnAddClick(object sender, EventArgs e)
+        {
+            AddRow();
+        }
+
+        private void OnRowsChanged(object sender, ListChangedEventArgs e)
+        {
+            list.Clear();
+            foreach (object item in rows)
+                list.Add(item);
         }
     }
 
@@ -178,32 +221,9 @@ namespace DorvoTec
     /// </summary>
     public class ReactionsForm : ListEditForm
     {
-        private ReactionExtList reactions;
-
         public ReactionsForm(ReactionExtList reactions)
-            : base(reactions.ReactionList, "Reactions")
+            : base(reactions.ReactionList, typeof(Reaction), "Reactions")
         {
-            this.reactions = reactions;
-            Button addButton = new Button();
-            addButton.Text = "Add";
-            addButton.Dock = DockStyle.Left;
-            addButton.Click += new EventHandler(OnAddClick);
-            okButton.Parent.Controls.Add(addButton);
-        }
-
-        /// <summary>
-        /// Adds an empty reaction to the list and shows it as a new row.
-        /// </summary>
-        public void AddReaction()
-        {
-            reactions.Add(new Reaction());
-            grid.DataSource = null;
-            grid.DataSource = reactions.ReactionList;
-        }
-
-        private void OnAddClick(object sender, EventArgs e)
-        {
-            AddReaction();
         }
     }
 
