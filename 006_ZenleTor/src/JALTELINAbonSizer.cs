@@ -250,7 +250,7 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
       PositionConnectionPoints();
       ColorAllConnectionPoints();
       // The sizer's tag goes below the symbol. The feeder puts its tag on top.
-      EquipmentTagAndPosition.Position = eEquipmentTagPosition.eOnBottom;
+      EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
    }
 
    /// <summary>

@@ -282,7 +282,7 @@ namespace ZenleTor
          PositionConnectionPoints();
          ColorAllConnectionPoints();
          // The feeder's tag goes above the symbol. The sizer puts its tag below.
-         EquipmentTagAndPosition.Position = eEquipmentTagPosition.eOnTop;
+         EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
       }
 
 

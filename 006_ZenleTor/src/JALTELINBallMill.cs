@@ -155,7 +155,7 @@ namespace ZenleTor
             // added, so the new outlet is included in both steps.
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Right;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
            
            
         }

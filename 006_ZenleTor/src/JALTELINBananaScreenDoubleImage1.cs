@@ -281,7 +281,7 @@ namespace ZenleTor
             ColorAllConnectionPoints();
 
             //set the equipment tag position 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Top;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
         }
 
 		protected override void PositionConnectionPoints()

@@ -219,7 +219,7 @@ namespace ZenleTor
 				this.PositionConnectionPoints();
 				this.ColorAllConnectionPoints();
 
-				EquipmentTagAndPosition.Position = eEquipmentTagPosition.BELOW ;
+				EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter ;
 		}
 		#endregion
 

@@ -207,7 +207,7 @@ namespace ZenleTor
 			Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.RightOfElement;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
 		}
 
         protected override void PositionConnectionPoints()

@@ -289,7 +289,7 @@ namespace ZenleTor
             PositionConnectionPoints();
             ColorAllConnectionPoints();
 
-            this.EquipmentTagAndPosition.Position = CycadPD.eEquipmentTagPosition.BelowFirst;
+            this.EquipmentTagAndPosition.Position = ValleDex.eEquipmentTagPosition.BottomCenter;
         }
         #endregion
 

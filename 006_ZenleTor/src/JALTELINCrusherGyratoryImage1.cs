@@ -273,7 +273,7 @@ namespace ZenleTor
             this.PositionConnectionPoints();
             ColorAllConnectionPoints();
             
-            this.EquipmentTagAndPosition.Position = CycadPD.eEquipmentTagPosition.BelowFirst;
+            this.EquipmentTagAndPosition.Position = ValleDex.eEquipmentTagPosition.BottomCenter;
         }
         #endregion
 

@@ -258,7 +258,7 @@ namespace ZenleTor
             Size = new Size2D(new MeasurementUnit(2.7, MeasurementUnitType.Meter), new MeasurementUnit(2.9, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         #endregion

@@ -260,7 +260,7 @@ namespace ZenleTor
             ConnectionPoints.Add(outputA);
             this.ReplaceConnectionPointName("Outlet", "Overflow");
 
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BelowSouth;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
         #endregion
     }

@@ -219,7 +219,7 @@ namespace ZenleTor
             PositionConnectionPoints();
             ColorAllConnectionPoints();
             // The tag goes along the left, away from the undersize port near the bottom right.
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.ALONG_LEFT;  // Changing the equipment tag position for JALTELIN grizzly
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;  // Changing the equipment tag position for JALTELIN grizzly
         }
 
         /// <summary>

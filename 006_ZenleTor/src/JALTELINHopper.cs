@@ -221,7 +221,7 @@ namespace ZenleTor
             this.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(2.7, MeasurementUnitType.Meter));
             PositionConnectionPoints();
             ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.ALONG_LEFT;  // Changing the equipment tag position for JALTELIN Hopper
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;  // Changing the equipment tag position for JALTELIN Hopper
         }
 
         /// <summary>

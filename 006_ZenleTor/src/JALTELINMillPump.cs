@@ -1146,7 +1146,7 @@ namespace ZenleTor
             ColorAllConnectionPoints();
             // The tag is forced to the bottom every time the element is added, whatever position
             // it had before.
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         /// <summary>

@@ -213,7 +213,7 @@ namespace ZenleTor
             PositionConnectionPoints();
             ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Centered;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleCentre;
         }
 
         protected override void PositionConnectionPoints()

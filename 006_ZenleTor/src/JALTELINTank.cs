@@ -242,7 +242,7 @@ namespace ZenleTor
 				this.PositionConnectionPoints();
 				this.ColorAllConnectionPoints();
 
-				EquipmentTagAndPosition.Position = eEquipmentTagPosition.BELOW ;
+				EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter ;
 
 				// Data and design points are hidden. Each input accepts up to 10 connections and
 				// each output accepts 1.

@@ -223,7 +223,7 @@ namespace ZenleTor
 
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Over;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
         }
 
         protected override void PositionConnectionPoints()

@@ -338,7 +338,7 @@ namespace ZenleTor
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
             // Places the equipment tag under the symbol.
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         /// <summary>

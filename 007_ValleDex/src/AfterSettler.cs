@@ -151,7 +151,7 @@ namespace ValleDex
 			ReplaceConnectionPointName("Outlet", "Vent");
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.RightOutsideOutsideLeft;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
 		}
 
 		/// <summary>

@@ -253,7 +253,7 @@ namespace ValleDex
 
             ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Right;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
         }
 
         [Category( "Process Unit" )]

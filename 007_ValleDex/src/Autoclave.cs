@@ -300,7 +300,7 @@ namespace ValleDex
             }
 
             ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         protected override void PositionConnectionPoints()

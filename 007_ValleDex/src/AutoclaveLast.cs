@@ -503,7 +503,7 @@ namespace ValleDex
                     ag.EquipmentTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
                 }
                 this.ColorAllConnectionPoints();
-                this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.AboveEquipment;
+                this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
             }
 
             /// <summary>

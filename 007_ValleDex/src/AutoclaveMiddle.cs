@@ -477,7 +477,7 @@ namespace ValleDex
                 agitator.EquipmentTagAndPosition.TagSpacing =
                     new MeasurementUnit(0.8, MeasurementUnitType.Inch);
             ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position =eEquipmentTagPosition.Bottom;
+            this.EquipmentTagAndPosition.Position =eEquipmentTagPosition.BottomCenter;
 
         }
         protected override void PositionConnectionPoints()

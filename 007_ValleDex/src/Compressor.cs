@@ -164,7 +164,7 @@ namespace ValleDex
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
 			
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.BelowSymbol;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
 			
 		}
 

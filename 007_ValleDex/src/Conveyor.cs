@@ -233,7 +233,7 @@ namespace ValleDex
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
 			
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.BelowSymbol;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
 		}
 
 		#endregion

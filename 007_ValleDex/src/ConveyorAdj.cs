@@ -325,7 +325,7 @@ namespace ValleDex
 				this.Size = new Size2D(new MeasurementUnit( 2.5, MeasurementUnitType.Meter), new MeasurementUnit( 2, MeasurementUnitType.Meter));
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();
-			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Top;
+			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
 		}
 		#endregion
 

@@ -37,7 +37,9 @@ namespace ValleDex
 		Rectangle		= 2,
 		RoundedRectangle= 3,
 		Circle			= 4,
-		Ellipse			= 5
+		Ellipse			= 5,
+		Round_Transparent	= 6,
+		Circle_Transparent	= 7
 	};
 	#endregion
 

@@ -252,7 +252,7 @@ namespace ValleDex
 
             PositionConnectionPoints();
             ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
         #endregion
 

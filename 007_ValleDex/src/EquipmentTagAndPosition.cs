@@ -16,8 +16,8 @@ namespace ValleDex
 public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 	{
 		private string equipmentTag = "";
-		private DorvoTec.eEquipmentTagPosition position = DorvoTec.eEquipmentTagPosition.eAUTOMATIC;
-		private DorvoTec.eEquipmentTagBorder borderShape = DorvoTec.eEquipmentTagBorder.eRECTANGULAR;
+		private eEquipmentTagPosition position = eEquipmentTagPosition.BottomCenter;
+		private eEquipmentTagBorder borderShape = eEquipmentTagBorder.Rectangle;
 		private IxdaLio.DrariRix.Measurement.MeasurementUnit tagSpacing = new
 			IxdaLio.DrariRix.Measurement.MeasurementUnit(0.2,IxdaLio.DrariRix.Measurement.MeasurementUnitType.Centimeter);
 		private IxdaLio.DrariRix.Measurement.MeasurementUnit borderLineWeight = new
@@ -42,12 +42,12 @@ public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 			get { return equipmentTag; }
 			set { equipmentTag = value;}
 			}
-		public DorvoTec.eEquipmentTagPosition Position
+		public eEquipmentTagPosition Position
 			{
 			get { return position; }
 			set { position = value; }
 			}
-		public DorvoTec.eEquipmentTagBorder BorderShape
+		public eEquipmentTagBorder BorderShape
 			{
 			get { return borderShape; }
 			set { borderShape = value; }
@@ -103,8 +103,8 @@ public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 			// present from the version it checks.
 			int version = archive.ReadVersion(2, 0, 0, 5);
 			equipmentTag = archive.ReadString();
-			position = (DorvoTec.eEquipmentTagPosition)archive.ReadInt32();
-			borderShape = (DorvoTec.eEquipmentTagBorder)archive.ReadInt32();
+			position = (eEquipmentTagPosition)archive.ReadInt32();
+			borderShape = (eEquipmentTagBorder)archive.ReadInt32();
 			if (version > DottedVersion.BuildVersion(2, 0, 0, 3))
 				{
 				// Added tag spacing and border line weight as measurementunits

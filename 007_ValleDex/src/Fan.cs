@@ -182,7 +182,7 @@ namespace ValleDex
       this.ColorAllConnectionPoints();
 
 			// The tag goes on the left, which keeps it away from the top outlet.
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.Left;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
 		}
     
 

@@ -213,7 +213,7 @@ namespace ValleDex
 			this.ColorAllConnectionPoints();
 
 			// Place the equipment tag in the centre of the unit.
-			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Centre;
+			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleCentre;
 		}
 
 		protected override void PositionConnectionPoints()

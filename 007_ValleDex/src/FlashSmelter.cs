@@ -151,7 +151,7 @@ namespace ValleDex
             }
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Centered;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleCentre;
         }
 
         protected override void OnSizePositionChanged(EventArgs e)

@@ -814,7 +814,7 @@ namespace ValleDex
         {
             base.OnSizePositionChanged(e);
             PositionConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         void PositionConnectionPoints()

@@ -162,7 +162,7 @@ namespace ValleDex
             PositionConnectionPoints();
 
             ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Right;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
         }
         #endregion
 

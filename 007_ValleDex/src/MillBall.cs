@@ -653,7 +653,7 @@ namespace ValleDex
 
             // Sets the default tag position each time the element is added, replacing any position
             // set earlier.
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         #endregion

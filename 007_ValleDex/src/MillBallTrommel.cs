@@ -656,7 +656,7 @@ namespace ValleDex
             this.ColorAllConnectionPoints();
 
             //Default position for the equipment tag
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         

@@ -550,7 +550,7 @@ namespace ValleDex
 
             ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
         #endregion
 

@@ -660,7 +660,7 @@ namespace ValleDex
             this.ColorAllConnectionPoints();
 
             // The equipment tag is placed below the symbol, starting from the left.
-            this.EquipmentTagAndPosition.Position = DorvoTec.eEquipmentTagPosition.BelowStartH;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         protected override void PositionConnectionPoints()

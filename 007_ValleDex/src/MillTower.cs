@@ -345,7 +345,7 @@ namespace ValleDex
             // from the current bounding rectangle.
             PositionConnectionPoints();
             ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Center;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleCentre;
             
         }
 

@@ -340,7 +340,7 @@ namespace ValleDex
             this.ColorAllConnectionPoints();
 
             #region Equipment Tag and Position
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
             #endregion
 
         }

@@ -431,7 +431,7 @@ namespace ValleDex
 			ColorAllConnectionPoints () ;
 			// The tag position is reset to upper right each time the element is added to a
 			// diagram.
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.UpperRight  ;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopRight  ;
 
 		}
 

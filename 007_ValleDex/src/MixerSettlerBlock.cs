@@ -304,7 +304,7 @@ namespace ValleDex
             // well it does for the base class.  Function should be virtual!
             // doent work too well when dropped into the diagram... we need to do this
             // manually.
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Right;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
         }
 
         [Browsable(false)]

@@ -270,7 +270,7 @@ Description("Separation factors for each component in feed stream")]
 			PositionConnectionPoints () ;
 
 			ColorAllConnectionPoints () ;
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.UpperRight  ;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopRight  ;
 
 		}
 

@@ -350,7 +350,7 @@ namespace ValleDex
             MeasurementUnit dSpace = equipmentTagAndPosition.TagSpacing;
 
             // The position None matches no branch and keeps the rectangle at its default location.
-            if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Bottom)
+            if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomCenter)
             {
                 tagRect.Y = (PinPoint.Location.Y + BoundingRectangle.Height / 2 + dSpace);
                 tagRect.X = PinPoint.Location.X - textSize.Width / 2;
@@ -365,7 +365,7 @@ namespace ValleDex
                 tagRect.Y = (PinPoint.Location.Y + BoundingRectangle.Height / 2 + dSpace);
                 tagRect.X = (PinPoint.Location.X + BoundingRectangle.Width / 2 + dSpace);
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Top)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.TopCenter)
             {
                 tagRect.Y = (PinPoint.Location.Y - BoundingRectangle.Height / 2 - textSize.Height - dSpace);
                 tagRect.X = (PinPoint.Location.X - textSize.Width / 2);
@@ -380,17 +380,17 @@ namespace ValleDex
                 tagRect.Y = (PinPoint.Location.Y - BoundingRectangle.Height / 2 - textSize.Height - dSpace);
                 tagRect.X = (PinPoint.Location.X + BoundingRectangle.Width / 2 + dSpace);
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Right)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleRight)
             {
                 tagRect.Y = (PinPoint.Location.Y - textSize.Height / 2);
                 tagRect.X = (PinPoint.Location.X + BoundingRectangle.Width / 2 + dSpace);
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Left)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleLeft)
             {
                 tagRect.Y = (PinPoint.Location.Y - textSize.Height / 2);
                 tagRect.X = (PinPoint.Location.X - BoundingRectangle.Width / 2 - textSize.Width - dSpace);
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Center)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleCentre)
             {
                 // For Center the spacing is added to Y, so the tag sits a little below the exact
                 // middle.
@@ -426,7 +426,7 @@ namespace ValleDex
                 dSpace += tagRect.Width / 4;
             }
             
-            if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Bottom)
+            if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomCenter)
             {
                 point.Y = (tagRect.Y + tagRect.Height + dSpace);
                 point.X = (tagRect.Center.X - descTextSize.Width / 2);
@@ -441,7 +441,7 @@ namespace ValleDex
                 point.Y = (tagRect.Y + tagRect.Height + dSpace);
                 point.X = (tagRect.Left);
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Top)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.TopCenter)
             {
                 // Only the Top position puts the description above the tag. It uses 1.2 times the
                 // spacing. The TopLeft and TopRight positions still put it below the tag.
@@ -458,13 +458,13 @@ namespace ValleDex
                 point.Y = (tagRect.Y + tagRect.Height + dSpace);
                 point.X = (tagRect.Left );
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Right)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleRight)
             {
 
                 point.Y = (tagRect.Y + tagRect.Height + dSpace);
                 point.X = (tagRect.Left);
             }
-            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Left)
+            else if (equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleLeft)
             {
                 point.Y = (tagRect.Y + tagRect.Height + dSpace);
                 point.X = (tagRect.Right - descTextSize.Width);
@@ -525,7 +525,7 @@ namespace ValleDex
                     checkExtra = "55";
                     Size2D sizeBound = Rendering.MeasureString(engine, checkExtra);
 
-                    if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Oval || equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Circle)
+                    if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Ellipse || equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Circle)
                     {
                         checkExtra = "555";
                         sizeBound = Rendering.MeasureString(engine, checkExtra);
@@ -557,7 +557,7 @@ namespace ValleDex
                     
                     engine.Graphics.SetStyle(tagStyle);
 
-                    if(equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.NoShape)
+                    if(equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.None)
                     {
                         eleRectTag.Style.OutlineProperties.Color = Color.Transparent;
                     }
@@ -568,7 +568,7 @@ namespace ValleDex
                         eleRectTag.Style.OutlineProperties.Weight = new LineWeight(equipmentTagAndPosition.LineWeight);
                         eleRectTag.Style.OutlineProperties.Color = Style.OutlineProperties.Color;
                     }
-                    else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Oval)
+                    else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Ellipse)
                     {
                         Size2D textSize = Rendering.MeasureString(engine, strim);
 
@@ -629,18 +629,18 @@ namespace ValleDex
                     descStyle.TextProperties.Font = new Font(this.Style.TextProperties.Font.Name, this.Style.TextProperties.Font.Size - 2, this.Style.TextProperties.Font.Style);
 
                     // Center and None keep the alignment copied from the element style.
-                    if (equipmentTagAndPosition.Position == eEquipmentTagPosition.Bottom || equipmentTagAndPosition.Position == eEquipmentTagPosition.Top)
+                    if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomCenter || equipmentTagAndPosition.Position == eEquipmentTagPosition.TopCenter)
                     {
                         descStyle.TextProperties.HorizontalAlignment = StringAlignment.Center;
                     }
 
-                    if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomLeft || equipmentTagAndPosition.Position == eEquipmentTagPosition.Left ||
+                    if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomLeft || equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleLeft ||
                         equipmentTagAndPosition.Position == eEquipmentTagPosition.TopLeft)
                     {
                         descStyle.TextProperties.HorizontalAlignment = StringAlignment.Far;
                     }
 
-                    if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomRight || equipmentTagAndPosition.Position == eEquipmentTagPosition.Right ||
+                    if (equipmentTagAndPosition.Position == eEquipmentTagPosition.BottomRight || equipmentTagAndPosition.Position == eEquipmentTagPosition.MiddleRight ||
                         equipmentTagAndPosition.Position == eEquipmentTagPosition.TopRight)
                     {
                         descStyle.TextProperties.HorizontalAlignment = StringAlignment.Near;
@@ -739,7 +739,7 @@ namespace ValleDex
 
                     graphics.OutlineProperties.Weight = new LineWeight(equipmentTagAndPosition.LineWeight);
 
-                    if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.NoShape)
+                    if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.None)
                     {
                        
                         CoordinateConverter.WorldToPage(this, p1).RenderFill(graphics);
@@ -749,7 +749,7 @@ namespace ValleDex
                         Rendering.DrawGeometryPrimitive(engine, size1);
                         Rendering.DrawGeometryPrimitive(engine, p1);
                     }
-                    else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Oval)
+                    else if (equipmentTagAndPosition.BorderShape == eEquipmentTagBorder.Ellipse)
                     {
                         ElementRectangle circle = new ElementRectangle(size1);
                         circle.Width = circle.Width * 1.1;

@@ -149,7 +149,7 @@ namespace ValleDex
 				Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
 
-			EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+			EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
 
 			// Connection points are placed after the size is settled, because their offsets derive
 			// from the bounding rectangle.

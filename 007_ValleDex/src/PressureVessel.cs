@@ -296,7 +296,7 @@ namespace ValleDex
             PositionConnectionPoints();
             ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.TwoThirdsToTheLeft;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
         }
 
         /// <summary>

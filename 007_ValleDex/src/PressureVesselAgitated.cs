@@ -146,7 +146,7 @@ namespace ValleDex
 
             PositionConnectionPoints();
             ColorAllConnectionPoints();
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BlockRight;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
 
         }
       

@@ -265,7 +265,7 @@ namespace ValleDex
 
             ColorAllConnectionPoints();
 
-             EquipmentTagAndPosition.Position = eEquipmentTagPosition.BlockRight;
+             EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
 		}
 
         [Category("Process Unit"), Description("The equipment number or tag."), CycadElement()]

@@ -197,7 +197,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
 
         // The tag is placed on the left, and this is set after the connection points are
         // positioned.
-        EquipmentTagAndPosition.Position = eEquipmentTagPosition.Left;
+        EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
     }
 
 

@@ -153,7 +153,7 @@ namespace ValleDex
 			// positions.
 			this.PositionConnectionPoints();
 			this.ColorAllConnectionPoints();
-			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Below;
+			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
 		}
 
 		protected override void OnSizePositionChanged(EventArgs e)

@@ -297,7 +297,7 @@ namespace ValleDex
 				this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Centimeter), new MeasurementUnit(1, MeasurementUnitType.Centimeter));
 			}
 			this.ColorAllConnectionPoints();
-			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Below;
+			this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
 		}
 		#endregion
 		#region Custom Properties

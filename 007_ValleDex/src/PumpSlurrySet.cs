@@ -341,7 +341,7 @@ namespace ValleDex
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         [Category("Process Unit"), Description("The equipment number or tag."), CycadElementAttribute()]

@@ -287,7 +287,7 @@ namespace ValleDex
             AssignPaternity();
             PositionConnectionPoints();
             ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Right;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
         }
         #endregion
         #region Properties

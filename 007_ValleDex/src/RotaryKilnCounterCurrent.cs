@@ -217,7 +217,7 @@ namespace ValleDex
             // "Burner Feed" in PositionConnectionPoints find them.
             ReplaceConnectionPointName("Gas In", "Primary Air");
             ReplaceConnectionPointName("Inlet2", "Burner Feed");
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Topcenter;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
             // Runs after the points are added and renamed, because positioning looks them up by
             // their current names.
             PositionConnectionPoints();

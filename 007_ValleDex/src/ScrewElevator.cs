@@ -268,7 +268,7 @@ namespace ValleDex
             // set. Their offsets depend on the size settled above.
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Below;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         #endregion

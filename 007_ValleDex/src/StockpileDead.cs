@@ -164,7 +164,7 @@ namespace ValleDex
             // Connection points are placed before they are coloured.
             this.PositionConnectionPoints();
             this.ColorAllConnectionPoints();
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Left;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
         }
 
         [Browsable(false)]

@@ -181,7 +181,7 @@ namespace ValleDex
             
             ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         protected override void OnElementPointsChanging(Type type, EventArgs e)

@@ -248,7 +248,7 @@ namespace ValleDex
         // AgitatorTagAndPosition getter, so it changes the agitator's own tag object.
         AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
         ColorAllConnectionPoints();
-      EquipmentTagAndPosition.Position = eEquipmentTagPosition.AboveEast;
+      EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopRight;
     }
 
     protected override void OnElementPointsChanging(Type type, EventArgs e)

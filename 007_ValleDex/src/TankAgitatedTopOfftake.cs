@@ -157,7 +157,7 @@ namespace ValleDex
       // values.
       this.AgitatorTagAndPosition.TagSpacing = new MeasurementUnit(0.8, MeasurementUnitType.Meter);
       ColorAllConnectionPoints(); 
-      EquipmentTagAndPosition.Position = eEquipmentTagPosition.BelowCentered;
+      EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
     }
 
     #endregion	// Rendering

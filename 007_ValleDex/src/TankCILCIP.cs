@@ -296,7 +296,7 @@ namespace ValleDex
             ColorAllConnectionPoints();
 
             // The tank's own tag is placed at the right middle.
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.RightMiddle;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
         }
 
         protected override void OnElementPointsChanging(Type type, EventArgs e)

@@ -208,7 +208,7 @@ namespace ValleDex
         PositionConnectionPoints();
         PositionCoilPoints();
         ColorAllConnectionPoints();
-        EquipmentTagAndPosition.Position = eEquipmentTagPosition.AboveEast;
+        EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopRight;
     }
 
     protected override void OnElementPointsChanging(Type type, EventArgs e)

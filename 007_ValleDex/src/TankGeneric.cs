@@ -768,7 +768,7 @@ namespace ValleDex
 
             // The tag position is forced to the centre each time the element is added, which
             // overrides any loaded value.
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Center;
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleCentre;
 
         }
 

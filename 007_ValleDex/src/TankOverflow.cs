@@ -195,7 +195,7 @@ namespace ValleDex
             PositionConnectionPoints();
             ColorAllConnectionPoints();
 
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.A270Bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
 
         private void AddConnectionPoints()

@@ -356,7 +356,7 @@ namespace ValleDex
             ColorAllConnectionPoints();
 
             //Label
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.AtBottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
 
             foreach (ConnectionPoint connectionPoint in ConnectionPoints)
             {

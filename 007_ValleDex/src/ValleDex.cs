@@ -502,7 +502,7 @@ namespace ValleDex
 
             // The equipment tag is placed at the bottom because the feeder symbol is only a
             // quarter unit tall.
-            EquipmentTagAndPosition.Position = eEquipmentTagPosition.bottom;
+            EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
         }
         /// <summary>
         /// PositionConnectionPoints

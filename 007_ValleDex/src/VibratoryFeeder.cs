@@ -214,7 +214,7 @@ namespace ValleDex
 
             // This is set after the base call, so this default replaces any position the base
             // applied.
-            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.Bottom;   //Default notation position
+            this.EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;   //Default notation position
         }
 
         [Browsable(false)]

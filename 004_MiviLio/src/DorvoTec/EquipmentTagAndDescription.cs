@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix.Measurement;
+using ValleDex;
 
 namespace DorvoTec
 {
