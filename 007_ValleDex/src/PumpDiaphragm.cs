@@ -197,7 +197,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
 
         // The tag is placed on the left, and this is set after the connection points are
         // positioned.
-        EquipmentTagAndPosition.Position = eEquipmentTagPosition.Left;
+        EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
     }
 
 
@@ -205,7 +205,7 @@ public class PumpDiaphragm : PumpBase, IProcessUnit, IControllerPointContainer, 
     {
         base.OnSizePositionChanged(e);
 
-        if (Size.GetUnitType() == MeasurementUnitType.Display)
+        if (Size.GetUnitType() == MeasurementUnitType.Pixel)
         {
             Size.SetUnitType(MeasurementUnitType.Meter);
         }
