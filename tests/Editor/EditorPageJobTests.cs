@@ -23,16 +23,16 @@ namespace ScientificComputing.Tests.Editor
 		/// <summary>Fires Edit.AddPage and accepts its page setup dialog.</summary>
 		private static void AddPage(MainForm form)
 		{
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
+			using (new ModalCloser(open =>
 			{
-				foreach (Form open in Application.OpenForms)
-					if (open.Modal) { timer.Stop(); open.DialogResult = DialogResult.OK; break; }
-			};
-			timer.Start();
-			form.FireCommand("Edit.AddPage");
-			timer.Dispose();
+				if (open.GetType().Name != "PageSetupDialog")
+					return false;
+				open.DialogResult = DialogResult.OK;
+				return true;
+			}))
+			{
+				form.FireCommand("Edit.AddPage");
+			}
 		}
 
 		/// <summary>Lets the window paint; an exception thrown while painting fails the test.</summary>

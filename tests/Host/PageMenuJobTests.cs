@@ -43,31 +43,28 @@ namespace ScientificComputing.Tests.Host
             {
                 Assert.NotEqual("Hierarchical", f.Page.LayoutStyle);
                 bool seen = false;
-                Timer timer = new Timer();
-                timer.Interval = 200;
-                timer.Tick += delegate
+                using (new ModalCloser(form =>
                 {
-                    foreach (Form form in Application.OpenForms)
+                    if (form.GetType().Name != "PageSetupDialog")
+                        return false;
+                    seen = true;
+                    foreach (Control control in form.Controls)
                     {
-                        if (form.GetType().Name != "PageSetupDialog")
-                            continue;
-                        timer.Stop();
-                        seen = true;
-                        foreach (Control control in form.Controls)
-                        {
-                            PropertyGrid grid = control as PropertyGrid;
-                            if (grid != null)
-                                TypeDescriptor.GetProperties(grid.SelectedObject)["LayoutStyle"].SetValue(grid.SelectedObject, "Hierarchical");
-                        }
-                        foreach (Control control in form.Controls)
-                            if (control is Button && control.Text == "OK")
-                                ((Button)control).PerformClick();
-                        return;
+                        PropertyGrid grid = control as PropertyGrid;
+                        if (grid != null)
+                            TypeDescriptor.GetProperties(grid.SelectedObject)["LayoutStyle"].SetValue(grid.SelectedObject, "Hierarchical");
                     }
-                };
-                timer.Start();
-                ContextMenuJobTests.Click(PageMenu(f), "Page Setup");
-                timer.Dispose();
+                    foreach (Control control in form.Controls)
+                        if (control is Button && control.Text == "OK")
+                        {
+                            ((Button)control).PerformClick();
+                            return true;
+                        }
+                    return false;
+                }))
+                {
+                    ContextMenuJobTests.Click(PageMenu(f), "Page Setup");
+                }
                 Assert.True(seen);
                 Assert.Equal("Hierarchical", f.Page.LayoutStyle);
             }

@@ -211,33 +211,20 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal(eEnergyBalance.NonIsothermal, target.EnergyBalance);
         }
 
-        // Runs the editor call while a timer edits and accepts the dialog it opens.
+        // Runs the editor call; the dialog of type T it opens is edited and accepted, any other is closed.
         private static object WithDialog<T>(Action<T> edit, Func<object> run) where T : Form
         {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
+            using (new ModalCloser(open =>
             {
-                foreach (Form open in Application.OpenForms)
-                {
-                    T form = open as T;
-                    if (form != null)
-                    {
-                        timer.Stop();
-                        edit(form);
-                        form.DialogResult = DialogResult.OK;
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-            try
+                T form = open as T;
+                if (form == null)
+                    return false;
+                edit(form);
+                form.DialogResult = DialogResult.OK;
+                return true;
+            }))
             {
                 return run();
-            }
-            finally
-            {
-                timer.Dispose();
             }
         }
 

@@ -118,15 +118,8 @@ namespace ScientificComputing.Tests.ToolBox
 
             // The image editor asks for a file in a modal dialog; cancelling it keeps the value.
             using (Bitmap image = new Bitmap(4, 4))
-            using (Timer timer = new Timer())
+            using (new ModalCloser())
             {
-                timer.Interval = 200;
-                timer.Tick += delegate
-                {
-                    foreach (Form open in Application.OpenForms)
-                        if (open.Modal) { timer.Stop(); open.DialogResult = DialogResult.Cancel; break; }
-                };
-                timer.Start();
                 Assert.Same(image, new ExtendedImageEditor().EditValue(new Context(), service, image));
             }
         }

@@ -100,7 +100,9 @@ namespace ScientificComputing.Tests.ToolBox
                 form.Show();
                 ContextMenu original = new ContextMenu();
                 form.ContextMenu = original;
-                ContextMenu menu = new ContextMenu(new MenuItem[] { new CoolMenuItem("&Properties...") });
+                // A menu without items pops up (Popup is raised) but waits for no user, so Show
+                // returns at once, as it does when the user dismisses a menu without a click.
+                ContextMenu menu = new ContextMenu();
                 bool popped = false;
                 Exception second = null;
                 menu.Popup += delegate
@@ -109,18 +111,7 @@ namespace ScientificComputing.Tests.ToolBox
                     Assert.Same(menu, form.ContextMenu);
                     try { ContextMenuHandler.ShowMenu(form, menu, Point.Empty); } catch (Exception e) { second = e; }
                 };
-                // Showing the menu waits for the user (Mono's menu tracker); a posted call dismisses it.
-                using (System.Threading.Timer timer = new System.Threading.Timer(delegate
-                {
-                    form.BeginInvoke((MethodInvoker)delegate
-                    {
-                        object tracker = typeof(Menu).GetField("tracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
-                        tracker.GetType().GetMethod("Deactivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, null);
-                    });
-                }, null, 300, System.Threading.Timeout.Infinite))
-                {
-                    ContextMenuHandler.ShowMenu(form, menu, form.PointToScreen(new Point(10, 10)));
-                }
+                ContextMenuHandler.ShowMenu(form, menu, form.PointToScreen(new Point(10, 10)));
                 Assert.True(popped);
                 Assert.NotNull(second);
                 // Dismissed without a click (no MenuComplete on Mono): the form's own menu is back.
