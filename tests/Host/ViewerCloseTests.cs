@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using IxdaLio.DrariRix;
 using Xunit;
 
 namespace ScientificComputing.Tests.Host
@@ -11,13 +12,17 @@ namespace ScientificComputing.Tests.Host
         {
             Point cursor = Cursor.Position;
             HostFixture f = new HostFixture();
+            Page page = f.Page;
+            double zoom = page.ZoomLevel;
             f.Host.CurrentTool = "Zoom";
             f.Drag(new Point(200, 150));
-            // Closed before the click timer fires; its tick must not reach the disposed viewer.
+            // Closed before the click timer fires; a tick would throw out of the pump on the
+            // disposed viewer, or zoom the page in.
             f.Form.Close();
             f.Form.Dispose();
             f.Pump(SystemInformation.DoubleClickTime + 200);
             Cursor.Position = cursor;
+            Assert.Equal(zoom, (double)page.ZoomLevel);
         }
     }
 }
