@@ -223,22 +223,12 @@ namespace ScientificComputing.Tests.Editor
 		}
 
 		[Fact]
-		public void ExportsThePageImagesAndDrawsThePrintPage()
+		public void DrawsThePrintPage()
 		{
-			string folder = TempFolder();
 			MainForm form = OpenEditor();
 			try
 			{
 				DrawRectangle(form);
-				Page page = form.Host.Document.ActivePage;
-				foreach (ExportFileType type in new ExportFileType[] { ExportFileType.Png, ExportFileType.Jpeg, ExportFileType.Bmp })
-				{
-					string file = Path.Combine(folder, "Page." + type);
-					Assert.True(ImageExportHandler.ExportImage(file, new ExportFileOptions(type, 200, 150, 96, 96), page));
-					using (Image image = Image.FromFile(file))
-						Assert.Equal(200, image.Width);
-				}
-
 				PrintDocument printDocument = form.CreatePrintDocument();
 				using (Bitmap sheet = new Bitmap(850, 1100))
 				using (Graphics graphics = Graphics.FromImage(sheet))

@@ -27,16 +27,17 @@ namespace ScientificComputing.Tests.Host
             return page;
         }
 
+        // The export dialog's options as the editor's Export Image passes them on, one per file type.
         [Theory]
-        [InlineData("image/bmp", "bmp")]
-        [InlineData("image/jpeg", "jpg")]
-        [InlineData("image/png", "png")]
-        public void ExportsTheActivePageAsAnImageFile(string mime, string extension)
+        [InlineData(ExportFileType.Bmp, "bmp")]
+        [InlineData(ExportFileType.Jpeg, "jpg")]
+        [InlineData(ExportFileType.Png, "png")]
+        public void ExportsTheActivePageAsAnImageFile(ExportFileType type, string extension)
         {
             ElementRectangle rectangle;
             Page page = PageWithRectangle(out rectangle);
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "host-export." + extension);
-            Assert.True(ImageExportHandler.ExportImage(file, 300, 400, 96, 96, ImageExportHandler.FindCodecInfo(mime), null, page));
+            Assert.True(ImageExportHandler.ExportImage(file, new ExportFileOptions(type, 300, 400, 96, 96), page));
             using (Bitmap image = new Bitmap(file))
             {
                 Assert.Equal(new Size(300, 400), image.Size);
