@@ -293,18 +293,10 @@ namespace ZenleTor
             numUpDown_number_crushers.Value = number_of_crushers;
             numUpDown_availability.Value = (decimal)availability;
             numUpDown_runtime.Value = (decimal)run_time_hrs;
-            // Example: 600 tph at 90 % availability, 20 h/day and 1 unit gives 600 × 0.9 × 20 =
-            // 10,800 tpd and 3,942,000 tpa.
-            design_capacity_mtpd = design_capacity_mtph * availability/100.0 * run_time_hrs * number_of_crushers;
-            design_capacity_mtpa = design_capacity_mtpd * 365;
-
-            txtbox_design_capacity_mtpd.Text = design_capacity_mtpd.ToString("#,##0");
-            txtbox_design_capacity_mtpa.Text = design_capacity_mtpa.ToString("#,###,##0");
-
-            // Short-ton figures are the metric ones divided by 0.9, e.g. 600 shows as 667.
-            txtbox_design_capacity_stph.Text = (design_capacity_mtph/0.9).ToString("#,##0");
-            txtbox_design_capacity_stpd.Text = (design_capacity_mtpd/0.9).ToString("#,##0");
-            txtbox_design_capacity_stpa.Text = (design_capacity_mtpa/0.9).ToString("#,###,##0");
+            // The design rate per crusher is shown as on any later change of these values: the feed
+            // scaled up for lost time and split over the crushers, and that rate over 24 h and a year.
+            GetCapacityFactors();
+            SetCapacity();
             
             bool selected_crusher_found = false;
 

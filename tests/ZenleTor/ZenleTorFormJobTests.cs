@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -10,6 +11,20 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+        }
+
+        static double Shown(TextBox box)
+        {
+            return double.Parse(box.Text, NumberStyles.Number);
+        }
+
+        // Two units, 90 % available, 20 h a day: each is sized for feed / 0.9 / (20 / 24) / 2 t/h,
+        // which is the feed / 1.5, and for 24 h of that a day.
+        static void TwoUnitsAt90PercentFor20Hours(JALTELINCrusherParameters parameters)
+        {
+            parameters.DesignParameters.NumberOfCrushers = 2;
+            parameters.DesignParameters.CrusherAvailability = 90;
+            parameters.DesignParameters.CrusherRunTime = 20;
         }
 
         // Job: the screen parameter form opened from a two-deck banana screen sizes both decks.
@@ -31,16 +46,18 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             }
         }
 
-        // Job: the cone crusher form opened from its crusher shows the calculated capacity.
+        // Job: the cone crusher form opened from its crusher shows the design capacity of its feed.
         [Fact]
         public void ConeFormOpenedFromItsCrusherShowsTheCapacity()
         {
             JALTELINCrusherConeImage1 cone = new JALTELINCrusherConeImage1();
             ZenleTorStreamJobTests.PlaceWithFeed(cone, 300, 100);
+            TwoUnitsAt90PercentFor20Hours(cone.Parameters);
             using (JALTELINConeCrusherParametersForm form = new JALTELINConeCrusherParametersForm(cone))
             {
                 form.Show();
-                Assert.Equal("300", Field<TextBox>(form, "txtbox_feed_rate").Text);
+                Assert.Equal(200, Shown(Field<TextBox>(form, "txtbox_design_capacity")), 1);
+                Assert.Equal(200 * 24, Shown(Field<TextBox>(form, "txtbox_design_capacity_mtpd")), 0);
                 form.Close();
             }
         }
@@ -66,10 +83,12 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         {
             JALTELINCrusherJawImage1 jaw = new JALTELINCrusherJawImage1();
             ZenleTorStreamJobTests.PlaceWithFeed(jaw, 600, 300);
+            TwoUnitsAt90PercentFor20Hours(jaw.Parameters);
             using (JALTELINJawCrusherParameterForms form = new JALTELINJawCrusherParameterForms(jaw))
             {
                 form.Show();
-                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                Assert.Equal(400, Shown(Field<TextBox>(form, "textBox_design_capacity_mtph")), 0);
+                Assert.Equal(400 * 24, Shown(form.txtbox_design_capacity_mtpd), 0);
                 form.Close();
             }
         }
@@ -80,10 +99,12 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         {
             JALTELINCrusherHPGR hpgr = new JALTELINCrusherHPGR();
             ZenleTorStreamJobTests.PlaceWithFeed(hpgr, 400, 20);
+            TwoUnitsAt90PercentFor20Hours(hpgr.Parameters);
             using (FLSHPGRParametersForm form = new FLSHPGRParametersForm(hpgr))
             {
                 form.Show();
-                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                Assert.Equal(400 / 1.5, Shown(Field<TextBox>(form, "txtbox_design_capacity_mtph")), 2);
+                Assert.Equal(400 / 1.5 * 24, Shown(form.txtbox_design_capacity_mtpd), 2);
                 form.Close();
             }
         }
@@ -94,10 +115,12 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         {
             JALTELINAbonSizer sizer = new JALTELINAbonSizer();
             ZenleTorStreamJobTests.PlaceWithFeed(sizer, 400, 150);
+            TwoUnitsAt90PercentFor20Hours(sizer.Parameters);
             using (JALTELINAbonParametersForm form = new JALTELINAbonParametersForm(sizer))
             {
                 form.Show();
-                Assert.NotEqual("", form.txtbox_design_capacity_mtpd.Text);
+                Assert.Equal(400 / 1.5, Shown(Field<TextBox>(form, "txtbox_design_capacity_mtph")), 2);
+                Assert.Equal(400 / 1.5 * 24, Shown(form.txtbox_design_capacity_mtpd), 2);
                 form.Close();
             }
         }
@@ -108,10 +131,11 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         {
             JALTELINCrusherGyratoryImage1 gyratory = new JALTELINCrusherGyratoryImage1();
             ZenleTorStreamJobTests.PlaceWithFeed(gyratory, 1200, 500);
+            TwoUnitsAt90PercentFor20Hours(gyratory.Parameters);
             using (JALTELINGyratoryCrusherParametersForm form = new JALTELINGyratoryCrusherParametersForm(gyratory))
             {
                 form.Show();
-                Assert.Equal("1200", Field<TextBox>(form, "txtbox_feed_rate").Text);
+                Assert.Equal(800, Shown(Field<TextBox>(form, "txtbox_design_capacity")), 1);
                 form.Close();
             }
         }
