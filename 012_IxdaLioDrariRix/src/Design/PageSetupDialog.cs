@@ -80,6 +80,7 @@ namespace IxdaLio.DrariRix.Design
 			private string routingStyle;
 
 			[Description("The orientation, logical size, display size and scale of the page.")]
+			[Editor(typeof(PageSizeTypeEditor), typeof(System.Drawing.Design.UITypeEditor))]
 			public PageSize PageSize
 			{
 				get { return pageSize; }
