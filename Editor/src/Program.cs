@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace IxdaLio.Editor
@@ -12,6 +13,13 @@ namespace IxdaLio.Editor
 		public static void Main(string[] args)
 		{
 			Application.EnableVisualStyles();
+			// A mistake the parts report by an exception (a file that is no drawing, no library to
+			// export) is shown, and the editor goes on with its drawing.
+			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+			Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e)
+			{
+				MessageBox.Show(e.Exception.Message, "IxdaLio Editor", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			};
 			MainForm form = new MainForm();
 			if (args.Length > 0)
 				form.OpenDocument(args[0]);
