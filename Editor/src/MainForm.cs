@@ -169,7 +169,6 @@ namespace IxdaLio.Editor
 			AddCommand(menu, strip, "Edit.AddPage", "Add Pa&ge...", "Adds a page", new EventHandler(editAddPage_Click));
 			AddCommand(menu, strip, "Edit.AddLayer", "Add &Layer", "Adds a layer to the page", new EventHandler(editAddLayer_Click));
 			AddCommand(menu, strip, "Edit.PageSetup", "Page &Setup...", "Sets up the page", new EventHandler(editPageSetup_Click));
-			AddCommand(menu, strip, "Edit.Layout", "La&yout", "Lays out the connected elements of the page", new EventHandler(editLayout_Click));
 
 			menu = AddMenu("&Draw", "Draw", out strip);
 			foreach (string tool in DrawingTools)
@@ -471,11 +470,6 @@ namespace IxdaLio.Editor
 		private void editPageSetup_Click(object sender, EventArgs e)
 		{
 			PageFunctionality.ShowPageSetup(this.host.Document.ActivePage);
-		}
-
-		private void editLayout_Click(object sender, EventArgs e)
-		{
-			this.host.Document.ActivePage.LayoutEngine.LayoutElements();
 		}
 
 		#endregion
