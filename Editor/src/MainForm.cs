@@ -84,6 +84,7 @@ namespace IxdaLio.Editor
 			this.host = new Host(true);
 			this.host.SetInstanceId(this.instanceId);
 			this.host.SetApplicationFunctionality(this.applicationFunctionality);
+			this.host.ShowPageNavigator = true;
 			this.host.Dock = DockStyle.Fill;
 			this.propertyGrid.Dock = DockStyle.Right;
 			this.propertyGrid.Width = 260;

@@ -14,6 +14,7 @@ using Rectangle2D = IxdaLio.DrariRix.Geometry2D.Rectangle2D;
 using Size2D = IxdaLio.DrariRix.Geometry2D.Size2D;
 using IxdaLio.Editor;
 using IxdaLio.Registrar;
+using IxdaLio.ToolBox.PageControl;
 using Xunit;
 
 namespace ScientificComputing.Tests.Editor
@@ -189,6 +190,43 @@ namespace ScientificComputing.Tests.Editor
 			{
 				form.Close();
 			}
+		}
+
+		[Fact]
+		public void PagesAreReachedThroughThePageNavigator()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				// With nothing selected, copy and paste add a copy of the page.
+				form.FireCommand("Edit.Copy");
+				form.FireCommand("Edit.Paste");
+				Application.DoEvents();
+				Document document = form.Host.Document;
+				Assert.Equal(2, document.Pages.Count);
+
+				PageControl navigator = Find<PageControl>(form.Host);
+				Assert.True(navigator.Visible);
+				Assert.Equal(form.Host.PageNavigatorWidth, navigator.Width);
+				int other = 1 - document.ActivePageIndex;
+				navigator.SelectedPage = navigator.Pages[other];
+				Assert.Equal(other, document.ActivePageIndex);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		private static T Find<T>(Control control) where T : Control
+		{
+			foreach (Control child in control.Controls)
+			{
+				T found = child as T ?? Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		[Fact]
