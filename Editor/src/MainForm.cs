@@ -52,6 +52,7 @@ namespace IxdaLio.Editor
 		private TypeAssemblyManager typeAssemblyManager;
 		private MainMenu mainMenu = new MainMenu();
 		private string fileName;
+		private bool selectionShowing;
 
 		public event EventHandler VisualStyleChanged;
 
@@ -106,7 +107,6 @@ namespace IxdaLio.Editor
 			this.host.EditorComponentPresent = new Host.EditorComponentPresentDelegate(this.editorComponents.Contains);
 			this.host.EnsureEditorComponentVisible = new Host.EnsureEditorComponentVisibleDelegate(this.EnsureComponentVisible);
 			this.host.ForceEditorSelections = new Host.ForceEditorSelectionsDelegate(this.ShowSelections);
-			this.host.MouseUp += new MouseEventHandler(host_MouseUp);
 			this.propertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
 
 			this.commandManager.MakeContainerActive(this.commands, true);
@@ -331,6 +331,7 @@ namespace IxdaLio.Editor
 		private void SetDocument(Document document, string fileName)
 		{
 			this.host.Document = document;
+			document.Bubbled += new BubbledEventHandler(document_Bubbled);
 			this.fileName = fileName;
 			this.undoManager.Clear();
 			this.Text = "IxdaLio Editor - " + DocumentName;
@@ -480,6 +481,7 @@ namespace IxdaLio.Editor
 		/// <summary>Shows the selected elements (or the page) in the property grid.</summary>
 		public void ShowSelection()
 		{
+			this.selectionShowing = false;
 			Page page = this.host.Document != null ? this.host.Document.ActivePage : null;
 			if (page == null)
 				ShowSelections(new object[0]);
@@ -499,10 +501,17 @@ namespace IxdaLio.Editor
 			this.propertyGrid.SelectedObjects = selections;
 		}
 
-		private void host_MouseUp(object sender, MouseEventArgs e)
+		/// <summary>
+		///		Shows the selection again once a change of the document (of the selection, of an
+		///		element, by a tool or a context-menu command) is done; the grid shows its own edits.
+		/// </summary>
+		private void document_Bubbled(object sender, BubbledEventArgs e)
 		{
-			// After the host's tool has handled the mouse.
-			BeginInvoke(new MethodInvoker(ShowSelection));
+			if (e.EventName == "PropertyChanged" && !this.selectionShowing && IsHandleCreated && !this.propertyGrid.ContainsFocus)
+			{
+				this.selectionShowing = true;
+				BeginInvoke(new MethodInvoker(ShowSelection));
+			}
 		}
 
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
@@ -530,13 +539,18 @@ namespace IxdaLio.Editor
 		}
 
 		/// <summary>
-		///		The drag package of a library item: the element type's template, or the library
-		///		template with its library.
+		///		The drag package of a library item: the element type's template, named after the type
+		///		(so that dropped on the library panel it is listed and picked up by that name), or
+		///		the library template with its library.
 		/// </summary>
 		public IDataObject BuildTemplatePackage(LibraryItem item)
 		{
 			if (item.ElementType != null)
-				return TemplatePackageDataObject.BuildDragDropTemplatePackage(Template.BuildCustomElementTemplate(item.ElementType), null, this.libraryDatabase);
+			{
+				Template template = Template.BuildCustomElementTemplate(item.ElementType);
+				template.Name = item.ElementType.TypeName;
+				return TemplatePackageDataObject.BuildDragDropTemplatePackage(template, null, this.libraryDatabase);
+			}
 			Library library = null;
 			foreach (LibraryObjectDescriptor descriptor in this.libraryDatabase.LibraryObjects)
 			{

@@ -131,8 +131,8 @@ namespace ScientificComputing.Tests.Editor
 			}
 		}
 
-		[Fact]
-		public void DropsARegisteredElementTypeFromTheLibraryPanelOntoThePage()
+		/// <summary>Registers the element types of this assembly and opens the editor, whose panel lists them.</summary>
+		private static MainForm OpenEditorWithEditorBox()
 		{
 			TypeAssemblyManager manager = RegistrationManager.RegistryComponents["TypeAssemblyManager"] as TypeAssemblyManager;
 			if (manager == null)
@@ -144,16 +144,26 @@ namespace ScientificComputing.Tests.Editor
 			typeAssembly.LoadFromAssembly(typeof(EditorBoxElement).Assembly, null);
 			if (!manager.TypeAssemblies.Contains(typeAssembly.AssemblyName))
 				manager.TypeAssemblies.Add(typeAssembly.AssemblyName, typeAssembly);
+			return OpenEditor();
+		}
 
-			MainForm form = OpenEditor();
+		private static MainForm.LibraryItem EditorBoxItem(MainForm form)
+		{
+			foreach (MainForm.LibraryItem item in form.LibraryList.Items)
+			{
+				if (item.ElementType != null && item.ElementType.TypeName == typeof(EditorBoxElement).Name)
+					return item;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void DropsARegisteredElementTypeFromTheLibraryPanelOntoThePage()
+		{
+			MainForm form = OpenEditorWithEditorBox();
 			try
 			{
-				MainForm.LibraryItem boxItem = null;
-				foreach (MainForm.LibraryItem item in form.LibraryList.Items)
-				{
-					if (item.ElementType != null && item.ElementType.TypeName == typeof(EditorBoxElement).Name)
-						boxItem = item;
-				}
+				MainForm.LibraryItem boxItem = EditorBoxItem(form);
 				Assert.NotNull(boxItem);
 
 				Drop(form.Host.PageViewer, form.BuildTemplatePackage(boxItem), new Point(200, 200));
@@ -162,6 +172,25 @@ namespace ScientificComputing.Tests.Editor
 				Assert.Equal(1, page.Elements.Count);
 				Assert.IsType<EditorBoxElement>(page.Elements[0]);
 				Assert.Same(page.Elements[0], form.PropertyGrid.SelectedObject);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void AnElementTypeDroppedOnTheLibraryPanelIsANamedTemplateForThePage()
+		{
+			MainForm form = OpenEditorWithEditorBox();
+			try
+			{
+				Drop(form.LibraryList, form.BuildTemplatePackage(EditorBoxItem(form)), new Point(20, 20));
+				MainForm.LibraryItem template = form.LibraryList.Items[form.LibraryList.Items.Count - 1] as MainForm.LibraryItem;
+				Assert.Equal(typeof(EditorBoxElement).Name, template.Template.Name);
+
+				Drop(form.Host.PageViewer, form.BuildTemplatePackage(template), new Point(200, 200));
+				Assert.IsType<EditorBoxElement>(form.Host.Document.ActivePage.Elements[0]);
 			}
 			finally
 			{
@@ -185,6 +214,28 @@ namespace ScientificComputing.Tests.Editor
 				Assert.Equal(drawn.Location, rectangle.Bounds.Location);
 				form.FireCommand("Edit.Redo");
 				Assert.Equal(moved.Location, rectangle.Bounds.Location);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void PropertyGridLeavesAnElementDeletedByTheContextMenu()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Element rectangle = DrawRectangle(form);
+				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
+				form.ShowSelection();
+				Assert.Same(rectangle, form.PropertyGrid.SelectedObject);
+
+				// What the element context menu's Delete runs.
+				PageFunctionality.DeleteElements(new SimpleElementCollection(rectangle));
+				Application.DoEvents();
+				Assert.Same(form.Host.Document.ActivePage, form.PropertyGrid.SelectedObject);
 			}
 			finally
 			{
