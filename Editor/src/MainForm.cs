@@ -516,6 +516,7 @@ namespace IxdaLio.Editor
 
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
 		{
+			this.undoManager.RecordPropertyEdit();
 			this.host.Invalidate(true);
 		}
 

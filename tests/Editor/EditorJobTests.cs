@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
@@ -6,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using IxdaLio.DesktopHost;
+using IxdaLio.DesktopHost.Modifiers;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Library;
@@ -172,6 +174,9 @@ namespace ScientificComputing.Tests.Editor
 				Assert.Equal(1, page.Elements.Count);
 				Assert.IsType<EditorBoxElement>(page.Elements[0]);
 				Assert.Same(page.Elements[0], form.PropertyGrid.SelectedObject);
+
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(0, page.Elements.Count);
 			}
 			finally
 			{
@@ -214,6 +219,39 @@ namespace ScientificComputing.Tests.Editor
 				Assert.Equal(drawn.Location, rectangle.Bounds.Location);
 				form.FireCommand("Edit.Redo");
 				Assert.Equal(moved.Location, rectangle.Bounds.Location);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void UndoesAStyleModifierAndAPropertyGridEditOneStepEach()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Element rectangle = DrawRectangle(form);
+				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
+				int fill = rectangle.Style.FillProperties.Color.ToArgb();
+				IDesktopDropModifier fillColor = form.Host.Modifiers[DesktopHostModifiers.FillColor] as IDesktopDropModifier;
+				fillColor.Value.Value = Color.Green;
+				fillColor.OnClick();
+
+				// The grid sets the value, then reports the edit.
+				Size2D size = rectangle.Size;
+				TypeDescriptor.GetProperties(rectangle)["Size"].SetValue(rectangle, new Size2D(1, 0.5, MeasurementUnitType.Inch));
+				typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(form.PropertyGrid, new object[] { new PropertyValueChangedEventArgs(null, size) });
+
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(size, rectangle.Size);
+				Assert.Equal(Color.Green.ToArgb(), rectangle.Style.FillProperties.Color.ToArgb());
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(fill, rectangle.Style.FillProperties.Color.ToArgb());
+				form.FireCommand("Edit.Redo");
+				Assert.Equal(Color.Green.ToArgb(), rectangle.Style.FillProperties.Color.ToArgb());
 			}
 			finally
 			{
