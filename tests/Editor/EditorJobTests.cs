@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
@@ -6,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using IxdaLio.DesktopHost;
+using IxdaLio.DesktopHost.Modifiers;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Library;
@@ -14,6 +16,7 @@ using Rectangle2D = IxdaLio.DrariRix.Geometry2D.Rectangle2D;
 using Size2D = IxdaLio.DrariRix.Geometry2D.Size2D;
 using IxdaLio.Editor;
 using IxdaLio.Registrar;
+using IxdaLio.ToolBox.PageControl;
 using Xunit;
 
 namespace ScientificComputing.Tests.Editor
@@ -130,8 +133,8 @@ namespace ScientificComputing.Tests.Editor
 			}
 		}
 
-		[Fact]
-		public void DropsARegisteredElementTypeFromTheLibraryPanelOntoThePage()
+		/// <summary>Registers the element types of this assembly and opens the editor, whose panel lists them.</summary>
+		private static MainForm OpenEditorWithEditorBox()
 		{
 			TypeAssemblyManager manager = RegistrationManager.RegistryComponents["TypeAssemblyManager"] as TypeAssemblyManager;
 			if (manager == null)
@@ -143,16 +146,26 @@ namespace ScientificComputing.Tests.Editor
 			typeAssembly.LoadFromAssembly(typeof(EditorBoxElement).Assembly, null);
 			if (!manager.TypeAssemblies.Contains(typeAssembly.AssemblyName))
 				manager.TypeAssemblies.Add(typeAssembly.AssemblyName, typeAssembly);
+			return OpenEditor();
+		}
 
-			MainForm form = OpenEditor();
+		private static MainForm.LibraryItem EditorBoxItem(MainForm form)
+		{
+			foreach (MainForm.LibraryItem item in form.LibraryList.Items)
+			{
+				if (item.ElementType != null && item.ElementType.TypeName == typeof(EditorBoxElement).Name)
+					return item;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void DropsARegisteredElementTypeFromTheLibraryPanelOntoThePage()
+		{
+			MainForm form = OpenEditorWithEditorBox();
 			try
 			{
-				MainForm.LibraryItem boxItem = null;
-				foreach (MainForm.LibraryItem item in form.LibraryList.Items)
-				{
-					if (item.ElementType != null && item.ElementType.TypeName == typeof(EditorBoxElement).Name)
-						boxItem = item;
-				}
+				MainForm.LibraryItem boxItem = EditorBoxItem(form);
 				Assert.NotNull(boxItem);
 
 				Drop(form.Host.PageViewer, form.BuildTemplatePackage(boxItem), new Point(200, 200));
@@ -161,6 +174,28 @@ namespace ScientificComputing.Tests.Editor
 				Assert.Equal(1, page.Elements.Count);
 				Assert.IsType<EditorBoxElement>(page.Elements[0]);
 				Assert.Same(page.Elements[0], form.PropertyGrid.SelectedObject);
+
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(0, page.Elements.Count);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void AnElementTypeDroppedOnTheLibraryPanelIsANamedTemplateForThePage()
+		{
+			MainForm form = OpenEditorWithEditorBox();
+			try
+			{
+				Drop(form.LibraryList, form.BuildTemplatePackage(EditorBoxItem(form)), new Point(20, 20));
+				MainForm.LibraryItem template = form.LibraryList.Items[form.LibraryList.Items.Count - 1] as MainForm.LibraryItem;
+				Assert.Equal(typeof(EditorBoxElement).Name, template.Template.Name);
+
+				Drop(form.Host.PageViewer, form.BuildTemplatePackage(template), new Point(200, 200));
+				Assert.IsType<EditorBoxElement>(form.Host.Document.ActivePage.Elements[0]);
 			}
 			finally
 			{
@@ -189,6 +224,98 @@ namespace ScientificComputing.Tests.Editor
 			{
 				form.Close();
 			}
+		}
+
+		[Fact]
+		public void UndoesAStyleModifierAndAPropertyGridEditOneStepEach()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Element rectangle = DrawRectangle(form);
+				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
+				int fill = rectangle.Style.FillProperties.Color.ToArgb();
+				IDesktopDropModifier fillColor = form.Host.Modifiers[DesktopHostModifiers.FillColor] as IDesktopDropModifier;
+				fillColor.Value.Value = Color.Green;
+				fillColor.OnClick();
+
+				// The grid sets the value, then reports the edit.
+				Size2D size = rectangle.Size;
+				TypeDescriptor.GetProperties(rectangle)["Size"].SetValue(rectangle, new Size2D(1, 0.5, MeasurementUnitType.Inch));
+				typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(form.PropertyGrid, new object[] { new PropertyValueChangedEventArgs(null, size) });
+
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(size, rectangle.Size);
+				Assert.Equal(Color.Green.ToArgb(), rectangle.Style.FillProperties.Color.ToArgb());
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(fill, rectangle.Style.FillProperties.Color.ToArgb());
+				form.FireCommand("Edit.Redo");
+				Assert.Equal(Color.Green.ToArgb(), rectangle.Style.FillProperties.Color.ToArgb());
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void PropertyGridLeavesAnElementDeletedByTheContextMenu()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				Element rectangle = DrawRectangle(form);
+				PageFunctionality.SelectElements(new SimpleElementCollection(rectangle));
+				form.ShowSelection();
+				Assert.Same(rectangle, form.PropertyGrid.SelectedObject);
+
+				// What the element context menu's Delete runs.
+				PageFunctionality.DeleteElements(new SimpleElementCollection(rectangle));
+				Application.DoEvents();
+				Assert.Same(form.Host.Document.ActivePage, form.PropertyGrid.SelectedObject);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void PagesAreReachedThroughThePageNavigator()
+		{
+			MainForm form = OpenEditor();
+			try
+			{
+				// With nothing selected, copy and paste add a copy of the page.
+				form.FireCommand("Edit.Copy");
+				form.FireCommand("Edit.Paste");
+				Application.DoEvents();
+				Document document = form.Host.Document;
+				Assert.Equal(2, document.Pages.Count);
+
+				PageControl navigator = Find<PageControl>(form.Host);
+				Assert.True(navigator.Visible);
+				Assert.Equal(form.Host.PageNavigatorWidth, navigator.Width);
+				int other = 1 - document.ActivePageIndex;
+				navigator.SelectedPage = navigator.Pages[other];
+				Assert.Equal(other, document.ActivePageIndex);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		private static T Find<T>(Control control) where T : Control
+		{
+			foreach (Control child in control.Controls)
+			{
+				T found = child as T ?? Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		[Fact]
