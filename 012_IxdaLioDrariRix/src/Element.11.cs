@@ -247,8 +247,10 @@ namespace IxdaLio.DrariRix
 			archive.WriteVersion(1, 0, 0, 0);
 
 			archive.Write(Count);
+			// A glued plug point is written by reference, so the connection point holding it gets
+			// the same object back on load.
 			foreach (PlugPoint plugPoint in InnerList)
-				archive.WriteObject(plugPoint, SerializationMethod.Inline);
+				archive.WriteObject(plugPoint, (plugPoint.ConnectedTo != null || plugPoint.UsedInGlueData ? SerializationMethod.Reference : SerializationMethod.Inline));
 
 			// The count is written before the items and the extra data after, matching the read
 			// order in Deserialize.
