@@ -776,12 +776,11 @@ namespace IxdaLio.DrariRix {
                 var boundingCenter = boundingRect.Center;
 
                 var padLockSize = new Geometry2D.Size2D(
-                    UnitPixel.FromPixel(PadLockBitmap.PhysicalDimension.Width, PadLockBitmap.HorizontalResolution,
-                        boundingCenter.GetUnitType()),
-                    UnitPixel.FromPixel(PadLockBitmap.PhysicalDimension.Height, PadLockBitmap.VerticalResolution,
-                        boundingCenter.GetUnitType()));
+                    UnitPixel.FromPixel(PadLockBitmap.Width, boundingCenter.GetUnitType()),
+                    UnitPixel.FromPixel(PadLockBitmap.Height, boundingCenter.GetUnitType()));
 
-                // The padlock size comes from the bitmap's own pixels and DPI, and is unzoomed
+                // The padlock size is the bitmap's pixels at the output device's DPI (a loaded or
+                // MakeTransparent'ed bitmap may report no DPI of its own), and is unzoomed
                 // when zoom is not 100%. It therefore keeps a constant screen size, centred on the
                 // point. Nothing is drawn if the bitmap failed to load.
                 var zoomLevel = new ZoomLevel(graphics.ZoomLevel);
