@@ -1266,6 +1266,9 @@ namespace ZenleTor
                 ps_feeder.MBStream.MaterialProperties.BondRodWorkIndex.WorkIndex = feed_bond_rod.ToString();
 
                 ps_feeder.MBStream.Moisture = feed_moisture;
+                ps_feeder.MBStream.StreamTotalMassSolid = flowrate_dry;
+                ps_feeder.MBStream.StreamTotalMassLiquid = flowrate_moisture;
+                ps_feeder.MBStream.StreamTotalMass = flowrate_dry + flowrate_moisture;
             }
             else
             {

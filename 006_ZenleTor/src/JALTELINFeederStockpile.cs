@@ -282,6 +282,8 @@ namespace ZenleTor
 		#region					Draw
 		protected override void DrawShape(IRenderEngine engine)
 		{
+			if (DrawingSelection == eDrawingSelection.Standard)
+				DrawSymbol(engine);
 			base.DrawShape(engine);
 		}
 

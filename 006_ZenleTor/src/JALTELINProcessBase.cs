@@ -319,9 +319,10 @@ namespace ZenleTor
                     else if (this is JALTELINFeederStockpile)
                     {
                         // The stockpile feeder never opens a dialog. It shows a message only when
-                        // its output stream has zero flows. Once flows exist, a double-click does
-                        // nothing.
-                        if (((JALTELINFeederStockpile)this).OutputProcessStream.MBStream.FlowList.Count == 0)
+                        // its output stream (the one drawn from its outlet, else its own) has zero
+                        // flows. Once flows exist, a double-click does nothing.
+                        ProcessStream outlet = new JALTELINHelperClass().GetOutputStreamsToUnit(this, Page);
+                        if ((outlet ?? ((JALTELINFeederStockpile)this).OutputProcessStream).MBStream.FlowList.Count == 0)
                         {
                             System.Windows.Forms.MessageBox.Show("Please use the 'Configure JALTELIN Streams' button on the ribbon to define the streams.", "Error", System.Windows.Forms.MessageBoxButtons.OK);
                         }
