@@ -20,6 +20,8 @@ using IxdaLio.Registrar;
 using IxdaLio.Rendering.GdiPlus;
 using IxdaLio.ToolBox.LibraryList;
 using Syncfusion.Windows.Forms.Tools;
+using DorvoTec;
+using ZenleTor;
 using Host = IxdaLio.DesktopHost.DesktopHost;
 
 namespace IxdaLio.Editor
@@ -33,7 +35,7 @@ namespace IxdaLio.Editor
 	{
 		/// <summary>The drawing tools offered by name (the host's tools a user picks).</summary>
 		public static readonly string[] DrawingTools = new string[] {
-			"Selection", "Zoom", "Pan", "Connector", "CloudConnector", "Line", "LineToLine", "CircularArc",
+			"Selection", "Zoom", "Pan", "Connector", "ProcessStream", "CloudConnector", "Line", "LineToLine", "CircularArc",
 			"Curve", "Bezier", "BezierToBezier", "FreehandLine", "CardinalCurve", "Rectangle", "Ellipse",
 			"ArtisticText", "ParagraphText", "Image" };
 
@@ -84,6 +86,7 @@ namespace IxdaLio.Editor
 			this.host = new Host(true);
 			this.host.SetInstanceId(this.instanceId);
 			this.host.SetApplicationFunctionality(this.applicationFunctionality);
+			this.host.AddDesktopTool("ProcessStream", typeof(ProcessStreamTool));
 			this.host.Dock = DockStyle.Fill;
 			this.propertyGrid.Dock = DockStyle.Right;
 			this.propertyGrid.Width = 260;
@@ -174,6 +177,7 @@ namespace IxdaLio.Editor
 			menu = AddMenu("&Draw", "Draw", out strip);
 			foreach (string tool in DrawingTools)
 				AddCommand(menu, strip, "Tool." + tool, tool, "Draws with the " + tool + " tool", delegate { this.host.CurrentTool = tool; });
+			AddCommand(menu, strip, "Streams.Configure", "Configure JALTELIN Streams", "Defines the feed of the selected process streams", new EventHandler(configureStreams_Click));
 
 			menu = AddMenu("&Library", "Library", out strip);
 			AddCommand(menu, strip, "Library.Export", "&Export Library...", "Exports a library to a .libexport file", new EventHandler(libraryExport_Click));
@@ -299,6 +303,19 @@ namespace IxdaLio.Editor
 				(modifier as IDesktopEditListModifier).LatchValue(list.Text);
 			else if (modifier is IDesktopLatchedListModifier)
 				(modifier as IDesktopLatchedListModifier).LatchValue((modifier as IDesktopLatchedListModifier).Values[list.SelectedIndex]);
+		}
+
+		/// <summary>Opens the feed definition form on the selected process streams (its Apply writes the first one's feed).</summary>
+		private void configureStreams_Click(object sender, EventArgs e)
+		{
+			ArrayList streams = new ArrayList();
+			foreach (Element element in this.host.Document.ActivePage.SelectedElements)
+			{
+				if (element is ProcessStream)
+					streams.Add(element);
+			}
+			new JALTELINFeedDefinitionForm(streams) { called_from_button = true }.ShowDialog(this);
+			this.host.Invalidate(true);
 		}
 
 		#endregion
