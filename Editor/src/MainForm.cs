@@ -86,7 +86,6 @@ namespace IxdaLio.Editor
 			this.host = new Host(true);
 			this.host.SetInstanceId(this.instanceId);
 			this.host.SetApplicationFunctionality(this.applicationFunctionality);
-			this.host.AddDesktopTool("ProcessStream", typeof(ProcessStreamTool));
 			this.host.Dock = DockStyle.Fill;
 			this.propertyGrid.Dock = DockStyle.Right;
 			this.propertyGrid.Width = 260;
@@ -174,6 +173,7 @@ namespace IxdaLio.Editor
 			AddCommand(menu, strip, "Edit.PageSetup", "Page &Setup...", "Sets up the page", new EventHandler(editPageSetup_Click));
 			AddCommand(menu, strip, "Edit.Layout", "La&yout", "Lays out the connected elements of the page", new EventHandler(editLayout_Click));
 
+			this.host.AddDesktopTool("ProcessStream", typeof(ProcessStreamTool));
 			menu = AddMenu("&Draw", "Draw", out strip);
 			foreach (string tool in DrawingTools)
 				AddCommand(menu, strip, "Tool." + tool, tool, "Draws with the " + tool + " tool", delegate { this.host.CurrentTool = tool; });
