@@ -1,0 +1,8 @@
+using System;
+using System.Collections;
+using IxdaLio.DrariRix.Generator;
+
+namespace IxdaLio.DrariRix
+{
+	public delegate void ContinueTreeLayoutEventHandler(object sender, ContinueTreeLayoutEventArgs e);
+}
