@@ -707,8 +707,9 @@ namespace IxdaLio.DesktopHost
 
 				if (StartVirtualGluePoint.Element != EndVirtualGluePoint.Element)
 				{
-					// The new element goes one step above the higher of the two ends in z-order,
-					// so it is drawn on top of both.
+					// Index 0 is the top of the z-order (MoveToTop moves there, DrawElements paints it
+					// last), so the new element goes just beneath the lower of its two ends and is
+					// drawn under both.
 					int	maxZ = System.Math.Max(StartVirtualGluePoint.Element.GetZOrder(createdElement.Container), EndVirtualGluePoint.Element.GetZOrder(createdElement.Container));
 
 					createdElement.Container.Elements.Move(createdElement, maxZ + 1);
