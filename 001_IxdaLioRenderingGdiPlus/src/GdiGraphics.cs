@@ -802,6 +802,10 @@ namespace IxdaLio.Rendering.GdiPlus
 				graphics.Transform = transform;
 				graphics.Filter = filter;
 				graphics.fillMode = fillMode;
+				// The brushes and pens built while drawing are dropped, also where no source was saved:
+				// an element draws with temporary styles it then disposes, whose values fall back to
+				// the defaults unannounced, so the next element's equal style would keep them.
+				graphics.SetStyle(null);
 				if (fillSource != null)
 				{
 					graphics.FillProperties = fillSource;

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
@@ -69,6 +70,22 @@ namespace ScientificComputing.Tests.Host
                 ElementFunctionality.MoveElements(new SimpleElementCollection(moved), new Size2D(0.5, 0.5, MeasurementUnitType.Inch), false);
                 using (Bitmap bitmap = f.Paint())
                     Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(inOther.X, inOther.Y).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void SelectedUnitLeavesAnUnfilledRectangleUnpainted()
+        {
+            using (HostFixture f = new HostFixture())
+            {
+                // PumpSet draws its symbol with temporary styles, the last one filling black.
+                Element pump = (Element)Activator.CreateInstance(typeof(ValleDex.PFDLibBase).Assembly.GetType("ValleDex.PumpSet", true), true);
+                PageFunctionality.AddElementToPage(f.Page, pump);
+                f.Host.CurrentTool = "Rectangle";
+                f.Drag(new Point(200, 150), new Point(240, 180), new Point(280, 210), new Point(320, 250));
+                PageFunctionality.SelectElements(new SimpleElementCollection(pump));
+                using (Bitmap bitmap = f.Paint())
+                    Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(260, 200).ToArgb());
             }
         }
     }
