@@ -1,5 +1,6 @@
 # Writes the element point resources the DOM loads and the tree lacks: the padlock picture drawn on
-# locked element points (ElementPoint/Locked.bmp, a blank 16x16 placeholder) and the element point
+# locked element points (ElementPoint/Locked.bmp, a blank 16x16 placeholder in magenta, which
+# ElementPoint makes transparent) and the element point
 # cursors (ElementPoint/Cursors/<Name>[_Hover|_Copy].cur, each a plain 32x32 monochrome cursor
 # showing a small cross, hot spot at its centre).
 # Run: python3 MakeElementPointResources.py
@@ -8,8 +9,8 @@ import os, struct
 here = os.path.dirname(os.path.abspath(__file__))
 
 def bmp_bytes(size=16):
-    # 24-bit bitmap, every pixel white; rows padded to 4 bytes.
-    row = b'\xff\xff\xff' * size
+    # 24-bit bitmap, every pixel magenta; rows padded to 4 bytes.
+    row = b'\xff\x00\xff' * size
     row += b'\x00' * ((4 - len(row) % 4) % 4)
     pixels = row * size
     header = struct.pack('<2sIHHI', b'BM', 54 + len(pixels), 0, 0, 54)
