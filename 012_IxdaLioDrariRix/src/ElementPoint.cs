@@ -114,7 +114,10 @@ namespace IxdaLio.DrariRix {
         /// settings.
         /// </summary>
         static ElementPoint() {
-            PadLockBitmap = new Bitmap(typeof(ElementPoint), "Object_Model.Element.Point.Images.Locked.bmp");
+            // Copied to 32 bpp ARGB first: Mono's MakeTransparent turns the magenta of the loaded
+            // 24 bpp bitmap opaque white.
+            using (var loaded = new Bitmap(typeof(ElementPoint), "Object_Model.Element.Point.Images.Locked.bmp"))
+                PadLockBitmap = new Bitmap(loaded);
             if (PadLockBitmap != null) PadLockBitmap.MakeTransparent(Color.Magenta);
 
             OutlineProperties = new OutlineProperties();
