@@ -189,6 +189,25 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal("CuO + H2SO4 = CuSO4 + H2O", ((Reaction)unit.ReactionList.ReactionList[0]).Equation);
         }
 
+        // Job: a reaction's conversion typed into the reactions grid is taken as its percentage.
+        [Fact]
+        public void ReactionConversionIsTypedIntoTheReactionsGrid()
+        {
+            IReactor unit = (IReactor)Create("CentrifugeSingle");
+            using (ReactionsForm form = new ReactionsForm(unit.ReactionList))
+            {
+                form.Show();
+                form.AddRow();
+                DataGridView grid = form.Controls.OfType<DataGridView>().Single();
+                grid.CurrentCell = grid.Rows[0].Cells["Conversion"];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "90";
+                Assert.True(grid.EndEdit());
+            }
+            ValueAndPercentage conversion = ((Reaction)unit.ReactionList.ReactionList[0]).Conversion;
+            Assert.Equal("90 %", conversion.Percentage + " " + conversion.Unit);
+        }
+
         // Job: the jaw crusher is deleted through the clipboard delete.
         [Fact]
         public void JawCrusherIsDeletedThroughTheClipboardDelete()

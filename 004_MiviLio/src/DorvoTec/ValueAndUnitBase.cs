@@ -14,7 +14,7 @@ namespace DorvoTec
     [TypeConverter(typeof(ValueAndUnitConverter))]
     public abstract class ValueAndUnitBase : ICloneable, IInlineSerialization
     {
-        protected string value;
+        protected internal string value;
         protected string unit;
         [NonSerialized()]
         private object parent;
