@@ -1269,6 +1269,12 @@ namespace ZenleTor
                 ps_feeder.MBStream.StreamTotalMassSolid = flowrate_dry;
                 ps_feeder.MBStream.StreamTotalMassLiquid = flowrate_moisture;
                 ps_feeder.MBStream.StreamTotalMass = flowrate_dry + flowrate_moisture;
+                // The liquid is the water flow, SG 1. Solids and water in t/h over their SG give
+                // the m3/h, and the mass over it the slurry SG, both read by the mill pump: 300 t/h
+                // at SG 2.7 with 8 % moisture is 137.2 m3/h at SG 2.377.
+                ps_feeder.MBStream.DensityLiquid = 1.0;
+                ps_feeder.MBStream.VolmetricFlow = flowrate_dry / feed_specific_gravity + flowrate_moisture / ps_feeder.MBStream.DensityLiquid;
+                ps_feeder.MBStream.Density = ps_feeder.MBStream.StreamTotalMass / ps_feeder.MBStream.VolmetricFlow;
             }
             else
             {

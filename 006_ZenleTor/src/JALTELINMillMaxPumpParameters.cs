@@ -177,6 +177,9 @@ namespace ZenleTor
             numUpDown_headRatio.Value = (decimal)calc_class.selected_head_ratio;
             numUpDown_frothFactor.Value = (decimal)calc_class.selected_froth_factor;
 
+            // The selected model's diameters, as its combo handler reads them; a new pump has
+            // none saved, and the velocities divide by them.
+            calc_class.UpdateSelectedPumpParameterFromDB();
             calc_class.CalculateSelectedPumpPerformane();
 
             UpdateOutputParameters();

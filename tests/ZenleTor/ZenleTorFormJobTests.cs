@@ -1,6 +1,11 @@
+using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
+using DorvoTec;
+using IxdaLio.DrariRix;
+using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Measurement;
 using Xunit;
 using ZenleTor;
 
@@ -73,6 +78,36 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 form.Show();
                 Assert.Equal(2, form.cmbBox_pumpTypes.Items.Count);
                 Assert.True(form.cmbBox_pumpModels.Items.Count > 0);
+                form.Close();
+            }
+        }
+
+        // Job: the mill pump form sizes the pump for the slurry of a stream fed through the feed
+        // definition form.
+        [Fact]
+        public void PumpFormSizesForTheFeedOfTheFeedForm()
+        {
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            new Document().Pages.Add(page);
+            JALTELINMillPump pump = new JALTELINMillPump();
+            ProcessStream stream = new ProcessStream();
+            PageFunctionality.AddElementToPage(page, pump);
+            PageFunctionality.AddElementToPage(page, stream);
+            Assert.True(pump.Glue(stream.GetPlugPoint(PlugPointType.End), pump.ConnectionPoints["Inlet"]));
+            using (JALTELINFeedDefinitionForm feed = new JALTELINFeedDefinitionForm(new ArrayList { stream }) { called_from_button = true })
+            {
+                feed.Show();
+                Field<NumericUpDown>(feed, "numUpDown_feed_rate_mtph").Value = 300;
+                Field<NumericUpDown>(feed, "numUpDown_rr_d80").Value = 100;
+                Field<NumericUpDown>(feed, "numUpDown_rr_alpha").Value = 1.2m;
+                Field<Button>(feed, "button1").PerformClick();
+            }
+            using (JALTELINMillMaxPumpParameters form = new JALTELINMillMaxPumpParameters(pump))
+            {
+                form.Show();
+                // 300 t/h of solids at SG 2.7 with 8 % moisture (26.09 t/h of water) is 137.198 m3/h.
+                Assert.Equal(300 / 2.7 + 300 / 0.92 - 300, Shown(Field<TextBox>(form, "textbox_flow_per_pump")), 3);
+                Assert.InRange(Shown(Field<TextBox>(form, "textbox_suction_velocity")), 0.1, 10);
                 form.Close();
             }
         }
