@@ -17,7 +17,7 @@ namespace ZenleTor
         private CycloneParameters cycloneParameters;
         private JALTELINCycloneCalculations calc;
         private TextBox txtbox_diameter, txtbox_vortex, txtbox_inlet, txtbox_spigot, txtbox_cone_angle, txtbox_pressure,
-            txtbox_d50_target, txtbox_passing, txtbox_d50c, txtbox_d50, txtbox_units, txtbox_pressure_drop, txtbox_apex;
+            txtbox_d50_target, txtbox_passing, txtbox_capacity, txtbox_d50c, txtbox_d50, txtbox_units, txtbox_pressure_drop, txtbox_apex;
         private NumericUpDown numUpDown_units;
         private CheckBox chkbox_specify_pressure;
         private Button but_calculate, but_OK, but_cancel;
@@ -38,6 +38,7 @@ namespace ZenleTor
             numUpDown_units.Value = Math.Max(1, cycloneParameters.NumberUnits);
             txtbox_d50_target.Text = cycloneParameters.D50Target.Length;
             txtbox_passing.Text = cycloneParameters.Passing.Percentage;
+            txtbox_capacity.Text = cycloneParameters.CapacityFactor.ToString();
         }
 
         /// <summary>
@@ -55,6 +56,7 @@ namespace ZenleTor
             cycloneParameters.NumberUnits = (int)numUpDown_units.Value;
             cycloneParameters.D50Target.Length = txtbox_d50_target.Text;
             cycloneParameters.Passing.Percentage = txtbox_passing.Text;
+            cycloneParameters.CapacityFactor = double.Parse(txtbox_capacity.Text);
             calc.CalculateD50C(cycloneParameters);
             calc.CalculateCyclone(cycloneParameters);
             txtbox_d50c.Text = cycloneParameters.D50C.Length;
@@ -88,6 +90,7 @@ namespace ZenleTor
             this.numUpDown_units = UpDown(this, "Number of units", 0, 7, 1, 1000, 0);
             this.txtbox_d50_target = Box(this, "Target size, um", 0, 8, false);
             this.txtbox_passing = Box(this, "Passing target size, %", 0, 9, false);
+            this.txtbox_capacity = Box(this, "Capacity factor, gpm/kPa^0.5", 0, 10, false);
             this.txtbox_d50c = Box(this, "D50c from target, um", 1, 0, true);
             this.txtbox_d50 = Box(this, "D50c, um", 1, 1, true);
             this.txtbox_units = Box(this, "Number of cyclones", 1, 2, true);
