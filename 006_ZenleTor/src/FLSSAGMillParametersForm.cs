@@ -781,7 +781,7 @@ namespace ZenleTor
             double result = 0.0;
 
             double availability = 100.0;
-            double runTime = 100.0;
+            double runTime = 24.0;
 
             string target = textBoxTargetP80.Text;
             double p80Target = 0.0;
@@ -799,12 +799,13 @@ namespace ZenleTor
             
             if (double.TryParse(textBoxUtilization.Text, out value))
             {
-                runTime = value;
+                // Utilization percent to hours per day, as UpdateAllParameters converts it.
+                runTime = (value / 100.0) * 24.0;
             }
             
 
-            // Defaults of 100 are used for availability and utilization when their boxes do not
-            // parse.
+            // Defaults of 100 % are used for availability and utilization (24 h) when their boxes
+            // do not parse.
             result = millbase.MillCalculations().GetDesignCapacity(availability, runTime);
             textBoxMillDesignCapacity.Text = result.ToString("#.##");
             result = millbase.MillCalculations().GetDesignCapacity(availability, runTime);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DorvoTec;
 using FarPoint.Win.Chart;
+using IxdaLio.DrariRix;
 using static ZenleTor.JALTELINFormLayout;
 
 namespace ZenleTor
@@ -87,16 +88,18 @@ namespace ZenleTor
         private void JALTELINScreenParameters_Load(object sender, EventArgs e)
         {
             still_loading = true;
-            // Without a stored nominal rate the screen takes the solids of its feed streams, and
-            // without a stored bulk density that of the first feed.
-            foreach (ProcessStream feed in helper.GetInputStreamsToUnit((JALTELINProcessBase)cast_calling_class1))
+            // With feed streams the nominal rate is their solids and the design rate follows from
+            // it; without a stored bulk density the screen takes that of the first feed.
+            SimpleElementCollection feeds = helper.GetInputStreamsToUnit((JALTELINProcessBase)cast_calling_class1);
+            if (feeds.Count > 0)
+                calculate.nominal_dry_feed_rate = 0.0;
+            foreach (ProcessStream feed in feeds)
             {
-                if (p.NominalFeedrate.MassFlow == "" || helper.Parse(p.NominalFeedrate.MassFlow) == 0.0)
-                    calculate.nominal_dry_feed_rate += feed.MBStream.StreamTotalMassSolid;
+                calculate.nominal_dry_feed_rate += feed.MBStream.StreamTotalMassSolid;
                 if (calculate.bulk_density_tpm3 == 0.0)
                     calculate.bulk_density_tpm3 = helper.Parse(feed.MBStream.MaterialProperties.BulkDensity.Density);
             }
-            if (calculate.design_feedrate_mtph == 0.0)
+            if (calculate.design_feedrate_mtph == 0.0 || feeds.Count > 0)
             {
                 CalculateDesignFeedRate();
             }

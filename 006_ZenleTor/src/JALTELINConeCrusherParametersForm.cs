@@ -47,15 +47,6 @@ namespace ZenleTor
             chkbox_fines_factor.Checked = calc.apply_fines_factor;
             txtbox_css.Text = calc.selected_closed_side_setting_mm.ToString();
             txtbox_speed.Text = calc.crusher_eccentric_speed.ToString();
-            txtbox_feed_f100.Text = calc.feed_size_F100_mm.ToString("0.##");
-            txtbox_feed_f80.Text = calc.feed_size_F80_mm.ToString("0.##");
-            txtbox_moisture.Text = calc.feed_moisture.ToString();
-            txtbox_sg.Text = calc.feed_specific_gravity.ToString();
-            txtbox_bulk_density.Text = calc.feed_bulk_density_tpm3.ToString();
-            txtbox_work_index.Text = calc.feed_crusher_bond.ToString();
-            txtbox_abrasion.Text = calc.feed_abrasion_index.ToString();
-            txtbox_clay.Text = calc.feed_clay_percent.ToString();
-            txtbox_ucs.Text = calc.feed_ucs.ToString();
             Calculate();
         }
 
@@ -90,6 +81,16 @@ namespace ZenleTor
             {
                 calc.UpdateAllCalculations();
             }
+            // UpdateAllCalculations reads the feed stream again: the boxes show the feed it used.
+            txtbox_feed_f100.Text = calc.feed_size_F100_mm.ToString("0.##");
+            txtbox_feed_f80.Text = calc.feed_size_F80_mm.ToString("0.##");
+            txtbox_moisture.Text = calc.feed_moisture.ToString();
+            txtbox_sg.Text = calc.feed_specific_gravity.ToString();
+            txtbox_bulk_density.Text = calc.feed_bulk_density_tpm3.ToString();
+            txtbox_work_index.Text = calc.feed_crusher_bond.ToString();
+            txtbox_abrasion.Text = calc.feed_abrasion_index.ToString();
+            txtbox_clay.Text = calc.feed_clay_percent.ToString();
+            txtbox_ucs.Text = calc.feed_ucs.ToString();
             txtbox_feed_rate.Text = calc.nominal_dry_feed_rate.ToString("0.#");
             txtbox_design_capacity.Text = calc.design_capacity_mtph.ToString("0.#");
             txtbox_design_capacity_mtpd.Text = calc.design_capacity_mtpd.ToString("#,##0");

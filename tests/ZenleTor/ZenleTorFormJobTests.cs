@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
+using DorvoTec;
 using Xunit;
 using ZenleTor;
 
@@ -8,7 +9,7 @@ namespace ScientificComputing.Tests.ZenleTorJobs
 {
     public class ZenleTorFormJobTests
     {
-        static T Field<T>(object form, string name)
+        internal static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
         }
@@ -154,6 +155,62 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 Assert.NotEqual("", Field<TextBox>(form, "textBoxLoadPower").Text);
                 form.Close();
             }
+        }
+
+        // Job: the cone crusher form's Feed tab shows the feed its calculation takes from the stream.
+        [Fact]
+        public void ConeFormShowsTheFeedOfItsStream()
+        {
+            JALTELINCrusherConeImage1 cone = new JALTELINCrusherConeImage1();
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(cone), 500, 150);
+            using (JALTELINConeCrusherParametersForm form = new JALTELINConeCrusherParametersForm(cone))
+            {
+                form.Show();
+                Assert.InRange(Shown(Field<TextBox>(form, "txtbox_feed_f80")), 150, 160);
+                Assert.Equal(1.95, Shown(Field<TextBox>(form, "txtbox_bulk_density")));
+                form.Close();
+            }
+        }
+
+        // Job: the screen form takes the rate of its feed stream, also once OK has stored one.
+        [Fact]
+        public void ScreenFormTakesTheRateOfItsFeedStream()
+        {
+            JALTELINBananaScreenSingleImage1 screen = new JALTELINBananaScreenSingleImage1();
+            ProcessStream feed = ZenleTorStreamJobTests.Place(screen);
+            foreach (double rate in new double[] { 300, 500 })
+            {
+                ZenleTorStreamJobTests.Feed(feed, rate, 100);
+                using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(screen, 1))
+                {
+                    form.Show();
+                    Assert.Equal(rate, Shown(Field<TextBox>(form, "textbox_nominal_feedrate")));
+                    Assert.Equal(rate, Shown(Field<TextBox>(form, "textbox_design_capacity")));
+                    Field<Button>(form, "butApp10").PerformClick();
+                    Field<Button>(form, "butOK10").PerformClick();
+                    form.Close();
+                }
+            }
+        }
+
+        // Job: the ball mill form sizes its feed at the entered availability and utilization (100 %
+        // each: the feed rate), and keeps the liner type through OK.
+        [Fact]
+        public void BallMillFormShowsTheCapacityAndKeepsTheLiner()
+        {
+            JALTELINBallMill mill = new JALTELINBallMill();
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(mill), 300, 100);
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Plug(mill, "Outlet", false), 300, 1);
+            for (int open = 0; open < 2; open++)
+                using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+                {
+                    form.Show();
+                    Assert.Equal(300, Shown(Field<TextBox>(form, "textBoxMillDesignCapacity")));
+                    Assert.Equal("Rubber", Field<ComboBox>(form, "comboBoxLinerType").Text);
+                    Field<Button>(form, "applyButton").PerformClick();
+                    Field<Button>(form, "okButton").PerformClick();
+                    form.Close();
+                }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using DorvoTec;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
@@ -15,12 +17,7 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         // and a Rosin-Rammler size distribution (mm) with the given F80.
         internal static ProcessStream PlaceWithFeed(JALTELINProcessBase unit, double solids_tph, double f80_mm)
         {
-            Document document = new Document();
-            Page page = new Page(MeasurementUnitType.Millimeter);
-            document.Pages.Add(page);
-            PageFunctionality.AddElementToPage(page, unit);
-            ProcessStream stream = new ProcessStream();
-            PageFunctionality.AddElementToPage(page, stream);
+            ProcessStream stream = Place(unit);
             stream.MBStream.FlowList.Add(new Flow(solids_tph, "Ore", "(s)", "t/h", "Ore", "Ore", ""));
             stream.MBStream.FlowList.Add(new Flow(solids_tph * 0.05, "Water", "(l)", "t/h", "H2O", "Water", ""));
             stream.MBStream.StreamTotalMassSolid = solids_tph;
@@ -37,10 +34,43 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             psd.PsdMaxXClass = 1024;
             psd.CalculateXSizes();
             psd.CalculateXDistribution();
-            foreach (PlugPoint plug in stream.PlugPoints)
-                if (plug.Location == stream.EndPoint)
-                    unit.ConnectionPoints["Inlet"].Connections.Add(plug);
             return stream;
+        }
+
+        // Places the unit on a page with a new stream plugged into its inlet.
+        internal static ProcessStream Place(JALTELINProcessBase unit)
+        {
+            Document document = new Document();
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            document.Pages.Add(page);
+            PageFunctionality.AddElementToPage(page, unit);
+            return Plug(unit, "Inlet", true);
+        }
+
+        // Adds a new stream to the unit's page, its end (else its start) plugged into the named point.
+        internal static ProcessStream Plug(JALTELINProcessBase unit, string name, bool end)
+        {
+            ProcessStream stream = new ProcessStream();
+            PageFunctionality.AddElementToPage((Page)unit.Container, stream);
+            foreach (PlugPoint plug in stream.PlugPoints)
+                if (plug.Location == (end ? stream.EndPoint : stream.StartPoint))
+                    unit.ConnectionPoints[name].Connections.Add(plug);
+            return stream;
+        }
+
+        // Defines the stream through the feed definition form of Configure JALTELIN Streams, shown
+        // without its modal loop: solids in t/h, Rosin-Rammler D80 in mm, alpha 1.2.
+        internal static void Feed(ProcessStream stream, double solids_tph, double d80_mm)
+        {
+            using (JALTELINFeedDefinitionForm feed = new JALTELINFeedDefinitionForm(new ArrayList { stream }) { called_from_button = true })
+            {
+                feed.Show();
+                ZenleTorFormJobTests.Field<NumericUpDown>(feed, "numUpDown_feed_rate_mtph").Value = (decimal)solids_tph;
+                ZenleTorFormJobTests.Field<NumericUpDown>(feed, "numUpDown_rr_d80").Value = (decimal)d80_mm;
+                ZenleTorFormJobTests.Field<NumericUpDown>(feed, "numUpDown_rr_alpha").Value = 1.2m;
+                ZenleTorFormJobTests.Field<Button>(feed, "button1").PerformClick();
+                feed.Close();
+            }
         }
 
         // Job: cone crusher - design capacity, power and product gradation from the feed and the
@@ -90,8 +120,7 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         // Plugs a new product stream's start into the unit's named outlet.
         internal static void Outlet(JALTELINProcessBase unit, string name, double solids_tph, double water_tph)
         {
-            ProcessStream stream = new ProcessStream();
-            PageFunctionality.AddElementToPage((Page)unit.Container, stream);
+            ProcessStream stream = Plug(unit, name, false);
             stream.MBStream.StreamTotalMassSolid = solids_tph;
             stream.MBStream.StreamTotalMassLiquid = water_tph;
             Distribution psd = stream.MBStream.PSDOverall;
@@ -102,9 +131,6 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             psd.PsdMaxXClass = 1024;
             psd.CalculateXSizes();
             psd.CalculateXDistribution();
-            foreach (PlugPoint plug in stream.PlugPoints)
-                if (plug.Location == stream.StartPoint)
-                    unit.ConnectionPoints[name].Connections.Add(plug);
         }
 
         // Job: cyclone - corrected cut size D50c from a target, number of units and pressure drop

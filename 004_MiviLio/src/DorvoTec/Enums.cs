@@ -349,9 +349,8 @@ namespace DorvoTec
     /// </summary>
     public enum eMillLinerType
     {
-        Rubber = 1,
-        Steel,
-        Composite
+        Metal = 1,
+        Rubber
     }
 
     /// <summary>
