@@ -1,11 +1,7 @@
-using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using DorvoTec;
-using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Measurement;
 using Xunit;
 using ZenleTor;
 
@@ -13,7 +9,7 @@ namespace ScientificComputing.Tests.ZenleTorJobs
 {
     public class ZenleTorFormJobTests
     {
-        static T Field<T>(object form, string name)
+        internal static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
         }
@@ -87,21 +83,8 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         [Fact]
         public void PumpFormSizesForTheFeedOfTheFeedForm()
         {
-            Page page = new Page(MeasurementUnitType.Millimeter);
-            new Document().Pages.Add(page);
             JALTELINMillPump pump = new JALTELINMillPump();
-            ProcessStream stream = new ProcessStream();
-            PageFunctionality.AddElementToPage(page, pump);
-            PageFunctionality.AddElementToPage(page, stream);
-            Assert.True(pump.Glue(stream.GetPlugPoint(PlugPointType.End), pump.ConnectionPoints["Inlet"]));
-            using (JALTELINFeedDefinitionForm feed = new JALTELINFeedDefinitionForm(new ArrayList { stream }) { called_from_button = true })
-            {
-                feed.Show();
-                Field<NumericUpDown>(feed, "numUpDown_feed_rate_mtph").Value = 300;
-                Field<NumericUpDown>(feed, "numUpDown_rr_d80").Value = 100;
-                Field<NumericUpDown>(feed, "numUpDown_rr_alpha").Value = 1.2m;
-                Field<Button>(feed, "button1").PerformClick();
-            }
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(pump), 300, 100);
             using (JALTELINMillMaxPumpParameters form = new JALTELINMillMaxPumpParameters(pump))
             {
                 form.Show();
@@ -189,6 +172,62 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 Assert.NotEqual("", Field<TextBox>(form, "textBoxLoadPower").Text);
                 form.Close();
             }
+        }
+
+        // Job: the cone crusher form's Feed tab shows the feed its calculation takes from the stream.
+        [Fact]
+        public void ConeFormShowsTheFeedOfItsStream()
+        {
+            JALTELINCrusherConeImage1 cone = new JALTELINCrusherConeImage1();
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(cone), 500, 150);
+            using (JALTELINConeCrusherParametersForm form = new JALTELINConeCrusherParametersForm(cone))
+            {
+                form.Show();
+                Assert.InRange(Shown(Field<TextBox>(form, "txtbox_feed_f80")), 150, 160);
+                Assert.Equal(1.95, Shown(Field<TextBox>(form, "txtbox_bulk_density")));
+                form.Close();
+            }
+        }
+
+        // Job: the screen form takes the rate of its feed stream, also once OK has stored one.
+        [Fact]
+        public void ScreenFormTakesTheRateOfItsFeedStream()
+        {
+            JALTELINBananaScreenSingleImage1 screen = new JALTELINBananaScreenSingleImage1();
+            ProcessStream feed = ZenleTorStreamJobTests.Place(screen);
+            foreach (double rate in new double[] { 300, 500 })
+            {
+                ZenleTorStreamJobTests.Feed(feed, rate, 100);
+                using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(screen, 1))
+                {
+                    form.Show();
+                    Assert.Equal(rate, Shown(Field<TextBox>(form, "textbox_nominal_feedrate")));
+                    Assert.Equal(rate, Shown(Field<TextBox>(form, "textbox_design_capacity")));
+                    Field<Button>(form, "butApp10").PerformClick();
+                    Field<Button>(form, "butOK10").PerformClick();
+                    form.Close();
+                }
+            }
+        }
+
+        // Job: the ball mill form sizes its feed at the entered availability and utilization (100 %
+        // each: the feed rate), and keeps the liner type through OK.
+        [Fact]
+        public void BallMillFormShowsTheCapacityAndKeepsTheLiner()
+        {
+            JALTELINBallMill mill = new JALTELINBallMill();
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(mill), 300, 100);
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Plug(mill, "Outlet", false), 300, 1);
+            for (int open = 0; open < 2; open++)
+                using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+                {
+                    form.Show();
+                    Assert.Equal(300, Shown(Field<TextBox>(form, "textBoxMillDesignCapacity")));
+                    Assert.Equal("Rubber", Field<ComboBox>(form, "comboBoxLinerType").Text);
+                    Field<Button>(form, "applyButton").PerformClick();
+                    Field<Button>(form, "okButton").PerformClick();
+                    form.Close();
+                }
         }
     }
 }
