@@ -102,6 +102,8 @@ namespace ZenleTor
         #region Drawing methods
         protected override void DrawShape(IRenderEngine engine)
         {
+            if (DrawingSelection == eDrawingSelection.Standard)
+                DrawImage(engine);
             base.DrawShape(engine);
         }
         #endregion // Drawing

@@ -128,6 +128,8 @@ public class JALTELINAbonSizer : JALTELINCrusherBase
 
    protected override void DrawShape(IRenderEngine engine)
    {
+      if (DrawingSelection == eDrawingSelection.Standard)
+         DrawSymbol(engine);
       base.DrawShape(engine);
 }
 

@@ -162,6 +162,8 @@ namespace ZenleTor
 
       protected override void DrawShape(IRenderEngine engine)
       {
+         if (DrawingSelection == eDrawingSelection.Standard)
+            DrawSymbol(engine);
          base.DrawShape(engine);
       }
 

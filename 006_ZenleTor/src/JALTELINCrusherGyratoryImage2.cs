@@ -69,12 +69,13 @@ namespace ZenleTor
 
         protected override void DrawShape(IRenderEngine engine)
         {
+            if (DrawingSelection == eDrawingSelection.Standard)
+                DrawSymbol(engine);
             base.DrawShape(engine);
         }
 
         /// <summary>
-        /// Line-art symbol built from the bounds, and not called here because DrawShape only uses
-        /// the base drawing.
+        /// Line-art symbol built from the bounds, drawn by DrawShape for the standard drawing.
         /// </summary>
         private void DrawSymbol(IRenderEngine engine)
         {

@@ -94,6 +94,13 @@ namespace ZenleTor
         {
             base.CloneInternals(shallowCopy, resetNontransferableData);
         }
+
+        protected override void DrawShape(IRenderEngine engine)
+        {
+            if (DrawingSelection == eDrawingSelection.Standard)
+                DrawImage(engine);
+            base.DrawShape(engine);
+        }
         #endregion
         #region XML Output
         public void XmlProcessUnit(XmlNode node, XmlDocument doc)

@@ -291,6 +291,13 @@ namespace ZenleTor
             base.CloneInternals(shallowCopy, resetNontransferableData);
         }
 
+        protected override void DrawShape(IRenderEngine engine)
+        {
+            if (DrawingSelection == eDrawingSelection.Standard)
+                DrawImage(engine);
+            base.DrawShape(engine);
+        }
+
         #endregion
 
         #region Automatic Sizing Data

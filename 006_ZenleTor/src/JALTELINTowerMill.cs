@@ -134,6 +134,8 @@ namespace ZenleTor
         #region Drawing methods
         protected override void DrawShape(IRenderEngine engine)
         {
+            if (DrawingSelection == eDrawingSelection.Standard)
+                DrawSymbol(engine);
             base.DrawShape(engine);
         }
 

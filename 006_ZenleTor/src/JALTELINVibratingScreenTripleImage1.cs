@@ -185,6 +185,8 @@ namespace ZenleTor
         /// <param name="engine"></param>
         protected override void DrawShape(IRenderEngine engine)
         {
+            if (DrawingSelection == eDrawingSelection.Standard)
+                DrawSymbol(engine);
             // Draw icon on top
             base.DrawShape(engine);
         }

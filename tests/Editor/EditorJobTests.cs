@@ -12,6 +12,7 @@ using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
+using Point2D = IxdaLio.DrariRix.Geometry2D.Point2D;
 using Rectangle2D = IxdaLio.DrariRix.Geometry2D.Rectangle2D;
 using Size2D = IxdaLio.DrariRix.Geometry2D.Size2D;
 using IxdaLio.Editor;
@@ -136,6 +137,11 @@ namespace ScientificComputing.Tests.Editor
 		/// <summary>Registers the element types of this assembly and opens the editor, whose panel lists them.</summary>
 		private static MainForm OpenEditorWithEditorBox()
 		{
+			return OpenEditorWithTypesOf(typeof(EditorBoxElement).Assembly);
+		}
+
+		private static MainForm OpenEditorWithTypesOf(Assembly assembly)
+		{
 			TypeAssemblyManager manager = RegistrationManager.RegistryComponents["TypeAssemblyManager"] as TypeAssemblyManager;
 			if (manager == null)
 			{
@@ -143,7 +149,7 @@ namespace ScientificComputing.Tests.Editor
 				RegistrationManager.AddRegistryComponent(manager);
 			}
 			ElementTypeAssembly typeAssembly = new ElementTypeAssembly();
-			typeAssembly.LoadFromAssembly(typeof(EditorBoxElement).Assembly, null);
+			typeAssembly.LoadFromAssembly(assembly, null);
 			if (!manager.TypeAssemblies.Contains(typeAssembly.AssemblyName))
 				manager.TypeAssemblies.Add(typeAssembly.AssemblyName, typeAssembly);
 			return OpenEditor();
@@ -177,6 +183,62 @@ namespace ScientificComputing.Tests.Editor
 
 				form.FireCommand("Edit.Undo");
 				Assert.Equal(0, page.Elements.Count);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		private static Bitmap Paint(Control control)
+		{
+			Bitmap bitmap = new Bitmap(control.Width, control.Height);
+			control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+			return bitmap;
+		}
+
+		// Job: a JALTELIN unit dropped from the library panel draws its symbol (or its picture, where
+		// it has only that) where it stands, so that it can be hit and double-clicked. The zoom
+		// shows the unit some 200 pixels wide.
+		[Theory]
+		[InlineData("JALTELINCrusherJawImage1", 3)]
+		[InlineData("FLSSAGMill", 3)]
+		[InlineData("JALTELINCyclone", 3)]
+		[InlineData("JALTELINMillPump", 600)]
+		[InlineData("JALTELINAbonSizer", 80)]
+		[InlineData("JALTELINCrusherGyratoryImage2", 3)]
+		[InlineData("JALTELINVibratingScreenTripleImage1", 3)]
+		[InlineData("JALTELINTowerMill", 3)]
+		[InlineData("JALTELINApronBeltFeeder", 80)]
+		public void AJaltelinUnitDroppedFromTheLibraryPanelDrawsWhereItStands(string typeName, double zoom)
+		{
+			MainForm form = OpenEditorWithTypesOf(typeof(ZenleTor.JALTELINProcessBase).Assembly);
+			try
+			{
+				PageViewer viewer = form.Host.PageViewer;
+				Page page = form.Host.Document.ActivePage;
+				page.ZoomLevel = new ZoomLevel(zoom);
+				Application.DoEvents();
+				using (Bitmap before = Paint(viewer))
+				{
+					foreach (MainForm.LibraryItem item in form.LibraryList.Items)
+						if (item.ElementType != null && item.ElementType.TypeName == typeName)
+							Drop(viewer, form.BuildTemplatePackage(item), new Point(viewer.Width / 2, viewer.Height / 2));
+					Element unit = page.Elements[0];
+					Assert.Equal(typeName, unit.GetType().Name);
+					PageFunctionality.ClearElementSelections(page);
+					PointF topLeft = viewer.WorldToControl(unit.Bounds.Location).ToPointF(viewer.DpiX, viewer.DpiY);
+					PointF bottomRight = viewer.WorldToControl(new Point2D(unit.Bounds.Right, unit.Bounds.Bottom)).ToPointF(viewer.DpiX, viewer.DpiY);
+					Rectangle stands = Rectangle.Intersect(Rectangle.FromLTRB((int)topLeft.X, (int)topLeft.Y, (int)bottomRight.X, (int)bottomRight.Y), new Rectangle(Point.Empty, viewer.Size));
+					int ink = 0;
+					using (Bitmap after = Paint(viewer))
+						for (int x = stands.Left; x < stands.Right; x++)
+							for (int y = stands.Top; y < stands.Bottom; y++)
+								if (after.GetPixel(x, y) != before.GetPixel(x, y))
+									ink++;
+					// Without a drawing only its connection points' marks show there.
+					Assert.True(ink > stands.Width * stands.Height / 50, ink + " pixels inked of " + stands);
+				}
 			}
 			finally
 			{
