@@ -190,7 +190,7 @@ namespace ZenleTor
             }
             // Positioning and colouring come last, so the points added above are placed and
             // coloured too.
-            base.PositionConnectionPoints();
+            PositionConnectionPoints();
             base.ColorAllConnectionPoints();
             EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomLeft; // Default, each object can be changed what he wants.
 
