@@ -263,6 +263,9 @@ namespace IxdaLio.Editor
 
 		private void commandManager_CommandFired(object sender, EventArgs e)
 		{
+			// File > Exit has closed the window, which disposed the host.
+			if (this.host.IsDisposed)
+				return;
 			this.host.CommandFired();
 			ShowSelection();
 		}

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using IxdaLio.DesktopHost;
 using IxdaLio.DesktopHost.Modifiers;
@@ -347,6 +348,19 @@ namespace ScientificComputing.Tests.Editor
 			{
 				form.Close();
 			}
+		}
+
+		[Fact]
+		public void ExitEndsTheMessageLoop()
+		{
+			MainForm form = new MainForm(Path.Combine(TempFolder(), "Library.library"));
+			Exception thrown = null;
+			ThreadExceptionEventHandler handler = delegate(object sender, ThreadExceptionEventArgs e) { thrown = e.Exception; };
+			Application.ThreadException += handler;
+			form.Shown += delegate { form.FireCommand("File.Exit"); };
+			Application.Run(form);
+			Application.ThreadException -= handler;
+			Assert.Null(thrown);
 		}
 
 		[Fact]
