@@ -22,8 +22,24 @@ namespace IxdaLio.Editor
 			};
 			MainForm form = new MainForm();
 			if (args.Length > 0)
-				form.OpenDocument(args[0]);
+				OpenDocument(form, args[0]);
 			Application.Run(form);
+		}
+
+		/// <summary>
+		///		Opens the drawing named on the command line; one that cannot be opened is shown as the
+		///		handler above shows it (as File > Open does), and the editor goes on with its new drawing.
+		/// </summary>
+		public static void OpenDocument(MainForm form, string fileName)
+		{
+			try
+			{
+				form.OpenDocument(fileName);
+			}
+			catch (Exception e)
+			{
+				Application.OnThreadException(e);
+			}
 		}
 	}
 }

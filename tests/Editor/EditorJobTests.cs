@@ -364,6 +364,32 @@ namespace ScientificComputing.Tests.Editor
 		}
 
 		[Fact]
+		public void AFileThatIsNoDrawingLeavesTheEditorOnANewDrawing()
+		{
+			string file = Path.Combine(TempFolder(), "Notes.txt");
+			File.WriteAllText(file, "no drawing");
+			MainForm form = new MainForm(Path.Combine(TempFolder(), "Library.library"));
+			Exception shown = null;
+			ThreadExceptionEventHandler handler = delegate(object sender, ThreadExceptionEventArgs e) { shown = e.Exception; };
+			Application.ThreadException += handler;
+			try
+			{
+				// What Program.Main does with its argument before it runs the window.
+				Program.OpenDocument(form, file);
+				form.Show();
+				Assert.NotNull(shown);
+				Assert.True(form.Visible);
+				Assert.Equal("Untitled", form.DocumentName);
+				Assert.Equal(1, form.Host.Document.Pages.Count);
+			}
+			finally
+			{
+				Application.ThreadException -= handler;
+				form.Close();
+			}
+		}
+
+		[Fact]
 		public void DrawsThePrintPage()
 		{
 			MainForm form = OpenEditor();
