@@ -55,6 +55,8 @@ namespace IxdaLio.Editor
 		private MainMenu mainMenu = new MainMenu();
 		private string fileName;
 		private bool selectionShowing;
+		private GridItem gridItem;
+		private object gridItemValue;
 
 		public event EventHandler VisualStyleChanged;
 
@@ -110,6 +112,7 @@ namespace IxdaLio.Editor
 			this.host.EnsureEditorComponentVisible = new Host.EnsureEditorComponentVisibleDelegate(this.EnsureComponentVisible);
 			this.host.ForceEditorSelections = new Host.ForceEditorSelectionsDelegate(this.ShowSelections);
 			this.propertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
+			this.propertyGrid.SelectedGridItemChanged += new SelectedGridItemChangedEventHandler(propertyGrid_SelectedGridItemChanged);
 
 			this.commandManager.MakeContainerActive(this.commands, true);
 			this.commandManager.CommandFiring += new EventHandler(commandManager_CommandFiring);
@@ -534,9 +537,22 @@ namespace IxdaLio.Editor
 			}
 		}
 
+		/// <summary>
+		///		Keeps the value of the row a user picks to edit: Mono's grid reports an edit with the new
+		///		value as the old one.
+		/// </summary>
+		private void propertyGrid_SelectedGridItemChanged(object s, SelectedGridItemChangedEventArgs e)
+		{
+			this.gridItem = e.NewSelection;
+			this.gridItemValue = e.NewSelection != null ? e.NewSelection.Value : null;
+		}
+
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
 		{
-			this.undoManager.RecordPropertyEdit();
+			this.undoManager.RecordPropertyEdit(this.propertyGrid.SelectedObjects, e.ChangedItem.PropertyDescriptor,
+				e.ChangedItem == this.gridItem ? this.gridItemValue : e.OldValue);
+			this.gridItem = e.ChangedItem;
+			this.gridItemValue = e.ChangedItem.Value;
 			this.host.Invalidate(true);
 		}
 

@@ -63,6 +63,18 @@ namespace IxdaLio.Editor
 		}
 
 		/// <summary>
+		///		Keeps the value a property of the source had before an edit already made.
+		/// </summary>
+		public void Record(BaseObject source, PropertyDescriptor property, object oldValue)
+		{
+			PropertyChange change = new PropertyChange();
+			change.Source = source;
+			change.Property = property;
+			change.OldValue = Copy(oldValue);
+			this.changes.Add(change);
+		}
+
+		/// <summary>
 		///		Keeps the values the changed properties have at the end of the step, and forgets
 		///		those that ended where they started.
 		/// </summary>
@@ -228,13 +240,23 @@ namespace IxdaLio.Editor
 
 		/// <summary>
 		///		Makes the property changes made outside any event since the last step one step (a
-		///		property-grid edit).
+		///		property-grid edit); when the document bubbled none (an element library raises its
+		///		own without), the step is the edited property of the sources, given its old value.
 		/// </summary>
-		public void RecordPropertyEdit()
+		public void RecordPropertyEdit(object[] sources, PropertyDescriptor property, object oldValue)
 		{
 			if (this.openDepth == 0)
 			{
 				this.openDepth = 1;
+				this.openEvent.Close();
+				if (this.openEvent.Count == 0 && Records(this.host.InstanceId))
+				{
+					foreach (object source in sources)
+					{
+						if (property.ComponentType.IsInstanceOfType(source))
+							this.openEvent.Record(source as BaseObject, property, oldValue);
+					}
+				}
 				CloseEvent(true);
 			}
 		}

@@ -134,8 +134,8 @@ namespace ScientificComputing.Tests.Editor
 			}
 		}
 
-		/// <summary>Registers the element types of this assembly and opens the editor, whose panel lists them.</summary>
-		private static MainForm OpenEditorWithEditorBox()
+		/// <summary>Registers the element types of the assembly and opens the editor, whose panel lists them.</summary>
+		private static MainForm OpenEditorWithTypesOf(Assembly assembly)
 		{
 			TypeAssemblyManager manager = RegistrationManager.RegistryComponents["TypeAssemblyManager"] as TypeAssemblyManager;
 			if (manager == null)
@@ -144,17 +144,17 @@ namespace ScientificComputing.Tests.Editor
 				RegistrationManager.AddRegistryComponent(manager);
 			}
 			ElementTypeAssembly typeAssembly = new ElementTypeAssembly();
-			typeAssembly.LoadFromAssembly(typeof(EditorBoxElement).Assembly, null);
+			typeAssembly.LoadFromAssembly(assembly, null);
 			if (!manager.TypeAssemblies.Contains(typeAssembly.AssemblyName))
 				manager.TypeAssemblies.Add(typeAssembly.AssemblyName, typeAssembly);
 			return OpenEditor();
 		}
 
-		private static MainForm.LibraryItem EditorBoxItem(MainForm form)
+		private static MainForm.LibraryItem LibraryItemOf(MainForm form, string typeName)
 		{
 			foreach (MainForm.LibraryItem item in form.LibraryList.Items)
 			{
-				if (item.ElementType != null && item.ElementType.TypeName == typeof(EditorBoxElement).Name)
+				if (item.ElementType != null && item.ElementType.TypeName == typeName)
 					return item;
 			}
 			return null;
@@ -163,10 +163,10 @@ namespace ScientificComputing.Tests.Editor
 		[Fact]
 		public void DropsARegisteredElementTypeFromTheLibraryPanelOntoThePage()
 		{
-			MainForm form = OpenEditorWithEditorBox();
+			MainForm form = OpenEditorWithTypesOf(typeof(EditorBoxElement).Assembly);
 			try
 			{
-				MainForm.LibraryItem boxItem = EditorBoxItem(form);
+				MainForm.LibraryItem boxItem = LibraryItemOf(form, typeof(EditorBoxElement).Name);
 				Assert.NotNull(boxItem);
 
 				Drop(form.Host.PageViewer, form.BuildTemplatePackage(boxItem), new Point(200, 200));
@@ -188,10 +188,10 @@ namespace ScientificComputing.Tests.Editor
 		[Fact]
 		public void AnElementTypeDroppedOnTheLibraryPanelIsANamedTemplateForThePage()
 		{
-			MainForm form = OpenEditorWithEditorBox();
+			MainForm form = OpenEditorWithTypesOf(typeof(EditorBoxElement).Assembly);
 			try
 			{
-				Drop(form.LibraryList, form.BuildTemplatePackage(EditorBoxItem(form)), new Point(20, 20));
+				Drop(form.LibraryList, form.BuildTemplatePackage(LibraryItemOf(form, typeof(EditorBoxElement).Name)), new Point(20, 20));
 				MainForm.LibraryItem template = form.LibraryList.Items[form.LibraryList.Items.Count - 1] as MainForm.LibraryItem;
 				Assert.Equal(typeof(EditorBoxElement).Name, template.Template.Name);
 
@@ -240,11 +240,9 @@ namespace ScientificComputing.Tests.Editor
 				fillColor.Value.Value = Color.Green;
 				fillColor.OnClick();
 
-				// The grid sets the value, then reports the edit.
 				Size2D size = rectangle.Size;
-				TypeDescriptor.GetProperties(rectangle)["Size"].SetValue(rectangle, new Size2D(1, 0.5, MeasurementUnitType.Inch));
-				typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(form.PropertyGrid, new object[] { new PropertyValueChangedEventArgs(null, size) });
+				form.ShowSelection();
+				SetInGrid(form, "Size", new Size2D(1, 0.5, MeasurementUnitType.Inch));
 
 				form.FireCommand("Edit.Undo");
 				Assert.Equal(size, rectangle.Size);
@@ -253,6 +251,46 @@ namespace ScientificComputing.Tests.Editor
 				Assert.Equal(fill, rectangle.Style.FillProperties.Color.ToArgb());
 				form.FireCommand("Edit.Redo");
 				Assert.Equal(Color.Green.ToArgb(), rectangle.Style.FillProperties.Color.ToArgb());
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		/// <summary>Picks the property grid's row of the property (under its category) and enters the value.</summary>
+		private static void SetInGrid(MainForm form, string property, object value)
+		{
+			GridItem root = form.PropertyGrid.SelectedGridItem;
+			while (root.Parent != null)
+				root = root.Parent;
+			foreach (GridItem category in root.GridItems)
+			{
+				foreach (GridItem row in category.GridItems)
+				{
+					if (row.Label == property && row.Select())
+						row.GetType().GetMethod("SetValue").Invoke(row, new object[] { value, null });
+				}
+			}
+		}
+
+		[Fact]
+		public void UndoesAPropertyGridEditOfALibraryElement()
+		{
+			MainForm form = OpenEditorWithTypesOf(typeof(ValleDex.TankBase).Assembly);
+			try
+			{
+				Drop(form.Host.PageViewer, form.BuildTemplatePackage(LibraryItemOf(form, "PumpSet")), new Point(200, 200));
+				Page page = form.Host.Document.ActivePage;
+				Element pump = page.Elements[0];
+				PropertyDescriptor text = TypeDescriptor.GetProperties(pump)["Text"];
+				object before = text.GetValue(pump);
+				SetInGrid(form, "Text", "P-101");
+				Assert.Equal("P-101", text.GetValue(pump));
+
+				form.FireCommand("Edit.Undo");
+				Assert.Equal(1, page.Elements.Count);
+				Assert.Equal(before, text.GetValue(pump));
 			}
 			finally
 			{
