@@ -621,10 +621,12 @@ namespace IxdaLio.Editor
 			this.libraryList.DoDragDrop(BuildTemplatePackage(e.Item as LibraryItem), DragDropEffects.Copy | DragDropEffects.Move);
 		}
 
+		/// <summary>The effect of a drop; with no library yet, that of a drop into a new one (made only by the drop).</summary>
 		private void libraryList_DragOver(object sender, DragEventArgs e)
 		{
+			Library library = this.libraryDatabase.LibraryObjects.Count > 0 ? TargetLibrary() : new Library();
 			e.Effect = TemplatePackageDataObject.IsTemplatePackage(e.Data)
-				? this.libraryDatabase.GetTemplatePackageDragEffect(TargetLibrary(), e.Data, (DragKeyStates)e.KeyState, e.AllowedEffect)
+				? this.libraryDatabase.GetTemplatePackageDragEffect(library, e.Data, (DragKeyStates)e.KeyState, e.AllowedEffect)
 				: DragDropEffects.None;
 		}
 
