@@ -401,8 +401,21 @@ namespace IxdaLio.Editor
 		{
 			PrintDocument printDocument = new PrintDocument();
 			printDocument.DocumentName = DocumentName;
+			printDocument.BeginPrint += new PrintEventHandler(printDocument_BeginPrint);
 			printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage);
 			return printDocument;
+		}
+
+		/// <summary>
+		///		The sheet takes the page's orientation as the page's size does: its paper's width and
+		///		height swapped (Mono's preview sizes the sheet by the paper alone, not by Landscape).
+		/// </summary>
+		private void printDocument_BeginPrint(object sender, PrintEventArgs e)
+		{
+			PageSettings settings = (sender as PrintDocument).DefaultPageSettings;
+			PaperSize paper = settings.PaperSize;
+			if ((paper.Width > paper.Height) != (this.host.Document.ActivePage.PageSize.Orientation == PageOrientation.Landscape))
+				settings.PaperSize = new PaperSize(paper.PaperName, paper.Height, paper.Width);
 		}
 
 		private void printDocument_PrintPage(object sender, PrintPageEventArgs e)
