@@ -55,6 +55,8 @@ namespace IxdaLio.Editor
 		private MainMenu mainMenu = new MainMenu();
 		private string fileName;
 		private bool selectionShowing;
+		private GridItem gridItem;
+		private object gridItemValue;
 
 		public event EventHandler VisualStyleChanged;
 
@@ -110,6 +112,7 @@ namespace IxdaLio.Editor
 			this.host.EnsureEditorComponentVisible = new Host.EnsureEditorComponentVisibleDelegate(this.EnsureComponentVisible);
 			this.host.ForceEditorSelections = new Host.ForceEditorSelectionsDelegate(this.ShowSelections);
 			this.propertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
+			this.propertyGrid.SelectedGridItemChanged += new SelectedGridItemChangedEventHandler(propertyGrid_SelectedGridItemChanged);
 
 			this.commandManager.MakeContainerActive(this.commands, true);
 			this.commandManager.CommandFiring += new EventHandler(commandManager_CommandFiring);
@@ -263,6 +266,9 @@ namespace IxdaLio.Editor
 
 		private void commandManager_CommandFired(object sender, EventArgs e)
 		{
+			// File > Exit has closed the window, which disposed the host.
+			if (this.host.IsDisposed)
+				return;
 			this.host.CommandFired();
 			ShowSelection();
 		}
@@ -395,8 +401,21 @@ namespace IxdaLio.Editor
 		{
 			PrintDocument printDocument = new PrintDocument();
 			printDocument.DocumentName = DocumentName;
+			printDocument.BeginPrint += new PrintEventHandler(printDocument_BeginPrint);
 			printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage);
 			return printDocument;
+		}
+
+		/// <summary>
+		///		The sheet takes the page's orientation as the page's size does: its paper's width and
+		///		height swapped (Mono's preview sizes the sheet by the paper alone, not by Landscape).
+		/// </summary>
+		private void printDocument_BeginPrint(object sender, PrintEventArgs e)
+		{
+			PageSettings settings = (sender as PrintDocument).DefaultPageSettings;
+			PaperSize paper = settings.PaperSize;
+			if ((paper.Width > paper.Height) != (this.host.Document.ActivePage.PageSize.Orientation == PageOrientation.Landscape))
+				settings.PaperSize = new PaperSize(paper.PaperName, paper.Height, paper.Width);
 		}
 
 		private void printDocument_PrintPage(object sender, PrintPageEventArgs e)
@@ -531,9 +550,22 @@ namespace IxdaLio.Editor
 			}
 		}
 
+		/// <summary>
+		///		Keeps the value of the row a user picks to edit: Mono's grid reports an edit with the new
+		///		value as the old one.
+		/// </summary>
+		private void propertyGrid_SelectedGridItemChanged(object s, SelectedGridItemChangedEventArgs e)
+		{
+			this.gridItem = e.NewSelection;
+			this.gridItemValue = e.NewSelection != null ? e.NewSelection.Value : null;
+		}
+
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
 		{
-			this.undoManager.RecordPropertyEdit();
+			this.undoManager.RecordPropertyEdit(this.propertyGrid.SelectedObjects, e.ChangedItem.PropertyDescriptor,
+				e.ChangedItem == this.gridItem ? this.gridItemValue : e.OldValue);
+			this.gridItem = e.ChangedItem;
+			this.gridItemValue = e.ChangedItem.Value;
 			this.host.Invalidate(true);
 		}
 
@@ -602,10 +634,12 @@ namespace IxdaLio.Editor
 			this.libraryList.DoDragDrop(BuildTemplatePackage(e.Item as LibraryItem), DragDropEffects.Copy | DragDropEffects.Move);
 		}
 
+		/// <summary>The effect of a drop; with no library yet, that of a drop into a new one (made only by the drop).</summary>
 		private void libraryList_DragOver(object sender, DragEventArgs e)
 		{
+			Library library = this.libraryDatabase.LibraryObjects.Count > 0 ? TargetLibrary() : new Library();
 			e.Effect = TemplatePackageDataObject.IsTemplatePackage(e.Data)
-				? this.libraryDatabase.GetTemplatePackageDragEffect(TargetLibrary(), e.Data, (DragKeyStates)e.KeyState, e.AllowedEffect)
+				? this.libraryDatabase.GetTemplatePackageDragEffect(library, e.Data, (DragKeyStates)e.KeyState, e.AllowedEffect)
 				: DragDropEffects.None;
 		}
 
