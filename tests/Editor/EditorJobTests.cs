@@ -138,11 +138,6 @@ namespace ScientificComputing.Tests.Editor
 		/// <summary>Registers the element types of the assembly and opens the editor, whose panel lists them.</summary>
 		private static MainForm OpenEditorWithTypesOf(Assembly assembly)
 		{
-			return OpenEditorWithTypesOf(typeof(EditorBoxElement).Assembly);
-		}
-
-		private static MainForm OpenEditorWithTypesOf(Assembly assembly)
-		{
 			TypeAssemblyManager manager = RegistrationManager.RegistryComponents["TypeAssemblyManager"] as TypeAssemblyManager;
 			if (manager == null)
 			{
@@ -222,9 +217,7 @@ namespace ScientificComputing.Tests.Editor
 				Application.DoEvents();
 				using (Bitmap before = Paint(viewer))
 				{
-					foreach (MainForm.LibraryItem item in form.LibraryList.Items)
-						if (item.ElementType != null && item.ElementType.TypeName == typeName)
-							Drop(viewer, form.BuildTemplatePackage(item), new Point(viewer.Width / 2, viewer.Height / 2));
+					Drop(viewer, form.BuildTemplatePackage(LibraryItemOf(form, typeName)), new Point(viewer.Width / 2, viewer.Height / 2));
 					Element unit = page.Elements[0];
 					Assert.Equal(typeName, unit.GetType().Name);
 					PageFunctionality.ClearElementSelections(page);
