@@ -9,7 +9,9 @@ namespace ZenleTor
     /// <summary>
     /// Cyclone parameters over JALTELINCycloneCalculations: the geometry and the target cut entered
     /// here, and the corrected D50, number of units and pressure drop it calculates from the
-    /// cyclone's feed and underflow streams. OK stores the parameters in the cyclone.
+    /// cyclone's feed and underflow streams. OK stores the parameters in the cyclone. Sizes are in
+    /// inches, pressures in psi and flows in US gpm, the units of the calculation's correlations
+    /// (D50c base 5.27 D^0.66, pressure factor 1.91 dP^-0.281, Q = capacity factor x sqrt(dP)).
     /// </summary>
     public class JALTELINCycloneParametersForm : Form
     {
@@ -80,22 +82,22 @@ namespace ZenleTor
 
         private void InitializeComponent()
         {
-            this.txtbox_diameter = Box(this, "Cyclone diameter, mm", 0, 0, false);
-            this.txtbox_vortex = Box(this, "Vortex finder, mm", 0, 1, false);
-            this.txtbox_inlet = Box(this, "Inlet, mm", 0, 2, false);
-            this.txtbox_spigot = Box(this, "Spigot, mm", 0, 3, false);
+            this.txtbox_diameter = Box(this, "Cyclone diameter, in", 0, 0, false);
+            this.txtbox_vortex = Box(this, "Vortex finder, in", 0, 1, false);
+            this.txtbox_inlet = Box(this, "Inlet area, in2", 0, 2, false);
+            this.txtbox_spigot = Box(this, "Spigot, in", 0, 3, false);
             this.txtbox_cone_angle = Box(this, "Cone angle, deg", 0, 4, false);
             this.chkbox_specify_pressure = Check(this, "Specify pressure drop", 0, 5);
-            this.txtbox_pressure = Box(this, "Pressure drop, kPa", 0, 6, false);
+            this.txtbox_pressure = Box(this, "Pressure drop, psi", 0, 6, false);
             this.numUpDown_units = UpDown(this, "Number of units", 0, 7, 1, 1000, 0);
             this.txtbox_d50_target = Box(this, "Target size, um", 0, 8, false);
             this.txtbox_passing = Box(this, "Passing target size, %", 0, 9, false);
-            this.txtbox_capacity = Box(this, "Capacity factor, gpm/kPa^0.5", 0, 10, false);
+            this.txtbox_capacity = Box(this, "Capacity factor, gpm/psi^0.5", 0, 10, false);
             this.txtbox_d50c = Box(this, "D50c from target, um", 1, 0, true);
             this.txtbox_d50 = Box(this, "D50c, um", 1, 1, true);
             this.txtbox_units = Box(this, "Number of cyclones", 1, 2, true);
-            this.txtbox_pressure_drop = Box(this, "Pressure drop, kPa", 1, 3, true);
-            this.txtbox_apex = Box(this, "Recommended apex, mm", 1, 4, true);
+            this.txtbox_pressure_drop = Box(this, "Pressure drop, psi", 1, 3, true);
+            this.txtbox_apex = Box(this, "Recommended apex, in", 1, 4, true);
 
             this.but_calculate = Button(this, "Calculate", 352, 290, DialogResult.None);
             this.but_OK = Button(this, "OK", 434, 290, DialogResult.OK);
