@@ -383,10 +383,10 @@ namespace ZenleTor
             textBoxTargetP80.Text = m.TargetP80.Length;
             textBoxProductP80_1.Text = m.TargetP80.Length;
             comboBoxLinerType.SelectedItem = m.LinerType.ToString();
-            comboBoxLinerProfile.SelectedItem = m.LinerProfile.ToString();
-            comboBoxLinerCondition.SelectedItem = m.LinerCondition.ToString();
-            comboBoxDrive.SelectedItem = m.Gearing.ToString();
-            comboBoxGrindingType.SelectedItem = m.Forged.ToString();
+            comboBoxLinerProfile.SelectedIndex = (int)m.LinerProfile - 1;
+            comboBoxLinerCondition.SelectedIndex = (int)m.LinerCondition - 1;
+            comboBoxDrive.SelectedIndex = (int)m.Gearing - 1;
+            comboBoxGrindingType.SelectedIndex = (int)m.Forged;
             textBoxLoadPower.Text = m.LoadPower.Power;
 
             // These values come from millbase's own calculations, not from the clones edited in

@@ -56,7 +56,7 @@ namespace IxdaLio.Editor
 		private string fileName;
 		private bool selectionShowing;
 		private GridItem gridItem;
-		private object gridItemValue;
+		private object[] gridItemValues;
 
 		public event EventHandler VisualStyleChanged;
 
@@ -551,21 +551,36 @@ namespace IxdaLio.Editor
 		}
 
 		/// <summary>
-		///		Keeps the value of the row a user picks to edit: Mono's grid reports an edit with the new
-		///		value as the old one.
+		///		Keeps the value of the row a user picks to edit, one per selected object: Mono's grid
+		///		reports an edit with the new value as the old one, and with one value for them all.
 		/// </summary>
 		private void propertyGrid_SelectedGridItemChanged(object s, SelectedGridItemChangedEventArgs e)
 		{
 			this.gridItem = e.NewSelection;
-			this.gridItemValue = e.NewSelection != null ? e.NewSelection.Value : null;
+			this.gridItemValues = GridItemValues(e.NewSelection, null);
+		}
+
+		/// <summary>
+		///		The row's property of each selected object that has it, else the given value.
+		/// </summary>
+		private object[] GridItemValues(GridItem item, object value)
+		{
+			object[] sources = this.propertyGrid.SelectedObjects;
+			object[] values = new object[sources.Length];
+			for (int i = 0; i < sources.Length; i++)
+			{
+				PropertyDescriptor property = item != null ? item.PropertyDescriptor : null;
+				values[i] = property != null && property.ComponentType.IsInstanceOfType(sources[i]) ? property.GetValue(sources[i]) : value;
+			}
+			return values;
 		}
 
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
 		{
 			this.undoManager.RecordPropertyEdit(this.propertyGrid.SelectedObjects, e.ChangedItem.PropertyDescriptor,
-				e.ChangedItem == this.gridItem ? this.gridItemValue : e.OldValue);
+				e.ChangedItem == this.gridItem ? this.gridItemValues : GridItemValues(null, e.OldValue));
 			this.gridItem = e.ChangedItem;
-			this.gridItemValue = e.ChangedItem.Value;
+			this.gridItemValues = GridItemValues(e.ChangedItem, null);
 			this.host.Invalidate(true);
 		}
 

@@ -241,9 +241,9 @@ namespace IxdaLio.Editor
 		/// <summary>
 		///		Makes the property changes made outside any event since the last step one step (a
 		///		property-grid edit); when the document bubbled none (an element library raises its
-		///		own without), the step is the edited property of the sources, given its old value.
+		///		own without), the step is the edited property of the sources, given their old values.
 		/// </summary>
-		public void RecordPropertyEdit(object[] sources, PropertyDescriptor property, object oldValue)
+		public void RecordPropertyEdit(object[] sources, PropertyDescriptor property, object[] oldValues)
 		{
 			if (this.openDepth == 0)
 			{
@@ -251,10 +251,10 @@ namespace IxdaLio.Editor
 				this.openEvent.Close();
 				if (this.openEvent.Count == 0 && Records(this.host.InstanceId))
 				{
-					foreach (object source in sources)
+					for (int i = 0; i < sources.Length; i++)
 					{
-						if (property.ComponentType.IsInstanceOfType(source))
-							this.openEvent.Record(source as BaseObject, property, oldValue);
+						if (property.ComponentType.IsInstanceOfType(sources[i]))
+							this.openEvent.Record(sources[i] as BaseObject, property, oldValues[i]);
 					}
 				}
 				CloseEvent(true);

@@ -335,17 +335,26 @@ namespace ScientificComputing.Tests.Editor
 			MainForm form = OpenEditorWithTypesOf(typeof(ValleDex.TankBase).Assembly);
 			try
 			{
-				Drop(form.Host.PageViewer, form.BuildTemplatePackage(LibraryItemOf(form, "PumpSet")), new Point(200, 200));
+				// Two pumps named apart, then both renamed at once: Undo gives each its own name back.
 				Page page = form.Host.Document.ActivePage;
-				Element pump = page.Elements[0];
-				PropertyDescriptor text = TypeDescriptor.GetProperties(pump)["Text"];
-				object before = text.GetValue(pump);
-				SetInGrid(form, "Text", "P-101");
-				Assert.Equal("P-101", text.GetValue(pump));
+				for (int i = 0; i < 2; i++)
+					Drop(form.Host.PageViewer, form.BuildTemplatePackage(LibraryItemOf(form, "PumpSet")), new Point(100 + 200 * i, 200));
+				foreach (int i in new int[] { 0, 1 })
+				{
+					PageFunctionality.SelectElements(new SimpleElementCollection(page.Elements[i]));
+					form.ShowSelection();
+					SetInGrid(form, "Text", "P-" + (i + 1));
+				}
+				PropertyDescriptor text = TypeDescriptor.GetProperties(page.Elements[0])["Text"];
+				PageFunctionality.SelectElements(new SimpleElementCollection(page.Elements));
+				form.ShowSelection();
+				SetInGrid(form, "Text", "P-9");
+				Assert.Equal("P-9", text.GetValue(page.Elements[1]));
 
 				form.FireCommand("Edit.Undo");
-				Assert.Equal(1, page.Elements.Count);
-				Assert.Equal(before, text.GetValue(pump));
+				Assert.Equal(2, page.Elements.Count);
+				Assert.Equal("P-1", text.GetValue(page.Elements[0]));
+				Assert.Equal("P-2", text.GetValue(page.Elements[1]));
 			}
 			finally
 			{

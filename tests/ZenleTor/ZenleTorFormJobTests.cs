@@ -229,5 +229,23 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                     form.Close();
                 }
         }
+
+        // Job: the mill form opens on the stored liner condition and keeps it through OK.
+        [Fact]
+        public void MillFormShowsAndKeepsTheStoredLinerCondition()
+        {
+            JALTELINBallMill mill = new JALTELINBallMill();
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(mill), 300, 100);
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Plug(mill, "Outlet", false), 300, 1);
+            mill.MillParameters.LinerCondition = eMillLinerCondition.MILL_LINER_MEDIUM;
+            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+            {
+                form.Show();
+                Assert.Equal("Half-worn", Field<ComboBox>(form, "comboBoxLinerCondition").Text);
+                Field<Button>(form, "okButton").PerformClick();
+                form.Close();
+            }
+            Assert.Equal(eMillLinerCondition.MILL_LINER_MEDIUM, mill.MillParameters.LinerCondition);
+        }
     }
 }
