@@ -242,6 +242,7 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             {
                 form.Show();
                 Assert.Equal("Half-worn", Field<ComboBox>(form, "comboBoxLinerCondition").Text);
+                Field<Button>(form, "applyButton").PerformClick();
                 Field<Button>(form, "okButton").PerformClick();
                 form.Close();
             }
