@@ -211,42 +211,26 @@ namespace ScientificComputing.Tests.ZenleTorJobs
         }
 
         // Job: the ball mill form sizes its feed at the entered availability and utilization (100 %
-        // each: the feed rate), and keeps the liner type through OK.
+        // each: the feed rate), and opens on the stored liner type and condition and keeps them
+        // through OK.
         [Fact]
         public void BallMillFormShowsTheCapacityAndKeepsTheLiner()
         {
             JALTELINBallMill mill = new JALTELINBallMill();
             ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(mill), 300, 100);
             ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Plug(mill, "Outlet", false), 300, 1);
+            mill.MillParameters.LinerCondition = eMillLinerCondition.MILL_LINER_MEDIUM;
             for (int open = 0; open < 2; open++)
                 using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
                 {
                     form.Show();
                     Assert.Equal(300, Shown(Field<TextBox>(form, "textBoxMillDesignCapacity")));
                     Assert.Equal("Rubber", Field<ComboBox>(form, "comboBoxLinerType").Text);
+                    Assert.Equal("Half-worn", Field<ComboBox>(form, "comboBoxLinerCondition").Text);
                     Field<Button>(form, "applyButton").PerformClick();
                     Field<Button>(form, "okButton").PerformClick();
                     form.Close();
                 }
-        }
-
-        // Job: the mill form opens on the stored liner condition and keeps it through OK.
-        [Fact]
-        public void MillFormShowsAndKeepsTheStoredLinerCondition()
-        {
-            JALTELINBallMill mill = new JALTELINBallMill();
-            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(mill), 300, 100);
-            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Plug(mill, "Outlet", false), 300, 1);
-            mill.MillParameters.LinerCondition = eMillLinerCondition.MILL_LINER_MEDIUM;
-            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
-            {
-                form.Show();
-                Assert.Equal("Half-worn", Field<ComboBox>(form, "comboBoxLinerCondition").Text);
-                Field<Button>(form, "applyButton").PerformClick();
-                Field<Button>(form, "okButton").PerformClick();
-                form.Close();
-            }
-            Assert.Equal(eMillLinerCondition.MILL_LINER_MEDIUM, mill.MillParameters.LinerCondition);
         }
     }
 }
