@@ -525,7 +525,6 @@ namespace IxdaLio.Rendering.GdiPlus
 						}
 					}
 					this.GdiGraphics.Graphics.SmoothingMode = properties.EnableAntialiasing ? SmoothingMode.HighQuality : SmoothingMode.Default;
-					this.GdiGraphics.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 				}
 			}
 		}
