@@ -314,7 +314,7 @@ namespace IxdaLio.Rendering.GdiPlus
 					}
 					else
 					{
-						g.TextRenderingHint = TextRenderingHint.AntiAlias;
+						g.TextRenderingHint = TextRenderingHint.SingleBitPerPixelGridFit;
 					}
 				}
 			}
