@@ -76,7 +76,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
 			// The clone shares the given graphics and copies only the device name.
 			RenderToImageEngine imageEngine = new RenderToImageEngine(graphics as GdiGraphics);
-			imageEngine.RenderingDevice = RenderingDevice;
+			imageEngine.renderingDevice = RenderingDevice;
 			return imageEngine;
 		}
 
