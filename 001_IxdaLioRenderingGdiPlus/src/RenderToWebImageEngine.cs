@@ -142,7 +142,8 @@ namespace IxdaLio.Rendering.GdiPlus
                                 GraphicsPath path = new GraphicsPath();
                                 using ( path )
                                 {
-                                    while ( hitTestAreaIterator.NextMarker( path ) > 0 )
+                                    bool isClosed;
+                                    while ( hitTestAreaIterator.NextSubpath( path, out isClosed ) > 0 )
                                     {
                                         WriteImageMapAreaTag( element, cursorStyleControl, defaultCursorName, path );
                                         path.Reset();
@@ -375,7 +376,8 @@ namespace IxdaLio.Rendering.GdiPlus
             }
             if (!visible)
             {
-                throw new Exception("Hey, this element is not visible!");
+                base.OnFinishRendering( obj );
+                return;
             }
 
             // Test each rendered element to see if it is a candidate for an image map.
