@@ -171,6 +171,7 @@ namespace IxdaLio.ToolboxCore
                 throw new ArgumentNullException("imageList");
             }
 
+            lock (CommandImageManager.mergedListOwners)
             lock (CommandImageManager.commandImageList)
             {
                 // The first new index is taken under the list lock, so ranges from concurrent
