@@ -567,7 +567,7 @@ namespace IxdaLio.ToolboxCore
 
                         if (itemInfo.Item.Enabled)
                         {
-                            TextRenderer.DrawText(graphics, itemInfo.Item.Text, font, displayRectangle, Color.Black, TextFormatFlags.VerticalCenter);
+                            TextRenderer.DrawText(graphics, itemInfo.Item.Text, font, displayRectangle, ((SolidBrush)textBrush).Color, TextFormatFlags.VerticalCenter);
                         }
                         else
                         {
