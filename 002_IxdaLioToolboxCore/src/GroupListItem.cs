@@ -278,7 +278,7 @@ namespace IxdaLio.ToolboxCore {
         // Fill the background
         using (Brush backBrush = new LinearGradientBrush(
         new Rectangle(0, 0, 16, drawRectangle.Height), 
-        Color.FromArgb(253, 253, 253), Color.FromArgb(200, 200, 200), 90))
+        baseColor, Color.FromArgb(200, 200, 200), 90))
           e.Graphics.FillRectangle(backBrush, drawRectangle);
 
         // Get a new drawing rectangle inset by 2 on each side
