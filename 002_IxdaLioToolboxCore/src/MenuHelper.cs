@@ -34,7 +34,7 @@ namespace IxdaLio.ToolboxCore
                 // the loop starts.
                 IxdaLio.ToolboxCore.MenuHelper.RemoveSeparators(menuItems, 0);
 
-                for (int position = 1; position < menuItems.Count; position++)
+                for (int position = 0; position < menuItems.Count; position++)
                 {
                     bool isSeparator = menuItems[position].Text == "-";
 
@@ -44,8 +44,8 @@ namespace IxdaLio.ToolboxCore
                         // after it is removed before the loop moves on.
                         IxdaLio.ToolboxCore.MenuHelper.RemoveSeparators(menuItems, position + 1);
                     }
-                    // Submenus are cleaned recursively, though the item at position 0 is skipped
-                    // here, so its submenu keeps any excess separators.
+                    // Submenus are cleaned recursively, including the submenu of the item at
+                    // position 0.
                     IxdaLio.ToolboxCore.MenuHelper.CleanMenuItems(menuItems[position].MenuItems);
                 }
 
