@@ -38,7 +38,14 @@ namespace IxdaLio.ToolboxCore
             }
             set
             {
-                List[index] = value;
+                Bitmap bitmap = new Bitmap(value);
+
+                if (owner.TransparentColor != System.Drawing.Color.Transparent)
+                {
+                    bitmap.MakeTransparent(owner.TransparentColor);
+                }
+
+                List[index] = bitmap;
             }
         }
 
@@ -116,6 +123,14 @@ namespace IxdaLio.ToolboxCore
             }
 
             base.OnInsert(index, value);
+        }
+
+        [Description("Handles the Set event for the list.")]
+        protected override void OnSet(int index, object oldValue, object newValue)
+        {
+            OnInsert(index, newValue);
+
+            base.OnSet(index, oldValue, newValue);
         }
 
         #endregion // Overrides
