@@ -277,7 +277,8 @@ namespace IxdaLio.ToolboxCore
             base.OnDoubleClick(e);
             // A double click raises ItemDoubleClick only when the pointer is over the item the
             // first click selected. Double clicks on empty space or on another item are ignored.
-            if (GetItemAt(PointToClient(Control.MousePosition)) == SelectedItem)
+            if (SelectedItem != null &&
+                GetItemAt(PointToClient(Control.MousePosition)) == SelectedItem)
             {
                 RaiseItemDoubleClickEvent();
             }
@@ -694,6 +695,10 @@ namespace IxdaLio.ToolboxCore
             base.OnMouseDown(e);
             // A mouse down always starts a pending change, with null when the press misses every
             // item. MouseUp, a drag, or loss of focus ends it.
+            if (selectionPending)
+            {
+                CancelSelectionChange();
+            }
             StartSelectionChange(GetItemAt(mouseDownPoint));
         }
 
