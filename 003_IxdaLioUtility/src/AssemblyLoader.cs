@@ -6,6 +6,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -283,9 +284,9 @@ namespace IxdaLio.Utility
 			// Order matters here. The Toolbox rename runs first, so this broader replacement does
 			// not turn "Corgent.Diagramming.Toolbox" into "IxdaLio.Toolbox".
 			assemblyName = assemblyName.Replace("Corgent.Diagramming", "IxdaLio");
-			// This is a plain substring replace. Any name or path containing ".Dom" is rewritten,
-			// not only a trailing segment.
-			assemblyName = assemblyName.Replace(".Dom", ".CycadDOM");
+			// Only a whole ".Dom" segment is rewritten. Segments that merely start with "Dom",
+			// such as ".Domain", are left as they are.
+			assemblyName = Regex.Replace(assemblyName, @"\.Dom(?!\w)", ".CycadDOM");
 			// This runs after the earlier renames, so it also catches names that became
 			// "IxdaLio.ToolBox.Core" in the step before.
 			assemblyName = assemblyName.Replace("IxdaLio.ToolBox.Core", "IxdaLio.ToolboxCore");

@@ -321,7 +321,7 @@ namespace IxdaLio.Serialization
 
 				typeName = typeName.Replace("Bravotor.Diagramming.Toolbox", "IxdaLio.ToolBox");
 				typeName = typeName.Replace("Bravotor.Diagramming", "IxdaLio");
-				typeName = typeName.Replace(".Dom", ".DrariRix");
+				typeName = System.Text.RegularExpressions.Regex.Replace(typeName, @"\.Dom(?!\w)", ".DrariRix");
 				typeName = typeName.Replace("IxdaLio.ToolBox.Core", "IxdaLio.ToolboxCore");
 				// Return the selected type from the selected assembly
 				return assembly.GetType(typeName, true, false);
