@@ -137,8 +137,8 @@ namespace IxdaLio.Utility
 				// for each mapping
 				foreach ( VersionMapping versionMap in testScriptVersionMapping )
 				{
-					// check if the current version is less than or equal to the map version
-					if ( TestScriptVersion <= versionMap.TestScriptVersion )
+					// check if the map version is less than or equal to the current version
+					if ( versionMap.TestScriptVersion <= TestScriptVersion )
 					{
 						// check for the application version
 						if ( versionMap.VersionMappings.Contains("Application") )
