@@ -275,7 +275,8 @@ namespace DorvoTec
             cx.AppendXmlParameterNode(ep, "Minimum Ambient Temperature", minimumTemperature.Temperature, minimumTemperature.Unit);
             cx.AppendXmlParameterNode(ep, "Maximum Noon Sky Temperature", maximumNoonSkyTemperature.Temperature, maximumNoonSkyTemperature.Unit);
             cx.AppendXmlParameterNode(ep, "Minimum Night Sky Temperature", minimumNightSkyTemperature.Temperature, minimumNightSkyTemperature.Unit);
-            cx.AppendXmlParameterNode(ep, "Minimum Night Sky Temperature", minimumNightSkyTemperature.Temperature, minimumNightSkyTemperature.Unit);
+            cx.AppendXmlParameterNode(ep, "Relative Humidity", relativeHumidity.Percentage, relativeHumidity.Unit);
+            cx.AppendXmlParameterNode(ep, "Solar Declination", solarDeclination.Degree, solarDeclination.Unit);
             cx.AppendXmlParameterNode(ep, "Solar Attenuation", solarAttenuation.Fraction, solarAttenuation.Unit);
 
             node.AppendChild(ep);
@@ -287,7 +288,7 @@ namespace DorvoTec
         /// Lays out a header row at "row" and seven value rows below it, and returns 7. The
         /// caller's next free row is therefore row + 8. The sheet needs at least 47 columns,
         /// because the value cells start at column 43 and span 4. Every value is read with
-        /// double.Parse in the current culture, which throws FormatException on text that is not a
+        /// double.Parse in the invariant culture, which throws FormatException on text that is not a
         /// number.
         /// </summary>
         private int WeatherProperties(FarPoint.Win.Spread.SheetView sh, int row)
@@ -346,7 +347,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].ColumnSpan = 4;
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
-            sh.Cells[r + step, 43].Value = double.Parse(minimumTemperature.Temperature);
+            sh.Cells[r + step, 43].Value = double.Parse(minimumTemperature.Temperature, System.Globalization.CultureInfo.InvariantCulture);
 
             step = 2;
             sh.Cells[r + step, 3].Text = step.ToString();
@@ -364,7 +365,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
             sh.Cells[r + step, 43].CellType = nt;
-            sh.Cells[r + step, 43].Value = double.Parse(maximumTemperature.Temperature);
+            sh.Cells[r + step, 43].Value = double.Parse(maximumTemperature.Temperature, System.Globalization.CultureInfo.InvariantCulture);
 
             step = 3;
             sh.Cells[r + step, 3].Text = step.ToString();
@@ -382,7 +383,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
             sh.Cells[r + step, 43].CellType = nt;
-            sh.Cells[r + step, 43].Value = double.Parse(MinimumNightSkyTemperature.Temperature);
+            sh.Cells[r + step, 43].Value = double.Parse(MinimumNightSkyTemperature.Temperature, System.Globalization.CultureInfo.InvariantCulture);
 
             step = 4;
             sh.Cells[r + step, 3].Text = step.ToString();
@@ -400,7 +401,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
             sh.Cells[r + step, 43].CellType = nt;
-            sh.Cells[r + step, 43].Value = double.Parse(MaximumNoonSkyTemperature.Temperature);
+            sh.Cells[r + step, 43].Value = double.Parse(MaximumNoonSkyTemperature.Temperature, System.Globalization.CultureInfo.InvariantCulture);
 
             step = 5;
             sh.Cells[r + step, 3].Text = step.ToString();
@@ -418,7 +419,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
             sh.Cells[r + step, 43].CellType = nt;
-            sh.Cells[r + step, 43].Value = double.Parse(RelativeHumidity.Percentage);
+            sh.Cells[r + step, 43].Value = double.Parse(RelativeHumidity.Percentage, System.Globalization.CultureInfo.InvariantCulture);
 
             step = 6;
             sh.Cells[r + step, 3].Text = step.ToString();
@@ -436,7 +437,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
             sh.Cells[r + step, 43].CellType = nt;
-            sh.Cells[r + step, 43].Value = double.Parse(SolarAttenuation.Fraction);
+            sh.Cells[r + step, 43].Value = double.Parse(SolarAttenuation.Fraction, System.Globalization.CultureInfo.InvariantCulture);
 
             step = 7;
             sh.Cells[r + step, 3].Text = step.ToString();
@@ -454,7 +455,7 @@ namespace DorvoTec
             sh.Cells[r + step, 43].HorizontalAlignment = FarPoint.Win.Spread.CellHorizontalAlignment.Right;
             sh.Cells[r + step, 43].Font = f;
             sh.Cells[r + step, 43].CellType = nt;
-            sh.Cells[r + step, 43].Value = double.Parse(SolarDeclination.Degree);
+            sh.Cells[r + step, 43].Value = double.Parse(SolarDeclination.Degree, System.Globalization.CultureInfo.InvariantCulture);
 
             // The bottom border on the last row closes the table.
             sh.Cells[r + step, 3, r + step, sh.ColumnCount - 4].Border = new FarPoint.Win.ComplexBorder(null, null, null, t);
