@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using DorvoTec;
 using System.Xml;
 using IxdaLio.Serialization;
@@ -159,10 +160,10 @@ namespace MiviLio
                 double hc = 0.0;
                 // The text is parsed first so that the f4 format applies, for example "1000.0"
                 // becomes "1000.0000". Text that does not parse is returned as it stands. Parsing
-                // and formatting both follow the current culture.
-                if (Double.TryParse(averageHeapHeatCapacity.HeatCapacity, out hc))
+                // and formatting both use the invariant culture.
+                if (Double.TryParse(averageHeapHeatCapacity.HeatCapacity, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out hc))
                 {
-                    string test = string.Format(precision, hc);
+                    string test = string.Format(CultureInfo.InvariantCulture, precision, hc);
                     averageHeapHeatCapacity.HeatCapacity = test;
                 }
                 return averageHeapHeatCapacity;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using FarPoint.Win.Spread;
 using DorvoTec;
 using IxdaLio.Serialization;
@@ -331,11 +332,10 @@ namespace MiviLio
 			get
 			{
 				double e = 0.0;
-				// TryParse uses the current culture, so text written under a culture with a
-				// different decimal separator may fail to parse and stay unformatted.
-				if( double.TryParse(irrigationRate.IrrigationRate,  out e) )
+				// Parsing and formatting use the invariant culture, as the value text does.
+				if( double.TryParse(irrigationRate.IrrigationRate, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e) )
 				{
-					var irr = string.Format(precision, e);
+					var irr = string.Format(CultureInfo.InvariantCulture, precision, e);
 					irrigationRate.IrrigationRate = irr;
 				}
 				return irrigationRate;
@@ -351,9 +351,9 @@ namespace MiviLio
 			get
 			{
 				double e = 0.0;
-				if (double.TryParse(aerationRate.IrrigationRate, out e))
+				if (double.TryParse(aerationRate.IrrigationRate, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e))
 				{
-					var irr = string.Format(precision, e);
+					var irr = string.Format(CultureInfo.InvariantCulture, precision, e);
 					aerationRate.IrrigationRate = irr;
 				}
 				return aerationRate;
@@ -371,9 +371,9 @@ namespace MiviLio
 				double d = 0.0;
 				// Same normalisation as the rates: a parsable density is rounded to four decimals
 				// in place on every read.
-				if( double.TryParse(averageHeapDensity.Density,  out d) )
+				if( double.TryParse(averageHeapDensity.Density, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d) )
 				{
-					var den = string.Format(precision, d);
+					var den = string.Format(CultureInfo.InvariantCulture, precision, d);
 					averageHeapDensity.Density = den;
 				}
 				return averageHeapDensity;
@@ -595,9 +595,9 @@ namespace MiviLio
 				double e = 0.0;
 				// Reading Volume rewrites the stored volume text to four decimals when it parses,
 				// e.g. "12.3" becomes "12.3000".
-				if( double.TryParse(volume.Volume,  out e) )
+				if( double.TryParse(volume.Volume, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e) )
 				{
-					var vol = string.Format(precision, e);
+					var vol = string.Format(CultureInfo.InvariantCulture, precision, e);
 					volume.Volume = vol;
 				}
 				return volume;
@@ -620,13 +620,13 @@ public AreaAndUnit Area
 				double w = 0.0;
 				double l = 0.0;
 
-				if(double.TryParse(width.Length, out w) &&  double.TryParse(length.Length, out l) )
+				if(double.TryParse(width.Length, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out w) &&  double.TryParse(length.Length, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out l) )
 				{
 
 					// No unit conversion is made, so the product assumes width and length are in
 					// units matching the area's unit.
 					double e = w * l;
-					var are = string.Format(precision, e);
+					var are = string.Format(CultureInfo.InvariantCulture, precision, e);
 					area.Area = are;
 
 				}
@@ -666,9 +666,9 @@ public AreaAndUnit Area
 				double e = 0.0;
 				// Reading the width rounds its stored text to four decimals in place, which also
 				// affects the Area product computed from it.
-				if( double.TryParse(width.Length, out e) )
+				if( double.TryParse(width.Length, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e) )
 				{
-					var wid = string.Format(precision, e);
+					var wid = string.Format(CultureInfo.InvariantCulture, precision, e);
 					width.Length = wid;
 				}
 				return width;
