@@ -40,6 +40,16 @@ namespace ZenleTor
         {
             get { return this.processElementType; }
         }
+
+        /// <summary>
+        /// Any instance of this attribute matches, regardless of its element type string.
+        /// </summary>
+        /// <param name="obj">The attribute to compare with.</param>
+        /// <returns>True if obj is a CycadJALTELINElementAttribute.</returns>
+        public override bool Match(object obj)
+        {
+            return obj is CycadJALTELINElementAttribute;
+        }
     }
 
     /// <summary>
@@ -59,7 +69,7 @@ namespace ZenleTor
             // Only properties marked with this attribute and browsable are shown, so unmarked base
             // class properties stay hidden from the property grid.
             Attribute[] attr = { new CycadJALTELINElementAttribute(), new BrowsableAttribute(true) };
-            // TypeDescriptor matches attributes by default equality, so any instance of the marker
+            // TypeDescriptor matches attributes through Match, so any instance of the marker
             // attribute selects the marked properties regardless of its element type string.
             PropertyDescriptorCollection propertyDescriptorCollection = TypeDescriptor.GetProperties(value, attr);
             if (propertyDescriptorCollection != null)
