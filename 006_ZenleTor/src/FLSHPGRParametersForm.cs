@@ -93,7 +93,7 @@ namespace ZenleTor
                 ReductionRatioTextBox();
                 SetFeedParameterTextBoxes();
                 FillSpreadGrid();
-                CalculateCrusher();
+                label2.Text = CalculateCrusher();
                 PlotFeedCurves();
                 PlotGradationCurve();
                 loading_class = false;
@@ -106,12 +106,12 @@ namespace ZenleTor
 
         public void PutDataInClass()
         {
-            JALTELINCrusherParameters crusherParameters = new JALTELINCrusherParameters();
+            JALTELINCrusherParameters crusherParameters = cast_calling_class.Parameters;
             crusherParameters.DesignParameters.NumberOfCrushers = (int)numUpDown_num_crushers.Value;
             crusherParameters.DesignParameters.CrusherAvailability = (double)numUpDown_availability.Value;
             crusherParameters.DesignParameters.CrusherRunTime = (double)numUpDown_runtime.Value;
             crusherParameters.FeedParameters.SimulationFeedRate = simulation_dry_feed_rate;
-            crusherParameters.DesignParameters.DesignCapacity = simulation_dry_feed_rate;
+            crusherParameters.DesignParameters.DesignCapacity = design_feed_rate;
          
             crusherParameters.DesignParameters.CrusherModel = cmbBox_crusher_model.SelectedItem.ToString();
             cast_calling_class.RollSpeed.Speed = rollSpeed.ToString();
@@ -185,8 +185,12 @@ namespace ZenleTor
         }
         private void UserInput()
         {
-            // SelectedItem must be set, so the stored crusher model has to match one of the combo
-            // items.
+            // When the stored crusher model matches none of the combo items, the first item is
+            // selected.
+            if (cmbBox_crusher_model.SelectedItem == null)
+            {
+                cmbBox_crusher_model.SelectedIndex = 0;
+            }
             hpgrModel = cmbBox_crusher_model.SelectedItem.ToString();
             // check motor speed
             motorSpeed = 100;
@@ -245,9 +249,8 @@ namespace ZenleTor
                 // line shows zero as an empty cell.
                 fpSpread2_Sheet1.Cells[1, i].Text = rollSpeed.ToString("#.#0");
                 fpSpread2_Sheet1.Cells[2, i].Text = capacity_modelled.ToString("#");
-                // Green marks speeds whose capacity reaches the nominal dry feed rate, not the
-                // design rate.
-                if (capacity_modelled < simulation_dry_feed_rate) // simulation_dry_rate_tph
+                // Green marks speeds whose capacity reaches the per-crusher design rate.
+                if (capacity_modelled < design_feed_rate) // simulation_dry_rate_tph
                 {
                     fpSpread2_Sheet1.Cells[1, i].BackColor = Color.AliceBlue;
                     fpSpread2_Sheet1.Cells[2, i].BackColor = Color.AliceBlue;
@@ -264,7 +267,7 @@ namespace ZenleTor
             motorSpeed = 100;
             rollSpeed = alpha * motorSpeed / 100;
             capacity_modelled = beta * rollSpeed * mdot * (1 + feedParameters.FeedMoisture / 100.0); //tph
-            if (capacity_modelled < simulation_dry_feed_rate)
+            if (capacity_modelled < design_feed_rate)
             {
                 sReturn = "Capacity of selected HPGR too low." +
                 "\nCapacity is " + capacity_modelled.ToString("###.#0") + " mtph.";
