@@ -103,11 +103,13 @@ namespace ZenleTor
 			return true; 
 		} 
   
+		private static Image image;
+
 		public override void PaintValue(PaintValueEventArgs e) 
 		{
-			// Loaded from an embedded resource on each paint and drawn stretched to the full cell
-			// bounds.
-			Image image = new Bitmap(typeof(FLSUIModelParameterEventEditor), "Resources.Images.Parameters.bmp");
+			// Loaded from an embedded resource once, on the first paint, and drawn stretched to the
+			// full cell bounds.
+			if (image == null) image = new Bitmap(typeof(FLSUIModelParameterEventEditor), "Resources.Images.Parameters.bmp");
 			Rectangle destRect = new Rectangle();
 			destRect.Height = e.Bounds.Height;
 			destRect.Width = e.Bounds.Height;

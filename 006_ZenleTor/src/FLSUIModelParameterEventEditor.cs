@@ -135,10 +135,12 @@ namespace ZenleTor
         /// </summary>
         public override bool GetPaintValueSupported(ITypeDescriptorContext context) { return true; }
 
+        private static Image photo;
+
         public override void PaintValue(PaintValueEventArgs e)
         {
-            // Loads the bitmap embedded next to this type's namespace on every paint.
-            Image photo = new Bitmap(typeof(FLSUIModelParameterEventEditor), "Resources.Images.Parameters.bmp");
+            // Loads the bitmap embedded next to this type's namespace once, on the first paint.
+            if (photo == null) photo = new Bitmap(typeof(FLSUIModelParameterEventEditor), "Resources.Images.Parameters.bmp");
             e.Graphics.DrawImage(photo, e.Bounds);
         }
 
