@@ -550,8 +550,7 @@ namespace ZenleTor
         private void numUpDown_rr_d80_ValueChanged(object sender, EventArgs e)
         {
             rr_d80 = (double)numUpDown_rr_d80.Value;
-            cast_calling_class.Parameters.DesignParameters.GradationData.PsdParameter1 = rr_d80;
-            helper.CalculateGradationCurves(cast_calling_class.Parameters.DesignParameters.GradationData, feed_sizes, out grad_sizes, out product_gradation_data);
+            CalculateGradationFromControls();
             ReductionRatioTextBox();
             FillSpreadGrid();
             PlotGradationCurve();
@@ -596,14 +595,27 @@ namespace ZenleTor
         private void numUpDown_rr_alpha_ValueChanged(object sender, EventArgs e)
         {
             rr_alpha = (double)numUpDown_rr_alpha.Value;
-            cast_calling_class.Parameters.DesignParameters.GradationData.PsdParameter2 = rr_alpha;
-            helper.CalculateGradationCurves(cast_calling_class.Parameters.DesignParameters.GradationData, feed_sizes, out grad_sizes, out product_gradation_data);
+            CalculateGradationFromControls();
             ReductionRatioTextBox();
             FillSpreadGrid();
             PlotGradationCurve();
             PlotFeedCurves();
             but_apply1.Enabled = true;
             but_OK1.Enabled = false;
+        }
+
+        // The caller's gradation parameters are restored after the calculation, so a change is
+        // only stored by Apply.
+        private void CalculateGradationFromControls()
+        {
+            var gradation = cast_calling_class.Parameters.DesignParameters.GradationData;
+            double stored_d80 = gradation.PsdParameter1;
+            double stored_alpha = gradation.PsdParameter2;
+            gradation.PsdParameter1 = rr_d80;
+            gradation.PsdParameter2 = rr_alpha;
+            helper.CalculateGradationCurves(gradation, feed_sizes, out grad_sizes, out product_gradation_data);
+            gradation.PsdParameter1 = stored_d80;
+            gradation.PsdParameter2 = stored_alpha;
         }
 
         private void label57_Click(object sender, EventArgs e)

@@ -131,9 +131,9 @@ namespace ZenleTor
 
         public void PutDataInClass()
         {
-            // This replaces the caller's parameter object outright. Any field not set below takes
-            // the new object's default, not the caller's previous value.
-            JALTELINCrusherParameters tempParametersClass = new JALTELINCrusherParameters();
+            // This updates the caller's parameter object in place. Any field not set below keeps
+            // the caller's previous value.
+            JALTELINCrusherParameters tempParametersClass = cast_calling_class.Parameters;
             tempParametersClass.DesignParameters.NumberOfCrushers = (int)numUpDown_num_crushers.Value;
             tempParametersClass.DesignParameters.CrusherAvailability = (double)numUpDown_availability.Value;
             tempParametersClass.DesignParameters.CrusherRunTime = (double)numUpDown_runtime.Value;
@@ -422,6 +422,7 @@ namespace ZenleTor
 
         private void Finalise()
         {
+            PutGradationData();
             PutDataInClass();
         }
 
@@ -601,11 +602,10 @@ namespace ZenleTor
         private void numUpDown_rr_d80_ValueChanged(object sender, EventArgs e)
         {
             rr_d80 = (double)numUpDown_rr_d80.Value;
-            // This writes straight into the caller's gradation data, not into a copy. The change
-            // holds even if the dialog is cancelled. It also runs during load, when
-            // GetGradationData sets the control.
-            cast_calling_class.Parameters.DesignParameters.GradationData.PsdParameter1 = rr_d80;
-            helper.CalculateGradationCurves(cast_calling_class.Parameters.DesignParameters.GradationData, feed_sizes, out grad_sizes, out product_gradation_data);
+            // The caller's gradation parameters are restored after the calculation, so the change
+            // is only stored by Apply or OK. It also runs during load, when GetGradationData sets
+            // the control.
+            CalculateGradationFromControls();
 
             ReductionRatioTextBox();
             FillSpreadGrid();
@@ -616,13 +616,24 @@ namespace ZenleTor
         private void numUpDown_rr_alpha_ValueChanged(object sender, EventArgs e)
         {
             rr_alpha = (double)numUpDown_rr_alpha.Value;
-            cast_calling_class.Parameters.DesignParameters.GradationData.PsdParameter2 = rr_alpha;
-            helper.CalculateGradationCurves(cast_calling_class.Parameters.DesignParameters.GradationData, feed_sizes, out grad_sizes, out product_gradation_data);
+            CalculateGradationFromControls();
            
             ReductionRatioTextBox();
             FillSpreadGrid();
             PlotGradationCurve();
             PlotFeedCurves();
+        }
+
+        private void CalculateGradationFromControls()
+        {
+            var gradation = cast_calling_class.Parameters.DesignParameters.GradationData;
+            double stored_d80 = gradation.PsdParameter1;
+            double stored_alpha = gradation.PsdParameter2;
+            gradation.PsdParameter1 = rr_d80;
+            gradation.PsdParameter2 = rr_alpha;
+            helper.CalculateGradationCurves(gradation, feed_sizes, out grad_sizes, out product_gradation_data);
+            gradation.PsdParameter1 = stored_d80;
+            gradation.PsdParameter2 = stored_alpha;
         }
 
         private void numUpDown_num_crushers_ValueChanged(object sender, EventArgs e)
