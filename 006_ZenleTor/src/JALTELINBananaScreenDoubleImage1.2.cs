@@ -154,6 +154,8 @@ namespace ZenleTor
             // element; other deck fields are left as the base copy set them.
             iObj.ScreenDeck.DeckMoistureInOversize = this.ScreenDeck.DeckMoistureInOversize.Clone() as ValueAndPercentage;
             iObj.ScreenDeck.DeckOversizePercentage = this.ScreenDeck.DeckOversizePercentage.Clone() as ValueAndPercentage;
+            // Deck 2 is held in this class, so the copy gets its own deck object.
+            iObj.screenDeck2 = this.screenDeck2.Clone() as ScreenDeck;
         }
 
         #region drawing methods
