@@ -558,10 +558,14 @@ namespace ZenleTor
                 this.txtbox_width.Text = this.preferred_width_ft.ToString("0.###");
 
                 bool material_shape_found = false;
-                // The shape, like the wet-screening flag below, is applied before the stored
-                // design values are read further down. On this path the combo box and check box
-                // show whatever the fields held before, and "Slabby" is used only when the field
-                // is still null.
+                // Outside simulation mode, the stored shape and wet-screening flag are read here,
+                // before the combo box and check box are set, so both show the stored values.
+                // "Slabby" is used only when the shape is still null.
+                if (!use_simulation_for_design)
+                {
+                    this.wet_screening = this.cast_calling_class2.DesignWetScreening;
+                    this.material_shape = this.cast_calling_class2.DesignMaterialShape;
+                }
                 if (this.material_shape == null)
                 {
                     this.material_shape = "Slabby";
