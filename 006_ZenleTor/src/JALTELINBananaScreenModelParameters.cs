@@ -212,9 +212,9 @@ namespace ZenleTor
 			double.TryParse(txtbox_wash_water_ratio_deck1.Text, out result);
 			wash_water_ratio1 = result;
 			// A positive wash water ratio sets the wet screening checkbox. That raises
-			// CheckedChanged, which sets wet_screening and recalculates. The last deck edited
-			// decides the checkbox for both decks.
-			if (wash_water_ratio1 > 0) //Should be wet screening
+			// CheckedChanged, which sets wet_screening and recalculates. An edit of either deck
+			// keeps it set while either deck has a positive ratio.
+			if (wash_water_ratio1 > 0 || wash_water_ratio2 > 0) //Should be wet screening
             {
 				chkbox_wet_screening.Checked = true;
             }
@@ -234,7 +234,7 @@ namespace ZenleTor
 			double result = 0;
 			double.TryParse(txtbox_wash_water_ratio_deck2.Text, out result);
 			wash_water_ratio2 = result;
-			if (wash_water_ratio2 > 0) //Should be wet
+			if (wash_water_ratio1 > 0 || wash_water_ratio2 > 0) //Should be wet
 			{
 				chkbox_wet_screening.Checked = true;
 			}
