@@ -486,7 +486,7 @@ namespace ZenleTor
             sdp.efficiency95 = dc.chkbox_eff95.Checked;
             sdp.partition_curve.PartitionCurveName = dc.cmb_partition_curve_dist.Text;
             double value = 0.0;
-            sdp.partition_curve.PartitionCurveParameter1 = dc.txtbox_aperture.Text;          
+            sdp.partition_curve.PartitionCurveParameter1 = dc.txtbox_D50_deck.Text;          
             sdp.partition_curve.PartitionCurveParameter2 = dc.txtbox_alpha_deck.Text ;
             // Unlike the overall values, an unparseable deck entry is stored as zero rather than
             // keeping the previous value.
