@@ -462,12 +462,12 @@ namespace ZenleTor
 
 		/// <summary>
 		/// The base is called first so that the connection points exist before they are positioned.
-		/// The base positioning is called explicitly, and it may dispatch to the override below.
+		/// The positioning is then done by the override below.
 		/// </summary>
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram(document);
-			base.PositionConnectionPoints();
+			PositionConnectionPoints();
 		}
 
 		/// <summary>
