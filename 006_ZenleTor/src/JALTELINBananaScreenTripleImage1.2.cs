@@ -279,12 +279,12 @@ namespace ZenleTor
 			base.ColorConnectionPoints();
 
 			// position all connection points
-			base.PositionConnectionPoints();
+			PositionConnectionPoints();
 		}
 		/// <summary>
 		/// Both middlings points sit on the left border. The Y values here are not negated, unlike
 		/// the oversize point, so they are half and a quarter of a negative height. The undersize Y
-		/// is likewise not negated, unlike in the single-deck element.
+		/// is negated, as in the single-deck element.
 		/// </summary>
 		protected override void PositionConnectionPoints()
 		{
@@ -321,7 +321,7 @@ namespace ZenleTor
 					if (ConnectionPoints.Contains("Undersize"))
 					{
 						newPoint.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.667;
-						newPoint.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.0;
+						newPoint.Y = -((BoundingRectangle.Top - BoundingRectangle.Bottom) * 1.0);
 
 						ConnectionPoints["Undersize"].PositionType = ElementPointPositionType.Global;
 						ConnectionPoints["Undersize"].Offset = newPoint;
