@@ -407,6 +407,7 @@ namespace ZenleTor
         public double GetNominalCapacity()
         {
             this.GetInputStreamData();
+            if (this.ps_crusher_input == null) { return this.nominal_dry_feed_rate; }
             return this.nominal_dry_feed_rate = this.ps_crusher_input.MBStream.StreamTotalMassSolid;
         }
         public double GetDesignCapacity()
@@ -485,11 +486,11 @@ namespace ZenleTor
             else { is_coarse_grad_sizes = 2; }
 
             double upper_closeset_set = 76;
-            double lower_closest_set = 0;
+            double lower_closest_set = Math.Min(this.selected_closed_side_setting_mm, this.grad_sets_available[0]);
 
 
             int grad_set_lower_index=0;
-            int grad_set_upper_index = 0;
+            int grad_set_upper_index = this.grad_sets_available.Length - 1;
 
             //for loop let me find the closest grad set to the CSS. at the end, grad_set_lower has the smallest css closest to the set, and grad_set_upper has biggest css closest to the css.
             for (int i = 0; i < this.grad_sets_available.Count(); i++) 
@@ -597,7 +598,7 @@ namespace ZenleTor
                 else if (feed_reduction == reduction_grad_values_selected[1]) { red_factor = 0; }
                 else if (feed_reduction < reduction_grad_values_selected[1])
                 {
-                    red_factor = -1 * (Math.Abs(red_base_index_1 - feed_reduction) / (red_base_index_2 - red_base_index_1));
+                    red_factor = (Math.Abs(red_base_index_1 - feed_reduction) / (red_base_index_2 - red_base_index_1)) - 1;
                 }
                 else { red_factor = (feed_reduction - red_base_index_1) / (red_base_index_2 - red_base_index_1); }
             }
@@ -608,7 +609,7 @@ namespace ZenleTor
                 else if (feed_reduction == reduction_grad_values_selected[1]) { red_factor = 0; }
                 else if (feed_reduction < reduction_grad_values_selected[1])
                 {
-                    red_factor = -1 * (Math.Abs(red_base_index_1 - feed_reduction) / (red_base_index_2 - red_base_index_1));
+                    red_factor = (Math.Abs(red_base_index_1 - feed_reduction) / (red_base_index_2 - red_base_index_1)) - 1;
                 }
                 else { red_factor = (feed_reduction - red_base_index_1) / (red_base_index_2 - red_base_index_1); }
             }
