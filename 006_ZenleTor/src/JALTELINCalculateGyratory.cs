@@ -426,7 +426,7 @@ namespace ZenleTor
         }
 
         /// <summary>
-        /// The quadratic applies only strictly inside (5, 13). At or outside those bounds the
+        /// The quadratic applies only strictly inside (0.05, 0.13). At or outside those bounds the
         /// pro-rate is zero.
         /// </summary>
         public double MoistureProRate()
@@ -434,7 +434,7 @@ namespace ZenleTor
             double moisture_prorate = 0.0;
             double actual_relative_moisture = RelativeMoisture();
 
-            if ((actual_relative_moisture > 5) && (actual_relative_moisture < 13))
+            if ((actual_relative_moisture > 0.05) && (actual_relative_moisture < 0.13))
             {
                 moisture_prorate = (-50 * Math.Pow(actual_relative_moisture, 2.0) + (9.0 * actual_relative_moisture)) + -0.325;
             }
