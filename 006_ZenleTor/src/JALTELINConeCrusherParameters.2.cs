@@ -39,7 +39,8 @@ namespace ZenleTor
         simulation_dry_feed_rate = ps_crusher_input.MBStream.StreamTotalMassSolid;
 
         // Calculate design capacity.
-        design_capacity_mtph = simulation_dry_feed_rate * design_factor;
+        if (use_simulation_for_design == true)
+          design_capacity_mtph = simulation_dry_feed_rate * design_factor;
 
         // Get feed material type.
         feed_material_type = ps_crusher_input.MBStream.MaterialProperties.MaterialType.ToString(); 
