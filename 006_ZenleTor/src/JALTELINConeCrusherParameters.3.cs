@@ -27,13 +27,14 @@ namespace ZenleTor
             }
 
             //Determine base gradation curves by comparing fed closed side setting (css) to the list of availabile gradations "grad_sets_availabile".  Where the available css is less and greater than the target css are the new closed side setting css's that should be used as the new base for modification
-            double temp_css_below = 0;
+            double temp_css_below = Math.Min(selected_closed_side_setting_mm, grad_sets_availabile[0]);
             double temp_css_above = 76;
             int temp_css_below_location = 0;
-            int temp_css_above_location = 0;
+            int temp_css_above_location = grad_sets_availabile.Count() - 1;
             // Keeps the last available setting below the CSS and the smallest one above it.
             // Settings of 76 or more are never chosen as the upper bound; if none qualifies, 76 at
-            // index 0 remains. A CSS equal to an available setting is bracketed by its neighbours.
+            // the last index remains. A CSS equal to an available setting is bracketed by its
+            // neighbours.
             for (int i = 0; i < grad_sets_availabile.Count(); i++)
             {
                 if (grad_sets_availabile[i] < selected_closed_side_setting_mm)
@@ -131,7 +132,7 @@ namespace ZenleTor
                 if (temp >= liner_wear_data2[0]) { liner_move_factor = 1; }
                 else if (temp <= liner_wear_data2[2]) { liner_move_factor = -1; }
                 else if (temp == liner_wear_data2[1]) { liner_move_factor = 0; }
-                else if (temp < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_min_css - temp) / (temp_max_css - temp_min_css); }
+                else if (temp < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_max_css - temp) / (temp_max_css - temp_min_css); }
                 else { liner_move_factor = (temp - temp_min_css) / (temp_max_css - temp_min_css); }
             }
             else
@@ -139,7 +140,7 @@ namespace ZenleTor
                 if (temp >= liner_wear_data2[0]) { liner_move_factor = 0.5; }
                 else if (temp <= liner_wear_data2[2]) { liner_move_factor = -1; }
                 else if (temp == liner_wear_data2[1]) { liner_move_factor = 0; }
-                else if (temp < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_min_css - temp) / (temp_max_css - temp_min_css); }
+                else if (temp < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_max_css - temp) / (temp_max_css - temp_min_css); }
                 else { liner_move_factor = (temp - temp_min_css) / (temp_max_css - temp_min_css); }
             }
             // After this sign flip the liner gradation factor below is never positive. Secondary
