@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
@@ -910,26 +911,31 @@ namespace ZenleTor
 				Classes = "0";
 				Size = "0.0";
 				double y;
+				double lastSize = 0;
+				bool ascending = Convert.ToDouble( this.gradation_data.PsdXSizes[0] ) < Convert.ToDouble( this.gradation_data.PsdXSizes[this.gradation_data.PsdXClasses - 1] );
 				for(int j = 0 ; j < this.gradation_data.PsdXClasses ; j++ )
 				{
-					// The index walks from the last stored class to the first. Output therefore
-					// runs in the reverse of the stored order, for example from index 2, then 1,
-					// then 0 when there are three classes.
-					int jr = this.gradation_data.PsdXClasses - j - 1;
-					Classes = Classes + "," + this.gradation_data.PsdXSizes[jr].ToString();
+					// When the stored sizes descend, the index walks from the last stored class to
+					// the first, for example from index 2, then 1, then 0 when there are three
+					// classes. Stored ascending sizes are written in stored order.
+					int jr = ascending ? j : this.gradation_data.PsdXClasses - j - 1;
+					Classes = Classes + "," + Convert.ToString( this.gradation_data.PsdXSizes[jr], CultureInfo.InvariantCulture );
+					lastSize = Math.Max( lastSize, Convert.ToDouble( this.gradation_data.PsdXSizes[jr] ) );
 					// Percent values become fractions, so 84.0 is written as 0.84. PsdXValues is
 					// an ArrayList, so each entry is unboxed to double. An entry stored as any
 					// other boxed type throws InvalidCastException here.
 					y = ((double)this.gradation_data.PsdXValues[jr] / 100);
-					Size = Size + "," + y.ToString();
+					Size = Size + "," + y.ToString( CultureInfo.InvariantCulture );
 				}
-				// These nineteen sizes, 152.4 up to 508 mm, are appended after the real data. Each
-				// one is written at fraction 1.0, so the curve ends fully passing at 508 mm
-				// whatever the stored top size is.
+				// Those of these nineteen sizes, 152.4 up to 508 mm, that lie above the real data
+				// are appended after it. Each one is written at fraction 1.0, so the curve ends
+				// fully passing at 508 mm whatever the stored top size is.
 				double[] largeSizes = { 152.4, 165.1, 177.8, 190.5, 203.2, 215.9, 228.6, 241.3, 254.0, 266.7, 279.4, 304.8, 330.2, 355.6, 381.0, 406.4, 431.8, 457.2, 508 };
 				for(int j = 0 ; j < largeSizes.Length ; j++ )
 				{
-					Classes = Classes + "," + largeSizes[j].ToString();
+					if( largeSizes[j] <= lastSize )
+						continue;
+					Classes = Classes + "," + largeSizes[j].ToString( CultureInfo.InvariantCulture );
 					// One "1.0" is appended per large size. This keeps Size the same length as
 					// Classes.
 					Size += ",1.0";
@@ -956,9 +962,9 @@ namespace ZenleTor
 				// already ascending.
 				for(int j = 0 ; j < this.gradation_data.PsdXClasses ; j++ )
 				{
-					Classes = Classes + "," + this.gradation_data.PsdXSizes[j].ToString();
+					Classes = Classes + "," + Convert.ToString( this.gradation_data.PsdXSizes[j], CultureInfo.InvariantCulture );
 					double y = ((double)this.gradation_data.PsdXValues[j] / 100);
-					Size = Size + "," + y.ToString();
+					Size = Size + "," + y.ToString( CultureInfo.InvariantCulture );
 				}
 			}
 			// The lists are written as two child text nodes of GradationData: Classes holds the
