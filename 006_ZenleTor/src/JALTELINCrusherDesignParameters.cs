@@ -78,6 +78,7 @@ namespace ZenleTor
             // Deserializing flag says.
             number_of_crushers = xmlhelper.ReadXmlNodeInt(node, "NumberOf");
             use_simulation_for_design = xmlhelper.ReadXmlNodeBool(node, "UseSimulation");
+            availability = xmlhelper.ReadXmlNodeDouble(node, "Availibility");
             run_time_hrs = xmlhelper.ReadXmlNodeDouble(node, "RunTime");
             design_capacity_mtph = xmlhelper.ReadXmlNodeDouble(node, "DesignCapacity");
 
@@ -94,6 +95,7 @@ namespace ZenleTor
             crusher_peak_power_kW = xmlhelper.ReadXmlNodeDouble(node, "PeakPower");
             crusher_rated_power_kW = xmlhelper.ReadXmlNodeDouble(node, "RatedPower");
             reduction_ratio = xmlhelper.ReadXmlNodeDouble(node, "ReductionRatio");
+            product_p80_mm = xmlhelper.ReadXmlNodeDouble(node, "ProductP80");
             max_capacity = xmlhelper.ReadXmlNodeDouble(node, "MaxCapacity");
 
 
