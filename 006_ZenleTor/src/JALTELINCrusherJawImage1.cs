@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Xml;
 using IxdaLio;
 using IxdaLio.DrariRix;
@@ -253,28 +254,33 @@ namespace ZenleTor
 				Class = "0";
 				values = "0.0";
 				int ind = 0;
+				double lastSize = 0;
+				bool ascending = Convert.ToDouble(Parameters.DesignParameters.GradationData.PsdXSizes[0]) < Convert.ToDouble(Parameters.DesignParameters.GradationData.PsdXSizes[Parameters.DesignParameters.GradationData.PsdXClasses - 1]);
 				for (int i = 0; i < Parameters.DesignParameters.GradationData.PsdXClasses; i++)
 				{
-					// Existing data is read from the last index down, so the written order is the
-					// reverse of how PsdXSizes is stored. PsdXClasses must not exceed the count of
-					// either list, or the indexer throws.
-					ind = Parameters.DesignParameters.GradationData.PsdXClasses - i - 1;
-					Class = Class + "," + Parameters.DesignParameters.GradationData.PsdXSizes[ind].ToString();
+					// Descending data is read from the last index down, so the written order is the
+					// reverse of how PsdXSizes is stored; ascending data is written in stored order.
+					// PsdXClasses must not exceed the count of either list, or the indexer throws.
+					ind = ascending ? i : Parameters.DesignParameters.GradationData.PsdXClasses - i - 1;
+					Class = Class + "," + Convert.ToString(Parameters.DesignParameters.GradationData.PsdXSizes[ind], CultureInfo.InvariantCulture);
+					lastSize = Math.Max(lastSize, Convert.ToDouble(Parameters.DesignParameters.GradationData.PsdXSizes[ind]));
 					// This is an unboxing cast, so entries must be boxed doubles; a boxed int
 					// throws InvalidCastException. Percent becomes a fraction, for example 38
 					// gives 0.38.
 					Weight = (double)Parameters.DesignParameters.GradationData.PsdXValues[ind] / 100;
-					values = values + "," + Weight.ToString();
+					values = values + "," + Weight.ToString(CultureInfo.InvariantCulture);
 				}
-				// These 19 fixed sizes, each at fraction 1.0, follow the stored classes. With N
-				// classes, both lists end with N + 20 entries.
+				// Those of these 19 fixed sizes that lie above the stored classes follow them, each
+				// at fraction 1.0. With N classes all below 152.4, both lists end with N + 20 entries.
 				double[] ArrayClass = {
 								152.4, 165.1, 177.8, 190.5, 203.2, 215.9, 228.6, 241.3, 254, 266.7, 279.4,
 								304.8, 330.2, 355.6, 381, 406.4, 431.8, 457.2, 508
 							};
 				for (int i = 0; i < ArrayClass.Length; i++)
 				{
-					Class = Class + "," + ArrayClass[i].ToString();
+					if (ArrayClass[i] <= lastSize)
+						continue;
+					Class = Class + "," + ArrayClass[i].ToString(CultureInfo.InvariantCulture);
 					values = values + "," + "1.0";
 				}
 			}
@@ -294,10 +300,10 @@ namespace ZenleTor
 				// The defaults are written in stored order, so both lists hold 40 entries here.
 				for (int i = 0; i < Parameters.DesignParameters.GradationData.PsdXClasses; i++)
 				{
-					Class = Class + "," + Parameters.DesignParameters.GradationData.PsdXSizes[i].ToString();
+					Class = Class + "," + Convert.ToString(Parameters.DesignParameters.GradationData.PsdXSizes[i], CultureInfo.InvariantCulture);
 					Weight = (double)Parameters.DesignParameters.GradationData.PsdXValues[i] / 100;
 
-					values = values + "," + Weight.ToString();
+					values = values + "," + Weight.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 			oXml.AppendXmlNode(GrandChild, "Classes", Class);
