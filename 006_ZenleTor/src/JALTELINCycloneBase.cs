@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -239,7 +240,7 @@ namespace ZenleTor
                                 // The cut size is kept as text with at most two decimals. For
                                 // example, 12.3456 becomes "12.35" and 12.0 becomes "12". The unit
                                 // text is copied as given.
-                                double d50cvalue = double.Parse(valueNode.InnerText);
+                                double d50cvalue = double.Parse(valueNode.InnerText, CultureInfo.InvariantCulture);
                                 cycloneParameters.D50C.Length = d50cvalue.ToString("0.##");
                                 cycloneParameters.D50C.Unit = unitNode.InnerText;
                             }

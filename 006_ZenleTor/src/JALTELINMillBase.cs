@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using IxdaLio.DrariRix.Geometry2D;
@@ -402,10 +403,10 @@ namespace ZenleTor
                         continue;
                     }
                     double result = 0.0;
-                    // For example, "2.5" mm becomes "2500" micron. Parsing and formatting use the
-                    // current culture. If parsing fails, the text and the "mm" unit are kept
-                    // unconverted.
-                    if (double.TryParse(millResults.FeedD80.Length, out result))
+                    // For example, "2.5" mm becomes "2500" micron. The value is parsed as the
+                    // results are written, with a dot, and formatted in the current culture. If
+                    // parsing fails, the text and the "mm" unit are kept unconverted.
+                    if (double.TryParse(millResults.FeedD80.Length, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
                     {
                         result *= 1000.0;
                         millResults.FeedD80.Length = result.ToString();
@@ -421,7 +422,7 @@ namespace ZenleTor
                         continue;
                     }
                     double result2 = 0.0;
-                    if (double.TryParse(millResults.ProductD80.Length, out result2))
+                    if (double.TryParse(millResults.ProductD80.Length, NumberStyles.Float, CultureInfo.InvariantCulture, out result2))
                     {
                         result2 *= 1000.0;
                         millResults.ProductD80.Length = result2.ToString();
