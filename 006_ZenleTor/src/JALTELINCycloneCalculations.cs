@@ -144,7 +144,7 @@ namespace ZenleTor
                 return 0;
             }
 
-            if (c.D50C.Length == "")
+            if (c.D50Target.Length == "")
             {
                 return 0;
             }
