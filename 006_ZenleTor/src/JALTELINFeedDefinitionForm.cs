@@ -602,7 +602,7 @@ namespace ZenleTor
             // The F80 field mirrors D80. The value is raised to the F80 control's minimum because
             // NumericUpDown rejects values below it. Setting it raises the F80 handler, which acts
             // only in database mode.
-            numUpDown_feed_f80_mm.Value = Math.Max((decimal)rr_d80, numUpDown_feed_f80_mm.Minimum);
+            numUpDown_feed_f80_mm.Value = Math.Min(Math.Max((decimal)rr_d80, numUpDown_feed_f80_mm.Minimum), numUpDown_feed_f80_mm.Maximum);
 
             CalculateRRDistribution();
             PlotFeedCurves(dist_calc);
@@ -898,7 +898,10 @@ namespace ZenleTor
                         }
                     }
                 }
-                PlotUserCurves();
+                if (userData != null)
+                {
+                    PlotUserCurves();
+                }
             }
             else if (!(radioPSDUserInput.Checked))
             {
@@ -1188,17 +1191,16 @@ namespace ZenleTor
             // 4.35 t/h. At 100 % the divisor is zero and the water flow comes out as infinity.
             double flowrate_moisture = flowrate_dry / (1.0 - feed_moisture / 100.0) - flowrate_dry;
 
-            // double.Parse throws on text that is not a number. The Leave handlers keep the last
-            // valid value in the field but leave the typed text in the box, and these lines
-            // re-read that text.
-            feed_bulk_density_tpm3 = double.Parse(txtbox_bulk_density.Text);
-            feed_specific_gravity = double.Parse(txtbox_specific_gravity.Text);
+            // The Leave handlers keep the last valid value in the field but leave the typed text
+            // in the box. These lines re-read that text and keep the field when it is not a number.
+            feed_bulk_density_tpm3 = ParseOrKeep(txtbox_bulk_density.Text, feed_bulk_density_tpm3);
+            feed_specific_gravity = ParseOrKeep(txtbox_specific_gravity.Text, feed_specific_gravity);
             feed_clay_percent = (double)(numUpDown_feed_clay.Value);
-            feed_crusher_bond = double.Parse(txtbox_design_crusher_bond.Text);
-            feed_abrasion_index = double.Parse(txtbox_design_abrasion.Text);
-            feed_bond_ball = double.Parse(textBox_bond_ball_wi.Text);
-            feed_bond_rod = double.Parse(textBox_bond_rod_wi.Text);
-            feed_ucs = double.Parse(txtbox_design_ucs.Text);
+            feed_crusher_bond = ParseOrKeep(txtbox_design_crusher_bond.Text, feed_crusher_bond);
+            feed_abrasion_index = ParseOrKeep(txtbox_design_abrasion.Text, feed_abrasion_index);
+            feed_bond_ball = ParseOrKeep(textBox_bond_ball_wi.Text, feed_bond_ball);
+            feed_bond_rod = ParseOrKeep(textBox_bond_rod_wi.Text, feed_bond_rod);
+            feed_ucs = ParseOrKeep(txtbox_design_ucs.Text, feed_ucs);
 
 
 
@@ -1282,6 +1284,12 @@ namespace ZenleTor
             }
         }
 
+
+        private static double ParseOrKeep(string text, double current)
+        {
+            double value;
+            return double.TryParse(text, out value) ? value : current;
+        }
 
         private void label57_Click(object sender, EventArgs e)
         {
