@@ -95,6 +95,13 @@ namespace ZenleTor
             feederBase.rr_d80 = rr_d80;
             feederBase.rr_alpha = rr_alpha;
             
+            // The moisture is deep-cloned so the copy does not share it with the source; a null
+            // moisture stays null.
+            if (target_moisture == null)
+                feederBase.target_moisture = null;
+            else
+                feederBase.target_moisture = target_moisture.Clone() as ValueAndPercentage;
+
             // The stream is deep-cloned so the copy does not share its outlet stream with the
             // source; a null stream stays null.
             if (outlet_stream == null)

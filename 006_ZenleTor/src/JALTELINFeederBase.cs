@@ -104,6 +104,7 @@ namespace ZenleTor
 			obj.rr_d80 = rr_d80;
 			obj.rr_alpha = rr_alpha;
 			obj.rr_b = rr_b;
+			obj.target_moisture = target_moisture == null ? null : target_moisture.Clone() as ValueAndPercentage;
 			
 			// The outlet stream is cloned so that the copy and the original never share one stream
 			// object.
