@@ -274,6 +274,7 @@ namespace ZenleTor
         protected override void DrawShape(IRenderEngine engine)
         {
             base.DrawShape(engine);
+            DrawSymbol(engine);
         }
 
         /// <summary>
