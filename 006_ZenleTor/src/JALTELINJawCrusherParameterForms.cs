@@ -566,7 +566,8 @@ namespace ZenleTor
             // time or crusher count gives an infinite or NaN result, since the arithmetic is in
             // double.
             design_factor = 1.0/(availability / 100.0)/(run_time_hrs/24.0);
-            design_capacity_mtph = simulation_dry_feed_rate * design_factor/number_of_crushers;
+            if (use_simulation_for_design)
+                design_capacity_mtph = simulation_dry_feed_rate * design_factor/number_of_crushers;
             design_capacity_mtpd = design_capacity_mtph * 24;
             design_capacity_mtpa = design_capacity_mtpd * 365;
         }
@@ -1092,6 +1093,7 @@ namespace ZenleTor
             p.FeedParameters.FeedSpecificGravity = feed_specific_gravity;
             p.FeedParameters.FeedBulkDensity = feed_bulk_density_tpm3;
             p.FeedParameters.FeedAbrasionIndex = feed_abrasion_index;
+            p.FeedParameters.FeedWorkIndexCrusher = feed_crusher_avgbond;
             p.FeedParameters.FeedUCStrength = feed_ucs;
 
             p.DesignParameters.GradationData.PsdXSizes.Clear();
@@ -1178,7 +1180,8 @@ namespace ZenleTor
                 flag = 1;
                 ps_crusher_input = (ProcessStream)se[0];
                 simulation_dry_feed_rate = ps_crusher_input.MBStream.StreamTotalMassSolid;
-                design_capacity_mtph = simulation_dry_feed_rate;
+                if (use_simulation_for_design)
+                    design_capacity_mtph = simulation_dry_feed_rate;
 
                 feed_material_type = ps_crusher_input.MBStream.MaterialProperties.MaterialType.ToString();
                 feed_moisture = ps_crusher_input.MBStream.Moisture;
