@@ -680,9 +680,9 @@ namespace ZenleTor
                 // microns. A p80 at or above f80 gives zero or negative power.
                 double process = feed * bond * 10.0f * (1.0f / Math.Sqrt(p80) - 1.0f / Math.Sqrt(f80));
                 double c = 1.0f;
-                // The fine-product correction applies when the f80 argument is 74 or less.
+                // The fine-product correction applies when the p80 argument is 74 or less.
                 // Example: p80 = 50 gives 60.3/57.25 ≈ 1.053.
-                if (f80 > 74.0)
+                if (p80 > 74.0)
                 {
                     c = 1.0f;
                 }
