@@ -200,7 +200,7 @@ namespace ZenleTor
             // but_select_pump
             // 
             this.but_select_pump.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.but_select_pump.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.but_select_pump.DialogResult = System.Windows.Forms.DialogResult.None;
             this.but_select_pump.Location = new System.Drawing.Point(372, 178);
             this.but_select_pump.Name = "but_select_pump";
             this.but_select_pump.Size = new System.Drawing.Size(150, 31);
