@@ -260,6 +260,7 @@ namespace ZenleTor
                 // This assumes at least one row has a non-empty TCF_PIPE_DESC. Otherwise
                 // SelectedIndex = 0 throws.
                 cmbBox_pipeMaterial.SelectedIndex = 0;
+                calc_class.selected_pipe_material = cmbBox_pipeMaterial.Text;
             }
             // The C factor is looked up by the stored material name, not the combo text. With no
             // matching row, pipe_C_factor keeps its current value.
@@ -375,7 +376,7 @@ namespace ZenleTor
 
                     foreach (DataRow row in calc_class.tbl_pump_impeller_master.Rows)
                     {
-                        if ((string)row["IMP_OBS"] == "0" && (string)row["IMP_DISABLED"] == "0")
+                        if ((string)row["PM_FK_PM_CAT_ID"] == calc_class.selected_pump_category_id && (string)row["IMP_OBS"] == "0" && (string)row["IMP_DISABLED"] == "0")
                         {
                             string temp_cat = "";
                             foreach (DataRow row2 in calc_class.tbl_pump_category.Rows)
@@ -388,9 +389,8 @@ namespace ZenleTor
                                     calc_class.selected_pump_category_id = (string)row2["PM_CAT_ID"];
                                 }
                             }
-                            // This uses the row's own category description, so the match below is
-                            // tried against active models of every category, not only the selected
-                            // one.
+                            // This uses the row's own category description. Only active models of
+                            // the selected category are tried in the match below.
                             string pump_string = temp_cat + " " + (string)row["PM_SUCTION_US"] + "x" + (string)row["PM_DISCHARGE_US"];
                             pump_string = pump_string + "-" + (string)row["IMP_DIAMETER"] + "; " + (string)row["IMP_VANES"] + " VANES";
 
