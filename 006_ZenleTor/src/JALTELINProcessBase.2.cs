@@ -226,11 +226,12 @@ namespace ZenleTor
             }
             set
             {
-                // This setter raises only the changing event, with no changed event after it, and
-                // it does not check whether the value differs.
+                // This setter raises the changing event and then the changed event, and it does
+                // not check whether the value differs.
                 RaisePropertyChangingEvent("EquipmentDescriptionAndType");
                 base.EquipmentDescriptionAndType = value;
                 Invalidate();
+                RaisePropertyChangedEvent("EquipmentDescriptionAndType");
             }
         }
         #endregion
