@@ -310,7 +310,7 @@ namespace ZenleTor
                 tbl_pump_npsh_pnts = ReadDataFile(table7_stream);
                 Stream table8_stream = MyAssembly.GetManifestResourceStream("ZenleTor.Resources.PumpDataFiles.Tbl_Pump_BEPs.pmp");
                 tbl_pump_bep = ReadDataFile(table8_stream);
-                Stream table9_stream = MyAssembly.GetManifestResourceStream("ZenleTor.Resources.PumpDataFiles.Tbl_Pump_NPSH_DataPoints.pmp");
+                Stream table9_stream = MyAssembly.GetManifestResourceStream("ZenleTor.Resources.PumpDataFiles.Tbl_Pump_BEP_DataPoints.pmp");
                 tbl_pump_bep_pnts = ReadDataFile(table9_stream);
                 Stream table10_stream = MyAssembly.GetManifestResourceStream("ZenleTor.Resources.PumpDataFiles.Tbl_TDH_CFactor.pmp");
                 tbl_tdh_cfactor = ReadDataFile(table10_stream);
@@ -1111,7 +1111,7 @@ namespace ZenleTor
             double static_head_m = this.selected_static_head * 0.3048;
             double outlet_pressure_psi = this.selected_outlet_pressure * 0.1450377377; // psi/kPa
             // 2.31 ft of water per psi applies to water at SG 1.
-            double outlet_pressure_head_m = outlet_pressure_psi * 2.31; // in ft of water
+            double outlet_pressure_head_m = outlet_pressure_psi * 2.31 * 0.3048; // in m of water
             double friction_losses_m = 0.0;
             double total_dynamic_head = static_head_m + friction_losses_m + outlet_pressure_head_m;
 
