@@ -60,6 +60,9 @@ namespace ZenleTor
 
 		public JALTELINBananaScreenDoubleImage1()
 		{
+			//set the aperture value of the outer deck
+			ScreenDeck2.DeckAperture.Length = "50.0";
+			ScreenDeck2.DeckAperture.Unit = "mm";
 			// Size is set before the picture so the picture takes the 3 by 1.5 bounding rectangle.
 			this.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
 
@@ -254,11 +257,6 @@ namespace ZenleTor
 		protected override void OnAddToDiagram(Document document)
 		{
             AssignPaternity();
-			//set the aperture value of the outer deck
-			ScreenDeck2.DeckAperture.Length = "50.0";
-			// Together with the line above, this sets the deck 2 aperture to 50 mm every time the
-			// element is added, replacing any earlier value.
-			ScreenDeck2.DeckAperture.Unit = "mm";
 
             base.OnAddToDiagram(document);
 

@@ -53,6 +53,10 @@ namespace ZenleTor
             ElePicture = new Picture(new ImageDescriptor(image), this.BoundingRectangle, 1);
             // Three decks are set here and again before XML export.
             Parameters.NumberOfDecks = 3;
+            ScreenDeck2.DeckAperture.Length = "50.0";
+            ScreenDeck2.DeckAperture.Unit = "mm";
+            ScreenDeck3.DeckAperture.Length = "25.0";
+            ScreenDeck3.DeckAperture.Unit = "mm";
         }
         /// <summary>
         /// Constructor.
@@ -153,16 +157,12 @@ namespace ZenleTor
         }
 
         /// <summary>
-        /// The apertures are reset to 50 mm and 25 mm every time the element is added to a diagram,
-        /// before the base adds its points.
+        /// A new element starts with 50 mm and 25 mm apertures (constructor); adding it to a diagram
+        /// keeps them.
         /// </summary>
         protected override void OnAddToDiagram(Document document)
         {
             AssignPaternity();
-            ScreenDeck2.DeckAperture.Length = "50.0";
-            ScreenDeck2.DeckAperture.Unit = "mm";
-            ScreenDeck3.DeckAperture.Length = "25.0";
-            ScreenDeck3.DeckAperture.Unit = "mm";
             base.OnAddToDiagram(document);
             // The Contains checks keep a second add to the diagram from duplicating points. The
             // names must match the ones given to inputB, inputC, outputB and outputC.

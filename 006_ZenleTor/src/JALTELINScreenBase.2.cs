@@ -52,6 +52,9 @@ namespace ZenleTor
 
 		public JALTELINScreenBase()
 		{
+			// A new element starts with a 100.0 mm deck aperture.
+			screenDeck.DeckAperture.Length = "100.0";
+			screenDeck.DeckAperture.Unit = "mm";
 		}
 		[Description("Constructor.")]
 		protected JALTELINScreenBase(StructuredDeserializationArchive archive) : base(archive)
@@ -412,11 +415,6 @@ namespace ZenleTor
 		/// </summary>
 		protected override void OnAddToDiagram(Document document)
 		{
-			// Runs on every add to a diagram and overwrites any aperture already on the deck with
-			// 100.0 mm.
-			ScreenDeck.DeckAperture.Length = "100.0";
-			ScreenDeck.DeckAperture.Unit = "mm";
-
 			// Base functionality
 			base.OnAddToDiagram(document);
 			// Determine layout & insert connection points

@@ -23,6 +23,16 @@ namespace ZenleTor
         {
             double s_t = 0.35;
             screenParameters.DesignTravelSpeed.Speed = s_t.ToString();
+
+            // A new element starts with 100.0 mm deck apertures.
+            ScreenDeck1.DeckAperture.Length = "100.0";
+            ScreenDeck1.DeckAperture.Unit = "mm";
+
+            ScreenDeck2.DeckAperture.Length = "100.0";
+            ScreenDeck2.DeckAperture.Unit = "mm";
+
+            ScreenDeck3.DeckAperture.Length = "100.0";
+            ScreenDeck3.DeckAperture.Unit = "mm";
         }
 
         [Description("Constructor.")]
@@ -227,19 +237,11 @@ Category("Deck Parameters"),
 
 
         /// <summary>
-        /// Every deck gets a 100 mm aperture when placed, so the three decks must already exist.
+        /// The decks keep their apertures when added, as when pasted; a new element has them from
+        /// the constructor.
         /// </summary>
         protected override void OnAddToDiagram(Document document)
         {
-            ScreenDeck1.DeckAperture.Length = "100.0";
-            ScreenDeck1.DeckAperture.Unit = "mm";
-
-            ScreenDeck2.DeckAperture.Length = "100.0";
-            ScreenDeck2.DeckAperture.Unit = "mm";
-
-            ScreenDeck3.DeckAperture.Length = "100.0";
-            ScreenDeck3.DeckAperture.Unit = "mm";
-
             base.OnAddToDiagram(document);
 
             AssignPaternity();

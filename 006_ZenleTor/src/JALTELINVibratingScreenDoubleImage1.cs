@@ -64,6 +64,9 @@ namespace ZenleTor
             // Set again in XmlProcessUnit, so the exported deck count is 2 even if it changes in
             // between.
             Parameters.NumberOfDecks = 2;
+            // A new element starts with a 50 mm deck 2 aperture.
+            ScreenDeck2.DeckAperture.Length = "50.0";
+            ScreenDeck2.DeckAperture.Unit = "mm";
         }
 		
         /// <summary>
@@ -185,11 +188,6 @@ namespace ZenleTor
 
         protected override void OnAddToDiagram(Document document)
         {
-            // Assigned before the base call, so deck 2 holds a 50 mm aperture whenever the element
-            // is added.
-            ScreenDeck2.DeckAperture.Length = "50.0";
-            ScreenDeck2.DeckAperture.Unit = "mm";
-
             base.OnAddToDiagram(document);
             this.AssignPaternity();
 
