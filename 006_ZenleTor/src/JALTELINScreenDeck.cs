@@ -711,7 +711,7 @@ namespace ZenleTor
             cycad_xml.AppendXmlNode(node, "BasicCapacity", deck1_basic_capacity.ToString());
             cycad_xml.AppendXmlNode(node, "SelectedArea", deck1_selected_area.Area.ToString());
             cycad_xml.AppendXmlNode(node, "Efficiency", deck_efficiency.Percentage.ToString());
-            cycad_xml.AppendXmlNode(node, "SlotRatio", deck1_slot_ratio.ToString());
+            cycad_xml.AppendXmlNode(node, "AdjustedCapacity", deck1_adjusted_capacity.ToString());
             cycad_xml.AppendXmlNode(node, "DeckPanel", deck_panel.ToString());
             cycad_xml.AppendXmlNode(node, "QBanana", q_banana.ToString());
 
@@ -750,7 +750,7 @@ namespace ZenleTor
             deck1_basic_capacity = cycad_xml.ReadXmlNodeDouble(node, "BasicCapacity");
             deck1_selected_area .Area = cycad_xml.ReadXmlNode(node, "SelectedArea");
             deck_efficiency.Percentage = cycad_xml.ReadXmlNode(node, "Efficiency");
-            deck1_slot_ratio = cycad_xml.ReadXmlNodeDouble(node, "SlotRatio");
+            deck1_adjusted_capacity = cycad_xml.ReadXmlNodeDouble(node, "AdjustedCapacity");
             deck_panel = cycad_xml.ReadXmlNode(node, "DeckPanel");
             q_banana = cycad_xml.ReadXmlNodeDouble(node, "QBanana");
 
