@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Xml;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Geometry2D;
@@ -590,19 +591,19 @@ namespace ZenleTor
                     // No comma is added before the first entry when there is no leading zero.
                     if (sizesList.Length > 0)
                     {
-                        sizesList = sizesList + "," + Parameters.DesignParameters.GradationData.PsdXSizes[Index1].ToString();
+                        sizesList = sizesList + "," + Convert.ToString(Parameters.DesignParameters.GradationData.PsdXSizes[Index1], CultureInfo.InvariantCulture);
 
                         // Percent passing becomes a fraction: 38 gives 0.38 and 100 gives 1.
                         value = ((double)Parameters.DesignParameters.GradationData.PsdXValues[Index1] / 100.0);
-                        valuesList = valuesList + "," + value.ToString();
+                        valuesList = valuesList + "," + value.ToString(CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        sizesList = Parameters.DesignParameters.GradationData.PsdXSizes[Index1].ToString();
+                        sizesList = Convert.ToString(Parameters.DesignParameters.GradationData.PsdXSizes[Index1], CultureInfo.InvariantCulture);
 
 
                         value = (double)Parameters.DesignParameters.GradationData.PsdXValues[Index1] / 100.0;
-                        valuesList = value.ToString();
+                        valuesList = value.ToString(CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -636,11 +637,11 @@ namespace ZenleTor
 
                 for (int count = 0; count < Parameters.DesignParameters.GradationData.PsdXClasses; count++)
                 {
-                    sizesList = sizesList + "," + Parameters.DesignParameters.GradationData.PsdXSizes[count].ToString();
+                    sizesList = sizesList + "," + Convert.ToString(Parameters.DesignParameters.GradationData.PsdXSizes[count], CultureInfo.InvariantCulture);
 
 
                     value = (double)Parameters.DesignParameters.GradationData.PsdXValues[count] / 100.0;
-                    valuesList = valuesList + "," + value.ToString();
+                    valuesList = valuesList + "," + value.ToString(CultureInfo.InvariantCulture);
                 }
             }
 
