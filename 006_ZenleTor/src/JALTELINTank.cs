@@ -128,10 +128,13 @@ namespace ZenleTor
 			protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 			{
 				base.CloneInternals(shallowCopy, resetNontransferableData);
-				// The copy receives the same solids object as this tank, not a new one.
+				// The copy receives its own solids object with the same percentage as this tank.
 				if (shallowCopy is JALTELINTank)
 				{
-					(shallowCopy as JALTELINTank).solids = solids;
+					JALTELINTank copy = shallowCopy as JALTELINTank;
+					copy.solids = new ValueAndPercentage("30.0");
+					copy.solids.Percentage = solids.Percentage;
+					copy.solids.Parent = copy;
 				}
 			}
 		#endregion
