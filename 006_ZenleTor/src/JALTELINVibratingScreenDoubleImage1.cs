@@ -101,7 +101,7 @@ namespace ZenleTor
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            if (archive.ReadVersion(2, 0, 0, 2) < DottedVersion.BuildVersion(2, 0, 0, 2))
+            if (archive.ReadVersion(2, 0, 0, 2) >= DottedVersion.BuildVersion(2, 0, 0, 2))
             {
                 ScreenDeck2 = archive.ReadObject() as JALTELINScreenDeck;
             }
