@@ -47,7 +47,8 @@ namespace ValleDex
             Autoclave target = shallowCopy as Autoclave;
 
             // The agitators are deep-cloned below, so the copy can resize or restyle them without
-            // touching this instance. The flash object is not copied here.
+            // touching this instance. The flash object is cloned as well.
+            target.flash = flash.Clone() as ValueAndPercentage;
             target.numberAgitators = numberAgitators;
             target.compartmentWalls = compartmentWalls;
 

@@ -60,9 +60,8 @@ namespace ValleDex
 			{
 				newAutoclave.agitators.Add((Agitator)agitator.Clone());
 			}
-			// The flash object is assigned by reference, so the copy and the source share one
-			// ValueAndPercentage instance.
-			newAutoclave.flash = this.flash;
+			// The flash object is cloned too, so the copy and the source do not share it.
+			newAutoclave.flash = this.flash.Clone() as ValueAndPercentage;
 		}
 
 		/// <summary>
