@@ -98,14 +98,14 @@ namespace ValleDex
 			// written in SerializeObjectInfo; older archives stop before the flash object.
 			int ver = archive.ReadVersion(2, 0, 0, 8);
 			// The agitators are appended to the list the field initializer already created;
-			// numberAgitators is not restored here, so after loading it keeps its initial value of
-			// 1 and may differ from agitators.Count.
+			// numberAgitators is then set from the list so the two agree after loading.
 			int num = archive.ReadInt32();
 			for (int i = 0; i < num; i++)
 			{
 				Agitator agitator = archive.ReadObject() as Agitator;
 				this.agitators.Add(agitator);
 			}
+			this.numberAgitators = this.agitators.Count;
 			this.coil = archive.ReadObject() as Coils;
 			if (ver > DottedVersion.BuildVersion(2, 0, 0, 7))
 			{
