@@ -109,6 +109,7 @@ namespace ValleDex
                 // objects, then the coil; reads must follow the same order as the writes or the
                 // archive falls out of step.
                 int agitatorsCount = archive.ReadInt32();
+                numberAgitators = agitatorsCount;
                 for(int i = 0; i < agitatorsCount; i++)
                 {
                     // An entry that is not an Agitator becomes null and is still added, so the
@@ -118,7 +119,7 @@ namespace ValleDex
                 }
                 // Loaded elements skip the public constructor, so the coil object replaced here
                 // and the agitator list filled above are the only state this class restores;
-                // numberAgitators itself is not saved and keeps its field default.
+                // numberAgitators itself is not saved and is set from the saved agitator count.
                 this.coil = archive.ReadObject() as Coils;
             }
 
