@@ -98,8 +98,9 @@ namespace ValleDex
 
             // The field initializer and the base constructor run before this, and the protected
             // archive constructor does not call ChangeNumberAgitators, so the list is filled only
-            // from the archive; the agitator count read here is not copied into numberAgitators.
+            // from the archive; the agitator count read here is copied into numberAgitators.
             var count = archive.ReadInt32();
+            numberAgitators = count;
             for (var i = 0; i < count; i++)
             {
                 // A stored object that is not an Agitator becomes a null entry here, and
