@@ -239,7 +239,7 @@ namespace ValleDex
 				if (ConnectionPoints.Contains("Inlet"))
 				{
 					// Only the position type is set. Any existing Offset is left unchanged.
-					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Alignment;
+					ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RelativeAlignment;
 				}
 
 
