@@ -85,10 +85,11 @@ namespace ValleDex
                     BoundingRectangle.Left, BoundingRectangle.Top + circlediameter / 2,
                         wheeldiameter, wheeldiameter);
             DrawWheel(engine, rect, wheeldiameter);
-            // The wheel fill is cleared here, so the second wheel and the cage outline are drawn
-            // against a transparent fill.
-            Style.FillProperties.Color = Color.Transparent;
-            engine.Graphics.SetStyle(Style);
+            // The second wheel and the cage outline are drawn against a transparent fill, taken
+            // from a copy of the style so the element's own fill colour is kept.
+            Style transparentStyle = Style.Clone() as Style;
+            transparentStyle.FillProperties.Color = Color.Transparent;
+            engine.Graphics.SetStyle(transparentStyle);
 
             // The second wheel starts just right of the midpoint, mirroring the first across the
             // centre gap.
@@ -155,8 +156,12 @@ namespace ValleDex
             cage.AddToTail(new Line(pntJ, pntK));
             cage.AddToTail(new Line(pntK, pntA));
             cage.CloseFigure();
+            // DrawWheel went back to the element's style.
+            engine.Graphics.SetStyle(transparentStyle);
             Rendering.FillGeometryPrimitive(engine, cage);
             Rendering.DrawGeometryPrimitive(engine, cage);
+            engine.Graphics.SetStyle(Style);
+            transparentStyle.Dispose();
         }
 
         private void DrawWheel(IRenderEngine engine, Rectangle2D rect1, MeasurementUnit siz)
