@@ -111,7 +111,7 @@ namespace ValleDex
             p2.X = unit1pt.X + width - width * 0.25;
             p2.Y = unit1pt.Y + height / 2;
 
-            Line l3 = new Line(p2, p1);
+            Line l3 = new Line(p1, p2);
 
             p1.X = p2.X;
             p1.Y = p2.Y;
