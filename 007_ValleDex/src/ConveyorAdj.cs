@@ -409,15 +409,15 @@ namespace ValleDex
 			{
 				leftControlPoint = new IxdaLio.DrariRix.ControlPoint( ElementPointPositionType.Custom,Point2DExtended.Empty);
 				leftControlPoint.FillColor = Color.Yellow;
-				cps.Add(leftControlPoint);
 			}
+			cps.Add(leftControlPoint);
 
 			if ( rightControlPoint == null )
 			{
 				rightControlPoint = new IxdaLio.DrariRix.ControlPoint(ElementPointPositionType.Custom,Point2DExtended.Empty);
 				rightControlPoint.FillColor = Color.Orange;
-				cps.Add(rightControlPoint);
 			}
+			cps.Add(rightControlPoint);
 			
 			return cps;
 		}
@@ -599,14 +599,16 @@ namespace ValleDex
 				newLeft += Page.WorldToPage( offset).Width;
 				
 				MeasurementUnit minLeft = BoundingRectangle.Width - leftPoint.X;
-				if ( newLeft.Value < -minLeft.Value )
+				if ( newLeft < -minLeft )
 				{
 					newLeft = -minLeft;
 				}
 				else
 				{
-					if ( newLeft.Value > -wheelSize.Value*1.5 )
-						newLeft = -wheelSize*1.5;
+					MeasurementUnit maxLeft = -wheelSize*1.5;
+					maxLeft = Page.WorldToPage(maxLeft);
+					if ( newLeft > maxLeft )
+						newLeft = maxLeft;
 				}
 
 
