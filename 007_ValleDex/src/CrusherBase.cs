@@ -118,7 +118,8 @@ namespace ValleDex
 
             // The model is written as an Int32 and narrowed to short before the enum cast, so a
             // stored value outside the short range would not come back unchanged.
-            crusherModel = (eCrusherModel)((short)archive.ReadInt32());          
+            if (!(version < DottedVersion.BuildVersion(2, 0, 0, 13)))
+                crusherModel = (eCrusherModel)((short)archive.ReadInt32());          
         }
         #endregion
         /// <summary>
