@@ -426,9 +426,6 @@ namespace ValleDex
 		{
 			base.XmlProcessUnit(node,doc);
 			
-			// Base export runs twice on the same node, so whatever it appends to node appears
-			// twice.
-			base.XmlProcessUnit (node,doc);
 			CycadXml cycadXml = new CycadXml();
 			XmlNode newNodeChild2;
 			// The base export must already have made a ParameterList child; otherwise
