@@ -286,7 +286,7 @@ namespace ValleDex
                     // offset; with h = 1.5 m it sits 0.3 m down.
                     thePoint.X = -(base.BoundingRectangle.Right - base.BoundingRectangle.Left) * 0.0;
                     thePoint.Y = h * 0.2;
-                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.ElementPointPositionAuto;
+                    ConnectionPoints["Feed"].PositionType = ElementPointPositionType.ElementPointPositionLeft;
                     ConnectionPoints["Feed"].Offset = (Point2DExtended)(thePoint);
                 }
                 if (ConnectionPoints.Contains("Tailings"))

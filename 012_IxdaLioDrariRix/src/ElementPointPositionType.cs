@@ -183,6 +183,7 @@ namespace IxdaLio.DrariRix
 		WEST = MiddleLeft,
 		West = MiddleLeft,
 		ept_Left = MiddleLeft,
+		ElementPointPositionLeft = MiddleLeft,
 		// Named by the element libraries for the same position as MiddleCenter.
 		AtCenter = MiddleCenter,
 		BottomOffsetFromElementCenter = MiddleCenter,
