@@ -161,10 +161,8 @@ namespace ValleDex
             {
                 BThermalContacts = archive.ReadBoolean();
 
-                // This reads the computed getter, so the contact collection is read only when the
-                // existing collection already holds contacts, not according to the boolean just
-                // read.
-                if (BThermalContacts)
+                // The contact collection is read according to the boolean just read.
+                if (bThermalContacts)
                 {
                     thermalContacts = archive.ReadObject() as ThermalContactsCollection;
                 }
