@@ -148,7 +148,7 @@ namespace ValleDex
                 return;
             (shallowCopy as HeatExchangerBase).EvaporatorModel = this.evaporatorModel;
             (shallowCopy as HeatExchangerBase).steamEconomy = this.steamEconomy;
-            (shallowCopy as HeatExchangerBase).boilingPointRise = this.boilingPointRise;
+            (shallowCopy as HeatExchangerBase).boilingPointRise = this.boilingPointRise.Clone() as TemperatureAndUnit;
             (shallowCopy as HeatExchangerBase).HeatLoss = this.HeatLoss.Clone() as EnergyLoss;
             (shallowCopy as HeatExchangerBase).HeatTransfer = this.HeatTransfer.Clone() as HeatTransfer;
 
