@@ -6,6 +6,7 @@ using System.Drawing.Design;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
+using System.Globalization;
 
 using IxdaLio.Serialization;
 using IxdaLio.DrariRix;
@@ -295,10 +296,10 @@ namespace ValleDex
                             if (nodeName.InnerText == "d50C")
                             {
 
-                                // double.Parse uses the current culture and throws on a missing
+                                // double.Parse reads dot-decimal text and throws on a missing
                                 // Value node or on malformed text; a missing Unit node makes the
                                 // next line throw.
-                                double value = double.Parse(nodeValue.InnerText);
+                                double value = double.Parse(nodeValue.InnerText, CultureInfo.InvariantCulture);
                                 // Results are stored as text rounded to at most two decimals, so
                                 // 12.3456 is stored as "12.35" and 4.0 as "4".
                                 cycloneParameters.D50C.Length = value.ToString("0.##");
@@ -311,7 +312,7 @@ namespace ValleDex
                             if (nodeName.InnerText == "Recirculating Load")
                             {
 
-                                double value = double.Parse(nodeValue.InnerText);
+                                double value = double.Parse(nodeValue.InnerText, CultureInfo.InvariantCulture);
                                 OverflowRatio.Percentage = value.ToString("0.##");
                             }
                         }
