@@ -385,10 +385,10 @@ namespace ValleDex
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
 
-                    // Inlet at 5% across and 30% down from the top-left, the height of the side
-                    // nozzle drawn in DrawSymbol.
-                    Offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.05;
-                    Offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.30;
+                    // Inlet at the right edge and 37.5% down from the top-left, the middle of the
+                    // side nozzle drawn in DrawSymbol.
+                    Offset.X = (this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 1.0;
+                    Offset.Y = (this.BoundingRectangle.Bottom - this.BoundingRectangle.Top) * 0.375;
                     this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.PercentageFromTopLeftClockwise;
                     this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)Offset;
                 }
