@@ -427,8 +427,8 @@ namespace ValleDex
 				return null; 
 			}
 
-			// This dereferences pic even when the getter would have returned null.
-			set { if (pic.Image != value) { pic.Image = value;  } }
+			// Without a picture there is nothing to hold the image, so the value is ignored.
+			set { if (pic != null && pic.Image != value) { pic.Image = value;  } }
 		}
 
 		/// <summary>
