@@ -310,9 +310,8 @@ namespace ValleDex
         }
 
         /// <summary>
-        /// Copies operating data into the clone; most reference-type members are cloned so the copy
-        /// can be edited independently, but heatTransferDuty is assigned by reference and is shared
-        /// with the source.
+        /// Copies operating data into the clone; most reference-type members, including
+        /// heatTransferDuty, are cloned so the copy can be edited independently.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -329,7 +328,8 @@ namespace ValleDex
                 (shallowCopy as PFDLibProcessUnitBase).energyBalance = this.energyBalance;
                 (shallowCopy as PFDLibProcessUnitBase).designMode = this.designMode;
                 (shallowCopy as PFDLibProcessUnitBase).processType = this.processType;
-                (shallowCopy as PFDLibProcessUnitBase).heatTransferDuty = this.heatTransferDuty;
+                (shallowCopy as PFDLibProcessUnitBase).heatTransferDuty =
+                    heatTransferDuty.Clone() as EnergyRateAndUnit;
                 (shallowCopy as PFDLibProcessUnitBase).HeatLoss =
                              heatloss.Clone() as EnergyLoss;
                 (shallowCopy as PFDLibProcessUnitBase).mbStreamIn = MBStreamIn.Clone() as MassBalanceStream;
@@ -1316,7 +1316,7 @@ namespace ValleDex
                                                           (energyBalance.ToString()), "");
 
             XmlElement energyBalanceListParaOut = node.OwnerDocument.CreateElement("EnergyBalanceList");
-            // The reader looks up "EnergyBalance" and "HeatDuty" only under ParameterList. These
+            // The reader looks up "EnergyBalance" under ParameterList and "HeatDuty" also inside EnergyBalanceList. These
             // copies inside EnergyBalanceList exist for the nested form.
             cycXml.AppendXmlParameterNode(energyBalanceListParaOut, "EnergyBalance",
                                                                        (energyBalance.ToString()), "");
@@ -1396,6 +1396,23 @@ namespace ValleDex
             //Now pick energy balance node XML strings
             sxml = cycXml.ReadXmlNode(xValueResultsParaNames, "HeatDuty");
             heatTransferDuty.EnergyRate = sxml;
+            XmlNode energyBalanceListNode = (xValueResultsParaNames != null) ?
+                xValueResultsParaNames.SelectSingleNode("EnergyBalanceList") : null;
+            if (energyBalanceListNode != null)
+            {
+                foreach (XmlNode ebParameter in energyBalanceListNode.ChildNodes)
+                {
+                    XmlNode ebName = ebParameter.SelectSingleNode("Name");
+                    XmlNode ebVal = ebParameter.SelectSingleNode("Value");
+                    XmlNode ebUnit = ebParameter.SelectSingleNode("Unit");
+                    if ((ebName != null) && (ebName.InnerText == "HeatDuty") && (ebVal != null))
+                    {
+                        heatTransferDuty.EnergyRate = ebVal.InnerText;
+                        if (ebUnit != null)
+                        { heatTransferDuty.Unit = ebUnit.InnerText; }
+                    }
+                }
+            }
             if (xValueResultsParaNames != null)
             {
                 XmlNodeList nl = xValueResultsParaNames.ChildNodes;
@@ -1538,15 +1555,15 @@ namespace ValleDex
             }
             shv.Cells[rows, coloumn].Text = EquipmentType;
 
-            // This test is always true inside this class, so the model text always overwrites the
-            // type just written to the same cell.
+            // This test is always true inside this class, so the model text is always written to
+            // the cell after the type.
             if (this is PFDLibProcessUnitBase)
             {
                 string model = (this as ILibTagBase).EquipmentDescriptionAndType.Model.Model.Replace
                                 ('\n', ' ');
-                shv.Cells[rows, coloumn].Text = model;
+                shv.Cells[rows, coloumn + 1].Text = model;
             }
-            // One column is skipped on purpose, so temperature goes three columns to the right of
+            // The model column is stepped over, so temperature goes three columns to the right of
             // the start.
             coloumn++;
             coloumn++;
