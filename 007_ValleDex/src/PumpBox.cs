@@ -62,7 +62,11 @@ namespace ValleDex
 			if (!(shallowCopy is PumpBox))
 				return;
 
-			(shallowCopy as PumpBox).solids = this.solids;
+			if (this.solids != null)
+			{
+				(shallowCopy as PumpBox).solids = new ValueAndPercentage();
+				(shallowCopy as PumpBox).solids.Percentage = this.solids.Percentage;
+			}
             (shallowCopy as PumpBox).model = this.model;
         }
         
@@ -370,8 +374,7 @@ namespace ValleDex
             {
                 model = ePumpBoxModel.Solids;
             }
-            // Only the percentage is read in, and it goes into the existing solids object, which a
-            // clone may share.
+            // Only the percentage is read in, and it goes into the existing solids object.
             solids.Percentage = cycadXml.ReadXmlNode(node, "Solids");
         }
 
