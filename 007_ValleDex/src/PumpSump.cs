@@ -63,14 +63,14 @@ namespace ValleDex
 		}
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
-			// The copy shares the same pump instance as this sump, so a change to the pump in one
-			// shows in the other.
+			// The copy gets its own pump instance, so a change to the pump in one does not show
+			// in the other.
 			base.CloneInternals(shallowCopy, resetNontransferableData);
 			if (!(shallowCopy is PumpSump))
 			{
 				return;
 			}
-			(shallowCopy as PumpSump).pump = this.pump;
+			(shallowCopy as PumpSump).pump = (this.pump == null) ? null : (this.pump.Clone() as PumpSubmerged);
 		}
 		protected override void DrawShape(IRenderEngine engine)
 		{
