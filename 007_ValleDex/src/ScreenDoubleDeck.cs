@@ -556,21 +556,21 @@ namespace ValleDex
 						// Get a childnode from ParameterList.
 						XmlNode nameNode = itemNode.SelectSingleNode("Name");
 						XmlNode valueNode = itemNode.SelectSingleNode("Value");
-						// Names are matched exactly and with case sensitivity. A result whose name
+						// Names are matched exactly, ignoring case. A result whose name
 						// does not match leaves its value unchanged.
-						if (nameNode != null && nameNode.InnerText == "Topdeck Moisture")
+						if (nameNode != null && string.Equals(nameNode.InnerText, "TopDeck Moisture", StringComparison.OrdinalIgnoreCase))
 						{
 							this.MoistureInOversize.Percentage = string.Format(sFormat, valueNode.InnerText);
 						}
-						if (nameNode != null && nameNode.InnerText == "Topdeck Fraction")
+						if (nameNode != null && string.Equals(nameNode.InnerText, "TopDeck Fraction", StringComparison.OrdinalIgnoreCase))
 						{
 							this.Oversize.Percentage = string.Format(sFormat, valueNode.InnerText);
 						}
-						if (nameNode != null && nameNode.InnerText == "Lowerdeck Moisture")
+						if (nameNode != null && string.Equals(nameNode.InnerText, "LowerDeck Moisture", StringComparison.OrdinalIgnoreCase))
 						{
 							this.overLowerSizeMoisture.Percentage = string.Format(sFormat, valueNode.InnerText);
 						}
-						if (nameNode != null && nameNode.InnerText == "Lowerdeck Fraction")
+						if (nameNode != null && string.Equals(nameNode.InnerText, "LowerDeck Fraction", StringComparison.OrdinalIgnoreCase))
 						{
 							this.overLowerSizeFraction.Percentage = string.Format(sFormat, valueNode.InnerText);
 						}
