@@ -342,17 +342,16 @@ namespace ValleDex
 		#region IPartitionCurves Members
 
 		/// <summary>
-		/// Forwards to the first deck's partition curves. Indexing deck 0 throws when the deck list
-		/// is empty; the null check covers only a null entry at that position.
+		/// Forwards to the first deck's partition curves. Reading returns null when the deck list
+		/// is empty or its first entry is null; writing still indexes deck 0 directly.
 		/// </summary>
 		[Browsable(false)]
 		public ArrayList PartitionCurves
 		{
             get 
             {
-                // Null is returned only when the first deck entry is null; an empty list throws
-                // before this test.
-                if (this.screenDecks[0] != null)
+                // Null is returned when the deck list is empty or the first deck entry is null.
+                if (this.screenDecks.Count > 0 && this.screenDecks[0] != null)
                     return this.screenDecks[0].PartitionCurvesClass.PartitionIndividualCurves;
                 else
                     return null;
@@ -372,15 +371,15 @@ namespace ValleDex
 		}
 		#endregion
 		/// <summary>
-		/// Like PartitionCurves, this reads and writes the overall curve of the first deck only,
-		/// and needs at least one entry in the deck list.
+		/// Like PartitionCurves, this reads and writes the overall curve of the first deck only;
+		/// reading gives null with no decks, writing needs at least one entry in the deck list.
 		/// </summary>
 		[Browsable(false)]
 		public PartitionCurve PartitionOverall
 		{
             get 
             {
-                if (this.screenDecks[0] != null)
+                if (this.screenDecks.Count > 0 && this.screenDecks[0] != null)
                 {
                     if (this.screenDecks[0].PartitionCurvesClass.PartitionOverallCurve != null)
                         return this.screenDecks[0].PartitionCurvesClass.PartitionOverallCurve;
