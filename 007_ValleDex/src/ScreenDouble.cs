@@ -93,9 +93,12 @@ namespace ValleDex
 		/// <param name="resetNontransferableData"></param>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
-			// Only the base state is cloned here; the four deck settings are not copied by this
-			// method.
 			base.CloneInternals(shallowCopy, resetNontransferableData);
+
+			(shallowCopy as ScreenDouble).overTopSizeMoisture = overTopSizeMoisture.Clone() as ValueAndPercentage;
+			(shallowCopy as ScreenDouble).overTopSizeFraction = overTopSizeFraction.Clone() as ValueAndPercentage;
+			(shallowCopy as ScreenDouble).overLowerSizeMoisture = overLowerSizeMoisture.Clone() as ValueAndPercentage;
+			(shallowCopy as ScreenDouble).overLowerSizeFraction = overLowerSizeFraction.Clone() as ValueAndPercentage;
 		}
 
 		#endregion

@@ -141,6 +141,8 @@ namespace ValleDex
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
 			base.CloneInternals(shallowCopy, resetNontransferableData);
+			(shallowCopy as ScreenDoubleDeck).overLowerSizeMoisture = overLowerSizeMoisture.Clone() as ValueAndPercentage;
+			(shallowCopy as ScreenDoubleDeck).overLowerSizeFraction = overLowerSizeFraction.Clone() as ValueAndPercentage;
 		}
 
 		#endregion

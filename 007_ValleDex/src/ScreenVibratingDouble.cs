@@ -91,6 +91,8 @@ namespace ValleDex
       (shallowCopy as ScreenVibratingDouble).Model = Model;
       (shallowCopy as ScreenVibratingDouble).MoistureInOversize = MoistureInOversize.Clone() as ValueAndPercentage;
       (shallowCopy as ScreenVibratingDouble).Oversize = Oversize.Clone() as ValueAndPercentage;
+      (shallowCopy as ScreenVibratingDouble).overLowerSizeMoisture = overLowerSizeMoisture.Clone() as ValueAndPercentage;
+      (shallowCopy as ScreenVibratingDouble).overLowerSizeFraction = overLowerSizeFraction.Clone() as ValueAndPercentage;
     }
 
     [Category("Calculation")]
@@ -755,19 +757,19 @@ namespace ValleDex
             XmlNode node = xmlNodes.Item(i);
             XmlNode nodeName = node.SelectSingleNode("Name");
             XmlNode nodeValue = node.SelectSingleNode("Value");
-            if ((nodeName != null) && (nodeName.InnerText == "Topdeck Moisture"))
+            if ((nodeName != null) && string.Equals(nodeName.InnerText, "Topdeck Moisture", StringComparison.OrdinalIgnoreCase))
             {
               MoistureInOversize.Percentage = string.Format(format, nodeValue.InnerText);
             }
-            if ((nodeName != null) && (nodeName.InnerText == "Topdeck Fraction"))
+            if ((nodeName != null) && string.Equals(nodeName.InnerText, "Topdeck Fraction", StringComparison.OrdinalIgnoreCase))
             {
               Oversize.Percentage = string.Format(format, nodeValue.InnerText);
             }
-            if ((nodeName != null) && (nodeName.InnerText == "Lowerdeck Moisture"))
+            if ((nodeName != null) && string.Equals(nodeName.InnerText, "Lowerdeck Moisture", StringComparison.OrdinalIgnoreCase))
             {
               overLowerSizeMoisture.Percentage = string.Format(format, nodeValue.InnerText);
             }
-            if ((nodeName != null) && (nodeName.InnerText == "Lowerdeck Fraction"))
+            if ((nodeName != null) && string.Equals(nodeName.InnerText, "Lowerdeck Fraction", StringComparison.OrdinalIgnoreCase))
             {
               overLowerSizeFraction.Percentage = string.Format(format, nodeValue.InnerText);
             }
