@@ -94,14 +94,14 @@ namespace ValleDex
 			Point2D linepoint4 = new Point2D();
 			linepoint4.Y = BoundingRectangle.Bottom;
 			linepoint4.X = BoundingRectangle.Right - width / 6.0;
-			// Each cap's bounding box is one sixth wide and spans the full height, so the caps
-			// meet the straight edges exactly at their ends.
+			// Each cap's bounding box is one third wide, centred on the end of a straight edge, and
+			// spans the full height, so the caps meet the straight edges exactly at their ends.
 			Rectangle2D arc1 = new Rectangle2D(
 				linepoint1.X - width / 6.0, linepoint1.Y,
-				width / 6.0, linepoint3.Y - linepoint1.Y);
+				width / 3.0, linepoint3.Y - linepoint1.Y);
 			Rectangle2D arc2 = new Rectangle2D(
-				linepoint2.X, linepoint2.Y,
-				width / 6.0, linepoint3.Y - linepoint1.Y);
+				linepoint2.X - width / 6.0, linepoint2.Y,
+				width / 3.0, linepoint3.Y - linepoint1.Y);
 			Polyspline polystansk = new Polyspline();
 			Line line1 = new Line(linepoint1, linepoint2);
 			Arc arc3 = new Arc(arc2, 270.0f, 180.0f);
