@@ -234,17 +234,18 @@ namespace ValleDex
         {
             base.OnAddToDiagram( document );
 
-            // Contains checks stop duplicate points when the element is added to a diagram again.
-            if ( !ConnectionPoints.Contains( output1 ) )
+            // Checks by name stop duplicate points when the element is added to a diagram again or
+            // is a pasted copy that already holds its own.
+            if ( !ConnectionPoints.Contains( output1.Name ) )
                 ConnectionPoints.Add( output1 );
 
-            if ( !ConnectionPoints.Contains( flashOut ) )
+            if ( !ConnectionPoints.Contains( flashOut.Name ) )
                 ConnectionPoints.Add( flashOut );
 
-            if ( !ConnectionPoints.Contains( gasIn ) )
+            if ( !ConnectionPoints.Contains( gasIn.Name ) )
                 ConnectionPoints.Add( gasIn );
 
-            if ( !ConnectionPoints.Contains( gasOut ) )
+            if ( !ConnectionPoints.Contains( gasOut.Name ) )
                 ConnectionPoints.Add( gasOut );
 
             // Positions are set only after all points are added, so the added outlets are placed

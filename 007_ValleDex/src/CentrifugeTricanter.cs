@@ -322,8 +322,9 @@ namespace ValleDex {
         protected override void OnAddToDiagram(Document document) {
             base.OnAddToDiagram(document);
             // This instance's own field is added, so each centrifuge owns its organic recovery
-            // point rather than sharing one.
-            base.ConnectionPoints.Add(this.output3);
+            // point rather than sharing one; a pasted copy already holds its own.
+            if (!base.ConnectionPoints.Contains(this.output3.Name))
+                base.ConnectionPoints.Add(this.output3);
             base.ReplaceConnectionPointName("Filtrate", "Centrate");
             this.PositionConnectionPoints();
             base.ColorAllConnectionPoints();

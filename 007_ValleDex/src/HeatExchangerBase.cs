@@ -234,9 +234,9 @@ namespace ValleDex
             base.OnAddToDiagram(document);
 
             // color connection points
-            if (!this.ConnectionPoints.Contains(this.heatTransferPtIn))
+            if (!this.ConnectionPoints.Contains(this.heatTransferPtIn.Name))
                 this.ConnectionPoints.Add(this.heatTransferPtIn);
-            if (!this.ConnectionPoints.Contains(this.heatTransferPtOut))
+            if (!this.ConnectionPoints.Contains(this.heatTransferPtOut.Name))
                 this.ConnectionPoints.Add(this.heatTransferPtOut);
             ColorConnectionPoints();
         }

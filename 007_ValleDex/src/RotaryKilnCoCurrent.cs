@@ -239,15 +239,15 @@ namespace ValleDex
                     new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // The checks stop the extra points being added twice when an element is added to a
             // diagram again, for example after a load or a copy.
-            if (!ConnectionPoints.Contains(input2))
+            if (!ConnectionPoints.Contains(input2.Name))
             {
                 ConnectionPoints.Add(input2);
             }
-            if (!ConnectionPoints.Contains(gasIn))
+            if (!ConnectionPoints.Contains(gasIn.Name))
             {
                 ConnectionPoints.Add(gasIn);
             }
-            if (!ConnectionPoints.Contains(gasOut))
+            if (!ConnectionPoints.Contains(gasOut.Name))
             {
                 ConnectionPoints.Add(gasOut);
             }

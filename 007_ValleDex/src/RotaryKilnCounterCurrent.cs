@@ -209,10 +209,10 @@ namespace ValleDex
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter), new MeasurementUnit(1.0, MeasurementUnitType.Meter));
             // Contains checks keep a point from being added twice when the element is added to a
             // diagram again or was loaded with its points already present.
-            if (!ConnectionPoints.Contains(input2)) ConnectionPoints.Add(input2);
-            if (!ConnectionPoints.Contains(gasIn)) ConnectionPoints.Add(gasIn);
-            if (!ConnectionPoints.Contains(gasIn2)) ConnectionPoints.Add(gasIn2);
-            if (!ConnectionPoints.Contains(gasOut)) ConnectionPoints.Add(gasOut);
+            if (!ConnectionPoints.Contains(input2.Name)) ConnectionPoints.Add(input2);
+            if (!ConnectionPoints.Contains(gasIn.Name)) ConnectionPoints.Add(gasIn);
+            if (!ConnectionPoints.Contains(gasIn2.Name)) ConnectionPoints.Add(gasIn2);
+            if (!ConnectionPoints.Contains(gasOut.Name)) ConnectionPoints.Add(gasOut);
             // Renames points saved under the older names so that the lookups by "Primary Air" and
             // "Burner Feed" in PositionConnectionPoints find them.
             ReplaceConnectionPointName("Gas In", "Primary Air");

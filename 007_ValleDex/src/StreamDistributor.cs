@@ -137,8 +137,9 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
             // Added before the limit loop so the fixed-feed inlet also gets the one-connection
-            // inlet limit below.
-            this.ConnectionPoints.Add(input2);
+            // inlet limit below. A pasted copy already holds its own "Fixed Feed".
+            if (!this.ConnectionPoints.Contains(input2.Name))
+                this.ConnectionPoints.Add(input2);
             // Data and design points are skipped; only real stream inlets and outlets get limits.
             foreach (ConnectionPoint p in ConnectionPoints)
             {

@@ -20,8 +20,8 @@ namespace ValleDex
     {
 
         /// <summary>
-        /// Second inlet, kept in a field so OnAddToDiagram can check for this exact instance and
-        /// add it only once. Its default position is bottom right, matching the non-block layout
+        /// Second inlet, kept in a field so OnAddToDiagram can add it when no point named Inlet2
+        /// is present yet. Its default position is bottom right, matching the non-block layout
         /// below.
         /// </summary>
         private ConnectionPoint input2 = new ConnectionPoint(ConnectionPointType.InConnectionPoint, ElementPointPositionType.BottomRight, "Inlet2");
@@ -73,9 +73,9 @@ namespace ValleDex
         {
             base.OnAddToDiagram(document);
 
-            // The contains check stops a second copy of Inlet2 being added when the element is
-            // added to a diagram again.
-            if (!ConnectionPoints.Contains(this.input2))
+            // The name check stops a second copy of Inlet2 being added when the element is
+            // added to a diagram again, loaded or cloned.
+            if (!ConnectionPoints.Contains("Inlet2"))
             {
                 ConnectionPoints.Add(this.input2);
             }

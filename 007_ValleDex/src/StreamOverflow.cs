@@ -167,10 +167,12 @@ namespace ValleDex
 		{
 			base.OnAddToDiagram(document);
 
-			// These are added without a check for whether they already exist, unlike the bottoms
-			// point in FlashDrum.
-			this.ConnectionPoints.Add(this.input2);
-			this.ConnectionPoints.Add(this.input3);
+			// These are added only when no point of the same name exists, as a pasted copy
+			// already holds its own.
+			if (!this.ConnectionPoints.Contains(this.input2.Name))
+				this.ConnectionPoints.Add(this.input2);
+			if (!this.ConnectionPoints.Contains(this.input3.Name))
+				this.ConnectionPoints.Add(this.input3);
 
 		    this.ReplaceConnectionPointName("Inlet", "Feed");
 

@@ -606,7 +606,7 @@ namespace ValleDex
 
             // The check keeps the second outlet from being added twice when the element is added
             // to a diagram again, for example after undo or a paste.
-            if (!this.ConnectionPoints.Contains(output2))
+            if (!this.ConnectionPoints.Contains(output2.Name))
             {
                 this.ConnectionPoints.Add(output2);
             }

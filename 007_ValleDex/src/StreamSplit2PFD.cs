@@ -547,7 +547,7 @@ namespace ValleDex
 		{
 			base.OnAddToDiagram(document);
 
-			if (!ConnectionPoints.Contains(output2))
+			if (!ConnectionPoints.Contains(output2.Name))
 				ConnectionPoints.Add(output2);
 			PositionConnectionPoints();
 			this.ColorAllConnectionPoints();

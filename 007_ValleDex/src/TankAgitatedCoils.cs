@@ -201,7 +201,7 @@ namespace ValleDex
             p.Y = d;
 
             heatTransferPtIn.Offset = new Point2DExtended(p);
-            if (!(ConnectionPoints.Contains(heatTransferPtIn)))
+            if (!(ConnectionPoints.Contains("Heat Transfer Inlet")))
             {
                 heatTransferPtIn.Name = "Heat Transfer Inlet";
                 ConnectionPoints.Add(heatTransferPtIn);
@@ -218,7 +218,7 @@ namespace ValleDex
             p.Y = d;
             heatTransferPtOut.Offset = new Point2DExtended(p);
 
-            if (!(ConnectionPoints.Contains(heatTransferPtOut)))
+            if (!(ConnectionPoints.Contains("Heat Transfer Outlet")))
             {
                 heatTransferPtOut.Name = "Heat Transfer Outlet";
                 heatTransferPtOut.Product = "Tank Coils Outlet";

@@ -157,7 +157,7 @@ namespace ValleDex
           
             heatTransferPtIn.Offset = new Point2DExtended(p);
             // The point is added only once, so calling this again just moves it.
-            if (!(ConnectionPoints.Contains(heatTransferPtIn)))
+            if (!(ConnectionPoints.Contains("Heat Transfer Inlet")))
             {
                 heatTransferPtIn.Name = "Heat Transfer Inlet";
                 ConnectionPoints.Add(heatTransferPtIn);
@@ -174,7 +174,7 @@ namespace ValleDex
             p.Y = d;
             heatTransferPtOut.Offset = new Point2DExtended(p);
            
-            if (!(ConnectionPoints.Contains(heatTransferPtOut)))
+            if (!(ConnectionPoints.Contains("Heat Transfer Outlet")))
             {
                 heatTransferPtOut.Name = "Heat Transfer Outlet";
                 heatTransferPtOut.Product = "Tank Coils Outlet";

@@ -208,6 +208,12 @@ namespace ValleDex
             }
             for (int index = 0; index < numberOutputPoints; index++)
             {
+                // A pasted copy already holds its own points; those are taken instead of new ones.
+                if (ConnectionPoints.Contains(index == 0 ? "Overflow" : "Output" + index.ToString()))
+                {
+                    outputPoints[index] = ConnectionPoints[index == 0 ? "Overflow" : "Output" + index.ToString()];
+                    continue;
+                }
                 outputPoints[index] = new ConnectionPoint(ConnectionPointType.Output,
                     ElementPointPositionType.StackedCenterTopToBottom);
                 // Index 0 is always the overflow point; the others are numbered from 1 as Output1,

@@ -338,8 +338,10 @@ namespace ValleDex
             base.OnAddToDiagram(document);
 
             // The water inlet is added here rather than in the constructor, so it joins the
-            // connection point list only once the element is placed on a diagram.
-            ConnectionPoints.Add(inputA);
+            // connection point list only once the element is placed on a diagram, and not when a
+            // pasted copy already holds its own.
+            if (!ConnectionPoints.Contains(inputA.Name))
+                ConnectionPoints.Add(inputA);
 
             // Drops the second inlet, gas inlet, vent and second outlet set up by the tank base,
             // leaving only the main inlet, the water inlet and the outlet.
