@@ -122,7 +122,13 @@ namespace ValleDex
             {
                 return;
             }
-            ((StreamSplitter)shallowCopy).splitList = splitList.Clone() as ArrayList;
+            ArrayList copiedSplits = new ArrayList();
+            foreach (object o in splitList)
+            {
+                Split s = o as Split;
+                copiedSplits.Add(s == null ? o : new Split(s.ProcessStreamTag, s.ProcessStreamID, s.SplitFraction));
+            }
+            ((StreamSplitter)shallowCopy).splitList = copiedSplits;
         }
         #endregion
         ///<summary>
