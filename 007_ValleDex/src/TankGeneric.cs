@@ -855,7 +855,7 @@ namespace ValleDex
                             // Top minus Top is always zero, which gives a zero Y offset in the
                             // rectangle's own units.
                             offset.Y = this.BoundingRectangle.Top - this.BoundingRectangle.Top;
-                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeLeft;
+                            this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.NodeTop;
                             this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                         }
 
