@@ -18,8 +18,8 @@ namespace ValleDex
     internal class TankOverflow : TankAgitated1
     {
         /// <summary>
-        /// Sized to maxNumberOutputPoints once, so NumberOfOutputPoints must stay at or below 20 or
-        /// indexing past the array throws.
+        /// Sized to maxNumberOutputPoints once; NumberOfOutputPoints is held at or below 20, so
+        /// indexing stays inside the array.
         /// </summary>
         private ConnectionPoint[] outputPoints;
         private int maxNumberOutputPoints = 20;
@@ -282,7 +282,9 @@ namespace ValleDex
             set
             {
                 // Only the count changes here; points are not added or repositioned until
-                // PositionConnectionPoints runs, and values above 20 overrun the array there.
+                // PositionConnectionPoints runs; values above 20 are held at the array size.
+                if (value > maxNumberOutputPoints)
+                    value = maxNumberOutputPoints;
                 if (numberOutputPoints != value)
                 {
                     RaisePropertyChangingEvent("NumberOutputPoints", false);
@@ -384,9 +386,9 @@ namespace ValleDex
             }
 
             // Spreads the points evenly from top to bottom with the last one on the bottom edge,
-            // e.g. height 1.0 and five points gives 0.25 apart. A count of one divides by zero.
-            MeasurementUnit pHeight = BoundingRectangle.Height /
-                                      (double)(numberOutputPoints - 1); //hight space between bays
+            // e.g. height 1.0 and five points gives 0.25 apart. A single point sits at the top.
+            MeasurementUnit pHeight = numberOutputPoints > 1 ? BoundingRectangle.Height /
+                                      (double)(numberOutputPoints - 1) : BoundingRectangle.Height * 0; //hight space between bays
 
             location.X = new MeasurementUnit(0, MeasurementUnitType.Meter);
             location.Y = new MeasurementUnit(0, MeasurementUnitType.Meter);
@@ -426,9 +428,11 @@ namespace ValleDex
                 }
                 outputPoints[index].SetVisibility(false);
             }
-            // Starts and stops at the same count, so this loop never runs.
-            for (int index = numberOutputPoints; index < NumberOfOutputPoints; index++)
+            // Shows every point up to the count, adding any not yet among the connection points.
+            for (int index = 0; index < numberOutputPoints; index++)
             {
+                if (!ConnectionPoints.Contains(outputPoints[index].Name))
+                    ConnectionPoints.Add(outputPoints[index]);
                 outputPoints[index].SetVisibility(true);
             }
         }
