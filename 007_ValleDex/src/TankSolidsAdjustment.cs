@@ -90,7 +90,8 @@ namespace ValleDex
             TankSolidsAdjustment clonedElement = shallowCopy as TankSolidsAdjustment;
 
             // clone properties, don't clone internal variables
-            clonedElement.solids = solids;
+            clonedElement.solids = solids.Clone() as ValueAndPercentage;
+            clonedElement.solids.Parent = clonedElement;
         }
 
         #region Rendering Functionality
