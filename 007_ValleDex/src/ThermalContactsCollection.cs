@@ -347,8 +347,6 @@ namespace ValleDex
         if (owner != value)
         {
           owner = value;
-          foreach (ConnectionPoint connectionPoint in this)
-            connectionPoint.Owner	= owner;
         }
       }
     }

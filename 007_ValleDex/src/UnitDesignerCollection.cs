@@ -369,8 +369,8 @@ namespace ValleDex
 					this.owner = value;
 
 					// set the collection's owner on each item
-					foreach (ConnectionPoint point in this)
-						point.Owner = this.owner;
+					foreach (UnitDesigner unitDesigner in this)
+						unitDesigner.SetOwner(this.owner);
 				}
 			}
 		}
