@@ -186,9 +186,11 @@ namespace ValleDex
             {
                 UnitDesigner unitDesigner = item as UnitDesigner;
                 unitDesigner.SetOwner(this.Owner);
-                // The owner must implement IProcessUnit. Otherwise the cast gives null and reading
-                // ProcessUnitID throws.
-                unitDesigner.ProcessUnitID = (this.Owner as IProcessUnit).ProcessUnitID;
+                // The ProcessUnitID is taken from the owner only when the owner implements
+                // IProcessUnit.
+                IProcessUnit processUnit = this.Owner as IProcessUnit;
+                if (processUnit != null)
+                    unitDesigner.ProcessUnitID = processUnit.ProcessUnitID;
                 // The ID is the item's current list index, so it is not stable after later inserts
                 // or removals.
                 unitDesigner.UnitDesignerID = this.IndexOf(unitDesigner);
