@@ -117,6 +117,15 @@ namespace CycadProcessPIDLibrary
 				
 				case eTwoWayValveDirection.Up:
 				case eTwoWayValveDirection.Down:
+					Point2D botLeftPoint3 = new Point2D(topLeftPoint.X, topLeftPoint.Y + valveHeight);
+					Point2D botRightPoint3 = new Point2D(topRightPoint.X, topRightPoint.Y + valveHeight);
+
+					triangle.AddToTail(new Line(topLeftPoint, topRightPoint));
+					triangle.AddToTail(new Line(topRightPoint, botLeftPoint3));
+					triangle.AddToTail(new Line(botLeftPoint3, botRightPoint3));
+					triangle.AddToTail(new Line(botRightPoint3, topLeftPoint));
+
+					triangle.CloseFigure();
 					if (this.ValveState == eTwoWayValveState.Open)
 					{
 						Rendering.FillGeometryPrimitive(engine, triangle);
