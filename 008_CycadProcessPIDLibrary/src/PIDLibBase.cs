@@ -65,7 +65,7 @@ namespace CycadProcessPIDLibrary
 
 			(shallowCopy as PIDLibBase).scaleFactor = this.scaleFactor;
 			(shallowCopy as PIDLibBase).location = this.location;
-			(shallowCopy as PIDLibBase).prevLocation = (shallowCopy as PIDLibBase).location;
+			(shallowCopy as PIDLibBase).prevLocation = this.prevLocation;
 			(shallowCopy as PIDLibBase).prevSize = this.prevSize;
 		}
 
