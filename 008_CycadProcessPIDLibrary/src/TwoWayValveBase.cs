@@ -650,8 +650,9 @@ namespace CycadProcessPIDLibrary
 					attribute = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActBottomText"].Attributes[typeof(BrowsableAttribute)];
 					browsableField.SetValue(attribute, false);
 					break;
-				// Analogue is not listed, so it falls to default and leaves browsability as it
-				// was.
+				// Every actuator type that can carry the tag bubble makes the tag texts
+				// browsable.
+				case eActuatorType.Analogue:
 				case eActuatorType.Pneumatic:
 				case eActuatorType.Digital:
 					BrowsableAttribute attribute2 = (BrowsableAttribute)TypeDescriptor.GetProperties(this.GetType())["ActTopText"].Attributes[typeof(BrowsableAttribute)];
@@ -1123,8 +1124,7 @@ namespace CycadProcessPIDLibrary
 				}
 
 				Rendering.DrawString(engine, valveCode, valveCodeTextRect);
-				if (scaleFactor != 1f)
-					engine.Graphics.TextProperties.Font = tempFont;
+				engine.Graphics.TextProperties.Font = tempFont;
 			}
 
 			//draw the actuator tag
@@ -1168,8 +1168,7 @@ namespace CycadProcessPIDLibrary
 
 					Rendering.DrawString(engine, actTopText, textrect);
 
-					if (scaleFactor != 1f)
-						engine.Graphics.TextProperties.Font = tempFont;
+					engine.Graphics.TextProperties.Font = tempFont;
 				}
 				if (actBottomText.Length > 0)
 				{
@@ -1200,8 +1199,7 @@ namespace CycadProcessPIDLibrary
 
 					Rendering.DrawString(engine, actBottomText, textrect);
 
-					if (scaleFactor != 1f)
-						engine.Graphics.TextProperties.Font = tempFont;
+					engine.Graphics.TextProperties.Font = tempFont;
 				}
 			}
 		}
