@@ -53,6 +53,19 @@ namespace IxdaLio.DesktopHost
 		#region Event Handlers
 
 		/// <summary>
+		/// Check that all four resolution text boxes hold values in range.
+		/// </summary>
+		/// <returns>True if width, height, DPI X and DPI Y are all in range.</returns>
+		[Description("Check that all four resolution text boxes hold values in range.")]
+		private bool TextBoxesValid()
+		{
+			return ImageWidth >= 16 && ImageWidth <= 20480
+				&& ImageHeight >= 16 && ImageHeight <= 20480
+				&& DpiX >= 10.0f && DpiX <= 2048.0f
+				&& DpiY >= 10.0f && DpiY <= 2048.0f;
+		}
+
+		/// <summary>
 		/// Handle the TextChanged event for the DPI X text box.
 		/// </summary>
 		/// <param name="sender">The event sender.</param>
@@ -74,8 +87,8 @@ namespace IxdaLio.DesktopHost
 				dpiXTextBox.BackColor = Color.Red;
 				dpiXTextBox.ForeColor = Color.Yellow;
 
-				// Valid is one flag shared by all four boxes, so it holds the result of whichever
-				// box changed most recently.
+				// Valid is one flag shared by all four boxes, so an in-range box rechecks all
+				// four before setting it.
 				Valid = false;
 			}
 			else
@@ -83,7 +96,7 @@ namespace IxdaLio.DesktopHost
 				dpiXTextBox.BackColor = SystemColors.Window;
 				dpiXTextBox.ForeColor = SystemColors.WindowText;
 
-				Valid = true;
+				Valid = TextBoxesValid();
 			}
 
 			// Mirroring waits until the form is Created, so DpiX and DpiY can be set independently
@@ -130,7 +143,7 @@ namespace IxdaLio.DesktopHost
 				dpiYTextBox.BackColor = SystemColors.Window;
 				dpiYTextBox.ForeColor = SystemColors.WindowText;
 
-				Valid = true;
+				Valid = TextBoxesValid();
 			}
 
 			if (lockDpiCheckBox.Checked && this.Created && !fromBuddy)
@@ -172,7 +185,7 @@ namespace IxdaLio.DesktopHost
 				heightTextBox.BackColor = SystemColors.Window;
 				heightTextBox.ForeColor = SystemColors.WindowText;
 
-				Valid = true;
+				Valid = TextBoxesValid();
 			}
 
 			if (lockAspectCheckBox.Checked && this.Created && !fromBuddy)
@@ -321,7 +334,7 @@ namespace IxdaLio.DesktopHost
 				widthTextBox.BackColor = SystemColors.Window;
 				widthTextBox.ForeColor = SystemColors.WindowText;
 
-				Valid = true;
+				Valid = TextBoxesValid();
 			}
 
 			if (lockAspectCheckBox.Checked && this.Created && !fromBuddy)
