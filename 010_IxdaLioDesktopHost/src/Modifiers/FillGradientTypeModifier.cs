@@ -101,13 +101,14 @@ namespace IxdaLio.DesktopHost.Modifiers
 		/// </summary>
 		public void Dispose()
 		{
-			// Every cached swatch is owned by this dictionary and disposed here. Nulling the field
-			// makes a second Dispose skip the loop.
+			// Every cached swatch except the shared None image is owned by this dictionary and
+			// disposed here. Nulling the field makes a second Dispose skip the loop.
 			if(this.images != null)
 			{
 				foreach(System.Collections.DictionaryEntry entry in this.images)
 				{
-					(entry.Value as Image).Dispose();
+					if(!GradientType.None.ToString().Equals(entry.Key))
+						(entry.Value as Image).Dispose();
 				}
 
 				this.images = null;

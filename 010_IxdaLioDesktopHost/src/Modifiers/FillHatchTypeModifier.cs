@@ -188,13 +188,16 @@ namespace IxdaLio.DesktopHost.Modifiers
         /// </summary>
         public void Dispose()
         {
-            // Every cached preview is disposed here. After Dispose the fields are null, so any
-            // later call into the previews throws.
+            // Every cached preview except the shared None image is disposed here. After Dispose
+            // the fields are null, so any later call into the previews throws.
             if (this.images != null)
             {
                 foreach (DictionaryEntry de in this.images)
                 {
-                    (de.Value as Image).Dispose();
+                    if (!HatchType.None.ToString().Equals(de.Key))
+                    {
+                        (de.Value as Image).Dispose();
+                    }
                 }
 
                 this.images = null;
