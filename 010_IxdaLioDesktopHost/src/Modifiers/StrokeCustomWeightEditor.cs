@@ -124,7 +124,7 @@ namespace IxdaLio.DesktopHost.Modifiers
 			}
 			set
 			{
-				if(value.UnitType != this.currentWeightType)
+				if(value.UnitType != this.currentWeightType || this.unitComboBox.SelectedItem == null)
 				{
 					this.currentWeightType = value.UnitType;
 					// Changing the selection raises SelectedIndexChanged. That handler sees the
