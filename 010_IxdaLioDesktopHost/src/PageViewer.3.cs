@@ -133,8 +133,9 @@ namespace IxdaLio.DesktopHost
 
 							// Ratio that would bring one ruler minor tick to a whole number of
 							// pixels. For example, a tick of 7.6 px gives 8 / 7.6 ≈ 1.053. A tick
-							// under half a pixel rounds to 0 and gives a multiplier of 0.
-							pixelMultiplier = Math.Round(pixels) / pixels;
+							// under half a pixel rounds to 0, so the multiplier is left at 1.
+							if(Math.Round(pixels) != 0.0)
+								pixelMultiplier = Math.Round(pixels) / pixels;
 
 							// The zoom is only rescaled when the correction is more than 10%. With
 							// a tick of 7.6 px the 5.3% change is ignored, while a tick of 2.4 px
