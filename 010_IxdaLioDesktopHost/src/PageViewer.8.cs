@@ -33,7 +33,9 @@ namespace IxdaLio.DesktopHost{
             if (this.Page != null){
                 if (this.currentTool == null){
                     this.currentTool = this.Owner.CurrentToolInfo.BuildTool();
-                    this.currentTool.Initialize(this.Owner, this);
+                    if (this.currentTool != null){
+                        this.currentTool.Initialize(this.Owner, this);
+                    }
                 }
                 if (this.currentTool != null){
                     // The tool's area is captured before the call so that the union of the old and
@@ -110,7 +112,9 @@ namespace IxdaLio.DesktopHost{
             if (this.Page != null){
                 if (this.currentTool == null){
                     this.currentTool = this.Owner.CurrentToolInfo.BuildTool();
-                    this.currentTool.Initialize(this.Owner, this);
+                    if (this.currentTool != null){
+                        this.currentTool.Initialize(this.Owner, this);
+                    }
                 }
                 if (this.currentTool != null){
                     this.currentTool = this.currentTool.OnKeyPress(e);
@@ -137,7 +141,9 @@ namespace IxdaLio.DesktopHost{
                 this.lastPressedKey = Keys.None;
                 if (this.currentTool == null){
                     this.currentTool = this.Owner.CurrentToolInfo.BuildTool();
-                    this.currentTool.Initialize(this.Owner, this);
+                    if (this.currentTool != null){
+                        this.currentTool.Initialize(this.Owner, this);
+                    }
                 }
                 if (this.currentTool != null){
                     Rectangle rectangle1 = this.currentTool.BoundingRectangle;
@@ -260,7 +266,7 @@ namespace IxdaLio.DesktopHost{
                 }
                 else{
                     // BuildTool may return null here, and that case is checked. The other handlers
-                    // that build a tool do not check it.
+                    // that build a tool check it too.
                     this.currentTool = this.Owner.CurrentToolInfo.BuildTool();
                     if (this.currentTool != null){
                         this.currentTool.Initialize(this.Owner, this);
