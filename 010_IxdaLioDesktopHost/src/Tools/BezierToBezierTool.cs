@@ -286,6 +286,7 @@ namespace IxdaLio.DesktopHost.Tools
 			this.Viewer.EndVirtualMergePoint = null;
 			this.CursorIndex = 0;
 			this.drawingState = DrawingState.NotDrawing;
+			this.bezierPoints.Clear();
 		}
 
 		/// <summary>
