@@ -245,6 +245,7 @@ namespace IxdaLio.DesktopHost.Tools
             Viewer.EndVirtualGluePoint = null;
             Viewer.StartVirtualMergePoint = null;
             Viewer.EndVirtualMergePoint = null;
+            points = new PointCollection();
             CursorIndex = 0;
             drawingState = DrawingState.NotDrawing;
         }
