@@ -275,8 +275,8 @@ namespace IxdaLio.DesktopHost.Tools
 		/// </summary>
 		public override void Revoke(bool cancel)
 		{
-			// With cancel false, the points recorded so far are turned into an element.
-			OnFinishInteractiveSession(cancel);
+			// With cancel false and at least two points, the points recorded so far are turned into an element.
+			OnFinishInteractiveSession(cancel || this.points.Count <= 1);
 		}
 
 		/// <summary>
