@@ -185,6 +185,7 @@ namespace IxdaLio.DesktopHost.Tools
 			this.Viewer.EndVirtualMergePoint = null;
 			this.CursorIndex = 0;
 			this.drawingState = DrawingState.NotDrawing;
+			this.points.Clear();
 		}
 
 		/// <summary>
