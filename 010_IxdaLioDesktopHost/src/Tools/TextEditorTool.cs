@@ -28,7 +28,7 @@ namespace IxdaLio.DesktopHost.Tools
 			}
 			this.element = element;
 		    // Parent is null when the element's parent is not a BaseObjectCollection, and
-		    // Initialize and Revoke dereference it without a check.
+		    // Initialize and Revoke then skip the collection subscription.
 		    parent = this.element.Parent as BaseObjectCollection;
 		    this.predecessorTool = predecessorTool;
 
@@ -145,7 +145,10 @@ namespace IxdaLio.DesktopHost.Tools
             // Initialize.
             editorTextBox.KeyDown += new KeyEventHandler( textBox_KeyDown );
             element.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler( element_PropertyChanged );            
-            parent.CollectionChanged += new CollectionChangeEventHandler( parent_CollectionChanged );
+            if( parent != null )
+            {
+                parent.CollectionChanged += new CollectionChangeEventHandler( parent_CollectionChanged );
+            }
         }
         
         [Description( "Handles the double-click event for the editor." )]
@@ -239,7 +242,10 @@ namespace IxdaLio.DesktopHost.Tools
             // target and method compare equal.
             editorTextBox.KeyDown -= new KeyEventHandler( textBox_KeyDown );
             element.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler( element_PropertyChanged );
-            parent.CollectionChanged -= new CollectionChangeEventHandler( parent_CollectionChanged );
+            if( parent != null )
+            {
+                parent.CollectionChanged -= new CollectionChangeEventHandler( parent_CollectionChanged );
+            }
 
 		    Viewer.RaiseEndInteractiveEditEvent();
 
