@@ -301,7 +301,10 @@ namespace IxdaLio.DesktopHost.Tools
             }
 
             // Update second bounding point.
-            this.points[1] = mouse;
+            if (this.SelectingBoundsBox)
+            {
+                this.points[1] = mouse;
+            }
 
             // We handled the event, so return this tool.
             return this;
