@@ -96,7 +96,10 @@ namespace IxdaLio.EditorBase.EditorComponentManager
 			foreach(DictionaryEntry entry in this.Dictionary)
 			{
 				IEditorComponent component = (entry.Value as IEditorComponent);
-				component.EditorContainer = null;
+				if (component != null)
+				{
+					component.EditorContainer = null;
+				}
 			}
 			base.OnClear ();
 		}
