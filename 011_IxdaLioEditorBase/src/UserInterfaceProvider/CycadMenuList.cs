@@ -129,15 +129,16 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider {
                 return selectedIndex;
             }
             set {
-                // Only check marks are updated here; the stored selectedIndex itself is not
-                // assigned, and SelectedIndexChanged is not raised.
-                if(value != this.selectedIndex) {
+                // Check marks and the stored selectedIndex are updated here; SelectedIndexChanged
+                // is not raised.
+                {
                     foreach(System.Windows.Forms.MenuItem item in menuItem.MenuItems) {
                         // Exactly the child at the given index is checked; an index outside the
                         // range unchecks all children.
                         item.Checked = item.Index == value;
                     }
                 }
+                this.selectedIndex = value;
             }
         }
 
