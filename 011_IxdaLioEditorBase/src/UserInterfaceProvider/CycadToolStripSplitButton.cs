@@ -78,6 +78,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 			this.button = button;
 			// Subscribes so that clicks on the wrapped button reach this wrapper's Click handlers.
 			this.button.Click	+= new EventHandler(button_Click);
+			this.button.DropDownOpening	+= new EventHandler(button_DropDownOpening);
 		}
 		#endregion
 		#endregion
