@@ -750,7 +750,7 @@ namespace IxdaLio.DrariRix.Actions
 				// The paste targets the page with world coordinates, so the conversion above must
 				// come first.
 				ArrayList newElements = template.PasteToPage(container.Page, world);
-				for(int i = newElements.Count - 1; i >= 0; i--)
+				for(int i = (newElements != null ? newElements.Count : 0) - 1; i >= 0; i--)
 				{
 					Element element = newElements[i] as Element;
 					// Moves each element from the page into the container before it is gathered
