@@ -498,7 +498,8 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				int index = 0;
 				bool found = false;
-				alignedElements.Add(activeElement);
+				if (!elements.Contains(activeElement))
+					alignedElements.Add(activeElement);
 				for (index = 0; index < elements.Count; index++)
 				{
 					found = false;
@@ -565,7 +566,8 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				int index = 0;
 				bool found = false;
-				alignedElements.Add(activeElement);
+				if (!elements.Contains(activeElement))
+					alignedElements.Add(activeElement);
 				for (index = 0; index < elements.Count; index++)
 				{
 					found = false;
