@@ -121,7 +121,7 @@ namespace IxdaLio.DrariRix
 						// added from the highest index down, so they are placed around the edge in
 						// graph order.
 						SortedList sortedList = new SortedList();
-						for (int i = 0; i < remainingFixedNodesCount; i++)
+						for (int i = 0; i < remainingFixedNodesCount && i < nodes.Count; i++)
 						{
 							GraphNode node = (GraphNode)nodes.GetByIndex(i);
 							sortedList.Add(graph.IndexOf(node), node);
