@@ -342,7 +342,7 @@ namespace IxdaLio.DrariRix
 		{
 			get
 			{
-				return List.SyncRoot;
+				return InnerList.SyncRoot;
 			}
 		}
 		/// <summary>
