@@ -71,6 +71,7 @@ namespace IxdaLio.DrariRix
     public ButtonRect2(Color color, string text)
     {
       Text = text;
+      this.color = color;
       SetStyle(ControlStyles.ResizeRedraw, true);
       SetStyle(ControlStyles.Selectable, false);
       SetStyle(ControlStyles.DoubleBuffer, true);
