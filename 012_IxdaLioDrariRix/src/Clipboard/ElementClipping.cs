@@ -311,14 +311,17 @@ namespace IxdaLio.DrariRix.Clipboard
 			ElementClipping clone = new ElementClipping();
 
 			// Clone ElementClippingDataCollection
-			clone.elements = new ElementClippingDataCollection();
-			foreach (ElementClippingData elementClippingData in this.elements)
+			if (this.elements != null)
 			{
-				clone.elements.Add(elementClippingData.Clone() as ElementClippingData);
+				clone.elements = new ElementClippingDataCollection();
+				foreach (ElementClippingData elementClippingData in this.elements)
+				{
+					clone.elements.Add(elementClippingData.Clone() as ElementClippingData);
+				}
 			}
 
 			// Clone glue data, new in Glue Upgrade (V1.0.0.1)
-			if (this.glueData != null)
+			if (this.glueData != null && this.elements != null)
 			{
 				clone.glueData = CloneGlueData(this.glueData, this.elements, clone.elements);
 			}
@@ -598,6 +601,7 @@ namespace IxdaLio.DrariRix.Clipboard
 
 			// Replace existing element clipping data and page offset dictionary
 			this.elements = new ElementClippingDataCollection();
+			this.glueData = null;
 			this.elements.Add(element.GetClippingData());
 			if (element.Page != null)
 			{
@@ -670,6 +674,7 @@ namespace IxdaLio.DrariRix.Clipboard
 
 			// Store the element temporarily
 			this.elements = new ElementClippingDataCollection();
+			this.glueData = null;
 			SimpleElementCollection list = new SimpleElementCollection();
 			this.elements.Add(element.GetClippingData());
 			list.Add(element);
