@@ -235,8 +235,12 @@ namespace IxdaLio.DrariRix.Clipboard
 		public override object Clone()
 		{
 			// A new collection is built and each data item is cloned, so the clone shares no page
-			// data with the original; pages must not be null here.
+			// data with the original; a null pages collection stays null in the clone.
 			PageClipping clone = new PageClipping();
+			if (this.pages == null)
+			{
+				return clone;
+			}
 			clone.pages = new PageClippingDataCollection();
 			
 			foreach (PageClippingData data in this.pages)
