@@ -61,7 +61,7 @@ namespace IxdaLio.DrariRix
             // Items go straight into InnerList so the OnInsert limit, page, duplicate and type
             // checks are skipped, and are hooked afterwards since they passed those checks when
             // first added.
-            ConnectionCollection collection = new ConnectionCollection(this.connectionPoint);
+            ConnectionCollection collection = (this.connectionPoint != null) ? new ConnectionCollection(this.connectionPoint) : new ConnectionCollection();
             foreach (PlugPoint plugPoint in List)
                 collection.InnerList.Add(plugPoint);
 
