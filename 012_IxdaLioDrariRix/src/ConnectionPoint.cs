@@ -362,8 +362,10 @@ namespace IxdaLio.DrariRix
                     this.UnhookConnectionsEvents();
                     // The replaced collection is not disposed at once but handed to the owner, or
                     // to the root when the owner has no proxy owner, to dispose later. This step
-                    // reads Owner, so it needs an owner whenever an earlier collection exists.
-                    if (this.connections != null)
+                    // reads Owner; a point with no owner disposes the replaced collection at once.
+                    if (this.connections != null && this.Owner == null)
+                        this.connections.Dispose();
+                    else if (this.connections != null)
                         DisposableObjects.AddDisposableObject(
                             this.Owner.ProxyOwner == null ? this.Owner.Root : this.Owner, connections, false);
                     this.connections = value;
