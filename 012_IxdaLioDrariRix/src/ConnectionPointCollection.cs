@@ -50,7 +50,7 @@ namespace IxdaLio.DrariRix
 
         public object Clone()
         {
-            ConnectionPointCollection newCollection = new ConnectionPointCollection(this.owner);
+            ConnectionPointCollection newCollection = this.owner != null ? new ConnectionPointCollection(this.owner) : new ConnectionPointCollection();
 			// The copy stays unlocked while filling, because a locked collection throws on every
 			// insert.
 			newCollection.Locked = false;
