@@ -452,6 +452,8 @@ namespace IxdaLio.DrariRix
                 (oldItem as Element).RemoveFromContainerComplete(Owner);
                 (newItem as Element).AddToContainerComplete(Owner);
             }
+            dictionary.Remove(oldItem.Name);
+            dictionary[newItem.Name] = newItem;
             base.OnSetComplete(index, oldItem, newItem);
         }
 
