@@ -12,9 +12,9 @@ namespace IxdaLio.DrariRix.Design
 
 		protected internal override ElementPrimaryProperties GetPrimaryProperties()
 		{
-			// The curve is stored under "CardinalCurve", a key outside the three names passed
+			// The curve is stored under "CardinalCurve", the one name passed
 			// here.
-			ElementPrimaryProperties 	properties = new ElementPrimaryProperties("StartPoint", "EndPoint", "ControlPoint");
+			ElementPrimaryProperties 	properties = new ElementPrimaryProperties("CardinalCurve");
 
 			Rectangle2D boundingRectangle = GenerateBoundingRectangle();
 			CardinalCurve 			cardinalCurve 			= new CardinalCurve();
