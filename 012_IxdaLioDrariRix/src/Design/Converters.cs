@@ -351,8 +351,8 @@ namespace IxdaLio.DrariRix.Design {
                     );
                 }
                 if (destinationType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor)) {
-                    System.Reflection.ConstructorInfo constructor = typeof(IxdaLio.DrariRix.LineCap).GetConstructor(new System.Type[] { typeof(IxdaLio.DrariRix.LineCapSize), typeof(IxdaLio.DrariRix.LineCapStyle), typeof(bool) });
-                    return new System.ComponentModel.Design.Serialization.InstanceDescriptor(constructor, new object[] { cap.Size, cap.Style, cap.Filled });
+                    System.Reflection.ConstructorInfo constructor = typeof(IxdaLio.DrariRix.LineCap).GetConstructor(new System.Type[] { typeof(IxdaLio.DrariRix.LineCapStyle), typeof(IxdaLio.DrariRix.LineCapSize), typeof(bool) });
+                    return new System.ComponentModel.Design.Serialization.InstanceDescriptor(constructor, new object[] { cap.Style, cap.Size, cap.Filled });
                 }
             }
             return base.ConvertTo(context, culture, value, destinationType);
