@@ -35,7 +35,9 @@ namespace IxdaLio.DrariRix {
                     // The Thumbnail property holds a base64 image. Text that is not valid base64
                     // or not an image throws, and the item is not created.
                     using (System.IO.MemoryStream stream = new System.IO.MemoryStream(System.Convert.FromBase64String(properties["Thumbnail"]))) {
-                        this.fileImages[3] = new System.Drawing.Bitmap(stream);
+                        using (System.Drawing.Bitmap loaded = new System.Drawing.Bitmap(stream)) {
+                            this.fileImages[3] = new System.Drawing.Bitmap(loaded);
+                        }
                     }
                 }
                 else {
