@@ -89,11 +89,13 @@ namespace IxdaLio.DrariRix
 				case FileSortType.Size:
                     firstInfo = new FileInfo((itemA as DiagramFileItemBase).Filename);
                     secondInfo = new FileInfo((itemB as DiagramFileItemBase).Filename);
+					long firstLength = firstInfo.Exists ? firstInfo.Length : 0;
+					long secondLength = secondInfo.Exists ? secondInfo.Length : 0;
 					// The byte difference is cast to int, so files whose sizes differ by more than
 					// int range can sort the wrong way.
 					if (this.SortOrder != SortOrder.Ascending)
-						return (int)(secondInfo.Length - firstInfo.Length);
-					return (int)(firstInfo.Length - secondInfo.Length);
+						return (int)(secondLength - firstLength);
+					return (int)(firstLength - secondLength);
 
 				default:
 					// Any sort type that has no case here throws during sorting.
