@@ -890,9 +890,15 @@ namespace IxdaLio.DrariRix
 						case DiagramFilePickerMode.DiagramTemplate:
 							foreach(string file in Directory.GetFiles (folderTextBox.Text, "*.diagramtemplate"))
 							{
-								// Template items are not wrapped in a try block. An exception here
-								// ends the listing early, and only the finally block still runs.
-								fileListView.Items.Add(new DiagramTemplateFileItem(file));
+								// Template items are loaded in their own try block too, so a file
+								// that cannot be read is left out of the listing.
+								try
+								{
+									fileListView.Items.Add(new DiagramTemplateFileItem(file));
+								}
+								catch (Exception)
+								{
+								}
 							}
 							break;
 					}
