@@ -155,10 +155,12 @@ namespace IxdaLio.DrariRix{
 			}
 			if(!disposingAllObjects){
 				lock(activeObjects){
+					disposingAllObjects = true;
+					ArrayList disposedKeys = new ArrayList();
 					foreach(object key in activeObjects.Keys){
 						if(key is BaseObject){
-							// Only the root and its descendants have their objects disposed, yet
-							// afterwards the whole table is cleared.
+							// Only the root and its descendants have their objects disposed, and
+							// afterwards only their entries are removed from the table.
 							if(key == root || BaseObject.IsDescendantObject(root,(key as BaseObject))){
 								Hashtable disposableObjects = activeObjects[key] as Hashtable;
 								foreach(WeakReference wRef in disposableObjects.Keys){
@@ -167,10 +169,14 @@ namespace IxdaLio.DrariRix{
 									}
 								}
 								disposableObjects.Clear();
+								disposedKeys.Add(key);
 							}
 						}
 					}
-					activeObjects.Clear();
+					foreach(object key in disposedKeys){
+						activeObjects.Remove(key);
+					}
+					disposingAllObjects = false;
 				}
 			}
 		}
