@@ -1458,7 +1458,7 @@ namespace IxdaLio.DrariRix
             MemoryStream stream = null;
             using ( stream = new MemoryStream() )
             {
-                SaveDocument(stream);
+                SaveDocument(stream, new System.Collections.Specialized.StringDictionary(), false);
                 // The whole saved file becomes the "blob" value that the serialization constructor
                 // reads back.
                 info.AddValue("blob", stream.GetBuffer());
