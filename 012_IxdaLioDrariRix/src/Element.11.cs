@@ -105,7 +105,7 @@ namespace IxdaLio.DrariRix
 		{
 			// The clone shares the same owner, so InitializeItem points every cloned plug point at
 			// that owner.
-			PlugPointCollection clonedCollection = new PlugPointCollection(this.owner);
+			PlugPointCollection clonedCollection = (this.owner != null) ? new PlugPointCollection(this.owner) : new PlugPointCollection();
 
 			PlugPoint clonedPlugPoint;
 			foreach (PlugPoint plugPoint in this)
