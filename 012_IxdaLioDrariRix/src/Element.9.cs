@@ -811,19 +811,31 @@ namespace IxdaLio.DrariRix
 				}
 
 				bool modificationSucceeded = true;
-				// Collection-changed events of the old container are held while Container changing
-				// is raised, so listeners see the property event before any collection event.
-				if(container != null) container.Elements.DelayCollectionChangedEvent(true, false);
 				try
 				{
-					RaisePropertyChangingEvent("Container");
-				}
-				finally
-				{
-					if(container != null) container.Elements.DelayCollectionChangedEvent(false, false);
-				}
+					// Collection-changed events of the old container are held while Container changing
+					// is raised, so listeners see the property event before any collection event.
+					if(container != null) container.Elements.DelayCollectionChangedEvent(true, false);
+					try
+					{
+						RaisePropertyChangingEvent("Container");
+					}
+					finally
+					{
+						if(container != null) container.Elements.DelayCollectionChangedEvent(false, false);
+					}
 
-				RaiseHierarchyChangingEvent();
+					RaiseHierarchyChangingEvent();
+				}
+				catch
+				{
+					if(preserveDataOnResetting)
+					{
+						PreservePageDataOnContainerChange = false;
+					}
+					containerBeingChangedViaPropertyMutator = false;
+					throw;
+				}
 				
 				IElementContainer oldContainer = container;
 				int oldIndex = (oldContainer == null) ? -1 : oldContainer.Elements.IndexOf(this);

@@ -707,21 +707,29 @@ namespace IxdaLio.DrariRix
 				{
 					pageBeingChanged = true;
 
-					// Collection-changed delivery on the page's Layers is delayed around the Page
-					// changing event. The finally ensures the delay is always ended, even if a
-					// listener throws.
-					if (page != null)
-						page.Layers.DelayCollectionChangedEvent(true, false);
 					try
 					{
-						RaisePropertyChangingEvent("Page");
-					}
-					finally
-					{
+						// Collection-changed delivery on the page's Layers is delayed around the Page
+						// changing event. The finally ensures the delay is always ended, even if a
+						// listener throws.
 						if (page != null)
-							page.Layers.DelayCollectionChangedEvent(false, false);
+							page.Layers.DelayCollectionChangedEvent(true, false);
+						try
+						{
+							RaisePropertyChangingEvent("Page");
+						}
+						finally
+						{
+							if (page != null)
+								page.Layers.DelayCollectionChangedEvent(false, false);
+						}
+						RaiseHierarchyChangingEvent();
 					}
-					RaiseHierarchyChangingEvent();
+					catch
+					{
+						pageBeingChanged = false;
+						throw;
+					}
 
 					Page oldPage = page;
 					bool oldLocked = Locked;

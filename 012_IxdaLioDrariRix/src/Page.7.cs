@@ -41,23 +41,31 @@ namespace IxdaLio.DrariRix
 				if(!documentBeingChanged && document != value)
 				{
 					documentBeingChanged = true;
-					// Collection-changed events from the old document's Pages are held back while
-					// the changing event is raised, then released in the finally block even if a
-					// handler throws.
-					if(document != null)
-						document.Pages.DelayCollectionChangedEvent(true, false);
-
 					try
 					{
-						RaisePropertyChangingEvent("Document");
-					}
-					finally
-					{
+						// Collection-changed events from the old document's Pages are held back while
+						// the changing event is raised, then released in the finally block even if a
+						// handler throws.
 						if(document != null)
-							document.Pages.DelayCollectionChangedEvent(false, false);
-					}
+							document.Pages.DelayCollectionChangedEvent(true, false);
+
+						try
+						{
+							RaisePropertyChangingEvent("Document");
+						}
+						finally
+						{
+							if(document != null)
+								document.Pages.DelayCollectionChangedEvent(false, false);
+						}
 	
-					RaiseHierarchyChangingEvent();
+						RaiseHierarchyChangingEvent();
+					}
+					catch
+					{
+						documentBeingChanged = false;
+						throw;
+					}
 
 					Document oldDocument = document;
 					try
