@@ -499,6 +499,8 @@ namespace IxdaLio.DrariRix
 			// The deserialization constructor leaves the curve unset. It is assigned here, and
 			// only then are element points built and events hooked.
 			this.curve = archive.ReadObject() as BezierCurves;
+			if (this.curve != null)
+				this.curve.SharedPoints.SetOwnerElement(this);
 			UpdateBezierCurvesControlPoints();
 			HookInternalGeometryEvents();
 		}
