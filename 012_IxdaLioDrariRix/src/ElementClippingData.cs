@@ -238,9 +238,9 @@ namespace IxdaLio.DrariRix {
                 newElement.Layers.Add( newLayer );
                 newLayer.Locked = lockedFlag2;
             }
-            // The master layer is looked up only among the page's existing layers, so a paste
-            // fails here unless a layer with that name is on the page, for example because it was
-            // also a referenced layer.
+            // The master layer is looked up among the page's existing layers by name; if no layer
+            // with that name is on the page, a copy of the master layer is added to the page. The
+            // element is put on its master layer if it is not on it yet.
             if ( this.masterLayer != null ) {
                 Layer newMasterLayer = null;
                 foreach ( Layer oldLayer in page.Layers ) {
@@ -250,8 +250,14 @@ namespace IxdaLio.DrariRix {
                     }
                 }
                 if ( newMasterLayer == null ) {
-                    throw new InvalidOperationException( "Master layer not found on page after paste" );
+                    newMasterLayer = this.MasterLayer.Clone() as Layer;
+                    bool masterLockedFlag = newMasterLayer.Locked;
+                    newMasterLayer.Locked = false;
+                    page.Layers.Add( newMasterLayer );
+                    newMasterLayer.Locked = masterLockedFlag;
                 }
+                if ( !newElement.Layers.Contains( newMasterLayer ) )
+                    newElement.Layers.Add( newMasterLayer );
 
                 newElement.MasterLayer = newMasterLayer;
             }
