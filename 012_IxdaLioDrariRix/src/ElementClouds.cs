@@ -339,8 +339,11 @@ namespace IxdaLio.DrariRix
 								if (nrounding > currentLine.Length / 2)
 									nrounding = currentLine.Length / 2;
 
-								sp.X += nrounding * Math.Cos(currentAngle.Radian);
-								sp.Y += nrounding * Math.Sin(currentAngle.Radian);
+								if (UnitPixel.ToPixel(nrounding).Value > 2)
+								{
+									sp.X += nrounding * Math.Cos(currentAngle.Radian);
+									sp.Y += nrounding * Math.Sin(currentAngle.Radian);
+								}
 							}
 						}
 

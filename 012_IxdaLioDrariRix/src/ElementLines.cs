@@ -111,9 +111,13 @@ namespace IxdaLio.DrariRix
                                 if (newRounding > line.Length / 2)
                                     newRounding = line.Length / 2;
                                 // Move the start forward along this segment by the clamped radius,
-                                // into the space taken by the arc that closes the previous corner.
-                                startPoint.X += newRounding * Math.Cos(angle.Radian);
-                                startPoint.Y += newRounding * Math.Sin(angle.Radian);
+                                // into the space taken by the arc that closes the previous corner;
+                                // a corner of 2 pixels or less has no arc and keeps its point.
+                                if (UnitPixel.ToPixel(newRounding).Value > 2)
+                                {
+                                    startPoint.X += newRounding * Math.Cos(angle.Radian);
+                                    startPoint.Y += newRounding * Math.Sin(angle.Radian);
+                                }
                             }
                         }
                         CircularArc arc = null;
