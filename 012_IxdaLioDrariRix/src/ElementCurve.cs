@@ -507,12 +507,11 @@ namespace IxdaLio.DrariRix
                     ++itemIndex;
                 }
 
-                if (addedSectionSeparator && itemIndex > 0)
+                if (addedSectionSeparator && itemIndex > 0 && menu.MenuItems[itemIndex - 1].Text != "-")
                 {
-                    // Puts the separator at fixed index 8, which follows the inserted items only
-                    // when all eight are present: control point and add point with their
-                    // separators, plus the four conversions.
-                    menu.MenuItems.Add(8, new MenuItem("-"));
+                    // Puts the separator right after the inserted items, ahead of the base items,
+                    // unless the last inserted item is already one.
+                    menu.MenuItems.Add(itemIndex, new MenuItem("-"));
                 }
             }
         }
