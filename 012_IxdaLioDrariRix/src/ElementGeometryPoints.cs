@@ -130,8 +130,20 @@ namespace IxdaLio.DrariRix
     /// <param name="index">The index in the array where copying begins.</param>
     void ICollection.CopyTo(Array array, int index)
     {
-      // Assumes the target is a Point2D array; any other array type throws InvalidCastException.
-      this.Element.CopyPointsTo((Point2D[])array, index);
+      // A Point2D array is filled by the element; any other array type gets the points one by one.
+      Point2D[] points = array as Point2D[];
+      if (points != null)
+      {
+        this.Element.CopyPointsTo(points, index);
+      }
+      else
+      {
+        int count = Count;
+        for (int i = 0; i < count; i++)
+        {
+          array.SetValue(this.Element.GetPoint(i), index + i);
+        }
+      }
     }
 
     /// <summary>
