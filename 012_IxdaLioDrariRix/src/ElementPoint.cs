@@ -652,10 +652,10 @@ namespace IxdaLio.DrariRix {
                     locked = archive.ReadBoolean();
             }
 
-            // Once an old archive has been read, the flag is cleared again. Loaded defaults then
-            // stay out of the next save until a setter marks them changed.
+            // Once an old archive has been read, the flag stays set, so the loaded values are
+            // written by the next save.
             if (version < IxdaLio.Serialization.DottedVersion.BuildVersion(1, 0, 0, 2))
-                rarelyModifiedPropertiesNeedSerialization = false;
+                rarelyModifiedPropertiesNeedSerialization = true;
         }
 
         /// <summary>
