@@ -260,7 +260,7 @@ namespace IxdaLio.DrariRix
 			if (controlPoint != null)
 			{
 				contextMenuPolysplineElementControlPoint = controlPoint;
-				if (geometryElement is CardinalCurve)
+				if (geometryElement is CardinalCurve && controlPoint is CardinalCurveControlPoint)
 				{
 					item = new MenuItem("Delete point", new System.EventHandler(OnContextMenuDeletePointFromCardinalCurveItemClicked));
 					menu.MenuItems.Add(insertPos, item);
@@ -1819,10 +1819,12 @@ namespace IxdaLio.DrariRix
                     if (selectedSegmentIndex != -1)
                     {
                         UnhookSelectedSegmentGeometryEvents();
-                        // The old selected segment is disposed only when a segment was selected;
+                        // The old selected segment is disposed only when it does not belong to the
+                        // replaced polyspline, which is kept for undo and listeners;
                         // the same index is then taken from the new polyspline, or the selection
                         // is cleared if the new one has fewer elements.
-                        if (selectedSegment != null && selectedSegment is IDisposable)
+                        if (selectedSegment != null && selectedSegment is IDisposable
+                            && (oldPolyspline == null || !oldPolyspline.Elements.Contains(selectedSegment)))
                             (selectedSegment as IDisposable).Dispose();
                         if (polyspline != null && selectedSegmentIndex < polyspline.Elements.Count)
                             selectedSegment = polyspline.Elements[selectedSegmentIndex];
