@@ -72,7 +72,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		{
 			if (indexFirstSide != indexLastSide) {
 				if (indexLastSide < indexFirstSide) {
-					for (int i = 0; i <= Count - indexFirstSide; i++) {
+					for (int i = Count - indexFirstSide - 1; i > 0; i--) {
 						List.RemoveAt(indexFirstSide + 1);
 					}
 					for (int i = 0; i <= indexLastSide; i++) {
