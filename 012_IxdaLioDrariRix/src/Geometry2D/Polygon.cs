@@ -354,7 +354,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		}
 		public Path ToPath()
 		{
-			return GenericGeometry2D.ConvertToPath(this, false);
+			return GenericGeometry2D.ConvertToPath(this, true);
 		}
 		public Polyspline ToPolyspline()
 		{

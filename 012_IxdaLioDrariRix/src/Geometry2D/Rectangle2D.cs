@@ -1429,8 +1429,8 @@ namespace IxdaLio.DrariRix.Geometry2D
         /// </summary>
         public Path ToPath()
         {
-            // The rectangle is passed with closed set to false.
-            return GenericGeometry2D.ConvertToPath(this /*source*/, false /*closed*/);
+            // The rectangle is passed with closed set to true.
+            return GenericGeometry2D.ConvertToPath(this /*source*/, true /*closed*/);
         }
         #endregion ToPath
 
