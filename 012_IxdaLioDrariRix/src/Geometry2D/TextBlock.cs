@@ -93,7 +93,7 @@ namespace IxdaLio.DrariRix.Geometry2D
             {
                 return false;
             }
-            return this.boundingRect.Contains(point, outlineWeight);
+            return this.boundingRect.ContainsOnOutline(point, outlineWeight);
         }
 
         [Description("Deserializes the object using the given archive.")]
