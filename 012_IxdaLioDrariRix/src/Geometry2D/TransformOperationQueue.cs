@@ -240,7 +240,10 @@ namespace IxdaLio.DrariRix.Geometry2D
 							UnhookTransformOperation(operation);
 						base.Clear();
 						for (int index=0;index<operations.Length-1;index++)
+						{
 							base.Enqueue(operations[index]);
+							HookTransformOperation(operations[index]);
+						}
 						RaiseCollectionChangedEvent(CollectionChangeAction.Remove,lastQueuedOperation);
 						// The new tail becomes the last merge target.
 						lastQueuedOperation=(operations.Length>1) ? operations[operations.Length-2] : null;
@@ -678,7 +681,11 @@ namespace IxdaLio.DrariRix.Geometry2D
 							// Replacement is by reference, so if the same instance appears more
 							// than once every occurrence is replaced.
 							if (operation==operationToRemove)
+							{
+								UnhookTransformOperation(operation);
 								base.Enqueue(value);
+								HookTransformOperation(value as ITransformOperation);
+							}
 							else
 								base.Enqueue(operation);
 						}
