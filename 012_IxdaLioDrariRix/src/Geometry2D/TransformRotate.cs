@@ -115,7 +115,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 			float sin = (float)Math.Sin(rad);
 
 			// fix possible floating point rounding problems with common angles
-			switch((int)Angle.Degree) 
+			switch(Math.Abs(Math.Round(Angle.Degree) - Angle.Degree) <= 0.0009999 ? (int)Math.Round(Angle.Degree) : 0) 
 			{
 				// Math.Cos of pi/2 gives a tiny nonzero value rather than 0. These cases force
 				// exact values for the quarter turns, but only within the range of -270 to 270
