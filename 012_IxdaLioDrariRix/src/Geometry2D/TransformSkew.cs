@@ -156,9 +156,8 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public ITransformOperation Invert()
 		{
-			// Each factor is replaced by its reciprocal. Because these are float divisions, a zero
-			// factor gives infinity rather than an exception.
-			return new TransformSkew(1/SkewX, 1/SkewY, OriginPoint);
+			// Each factor is replaced by its negation, so a zero factor stays zero.
+			return new TransformSkew(-SkewX, -SkewY, OriginPoint);
 		}
 
 		/// <summary>
@@ -175,9 +174,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 			// recordable Internal properties.
 			RaisePropertyChangingEvent("InternalSkewX");
 			RaisePropertyChangingEvent("InternalSkewY");
-			// The factors are multiplied. For example, skewX 2 merged with skewX 3 gives 6.
-			this.skewX *= other.SkewX;
-			this.skewY *= other.SkewY;
+			// The factors are added. For example, skewX 2 merged with skewX 3 gives 5.
+			this.skewX += other.SkewX;
+			this.skewY += other.SkewY;
 			RaisePropertyChangedEvent("InternalSkewY");
 			RaisePropertyChangedEvent("InternalSkewX");
 		}
