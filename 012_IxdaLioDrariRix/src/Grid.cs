@@ -216,6 +216,7 @@ namespace IxdaLio.DrariRix
 
 			result.spacingStyle = this.SpacingStyle;
 			result.fixedGridLineInterval = this.fixedGridLineInterval;
+			result.fixedGridLineSubdivisionCount = this.fixedGridLineSubdivisionCount;
 
 			if (this.visibility != null)
 			{
@@ -232,11 +233,13 @@ namespace IxdaLio.DrariRix
 				{
 					// The outline properties created by the clone's constructor are disposed
 					// before the copy replaces them.
+					result.UnhookGridlineOutlinePropertiesEvents();
 					result.gridlineOutlineProperties.Dispose();
 				}
 
 				result.gridlineOutlineProperties = (OutlineProperties)
 					this.gridlineOutlineProperties.Clone();
+				result.HookGridlineOutlinePropertiesEvents();
 			}
 			return result;
 		}
@@ -554,6 +557,11 @@ namespace IxdaLio.DrariRix
 				graphics.OutlineProperties = this.GridlineOutlineProperties;
 
 				MeasurementUnit gridlineInterval = this.GetGridLineInterval(zoomLevel, scale);
+				if (gridlineInterval.Millimeter <= 0.0)
+				{
+					graphics.RestoreState(savedState);
+					return;
+				}
 				MeasurementUnit instart = horizontal ? rect.Top : rect.Left;
 				MeasurementUnit inend = horizontal ? rect.Bottom : rect.Right;
 
