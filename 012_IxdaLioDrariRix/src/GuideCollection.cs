@@ -158,7 +158,14 @@ namespace IxdaLio.DrariRix
                         // added later at the same location may own the entry, and this keeps that
                         // mapping in place.
                         if (this.locations[g.Location] == g)
+                        {
                             this.locations.Remove(g.Location);
+                            foreach (Guide t in this.InnerList)
+                            {
+                                if (Comparer.Default.Compare(t.Location, g.Location) == 0)
+                                    this.locations[t.Location] = t;
+                            }
+                        }
                         break;
 
                     case CollectionChangeAction.Refresh:
