@@ -430,6 +430,10 @@ namespace IxdaLio.DrariRix
 					columnCount = Math.Min(50, ((int)Math.Floor(bounds.Width.Inch / 4)) + 1);
 					width = bounds.Width / columnCount;
 				}
+				else
+				{
+					columnCount = (int)Math.Ceiling(bounds.Width.Inch / width.Inch);
+				}
 
 				int rowCount = 0;
 				MeasurementUnit height = DefaultCellSize.Height;
@@ -437,6 +441,10 @@ namespace IxdaLio.DrariRix
 				{
 					rowCount = Math.Min(50, ((int)Math.Floor(bounds.Height.Inch / 4)) + 1);
 					height = bounds.Height / rowCount;
+				}
+				else
+				{
+					rowCount = (int)Math.Ceiling(bounds.Height.Inch / height.Inch);
 				}
 
 				for (int i = 0; i < columnCount; i++)
@@ -1039,7 +1047,7 @@ namespace IxdaLio.DrariRix
 				if (elementsBeingFinalized.Contains(element))
 				{
 					element.HierarchyChanged -= new System.EventHandler(OnNewElementFinalized);
-					elementsBeingAddedToGrid.Remove(element);
+					elementsBeingFinalized.Remove(element);
 				}
 
 				if (elementsInGrid.Contains(element))
