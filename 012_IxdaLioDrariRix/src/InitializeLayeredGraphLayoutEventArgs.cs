@@ -9,7 +9,7 @@ namespace IxdaLio.DrariRix
 	public class InitializeLayeredGraphLayoutEventArgs : EventArgs
 	{
 		public readonly Graph Graph;
-		private readonly GraphLayerCollection Layers;
+		public readonly GraphLayerCollection Layers;
 		private InitializeLayeredGraphLayoutEventArgs()
 		{
 			Graph = null;
