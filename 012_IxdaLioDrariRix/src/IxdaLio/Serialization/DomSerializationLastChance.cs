@@ -230,9 +230,9 @@ namespace IxdaLio.Serialization
 			{
 				archive.Write(valueSemaphore);
 				archive.Write((byte)DomLastChanceValueType.ValueByte);
-				// An SByte or an enum boxed as its own type is cast straight to Byte here; this
-				// branch relies on that unbox working for each accepted type.
-				archive.Write((Byte)instance);
+				// An SByte or an enum boxed as its own type is converted to Byte keeping its bit
+				// pattern.
+				archive.Write(unchecked((Byte)ToInt64Bits(instance)));
 				return true;
 			}
 			//byte array
@@ -277,8 +277,8 @@ namespace IxdaLio.Serialization
 			{
 				archive.Write(valueSemaphore);
 				archive.Write((byte)DomLastChanceValueType.ValueInt16);
-				// UInt16 and 16-bit enums are written through a direct cast to Int16.
-				archive.Write((Int16)instance);
+				// UInt16 and 16-bit enums are written as Int16 keeping their bit pattern.
+				archive.Write(unchecked((Int16)ToInt64Bits(instance)));
 				return true;
 			}
 			//int
@@ -287,8 +287,8 @@ namespace IxdaLio.Serialization
 			{
 				archive.Write(valueSemaphore);
 				archive.Write((byte)DomLastChanceValueType.ValueInt32);
-				// UInt32 and 32-bit enums are written through a direct cast to Int32.
-				archive.Write((Int32)instance);
+				// UInt32 and 32-bit enums are written as Int32 keeping their bit pattern.
+				archive.Write(unchecked((Int32)ToInt64Bits(instance)));
 				return true;
 			}
 			//long
@@ -297,8 +297,8 @@ namespace IxdaLio.Serialization
 			{
 				archive.Write(valueSemaphore);
 				archive.Write((byte)DomLastChanceValueType.ValueInt64);
-				// UInt64 and 64-bit enums are written through a direct cast to Int64.
-				archive.Write((Int64)instance);
+				// UInt64 and 64-bit enums are written as Int64 keeping their bit pattern.
+				archive.Write(ToInt64Bits(instance));
 				return true;
 			}
 			//float
@@ -516,5 +516,15 @@ namespace IxdaLio.Serialization
 			return false;
 		}
 		#endregion
+
+		private static long ToInt64Bits(object instance)
+		{
+			Type type = instance.GetType();
+			if (type.IsEnum)
+				type = Enum.GetUnderlyingType(type);
+			if (type == typeof(UInt64))
+				return unchecked((long)Convert.ToUInt64(instance));
+			return Convert.ToInt64(instance);
+		}
 	}
 }
