@@ -161,6 +161,14 @@ namespace IxdaLio.DrariRix.Library
 				}
 				
 				bytesRead = importDataFile.Stream.Read( transferBuffer, 0, sizeRequested );
+
+				if( bytesRead <= 0 )
+				{
+					file.Close();
+					importDataFile.Close();
+					throw new EndOfStreamException( string.Format( "The stored data for '{0}' is shorter than its recorded length.", storageFileName ) );
+				}
+
 				file.Write( transferBuffer, 0, bytesRead );
 				
 				sizeRemaining -= bytesRead;
