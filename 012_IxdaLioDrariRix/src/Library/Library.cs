@@ -73,6 +73,8 @@ namespace IxdaLio.DrariRix.Library
 		public object Clone()
 		{
 			Library newLibrary = new Library();
+			newLibrary.UnhookTemplatesEvents();
+			newLibrary.UnhookLibraryInfoEvents();
 
 			newLibrary.objectId = this.objectId;
 			newLibrary.objectName = this.objectName;
@@ -85,6 +87,9 @@ namespace IxdaLio.DrariRix.Library
 			{
 				newLibrary.templates.Add( templateId );
 			}
+
+			newLibrary.HookTemplatesEvents();
+			newLibrary.HookLibraryInfoEvents();
 
 			return newLibrary;
 		}
