@@ -1762,6 +1762,7 @@ namespace IxdaLio.DrariRix.Library
 			{
 				try
 				{
+					sourceFilename = libraryFilename;
 					InternalOpenLibraryDatabase(
 						libraryFilename
 						);
