@@ -311,6 +311,10 @@ namespace IxdaLio.DrariRix.Library
 							template.EnsureDeserializationComplete();
 							// The clone is what gets stored, not the deserialized instance.
 							template = (Template) template.SerializationClone();
+							// With the UI, each clash branch updates the library's list itself.
+							bool	includeTemplate = !showUI ||
+								!(database.TemplateObjects.Contains(template.ObjectId) ||
+								database.TemplateObjects.Contains(template.Name));
 
 							if (database.TemplateObjects.Contains(template.ObjectId))
 							{
@@ -372,7 +376,10 @@ namespace IxdaLio.DrariRix.Library
 									}
 								}
 								else
+								{
 									database.RemoveTemplateById(template.ObjectId);
+									database.AddTemplate(template);
+								}
 							}
 							else if (database.TemplateObjects.Contains(template.Name))
 							{
@@ -443,13 +450,17 @@ namespace IxdaLio.DrariRix.Library
 									}
 								}
 								else
-									database.RemoveTemplateById(template.ObjectId);
+								{
+									database.RemoveTemplateById(
+										database.GetTemplate(template.Name).ObjectId);
+									database.AddTemplate(template);
+								}
 							}
 							else
 								database.AddTemplate(template);
 
 							// Be sure the template is included
-							if (!library.Templates.Contains(template.ObjectId))
+							if (includeTemplate && !library.Templates.Contains(template.ObjectId))
 								library.Templates.Add(template.ObjectId);
 						}
 					}
