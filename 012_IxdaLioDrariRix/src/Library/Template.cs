@@ -724,6 +724,7 @@ namespace IxdaLio.DrariRix.Library
 
 							// Build the custom element to look for updates
 
+							deserializedParts |= ( 1 << 1 );
 							BuildCustomElementForTemplate( this );
 						}
 					}
