@@ -64,7 +64,7 @@ namespace IxdaLio.DrariRix.Library
                 else instanceName = archive.ReadString();
             } else {
                 assemblyName = TypeMappingHelper.MapAssemblyFromDundasToBravotor(archive.ReadHashedString());
-                typeName = TypeMappingHelper.MapAssemblyFromDundasToBravotor(archive.ReadHashedString());
+                typeName = TypeMappingHelper.MapTypeFromDundasToBravotor(archive.ReadHashedString());
                 instanceName = archive.ReadHashedString();
             }
         }
