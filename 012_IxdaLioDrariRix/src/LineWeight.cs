@@ -122,7 +122,11 @@ namespace IxdaLio.DrariRix
 			TypeConverter converter = TypeDescriptor.GetConverter(typeof(LineWeight));
 
 			if (converter is LineWeightConverter)
-				((LineWeightConverter)converter).DefaultUnitType = defaultUnitType;
+			{
+				LineWeightConverter ownConverter = new LineWeightConverter();
+				ownConverter.DefaultUnitType = defaultUnitType;
+				converter = ownConverter;
+			}
 			
 			return (LineWeight)converter.ConvertFromString(valueToParse);
 		}
@@ -136,7 +140,11 @@ namespace IxdaLio.DrariRix
 		{
 			TypeConverter converter = TypeDescriptor.GetConverter(typeof(LineWeight));
 			if (converter is LineWeightConverter)
-				((LineWeightConverter)converter).DefaultUnitType = defaultUnitType;
+			{
+				LineWeightConverter ownConverter = new LineWeightConverter();
+				ownConverter.DefaultUnitType = defaultUnitType;
+				converter = ownConverter;
+			}
 
 			return (LineWeight)converter.ConvertFromString(null, culture, valueToParse);
 		}

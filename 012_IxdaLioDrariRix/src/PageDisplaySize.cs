@@ -177,12 +177,12 @@ namespace IxdaLio.DrariRix
 		}
 
 		/// <summary>
-		/// Sets DefaultUnitType on the converter returned by TypeDescriptor, which stays set for
-		/// later calls that reach the same converter.
+		/// Sets DefaultUnitType on a converter of this call's own, so it does not stay set for
+		/// later calls.
 		/// </summary>
 		public static PageDisplaySize Parse(String valueToParse, MeasurementUnitType defaultUnitType)
 		{
-			TypeConverter con = TypeDescriptor.GetConverter(typeof(PageDisplaySize));
+			TypeConverter con = new PageDisplaySizeConverter();
 			PageDisplaySizeConverter pageDisplaySizeConverter = con as PageDisplaySizeConverter;
 			if(pageDisplaySizeConverter != null)
 			{
@@ -201,7 +201,7 @@ namespace IxdaLio.DrariRix
 
 		public static PageDisplaySize Parse(String valueToParse, MeasurementUnitType defaultUnitType, CultureInfo culture)
 		{
-			TypeConverter con = TypeDescriptor.GetConverter(typeof(PageDisplaySize));
+			TypeConverter con = new PageDisplaySizeConverter();
 			PageDisplaySizeConverter pageDisplaySizeConverter = con as PageDisplaySizeConverter;
 			if(pageDisplaySizeConverter != null)
 			{

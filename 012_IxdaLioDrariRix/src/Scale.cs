@@ -396,9 +396,9 @@ namespace IxdaLio.DrariRix {
 		/// <param name="defaultUnitType"></param>
 		/// <returns></returns>
 		public static Scale Parse(string valueToParse, MeasurementUnitType defaultUnitType) {
-			TypeConverter converter = TypeDescriptor.GetConverter(typeof(Scale));
-			// Setting DefaultUnitType changes the shared converter returned by TypeDescriptor, so
-			// the setting carries over to later parses that use it.
+			TypeConverter converter = new ScaleConverter();
+			// DefaultUnitType is set on a converter of this call's own, so the setting does not
+			// carry over to later parses.
 			if (converter is ScaleConverter) {
 				((ScaleConverter)converter).DefaultUnitType = defaultUnitType;
 			}
@@ -424,7 +424,7 @@ namespace IxdaLio.DrariRix {
 		/// <returns></returns>
 		public static Scale Parse(string valueToParse, MeasurementUnitType defaultUnitType,
 			System.Globalization.CultureInfo culture) {
-			TypeConverter converter = TypeDescriptor.GetConverter(typeof(Scale));
+			TypeConverter converter = new ScaleConverter();
 			if (converter is ScaleConverter) {
 				((ScaleConverter)converter).DefaultUnitType = defaultUnitType;
 			}

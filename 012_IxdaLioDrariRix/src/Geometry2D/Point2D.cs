@@ -276,7 +276,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public static Point2D Parse (string valueToParse, MeasurementUnitType defaultUnitType)
 		{
-			TypeConverter converter = TypeDescriptor.GetConverter (typeof (Point2D));
+			TypeConverter converter = new Point2DConverter ();
 			if (converter is Point2DConverter)
 				((Point2DConverter) converter).DefaultUnitType = defaultUnitType;
 

@@ -1449,10 +1449,9 @@ namespace IxdaLio.DrariRix.Geometry2D
         /// </summary>
         public static Rectangle2D Parse(string valueToParse, MeasurementUnitType defaultUnitType)
         {
-            // The converter comes from the shared TypeDescriptor lookup. Setting DefaultUnitType
-            // here changes that converter, so later parses that pass no unit type may use this
-            // value too.
-            TypeConverter conv = TypeDescriptor.GetConverter(typeof(Rectangle2D));
+            // A converter of this call's own takes the default unit type, so later parses that
+            // pass no unit type do not use this value.
+            TypeConverter conv = new Rectangle2DConverter();
             if (conv is Rectangle2DConverter)
                 ((Rectangle2DConverter)conv).DefaultUnitType = defaultUnitType;
             return (Rectangle2D)conv.ConvertFromString(valueToParse);
@@ -1471,9 +1470,8 @@ namespace IxdaLio.DrariRix.Geometry2D
         /// </summary>
         public static Rectangle2D Parse(string valueToParse, MeasurementUnitType defaultUnitType, System.Globalization.CultureInfo culture)
         {
-            // This has the same shared-converter effect as the overload above. The default unit
-            // type set here persists past this call.
-            TypeConverter conv = TypeDescriptor.GetConverter(typeof(Rectangle2D));
+            // As in the overload above, the default unit type does not persist past this call.
+            TypeConverter conv = new Rectangle2DConverter();
             if (conv is Rectangle2DConverter)
                 ((Rectangle2DConverter)conv).DefaultUnitType = defaultUnitType;
             return (Rectangle2D)conv.ConvertFromString(null, culture, valueToParse);

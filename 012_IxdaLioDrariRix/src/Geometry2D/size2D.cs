@@ -288,10 +288,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <returns>The size.</returns>
 		public static Size2D Parse (string valueToParse, MeasurementUnitType defaultUnitType)
 		{
-			// DefaultUnitType is set on the converter that TypeDescriptor returns; it is set only
-			// when that converter is a Size2DConverter, and it stays set for later calls that
-			// reach the same converter.
-			TypeConverter converter = TypeDescriptor.GetConverter (typeof (Size2D));
+			// DefaultUnitType is set on a converter of this call's own, so it does not stay set for
+			// later calls.
+			TypeConverter converter = new Size2DConverter ();
 			if (converter is Size2DConverter)
 				((Size2DConverter) converter).DefaultUnitType = defaultUnitType;
 
@@ -332,7 +331,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// <returns>The size.</returns>
 		public static Size2D Parse (string valueToParse, MeasurementUnitType defaultUnitType, CultureInfo culture)
 		{
-			TypeConverter converter = TypeDescriptor.GetConverter (typeof (Size2D));
+			TypeConverter converter = new Size2DConverter ();
 			if (converter is Size2DConverter)
 				((Size2DConverter) converter).DefaultUnitType = defaultUnitType;
 

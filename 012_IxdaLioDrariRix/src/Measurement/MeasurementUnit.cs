@@ -430,10 +430,10 @@ namespace IxdaLio.DrariRix.Measurement
 		/// <returns>New instance of <see cref="MeasurementUnit"/></returns>
 		public static MeasurementUnit Parse(string valueToParse, MeasurementUnitType defaultUnitType)
 		{
-			TypeConverter converter = TypeDescriptor.GetConverter(typeof(MeasurementUnit));
+			TypeConverter converter = new MeasurementUnitConverter();
 	
-			// The default unit type is written onto the converter instance that TypeDescriptor
-			// returns, and it stays there after this call.
+			// The default unit type is written onto a converter of this call's own, so it does not
+			// stay on the shared converter that TypeDescriptor returns.
 			if (converter is MeasurementUnitConverter)
 				((MeasurementUnitConverter)converter).DefaultUnitType = defaultUnitType;
 			
@@ -460,7 +460,7 @@ namespace IxdaLio.DrariRix.Measurement
 		/// <returns>New instance of <see cref="MeasurementUnit"/></returns>
 		public static MeasurementUnit Parse(string valueToParse, MeasurementUnitType defaultUnitType, CultureInfo culture)
 		{
-			TypeConverter converter = TypeDescriptor.GetConverter(typeof(MeasurementUnit));
+			TypeConverter converter = new MeasurementUnitConverter();
 	
 			if (converter is MeasurementUnitConverter)
 				((MeasurementUnitConverter)converter).DefaultUnitType = defaultUnitType;
