@@ -130,9 +130,10 @@ namespace IxdaLio.DrariRix.Measurement
 			double convertedAngle = ConvertValue(this, AngleUnitType.Degree);
 
 			if (convertedAngle < 0) {
-				// For negative input, with integer division: -30 gives 360 - 30 - 360*0 = 330, and
-				// -400 gives 360 - 400 + 360 = 320.
-				convertedAngle = 360 + convertedAngle - 360 * ((int) Math.Round(convertedAngle) / 360);
+				// For negative input the remainder is shifted by one full turn: -30 gives 330, and
+				// -400 gives -40 + 360 = 320.
+				convertedAngle = convertedAngle % 360;
+				if (convertedAngle < 0) convertedAngle += 360;
 				adjustedValue = true;
 			} else if (convertedAngle >= 360) {
 				// For example 725 gives 725 - 360*2 = 5.
@@ -347,7 +348,9 @@ namespace IxdaLio.DrariRix.Measurement
 
 		public override int GetHashCode()
 		{
-			return this.Degree.GetHashCode() ^ this.Radian.GetHashCode();
+			// Equality is tolerance based and spans units, so only a constant hash stays
+			// consistent with Equals.
+			return 0;
 		}
 
 		public override string ToString()
