@@ -61,8 +61,9 @@ namespace IxdaLio.DrariRix.Measurement
         [Browsable(false)]
 		public bool IsAbsoluteValue {
 			// Which kind of value this is depends only on the runtime type of internalValue;
-			// anything that is not an IMeasurementUnit is treated as relative.
-			get { return internalValue is IMeasurementUnit; }
+			// an unset value counts as absolute zero, and anything else that is not an
+			// IMeasurementUnit is treated as relative.
+			get { return internalValue == null || internalValue is IMeasurementUnit; }
 		}
         
 		/// <summary>
@@ -80,6 +81,7 @@ namespace IxdaLio.DrariRix.Measurement
 				if (!IsAbsoluteValue) throw new InvalidOperationException("This object value is defined in relative units (percents)");
                 // Other IMeasurementUnit implementations are copied into a new MeasurementUnit
                 // with the same value and unit type.
+                if (internalValue == null) return MeasurementUnit.Empty;
                 if (internalValue is MeasurementUnit) return (MeasurementUnit)internalValue;
                 else return new MeasurementUnit(((IMeasurementUnit)internalValue).Value, ((IMeasurementUnit)internalValue).UnitType);
 			}
@@ -148,7 +150,7 @@ namespace IxdaLio.DrariRix.Measurement
         /// <param name="defaultUnitType">Default <see cref="MeasurementUnitType" /> to assume if no type is specified in the text.</param>
         /// <returns>The actual <see cref="MeasurementUnitExtended" /> object represented by the value.</returns>
         public static MeasurementUnitExtended Parse(string valueToParse, MeasurementUnitType defaultUnitType) {
-            TypeConverter converter = TypeDescriptor.GetConverter(typeof(MeasurementUnitExtended));
+            TypeConverter converter = new MeasurementUnitExtendedConverter();
             // The default unit type is stored on the converter instance itself rather than passed
             // per call.
             if (converter is MeasurementUnitExtendedConverter) ((MeasurementUnitExtendedConverter)converter).DefaultUnitTypeForAbsoluteValue = defaultUnitType;
@@ -178,7 +180,7 @@ namespace IxdaLio.DrariRix.Measurement
         /// <param name="culture">The locale-specific culture information to use in the conversion.</param>
         /// <returns>The actual <see cref="MeasurementUnitExtended" /> object represented by the value.</returns>
         public static MeasurementUnitExtended Parse(string valueToParse, MeasurementUnitType defaultUnitType, CultureInfo culture) {
-            TypeConverter converter = TypeDescriptor.GetConverter(typeof(MeasurementUnitExtended));
+            TypeConverter converter = new MeasurementUnitExtendedConverter();
             if (converter is MeasurementUnitExtendedConverter) ((MeasurementUnitExtendedConverter)converter).DefaultUnitTypeForAbsoluteValue = defaultUnitType;
             return (MeasurementUnitExtended)converter.ConvertFromString(null, culture, valueToParse);
         }
@@ -203,15 +205,15 @@ namespace IxdaLio.DrariRix.Measurement
             if (other.IsAbsoluteValue != IsAbsoluteValue) return false;
 
             // Beyond the kind check, equality rests on the stored value's own Equals, and
-            // GetHashCode uses the same stored value.
-            return (Value.Equals(other.Value));
+            // GetHashCode uses the same stored value; an unset value counts as absolute zero.
+            return ((Value ?? MeasurementUnit.Empty).Equals(other.Value ?? MeasurementUnit.Empty));
         }
 
         /// <summary>
         /// Returns a hash code for the instance
         /// </summary>
         /// <returns>a hash code for this instance</returns>
-        public override int GetHashCode() { return Value.GetHashCode(); }
+        public override int GetHashCode() { return (Value ?? MeasurementUnit.Empty).GetHashCode(); }
 
         /// <summary>
         /// Returns a text representation of the value of the object.
