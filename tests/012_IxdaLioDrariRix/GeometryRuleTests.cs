@@ -83,5 +83,20 @@ namespace ScientificComputing.Tests.DrariRix
             Assert.Equal(13, mirrored.X.Millimeter, 3);
             Assert.Equal(-3, mirrored.Y.Millimeter, 3);
         }
+
+        // A skew followed by its inverse leaves points where they were.
+        [Fact]
+        public void SkewFollowedByItsInverseLeavesPointsInPlace()
+        {
+            using (TransformOperationQueue queue = new TransformOperationQueue(MeasurementUnitType.Millimeter))
+            {
+                TransformSkew skew = new TransformSkew(0.5f, 0f);
+                queue.Enqueue(skew);
+                queue.Enqueue(skew.Invert());
+                Point2D point = queue.TransformPoint(Mm(10, 4));
+                Assert.Equal(10, point.X.Millimeter, 3);
+                Assert.Equal(4, point.Y.Millimeter, 3);
+            }
+        }
     }
 }

@@ -142,5 +142,69 @@ namespace ScientificComputing.Tests.DrariRixModel
             bag.Remove("Free");
             Assert.False(bag.HasPropertyValue("Free"));
         }
+
+        // Job: an element whose move a listener refused can still be deleted afterwards.
+        [Fact]
+        public void ElementDeletesAfterAListenerRefusedItsMove()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            NewDocument(out page, out layer, out box, out ellipse);
+            System.ComponentModel.PropertyChangedEventHandler refuse = (sender, e) =>
+            {
+                if (e.PropertyName == "Container") throw new InvalidOperationException("refused");
+            };
+            box.PropertyChanging += refuse;
+            Assert.Throws<InvalidOperationException>(() => box.Container = null);
+            box.PropertyChanging -= refuse;
+
+            SimpleElementCollection selection = new SimpleElementCollection();
+            selection.Add(box);
+            PageFunctionality.DeleteElements(selection);
+            Assert.Null(Find(page, "Box"));
+        }
+
+        // Pasting an element that is no longer on its master layer onto a page without that
+        // layer adds the layer to the page and puts the copy on it.
+        [Fact]
+        public void PastedElementGetsItsMasterLayerOnAPageWithoutIt()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            Document document = NewDocument(out page, out layer, out box, out ellipse);
+            box.Layers.Add(layer);
+            box.MasterLayer = layer;
+            box.Layers.Remove(layer);
+            SimpleElementCollection selection = new SimpleElementCollection();
+            selection.Add(box);
+            PageFunctionality.CopyElements(selection);
+            Page other = new Page();
+            document.Pages.Add(other);
+
+            ArrayList pasted = ClipboardFunctionality.PasteElementClipping(other, ElementClippingDataObject.GetClipboardElementClipping());
+
+            Element copy = (Element)Assert.Single(pasted);
+            Assert.Equal("Equipment", copy.MasterLayer.Name);
+            Assert.True(copy.Layers.Contains(copy.MasterLayer));
+            Assert.Single(other.Elements);
+        }
+
+
+
+        // Element properties holding unsigned numbers are saved with the document.
+        [Fact]
+        public void UnsignedElementPropertiesSaveAndLoadBack()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            Document document = NewDocument(out page, out layer, out box, out ellipse);
+            box.ExtendedProperties["Count"] = 7u;
+            box.ExtendedProperties["Size"] = (ushort)3;
+
+            MemoryStream stream = new MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            Element loadedBox = Find(Document.LoadDocument(stream).Pages[0], "Box");
+
+            Assert.Equal(7L, Convert.ToInt64(loadedBox.ExtendedProperties["Count"]));
+            Assert.Equal(3L, Convert.ToInt64(loadedBox.ExtendedProperties["Size"]));
+        }
     }
 }

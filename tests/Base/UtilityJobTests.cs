@@ -35,6 +35,27 @@ namespace ScientificComputing.Tests.Base
         }
 
         [Fact]
+        public void AssemblyLoaderLoadsANameWithADomainSegment()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "loader-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string name = "Pushed.Domain" + Guid.NewGuid().ToString("N");
+            AssemblyBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, folder);
+            builder.DefineDynamicModule(name, name + ".dll").DefineType("Sample", TypeAttributes.Public).CreateType();
+            builder.Save(name + ".dll");
+
+            AssemblyLoader.PushLocations(new StringCollection { folder });
+            try
+            {
+                Assert.Equal(name, AssemblyLoader.Load(name).GetName().Name);
+            }
+            finally
+            {
+                AssemblyLoader.PopLocations();
+            }
+        }
+
+        [Fact]
         public void DependencyTreeListsOwnFolderReferences()
         {
             Assembly registrar = typeof(RegistrationManager).Assembly;

@@ -251,6 +251,24 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal("m", loaded.HeapDimensions.HeapHeight.Unit);
         }
 
+        // Job: under a culture with the decimal comma (dot as group separator) the heap's default values read the same.
+        [Fact]
+        public void HeapLeachDefaultsReadTheSameUnderADecimalCommaCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                HeapLeachPFD heap = (HeapLeachPFD)Create("HeapLeachPFD");
+                Assert.Equal("1000.0000", heap.ThermalProperties.AverageHeatCapacity.HeatCapacity);
+                Assert.Equal("1.0000", heap.HeapDimensions.Area.Area);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // Rule: the verbose XML (the undo snapshot) carries tag, position and energy balance to another unit.
         [Fact]
         public void VerboseXmlCarriesTagPositionAndEnergyBalance()
@@ -310,6 +328,143 @@ namespace ScientificComputing.Tests.Process
                     if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
                         inked++;
             return inked;
+        }
+
+        // Job: an autoclave with three agitators keeps them through save and load.
+        [Fact]
+        public void AutoclaveKeepsItsAgitatorCountThroughSaveAndLoad()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            AutoclaveMiddle autoclave = (AutoclaveMiddle)Create("AutoclaveMiddle");
+            PageFunctionality.AddElementToPage(page, autoclave);
+            autoclave.NumberOfAgitators = 3;
+
+            MemoryStream stream = new MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            AutoclaveMiddle loaded = (AutoclaveMiddle)Document.LoadDocument(stream).Pages[0].Elements[0];
+
+            Assert.Equal(3, loaded.NumberOfAgitators);
+        }
+
+        // Job: an electrowinning unit writes its parameter list once.
+        [Fact]
+        public void ElectrowinningWritesItsParameterListOnce()
+        {
+            PFDLibProcessUnitBase unit = (PFDLibProcessUnitBase)Create("ElectrowinningPFD");
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+
+            ((IXmlProcessUnitResults)unit).XmlProcessUnit(unitNode, doc);
+
+            Assert.Equal(1, unitNode.SelectNodes("ParameterList").Count);
+        }
+
+        // Job: a casting wheel keeps the fill colour set on it when it is drawn.
+        [Fact]
+        public void CastingWheelKeepsItsFillColourWhenDrawn()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            Element wheel = Create("CastingWheel");
+            PageFunctionality.AddElementToPage(page, wheel);
+            wheel.Style.FillProperties.Color = Color.Red;
+
+            using (Bitmap bitmap = new Bitmap(100, 100))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+                wheel.Render(new RenderToImageEngine(graphics, MeasurementUnitType.Millimeter));
+
+            Assert.Equal(Color.Red.ToArgb(), wheel.Style.FillProperties.Color.ToArgb());
+        }
+
+        // Job: the heat duty of a pasted copy is edited without changing the original.
+        [Fact]
+        public void PastedCopyKeepsItsOwnHeatDuty()
+        {
+            PFDLibProcessUnitBase source = (PFDLibProcessUnitBase)Create("Reactor");
+            source.HeatTransferDuty.EnergyRate = "40";
+            PFDLibProcessUnitBase copy = (PFDLibProcessUnitBase)PasteCopy(source);
+
+            copy.HeatTransferDuty.EnergyRate = "75";
+
+            Assert.Equal("40", source.HeatTransferDuty.EnergyRate);
+        }
+
+        // Rule: the verbose XML (the undo snapshot) carries the heat duty and its unit to another unit.
+        [Fact]
+        public void VerboseXmlCarriesHeatDuty()
+        {
+            PFDLibProcessUnitBase source = (PFDLibProcessUnitBase)Create("Reactor");
+            source.HeatTransferDuty.EnergyRate = "12.5";
+            source.HeatTransferDuty.Unit = "MW";
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+            source.XmlProcessUnitWriteVerbose(unitNode, doc);
+
+            PFDLibProcessUnitBase target = (PFDLibProcessUnitBase)Create("Reactor");
+            target.XmlProcessUnitReadVerbose(unitNode);
+
+            Assert.Equal("12.5 MW", target.HeatTransferDuty.EnergyRate + " " + target.HeatTransferDuty.Unit);
+        }
+
+        // Job: a copy pasted through the clipboard has one connection point of each name.
+        [Theory]
+        [InlineData("StreamJoinPFD")]
+        [InlineData("StreamDistributor")]
+        [InlineData("TankOverflow")]
+        [InlineData("Ausmelt")]
+        [InlineData("CentrifugeTricanter")]
+        [InlineData("HeatExchangerBase")]
+        public void PastedCopyHasOneConnectionPointOfEachName(string typeName)
+        {
+            Element copy = PasteCopy(Create(typeName));
+
+            string[] names = copy.ConnectionPoints.Cast<ConnectionPoint>().Select(p => p.Name).ToArray();
+            Assert.Equal(names.Distinct().Count(), names.Length);
+        }
+
+        // Job: an overflow tank set to more outputs than it holds is still copied and pasted.
+        [Fact]
+        public void OverflowTankWithTooManyOutputsIsPasted()
+        {
+            Element tank = Create("TankOverflow");
+            TypeDescriptor.GetProperties(tank)["NumberOfOutputPoints"].SetValue(tank, 25);
+
+            Element copy = PasteCopy(tank);
+
+            Assert.True(copy.ConnectionPoints.Contains("Output19"));
+        }
+
+        // Job: a pasted double screen keeps the fraction set for its lower deck.
+        [Theory]
+        [InlineData("ScreenDouble")]
+        [InlineData("ScreenDoubleDeck")]
+        [InlineData("ScreenVibratingDouble")]
+        public void PastedDoubleScreenKeepsItsLowerDeckFraction(string type)
+        {
+            Element screen = Create(type);
+            PropertyDescriptor fraction = TypeDescriptor.GetProperties(screen)["FractionToLowerDeck"];
+            ((ValueAndPercentage)fraction.GetValue(screen)).Percentage = "40";
+
+            Element copy = PasteCopy(screen);
+
+            Assert.Equal("40", ((ValueAndPercentage)fraction.GetValue(copy)).Percentage);
+        }
+
+        // Places the element on a page, copies it to the clipboard and pastes it; returns the pasted copy.
+        private static Element PasteCopy(Element element)
+        {
+            Document document;
+            Page page = NewPage(out document);
+            document.ActivePage = page;
+            PageFunctionality.AddElementToPage(page, element);
+            SimpleElementCollection selection = new SimpleElementCollection();
+            selection.Add(element);
+            PageFunctionality.CopyElements(selection);
+            return (Element)ClipboardFunctionality.PasteElementClipping(page, IxdaLio.DrariRix.Clipboard.ElementClippingDataObject.GetClipboardElementClipping())[0];
         }
     }
 }

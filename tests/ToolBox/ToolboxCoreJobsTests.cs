@@ -85,6 +85,20 @@ namespace ScientificComputing.Tests.ToolBox
             Assert.Equal(new[] { "A", "-", "B" }, Texts(menu.MenuItems[2]));
         }
 
+        [Fact]
+        public void ThumbnailListViewTakesASecondButtonPressWhileTheFirstIsHeld()
+        {
+            using (ThumbnailListView view = new ThumbnailListView())
+            {
+                MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo up = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+                down.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                down.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+                up.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                Assert.Null(view.SelectedItem);
+            }
+        }
+
         static string[] Texts(Menu menu)
         {
             string[] texts = new string[menu.MenuItems.Count];

@@ -232,5 +232,73 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                     form.Close();
                 }
         }
+
+        // Job: Apply on the HPGR form keeps the product gradation in its crusher and stores the
+        // design rate of one crusher.
+        [Fact]
+        public void HpgrFormApplyKeepsTheGradationAndTheDesignRate()
+        {
+            JALTELINCrusherHPGR hpgr = new JALTELINCrusherHPGR();
+            ZenleTorStreamJobTests.PlaceWithFeed(hpgr, 400, 20);
+            TwoUnitsAt90PercentFor20Hours(hpgr.Parameters);
+            using (FLSHPGRParametersForm form = new FLSHPGRParametersForm(hpgr))
+            {
+                form.Show();
+                Field<Button>(form, "but_apply1").PerformClick();
+                Assert.True(hpgr.Parameters.DesignParameters.GradationData.PsdXClasses > 0);
+                Assert.Equal(400 / 1.5, hpgr.Parameters.DesignParameters.DesignCapacity, 2);
+                form.Close();
+            }
+        }
+
+        // Job: Apply and OK on the sizer form keep the product gradation in its sizer.
+        [Fact]
+        public void SizerFormOkKeepsTheGradation()
+        {
+            JALTELINAbonSizer sizer = new JALTELINAbonSizer();
+            ZenleTorStreamJobTests.PlaceWithFeed(sizer, 400, 150);
+            using (JALTELINAbonParametersForm form = new JALTELINAbonParametersForm(sizer))
+            {
+                form.Show();
+                Field<Button>(form, "but_apply1").PerformClick();
+                Field<Button>(form, "but_OK1").PerformClick();
+                Assert.True(sizer.Parameters.DesignParameters.GradationData.PsdXClasses > 0);
+                form.Close();
+            }
+        }
+
+        // Job: the screen form stores the D50 entered for a deck.
+        [Fact]
+        public void ScreenFormStoresTheEnteredD50()
+        {
+            JALTELINBananaScreenSingleImage1 screen = new JALTELINBananaScreenSingleImage1();
+            ZenleTorStreamJobTests.Feed(ZenleTorStreamJobTests.Place(screen), 300, 100);
+            using (JALTELINBananaScreenModelParametersForm form = new JALTELINBananaScreenModelParametersForm(screen, 1))
+            {
+                form.Show();
+                Field<TextBox>(form, "txtbox_D50_deck1").Text = "12.5";
+                Field<Button>(form, "butApp10").PerformClick();
+                Field<Button>(form, "butOK10").PerformClick();
+                Assert.Equal(12.5, double.Parse(screen.Parameters.ScreenDeck1.DeckPartitionCurve.PartitionCurveParameter1));
+            }
+        }
+
+        // Job: the jaw crusher form keeps the stored design capacity of a crusher whose design is
+        // not taken from the simulation.
+        [Fact]
+        public void JawFormKeepsTheStoredDesignCapacity()
+        {
+            JALTELINCrusherJawImage1 jaw = new JALTELINCrusherJawImage1();
+            ZenleTorStreamJobTests.PlaceWithFeed(jaw, 600, 300);
+            TwoUnitsAt90PercentFor20Hours(jaw.Parameters);
+            jaw.Parameters.DesignParameters.UseSimulationForDesign = false;
+            jaw.Parameters.DesignParameters.DesignCapacity = 500;
+            using (JALTELINJawCrusherParameterForms form = new JALTELINJawCrusherParameterForms(jaw))
+            {
+                form.Show();
+                Assert.Equal(500, Shown(Field<TextBox>(form, "textBox_design_capacity_mtph")), 0);
+                form.Close();
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using DorvoTec;
 using FarPoint.Win.Chart;
 using Xunit;
@@ -93,6 +94,48 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             }
             Assert.Equal(500 * 1.102 / calcs[0].adjusted_capacity / 10.7639111056, calcs[0].area_m2, 9);
             Assert.Equal(300 * 1.102 / calcs[1].adjusted_capacity / 10.7639111056, calcs[1].area_m2, 9);
+        }
+
+        // Job: the verbose XML of a crusher (the undo snapshot) carries its availability and
+        // product P80.
+        [Fact]
+        public void CrusherVerboseXmlCarriesAvailabilityAndProductP80()
+        {
+            JALTELINCrusherJawImage1 source = new JALTELINCrusherJawImage1();
+            source.Parameters.DesignParameters.CrusherAvailability = 85;
+            source.Parameters.DesignParameters.ProductP80 = 42;
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+            source.XmlProcessUnitWriteVerbose(unitNode, doc);
+
+            JALTELINCrusherJawImage1 target = new JALTELINCrusherJawImage1();
+            target.XmlProcessUnitReadVerbose(unitNode);
+
+            Assert.Equal(85, target.Parameters.DesignParameters.CrusherAvailability);
+            Assert.Equal(42, target.Parameters.DesignParameters.ProductP80);
+        }
+
+        // Job: mill pump - total dynamic head, in feet, of a static head and an outlet pressure:
+        // 100 kPa is 14.5 psi, or 33.5 ft of water.
+        [Fact]
+        public void MillPumpDynamicHeadOfTheOutletPressure()
+        {
+            JALTELINPumpCalculations calc = new JALTELINPumpCalculations();
+            calc.selected_static_head = 10;
+            calc.selected_outlet_pressure = 100;
+            calc.CalculateDynamicHead();
+            Assert.Equal(10 + 100 * 0.1450377377 * 2.31, calc.calculated_dynamic_head, 6);
+        }
+
+        // Job: ball mill process power for a product finer than 74 um carries the fine-grinding
+        // factor (10.3 + P80) / (1.145 P80): 60.3 / 57.25 for a P80 of 50 um.
+        [Fact]
+        public void BallMillProcessPowerForAFineProduct()
+        {
+            JALTELINMillCalculations calc = new JALTELINMillCalculations(new JALTELINBallMill());
+            PowerAndUnit process = calc.ProcessPower(100, 15, 2000, 50, eMillType.MILL_BALL, 5.0, 1.0);
+            Assert.Equal(60.3 / 57.25 * 100 * 15 * 10 * (1 / Math.Sqrt(50) - 1 / Math.Sqrt(2000)), double.Parse(process.Power), 3);
         }
     }
 }

@@ -168,5 +168,56 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             Assert.True(calc.NumberOfCyclones >= 1);
             Assert.True(calc.D50 > 0);
         }
+
+        // Job: cone crusher - a wider closed side setting above the 64 mm gradation gives a
+        // coarser product.
+        [Fact]
+        public void ConeCrusherProductCoarsensAbove64mmSetting()
+        {
+            JALTELINCrusherConeImage1 cone = new JALTELINCrusherConeImage1();
+            PlaceWithFeed(cone, 300, 200);
+            JALTELINCalculateCone calc = new JALTELINCalculateCone(cone, cone.Parameters.DesignParameters, cone.Parameters.FeedParameters);
+            calc.LoadData();
+            calc.selected_closed_side_setting_mm = 60;
+            calc.UpdateAllCalculations();
+            double p80_at_60 = calc.final_product_p80_mm;
+
+            calc.selected_closed_side_setting_mm = 70;
+            calc.UpdateAllCalculations();
+
+            Assert.True(calc.final_product_p80_mm > p80_at_60);
+        }
+
+        // Job: the feed definition form takes a Rosin-Rammler D80 above 3000 mm, the largest F80
+        // it shows, and writes it to the stream.
+        [Fact]
+        public void FeedFormTakesAD80Above3000mm()
+        {
+            ProcessStream stream = Place(new JALTELINMillPump());
+            Feed(stream, 300, 4000);
+            Assert.Equal(4000, stream.MBStream.PSDOverall.PsdParameter1, 6);
+        }
+
+        // Job: a pasted screen keeps the deck apertures set on it.
+        [Fact]
+        public void PastedScreenKeepsItsDeckApertures()
+        {
+            Document document = new Document();
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            document.Pages.Add(page);
+            document.ActivePage = page;
+            JALTELINBananaScreenDoubleImage1 screen = new JALTELINBananaScreenDoubleImage1();
+            PageFunctionality.AddElementToPage(page, screen);
+            screen.ScreenDeck1.DeckAperture.Length = "20.0";
+            screen.ScreenDeck2.DeckAperture.Length = "30.0";
+            SimpleElementCollection selection = new SimpleElementCollection();
+            selection.Add(screen);
+            PageFunctionality.CopyElements(selection);
+
+            JALTELINBananaScreenDoubleImage1 copy = (JALTELINBananaScreenDoubleImage1)ClipboardFunctionality.PasteElementClipping(page, IxdaLio.DrariRix.Clipboard.ElementClippingDataObject.GetClipboardElementClipping())[0];
+
+            Assert.Equal("20.0", copy.ScreenDeck1.DeckAperture.Length);
+            Assert.Equal("30.0", copy.ScreenDeck2.DeckAperture.Length);
+        }
     }
 }
