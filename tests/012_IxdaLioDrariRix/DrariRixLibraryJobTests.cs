@@ -44,6 +44,11 @@ namespace ScientificComputing.Tests.DrxLib
             Assert.NotNull(opened);
             Assert.True(opened.Templates.Contains(template.ObjectId));
             Assert.True(database.ExportLibrary(opened, exportFile, false));
+            // Imported, without dialogs, into the database that holds its templates already, the
+            // library keeps them.
+            Assert.True(database.ImportLibrary(exportFile, false));
+            Assert.Equal("Box", database.GetTemplate(template.ObjectId).Name);
+            Assert.True(database.GetLibrary("Shapes").Templates.Contains(template.ObjectId));
             database.Close();
 
             LibraryDatabase target = new LibraryDatabase(Path.Combine(folder, "Target.library"));
@@ -82,33 +87,6 @@ namespace ScientificComputing.Tests.DrxLib
             foreach (CustomElementType type in manager.GetCustomElementTypes())
                 names.Add(type.TypeName);
             return (string[])names.ToArray(typeof(string));
-        }
-
-        // Importing, without dialogs, a library export into a database that holds its templates
-        // already keeps the templates.
-        [Fact]
-        public void ImportingALibraryOverItsOwnTemplatesKeepsThem()
-        {
-            string folder = TempFolder();
-            string databaseFile = Path.Combine(folder, "Test.library");
-            string exportFile = Path.Combine(folder, "Test.libexport");
-            LibraryDatabase database = new LibraryDatabase(databaseFile);
-            Library library = new Library();
-            library.Name = "Shapes";
-            database.AddLibrary(library);
-            Template template = new Template();
-            template.Name = "Box";
-            database.AddTemplate(template);
-            library.Templates.Add(template.ObjectId);
-            database.Close();
-
-            database = new LibraryDatabase(databaseFile, false);
-            Assert.True(database.ExportLibrary(database.GetLibrary("Shapes"), exportFile, false));
-            Assert.True(database.ImportLibrary(exportFile, false));
-
-            Assert.Equal("Box", database.GetTemplate(template.ObjectId).Name);
-            Assert.True(database.GetLibrary("Shapes").Templates.Contains(template.ObjectId));
-            database.Close();
         }
     }
 }
