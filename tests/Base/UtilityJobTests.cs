@@ -11,12 +11,15 @@ namespace ScientificComputing.Tests.Base
 {
     public class UtilityJobTests
     {
-        [Fact]
-        public void AssemblyLoaderFindsAssemblyInPushedLocation()
+        // A name with a segment that starts with "Dom" (Domain) is loaded under its own name.
+        [Theory]
+        [InlineData("PushedSample")]
+        [InlineData("Pushed.DomainSample")]
+        public void AssemblyLoaderFindsAssemblyInPushedLocation(string prefix)
         {
             string folder = Path.Combine(Path.GetTempPath(), "loader-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            string name = "PushedSample" + Guid.NewGuid().ToString("N");
+            string name = prefix + Guid.NewGuid().ToString("N");
             AssemblyBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, folder);
             builder.DefineDynamicModule(name, name + ".dll").DefineType("Sample", TypeAttributes.Public).CreateType();
             builder.Save(name + ".dll");
@@ -27,27 +30,6 @@ namespace ScientificComputing.Tests.Base
                 Assembly loaded = AssemblyLoader.Load(name);
                 Assert.Equal(Path.Combine(folder, name + ".dll"), loaded.Location);
                 Assert.NotNull(loaded.GetType("Sample"));
-            }
-            finally
-            {
-                AssemblyLoader.PopLocations();
-            }
-        }
-
-        [Fact]
-        public void AssemblyLoaderLoadsANameWithADomainSegment()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "loader-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string name = "Pushed.Domain" + Guid.NewGuid().ToString("N");
-            AssemblyBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(name), AssemblyBuilderAccess.Save, folder);
-            builder.DefineDynamicModule(name, name + ".dll").DefineType("Sample", TypeAttributes.Public).CreateType();
-            builder.Save(name + ".dll");
-
-            AssemblyLoader.PushLocations(new StringCollection { folder });
-            try
-            {
-                Assert.Equal(name, AssemblyLoader.Load(name).GetName().Name);
             }
             finally
             {
