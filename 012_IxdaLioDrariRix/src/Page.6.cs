@@ -618,7 +618,7 @@ namespace IxdaLio.DrariRix
 				
 						try
 						{
-							SelectedElements.RemoveRange(2, SelectedElements.Count - 1);
+							SelectedElements.RemoveRange(1, SelectedElements.Count - 1);
 						}
 						finally
 						{
