@@ -226,7 +226,7 @@ namespace IxdaLio.DrariRix
 				case PageDisplaySizeType.Legal:
 					return new Size2D(new UnitInch(8.5), new UnitInch(14));
 				case PageDisplaySizeType.Executive:
-					return new Size2D(new UnitInch(7.25), new UnitInch(13));
+					return new Size2D(new UnitInch(7.25), new UnitInch(10.5));
 				case PageDisplaySizeType.A3:
 					return new Size2D(new UnitMillimeter(297), new UnitMillimeter(420));
 				case PageDisplaySizeType.A4:
@@ -246,7 +246,7 @@ namespace IxdaLio.DrariRix
 				case PageDisplaySizeType.BPlus:
 					return new Size2D(new UnitMillimeter(305), new UnitMillimeter(487));
 				case PageDisplaySizeType.A4Plus:
-					return new Size2D(new UnitMillimeter(210), new UnitMillimeter(230));
+					return new Size2D(new UnitMillimeter(210), new UnitMillimeter(330));
 				case PageDisplaySizeType.A3Extra:
 					return new Size2D(new UnitMillimeter(322), new UnitMillimeter(445));
 				case PageDisplaySizeType.A5Extra:
