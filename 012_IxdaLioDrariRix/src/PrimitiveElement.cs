@@ -169,9 +169,9 @@ namespace IxdaLio.DrariRix {
 					if (polyspline != null)
 						primitiveElement.InternalGeometry = polyspline;
 					// The scaling geometry is not carried over when the geometry type changes.
-					SavedGeometryForScaling = null;
+					primitiveElement.savedGeometryForScaling = null;
 				} else 
-					SavedGeometryForScaling = null;
+					primitiveElement.savedGeometryForScaling = null;
 			}
 		}
 		
@@ -433,10 +433,10 @@ namespace IxdaLio.DrariRix {
 			
 			Geometry2D.CardinalCurve newCurve = (Geometry2D.CardinalCurve) geometrySecondary;
 			if (geometryPrimary.StartPoint == geometrySecondary.EndPoint) {
-				for (int index = newCurve.Count - 2; index >= 0; index--)
+				for (int index = newCurve.Count - 2; index > 0; index--)
 					curve.Insert(0, newCurve[index]);
 			} else 
-				for (int index = 1; index < newCurve.Count; index++)
+				for (int index = 1; index < newCurve.Count - 1; index++)
 					curve.Add(newCurve[index]);
 
 			ElementClosedCardinalCurve elementCardinalCurve = new ElementClosedCardinalCurve();
