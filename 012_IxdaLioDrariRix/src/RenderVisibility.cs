@@ -158,7 +158,10 @@ namespace IxdaLio.DrariRix
          defaultVisibility = Convert.ToBoolean(defaultVisibilityText);
 
 			// Now read the dictionary entries
+         reader.MoveToContent();
+         bool isEmptyVisibility = reader.IsEmptyElement;
          reader.ReadStartElement("visibility");
+         reader.MoveToContent();
          // Each item ends with MoveToContent, so this test sees either the next <item> or
          // </visibility>.
          while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
@@ -173,7 +176,11 @@ namespace IxdaLio.DrariRix
             // RenderingDevices, and a duplicate key throws.
             visibility.Add(key, Convert.ToBoolean(valueString));
          }
-         reader.ReadEndElement(); // "visibility"
+         if (!isEmptyVisibility)
+         {
+            reader.ReadEndElement(); // "visibility"
+         }
+         reader.ReadEndElement(); // wrapping element
       }
 
       /// <summary>
