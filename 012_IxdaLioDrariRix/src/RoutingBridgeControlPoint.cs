@@ -410,7 +410,7 @@ namespace IxdaLio.DrariRix
                         bool needsFixing = false;
                         // Points may have been merged by normalization, leaving this index past
                         // the end.
-                        if (routingLine.RoutingPoints.Count <= IndexBridge)
+                        if (routingLine.RoutingPoints.Count < IndexBridge)
                         {
                             needsFixing = true;
                         }
