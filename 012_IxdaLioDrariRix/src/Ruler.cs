@@ -202,6 +202,8 @@ namespace IxdaLio.DrariRix
             // replaced through its setter. The defaults it replaces are registered with
             // DisposableObjects on the clone and are disposed when the clone is disposed.
             Ruler clone = new Ruler(this.UnitType);
+            clone.subdivisionStyle = subdivisionStyle;
+            clone.height = height;
 
             // Do member cloning.
             if (border != null)
@@ -292,7 +294,6 @@ namespace IxdaLio.DrariRix
             HookRulerHintOutlinePropertiesEvents();
             HookLabelTextPropertiesEvents();
             HookRulerHintsEvents();
-            InitializePresentationProperties();
         }
 
         /// <summary>
