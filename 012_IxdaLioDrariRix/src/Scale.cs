@@ -243,7 +243,7 @@ namespace IxdaLio.DrariRix {
 		public static bool operator < (Scale scale1, Scale scale2) {
 			// Null ranks below every non-null scale, but a non-null scale is never less than null
 			// here.
-			return (null != (object)scale1 && (null == (object)scale2 || scale1.CompareTo(scale2)==-1));
+			return (null != (object)scale2 && (null == (object)scale1 || scale1.CompareTo(scale2)==-1));
 		}
 
 		/// <summary>
