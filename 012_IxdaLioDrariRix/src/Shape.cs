@@ -119,7 +119,7 @@ namespace IxdaLio.DrariRix
 		protected override void SerializeData( StructuredSerializationArchive archive )
 		{
 			base.SerializeData( archive );
-			archive.WriteVersion( 1, 0, 0, 1 );
+			archive.WriteVersion( 1, 0, 0, 2 );
 
 			archive.WriteObject( Primitives );
 			// The written count is the number of saved entries, the shape rectangle included, so
@@ -1038,11 +1038,6 @@ namespace IxdaLio.DrariRix
 				}
 			}
 
-			// Removal events from the shared container are held back until the end. With elements
-			// from several containers nothing is batched.
-			if ( sameContainer && deleteElements )
-				container.Elements.DelayCollectionChangedEvent( true, true );
-
 			// grow the shape rectangle to cover all combined elements
 			Rectangle2D rect = ShapeRectangle;
 			// Every element is checked before any primitive is added, so a refused element fails
@@ -1074,6 +1069,11 @@ namespace IxdaLio.DrariRix
 			// The rectangle must be final before combining, because CombineElement offsets every
 			// primitive by its location.
 			ShapeRectangle = rect;
+
+			// Removal events from the shared container are held back until the end. With elements
+			// from several containers nothing is batched.
+			if ( sameContainer && deleteElements )
+				container.Elements.DelayCollectionChangedEvent( true, true );
 
 			// Elements are added in z-order, so primitive order follows the original stacking.
 			elements = PageFunctionality.SortElementsByZOrder( page, elements );
@@ -2217,8 +2217,7 @@ namespace IxdaLio.DrariRix
 					// the geometry that was saved before scaling.
 					if ( SavedGeometryForScaling != null )
 					{
-						MeasurementUnit width = Width;
-						if ( width.IsEmpty || Height.IsEmpty )
+						if ( value.Width.IsEmpty || value.Height.IsEmpty )
 						{
 							Rectangle2D rect = (Rectangle2D) SavedGeometryForScaling[ this ];
 							ShapeRectangle = Rectangle2D.FromCenter( ShapeRectangle.Center, rect.Size );
