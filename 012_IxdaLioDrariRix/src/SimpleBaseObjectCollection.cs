@@ -375,9 +375,9 @@ namespace IxdaLio.DrariRix
                 //
                 List[index] = value;
 
-                // After the store the count is unchanged, so the last slot matches here and
-                // reports Add even though its old element was replaced.
-                if (index == Count-1)
+                // Checked with the same condition as the Changing event above, so both events
+                // report the same action.
+                if (index == Count)
                 {
                     this.RaiseCollectionChangedEvent(CollectionChangeAction.Add,
                                                      value);

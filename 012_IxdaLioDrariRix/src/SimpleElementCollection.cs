@@ -207,14 +207,14 @@ namespace IxdaLio.DrariRix
 			set
 			{
 				Element old = this[index];
-				// Index equal to Count is checked before the assignment and Count - 1 after it, so
-				// the two checks match when an item is appended.
+				// Index equal to Count is checked both before and after the assignment, so
+				// the two checks always match.
 				if(index == Count) 
 					RaiseCollectionChangingEvent(CollectionChangeAction.Add, value);
 				else if(old != value)
 					RaiseCollectionChangingEvent(CollectionChangeAction.Refresh, old);
 				List[index] = value;
-				if(index == Count - 1)
+				if(index == Count)
 					RaiseCollectionChangedEvent(CollectionChangeAction.Add, value);
 				else if(old != value)
 					RaiseCollectionChangedEvent(CollectionChangeAction.Refresh, value);
