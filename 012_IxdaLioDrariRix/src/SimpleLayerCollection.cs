@@ -475,7 +475,7 @@ namespace IxdaLio.DrariRix
 
             this.List[index] = value;
 
-            if (index == this.Count - 1)
+            if (index == this.Count)
             {
                this.RaiseCollectionChangedEvent(
                   CollectionChangeAction.Add, value);
