@@ -97,9 +97,9 @@ namespace IxdaLio.DrariRix
 				
 				this.List[index] = value;
 				
-				// Checked after the assignment, so a slot that grew the list by one now sits at
-				// Count - 1 and is reported as Add, matching the Changing event above.
-				if (index == this.Count - 1)
+				// Checked with the same condition as the Changing event above, so both events
+				// report the same action.
+				if (index == this.Count)
 					this.RaiseCollectionChangedEvent(CollectionChangeAction.Add, value);
 				else 
 					if (oldPage != value) this.RaiseCollectionChangedEvent(CollectionChangeAction.Refresh, value);
