@@ -620,6 +620,11 @@ namespace IxdaLio.DrariRix
 				}
 			}
 
+			if (mergeWith.sharedStyle != null)
+			{
+				return this.Merge(mergeWith.sharedStyle);
+			}
+
 			Style mergedStyle = null;
 
 			// This style's name wins unless it is empty. Example: "" and "Title" give "Title";
