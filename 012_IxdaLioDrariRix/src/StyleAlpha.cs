@@ -165,11 +165,6 @@ namespace IxdaLio.DrariRix {
 			this.external = external;
 			this.isLocal = true;
 
-			// The property is hooked even though it holds a local value. Notifications from the
-			// source are ignored while IsLocal is true, and take effect again after
-			// ClearLocalValue.
-			this.HookExternalSourceEvents();
-
 			this.InitializationCompleted = true;
 
 		}// StyleAlpha
@@ -196,8 +191,6 @@ namespace IxdaLio.DrariRix {
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			this.HookExternalSourceEvents();
 
 			this.InitializationCompleted = true;
 
@@ -527,12 +520,13 @@ namespace IxdaLio.DrariRix {
 					this.CloneCurrentValue() :
 					mergeWith.CloneCurrentValue();
 
-				// The constructor is chosen by which inputs are present. Note that a merged
-				// external source is dropped when there is no parent.
+				// The constructor is chosen by which inputs are present.
 				if ((parent != null) && (mergedExternal != null)) {
 					return new StyleAlpha(mergedName, parent, mergedLocal, mergedExternal);
 				} else if (parent != null) {
 					return new StyleAlpha(mergedName, parent, mergedLocal);
+				} else if (mergedExternal != null) {
+					return new StyleAlpha(mergedName, mergedLocal, mergedExternal);
 				} else {
 					return new StyleAlpha(mergedName, mergedLocal);
 				}
@@ -543,6 +537,8 @@ namespace IxdaLio.DrariRix {
 						return new StyleAlpha(mergedName, parent, mergedExternal);
 					} else if (parent != null) {
 						return new StyleAlpha(mergedName, parent);
+					} else if (mergedExternal != null) {
+						return new StyleAlpha(mergedName, mergedExternal);
 					} else {
 						return new StyleAlpha(mergedName);
 					}
