@@ -81,7 +81,6 @@ namespace  IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			isLocal = true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -91,7 +90,6 @@ namespace  IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			isLocal = true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -224,12 +222,14 @@ namespace  IxdaLio.DrariRix
 				bool mergeLocal = isLocal ? CloneCurrentValue() : mergeWith.CloneCurrentValue();
 				if(parent != null && newExternal != null) return new StyleBoolean(mergeName, parent, mergeLocal, newExternal);
 				if(parent != null) return new StyleBoolean(mergeName, parent, mergeLocal);
+				if(newExternal != null) return new StyleBoolean(mergeName, mergeLocal, newExternal);
 				return new StyleBoolean(mergeName, mergeLocal);
 			}
 			else
 			{
 				if(parent != null && newExternal != null) return new StyleBoolean(mergeName, parent, newExternal);
 				if(parent != null) return new StyleBoolean(mergeName, parent);
+				if(newExternal != null) return new StyleBoolean(mergeName, newExternal);
 				return new StyleBoolean(mergeName);
 			}
 		}
