@@ -79,7 +79,6 @@ public abstract class BaseStyleReferenceType : BaseStyleProperty, IStyleProperty
 		localValue = local;
 		externalValue = external;
 		isLocalValue = true;
-		HookExternalSourceEvents();
 	}
 
 	protected BaseStyleReferenceType(string name , BaseStyleProperty parent , object local , BaseStyleReferenceType external) : base (name , parent)
@@ -91,7 +90,6 @@ public abstract class BaseStyleReferenceType : BaseStyleProperty, IStyleProperty
 		localValue = local;
 		externalValue = external;
 		isLocalValue = true;
-		HookExternalSourceEvents();
 	}
 
 	#region Interface IStyleProperty implementation

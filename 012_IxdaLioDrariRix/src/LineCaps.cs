@@ -85,8 +85,6 @@ namespace IxdaLio.DrariRix
 			// Both a source and a local value are kept; the local value is shown until
 			// ClearLocalValue switches to the source.
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}//StyleLineCap
 
@@ -98,8 +96,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}//StyleLineCap
 	
@@ -632,8 +628,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}//StyleLineCompoundStyle
 
@@ -645,8 +639,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}//StyleLineCompoundStyle
 	
@@ -1170,8 +1162,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}//StyleLineDashStyle
 
@@ -1183,8 +1173,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}//StyleLineDashStyle
 	

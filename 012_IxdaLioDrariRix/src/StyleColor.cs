@@ -78,7 +78,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			isLocal = true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -88,7 +87,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			isLocal = true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -217,12 +215,14 @@ namespace IxdaLio.DrariRix
 				System.Drawing.Color mergeLocal = isLocal ? CloneCurrentValue() : mergeWith.CloneCurrentValue();
 				if(parent != null && newExternal != null) return new StyleColor(mergeName, parent, mergeLocal, newExternal);
 				if(parent != null) return new StyleColor(mergeName, parent, mergeLocal);
+				if(newExternal != null) return new StyleColor(mergeName, mergeLocal, newExternal);
 				return new StyleColor(mergeName, mergeLocal);
 			}
 			else
 			{
 				if(parent != null && newExternal != null) return new StyleColor(mergeName, parent, newExternal);
 				if(parent != null) return new StyleColor(mergeName, parent);
+				if(newExternal != null) return new StyleColor(mergeName, newExternal);
 				return new StyleColor(mergeName);
 			}
 		}

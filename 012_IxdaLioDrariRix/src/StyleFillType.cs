@@ -128,7 +128,6 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 
@@ -149,7 +148,6 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion // Contruction

@@ -148,9 +148,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			// Hooks even though the value is local, so this property is listed as a dependant of
-			// external. Its change handlers still ignore external changes while IsLocal is true.
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion
@@ -169,7 +166,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 

@@ -152,9 +152,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			// Registers with external even though the value is local, so ClearLocalValue can fall
-			// back to the external's value later.
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion
@@ -173,7 +170,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion

@@ -155,11 +155,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			
-			// The property is registered with its source even though it starts local. Because of
-			// this, a later clear or un-localize does not need to hook again to receive source
-			// changes.
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -179,8 +174,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}

@@ -109,7 +109,6 @@ namespace IxdaLio.DrariRix {
             this.local = local;
             this.external = external;
             isLocal = true;
-            HookExternalSourceEvents();
             InitializationCompleted = true;
         }
 
@@ -122,7 +121,6 @@ namespace IxdaLio.DrariRix {
             this.local = local;
             this.external = external;
             isLocal = true;
-            HookExternalSourceEvents();
             InitializationCompleted = true;
         }
 

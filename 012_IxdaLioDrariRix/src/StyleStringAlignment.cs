@@ -97,7 +97,6 @@ namespace IxdaLio.DrariRix {
             this.local = local;
             this.external = external;
             isLocal = true;
-            HookExternalSourceEvents();
             InitializationCompleted = true;
         }
 
@@ -110,7 +109,6 @@ namespace IxdaLio.DrariRix {
             this.local = local;
             this.external = external;
             isLocal = true;
-            HookExternalSourceEvents();
             InitializationCompleted = true;
         }
 
