@@ -363,6 +363,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineCap( name, parent, newLocal, newExternal );
 				else if( (parent != null) && (newExternal == null) )
 					return new StyleLineCap( name, parent, newLocal );
+				else if( newExternal != null )
+					return new StyleLineCap( name, newLocal, newExternal );
 				else 
 					return new StyleLineCap( name, newLocal );
 			}
@@ -372,6 +374,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineCap( name, parent, newExternal );
 				else if( (parent != null) && (newExternal == null) )
 					return new StyleLineCap( name, parent );
+				else if( newExternal != null )
+					return new StyleLineCap( name, newExternal );
 				else 
 					return new StyleLineCap( name );
 			}
@@ -901,6 +905,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineCompoundStyle( name, parent, newLocal, newExternal );
 				else if( (parent != null) && (newExternal == null) )
 					return new StyleLineCompoundStyle( name, parent, newLocal );
+				else if( newExternal != null )
+					return new StyleLineCompoundStyle( name, newLocal, newExternal );
 				else 
 					return new StyleLineCompoundStyle( name, newLocal );
 			}
@@ -910,6 +916,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineCompoundStyle( name, parent, newExternal );
 				else if( (parent != null) && (newExternal == null) )
 					return new StyleLineCompoundStyle( name, parent );
+				else if( newExternal != null )
+					return new StyleLineCompoundStyle( name, newExternal );
 				else 
 					return new StyleLineCompoundStyle( name );
 			}
@@ -1435,6 +1443,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineDashStyle( name, parent, newLocal, newExternal );
 				else if( (parent != null) && (newExternal == null) )
 					return new StyleLineDashStyle( name, parent, newLocal );
+				else if( newExternal != null )
+					return new StyleLineDashStyle( name, newLocal, newExternal );
 				else 
 					return new StyleLineDashStyle( name, newLocal );
 			}
@@ -1444,6 +1454,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineDashStyle( name, parent, newExternal );
 				else if( (parent != null) && (newExternal == null) )
 					return new StyleLineDashStyle( name, parent );
+				else if( newExternal != null )
+					return new StyleLineDashStyle( name, newExternal );
 				else 
 					return new StyleLineDashStyle( name );
 			}

@@ -76,7 +76,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			isLocal = true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -86,7 +85,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			isLocal = true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -215,12 +213,14 @@ namespace IxdaLio.DrariRix
 				System.Drawing.Color mergeLocal = isLocal ? CloneCurrentValue() : mergeWith.CloneCurrentValue();
 				if(parent != null && newExternal != null) return new StyleFillColor(mergeName, parent, mergeLocal, newExternal);
 				if(parent != null) return new StyleFillColor(mergeName, parent, mergeLocal);
+				if(newExternal != null) return new StyleFillColor(mergeName, mergeLocal, newExternal);
 				return new StyleFillColor(mergeName, mergeLocal);
 			}
 			else
 			{
 				if(parent != null && newExternal != null) return new StyleFillColor(mergeName, parent, newExternal);
 				if(parent != null) return new StyleFillColor(mergeName, parent);
+				if(newExternal != null) return new StyleFillColor(mergeName, newExternal);
 				return new StyleFillColor(mergeName);
 			}
 		}

@@ -381,6 +381,10 @@ namespace IxdaLio.DrariRix{	/// <summary>
 				{
 					return (new StyleFillType(name, parent, local));
 				}
+				else if (external != null)
+				{
+					return (new StyleFillType(name, local, external));
+				}
 				else
 				{
 					return (new StyleFillType(name, local));
@@ -394,6 +398,10 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			else if (parent != null)
 			{
 				return (new StyleFillType(name, parent));
+			}
+			else if (external != null)
+			{
+				return (new StyleFillType(name, external));
 			}
 			else
 			{

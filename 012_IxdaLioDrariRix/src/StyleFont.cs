@@ -242,6 +242,10 @@ namespace IxdaLio.DrariRix{	/// <summary>
 				{
 					return (new StyleFont(name, parent, local));
 				}
+				else if (external != null)
+				{
+					return (new StyleFont(name, local, external));
+				}
 				else
 				{
 					return (new StyleFont(name, local));
@@ -255,6 +259,10 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			else if (parent != null)
 			{
 				return (new StyleFont(name, parent));
+			}
+			else if (external != null)
+			{
+				return (new StyleFont(name, external));
 			}
 			else
 			{

@@ -178,12 +178,14 @@ namespace IxdaLio.DrariRix
 
 				if (parent != null && mExternal != null) return new StyleImage(mName, parent, mLocal, mExternal);
 				if (parent != null) return new StyleImage(mName, parent, mLocal);
+				if (mExternal != null) return new StyleImage(mName, mLocal, mExternal);
 				return new StyleImage(mName, mLocal);
 			}
 			else
 			{
 				if (parent != null && mExternal != null) return new StyleImage(mName, parent, mExternal);
 				if (parent != null) return new StyleImage(mName, parent);
+				if (mExternal != null) return new StyleImage(mName, mExternal);
 				return new StyleImage(mName);
 			}
 		}

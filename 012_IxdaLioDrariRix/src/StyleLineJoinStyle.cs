@@ -554,6 +554,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineJoinStyle(name, parent, val, external);
 				if(parent != null)
 					return new StyleLineJoinStyle(name, parent, val);
+				else if(external != null)
+					return new StyleLineJoinStyle(name, val, external);
 				else
 					return new StyleLineJoinStyle(name, val);
 			}
@@ -563,6 +565,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineJoinStyle(name, parent, external);
 				if(parent != null)
 					return new StyleLineJoinStyle(name, parent);
+				else if(external != null)
+					return new StyleLineJoinStyle(name, external);
 				else
 					return new StyleLineJoinStyle(name);
 			}

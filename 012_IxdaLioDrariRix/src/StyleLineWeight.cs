@@ -558,6 +558,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineWeight(name, parent, val, external);
 				if(parent != null)
 					return new StyleLineWeight(name, parent, val);
+				else if(external != null)
+					return new StyleLineWeight(name, val, external);
 				else
 					return new StyleLineWeight(name, val);
 			}
@@ -567,6 +569,8 @@ namespace IxdaLio.DrariRix
 					return new StyleLineWeight(name, parent, external);
 				if(parent != null)
 					return new StyleLineWeight(name, parent);
+				else if(external != null)
+					return new StyleLineWeight(name, external);
 				else
 					return new StyleLineWeight(name);
 			}

@@ -225,6 +225,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMargins2DExtended(name, parent, value, external);
 				else if(parent != null)
 					return new StyleMargins2DExtended(name, parent, value);
+				else if(external != null)
+					return new StyleMargins2DExtended(name, value, external);
 				else
 					return new StyleMargins2DExtended(name, value);
 			}
@@ -235,6 +237,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMargins2DExtended(name, parent, external);
 				else if(parent != null)
 					return new StyleMargins2DExtended(name, parent);
+				else if(external != null)
+					return new StyleMargins2DExtended(name, external);
 				else
 					return new StyleMargins2DExtended(name);
 			}

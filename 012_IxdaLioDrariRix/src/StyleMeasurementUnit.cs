@@ -382,6 +382,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMeasurementUnit(name, parent, value, external);
 				else if(parent != null)
 					return new StyleMeasurementUnit(name, parent, value);
+				else if(external != null)
+					return new StyleMeasurementUnit(name, value, external);
 				else
 					return new StyleMeasurementUnit(name, value);
 			}
@@ -392,6 +394,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMeasurementUnit(name, parent, external);
 				else if(parent != null)
 					return new StyleMeasurementUnit(name, parent);
+				else if(external != null)
+					return new StyleMeasurementUnit(name, external);
 				else
 					return new StyleMeasurementUnit(name);
 			}

@@ -278,6 +278,9 @@ namespace IxdaLio.DrariRix {
 				else if (parent != null) {
 					return new StyleOutlineColor(newName, parent, newLocal);
 				}
+				else if (newExternal != null) {
+					return new StyleOutlineColor(newName, newLocal, newExternal);
+				}
 				else {
 					return new StyleOutlineColor(newName, newLocal);
 				}
@@ -288,6 +291,9 @@ namespace IxdaLio.DrariRix {
 				}
 				else if (parent != null) {
 					return new StyleOutlineColor(newName, parent);
+				}
+				else if (newExternal != null) {
+					return new StyleOutlineColor(newName, newExternal);
 				}
 				else {
 					return new StyleOutlineColor(newName);

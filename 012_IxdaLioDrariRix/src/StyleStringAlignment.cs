@@ -251,6 +251,9 @@ namespace IxdaLio.DrariRix {
                 else if (parent != null) {
                     return new StyleStringAlignment(newName, parent, newLocal);
                 }
+                else if (newExternal != null) {
+                    return new StyleStringAlignment(newName, newLocal, newExternal);
+                }
                 else {
                     return new StyleStringAlignment(newName, newLocal);
                 }
@@ -261,6 +264,9 @@ namespace IxdaLio.DrariRix {
                 }
                 else if (parent != null) {
                     return new StyleStringAlignment(newName, parent);
+                }
+                else if (newExternal != null) {
+                    return new StyleStringAlignment(newName, newExternal);
                 }
                 else {
                     return new StyleStringAlignment(newName);

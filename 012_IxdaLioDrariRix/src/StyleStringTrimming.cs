@@ -251,6 +251,9 @@ namespace IxdaLio.DrariRix {
                 else if (parent != null) {
                     return new StyleStringTrimming(newName, parent, newLocal);
                 }
+                else if (newExternal != null) {
+                    return new StyleStringTrimming(newName, newLocal, newExternal);
+                }
                 else {
                     return new StyleStringTrimming(newName, newLocal);
                 }
@@ -261,6 +264,9 @@ namespace IxdaLio.DrariRix {
                 }
                 else if (parent != null) {
                     return new StyleStringTrimming(newName, parent);
+                }
+                else if (newExternal != null) {
+                    return new StyleStringTrimming(newName, newExternal);
                 }
                 else {
                     return new StyleStringTrimming(newName);
