@@ -125,7 +125,6 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 
@@ -146,7 +145,6 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion // Contruction
@@ -394,6 +392,10 @@ namespace IxdaLio.DrariRix{	/// <summary>
 				{
 					return (new StyleFillEndColor(name, parent, local));
 				}
+				else if (external != null)
+				{
+					return (new StyleFillEndColor(name, local, external));
+				}
 				else
 				{
 					return (new StyleFillEndColor(name, local));
@@ -407,6 +409,10 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			else if (parent != null)
 			{
 				return (new StyleFillEndColor(name, parent));
+			}
+			else if (external != null)
+			{
+				return (new StyleFillEndColor(name, external));
 			}
 			else
 			{
