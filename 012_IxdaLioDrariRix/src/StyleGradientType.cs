@@ -70,8 +70,6 @@ namespace IxdaLio.DrariRix
 			this.local = DefaultValue;
 			this.external = external;
 			this.isLocal = false;
-			// Registers with the source even though the value is local, so the source keeps this
-			// instance in its dependants table while it is local.
 			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
@@ -109,7 +107,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -123,7 +120,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -335,12 +331,14 @@ namespace IxdaLio.DrariRix
 				// source are present.
 				if (parent != null && mExternal != null) return new StyleGradientType(mName, parent, mLocal, mExternal);
 				if (parent != null) return new StyleGradientType(mName, parent, mLocal);
+				if (mExternal != null) return new StyleGradientType(mName, mLocal, mExternal);
 				return new StyleGradientType(mName, mLocal);
 			}
 			else
 			{
 				if (parent != null && mExternal != null) return new StyleGradientType(mName, parent, mExternal);
 				if (parent != null) return new StyleGradientType(mName, parent);
+				if (mExternal != null) return new StyleGradientType(mName, mExternal);
 				return new StyleGradientType(mName);
 			}
 		}
