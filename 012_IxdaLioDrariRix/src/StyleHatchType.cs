@@ -67,8 +67,6 @@ namespace IxdaLio.DrariRix
 			this.local = DefaultValue;
 			this.external = external;
 			this.isLocal = false;			
-			// Registers with the source even though the value is local, so the source keeps this
-			// instance in its dependants table while it is local.
 			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
@@ -104,7 +102,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -117,7 +114,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -319,12 +315,14 @@ namespace IxdaLio.DrariRix
 
 				if (parent != null && mExternal != null) return new StyleHatchType(mName, parent, mLocal, mExternal);
 				if (parent != null) return new StyleHatchType(mName, parent, mLocal);
+				if (mExternal != null) return new StyleHatchType(mName, mLocal, mExternal);
 				return new StyleHatchType(mName, mLocal);
 			}
 			else
 			{
 				if (parent != null && mExternal != null) return new StyleHatchType(mName, parent, mExternal);
 				if (parent != null) return new StyleHatchType(mName, parent);
+				if (mExternal != null) return new StyleHatchType(mName, mExternal);
 				return new StyleHatchType(mName);
 			}
 		}
