@@ -139,8 +139,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			// Hooks while local so that ClearLocalValue can later inherit from external.
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion
@@ -159,7 +157,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			this.HookExternalSourceEvents();
 			this.InitializationCompleted = true;
 		}
 		#endregion
@@ -524,6 +521,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMargins2D(name, parent, val, external);
 				if(parent != null)
 					return new StyleMargins2D(name, parent, val);
+				else if(external != null)
+					return new StyleMargins2D(name, val, external);
 				else
 					return new StyleMargins2D(name, val);
 			}
@@ -533,6 +532,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMargins2D(name, parent, external);
 				if(parent != null)
 					return new StyleMargins2D(name, parent);
+				else if(external != null)
+					return new StyleMargins2D(name, external);
 				else
 					return new StyleMargins2D(name);
 			}
