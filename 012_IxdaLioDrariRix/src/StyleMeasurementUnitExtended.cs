@@ -155,10 +155,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-			
-			// The property is registered with its source even though it starts local. Because of
-			// this, a later clear does not need to hook again to receive source changes.
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -178,8 +174,6 @@ namespace IxdaLio.DrariRix
 			this.local = local;
 			this.external = external;
 			this.isLocal = true;
-
-			HookExternalSourceEvents();
 
 			InitializationCompleted = true;
 		}
@@ -385,6 +379,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMeasurementUnitExtended(name, parent, value, external);
 				else if(parent != null)
 					return new StyleMeasurementUnitExtended(name, parent, value);
+				else if(external != null)
+					return new StyleMeasurementUnitExtended(name, value, external);
 				else
 					return new StyleMeasurementUnitExtended(name, value);
 			}
@@ -395,6 +391,8 @@ namespace IxdaLio.DrariRix
 					return new StyleMeasurementUnitExtended(name, parent, external);
 				else if(parent != null)
 					return new StyleMeasurementUnitExtended(name, parent);
+				else if(external != null)
+					return new StyleMeasurementUnitExtended(name, external);
 				else
 					return new StyleMeasurementUnitExtended(name);
 			}
