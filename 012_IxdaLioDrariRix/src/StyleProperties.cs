@@ -71,7 +71,6 @@ namespace IxdaLio.DrariRix {
 			this.local	= local;
 			this.external = external;
 			isLocal		= true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -81,7 +80,6 @@ namespace IxdaLio.DrariRix {
 			this.local	= local;
 			this.external = external;
 			isLocal		= true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -231,12 +229,16 @@ namespace IxdaLio.DrariRix {
 					return new StyleTextColor(name, parent, local, externalObj);
 				else if(parent != null)
 					return new StyleTextColor(name, parent, local);
+				else if(externalObj != null)
+					return new StyleTextColor(name, local, externalObj);
 				else return new StyleTextColor(name, local);
 			}else {
 				if(parent != null && externalObj != null) 
 					return new StyleTextColor(name, parent, externalObj);
 				else if(parent != null)
 					return new StyleTextColor(name, parent);
+				else if(externalObj != null)
+					return new StyleTextColor(name, externalObj);
 				else return new StyleTextColor(name);
 			}
 		}
@@ -506,7 +508,6 @@ namespace IxdaLio.DrariRix {
 			this.local	= local;
 			this.external = external;
 			isLocal		= true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -516,7 +517,6 @@ namespace IxdaLio.DrariRix {
 			this.local	= local;
 			this.external = external;
 			isLocal		= true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -644,12 +644,16 @@ namespace IxdaLio.DrariRix {
 					return new StyleVerticalAlignment(name, parent, local, externalObj);
 				else if(parent != null)
 					return new StyleVerticalAlignment(name, parent, local);
+				else if(externalObj != null)
+					return new StyleVerticalAlignment(name, local, externalObj);
 				else return new StyleVerticalAlignment(name, local);
 			}else {
 				if(parent != null && externalObj != null) 
 					return new StyleVerticalAlignment(name, parent, externalObj);
 				else if(parent != null)
 					return new StyleVerticalAlignment(name, parent);
+				else if(externalObj != null)
+					return new StyleVerticalAlignment(name, externalObj);
 				else return new StyleVerticalAlignment(name);
 			}
 		}
@@ -907,7 +911,6 @@ namespace IxdaLio.DrariRix {
 			this.local	= local;
 			this.external = external;
 			isLocal		= true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -917,7 +920,6 @@ namespace IxdaLio.DrariRix {
 			this.local	= local;
 			this.external = external;
 			isLocal		= true;
-			HookExternalSourceEvents();
 			InitializationCompleted = true;
 		}
 
@@ -1043,12 +1045,16 @@ namespace IxdaLio.DrariRix {
 					return new StyleWrapMode(name, parent, local, externalObj);
 				else if(parent != null)
 					return new StyleWrapMode(name, parent, local);
+				else if(externalObj != null)
+					return new StyleWrapMode(name, local, externalObj);
 				else return new StyleWrapMode(name, local);
 			}else {
 				if(parent != null && externalObj != null) 
 					return new StyleWrapMode(name, parent, externalObj);
 				else if(parent != null)
 					return new StyleWrapMode(name, parent);
+				else if(externalObj != null)
+					return new StyleWrapMode(name, externalObj);
 				else return new StyleWrapMode(name);
 			}
 		}
