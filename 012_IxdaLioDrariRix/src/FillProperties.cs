@@ -1386,6 +1386,10 @@ namespace IxdaLio.DrariRix
 				return sharedStyle.FillProperties.Merge( mergeWith,
 					parent );
 			}
+			if( mergeWithSharedStyle != null )
+			{
+				return this.Merge( mergeWithSharedStyle.FillProperties, parent );
+			}
 
 			// This object's name wins unless it is empty. For example, "" merged with "Hatch"
 			// gives "Hatch", and "A" merged with "B" gives "A".

@@ -926,6 +926,9 @@ namespace IxdaLio.DrariRix {
 					return sharedStyle.OutlineProperties.Merge(mergeWith, parent);
 				}
 			}
+			if(sharedStyle_mergeWith != null) {
+				return this.Merge(sharedStyle_mergeWith.OutlineProperties, parent);
+			}
 
 			// An empty name takes the other set's name. Otherwise this set's name wins.
 			string mergedName = ((this.Name.Length <= 0) && (this.Name != mergeWith.Name)) ? mergeWith.Name : this.Name;

@@ -2048,6 +2048,10 @@ namespace IxdaLio.DrariRix
 
 				return baseStyle.TextProperties.Merge(mergeWith, parent);
 			}
+			if (localMergeStyle != null)
+			{
+				return Merge(localMergeStyle.TextProperties, parent);
+			}
 
 			// The result keeps this object's name unless it is empty, in which case the other
 			// side's name is used. The external source always comes from this object, never from
