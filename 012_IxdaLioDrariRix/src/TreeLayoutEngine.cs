@@ -1583,8 +1583,8 @@ namespace IxdaLio.DrariRix
 				}
 			}
 
-			// Reached only when no visible child was placed.
-			if (subtreeBounds.IsEmpty)
+			// Reached only when at least one visible child was placed.
+			if (!subtreeBounds.IsEmpty)
 			{
 				AlignParent(parent, layoutDirection, distance, false);
 			}
