@@ -311,8 +311,14 @@ namespace IxdaLio.DrariRix
                 // mark the trees dirty. Otherwise every layout would force a rebuild on the next
                 // access.
                 LayingOutTree = true;
-                OnLayoutSubtree(node);
-                LayingOutTree = false;
+                try
+                {
+                    OnLayoutSubtree(node);
+                }
+                finally
+                {
+                    LayingOutTree = false;
+                }
             }
             finally
             {
@@ -481,7 +487,7 @@ namespace IxdaLio.DrariRix
             Element node2Element = ctMenuNode.Tree.GetEdge(ctMenuNode.Parent, memberNode).Element;
             // The two connector elements are reordered only if they share a container. Otherwise
             // the click does nothing.
-            if (node1Element.Container == node2Element.Container)
+            if (node1Element != null && node2Element != null && node1Element.Container == node2Element.Container)
             {
                 BaseObject obj = this.Container.Object;
                 // The reorder and the layout after it are grouped as one action.
@@ -520,7 +526,7 @@ namespace IxdaLio.DrariRix
             TreeNode memberNode = ctMenuNode.Parent.Children[index - 1];
             Element node1Element = ctMenuNode.Tree.GetEdge(ctMenuNode.Parent, ctMenuNode).Element;
             Element node2Element = ctMenuNode.Tree.GetEdge(ctMenuNode.Parent, memberNode).Element;
-            if (node1Element.Container == node2Element.Container)
+            if (node1Element != null && node2Element != null && node1Element.Container == node2Element.Container)
             {
                 BaseObject obj = this.Container.Object;
                 ActionUtility.RaiseStartAtomicActionEvent(
