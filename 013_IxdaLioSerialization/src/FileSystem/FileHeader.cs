@@ -67,8 +67,8 @@ namespace IxdaLio.Serialization.FileSystem
 			// first.
 			br = new System.IO.BinaryReader( File.Stream );
 
-			// Reads four bytes, while Write stores the length as an Int64 of eight bytes.
-			Length = br.ReadInt32();
+			// Reads eight bytes, as Write stores the length as an Int64 of eight bytes.
+			Length = br.ReadInt64();
 		}
 
 		/// <summary>
