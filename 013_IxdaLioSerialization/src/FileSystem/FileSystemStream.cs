@@ -415,10 +415,10 @@ namespace IxdaLio.Serialization.FileSystem {
             long streamPosition = FileSystem.Stream.Position;
 
             // Ensure we don't write past the end of the stream ..
-            if (Header.Length + Position + count > Length) {
+            if (Position + count > Length) {
                 // Grows the stream before writing so every block the write touches already exists
                 // in allocatedBlocks.
-                SetLength(Header.Length + Position + count);
+                SetLength(Position + count);
             }
 
             // Which block in the stream?
