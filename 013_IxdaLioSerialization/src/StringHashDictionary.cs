@@ -142,7 +142,10 @@ namespace IxdaLio.Serialization
 			}
 
 			// Update the crossreference defaults
-			hashStringCrossReference.Remove((string)oldItem);
+			if (oldItem != null)
+			{
+				hashStringCrossReference.Remove((string)oldItem);
+			}
 			hashStringCrossReference[(string)newItem] = stringHash;
 
 			// Indicate that the dictionary has been modified

@@ -155,7 +155,8 @@ namespace IxdaLio.Serialization
 			if (hash > this.lastUsedTypeHash)
 				this.lastUsedTypeHash			= hash;
 
-			this.hashTypeCrossReference.Remove(((TypeHashDescriptor) oldItem).Type);
+			if (oldItem != null)
+				this.hashTypeCrossReference.Remove(((TypeHashDescriptor) oldItem).Type);
 			this.hashTypeCrossReference[((TypeHashDescriptor) newItem).Type]	= hash;
 			this.dirty							= true;
 		}
