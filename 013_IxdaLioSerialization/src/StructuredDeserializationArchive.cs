@@ -214,6 +214,10 @@ namespace IxdaLio.Serialization
 
 						// Read a chunk to the stream
 						int read = Read(transferBuffer, 0, size);
+						if (read == 0)
+						{
+							throw new EndOfStreamException();
+						}
 
 						// Write out the read block
 						stream.Write(transferBuffer, 0, read);
@@ -232,7 +236,7 @@ namespace IxdaLio.Serialization
 			if (readSize)
 			{
 				// Read the bitmap length
-				length = ReadInt64();
+				bitmapLength = ReadInt64();
 			}
 			// Determine if there is a bitmap
 			if(bitmapLength != 0)
@@ -253,6 +257,10 @@ namespace IxdaLio.Serialization
 
 						// Read a chunk of the bitmap
 						int read = Read(transferBuffer, 0, size);
+						if (read == 0)
+						{
+							throw new EndOfStreamException();
+						}
 
 						// Write out the read block
 						stream.Write(transferBuffer, 0, read);
