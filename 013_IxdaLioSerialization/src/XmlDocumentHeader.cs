@@ -26,6 +26,7 @@ namespace IxdaLio.Serialization
       // during loading.
       xmlDocument.XmlResolver = null;
       string xmlText = "";
+      MemoryStream headerBytes = new MemoryStream();
       int result;
 
       // Read byte by byte up to a 0x00 terminator or the end of the stream, so the stream is left
@@ -41,13 +42,13 @@ namespace IxdaLio.Serialization
         // parser.
         if (result != 0x1a)
         {
-          // Each byte becomes one char, so only single-byte text survives unchanged; multi-byte
-          // UTF-8 sequences in property values are split into separate characters.
-          char newCh = (char)result;
-          xmlText += newCh;
+          // The bytes are collected and decoded together as UTF-8, so multi-byte sequences in
+          // property values stay whole.
+          headerBytes.WriteByte((byte)result);
         }
       }
 
+      xmlText = System.Text.Encoding.UTF8.GetString(headerBytes.ToArray());
       xmlDocument.LoadXml(xmlText);
 
       // Only these two root names are accepted; WriteHeader always writes "BravotorFile", so the
@@ -138,8 +139,8 @@ namespace IxdaLio.Serialization
 
       xmlDoc.AppendChild(root);
 
-      // Save writes an XML declaration and the encoding of the stream writer; ReadHeader reads raw
-      // bytes, so the two must agree on a single-byte-compatible encoding.
+      // Save writes UTF-8, as no XML declaration names another encoding; ReadHeader decodes the raw
+      // bytes as UTF-8, so the two agree.
       xmlDoc.Save(stream);
 
       // now append 0x1a,0x00 to the end of the stream
