@@ -178,6 +178,12 @@ namespace IxdaLio.Serialization
 					}
 				}
 
+				if (type == null)
+				{
+					this.typeCache = LoadAssemblyFromCache(binderAssemblyName).GetType(binderTypeName, true, false);
+					type = this.typeCache;
+				}
+
 				return type;
 			}
 		}
