@@ -272,7 +272,7 @@ namespace IxdaLio.ToolBox.LibraryList
                 SelectedItem = null;
             }
 
-            item.Owner = this;
+            item.Owner = null;
         }
 
         /// <summary>
