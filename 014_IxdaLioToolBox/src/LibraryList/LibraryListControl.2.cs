@@ -847,7 +847,10 @@ namespace IxdaLio.ToolBox.LibraryList
             base.OnMouseDown(e);
             // The selection stays pending until mouse up; a click over empty space starts a change
             // to no selection.
-            StartSelectionChange(GetItemAt(mouseDownPoint));
+            if (!selectionPending)
+            {
+                StartSelectionChange(GetItemAt(mouseDownPoint));
+            }
         }
 
         /// <summary>

@@ -733,7 +733,8 @@ namespace IxdaLio.ToolBox.LibraryList
 			base.OnMouseDown (e);
 
             //	start the selection change process
-            StartSelectionChange(GetItemAt(mouseDownPoint));
+            if (!selectionPending)
+                StartSelectionChange(GetItemAt(mouseDownPoint));
         }
 
         [Description("Handles the MouseMove event.")]
