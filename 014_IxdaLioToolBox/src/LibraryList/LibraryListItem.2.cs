@@ -382,7 +382,7 @@ namespace IxdaLio.ToolBox.LibraryList
                     // Translate the text to a text rectangle
                     Rectangle textRc = new Rectangle(rc.Left + 18,
                                                      rc.Top,
-                                                     rc.Width - (rc.Left + 18),
+                                                     rc.Width - 18,
                                                      rc.Height);
             #endregion // Text measurement
                     // Check to paint it enabled or disabled
