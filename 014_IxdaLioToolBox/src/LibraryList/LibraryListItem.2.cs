@@ -266,7 +266,6 @@ namespace IxdaLio.ToolBox.LibraryList
                             // This hint is set on the shared paint Graphics, so it stays in effect
                             // for items drawn after this one in the same paint pass.
                             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-                            Font boldFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
                             e.Graphics.DrawString(this.ItemText, this.Owner.Font, foreBrush, textRc, stringFormat);
                         }
                         // Check if the item has the focus
@@ -397,7 +396,6 @@ namespace IxdaLio.ToolBox.LibraryList
                         using (Brush foreBrush = new SolidBrush(foreColor))
                         {
                             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-                            Font boldFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
                             e.Graphics.DrawString(this.ItemText, this.Owner.Font, foreBrush, textRc, stringFormat);
                         }
                         // Check if the item has the focus
@@ -515,8 +513,7 @@ namespace IxdaLio.ToolBox.LibraryList
                         using (Brush foreBrush = new SolidBrush(foreColor))
                         {
                             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-                            Font boldFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-                            e.Graphics.DrawString(this.ItemText, boldFont, foreBrush, textRc, stringFormat);
+                            e.Graphics.DrawString(this.ItemText, this.Owner.Font, foreBrush, textRc, stringFormat);
                         }
                         // Check if the item has the focus
                         if (this.Focused == true)

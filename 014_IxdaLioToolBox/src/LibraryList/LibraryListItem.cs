@@ -203,7 +203,6 @@ namespace IxdaLio.ToolBox.LibraryList {
               e.Graphics.FillRectangle(backBrush, textRect);
             using (Brush foreBrush = new SolidBrush(fore)) {
               e.Graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
-              Font font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((System.Byte)(0)));
               e.Graphics.DrawString(ItemText, Owner.Font, foreBrush, textRect, format);
             }
             // The focus rectangle is drawn only while the owner is enabled.
@@ -288,7 +287,6 @@ namespace IxdaLio.ToolBox.LibraryList {
               e.Graphics.FillRectangle(backBrush, textRect);
             using (Brush foreBrush = new SolidBrush(fore)) {
               e.Graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
-              Font font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((System.Byte)(0)));
               e.Graphics.DrawString(ItemText, Owner.Font, foreBrush, textRect, format);
             }
             if (Focused)
@@ -361,8 +359,7 @@ namespace IxdaLio.ToolBox.LibraryList {
               e.Graphics.FillRectangle(backBrush, textRect);
             using (Brush foreBrush = new SolidBrush(fore)) {
               e.Graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
-              Font font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((System.Byte)(0)));
-              e.Graphics.DrawString(ItemText, font, foreBrush, textRect, format);
+              e.Graphics.DrawString(ItemText, Owner.Font, foreBrush, textRect, format);
             }
             if (Focused)
               ControlPaint.DrawFocusRectangle(e.Graphics, textRect, fore, back);
