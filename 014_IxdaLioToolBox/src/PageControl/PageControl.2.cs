@@ -928,7 +928,7 @@ namespace IxdaLio.ToolBox.PageControl
 		[Description("Constructor.")]
 		public PageNode()
 		{
-			pageColor = Color.Green;
+			pageColor = Color.Blue;
 			pageNodeControl = new PageNodeControl(this);
 		}
 		/// <summary>

@@ -14,7 +14,7 @@ namespace IxdaLio.ToolBox.PageControl
 		[Description("Constructor.")]
 		public PageNode()
 		{
-			pageColor = Color.Green;
+			pageColor = Color.Blue;
 			// The control is created last; until then Control is null and the property setters
 			// skip Invalidate.
 			pageNodeControl = new PageNodeControl(this);
