@@ -256,7 +256,7 @@ namespace IxdaLio.ToolBox.PageControl
             {
                 gray =
                     blue =
-                    green = 128;
+                    green = 128 / 255.0f;
             }
 
             // GDI+ multiplies a row vector by this matrix, so row i says how input channel i feeds
