@@ -178,7 +178,7 @@ namespace IxdaLio.ToolBox.PageControl
 			// effect.
 			if (!Enabled)
 			{
-				r = b1 = g = 128f;
+				r = b1 = g = 128f / 255f * 0.8f;
 			}
 
 			// Each row is an input channel (R, G, B, A, constant) and each column an output
