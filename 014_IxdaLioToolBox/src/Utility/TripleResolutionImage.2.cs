@@ -95,14 +95,8 @@ namespace IxdaLio.ToolBox.Utility
             get { return iconImage; }
             set
             {
-                // Release any image and prepare for resizing
-                if (iconImage != null)
-                {
-                    // This disposes the old image even when the new value is that same image, so
-                    // setting the property to its own getter result clones an image that has
-                    // already been disposed.
-                    iconImage.Dispose();
-                }
+                // The old image is kept until value is copied, as value may be that same image
+                Image previousImage = iconImage;
 
                 // Determine whether the image is null
                 if (value == null)
@@ -127,6 +121,11 @@ namespace IxdaLio.ToolBox.Utility
                     }
                 }
 
+                if (previousImage != null)
+                {
+                    previousImage.Dispose();
+                }
+
                 // Raise the event
                 RaiseImageChangedEvent();
             }
@@ -143,11 +142,8 @@ namespace IxdaLio.ToolBox.Utility
             get { return listImage; }
             set
             {
-                // Release any image and prepare for resizing
-                if (listImage != null)
-                {
-                    listImage.Dispose();
-                }
+                // The old image is kept until value is copied, as value may be that same image
+                Image previousImage = listImage;
 
                 // Determine whether the image is null
                 if (value == null)
@@ -169,6 +165,11 @@ namespace IxdaLio.ToolBox.Utility
                     }
                 }
 
+                if (previousImage != null)
+                {
+                    previousImage.Dispose();
+                }
+
                 // Raise the event
                 RaiseImageChangedEvent();
             }
@@ -185,11 +186,8 @@ namespace IxdaLio.ToolBox.Utility
             get { return thumbnailImage; }
             set
             {
-                // Release any image and prepare for resizing
-                if (thumbnailImage != null)
-                {
-                    thumbnailImage.Dispose();
-                }
+                // The old image is kept until value is copied, as value may be that same image
+                Image previousImage = thumbnailImage;
 
                 // Determine whether the image is null
                 if (value == null)
@@ -210,6 +208,11 @@ namespace IxdaLio.ToolBox.Utility
                     {
                         thumbnailImage = value.Clone() as Image;
                     }
+                }
+
+                if (previousImage != null)
+                {
+                    previousImage.Dispose();
                 }
 
                 // Raise the event

@@ -90,10 +90,7 @@ namespace IxdaLio.ToolBox.Utility
 			{
 				// This instance owns its image, and the previous one is disposed on every
 				// assignment. A reference obtained earlier from the getter is unusable afterwards.
-				if (this.iconImage != null)
-				{
-					this.iconImage.Dispose();
-				}
+				Image previousImage = this.iconImage;
 
 				if (value == null)
 				{
@@ -110,6 +107,11 @@ namespace IxdaLio.ToolBox.Utility
 					// An image of the exact size is still cloned, so the caller may dispose value
 					// afterwards.
 					this.iconImage = value.Clone() as Image;
+				}
+
+				if (previousImage != null)
+				{
+					previousImage.Dispose();
 				}
 
 				// The event is raised on every assignment, including null.
@@ -129,10 +131,7 @@ namespace IxdaLio.ToolBox.Utility
 			}
 			set
 			{
-				if (this.listImage != null)
-				{
-					this.listImage.Dispose();
-				}
+				Image previousImage = this.listImage;
 
 				if (value == null)
 				{
@@ -146,6 +145,11 @@ namespace IxdaLio.ToolBox.Utility
 				else
 				{
 					this.listImage = value.Clone() as Image;
+				}
+
+				if (previousImage != null)
+				{
+					previousImage.Dispose();
 				}
 
 				this.RaiseImageChangedEvent();
@@ -164,10 +168,7 @@ namespace IxdaLio.ToolBox.Utility
 			}
 			set
 			{
-				if (this.thumbnailImage != null)
-				{
-					this.thumbnailImage.Dispose();
-				}
+				Image previousImage = this.thumbnailImage;
 
 				if (value == null)
 				{
@@ -181,6 +182,11 @@ namespace IxdaLio.ToolBox.Utility
 				else
 				{
 					this.thumbnailImage = value.Clone() as Image;
+				}
+
+				if (previousImage != null)
+				{
+					previousImage.Dispose();
 				}
 
 				this.RaiseImageChangedEvent();
