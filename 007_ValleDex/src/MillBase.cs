@@ -437,13 +437,12 @@ namespace ValleDex
                         XmlNode millNode1 = millNodeList.Item(i);
                         XmlNode NamePrmLst1 = millNode1.SelectSingleNode("Name");
                         XmlNode Value1 = millNode1.SelectSingleNode("Value");
+                        XmlNode Unit1 = millNode1.SelectSingleNode("Unit");
 
                         if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Bond")
                         {
                             this.millParameters.MillResults.PowerProcess.Power = Value1.InnerText;
-                            // Unit receives the parameter name text, not a unit taken from the
-                            // XML.
-                            this.millParameters.MillResults.PowerProcess.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerProcess.Unit = Unit1.InnerText;
                         }
                        // This chain starts with "if" rather than "else if", so a "Power Bond"
                        // entry is also tested against the names below; no name matches twice, so
@@ -451,67 +450,67 @@ namespace ValleDex
                        if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Gross")
                         {
                             this.millParameters.MillResults.PowerGross.Power = Value1.InnerText;
-                            this.millParameters.MillResults.PowerGross.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerGross.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Austin")
                         {
                             this.millParameters.MillResults.PowerAustin.Power = Value1.InnerText;
-                            this.millParameters.MillResults.PowerAustin.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerAustin.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Morrell")
                         {
                             this.millParameters.MillResults.PowerMorrell.Power = Value1.InnerText;
-                            this.millParameters.MillResults.PowerMorrell.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerMorrell.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Overfilling")
                         {
                             this.millParameters.MillResults.PowerOverfilling.Power = Value1.InnerText;
-                            this.millParameters.MillResults.PowerOverfilling.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerOverfilling.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Diameter")
                         {
                             this.millParameters.MillDiameter.Length = Value1.InnerText;
-                            this.millParameters.MillDiameter.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillDiameter.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Length")
                         {
                             this.millParameters.MillLength.Length = Value1.InnerText;
-                            this.millParameters.MillLength.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillLength.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Net")
                         {
                             this.millParameters.MillResults.PowerNet.Power = Value1.InnerText;
-                            this.millParameters.MillResults.PowerNet.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerNet.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Power Slurry")
                         {
                             this.millParameters.MillResults.PowerSlurry.Power = Value1.InnerText;
-                            this.millParameters.MillResults.PowerSlurry.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.PowerSlurry.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Feed D80")
                         {
                             this.millParameters.MillResults.FeedD80.Length = Value1.InnerText;
-                            this.millParameters.MillResults.FeedD80.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.FeedD80.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Product D80")
                         {
                             this.millParameters.MillResults.ProductD80.Length = Value1.InnerText;
-                            this.millParameters.MillResults.ProductD80.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.ProductD80.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Specific Energy Gross")
                         {
                             this.millParameters.MillResults.GrossSpecificEnergy.SpecificEnergy = Value1.InnerText;
-                            this.millParameters.MillResults.GrossSpecificEnergy.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.GrossSpecificEnergy.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Operating Work Index")
                         {
                             this.millParameters.MillResults.OperatingWorkIndex.WorkIndex = Value1.InnerText;
-                            this.millParameters.MillResults.OperatingWorkIndex.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillResults.OperatingWorkIndex.Unit = Unit1.InnerText;
                         }
                         else if (NamePrmLst1 != null && NamePrmLst1.InnerText == "Mill Load")
                         {
                             this.millParameters.MillLoad.Mass = Value1.InnerText;
-                            this.millParameters.MillLoad.Unit = NamePrmLst1.InnerText;
+                            this.millParameters.MillLoad.Unit = Unit1.InnerText;
                         }
                     }
                 }

@@ -261,9 +261,9 @@ namespace DorvoTec
 		#endregion
 
 		/// <summary>
-		/// Copies the unit's settings onto a clone. The reaction list, quantities, style, breakage
-		/// list and mill parameters are cloned; the remaining reference fields are assigned as they
-		/// are, so both units share those objects.
+		/// Copies the unit's settings onto a clone. The reaction list, quantities, heat transfer
+		/// values, heat loss, style, breakage list and mill parameters are cloned, so the copy shares
+		/// no mutable objects with the original.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
@@ -283,11 +283,11 @@ namespace DorvoTec
 			(shallowCopy as BallMill).equipmentTag = this.equipmentTag;
 			(shallowCopy as BallMill).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as BallMill).ProcessType = this.processType;
-			(shallowCopy as BallMill).heatTransferCoefficient = this.heatTransferCoefficient;
-			(shallowCopy as BallMill).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as BallMill).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+			(shallowCopy as BallMill).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as BallMill).Style = (Style)this.Style.Clone();
 			(shallowCopy as BallMill).millingModel = this.millingModel;
-			(shallowCopy as BallMill).heatloss = this.heatloss;
+			(shallowCopy as BallMill).heatloss = (EnergyLoss)this.heatloss.Clone();
 			(shallowCopy as BallMill).equipmentType = this.equipmentType;
 
 			(shallowCopy as BallMill).pTagControlPointLocation = this.pTagControlPointLocation;
@@ -1444,13 +1444,14 @@ namespace DorvoTec
 						XmlNode node = nodeLst.Item(i);
 						XmlNode Name = node.SelectSingleNode("Name") ;
 						XmlNode Value = node.SelectSingleNode("Value") ;
+						XmlNode Unit = node.SelectSingleNode("Unit") ;
 
 						if(Name!=null && Name.InnerText == "Power Bond")
 						{
 							this.millParameters.MillResults.PowerProcess.Power = Value.InnerText;
-							// The unit is set to the entry name, not to a unit read from the
-							// results.
-							this.millParameters.MillResults.PowerProcess.Unit = Name.InnerText;
+							// The unit is read from the entry's Unit node and kept as it is when
+							// the entry has none.
+							if(Unit!=null) this.millParameters.MillResults.PowerProcess.Unit = Unit.InnerText;
 						}
 						// This is an if, not an else if, so a "Power Bond" entry is also checked
 						// against the chain below; the result is the same because the names
@@ -1458,65 +1459,65 @@ namespace DorvoTec
 						if(Name!=null && Name.InnerText == "Power Gross")
 						{
 							this.millParameters.MillResults.PowerGross.Power = Value.InnerText;
-							this.millParameters.MillResults.PowerGross.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.PowerGross.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Power Austin")
 						{
 							this.millParameters.MillResults.PowerAustin.Power = Value.InnerText;
-							this.millParameters.MillResults.PowerAustin.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.PowerAustin.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Power Morrell")
 						{
 							this.millParameters.MillResults.PowerMorrell.Power = Value.InnerText;
-							this.millParameters.MillResults.PowerMorrell.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.PowerMorrell.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Power Overfilling")
 						{
 							this.millParameters.MillResults.PowerOverfilling.Power = Value.InnerText;
-							this.millParameters.MillResults.PowerOverfilling.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.PowerOverfilling.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Diameter")
 						{
 							this.millParameters.MillDiameter.Length = Value.InnerText;
-							this.millParameters.MillDiameter.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillDiameter.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Power Net")
 						{
 							this.millParameters.MillResults.PowerNet.Power = Value.InnerText;
-							this.millParameters.MillResults.PowerNet.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.PowerNet.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Power Slurry")
 						{
 							this.millParameters.MillResults.PowerSlurry.Power = Value.InnerText;
-							this.millParameters.MillResults.PowerSlurry.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.PowerSlurry.Unit = Unit.InnerText;
 						}
 
 						else if(Name!=null && Name.InnerText == "Feed D80")
 						{
 							this.millParameters.MillResults.FeedD80.Length = Value.InnerText;
-							this.millParameters.MillResults.FeedD80.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.FeedD80.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Product D80")
 						{
 							this.millParameters.MillResults.ProductD80.Length = Value.InnerText;
-							this.millParameters.MillResults.ProductD80.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.ProductD80.Unit = Unit.InnerText;
 						}
 							
 						else if(Name!=null && Name.InnerText == "Specific Energy Gross")
 						{
 							this.millParameters.MillResults.GrossSpecificEnergy.SpecificEnergy = Value.InnerText;
-							this.millParameters.MillResults.GrossSpecificEnergy.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.GrossSpecificEnergy.Unit = Unit.InnerText;
 						}
 						else if(Name!=null && Name.InnerText == "Operating Work Index")
 						{
 							this.millParameters.MillResults.OperatingWorkIndex.WorkIndex = Value.InnerText;
-							this.millParameters.MillResults.OperatingWorkIndex.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillResults.OperatingWorkIndex.Unit = Unit.InnerText;
 						}
 							
 						else if(Name!=null && Name.InnerText == "Mill Load")
 						{
 							this.millParameters.MillLoad.Mass = Value.InnerText;
-							this.millParameters.MillLoad.Unit = Name.InnerText;
+							if(Unit!=null) this.millParameters.MillLoad.Unit = Unit.InnerText;
 						}
 					}
 				}
