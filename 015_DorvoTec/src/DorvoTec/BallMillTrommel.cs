@@ -362,12 +362,12 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 			(shallowCopy as BallMillTrommel).equipmentTag							= this.equipmentTag;
 			(shallowCopy as BallMillTrommel).equipmentDescription					= this.equipmentDescription;
 			(shallowCopy as BallMillTrommel).ProcessType							= this.processType;
-			(shallowCopy as BallMillTrommel).heatTransferCoefficient				= this.heatTransferCoefficient;
-            (shallowCopy as BallMillTrommel).heatTransferDuty						= this.heatTransferDuty;
+			(shallowCopy as BallMillTrommel).heatTransferCoefficient				= (HeatTransferAndUnit) this.heatTransferCoefficient.Clone();
+            (shallowCopy as BallMillTrommel).heatTransferDuty						= (EnergyRateAndUnit) this.heatTransferDuty.Clone();
             (shallowCopy as BallMillTrommel).Style									= (IxdaLio.DrariRix.Style) this.Style.Clone();
 			(shallowCopy as BallMillTrommel).millingModel							= this.millingModel;
 			
-            (shallowCopy as BallMillTrommel).heatloss								= this.heatloss;
+            (shallowCopy as BallMillTrommel).heatloss								= (EnergyLoss) this.heatloss.Clone();
 			(shallowCopy as BallMillTrommel).equipmentType							= this.equipmentType;
 			(shallowCopy as BallMillTrommel).pTagControlPointLocation				= this.pTagControlPointLocation;
             (shallowCopy as BallMillTrommel).pTagControlPointOffset					= this.pTagControlPointOffset;
@@ -1633,73 +1633,74 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 						XmlNode c					= childNode.Item(i);
 						XmlNode name				= c.SelectSingleNode("Name");
 						XmlNode value				= c.SelectSingleNode("Value");
+						XmlNode unit				= c.SelectSingleNode("Unit");
 						// This is a plain if rather than else if, so a "Power Bond" entry is also
 						// checked against the chain that follows. Each entry's Unit is taken from
-						// its Name text.
+						// its Unit text.
 						if ( name != null && name.InnerText == "Power Bond" )
 						{
 							millParameters.MillResults.PowerProcess.Power		=	value.InnerText;
-							millParameters.MillResults.PowerProcess.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerProcess.Unit         =	unit.InnerText;
 						}
 						if ( name != null && name.InnerText == "Power Gross" )
 						{
 							millParameters.MillResults.PowerGross.Power		=	value.InnerText;
-							millParameters.MillResults.PowerGross.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerGross.Unit         =	unit.InnerText;
 						}
 						else if ( name != null && name.InnerText == "Power Austin" )
 						{
 							millParameters.MillResults.PowerAustin.Power		=	value.InnerText;
-							millParameters.MillResults.PowerAustin.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerAustin.Unit         =	unit.InnerText;
 						}
 						else if ( name != null && name.InnerText == "Power Morrell" )
 						{
 							millParameters.MillResults.PowerMorrell.Power		=	value.InnerText;
-							millParameters.MillResults.PowerMorrell.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerMorrell.Unit         =	unit.InnerText;
 						}
 						else if ( name != null && name.InnerText == "Power Overfilling" )
 						{
 							millParameters.MillResults.PowerOverfilling.Power		=	value.InnerText;
-							millParameters.MillResults.PowerOverfilling.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerOverfilling.Unit         =	unit.InnerText;
 						}
 						else if ( name != null && name.InnerText == "Diameter" )
 						{
 							millParameters.MillDiameter.Length		=	value.InnerText;
-							millParameters.MillDiameter.Unit         =	name.InnerText;
+							millParameters.MillDiameter.Unit         =	unit.InnerText;
 						}
 						else if ( name != null && name.InnerText == "Power Net" )
 						{
 							millParameters.MillResults.PowerNet.Power		=	value.InnerText;
-							millParameters.MillResults.PowerNet.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerNet.Unit         =	unit.InnerText;
 						}
 						else if ( name != null && name.InnerText == "Power Slurry" )
 						{
 							millParameters.MillResults.PowerSlurry.Power		=	value.InnerText;
-							millParameters.MillResults.PowerSlurry.Unit         =	name.InnerText;
+							millParameters.MillResults.PowerSlurry.Unit         =	unit.InnerText;
 						}
                         else if (name != null && name.InnerText == "Feed D80")
                         {
                             millParameters.MillResults.FeedD80.Length = value.InnerText;
-                            millParameters.MillResults.FeedD80.Unit = name.InnerText;
+                            millParameters.MillResults.FeedD80.Unit = unit.InnerText;
                         }
                         else if (name != null && name.InnerText == "Product D80")
                         {
                             millParameters.MillResults.ProductD80.Length = value.InnerText;
-                            millParameters.MillResults.ProductD80.Unit = name.InnerText;
+                            millParameters.MillResults.ProductD80.Unit = unit.InnerText;
                         }
                         else if (name != null && name.InnerText == "Specific Energy Gross")
                         {
                             millParameters.MillResults.GrossSpecificEnergy.SpecificEnergy = value.InnerText;
-                            millParameters.MillResults.GrossSpecificEnergy.Unit = name.InnerText;
+                            millParameters.MillResults.GrossSpecificEnergy.Unit = unit.InnerText;
                         }
                         else if (name != null && name.InnerText == "Operating Work Index")
                         {
                             millParameters.MillResults.OperatingWorkIndex.WorkIndex = value.InnerText;
-                            millParameters.MillResults.OperatingWorkIndex.Unit = name.InnerText;
+                            millParameters.MillResults.OperatingWorkIndex.Unit = unit.InnerText;
                         }
                         else if (name != null && name.InnerText == "Mill Load")
                         {
 							millParameters.MillLoad.Mass = value.InnerText;
-							millParameters.MillLoad.Unit = name.InnerText;
+							millParameters.MillLoad.Unit = unit.InnerText;
                         }
 					}
 				}
