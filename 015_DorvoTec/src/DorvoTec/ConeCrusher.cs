@@ -400,13 +400,13 @@ namespace DorvoTec
 			(shallowCopy as ConeCrusher).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as ConeCrusher).ProcessType = this.processType;
 
-			(shallowCopy as ConeCrusher).heatTransferCoefficient = this.heatTransferCoefficient;
-			(shallowCopy as ConeCrusher).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as ConeCrusher).heatTransferCoefficient = (HeatTransferAndUnit) this.heatTransferCoefficient.Clone();
+			(shallowCopy as ConeCrusher).heatTransferDuty = (EnergyRateAndUnit) this.heatTransferDuty.Clone();
 
 			(shallowCopy as ConeCrusher).Style = (Style) this.Style.Clone();
 
 			(shallowCopy as ConeCrusher).crushingModel = this.crushingModel;
-			(shallowCopy as ConeCrusher).heatloss = this.heatloss;
+			(shallowCopy as ConeCrusher).heatloss = (EnergyLoss) this.heatloss.Clone();
 			(shallowCopy as ConeCrusher).equipmentType = this.equipmentType;
 
 			(shallowCopy as ConeCrusher).pTagControlPointLocation = this.pTagControlPointLocation;
