@@ -32,6 +32,7 @@ namespace DorvoTec
 	    private ConnectionPointCollection designPoints;
 	    private ControlPoint pTagControlPoint = null;
 	    private Point2D pTagControlPointOffset = new Point2D();
+	    private bool tagLocationPlaced = false;
 
 		public BallMill()
 		{
@@ -184,6 +185,9 @@ namespace DorvoTec
 			this.designpt = archive.ReadObject() as DesignPoint;
 
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The offset is not stored; it is taken from the stored tag location.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation.X - this.BoundingRectangle.Center.X, this.pTagControlPointLocation.Y - this.BoundingRectangle.Center.Y);
+			this.tagLocationPlaced = true;
 			this.millingModel = (eMillingModel)archive.ReadInt32();
 
 			if(version == DottedVersion.BuildVersion((byte)1, (byte)0, (byte)0, (byte)1))
@@ -292,6 +296,7 @@ namespace DorvoTec
 
 			(shallowCopy as BallMill).pTagControlPointLocation = this.pTagControlPointLocation;
 			(shallowCopy as BallMill).pTagControlPointOffset = this.pTagControlPointOffset;
+			(shallowCopy as BallMill).tagLocationPlaced = this.tagLocationPlaced;
 
             (shallowCopy as BallMill).breakageList = (BreakageAndSelectionList)this.breakageList.Clone();
 			(shallowCopy as BallMill).millParameters = (MillParameters)this.millParameters.Clone();
@@ -819,9 +824,11 @@ namespace DorvoTec
 			Point2D moved = this.BoundingRectangle.Center;
 
 			// The tag is pushed down by 1.5 half-heights from the centre; for a 2 cm tall unit
-			// that is 1.5 cm below centre, 0.5 cm under the bottom edge. The offset grows every
-			// time the unit is added to a diagram.
-			pTagControlPointOffset.Y += this.BoundingRectangle.Height/2.0 * 1.5;
+			// that is 1.5 cm below centre, 0.5 cm under the bottom edge. This is done on the
+			// first add only, so a re-added, pasted or loaded unit keeps its tag offset.
+			if(!tagLocationPlaced)
+				pTagControlPointOffset.Y += this.BoundingRectangle.Height/2.0 * 1.5;
+			tagLocationPlaced = true;
 			moved.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = moved;
 

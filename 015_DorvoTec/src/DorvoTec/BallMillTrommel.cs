@@ -78,6 +78,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 		private ControlPoint    pTagControlPoint;
 		private Point2D			pTagControlPointLocation	= new Point2D(0.5, 0.5, MeasurementUnitType.Meter);
 		private Point2D			pTagControlPointOffset;
+		private bool			tagLocationPlaced			= false;
 		private int             numberOf					= 1;
 
 		#endregion
@@ -257,6 +258,9 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 					designpt = archive.ReadObject() as DesignPoint;
 					
 					pTagControlPointLocation = DomSerializationHelper.ReadPoint2D( archive);
+					// The offset is not stored; it is taken from the stored tag location.
+					pTagControlPointOffset = new Point2D( pTagControlPointLocation.X - BoundingRectangle.Center.X, pTagControlPointLocation.Y - BoundingRectangle.Center.Y);
+					tagLocationPlaced = true;
 					millingModel = (eMillingModel)archive.ReadInt32();
 
 					if ( version == DottedVersion.BuildVersion( 1, 0, 0, 1) )
@@ -371,6 +375,7 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 			(shallowCopy as BallMillTrommel).equipmentType							= this.equipmentType;
 			(shallowCopy as BallMillTrommel).pTagControlPointLocation				= this.pTagControlPointLocation;
             (shallowCopy as BallMillTrommel).pTagControlPointOffset					= this.pTagControlPointOffset;
+            (shallowCopy as BallMillTrommel).tagLocationPlaced						= this.tagLocationPlaced;
 
             (shallowCopy as BallMillTrommel).breakageList							= (BreakageAndSelectionList) this.breakageList.Clone();
             (shallowCopy as BallMillTrommel).millParameters							= (MillParameters) this.millParameters.Clone();
@@ -875,9 +880,11 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 		
 				Point2D	center				= this.BoundingRectangle.Center;
 				// This places the tag 1.5 half-heights below the center. For a height of 2, the
-				// offset grows by 1.5. The offset accumulates, so each add moves the tag further
-				// down.
-				this.pTagControlPointOffset.Y += this.BoundingRectangle.Height/2*1.5;
+				// offset grows by 1.5. This is done on the first add only, so a re-added, pasted
+				// or loaded unit keeps its tag offset.
+				if ( !this.tagLocationPlaced )
+					this.pTagControlPointOffset.Y += this.BoundingRectangle.Height/2*1.5;
+				this.tagLocationPlaced = true;
 				center.Offset( this.pTagControlPointOffset );
 				this.pTagControlPointLocation = center;
                 PositionConnectionPoints();

@@ -124,6 +124,7 @@ namespace DorvoTec
 		/// when the symbol moves.
 		/// </summary>
 		Point2D pTagControlPointOffset;
+		bool tagLocationPlaced = false;
 
 		/// <summary>
 		/// The tag's position in world coordinates. It is saved, returned through
@@ -321,6 +322,9 @@ namespace DorvoTec
 			designpt = archive.ReadObject() as DesignPoint;
 
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The offset is not stored; it is taken from the stored tag location.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation.X - BoundingRectangle.Center.X, pTagControlPointLocation.Y - BoundingRectangle.Center.Y);
+			tagLocationPlaced = true;
 
 			// Cast through short, the same way as the other enum fields.
 			crushingModel = (eMillingModel) (short) archive.ReadInt32();	
@@ -411,6 +415,7 @@ namespace DorvoTec
 
 			(shallowCopy as ConeCrusher).pTagControlPointLocation = this.pTagControlPointLocation;
 			(shallowCopy as ConeCrusher).pTagControlPointOffset = this.pTagControlPointOffset;
+			(shallowCopy as ConeCrusher).tagLocationPlaced = this.tagLocationPlaced;
 			(shallowCopy as ConeCrusher).breakageList = (BreakageAndSelectionList) this.breakageList.Clone();
 		}
 
@@ -672,10 +677,12 @@ namespace DorvoTec
 
             Point2D ptLocation = BoundingRectangle.Center;
 
-            // Moves the tag below the centre by three quarters of the height. This is added to any
-            // offset already stored. For a 2 m tall symbol with zero offset, the tag sits 1.5 m
-            // below the centre. Each call adds another 1.5 m.
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+            // Moves the tag below the centre by three quarters of the height, on the first add
+            // only. For a 2 m tall symbol the tag sits 1.5 m below the centre; a re-added, pasted
+            // or loaded unit keeps its stored offset.
+            if (!tagLocationPlaced)
+                pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+            tagLocationPlaced = true;
             ptLocation.Offset(pTagControlPointOffset);
 
 			pTagControlPointLocation = ptLocation;

@@ -68,6 +68,7 @@ namespace DorvoTec
         private Point2D pTagControlPointOffset;
         private int numberOf = 1;
         private ControlPoint pTagControlPoint = null;
+        private bool tagLocationPlaced = false;
         private ConnectionPointCollection designPoints;
         private string performance = "";
 
@@ -227,6 +228,9 @@ namespace DorvoTec
                 }
             }
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The offset is not stored; it is taken from the stored tag location.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation.X - BoundingRectangle.Center.X, pTagControlPointLocation.Y - BoundingRectangle.Center.Y);
+            tagLocationPlaced = true;
             heatloss = archive.ReadObject() as EnergyLoss;
             numberOf = archive.ReadInt32();
             drawAsBlock = archive.ReadBoolean();
@@ -264,7 +268,7 @@ namespace DorvoTec
             (shallowCopy as HeapLeachDynamic).equipmentTag = equipmentTag;
             (shallowCopy as HeapLeachDynamic).equipmentDescription = equipmentDescription;
             (shallowCopy as HeapLeachDynamic).ProcessType = processType;
-            (shallowCopy as HeapLeachDynamic).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as HeapLeachDynamic).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as HeapLeachDynamic).Style = (Style)(Style).Clone();
             (shallowCopy as HeapLeachDynamic).Size = Size;
             (shallowCopy as HeapLeachDynamic).NumberOf = numberOf;
@@ -274,6 +278,8 @@ namespace DorvoTec
             (shallowCopy as HeapLeachDynamic).DrawAsBlock = drawAsBlock;
             (shallowCopy as HeapLeachDynamic).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as HeapLeachDynamic).pTagControlPointOffset = pTagControlPointOffset;
+            (shallowCopy as HeapLeachDynamic).pTagControlPoint = null;
+            (shallowCopy as HeapLeachDynamic).tagLocationPlaced = tagLocationPlaced;
             (shallowCopy as HeapLeachDynamic).thermalParameters = (HeapThermalParameters)thermalParameters.Clone();
             (shallowCopy as HeapLeachDynamic).heapDimensions = (HeapDimensions)heapDimensions.Clone();
             (shallowCopy as HeapLeachDynamic).heapBulkProperties = (HeapBulkProperties) heapBulkProperties.Clone();
@@ -650,7 +656,7 @@ namespace DorvoTec
 
         /// <summary>
         /// The yellow tag control point is created once and cached; later rebuilds reuse the
-        /// existing instance and do not add it again.
+        /// existing instance and add it to the new collection.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -659,8 +665,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.CenterMiddle, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                CPC.Add(pTagControlPoint);
             }
+            CPC.Add(pTagControlPoint);
             return CPC;
         }
 
@@ -731,10 +737,14 @@ namespace DorvoTec
                 ConnectionPoints.Add(gasOut);
                 ConnectionPoints.Add(designpt);
             }
+            if (tagLocationPlaced)
+            {
+                return;
+            }
+            tagLocationPlaced = true;
             Point2D center = BoundingRectangle.Center;
-            // The tag is pushed below the centre by three quarters of the height. Each call adds
-            // to the stored offset, so adding the unit to a diagram again moves the tag further
-            // down.
+            // The tag is pushed below the centre by three quarters of the height. This is done
+            // only once, so a loaded or re-added unit keeps its tag location.
             pTagControlPointOffset.Y += (BoundingRectangle.Height / 2) * 1.5;
             center.Offset(pTagControlPointOffset);
             pTagControlPointLocation = center; 
