@@ -85,6 +85,7 @@ namespace DorvoTec1
 		[Description("Constructor.")]
 		protected Screen1( StructuredDeserializationArchive archive ) : base( archive )
 		{
+			designPoints = new ConnectionPointCollection(this);
 		}
 
 		/// <summary>
@@ -171,6 +172,8 @@ namespace DorvoTec1
 			materialsOfConstruction = ((eVesselMaterialsOfConstruction) archive.ReadInt32());
 			designpt =  ( archive.ReadObject() as DesignPoint);
 			pTagControlPointLocation= DomSerializationHelper.ReadPoint2D(archive);
+			// The offset is not stored; it is taken from the stored tag location.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation.X - BoundingRectangle.Center.X, pTagControlPointLocation.Y - BoundingRectangle.Center.Y);
 			screenModel = ( (eScreenModel) archive.ReadInt32());
 			heatloss = archive.ReadObject() as EnergyLoss;
 			overSizeMoisture = ( archive.ReadObject() as ValueAndPercentage);
@@ -233,7 +236,7 @@ namespace DorvoTec1
 			(shallowCopy as Screen1).equipmentTag = equipmentTag;
 			(shallowCopy as Screen1).equipmentDescription = equipmentDescription;
 			(shallowCopy as Screen1).ProcessType = processType;
-			(shallowCopy as Screen1).heatTransferDuty = heatTransferDuty;
+			(shallowCopy as Screen1).heatTransferDuty = (EnergyRateAndUnit) heatTransferDuty.Clone();
 			(shallowCopy as Screen1).Style = (Style) Style.Clone();
 			(shallowCopy as Screen1).screenModel = screenModel;
 			(shallowCopy as Screen1).heatloss = (EnergyLoss) heatloss.Clone();
@@ -709,15 +712,15 @@ namespace DorvoTec1
         /// <returns></returns>
 		protected override ControlPointCollection BuildControlPoints()
 		{
-			// The tag control point is created once and reused, so rebuilding the control points
-			// does not add a second yellow handle.
+			// The tag control point is created once and reused, and is added to each rebuilt
+			// collection so the yellow handle stays present.
 			ControlPointCollection controlPoints = base.BuildControlPoints();
 			if (pTagControlPoint == null)
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 			}
+			controlPoints.Add(pTagControlPoint);
 			return controlPoints;
 		}
 
@@ -820,9 +823,9 @@ namespace DorvoTec1
 				base.Size = new  Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Centimeter), 
 					new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
 
-			// The tag location is recomputed from the bottom-left corner plus the stored offset,
+			// The tag location is recomputed from the bounding-box centre plus the stored offset,
 			// so the tag follows the unit when it moves or resizes.
-			Point2D offsetPoint = new Point2D(this.BoundingRectangle.Left, this.BoundingRectangle.Bottom);
+			Point2D offsetPoint = new Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
 			offsetPoint.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = offsetPoint;
 		}
