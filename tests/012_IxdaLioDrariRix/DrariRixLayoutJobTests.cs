@@ -52,6 +52,25 @@ namespace ScientificComputing.Tests.DrxLib
         }
 
         [Fact]
+        public void TreeLayoutPicksUpNewElementsAfterALayoutThatFailed()
+        {
+            Page page = new Page();
+            ElementRectangle root = Box(page, 10, 10);
+            Connect(page, root, Box(page, 10, 10));
+            page.LayoutStyle = "Tree";
+            TreeLayoutEngine engine = (TreeLayoutEngine)page.LayoutEngine;
+            ContinueTreeLayoutEventHandler failing = (sender, e) => { throw new InvalidOperationException(); };
+            engine.Continue += failing;
+            Assert.Throws<InvalidOperationException>(() => engine.LayoutElements());
+            engine.Continue -= failing;
+
+            ElementRectangle added = Box(page, 10, 10);
+            Connect(page, root, added);
+            engine.LayoutElements();
+            Assert.True(added.Location.Y.Millimeter > root.Location.Y.Millimeter);
+        }
+
+        [Fact]
         public void RoutingGridRoutesAroundAnElementInTheWay()
         {
             Page page = new Page();

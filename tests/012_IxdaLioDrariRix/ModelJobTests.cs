@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
@@ -189,6 +190,53 @@ namespace ScientificComputing.Tests.DrariRixModel
 
 
 
+        // Job: a page's ruler keeps its subdivision style, height and border when the document
+        // is saved and loaded, and when the page is copied.
+        [Fact]
+        public void RulerSettingsSurviveSaveLoadAndPageCopy()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            Document document = NewDocument(out page, out layer, out box, out ellipse);
+            page.HorizontalRuler.SubdivisionStyle = RulerSubdivisionStyle.Sparse;
+            page.HorizontalRuler.Height = new MeasurementUnit(1, MeasurementUnitType.Centimeter);
+
+            MemoryStream stream = new MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            Ruler loaded = Document.LoadDocument(stream).Pages[0].HorizontalRuler;
+            foreach (Ruler ruler in new Ruler[] { loaded, ((Page)page.Clone()).HorizontalRuler })
+            {
+                Assert.Equal(RulerSubdivisionStyle.Sparse, ruler.SubdivisionStyle);
+                Assert.Equal(page.HorizontalRuler.Height, ruler.Height);
+                Assert.Equal(BorderType.CustomIndividual, ruler.Border.Type);
+            }
+        }
+
+        // Replacing the last page, layer or element through the indexer reports a Refresh to
+        // both Changing and Changed listeners, and putting back the same item reports nothing.
+        [Fact]
+        public void IndexerReplacementReportsTheSameActionBeforeAndAfter()
+        {
+            SimplePageCollection pages = new SimplePageCollection(new Page());
+            SimpleLayerCollection layers = new SimpleLayerCollection(new Layer());
+            SimpleElementCollection elements = new SimpleElementCollection(new ElementRectangle());
+            ArrayList log = new ArrayList();
+            System.ComponentModel.CollectionChangeEventHandler changing = (s, e) => log.Add("Changing " + e.Action);
+            System.ComponentModel.CollectionChangeEventHandler changed = (s, e) => log.Add("Changed " + e.Action);
+            pages.CollectionChanging += changing; pages.CollectionChanged += changed;
+            layers.CollectionChanging += changing; layers.CollectionChanged += changed;
+            elements.CollectionChanging += changing; elements.CollectionChanged += changed;
+            Page page = new Page();
+            Layer layer = new Layer();
+            ElementRectangle box = new ElementRectangle();
+
+            pages[0] = page; pages[0] = page;
+            layers[0] = layer; layers[0] = layer;
+            elements[0] = box; elements[0] = box;
+
+            Assert.Equal(new[] { "Changing Refresh", "Changed Refresh", "Changing Refresh", "Changed Refresh", "Changing Refresh", "Changed Refresh" }, log.ToArray());
+        }
+
         // Element properties holding unsigned numbers are saved with the document.
         [Fact]
         public void UnsignedElementPropertiesSaveAndLoadBack()
@@ -205,6 +253,35 @@ namespace ScientificComputing.Tests.DrariRixModel
 
             Assert.Equal(7L, Convert.ToInt64(loadedBox.ExtendedProperties["Count"]));
             Assert.Equal(3L, Convert.ToInt64(loadedBox.ExtendedProperties["Size"]));
+        }
+
+        // A style merged with a share gets the shared style's values, and a style property merged
+        // without a parent keeps its source, which it follows once its local value is cleared.
+        [Fact]
+        public void MergedStylesAndPropertiesKeepWhatTheyInherit()
+        {
+            Style shared = new Style("Shared");
+            shared.FillProperties.Color = Color.Red;
+            Assert.Equal(Color.Red, new Style("Plain").Merge(shared.CreateShare("Share")).FillProperties.Color);
+
+            StyleFillColor source = new StyleFillColor("Source", Color.Blue);
+            StyleFillColor merged = new StyleFillColor("A", Color.Green, source).Merge(new StyleFillColor("B", source), null);
+            merged.ClearLocalValue();
+            Assert.Equal(Color.Blue, merged.Current);
+        }
+
+        // Switching a page to single selection keeps only the first selected element.
+        [Fact]
+        public void SwitchingToSingleSelectionKeepsTheFirstSelectedElement()
+        {
+            Page page; Layer layer; ElementRectangle box; ElementEllipse ellipse;
+            NewDocument(out page, out layer, out box, out ellipse);
+            page.SelectedElements.Add(box);
+            page.SelectedElements.Add(ellipse);
+
+            page.AllowMultipleElementSelections = false;
+
+            Assert.Same(box, Assert.Single(page.SelectedElements));
         }
     }
 }

@@ -51,5 +51,22 @@ namespace ScientificComputing.Tests.DrariRix
             Assert.Equal(Mm(10, 10), page.Elements[1].StartPoint);
             Assert.Throws<InvalidOperationException>(() => PrimitiveElementFunctionality.DeleteLine((ElementLines)page.Elements[0], 0, true));
         }
+
+        // Two open cardinal curves meeting at both ends merge into a closed curve through each
+        // point once.
+        [Fact]
+        public void MergingCardinalCurvesMeetingAtBothEndsClosesWithoutDuplicatePoints()
+        {
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            new Document().Pages.Add(page);
+            ElementCardinalCurve upper = new ElementCardinalCurve(new CardinalCurve(new Point2D[] { Mm(0, 0), Mm(10, 5), Mm(20, 0) }, 0, 0.5f));
+            ElementCardinalCurve lower = new ElementCardinalCurve(new CardinalCurve(new Point2D[] { Mm(20, 0), Mm(10, -5), Mm(0, 0) }, 0, 0.5f));
+            PageFunctionality.AddElementToPage(page, upper);
+            PageFunctionality.AddElementToPage(page, lower);
+
+            ElementClosedCardinalCurve closed = Assert.IsType<ElementClosedCardinalCurve>(upper.Merge(lower));
+
+            Assert.Equal(4, closed.Points.Count);
+        }
     }
 }

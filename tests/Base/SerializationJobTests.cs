@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.Threading.Tasks;
 using IxdaLio.Serialization;
 using Xunit;
 
@@ -107,6 +108,41 @@ namespace ScientificComputing.Tests.Base
             Assert.Equal(new[] { "a", "b" }, new[] { loaded.Children[0].Name, loaded.Children[1].Name });
             Assert.Equal(2.5, loaded.Children[0].Shared.Value);
             Assert.Same(loaded.Children[0].Shared, loaded.Children[1].Shared);
+        }
+
+        [Fact]
+        public void HeaderKeepsNonAsciiPropertyValues()
+        {
+            MemoryStream stream = new MemoryStream();
+            StringDictionary properties = new StringDictionary();
+            properties.Add("Author", "M\u00fcller \u20ac");
+            new DocumentStream().OpenDocumentForWriting(stream, "Test.Document", DocumentDataSchema.StructuredStorage,
+                DottedVersion.BuildVersion(1, 0, 0, 0), properties);
+
+            DocumentStream documentStream = new DocumentStream();
+            documentStream.OpenDocumentForReading(new MemoryStream(stream.ToArray()));
+            Assert.Equal("M\u00fcller \u20ac", documentStream.Header.GlobalProperties["Author"]);
+        }
+
+        [Fact]
+        public void TypeThatNoLongerLoadsIsBoundToItsReplacement()
+        {
+            TypeHashDescriptor descriptor = new TypeHashDescriptor(typeof(TestLeaf).Assembly.FullName, "ScientificComputing.Tests.Base.RemovedType");
+            Assert.Equal("IxdaLio.DrariRix.BrokenElementPlaceholder", descriptor.Type.FullName);
+        }
+
+        [Fact]
+        public void TruncatedImageDataEndsTheReadInsteadOfLooping()
+        {
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write(100L);
+            writer.Write(new byte[3]);
+            stream.Position = 0;
+            StructuredDeserializationArchive archive = new StructuredDeserializationArchive(stream, null);
+            Task<Exception> read = Task.Run(() => Record.Exception(() => archive.ReadImage()));
+            Assert.True(read.Wait(5000));
+            Assert.IsType<EndOfStreamException>(read.Result);
         }
     }
 }

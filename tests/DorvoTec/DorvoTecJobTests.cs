@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -5,6 +6,7 @@ using System.Xml;
 using DorvoTec;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
+using IxdaLio.DrariRix.Clipboard;
 using IxdaLio.DrariRix.Geometry2D;
 using IxdaLio.DrariRix.Library;
 using IxdaLio.DrariRix.Measurement;
@@ -83,6 +85,84 @@ namespace ScientificComputing.Tests.DorvoTec
             XmlNode list = unitNode.SelectSingleNode("ParameterList");
             Assert.NotNull(list.SelectSingleNode("DailyWeatherConditionsList/Parameter[Name='Relative Humidity']"));
             Assert.Equal(heap.WeatherConditions.RelativeHumidity.Unit, list.SelectSingleNode("DailyWeatherConditionsList/Parameter[Name='Relative Humidity']/Unit").InnerText);
+        }
+
+        static object Get(object unit, string property)
+        {
+            return unit.GetType().GetProperty(property).GetValue(unit);
+        }
+
+        // Job: a copied unit's heat duty is edited; the original keeps its own.
+        [Fact]
+        public void EditingACopysHeatDutyLeavesTheOriginal()
+        {
+            foreach (Element unit in new Element[] { new BallMill(), new BallMillTrommel(), new ConeCrusher(), new HeapLeachDynamic(), new DorvoTec1.Screen1() })
+            {
+                ((EnergyRateAndUnit)Get(unit.Clone(), "HeatTransferDuty")).EnergyRate = "50";
+                Assert.Equal("0.0", ((EnergyRateAndUnit)Get(unit, "HeatTransferDuty")).EnergyRate);
+            }
+        }
+
+        // Job: solver results are read back into a mill; each result keeps the unit its entry gives.
+        [Fact]
+        public void MillResultsReadBackKeepTheirUnits()
+        {
+            foreach (Element mill in new Element[] { new BallMill(), new BallMillTrommel() })
+            {
+                XmlDocument doc = new XmlDocument();
+                XmlElement unitNode = doc.CreateElement("UnitOp");
+                doc.AppendChild(unitNode);
+                XmlNode list = unitNode.AppendChild(doc.CreateElement("ParameterList"));
+                new CycadXml().AppendXmlParameterNode(list, "Power Gross", "120", "kW");
+
+                mill.GetType().GetMethod("XmlProcessUnitResults").Invoke(mill, new object[] { unitNode });
+
+                PowerAndUnit power = ((MillParameters)Get(mill, "MillParameters")).MillResults.PowerGross;
+                Assert.Equal("120", power.Power);
+                Assert.Equal("kW", power.Unit);
+            }
+        }
+
+        // Job: the yellow tag handle is dragged; the tag keeps its place beside the unit when the unit is
+        // moved, copied and pasted, or saved, reopened and moved.
+        [Fact]
+        public void DraggedTagStaysBesideItsUnit()
+        {
+            foreach (Func<Element> make in new Func<Element>[] { () => new HeapLeachDynamic(), () => new DorvoTec1.Screen1(), () => new BallMill(), () => new BallMillTrommel(), () => new ConeCrusher() })
+            {
+                Document document = new Document();
+                Page page = new Page(MeasurementUnitType.Millimeter);
+                document.Pages.Add(page);
+                document.ActivePage = page;
+                Element unit = make();
+                unit.Size = new Size2D(20, 20, MeasurementUnitType.Millimeter);
+                unit.Location = new Point2D(50, 50, MeasurementUnitType.Millimeter);
+                PageFunctionality.AddElementToPage(page, unit);
+                double[] placed = TagOffset(unit);
+                ControlPoint handle = unit.ControlPoints.Cast<ControlPoint>().Single(p => p.FillColor == Color.Yellow);
+                unit.MoveElementPointCallback(handle, new Size2D(10, 10, MeasurementUnitType.Millimeter));
+                double[] dragged = { placed[0] + 10, placed[1] + 10 };
+                double[] afterDrag = TagOffset(unit);
+
+                unit.Location = new Point2D(70, 50, MeasurementUnitType.Millimeter);
+                SimpleElementCollection selection = new SimpleElementCollection();
+                selection.Add(unit);
+                PageFunctionality.CopyElements(selection);
+                Element pasted = (Element)ClipboardFunctionality.PasteElementClipping(page, ElementClippingDataObject.GetClipboardElementClipping())[0];
+                MemoryStream stream = new MemoryStream();
+                document.SaveDocument(stream);
+                stream.Position = 0;
+                Element loaded = Document.LoadDocument(stream).Pages[0].Elements[0];
+                loaded.Location = new Point2D(90, 50, MeasurementUnitType.Millimeter);
+
+                Assert.Equal(new[] { dragged, dragged, dragged, dragged }, new[] { afterDrag, TagOffset(unit), TagOffset(pasted), TagOffset(loaded) });
+            }
+        }
+
+        static double[] TagOffset(Element unit)
+        {
+            Point2D tag = (Point2D)Get(unit, "EquipmentTagControlPoint");
+            return new[] { Math.Round(tag.X.Millimeter - unit.Bounds.Center.X.Millimeter, 1), Math.Round(tag.Y.Millimeter - unit.Bounds.Center.Y.Millimeter, 1) };
         }
     }
 }

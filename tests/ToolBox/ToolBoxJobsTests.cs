@@ -6,7 +6,9 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using IxdaLio.ToolBox.ColorPicker;
 using IxdaLio.ToolBox.Design;
+using IxdaLio.ToolBox.LibraryList;
 using IxdaLio.ToolBox.PageControl;
+using IxdaLio.ToolBox.Utility;
 using IxdaLio.ToolboxCore;
 using Xunit;
 
@@ -81,6 +83,35 @@ namespace ScientificComputing.Tests.ToolBox
                 Assert.True(pages.Pages[1].Selected);
                 Assert.Equal(1, raised);
                 form.Close();
+            }
+        }
+
+        [Fact]
+        public void LibraryListTakesASecondButtonPressWhileTheFirstIsHeld()
+        {
+            using (LibraryListControl list = new LibraryListControl())
+            {
+                list.Items.Add(new LibraryListItem("Pump"));
+                Point p = list.Items[0].ItemRectangle.Location + new Size(2, 2);
+                MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo up = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+                down.Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+                down.Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Right, 1, p.X, p.Y, 0) });
+                up.Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+                Assert.Same(list.Items[0], list.SelectedItem);
+            }
+        }
+
+        [Fact]
+        public void TripleResolutionImageTakesBackTheImagesItHolds()
+        {
+            using (Bitmap image = new Bitmap(20, 20))
+            {
+                TripleResolutionImage images = new TripleResolutionImage(image, image, image);
+                images.ListImage = images.ListImage;
+                images.IconImage = images.IconImage;
+                images.ThumbnailImage = images.ThumbnailImage;
+                Assert.Equal(new[] { 16, 32, 128 }, new[] { images.ListImage.Width, images.IconImage.Width, images.ThumbnailImage.Width });
             }
         }
 
