@@ -8,13 +8,14 @@ namespace ScientificComputing.Tests
     /// Until disposed, closes every modal window the test's code opens (a dialog, a MessageBox and a
     /// file dialog are all modal forms under Mono): each is first handed to accept, which may fill
     /// it in and close it (returning true); one it declines or throws on, or one still open a tick
-    /// later, is cancelled. accept runs posted, not in the tick, so a window it opens in turn is
+    /// after accept ran, is cancelled. accept runs posted, not in the tick, so a window it opens in turn is
     /// closed too; the timer keeps running, so nothing modal can outlive the test.
     /// </summary>
     internal sealed class ModalCloser : IDisposable
     {
         private readonly Timer timer = new Timer();
         private readonly List<Form> handed = new List<Form>();
+        private readonly List<Form> accepting = new List<Form>();
 
         public ModalCloser() : this(null)
         {
@@ -31,10 +32,15 @@ namespace ScientificComputing.Tests
                         open.Add(form);
                 foreach (Form form in open)
                 {
+                    if (accepting.Contains(form))
+                        continue;
                     if (handed.Contains(form) || accept == null)
                         Cancel(form);
                     else
-                        form.BeginInvoke((MethodInvoker)delegate { if (!Accept(accept, form)) Cancel(form); });
+                    {
+                        accepting.Add(form);
+                        form.BeginInvoke((MethodInvoker)delegate { accepting.Remove(form); if (!Accept(accept, form)) Cancel(form); });
+                    }
                     handed.Add(form);
                 }
             };
