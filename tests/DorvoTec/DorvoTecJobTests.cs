@@ -71,7 +71,7 @@ namespace ScientificComputing.Tests.DorvoTec
             Assert.Equal("BM-101", loaded.EquipmentTag);
         }
 
-        // The heap leach unit's parameter list carries its weather (004's MiviLio conditions) beside the heap data.
+        // The heap leach unit's parameter list carries its weather (MiviLio's conditions) beside the heap data.
         [Fact]
         public void HeapLeachWritesItsParametersWithTheWeatherList()
         {

@@ -231,7 +231,7 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal(150.0, jaw.Size.Height.Millimeter, 6);
         }
 
-        // Job: HeapLeachPFD holds 004's heap parameters through save and load.
+        // Job: HeapLeachPFD holds MiviLio's heap parameters through save and load.
         [Fact]
         public void HeapLeachHoldsTheHeapParametersThroughSaveAndLoad()
         {

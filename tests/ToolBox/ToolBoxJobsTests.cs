@@ -14,7 +14,7 @@ using Xunit;
 
 namespace ScientificComputing.Tests.ToolBox
 {
-    /// <summary>The jobs of 002 ToolboxCore and 014 ToolBox, through their own classes (under Xvfb).</summary>
+    /// <summary>The jobs of ToolboxCore and ToolBox, through their own classes (under Xvfb).</summary>
     [Collection("ToolBox")]
     public class ToolBoxJobsTests
     {

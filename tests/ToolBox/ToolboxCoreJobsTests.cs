@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ScientificComputing.Tests.ToolBox
 {
-    /// <summary>The jobs of 002 ToolboxCore (menus, command images) and the about box (under Xvfb).</summary>
+    /// <summary>The jobs of ToolboxCore (menus, command images) and the about box (under Xvfb).</summary>
     [Collection("ToolBox")]
     public class ToolboxCoreJobsTests
     {
