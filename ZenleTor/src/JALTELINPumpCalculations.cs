@@ -432,29 +432,29 @@ namespace ZenleTor
                 if (imp_id == this.selected_pump_model_id)
                 {
                     speed_array[i] = double.Parse((string)dr["SPD_SPEED"]);
-                    double mflow = 0.0;
+                    double head_ft = 0.0;
                     string equation_type = (string)dr["iHEAD_EQUATION_TYPE"];
                     // Types "1.0"/"2.0" are a 10-term polynomial in flow, C0 + C1*Q + ... +
                     // C9*Q^9. Types "3.0"/"4.0" are the power law C0 * Q^C1. Type "0.0" leaves
                     // this line's head at 0.
                     if(equation_type == "1.0" || equation_type == "2.0")
                     {
-                        mflow =  double.Parse((string)dr["iHEAD_C0"]) * Math.Pow(this.pump_perf_flow_per_pump, 0.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C1"]) * Math.Pow(this.pump_perf_flow_per_pump, 1.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C2"]) * Math.Pow(this.pump_perf_flow_per_pump, 2.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C3"]) * Math.Pow(this.pump_perf_flow_per_pump, 3.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C4"]) * Math.Pow(this.pump_perf_flow_per_pump, 4.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C5"]) * Math.Pow(this.pump_perf_flow_per_pump, 5.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C6"]) * Math.Pow(this.pump_perf_flow_per_pump, 6.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C7"]) * Math.Pow(this.pump_perf_flow_per_pump, 7.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C8"]) * Math.Pow(this.pump_perf_flow_per_pump, 8.0);
-                        mflow = mflow + double.Parse((string)dr["iHEAD_C9"]) * Math.Pow(this.pump_perf_flow_per_pump, 9.0);
+                        head_ft =  double.Parse((string)dr["iHEAD_C0"]) * Math.Pow(this.pump_perf_flow_per_pump, 0.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C1"]) * Math.Pow(this.pump_perf_flow_per_pump, 1.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C2"]) * Math.Pow(this.pump_perf_flow_per_pump, 2.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C3"]) * Math.Pow(this.pump_perf_flow_per_pump, 3.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C4"]) * Math.Pow(this.pump_perf_flow_per_pump, 4.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C5"]) * Math.Pow(this.pump_perf_flow_per_pump, 5.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C6"]) * Math.Pow(this.pump_perf_flow_per_pump, 6.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C7"]) * Math.Pow(this.pump_perf_flow_per_pump, 7.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C8"]) * Math.Pow(this.pump_perf_flow_per_pump, 8.0);
+                        head_ft = head_ft + double.Parse((string)dr["iHEAD_C9"]) * Math.Pow(this.pump_perf_flow_per_pump, 9.0);
                     }
                     else if (equation_type == "3.0" || equation_type == "4.0")
                     {
                         double a = double.Parse((string)dr["iHEAD_C0"]);
                         double b = double.Parse((string)dr["iHEAD_C1"]);
-                        mflow = a * Math.Pow(this.pump_perf_flow_per_pump, b);
+                        head_ft = a * Math.Pow(this.pump_perf_flow_per_pump, b);
                     }
                     else if(equation_type == "0.0")
                     {
@@ -465,7 +465,7 @@ namespace ZenleTor
                         // stays 0.
                         MessageBox.Show("Warning, no data found!");
                     }
-                    head_array[i] = mflow * 0.3048; // convert to m
+                    head_array[i] = head_ft * 0.3048; // convert to m
                     i++;
                 }
             }
@@ -495,8 +495,8 @@ namespace ZenleTor
 
             DataRow[] speed_efficiency_pnts = tbl_pump_iso.Select("iISO_FK_IMP_ID = '" + this.selected_pump_model_id + "'");
             int count = speed_efficiency_pnts.Length;
-            double[] speed_array = new double[count];
-            double[] eff_array = new double[count];
+            double[] contour_efficiency = new double[count];
+            double[] contour_flow = new double[count];
             int i = 0;
 
             foreach (DataRow dr in tbl_pump_iso.Rows)
@@ -504,8 +504,7 @@ namespace ZenleTor
                 string imp_id = (string)dr["iISO_FK_IMP_ID"];
                 if (imp_id == this.selected_pump_model_id)
                 {
-                    // speed_array holds each contour's efficiency value, not a speed.
-                    speed_array[i] = double.Parse((string)dr["iISO_EFFICIENCY"]);
+                    contour_efficiency[i] = double.Parse((string)dr["iISO_EFFICIENCY"]);
                     double min_flow = double.Parse((string)dr["iISO_MIN_FLOW"]);
                     // Each curve is sampled at 21 points (20 equal steps) between its min and max
                     // flow. The samples are in the table's own flow units before the 0.22713
@@ -539,7 +538,7 @@ namespace ZenleTor
 
                         // This interpolates flow as a function of head, so the 21 head samples
                         // must run one way.
-                        eff_array[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
+                        contour_flow[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
 
                     }
                     else if (equation_type == "3" || equation_type == "4")
@@ -557,7 +556,7 @@ namespace ZenleTor
                             head_t[qq] = comp * 0.3048;
                         }
 
-                        eff_array[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
+                        contour_flow[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
 
                     }
                     else if (equation_type == "0")
@@ -581,16 +580,16 @@ namespace ZenleTor
                             j++;
                         }
 
-                        eff_array[i] = linear_interpolate(required_head, eff_t, flow_t, "linear");  // y, x , interp x(y), "linear"
+                        contour_flow[i] = linear_interpolate(required_head, eff_t, flow_t, "linear");  // y, x , interp x(y), "linear"
                     }
 
                     i++;
                 }
             }
 
-            // The contour flows in eff_array must run one way in table row order for this lookup
+            // The flows in contour_flow must run one way in table row order for this lookup
             // to pick the right pair.
-            this.pump_perf_efficiency = linear_interpolate(this.pump_perf_flow_per_pump, eff_array, speed_array, "linear");
+            this.pump_perf_efficiency = linear_interpolate(this.pump_perf_flow_per_pump, contour_flow, contour_efficiency, "linear");
 
             return number;
         }
@@ -607,8 +606,8 @@ namespace ZenleTor
 
             DataRow[] speed_npshr_pnts = tbl_pump_npsh.Select("iNPSH_FK_IMP_ID = '" + this.selected_pump_model_id + "'");
             int count = speed_npshr_pnts.Length;
-            double[] speed_array = new double[count];
-            double[] npshr_array = new double[count];
+            double[] contour_npsh = new double[count];
+            double[] contour_flow = new double[count];
             int i = 0;
 
             foreach (DataRow dr in tbl_pump_npsh.Rows)
@@ -616,8 +615,8 @@ namespace ZenleTor
                 string imp_id = (string)dr["iNPSH_FK_IMP_ID"];
                 if (imp_id == this.selected_pump_model_id)
                 {
-                    // speed_array holds each contour's NPSH value in m, not a speed.
-                    speed_array[i] = double.Parse((string)dr["iNPSH_NPSH"]) * 0.3048;
+                    // Each contour's NPSH value, converted to m.
+                    contour_npsh[i] = double.Parse((string)dr["iNPSH_NPSH"]) * 0.3048;
                     double min_flow = double.Parse((string)dr["iNPSH_MIN_FLOW"]);
                     double delta_flow = (double.Parse((string)dr["iNPSH_MAX_FLOW"]) - min_flow) / 20.0;
                     string equation_type = (string)dr["iNPSH_EQUATION_TYPE"];
@@ -644,7 +643,7 @@ namespace ZenleTor
                             head_t[qq] = comp * 0.3048; // convert to m 
                         }
 
-                        npshr_array[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
+                        contour_flow[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
 
                     }
                     else if (equation_type == "3" || equation_type == "4")
@@ -662,7 +661,7 @@ namespace ZenleTor
                             head_t[qq] = comp * 0.3048;
                         }
 
-                        npshr_array[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
+                        contour_flow[i] = linear_interpolate(required_head, head_t, flow_t, "linear");
 
                     }
                     else if (equation_type == "0")
@@ -684,14 +683,14 @@ namespace ZenleTor
                             j++;
                         }
 
-                        npshr_array[i] = linear_interpolate(required_head, npshr_t, flow_t, "linear");  // y, x , interp x(y), "linear"
+                        contour_flow[i] = linear_interpolate(required_head, npshr_t, flow_t, "linear");  // y, x , interp x(y), "linear"
                     }
 
                     i++;
                 }
             }
 
-            this.pump_perf_npshr = linear_interpolate(this.pump_perf_flow_per_pump, npshr_array, speed_array, "linear");
+            this.pump_perf_npshr = linear_interpolate(this.pump_perf_flow_per_pump, contour_flow, contour_npsh, "linear");
 
 
             return number;
@@ -808,7 +807,7 @@ namespace ZenleTor
                     double delta_flow = (double.Parse((string)dr["iISO_MAX_FLOW"]) - min_flow) / 20.0;
 
                     double[] flow = new double[21];
-                    double[] count = new double[21];
+                    double[] head = new double[21];
                     double[] efficiency = null;
                     double[] flow_pnt = null;
                     string equation_type = (string)dr["iISO_Equation_Type"];
@@ -831,14 +830,14 @@ namespace ZenleTor
                             comp = comp + double.Parse((string)dr["iISO_C8"]) * Math.Pow(flow[qq], 8.0);
                             comp = comp + double.Parse((string)dr["iISO_C9"]) * Math.Pow(flow[qq], 9.0);
                             flow[qq] = flow[qq] * 0.22713; // convert to m3/h
-                            count[qq] = comp * 0.3048; // convert to m 
+                            head[qq] = comp * 0.3048; // convert to m 
                         }
                         sdl.SmoothedLine = true;
                         sdl.LineBorder = new SolidLine(effline_color, 1);
                         sdl.PointMarker = new BuiltinMarker(MarkerShape.TriangleOne, 0.1F);
                         sdl.SeriesName = "Efficiency";
                         sdl.XValues.AddRange(flow);
-                        sdl.YValues.AddRange(count);
+                        sdl.YValues.AddRange(head);
                         fpChart.Model.PlotAreas[0].Series.Add(sdl);
                     }
                     else if (equation_type == "3" || equation_type == "4")
@@ -852,14 +851,14 @@ namespace ZenleTor
                             flow[qq] = min_flow + (((double)qq) * delta_flow);
                             comp = a * Math.Pow(flow[qq], b);
                             flow[qq] = flow[qq] * 0.22713;
-                            count[qq] = comp * 0.3048;
+                            head[qq] = comp * 0.3048;
                         }
                         sdl.SmoothedLine = true;
                         sdl.LineBorder = new SolidLine(effline_color, 1);
                         sdl.PointMarker = new BuiltinMarker(MarkerShape.TriangleOne, 0.1F);
                         sdl.SeriesName = "Efficiency";
                         sdl.XValues.AddRange(flow);
-                        sdl.YValues.AddRange(count);
+                        sdl.YValues.AddRange(head);
                         fpChart.Model.PlotAreas[0].Series.Add(sdl);
                     }
                     else if (equation_type == "0")
@@ -902,7 +901,7 @@ namespace ZenleTor
                     double delta_flow = (double.Parse((string)dr["iNPSH_MAX_FLOW"]) - min_flow) / 20.0;
 
                     double[] flow = new double[21];
-                    double[] count = new double[21];
+                    double[] head = new double[21];
                     double[] npsh = null;
                     double[] flow_pnt = null;
                     string equation_type = (string)dr["iNPSH_EQUATION_TYPE"];
@@ -925,14 +924,14 @@ namespace ZenleTor
                             comp = comp + double.Parse((string)dr["iNPSH_C8"]) * Math.Pow(flow[qq], 8.0);
                             comp = comp + double.Parse((string)dr["iNPSH_C9"]) * Math.Pow(flow[qq], 9.0);
                             flow[qq] = flow[qq] * 0.22713; // convert to m3/h
-                            count[qq] = comp * 0.3048; // convert to m 
+                            head[qq] = comp * 0.3048; // convert to m 
                         }
                         sdl.SmoothedLine = true;
                         sdl.LineBorder = new SolidLine(npshrline_color, 1);
                         sdl.PointMarker = new BuiltinMarker(MarkerShape.TriangleOne, 0.1F);
                         sdl.SeriesName = "NPSHs";
                         sdl.XValues.AddRange(flow);
-                        sdl.YValues.AddRange(count);
+                        sdl.YValues.AddRange(head);
                         fpChart.Model.PlotAreas[0].Series.Add(sdl);
                     }
                     else if (equation_type == "3" || equation_type == "4")
@@ -946,14 +945,14 @@ namespace ZenleTor
                             flow[qq] = min_flow + (((double)qq) * delta_flow);
                             comp = a * Math.Pow(flow[qq], b);
                             flow[qq] = flow[qq] * 0.22713;
-                            count[qq] = comp * 0.3048;
+                            head[qq] = comp * 0.3048;
                         }
                         sdl.SmoothedLine = true;
                         sdl.LineBorder = new SolidLine(npshrline_color, 1);
                         sdl.PointMarker = new BuiltinMarker(MarkerShape.TriangleOne, 0.1F);
                         sdl.SeriesName = "NPSHs";
                         sdl.XValues.AddRange(flow);
-                        sdl.YValues.AddRange(count);
+                        sdl.YValues.AddRange(head);
                         fpChart.Model.PlotAreas[0].Series.Add(sdl);
                     }
                     else if (equation_type == "0")
