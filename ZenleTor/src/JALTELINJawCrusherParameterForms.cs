@@ -1170,14 +1170,14 @@ namespace ZenleTor
 
         private int GetInputStreamData()
         {
-            int flag = 0;
+            int input_found = 0;
 
             SimpleElementCollection se = GetInputStreamsToUnit();
 
             // Only the first inlet stream is used, and only if it has at least one size class.
             if (se.Count > 0 && ((ProcessStream)se[0]).MBStream.PSDOverall.PsdXSizes.Count > 0 )
             {
-                flag = 1;
+                input_found = 1;
                 ps_crusher_input = (ProcessStream)se[0];
                 simulation_dry_feed_rate = ps_crusher_input.MBStream.StreamTotalMassSolid;
                 if (use_simulation_for_design)
@@ -1266,7 +1266,7 @@ namespace ZenleTor
                     "Critical Warning", MessageBoxButtons.OK);
                 this.Close();
             }
-            return flag;
+            return input_found;
         }
 
         /// <summary>
