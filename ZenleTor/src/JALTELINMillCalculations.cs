@@ -655,19 +655,19 @@ namespace ZenleTor
         /// </summary>
         public string GetLoadPower(MillParameters m)
         {
-            double tmp = MillPower(m);
+            MillPower(m);
             return loadpower;
         }
 
         public string GetProcessPower(MillParameters m)
         {
-            double tmp = MillPower(m);
+            MillPower(m);
             return bpower;
         }
 
         public double GetDiameter(MillParameters m)
         {
-            double tmp = MillPower(m);
+            MillPower(m);
             return diameter;
         }
 
