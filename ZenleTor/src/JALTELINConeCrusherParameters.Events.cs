@@ -343,7 +343,7 @@ namespace ZenleTor
       if (loading_class == false)
       {
 
-        availability = (double)(double)this.numUpDown_availability.Value;
+        availability = (double)this.numUpDown_availability.Value;
         // Daily tonnes = hourly rate × availability fraction × run hours × crusher count. For
         // example, 500 × 0.92 × 24 × 2 = 22,080 t/d, and × 365 = 8,059,200 t/a.
         design_capacity_mtpd = design_capacity_mtph * (availability / 100.0) * run_time_hrs * (double)number_of_crushers;
@@ -362,7 +362,7 @@ namespace ZenleTor
       if (loading_class == false)
       {
 
-        run_time_hrs = (double)(double)this.numUpDown_runtime.Value;
+        run_time_hrs = (double)this.numUpDown_runtime.Value;
         design_capacity_mtpd = design_capacity_mtph * (availability / 100.0) * run_time_hrs * (double)number_of_crushers;
         design_capacity_mtpa = design_capacity_mtpd * (365.0);
         this.txtbox_design_capacity_mtpd.Text = design_capacity_mtpd.ToString("#,##0");
@@ -412,7 +412,7 @@ namespace ZenleTor
     {
       if (loading_class == false)
       {
-        crusher_feed_factor = (double)(double)this.numUpDown_feed_util.Value;
+        crusher_feed_factor = (double)this.numUpDown_feed_util.Value;
         this.UpdateAllCalculations();
       }
     }
@@ -423,7 +423,7 @@ namespace ZenleTor
       // value shown is not stored.
       if ((loading_class == false) && (this.chkbox_use_simulation_for_design.Checked == true))
       {
-        design_factor = (double)(double)this.numUpDown_design_factor.Value;
+        design_factor = (double)this.numUpDown_design_factor.Value;
         design_capacity_mtph = simulation_dry_feed_rate * design_factor;
 
         // Writing the control fires its ValueChanged handler, which recomputes the same totals and
@@ -453,7 +453,7 @@ namespace ZenleTor
     {
       if (loading_class == false)
       {
-        crusher_eccentric_speed = (double)(double)this.numUpDown_speed.Value;
+        crusher_eccentric_speed = (double)this.numUpDown_speed.Value;
         // The shown percent is the speed value minus 100. For example, 105 shows as 5.
         crusher_eccentric_speed_percent = crusher_eccentric_speed - 100.0;
         this.txtbox_eccentric_speed_percent.Text = crusher_eccentric_speed_percent.ToString("##0");
@@ -634,7 +634,7 @@ namespace ZenleTor
     {
       if (loading_class == false)
       {
-        design_capacity_mtph = (double)(double)this.numUpDown_design_capacity_mtph.Value;
+        design_capacity_mtph = (double)this.numUpDown_design_capacity_mtph.Value;
 
         design_capacity_mtpd = design_capacity_mtph * (availability / 100.0) * run_time_hrs * (double)number_of_crushers;
         design_capacity_mtpa = design_capacity_mtpd * (365.0);
@@ -654,7 +654,7 @@ namespace ZenleTor
       if (loading_class == false)
       {
         // Calculate the fines percentage.
-        selected_closed_side_setting_mm = (double)(double)this.numUpDown_CSS.Value;
+        selected_closed_side_setting_mm = (double)this.numUpDown_CSS.Value;
 
         // Fines use size as the x value, so this returns the percent passing at the CSS.
         feed_fines_percent = linear_interpolate(selected_closed_side_setting_mm, feed_sizes, feed_cdf, "linear");
