@@ -309,13 +309,11 @@ namespace ZenleTor
 
 		public Distribution FeedDistribution(ProcessStream ps_input)
 		{
-			Distribution feed_distribution = (Distribution)ps_input.MBStream.PSDOverall.Clone();
-			return feed_distribution;
+			return (Distribution)ps_input.MBStream.PSDOverall.Clone();
 		}
 		public Distribution ProductDistribution(ProcessStream ps_output)
 		{
-			Distribution product_distribution = (Distribution)ps_output.MBStream.PSDOverall.Clone();
-			return product_distribution;
+			return (Distribution)ps_output.MBStream.PSDOverall.Clone();
 		}
 
 		public void GetFValues(Distribution feed_psd_data, JALTELINCrusherFeedParameters feed_parameters, double[] feed_sizes, double[] feed_cdf)
