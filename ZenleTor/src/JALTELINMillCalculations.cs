@@ -34,12 +34,12 @@ namespace ZenleTor
             double h = 0.0f;
             double trunnlength = 0.0f;
 
-            bool bConvert = Double.TryParse(ed.Length, out r);
-            bool bConvert1 = Double.TryParse(el.Length, out h);
-            bool bConvert2 = Double.TryParse(mill.MillParameters.MillTrunnion.Length, out trunnlength);
+            bool diameterParsed = Double.TryParse(ed.Length, out r);
+            bool lengthParsed = Double.TryParse(el.Length, out h);
+            bool trunnionParsed = Double.TryParse(mill.MillParameters.MillTrunnion.Length, out trunnlength);
 
             // If any value fails to parse, Volume is not assigned.
-            if (bConvert && bConvert1 && bConvert2)
+            if (diameterParsed && lengthParsed && trunnionParsed)
             {
                 //Trunnion
                 //  The volume of the trunnions will only be accounted for in the ball charge volume            
@@ -68,13 +68,13 @@ namespace ZenleTor
 
             VolumeAndUnit steelVolume = TotalVolume(type, diameter, length, angle, linerType, linerProfile, linerCondition);
 
-            bool bConvert = Double.TryParse(mill.MillParameters.BallCharge.Percentage, out bP);
-            bool bConvert1 = Double.TryParse(mill.MillParameters.TotalCharge.Percentage, out bT);
-            bool bConvert2 = Double.TryParse(steelVolume.Volume, out bV);
-            bool bConvert3 = Double.TryParse(mill.MillParameters.BallBulkDensity.Density, out bD);
+            bool ballChargeParsed = Double.TryParse(mill.MillParameters.BallCharge.Percentage, out bP);
+            bool totalChargeParsed = Double.TryParse(mill.MillParameters.TotalCharge.Percentage, out bT);
+            bool volumeParsed = Double.TryParse(steelVolume.Volume, out bV);
+            bool densityParsed = Double.TryParse(mill.MillParameters.BallBulkDensity.Density, out bD);
 
             //Calculate 
-            if (bConvert && bConvert1 && bConvert2 && bConvert3)
+            if (ballChargeParsed && totalChargeParsed && volumeParsed && densityParsed)
             {
                 bP = bP / 100;
                 bT = bT / 100;
@@ -346,21 +346,21 @@ namespace ZenleTor
             double l1 = 0.0f;
 
             //Diameter is in Meters
-            bool bConvert1 = Double.TryParse(ed.Length, out d);
+            bool diameterParsed = Double.TryParse(ed.Length, out d);
             // The power correlations take feet. A parse failure leaves the size at zero and so the
             // load at zero.
-            if (bConvert1)
+            if (diameterParsed)
                 ed1 = d / 0.3048;
 
             //Length is in Meters
-            bool bConvert2 = Double.TryParse(el.Length, out l);
-            if (bConvert2)
+            bool lengthParsed = Double.TryParse(el.Length, out l);
+            if (lengthParsed)
                 l1 = l / 0.3048;
 
             double load = 0.0f;
-            bool bConvert = false;
+            bool densityParsed = false;
             double oreDensity = 0.0f;
-            bConvert = Double.TryParse(this.OreDensity().Density, out oreDensity);
+            densityParsed = Double.TryParse(this.OreDensity().Density, out oreDensity);
             double lf1 = 0.0f;
             lf1 = oreDensity;
             double OreDensity = lf1;
@@ -368,7 +368,7 @@ namespace ZenleTor
 
             if (type == eMillType.MILL_BALL)  //Ball
             {
-                if (bConvert)
+                if (densityParsed)
                 {
                     // If the ore density does not parse, a ball mill's load stays zero.
                     if (OreDensity < 3.05)
@@ -479,8 +479,8 @@ namespace ZenleTor
             string bondIndex = m.BondP80.Length;
 
             adjustment = m.PowerAdjustment;
-            bool bConvert = Double.TryParse(bondIndex, out vdouble);
-            if (bConvert)
+            bool p80Parsed = Double.TryParse(bondIndex, out vdouble);
+            if (p80Parsed)
             {
                 f80 = vdouble;
             }
@@ -488,14 +488,14 @@ namespace ZenleTor
             t_f80 = F80();                    //Feed 80% Passing
             feed = GetDesignCapacity(mill.Availability, mill.RunTime);
 
-            bool bConvert1 = Double.TryParse(BondIndex().WorkIndex, out vdouble);
-            if (bConvert1)
+            bool bondParsed = Double.TryParse(BondIndex().WorkIndex, out vdouble);
+            if (bondParsed)
             {
                 bond = vdouble;
             }
 
-            bool bConvert3 = Double.TryParse(m.MillDiameter.Length, out vdouble);
-            if (bConvert3)
+            bool diameterParsed = Double.TryParse(m.MillDiameter.Length, out vdouble);
+            if (diameterParsed)
             {
                 // Input is in feet. A value under 0.75 m, or NaN, becomes 1.0 m. If the text does
                 // not parse, the diameter from the previous call is kept.
@@ -503,8 +503,8 @@ namespace ZenleTor
                 if (Double.IsNaN(diameter) || diameter < 0.75)
                     diameter = 1.0f;                 //Bad Number, default to 1.0 
             }
-            bool bConvert4 = Double.TryParse(m.MillLength.Length, out vdouble);
-            if (bConvert4)
+            bool lengthParsed = Double.TryParse(m.MillLength.Length, out vdouble);
+            if (lengthParsed)
             {
                 length = vdouble * 0.3048;
                 // A length below 0.1 m, or NaN, becomes 0.1 m. It is only the start point for the
@@ -512,18 +512,18 @@ namespace ZenleTor
                 if (Double.IsNaN(length) || length < 0.1)
                     length = 0.1;
             }
-            bool bConvert5 = Double.TryParse(m.MillTrunnion.Length, out vdouble);
+            bool trunnionParsed = Double.TryParse(m.MillTrunnion.Length, out vdouble);
 
-            bool bConvert6 = Double.TryParse(m.TotalCharge.Percentage, out vdouble);
-            if (bConvert6)
+            bool totalChargeParsed = Double.TryParse(m.TotalCharge.Percentage, out vdouble);
+            if (totalChargeParsed)
                 charge = vdouble / 100.0f;
 
-            bool bConvert7 = Double.TryParse(m.BallCharge.Percentage, out vdouble);
-            if (bConvert7)
+            bool ballChargeParsed = Double.TryParse(m.BallCharge.Percentage, out vdouble);
+            if (ballChargeParsed)
                 ballsCharge = vdouble / 100.0f;
 
-            bool bConvert8 = Double.TryParse(m.CriticalSpeed.Percentage, out vdouble);
-            if (bConvert8)
+            bool speedParsed = Double.TryParse(m.CriticalSpeed.Percentage, out vdouble);
+            if (speedParsed)
                 speed = vdouble / 100.0f;
 
             eMillType mtype = eMillType.MILL_BALL;
