@@ -48,9 +48,8 @@ namespace ZenleTor
                 // 0.2618 ≈ π/12. Each end is a frustum with diameters r and trunnlength and height
                 // (r − trunnlength)/2·tan(angle), and the leading 2 counts both ends. An angle of
                 // 0 gives no dish volume.
-                double Dish = (2*(Math.Pow(r,2)+r*trunnlength+Math.Pow(trunnlength,2)))
+                double dishVolume = (2*(Math.Pow(r,2)+r*trunnlength+Math.Pow(trunnlength,2)))
                     * (r - trunnlength) / 2 * Math.Tan((Math.PI *angle/180.0f)) * 0.2618;
-                double dishVolume = Dish;
                 double volume = bodyVolume + dishVolume;
                 Total.Volume = volume.ToString();
             }
