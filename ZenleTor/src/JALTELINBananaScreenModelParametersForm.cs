@@ -337,7 +337,7 @@ namespace ZenleTor
             calculate.run_time = (double)numUpDown_runtime.Value;
         }
 
-        private void GetDeckParameters(bool s, JALTELINScreenDeck sd, JALTELINScreenDeckParameters sdp)
+        private void GetDeckParameters(bool read_overflow_moisture, JALTELINScreenDeck sd, JALTELINScreenDeckParameters sdp)
         {            
             // A failed parse leaves zero, so an unreadable aperture, open area or slot ratio falls
             // back to the default below just like a stored zero.
@@ -367,9 +367,9 @@ namespace ZenleTor
             }
             sdp.percent_passing_aperture = Parse(sd.DeckPercentPassing.Percentage);            
             sdp.percent_passing_half_aperture = Parse(sd.DeckPercentPassingHalf.Percentage);
-            // Overflow moisture is read only when s is true; otherwise sdp keeps the value it
-            // already held.
-            if (s)
+            // Overflow moisture is read only when read_overflow_moisture is true; otherwise sdp keeps
+            // the value it already held.
+            if (read_overflow_moisture)
             {
                 double moist = 0.0;
                 double.TryParse(sd.DeckMoistureInOversize.Percentage, out moist);
