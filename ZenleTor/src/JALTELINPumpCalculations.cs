@@ -289,7 +289,7 @@ namespace ZenleTor
         /// </summary>
         public int LoadPumpListData()
         {
-            int number = 0;
+            int status = 0;
 
             Assembly MyAssembly = Assembly.Load("ZenleTor");
             if (MyAssembly != null)
@@ -319,11 +319,11 @@ namespace ZenleTor
             }
             else
             {
-                number = 1;
-                return number;
+                status = 1;
+                return status;
             }
 
-            return number;
+            return status;
         }
 
         /// <summary>
@@ -332,7 +332,7 @@ namespace ZenleTor
         /// </summary>
         public int UpdateSelectedPumpParameterFromDB()
         {
-            int number = 0;
+            int status = 0;
 
             DataTable dt_pump_model = tbl_pump_impeller_master;
 
@@ -351,13 +351,13 @@ namespace ZenleTor
                 }
             }
 
-            return number;
+            return status;
         }
 
         // calculate functions
         public int CalculateSelectedPumpPerformane()
         {
-            int number = 0;
+            int status = 0;
 
             CalculateFlowPerPump();
             CalculateSuctionVelocity();
@@ -367,23 +367,23 @@ namespace ZenleTor
             CalculateNPSHr();
             CalculatePower();
 
-            return number;
+            return status;
         }
 
         public int CalculateFlowPerPump()
         {
-            int number = 0;
+            int status = 0;
 
             // number_of_pumps is kept at 1 or more by LoadSavedPumpData. Example: 900 m3/h over 3
             // pumps is 300 m3/h each.
             this.pump_perf_flow_per_pump = this.feed_volflow / this.number_of_pumps;
 
-            return number;
+            return status;
         }
 
         public int CalculateSuctionVelocity()
         {
-            int number = 0;
+            int status = 0;
 
             // Divides by 0.22713 m3/h per US gpm. v (ft/s) = 0.408 * gpm / d(in)^2, then * 0.3048
             // gives m/s. Example: 300 m3/h through 200 mm is 1320.8 gpm and 7.874 in, so 8.69
@@ -394,12 +394,12 @@ namespace ZenleTor
             double velocity_calc = 0.408 * flow_gpm / Math.Pow(suction_size_in, 2.0);
             this.pump_perf_suction_velocity = velocity_calc * 0.3048;
 
-            return number;
+            return status;
         }
 
         public int CalculateDischargeVelocity()
         {
-            int number = 0;
+            int status = 0;
 
             double flow_gpm = this.pump_perf_flow_per_pump / 0.22713;
             double discharge_size_in = this.selected_pump_discharge_diameter / 25.4;
@@ -407,7 +407,7 @@ namespace ZenleTor
             double velocity_calc = 0.408 * flow_gpm / Math.Pow(discharge_size_in, 2.0);
             this.pump_perf_discharge_velocity = velocity_calc * 0.3048;
 
-            return number;
+            return status;
         }
 
         /// <summary>
@@ -416,7 +416,7 @@ namespace ZenleTor
         /// </summary>
         public int CalculatePumpSpeed()
         {
-            int number = 0;
+            int status = 0;
 
             DataRow[] speed_heads_pnts = tbl_pump_speed_heads.Select("SPD_FK_IMP_ID = '" + this.selected_pump_model_id + "'");
             // The arrays are sized from Select, and the loop below must then match exactly the
@@ -479,7 +479,7 @@ namespace ZenleTor
             // index.
             this.pump_perf_speed =linear_interpolate(required_head, head_array, speed_array, "linear");
 
-            return number;
+            return status;
         }
 
         /// <summary>
@@ -489,7 +489,7 @@ namespace ZenleTor
         /// </summary>
         public int CalculateEfficiency()
         {
-            int number = 0;
+            int status = 0;
 
             double required_head = this.selected_head / this.selected_head_ratio;
 
@@ -591,7 +591,7 @@ namespace ZenleTor
             // to pick the right pair.
             this.pump_perf_efficiency = linear_interpolate(this.pump_perf_flow_per_pump, contour_flow, contour_efficiency, "linear");
 
-            return number;
+            return status;
         }
 
         /// <summary>
@@ -600,7 +600,7 @@ namespace ZenleTor
         /// </summary>
         public int CalculateNPSHr()
         {
-            int number = 0;
+            int status = 0;
 
             double required_head = this.selected_head;
 
@@ -693,7 +693,7 @@ namespace ZenleTor
             this.pump_perf_npshr = linear_interpolate(this.pump_perf_flow_per_pump, contour_flow, contour_npsh, "linear");
 
 
-            return number;
+            return status;
         }
 
         /// <summary>
@@ -704,14 +704,14 @@ namespace ZenleTor
         /// </summary>
         public int CalculatePower()
         {
-            int number = 0;
+            int status = 0;
 
             double energy = pump_perf_flow_per_pump * selected_head * feed_slurry_sg * this.selected_froth_factor; // in m3/h, m, kg/m3
             double train_efficiency = this.pump_perf_efficiency / 100; // 0-1
             double eff_energy = 367.1 * train_efficiency;
             this.pump_perf_power = energy / eff_energy; // kw
 
-            return number;
+            return status;
         }
 
         /// <summary>
@@ -1105,7 +1105,7 @@ namespace ZenleTor
         /// </summary>
         public int CalculateDynamicHead()
         {
-            int number = 0;
+            int status = 0;
 
             double static_head_m = this.selected_static_head * 0.3048;
             double outlet_pressure_psi = this.selected_outlet_pressure * 0.1450377377; // psi/kPa
@@ -1117,7 +1117,7 @@ namespace ZenleTor
             this.dynamic_frictionlosses = friction_losses_m / 0.3048;
             this.calculated_dynamic_head = total_dynamic_head / 0.3048;
 
-            return number;
+            return status;
         }
 
         private double HazenWilliams()
@@ -1141,7 +1141,7 @@ namespace ZenleTor
         /// </summary>
         public int CalculateHeadRatio()
         {
-            int number = 0;
+            int status = 0;
 
             this.hr_corrected_head_ratio = 1.0;
             double impeller_diameter = this.hr_impeller_diameter;
@@ -1186,7 +1186,7 @@ namespace ZenleTor
 
             }
 
-            return number;
+            return status;
         }
 
         // helper functions
@@ -1342,7 +1342,7 @@ namespace ZenleTor
         /// </summary>
         public int GetDataFromInletStreams(JALTELINMillPump calling_class_)
         {
-            int number = 0;
+            int status = 0;
 
             // calculate feed data from inlet streams
             this.ps_input_stream = CombineFeedProcessStreams(calling_class_);
@@ -1383,7 +1383,7 @@ namespace ZenleTor
             // given.
             this.feed_percent_solids_sub75 = linear_interpolate(0.075, x, y, "linear"); 
 
-            return number;
+            return status;
         }
 
         /// <summary>
