@@ -561,7 +561,7 @@ namespace ZenleTor
             double vEst;                            //Previous length estimate
             double vf = 0.0f;                       //Previous error in power
             double f = 0.0f;                        //Error difference in power
-            double t = 0.0f;                        //Temporary Value holder
+            double lNext = 0.0f;                    //Next length estimate
             double CLOSURE = 0.001;                 //CLOSURE FACTOR in kW
 
             vEst = 0.0f;
@@ -579,7 +579,7 @@ namespace ZenleTor
             // stops when the two powers agree within CLOSURE, or after 40 passes.
             for (int iy = 0; iy < 40; iy++)
             {
-                // length always holds the last estimate that was evaluated; a step t computed on
+                // length always holds the last estimate that was evaluated; a step lNext computed on
                 // the final pass is not applied before the rounding below.
                 length = lSolution;
 
@@ -617,20 +617,20 @@ namespace ZenleTor
                         {
                             if (Math.Abs(f) < CLOSURE)
                                 break;
-                            t = lInitial * 0.95;            //   7-15
+                            lNext = lInitial * 0.95;            //   7-15
                         }
                         else
                         {
-                            t = lSolution - f * (lSolution - vEst) / 1.1;
+                            lNext = lSolution - f * (lSolution - vEst) / 1.1;
                         }
                     }
                     else
                     {
-                        t = (lSolution) - (1.000f * (f * (lSolution - vEst) / (f - vf)));   //   7-17
+                        lNext = (lSolution) - (1.000f * (f * (lSolution - vEst) / (f - vf)));   //   7-17
                     }
 
                     vEst = lSolution;
-                    lSolution = t;
+                    lSolution = lNext;
                     vf = f;
                     // A secant step can overshoot below zero; restarting at 1% of the initial
                     // guess keeps the length positive.
