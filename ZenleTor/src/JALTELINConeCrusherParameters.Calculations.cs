@@ -58,10 +58,10 @@ namespace ZenleTor
             double base_p80_ave = (p80_ave_below + p80_ave_above) / 2;
             // Feed F80 over the mean of the two base P80s, a rough reduction ratio, e.g. 120 / 20
             // = 6. It selects the liner wear band below.
-            double temp = feed_size_F80_mm / base_p80_ave;
+            double feed_reduction = feed_size_F80_mm / base_p80_ave;
 
             //Determine linear vs choke fed modification factor
-            double[] temp2 = { 30, 15, 5, 0 };
+            double[] wi_grad_values = { 30, 15, 5, 0 };
             double temp_alpha = 0;  //assure Min Ai value > -1
             double temp_beta = 0;
             double temp_delta = 0;
@@ -69,27 +69,27 @@ namespace ZenleTor
             // Knots 30, 15 and 5 map the work index to +1, 0 and -1, linear between them. For
             // example, 22.5 gives 0.5 and 10 gives -0.5. Index 0 covers 15 to 30 and index 1
             // covers 5 to 15. A value below zero matches nothing and keeps index 0.
-            if (feed_crusher_bond >= temp2[0])
+            if (feed_crusher_bond >= wi_grad_values[0])
             {
                 temp_alpha_location = 0;
             }
             else
             {
-                for (int i = 0; i < temp2.Count(); i++)
+                for (int i = 0; i < wi_grad_values.Count(); i++)
                 {
-                    if (feed_crusher_bond >= temp2[i])
+                    if (feed_crusher_bond >= wi_grad_values[i])
                     {
                         temp_alpha_location = i - 1;
-                        i = temp2.Count();  //stop loop
+                        i = wi_grad_values.Count();  //stop loop
                     }
                 }
             }
-            temp_beta = temp2[temp_alpha_location];
-            temp_alpha = temp2[temp_alpha_location + 1];
-            if (feed_crusher_bond >= temp2[0]) { temp_delta = 1; }
-            else if (feed_crusher_bond <= temp2[2]) { temp_delta = -1; }
-            else if (feed_crusher_bond == temp2[1]) { temp_delta = 0; }
-            else if (feed_crusher_bond < temp2[1]) { temp_delta = Math.Abs(temp_alpha - feed_crusher_bond) / (temp_beta - temp_alpha) - 1; }
+            temp_beta = wi_grad_values[temp_alpha_location];
+            temp_alpha = wi_grad_values[temp_alpha_location + 1];
+            if (feed_crusher_bond >= wi_grad_values[0]) { temp_delta = 1; }
+            else if (feed_crusher_bond <= wi_grad_values[2]) { temp_delta = -1; }
+            else if (feed_crusher_bond == wi_grad_values[1]) { temp_delta = 0; }
+            else if (feed_crusher_bond < wi_grad_values[1]) { temp_delta = Math.Abs(temp_alpha - feed_crusher_bond) / (temp_beta - temp_alpha) - 1; }
             else { temp_delta = (feed_crusher_bond - temp_alpha) / (temp_beta - temp_alpha); }
             double working_index_gradation_factor = temp_delta;         //working index gradation factor
             txtbox_workindex_grad_factor.Text = working_index_gradation_factor.ToString("#0.00");
@@ -117,7 +117,7 @@ namespace ZenleTor
             // ratio reaches. A ratio below zero keeps band 0.
             for (int i = 0; i < liner_wear_data2.Count(); i++)
             {
-                if (temp >= liner_wear_data2[i])
+                if (feed_reduction >= liner_wear_data2[i])
                 {
                     if (i > 0) { temp_min_css_location2 = i - 1; }
                     else { temp_min_css_location2 = i; }
@@ -129,19 +129,19 @@ namespace ZenleTor
 
             if (switch_HP_sec == 2)
             {
-                if (temp >= liner_wear_data2[0]) { liner_move_factor = 1; }
-                else if (temp <= liner_wear_data2[2]) { liner_move_factor = -1; }
-                else if (temp == liner_wear_data2[1]) { liner_move_factor = 0; }
-                else if (temp < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_max_css - temp) / (temp_max_css - temp_min_css); }
-                else { liner_move_factor = (temp - temp_min_css) / (temp_max_css - temp_min_css); }
+                if (feed_reduction >= liner_wear_data2[0]) { liner_move_factor = 1; }
+                else if (feed_reduction <= liner_wear_data2[2]) { liner_move_factor = -1; }
+                else if (feed_reduction == liner_wear_data2[1]) { liner_move_factor = 0; }
+                else if (feed_reduction < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_max_css - feed_reduction) / (temp_max_css - temp_min_css); }
+                else { liner_move_factor = (feed_reduction - temp_min_css) / (temp_max_css - temp_min_css); }
             }
             else
             {
-                if (temp >= liner_wear_data2[0]) { liner_move_factor = 0.5; }
-                else if (temp <= liner_wear_data2[2]) { liner_move_factor = -1; }
-                else if (temp == liner_wear_data2[1]) { liner_move_factor = 0; }
-                else if (temp < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_max_css - temp) / (temp_max_css - temp_min_css); }
-                else { liner_move_factor = (temp - temp_min_css) / (temp_max_css - temp_min_css); }
+                if (feed_reduction >= liner_wear_data2[0]) { liner_move_factor = 0.5; }
+                else if (feed_reduction <= liner_wear_data2[2]) { liner_move_factor = -1; }
+                else if (feed_reduction == liner_wear_data2[1]) { liner_move_factor = 0; }
+                else if (feed_reduction < liner_wear_data2[1]) { liner_move_factor = -1 * Math.Abs(temp_max_css - feed_reduction) / (temp_max_css - temp_min_css); }
+                else { liner_move_factor = (feed_reduction - temp_min_css) / (temp_max_css - temp_min_css); }
             }
             // After this sign flip the liner gradation factor below is never positive. Secondary
             // units drop positive values, and switch 2 turns either sign into a non-positive value
