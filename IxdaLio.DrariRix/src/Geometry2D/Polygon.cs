@@ -173,9 +173,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 		{
 			MeasurementUnit measurementUnit = new MeasurementUnit(0, unitType);
 			for (int i = 0; i < Count; i++) {
-				int num = (i + 1) % Count;
-				measurementUnit += this[i].X * this[num].Y;
-				measurementUnit -= this[i].Y * this[num].X;
+				int next = (i + 1) % Count;
+				measurementUnit += this[i].X * this[next].Y;
+				measurementUnit -= this[i].Y * this[next].X;
 			}
 			return measurementUnit.Value / 2.0;
 		}
@@ -186,20 +186,20 @@ namespace IxdaLio.DrariRix.Geometry2D
 		/// </summary>
 		public PolygonDirection GetDirection()
 		{
-			int num = 0;
+			int turnBalance = 0;
 			for (int i = 0; i < Count; i++) {
-				int index = (i + 1) % Count;
-				int num2 = (i + 2) % Count;
-				if (((this[index].X - this[i].X) * (this[num2].Y - this[index].Y) - (this[index].Y - this[i].Y) * (this[num2].X - this[index].X)).Value > 0.0) {
-					num++;
+				int next = (i + 1) % Count;
+				int afterNext = (i + 2) % Count;
+				if (((this[next].X - this[i].X) * (this[afterNext].Y - this[next].Y) - (this[next].Y - this[i].Y) * (this[afterNext].X - this[next].X)).Value > 0.0) {
+					turnBalance++;
 				} else {
-					num--;
+					turnBalance--;
 				}
 			}
-			if (num > 0) {
+			if (turnBalance > 0) {
 				return PolygonDirection.Clockwise;
 			}
-			if (num < 0) {
+			if (turnBalance < 0) {
 				return PolygonDirection.CounterClockwise;
 			}
 			return PolygonDirection.Singular;
@@ -257,11 +257,11 @@ namespace IxdaLio.DrariRix.Geometry2D
 			if (transforms == null) {
 				throw new ArgumentNullException("transforms");
 			}
-			bool flag;
+			bool isInvertible;
 			Point2D[] array = new Point2D[Count];
 			base.CopyTo(array, 0);
-			transforms.InvertPoints(array, out flag);
-			if (!flag) {
+			transforms.InvertPoints(array, out isInvertible);
+			if (!isInvertible) {
 				return null;
 			}
 			Polygon polygon = new Polygon();
@@ -292,13 +292,13 @@ namespace IxdaLio.DrariRix.Geometry2D
 				return true;
 			}
 			for (int i = 0; i < polygon.Count; i++) {
-				int num = (i + 1) % polygon.Count;
-				int num2 = (i - 1 < 0) ? (polygon.Count - 1) : (i - 1);
-				Line line = new Line(polygon[i], polygon[num]);
+				int next = (i + 1) % polygon.Count;
+				int previous = (i - 1 < 0) ? (polygon.Count - 1) : (i - 1);
+				Line line = new Line(polygon[i], polygon[next]);
 				for (int j = 0; j < polygon.Count; j++) {
-					if (j != i && j != num && j != num2) {
-						int num3 = (j + 1) % polygon.Count;
-						Line line2 = new Line(polygon[j], polygon[num3]);
+					if (j != i && j != next && j != previous) {
+						int otherNext = (j + 1) % polygon.Count;
+						Line line2 = new Line(polygon[j], polygon[otherNext]);
 						if (line.IntersectsWith(line2)) {
 							return true;
 						}
@@ -385,9 +385,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 			}
 			set {
 				if (((IGeometry2DPrimitive)this).Height != value && value.Value != 0.0 && ((IGeometry2DPrimitive)this).Height.Value != 0.0) {
-					float num = (float)new Scale(value, ((IGeometry2DPrimitive)this).Height).Value;
+					float scaleY = (float)new Scale(value, ((IGeometry2DPrimitive)this).Height).Value;
 					Point2D center = Bounds.Center;
-					this.Scale(1f, num, center);
+					this.Scale(1f, scaleY, center);
 				}
 			}
 		}
@@ -400,9 +400,9 @@ namespace IxdaLio.DrariRix.Geometry2D
 			}
 			set {
 				if (((IGeometry2DPrimitive)this).Width != value && value.Value != 0.0 && ((IGeometry2DPrimitive)this).Width.Value != 0.0) {
-					float num = (float)new Scale(value, ((IGeometry2DPrimitive)this).Width).Value;
+					float scaleX = (float)new Scale(value, ((IGeometry2DPrimitive)this).Width).Value;
 					Point2D center = Bounds.Center;
-					this.Scale(num, 1f, center);
+					this.Scale(scaleX, 1f, center);
 				}
 			}
 		}

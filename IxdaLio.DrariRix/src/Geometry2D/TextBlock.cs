@@ -107,8 +107,8 @@ namespace IxdaLio.DrariRix.Geometry2D
 
         public MeasurementUnitType GetUnitType()
         {
-            bool flag;
-            return this.GetUnitType(out flag);
+            bool mixed;
+            return this.GetUnitType(out mixed);
         }
 
         public MeasurementUnitType GetUnitType(out bool mixed)

@@ -38,9 +38,9 @@ namespace IxdaLio.DrariRix.Library
                 // item is hooked explicitly afterwards.
                 templates.InnerList.Add(template);
             }
-            foreach (object obj2 in templates.InnerList)
+            foreach (object item in templates.InnerList)
             {
-                templates.HookItem(obj2);
+                templates.HookItem(item);
             }
             return templates;
         }
