@@ -113,9 +113,9 @@ namespace IxdaLio.DrariRix.Measurement
 			set 
 			{
 				// The cache is reset only when the value actually changes.
-				if(this.currentValue != (double)value)
+				if(this.currentValue != value)
 				{
-					this.currentValue = (double)value;
+					this.currentValue = value;
 					this.internalValue = double.NaN;
 				}
 			}
@@ -213,7 +213,7 @@ namespace IxdaLio.DrariRix.Measurement
 			
 			// The division is done in decimal and stored back through the Inch setter, so the unit
 			// type is kept and the cache is reset. For example, 96 pixels at 96 dpi gives 1 inch.
-			this.Inch = (double)(double)((decimal)(double)value / (decimal)(float)dpi);
+			this.Inch = (double)((decimal)value / (decimal)dpi);
 		}
 		
 		/// <summary>
@@ -354,7 +354,7 @@ namespace IxdaLio.DrariRix.Measurement
 				
 			// The value is divided in decimal and keeps its unit type. Values outside the decimal
 			// range throw OverflowException at the cast.
-			return new MeasurementUnit((double)(double)((decimal)(double)this.Value/(decimal)(double)denominator), this.type);
+			return new MeasurementUnit((double)((decimal)this.Value/(decimal)denominator), this.type);
 		}
 		
 		/// <summary>
@@ -391,7 +391,7 @@ namespace IxdaLio.DrariRix.Measurement
 		{
 			// The value is multiplied in decimal and keeps its unit type. A product beyond the
 			// decimal range throws OverflowException.
-			return new MeasurementUnit((double)(double)((decimal)(double)this.Value*(decimal)(double)multiplexor), this.type);
+			return new MeasurementUnit((double)((decimal)this.Value*(decimal)multiplexor), this.type);
 		}
 		
 		
@@ -530,7 +530,7 @@ namespace IxdaLio.DrariRix.Measurement
 			// The value is scaled to internal units before the unit conversion, so the division by
 			// the unit's per-inch factor works on large numbers. A double outside the decimal
 			// range makes the decimal cast throw OverflowException.
-			double valueInInternalUnits = (double)(double)((decimal)(double)value * (decimal)(double)InnerUnitsPerInch);
+			double valueInInternalUnits = (double)((decimal)value * (decimal)InnerUnitsPerInch);
 			
 			// A non-finite result is clamped to the finite extremes of double, so later
 			// comparisons never see an infinity.
@@ -554,7 +554,7 @@ namespace IxdaLio.DrariRix.Measurement
 			// This is the reverse of ConvertToInternalUnits: the unit conversion treats the
 			// internal value as inches, then the result is divided by 914400. For example, 36000
 			// units to Millimeter gives 914400 first and then 1.
-			return (double)(double)((decimal)(double)ConvertValue(value, MeasurementUnitType.Inch, unitTypeConvertTo)/(decimal)(double)InnerUnitsPerInch);
+			return (double)((decimal)ConvertValue(value, MeasurementUnitType.Inch, unitTypeConvertTo)/(decimal)InnerUnitsPerInch);
 		}
 		
 		
@@ -593,37 +593,37 @@ namespace IxdaLio.DrariRix.Measurement
 					return unit.Millimeter;
 					
 				case MeasurementUnitType.Centimeter:
-					return (double)(double)((decimal)(double)unit.Millimeter/(decimal)10);
+					return (double)((decimal)unit.Millimeter/(decimal)10);
 					
 				case MeasurementUnitType.Meter:
-					return (double)(double)((decimal)(double)unit.Millimeter/(decimal)1000);
+					return (double)((decimal)unit.Millimeter/(decimal)1000);
 					
 				case MeasurementUnitType.Kilometer:
-					return (double)(double)((decimal)(double)unit.Millimeter/(decimal)1000000);
+					return (double)((decimal)unit.Millimeter/(decimal)1000000);
 					
 				case MeasurementUnitType.Inch:
 					return unit.Inch;
 					
 				case MeasurementUnitType.Foot:
-					return (double)(double)((decimal)(double)unit.Inch/(decimal)12);
+					return (double)((decimal)unit.Inch/(decimal)12);
 					
 				case MeasurementUnitType.Mile:
-					return (double)(double)((decimal)(double)unit.Inch/(decimal)63360);
+					return (double)((decimal)unit.Inch/(decimal)63360);
 		
 				case MeasurementUnitType.Pica:
-					return (double)(double)((decimal)(double)unit.Inch*(decimal)6);
+					return (double)((decimal)unit.Inch*(decimal)6);
 					
 				case MeasurementUnitType.Point:
-					return (double)(double)((decimal)(double)unit.Inch*(decimal)72);
+					return (double)((decimal)unit.Inch*(decimal)72);
 				
 				case MeasurementUnitType.Display:
-					return (double)(double)((decimal)(double)unit.Inch*(decimal)75);
+					return (double)((decimal)unit.Inch*(decimal)75);
 					
 				case MeasurementUnitType.Document:
-					return (double)(double)((decimal)(double)unit.Inch*(decimal)300);
+					return (double)((decimal)unit.Inch*(decimal)300);
 					
 				case MeasurementUnitType.Twip:
-					return (double)(double)((decimal)(double)unit.Inch*(decimal)1440);
+					return (double)((decimal)unit.Inch*(decimal)1440);
 
 				case MeasurementUnitType.Pixel:
 					return unit.Inch*UnitPixel.PrimaryOutputDeviceDpiX;
@@ -653,37 +653,37 @@ namespace IxdaLio.DrariRix.Measurement
 					return ConvertValueToMillimeter(unitValue, unitTypeConvertFrom);
 					
 				case MeasurementUnitType.Centimeter:
-					return (double)(double)((decimal)(double)ConvertValueToMillimeter(unitValue, unitTypeConvertFrom)/(decimal)10);
+					return (double)((decimal)ConvertValueToMillimeter(unitValue, unitTypeConvertFrom)/(decimal)10);
 					
 				case MeasurementUnitType.Meter:
-					return (double)(double)((decimal)(double)ConvertValueToMillimeter(unitValue, unitTypeConvertFrom)/(decimal)1000);
+					return (double)((decimal)ConvertValueToMillimeter(unitValue, unitTypeConvertFrom)/(decimal)1000);
 					
 				case MeasurementUnitType.Kilometer:
-					return (double)(double)((decimal)(double)ConvertValueToMillimeter(unitValue, unitTypeConvertFrom)/(decimal)1000000);
+					return (double)((decimal)ConvertValueToMillimeter(unitValue, unitTypeConvertFrom)/(decimal)1000000);
 					
 				case MeasurementUnitType.Inch:
 					return ConvertValueToInch(unitValue, unitTypeConvertFrom);
 					
 				case MeasurementUnitType.Foot:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)/(decimal)12);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)/(decimal)12);
 					
 				case MeasurementUnitType.Mile:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)/(decimal)63360);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)/(decimal)63360);
 		
 				case MeasurementUnitType.Pica:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)6);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)6);
 					
 				case MeasurementUnitType.Point:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)72);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)72);
 				
 				case MeasurementUnitType.Display:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)75);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)75);
 					
 				case MeasurementUnitType.Document:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)300);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)300);
 					
 				case MeasurementUnitType.Twip:
-					return (double)(double)((decimal)(double)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)1440);
+					return (double)((decimal)ConvertValueToInch(unitValue, unitTypeConvertFrom)*(decimal)1440);
 
 				case MeasurementUnitType.Pixel:
 					return ConvertValueToInch(unitValue, unitTypeConvertFrom)*UnitPixel.PrimaryOutputDeviceDpiX;
@@ -707,41 +707,41 @@ namespace IxdaLio.DrariRix.Measurement
 					return unitValue;
 					
 				case MeasurementUnitType.Centimeter:
-					return (double)(double)((decimal)(double)unitValue*(decimal)10);
+					return (double)((decimal)unitValue*(decimal)10);
 					
 				case MeasurementUnitType.Meter:
-					return (double)(double)((decimal)(double)unitValue*(decimal)1000);
+					return (double)((decimal)unitValue*(decimal)1000);
 					
 				case MeasurementUnitType.Kilometer:
-					return (double)(double)((decimal)(double)unitValue*(decimal)1000000);
+					return (double)((decimal)unitValue*(decimal)1000000);
 					
 				// One inch is exactly 25.4 mm. The factors are decimal literals, so the product
 				// does not carry binary rounding error from 25.4.
 				case MeasurementUnitType.Inch:
-					return (double)(double)((decimal)(double)unitValue*25.4m);
+					return (double)((decimal)unitValue*25.4m);
 					
 				case MeasurementUnitType.Foot:
-					return (double)(double)((decimal)(double)unitValue*304.8m);
+					return (double)((decimal)unitValue*304.8m);
 					
 				case MeasurementUnitType.Mile:
-					return (double)(double)((decimal)(double)unitValue*1609344m);
+					return (double)((decimal)unitValue*1609344m);
 		
 				// Typographic and screen units are turned into inches first, multiplied in double,
 				// and then divided by their per-inch count. For example, 72 points gives 25.4 mm.
 				case MeasurementUnitType.Pica:
-					return (double)(double)((decimal)(double)(unitValue*25.4d)/(decimal)6);
+					return (double)((decimal)(unitValue*25.4d)/(decimal)6);
 					
 				case MeasurementUnitType.Point:
-					return (double)(double)((decimal)(double)(unitValue*25.4d)/(decimal)72);
+					return (double)((decimal)(unitValue*25.4d)/(decimal)72);
 				
 				case MeasurementUnitType.Display:
-					return (double)(double)((decimal)(double)(unitValue*25.4d)/(decimal)75);
+					return (double)((decimal)(unitValue*25.4d)/(decimal)75);
 					
 				case MeasurementUnitType.Document:
-					return (double)(double)((decimal)(double)(unitValue*25.4d)/(decimal)300);
+					return (double)((decimal)(unitValue*25.4d)/(decimal)300);
 					
 				case MeasurementUnitType.Twip:
-					return (double)(double)((decimal)(double)(unitValue*25.4d)/(decimal)1440);
+					return (double)((decimal)(unitValue*25.4d)/(decimal)1440);
 
 				case MeasurementUnitType.Pixel:
 					return unitValue*25.4d/UnitPixel.PrimaryOutputDeviceDpiX;
@@ -761,42 +761,42 @@ namespace IxdaLio.DrariRix.Measurement
 			switch(unitTypeConvertFrom)
 			{
 				case MeasurementUnitType.Millimeter:
-					return (double)(double)((decimal)(double)unitValue/25.4m);
+					return (double)((decimal)unitValue/25.4m);
 					
 				case MeasurementUnitType.Centimeter:
-					return (double)(double)((decimal)(double)unitValue/2.54m);
+					return (double)((decimal)unitValue/2.54m);
 					
 				case MeasurementUnitType.Meter:
 					// Meters and kilometers are scaled to centimeters in double, then divided by
 					// 2.54 cm per inch. For example, 1 m gives about 39.37 in.
-					return (double)(double)((decimal)(double)(unitValue*100)/2.54m);
+					return (double)((decimal)(unitValue*100)/2.54m);
 					
 				case MeasurementUnitType.Kilometer:
-					return (double)(double)((decimal)(double)(unitValue*100000d)/2.54m);
+					return (double)((decimal)(unitValue*100000d)/2.54m);
 					
 				case MeasurementUnitType.Inch:
 					return unitValue;
 					
 				case MeasurementUnitType.Foot:
-					return (double)(double)((decimal)(double)unitValue*12);
+					return (double)((decimal)unitValue*12);
 					
 				case MeasurementUnitType.Mile:
-					return (double)(double)((decimal)(double)unitValue*63360);
+					return (double)((decimal)unitValue*63360);
 		
 				case MeasurementUnitType.Pica:
-					return (double)(double)((decimal)(double)unitValue/6);
+					return (double)((decimal)unitValue/6);
 					
 				case MeasurementUnitType.Point:
-					return (double)(double)((decimal)(double)unitValue/72);
+					return (double)((decimal)unitValue/72);
 				
 				case MeasurementUnitType.Display:
-					return (double)(double)((decimal)(double)unitValue/75);
+					return (double)((decimal)unitValue/75);
 					
 				case MeasurementUnitType.Document:
-					return (double)(double)((decimal)(double)unitValue/300);
+					return (double)((decimal)unitValue/300);
 					
 				case MeasurementUnitType.Twip:
-					return (double)(double)((decimal)(double)unitValue/1440);
+					return (double)((decimal)unitValue/1440);
 
 				case MeasurementUnitType.Pixel:
 					return unitValue/UnitPixel.PrimaryOutputDeviceDpiX;

@@ -183,8 +183,7 @@ namespace IxdaLio.DrariRix.Measurement
 			{
 				((MeasurementUnitConverter)con).DefaultUnitType = MeasurementUnitType.Inch;
 			}
-			UnitInch inch = (UnitInch)(MeasurementUnit)con.ConvertFromString(valueToParse);
-			return inch;
+			return (UnitInch)(MeasurementUnit)con.ConvertFromString(valueToParse);
 		}
 
 		public static UnitInch Parse(string valueToParse, CultureInfo culture)
