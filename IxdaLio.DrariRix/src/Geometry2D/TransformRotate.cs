@@ -115,7 +115,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 			float sin = (float)Math.Sin(rad);
 
 			// fix possible floating point rounding problems with common angles
-			switch(Math.Abs(Math.Round(Angle.Degree) - Angle.Degree) <= 0.0009999 ? (int)Math.Round(Angle.Degree) : 0) 
+			switch(Math.Abs(Math.Round(Angle.Degree) - Angle.Degree) <= Angle.Epsilon ? (int)Math.Round(Angle.Degree) : 0) 
 			{
 				// Math.Cos of pi/2 gives a tiny nonzero value rather than 0. These cases force
 				// exact values for the quarter turns, but only within the range of -270 to 270
@@ -425,7 +425,7 @@ namespace IxdaLio.DrariRix.Geometry2D
 				// An angle within 0.0009999 degrees of a whole degree is treated as that degree.
 				// So 359.9995 rounds to 360, and 360 % 360 is 0, making it empty; -720 is empty as
 				// well. An angle of 359.99 is not empty.
-				if(Math.Abs(approx - Angle.Degree) <= 0.0009999)
+				if(Math.Abs(approx - Angle.Degree) <= Angle.Epsilon)
 				{
 					return (int)Math.Round(Angle.Degree) % 360 == 0;
 				}
