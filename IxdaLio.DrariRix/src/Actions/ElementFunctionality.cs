@@ -48,7 +48,7 @@ namespace IxdaLio.DrariRix.Actions
 			/// </summary>
 			public static void ExecuteMove(SimpleElementCollection elements, Size2D offset, bool bypassMoveCheck)
 			{
-				Page page = elements[0].Page as Page;
+				Page page = elements[0].Page;
 				IElementContainer container = elements[0].Container;
 				foreach (Element element in elements)
 				{
@@ -336,7 +336,7 @@ namespace IxdaLio.DrariRix.Actions
 					}
 					break;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				string actionTitle = " Unknown";
@@ -632,7 +632,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot change element order");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Bring Element(s) Forward", "Bring selected element(s) forward on the page");
@@ -679,7 +679,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot change element order");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Bring Element(s) To Front", "Bring selected element(s) to the front of the page");
@@ -741,7 +741,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				return false;
@@ -1064,7 +1064,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				return false;
@@ -1110,7 +1110,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				return false;
@@ -1144,7 +1144,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				return false;
@@ -1231,7 +1231,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				return false;
@@ -1281,7 +1281,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				return false;
@@ -1328,7 +1328,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot combine the elements");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			IElementContainer container = elements[0].Container;
 			Shape shape = new Shape();
 			ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Combine Elements", "Combine the selected elements in to a combine element");
@@ -1383,7 +1383,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				return false;
 			}
-			Page page = connectionPointIn.Owner.Page as Page;
+			Page page = connectionPointIn.Owner.Page;
 			ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Establish connection", "Establish connection between two connection points");
 			bool actionComplete = true;
 			try
@@ -1514,7 +1514,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new ArgumentNullException("element");
 			}
-			Page page = element.Page as Page;
+			Page page = element.Page;
 
 			IElementContainer originalContainer = element.Container;
 			bool oldAllowFlag = originalContainer.AllowEmpty;
@@ -1614,18 +1614,18 @@ namespace IxdaLio.DrariRix.Actions
 				return null;
 			}
 
-			IDiagramHost application = elements[0].Application as IDiagramHost;
+			IDiagramHost application = elements[0].Application;
 			if (application == null)
 			{
 				return null;
 			}
-			LibraryDatabase libraryDatabase = application.LibraryDatabase as LibraryDatabase;
+			LibraryDatabase libraryDatabase = application.LibraryDatabase;
 			if (libraryDatabase == null)
 			{
 				return null;
 			}
 
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			IElementContainer container = null;
 			Rectangle2D rectangle = Rectangle2D.Empty;
 			foreach (Element element in elements)
@@ -1743,7 +1743,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new ArgumentNullException("instanceTypeDescriptor");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			IElementContainer container = null;
 			Rectangle2D rectangle = Rectangle2D.Empty;
 			foreach (Element element in elements)
@@ -1851,7 +1851,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot decompose shape");
 			}
-			Page page = shape.Page as Page;
+			Page page = shape.Page;
 			ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Decompose Element", "Decompose the selected element into primitive elements");
 			SimpleElementCollection elements = null;
 			IElementContainer container = shape.Container;
@@ -1894,7 +1894,7 @@ namespace IxdaLio.DrariRix.Actions
 			if (elements.Count == 0)
 				return;
 
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page == null)
 			{
 				throw new Exception("DrawElements method cannot be called on elements that are not on a diagramming page.");
@@ -1938,7 +1938,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot flip the elements");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				string actionTitle = " Unknown";
@@ -2288,7 +2288,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				selectGroup &= element.Selected;
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			IElementContainer curContainer = elements[0].Container;
 			foreach (Element element in elements)
 			{
@@ -2302,7 +2302,7 @@ namespace IxdaLio.DrariRix.Actions
 			Rectangle2D rectangle = Rectangle2D.Empty;
 			foreach (Element element in elements)
 			{
-				IGeometryPrimitive geometryPrimitive = CoordinateConverter.ContainerToWorld(element, element.Bounds) as IGeometryPrimitive;
+				IGeometryPrimitive geometryPrimitive = CoordinateConverter.ContainerToWorld(element, element.Bounds);
 				rectangle.Union(geometryPrimitive.Bounds);
 			}
 			Group newGroup = new Group(rectangle);
@@ -2429,7 +2429,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot normalize the elements");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Normalize Elements", "Normalize the selected elements by applying all transform operations to the internal geometry");
@@ -2522,8 +2522,8 @@ namespace IxdaLio.DrariRix.Actions
 			ConnectionPoint oldCPOut = null, oldCPIn = null;
 			if (oldElement is IConnector && newElement is IConnector)
 			{
-				oldCPOut = (oldElement as IConnector).GetPlugPoint(PlugPointType.Start).ConnectedTo as ConnectionPoint;
-				oldCPIn = (oldElement as IConnector).GetPlugPoint(PlugPointType.End).ConnectedTo as ConnectionPoint;
+				oldCPOut = (oldElement as IConnector).GetPlugPoint(PlugPointType.Start).ConnectedTo;
+				oldCPIn = (oldElement as IConnector).GetPlugPoint(PlugPointType.End).ConnectedTo;
 			}
 
 			// Preserve the state of each element prior to removing one element and inserting the other so that 
@@ -2597,7 +2597,7 @@ namespace IxdaLio.DrariRix.Actions
             {
                 throw new Exception("Empty elements collection during merge replacement");
             }
-            Page page = elements[0].Page as Page;
+            Page page = elements[0].Page;
             int index = newElementContainer.Elements.Count;
             bool selected = false;
             foreach (Element element in elements)
@@ -2695,7 +2695,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot resize the elements");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				string actionTitle = " Unknown";
@@ -2764,7 +2764,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot rotate the elements");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				// The title uses words for 90, 180 and 270 degrees, and the degree value for any
@@ -2828,7 +2828,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot change element order");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Send Element(s) Backward", "Send selected element(s) backward on the page");
@@ -2867,7 +2867,7 @@ namespace IxdaLio.DrariRix.Actions
 			{
 				throw new Exception("Cannot change element order");
 			}
-			Page page = elements[0].Page as Page;
+			Page page = elements[0].Page;
 			if (page != null)
 			{
 				ActionUtility.RaiseStartAtomicActionEvent(page.DiagramHostInstanceId, "Send Element(s) To Back", "Send selected element(s) to the back of the page");
@@ -2898,7 +2898,7 @@ namespace IxdaLio.DrariRix.Actions
 				throw new Exception("Group cannot be ungrouped");
 			}
 			bool selectElements = group.Selected;
-			Page page = group.Page as Page;
+			Page page = group.Page;
 			IElementContainer curContainer = group.Container;
 			if (page != null)
 			{

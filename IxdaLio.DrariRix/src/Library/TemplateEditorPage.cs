@@ -86,7 +86,7 @@ namespace IxdaLio.DrariRix.Library
 			// The page keeps its own serialized copy of the template, and that copy is disposed
 			// together with the page.
 			this.template = template.SerializationClone();
-			((this.Document as TemplateEditorDocument) as TemplateEditorDocument).PageSerializationComplete();
+			(this.Document as TemplateEditorDocument).PageSerializationComplete();
 			// The post-deserialization pass runs over the whole document after the paste, so the
 			// pasted elements are finished the same way as elements loaded from a file.
 			new PostDeserializationVisitor().VisitGraph(this.Document);
@@ -163,7 +163,7 @@ namespace IxdaLio.DrariRix.Library
 			this.Template.CopyEditorInfoTo(template);
 			template.DocumentClipping = elementClipping;
 			template.BatchEditInProgress = false;
-			((this.Document as TemplateEditorDocument) as TemplateEditorDocument).PageSerializationComplete();
+			(this.Document as TemplateEditorDocument).PageSerializationComplete();
 		}
 		#endregion
 		#region Public instance properties

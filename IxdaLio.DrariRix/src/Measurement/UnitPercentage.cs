@@ -196,7 +196,7 @@ namespace IxdaLio.DrariRix.Measurement
 		public override string ToString()
 		{
 			TypeConverter c = TypeDescriptor.GetConverter( typeof( UnitPercentage ) );
-			return (string)c.ConvertToString( this );	
+			return c.ConvertToString( this );	
 		}
 
 		/// <summary>
@@ -207,7 +207,7 @@ namespace IxdaLio.DrariRix.Measurement
 		public string ToString ( CultureInfo culture )
 		{
 			TypeConverter c = TypeDescriptor.GetConverter( typeof( UnitPercentage ) );
-			return (string)c.ConvertToString( null, culture, this );	
+			return c.ConvertToString( null, culture, this );	
 		}
 		
 		public static explicit operator UnitPercentage ( double unitValue )
