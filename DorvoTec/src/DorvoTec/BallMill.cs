@@ -1626,25 +1626,25 @@ namespace DorvoTec
 			i = i+1;
 			shv.Cells[jj, i].Text = this.MaterialsOfConstruction.ToString();
 
-			double arow=0.0;
-			double crow=0.0;
+			double massIn=0.0;
+			double massOut=0.0;
 
             NumberCellType numType = new NumberCellType();
             numType.DecimalPlaces = 4;
 
 			i = i+1;
-			arow = this.MassToUnit();
+			massIn = this.MassToUnit();
 			shv.Cells[jj, i].Value = this.MassToUnit() ;
 			shv.Cells[jj, i].CellType = numType;
 
 			i = i+1;
-			crow = this.MassFromUnit();
-			shv.Cells[jj, i].Value = crow ;
+			massOut = this.MassFromUnit();
+			shv.Cells[jj, i].Value = massOut ;
 			shv.Cells[jj, i].CellType = numType;
 
 			i = i+1;
 			// Mass out minus mass in, so a positive value means more leaves the unit than enters.
-			shv.Cells[jj, i].Value = (crow-arow) ;
+			shv.Cells[jj, i].Value = (massOut-massIn) ;
 			shv.Cells[jj, i].CellType = numType;
 
 			i = i+1;

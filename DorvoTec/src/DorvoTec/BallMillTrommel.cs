@@ -1810,25 +1810,25 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 			shv.Cells[J, I].Text			= this.VolumeDesignToUnit();				I++;
 			shv.Cells[J, I].Text			= this.materialsOfConstruction.ToString();
 
-			double	Old_First			= 0;
-			double	New_Last			= 0;				
+			double	massIn			= 0;
+			double	massOut			= 0;				
 
 			FarPoint.Win.Spread.CellType.NumberCellType cell = new FarPoint.Win.Spread.CellType.NumberCellType();
 			cell.DecimalPlaces					= 4;											
 
 			I++;
 
-			Old_First						= MassToUnit();
+			massIn						= MassToUnit();
 			shv.Cells[J, I].Value			= MassToUnit();
 			shv.Cells[J, I].CellType		= cell;						I++;
 			
-			New_Last						= MassFromUnit();
-			shv.Cells[J, I].Value			= New_Last;
+			massOut						= MassFromUnit();
+			shv.Cells[J, I].Value			= massOut;
 			shv.Cells[J, I].CellType		= cell;						I++;
 
 			// This cell holds mass out minus mass in. For example, 10.5 − 10.0 gives 0.5000 at
 			// four decimal places.
-			shv.Cells[J, I].Value			= New_Last - Old_First;
+			shv.Cells[J, I].Value			= massOut - massIn;
 			shv.Cells[J, I].CellType		= cell;						I++;
 
 			shv.Cells[J, I].Text			= heatTransferDuty.EnergyRate + " " + heatTransferDuty.Unit;

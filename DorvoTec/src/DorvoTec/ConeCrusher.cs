@@ -1901,23 +1901,23 @@ namespace DorvoTec
             shv.Cells[r, c].Text = VolumeDesignToUnit();
             c++;
             shv.Cells[r, c].Text = materialsOfConstruction.ToString();
-            double fi = 0.0;
-            double fo = 0.0;
+            double massIn = 0.0;
+            double massOut = 0.0;
             // The three mass columns use a number cell with 4 decimal places, so they stay numeric
             // for the spreadsheet.
             FarPoint.Win.Spread.CellType.NumberCellType ct = new FarPoint.Win.Spread.CellType.NumberCellType();
             ct.DecimalPlaces = 4;
             c++;
-            fi = MassToUnit();
+            massIn = MassToUnit();
             shv.Cells[r, c].Value = MassToUnit();
             shv.Cells[r, c].CellType = ct;			
             c++;
-            fo = MassFromUnit();
-            shv.Cells[r, c].Value = fo;
+            massOut = MassFromUnit();
+            shv.Cells[r, c].Value = massOut;
             shv.Cells[r, c].CellType = ct;			            
             c++;
             // Mass out minus mass in. For example, 10.5 in and 10.2 out shows -0.3.
-            shv.Cells[r, c].Value = fo-fi;
+            shv.Cells[r, c].Value = massOut-massIn;
             shv.Cells[r, c].CellType = ct;			            
             c++;
             shv.Cells[r, c].Text = heatTransferDuty.EnergyRate + " " + heatTransferDuty.Unit;

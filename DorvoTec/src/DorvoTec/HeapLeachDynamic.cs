@@ -1444,22 +1444,21 @@ namespace DorvoTec
             shv.Cells[r, c].Text = VolumeDesignToUnit();
             c++;
             shv.Cells[r, c].Text = MaterialsOfConstruction.ToString();
-            double mfrom = 0;
-            double mto = 0;
+            double massIn = 0;
+            double massOut = 0;
             NumberCellType ncType1 = new NumberCellType();
             ncType1.DecimalPlaces = 4;
             c++;
-            // mfrom holds the mass into the unit and mto the mass out of it; the difference column
-            // is out minus in, e.g. 10.0 in and 9.5 out gives -0.5.
-            mfrom = MassToUnit();
+            // The difference column is mass out minus mass in, e.g. 10.0 in and 9.5 out gives -0.5.
+            massIn = MassToUnit();
             shv.Cells[r, c].Value = MassToUnit();
             shv.Cells[r, c].CellType = ncType1;
             c++;
-            mto = MassFromUnit();
-            shv.Cells[r, c].Value = mto;
+            massOut = MassFromUnit();
+            shv.Cells[r, c].Value = massOut;
             shv.Cells[r, c].CellType = ncType1;
             c++;
-            shv.Cells[r, c].Value = mto - mfrom;
+            shv.Cells[r, c].Value = massOut - massIn;
             shv.Cells[r, c].CellType = ncType1;
             c++;
             shv.Cells[r, c].Text = heatTransferDuty.EnergyRate + " " + heatTransferDuty.Unit;
