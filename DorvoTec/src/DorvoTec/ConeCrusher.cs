@@ -249,14 +249,14 @@ namespace DorvoTec
 			// check skips a field that the stored format did not contain. A skipped field keeps
 			// its field-initialiser value.
 			int i;
-			int tempi;
+			int count;
 
 			base.DeserializeObjectInfo(archive);
-			// t is the stored version encoded as a single integer, so it can be compared with
+			// The stored version is encoded as a single integer, so it can be compared with
 			// DottedVersion.BuildVersion results using <, == and >.
-			int t = archive.ReadVersion(2, 0, 0, 10);
+			int version = archive.ReadVersion(2, 0, 0, 10);
 
-            if (t < DottedVersion.BuildVersion(2, 0, 0, 0))
+            if (version < DottedVersion.BuildVersion(2, 0, 0, 0))
             {
                 int n = archive.ReadInt32();
                 for (int j = 0; j < n; j++)
@@ -271,7 +271,7 @@ namespace DorvoTec
             }
 
 			volume = archive.ReadObject() as VolumeAndUnit;
-			if(t < DottedVersion.BuildVersion(1, 0, 0, 2))
+			if(version < DottedVersion.BuildVersion(1, 0, 0, 2))
 				motorPower = archive.ReadObject() as PowerAndUnit;
 
 			temperature = archive.ReadObject() as TemperatureAndUnit;
@@ -292,19 +292,19 @@ namespace DorvoTec
 			evaporationRate = archive.ReadObject() as EvaporationRateAndUnit;
 			materialsOfConstruction = (eVesselMaterialsOfConstruction) (short) archive.ReadInt32();	
 
-			tempi = 0;
-			if(t != DottedVersion.BuildVersion(1, 0, 0, 1))
+			count = 0;
+			if(version != DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
-				tempi = archive.ReadInt32();
+				count = archive.ReadInt32();
 
 				// The collection is created only when there is something to add. A stored count of
 				// 0 leaves a null collection null.
-				if(designPoints == null && tempi > 0)
+				if(designPoints == null && count > 0)
 					designPoints = new ConnectionPointCollection(this);
 
 				if(designPoints != null)
 				{
-					for(i=0; i < tempi; i++)
+					for(i=0; i < count; i++)
 					{
 						// Each entry read here also passes through designpt. The value that
 						// remains is replaced by the separately stored design point read just
@@ -329,36 +329,36 @@ namespace DorvoTec
 			// Cast through short, the same way as the other enum fields.
 			crushingModel = (eMillingModel) (short) archive.ReadInt32();	
 
-			if(t == DottedVersion.BuildVersion(1, 0, 0, 1))
+			if(version == DottedVersion.BuildVersion(1, 0, 0, 1))
 				heatLoss = archive.ReadObject() as EnergyRateAndUnit;
-			else if(t > DottedVersion.BuildVersion(1, 0, 0, 1))
+			else if(version > DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
                 heatloss = archive.ReadObject() as EnergyLoss;
                 shaftWork = archive.ReadObject() as Shaftwork;
 			}
 
             // The checks below use strict "greater than". A field first written in format
-            // 1.0.0.N+1 is therefore read only when t > 1.0.0.N.
-            if (t > DottedVersion.BuildVersion(1, 0, 0, 2))
+            // 1.0.0.N+1 is therefore read only when version > 1.0.0.N.
+            if (version > DottedVersion.BuildVersion(1, 0, 0, 2))
             {
                 numberOf = archive.ReadInt32();
             }
-            if (t > DottedVersion.BuildVersion(1, 0, 0, 3))
+            if (version > DottedVersion.BuildVersion(1, 0, 0, 3))
             {
                 drawAsBlock = archive.ReadBoolean();
             }
-            if (t > DottedVersion.BuildVersion(1, 0, 0, 4))
+            if (version > DottedVersion.BuildVersion(1, 0, 0, 4))
             {
                 equipmentType = archive.ReadString();
             }
-			if(t < DottedVersion.BuildVersion(2, 0, 0, 10))
+			if(version < DottedVersion.BuildVersion(2, 0, 0, 10))
 			{
-				if(t > DottedVersion.BuildVersion(1, 0, 0, 5))
+				if(version > DottedVersion.BuildVersion(1, 0, 0, 5))
 				{
-					// tempi is reused here as the number of breakage functions. Its design-point
+					// count is reused here as the number of breakage functions. Its design-point
 					// count value has already been used by this point.
-					tempi = archive.ReadInt32();
-					for(i=0; i < tempi; i++)
+					count = archive.ReadInt32();
+					for(i=0; i < count; i++)
 						breakageList.BreakageFunctions.Add(archive.ReadObject() as BreakageAndSelectionFunction);
 
 					breakageList.BreakageOverall = archive.ReadObject() as BreakageAndSelectionFunction;
@@ -369,10 +369,10 @@ namespace DorvoTec
 				breakageList = archive.ReadObject() as BreakageAndSelectionList;
 			}
 
-			if(t > DottedVersion.BuildVersion(1, 0, 0, 6))
+			if(version > DottedVersion.BuildVersion(1, 0, 0, 6))
 				load = archive.ReadObject() as MassAndUnit;
 
-			if(t > DottedVersion.BuildVersion(1, 0, 0, 7))
+			if(version > DottedVersion.BuildVersion(1, 0, 0, 7))
 				active = archive.ReadBoolean();
 		}
 
@@ -1013,29 +1013,29 @@ namespace DorvoTec
 		{
 			XmlElement processUnitChildElement = node.OwnerDocument.CreateElement("ParameterList");
 
-            CycadXml cad = new CycadXml();
-            cad.AppendXmlNode(processUnitChildElement, "EquipmentTag", equipmentTag);
+            CycadXml cycadXml = new CycadXml();
+            cycadXml.AppendXmlNode(processUnitChildElement, "EquipmentTag", equipmentTag);
             // processType is the field as last stored. It is not recomputed through the
             // ProcessType getter here.
-            cad.AppendXmlNode(processUnitChildElement, "Type", processType);
-			cad.AppendXmlParameterNode(processUnitChildElement, "Volume", this.Volume.Volume, this.Volume.Unit);
-			cad.AppendXmlParameterNode(processUnitChildElement, "Temperature", this.Temperature.Temperature, this.Temperature.Unit);
-			cad.AppendXmlParameterNode(processUnitChildElement, "Pressure", this.Pressure.Pressure, this.Pressure.Unit);
+            cycadXml.AppendXmlNode(processUnitChildElement, "Type", processType);
+			cycadXml.AppendXmlParameterNode(processUnitChildElement, "Volume", this.Volume.Volume, this.Volume.Unit);
+			cycadXml.AppendXmlParameterNode(processUnitChildElement, "Temperature", this.Temperature.Temperature, this.Temperature.Unit);
+			cycadXml.AppendXmlParameterNode(processUnitChildElement, "Pressure", this.Pressure.Pressure, this.Pressure.Unit);
             // The energy balance appears both at this level and inside EnergyBalanceList.
-            cad.AppendXmlParameterNode(processUnitChildElement, "Energy Balance", this.energyBalance.ToString(), "");
-            cad.AppendXmlParameterNode(processUnitChildElement, "Milling Model", crushingModel.ToString(), "");
+            cycadXml.AppendXmlParameterNode(processUnitChildElement, "Energy Balance", this.energyBalance.ToString(), "");
+            cycadXml.AppendXmlParameterNode(processUnitChildElement, "Milling Model", crushingModel.ToString(), "");
 
             // A fresh instance is used only to call the writer; the evaporation data comes from
             // the argument.
             new EvaporationRateAndUnit().XmlWriteEvaporation(evaporationRate, processUnitChildElement);
 
 			XmlElement millChildElement = node.OwnerDocument.CreateElement("EquipmentParameterList");
-            cad.AppendXmlParameterNode(millChildElement, "Mill Load", load.Mass, load.Unit);
+            cycadXml.AppendXmlParameterNode(millChildElement, "Mill Load", load.Mass, load.Unit);
 			processUnitChildElement.AppendChild(millChildElement);
 
 			XmlElement energyChildElement = processUnitChildElement.OwnerDocument.CreateElement("EnergyBalanceList");
-            cad.AppendXmlParameterNode(energyChildElement, "Energy Balance", this.energyBalance.ToString(), "");
-			cad.AppendXmlParameterNode(energyChildElement, "Heat Duty", this.heatTransferDuty.EnergyRate, this.heatTransferDuty.Unit);
+            cycadXml.AppendXmlParameterNode(energyChildElement, "Energy Balance", this.energyBalance.ToString(), "");
+			cycadXml.AppendXmlParameterNode(energyChildElement, "Heat Duty", this.heatTransferDuty.EnergyRate, this.heatTransferDuty.Unit);
             new EnergyLoss().XmlHeatLoss(this.heatloss, energyChildElement);
             new Shaftwork().XmlShaftwork(this.shaftWork, energyChildElement);
 			processUnitChildElement.AppendChild(energyChildElement);
@@ -1076,9 +1076,9 @@ namespace DorvoTec
 			// without a dot would make type[1] out of range.
 			get 
 			{
-				string dataTest = this.ToString();
+				string typeName = this.ToString();
 				string[] type = new string[2] {"",""};
-				type = dataTest.Split(System.Convert.ToChar("."));
+				type = typeName.Split(System.Convert.ToChar("."));
 				processType = type[1];
 				return processType; 
 			}
