@@ -1213,9 +1213,9 @@ namespace DorvoTec
             MeasurementUnit width;
             width = default(MeasurementUnit);
             width = (BoundingRectangle.Right - BoundingRectangle.Left);
-            MeasurementUnit heigth;
-            heigth = default(MeasurementUnit);
-            heigth = (BoundingRectangle.Bottom - BoundingRectangle.Top);
+            MeasurementUnit height;
+            height = default(MeasurementUnit);
+            height = (BoundingRectangle.Bottom - BoundingRectangle.Top);
             Point2D topL;
             topL = default(Point2D);
             topL.Y = BoundingRectangle.Top;
@@ -1239,12 +1239,12 @@ namespace DorvoTec
             // The heap top is inset by a tenth of the width on each side and lowered by a sixth of
             // the height, giving a trapezoid whose base is the full bottom edge.
             p1.X = topL.X + width / 10;
-            p1.Y = topL.Y + heigth / 6;
+            p1.Y = topL.Y + height / 6;
             p2.X = topR.X - width / 10;
-            p2.Y = topR.Y + heigth / 6;
+            p2.Y = topR.Y + height / 6;
             Line top = new Line(p1, p2);
             p1.X = topR.X - width / 10;
-            p1.Y = topR.Y + heigth / 6;
+            p1.Y = topR.Y + height / 6;
             p2.X = bottomR.X;
             p2.Y = bottomR.Y;
             Line right = new Line(p1, p2);
@@ -1256,16 +1256,16 @@ namespace DorvoTec
             p1.X = bottomL.X;
             p1.Y = bottomL.Y;
             p2.X = topL.X + width / 10;
-            p2.Y = topL.Y + heigth / 6;
+            p2.Y = topL.Y + height / 6;
             Line left = new Line(p1, p2);
-            Polyspline prectangle = new Polyspline();
-            prectangle.AddToTail(top);
-            prectangle.AddToTail(right);
-            prectangle.AddToTail(bottom);
-            prectangle.AddToTail(left);
-            prectangle.CloseFigure();
-            FillGeometryPrimitive(engine, prectangle);
-            DrawGeometryPrimitive(engine, prectangle);
+            Polyspline heapOutline = new Polyspline();
+            heapOutline.AddToTail(top);
+            heapOutline.AddToTail(right);
+            heapOutline.AddToTail(bottom);
+            heapOutline.AddToTail(left);
+            heapOutline.CloseFigure();
+            FillGeometryPrimitive(engine, heapOutline);
+            DrawGeometryPrimitive(engine, heapOutline);
             Point2D p3;
             p3 = default(Point2D);
             using (Style rainpipeStyle = new Style())
@@ -1280,17 +1280,17 @@ namespace DorvoTec
                 p1.Y = topL.Y;
                 p2.X = topR.X - width / 10;
                 p2.Y = topR.Y;
-                Line rp = new Line(p1, p2);
-                DrawGeometryPrimitive(engine, rp);
-                Line rp0;
-                Line rp2;
-                Line rp3;
+                Line sprinklerHeader = new Line(p1, p2);
+                DrawGeometryPrimitive(engine, sprinklerHeader);
+                Line riser;
+                Line rightSpray;
+                Line leftSpray;
                 MeasurementUnit ht;
                 // Sprinkler size is a twelfth of the height; for a 1.5 cm tall unit ht is 0.125
                 // cm, risers are about 0.106 cm long and the side sprays spread 0.05 cm.
                 ht =base.BoundingRectangle.Height / 12;
-                Line rain;
-                Line rain2;
+                Line drainLine;
+                Line drainTick;
                 for (int i = 0; i< 9; i++)
                 {
                     // Risers start a tenth of the width in and are spaced 0.1 of the width apart,
@@ -1300,40 +1300,40 @@ namespace DorvoTec
                     p1.X = p3.X;
                     p2.Y = topR.Y +0.85*ht;
                     p2.X = p3.X;
-                    rp0 = new Line(p1, p2);
-                    DrawGeometryPrimitive(engine, rp0);
+                    riser = new Line(p1, p2);
+                    DrawGeometryPrimitive(engine, riser);
                     p1.Y = topR.Y;
                     p1.X = p3.X;
                     p2.Y = topR.Y + 0.65*ht;
                     p2.X = p3.X + 0.4*ht;
-                    rp2 = new Line(p1, p2);
-                    DrawGeometryPrimitive(engine, rp2);
+                    rightSpray = new Line(p1, p2);
+                    DrawGeometryPrimitive(engine, rightSpray);
                     p1.Y = topR.Y;
                     p1.X = p3.X;
                     p2.Y = topR.Y + 0.65*ht;
                     p2.X = p3.X - 0.4*ht;
-                    rp3 = new Line(p1, p2);
-                    DrawGeometryPrimitive(engine, rp3);
+                    leftSpray = new Line(p1, p2);
+                    DrawGeometryPrimitive(engine, leftSpray);
                 }
                 p1.X = bottomL.X;
                 // The drain line sits a fifteenth of the height above the bottom and stops a
                 // twentieth of the width short of the right edge.
-                p1.Y = bottomL.Y -heigth/15;
+                p1.Y = bottomL.Y -height/15;
                 p2.X = bottomR.X - width / 20;
-                p2.Y = bottomL.Y  -heigth / 15;
-                rain = new Line(p1, p2);
-                DrawGeometryPrimitive(engine, rain);
+                p2.Y = bottomL.Y  -height / 15;
+                drainLine = new Line(p1, p2);
+                DrawGeometryPrimitive(engine, drainLine);
                 for (int i = 0; i < 19; i++)
                 {
                     // Nineteen ticks are spaced 0.05 of the width apart from 0.05 to 0.95 of the
                     // width, each a thirtieth of the height tall, rising from the drain line.
                     p3.X = topL.X + width / 20 + width *0.9/18 * (i);
                     p1.X = p3.X;
-                    p1.Y = bottomL.Y - heigth/15 - heigth/30;
+                    p1.Y = bottomL.Y - height/15 - height/30;
                     p2.X = p3.X;
-                    p2.Y = bottomL.Y -  heigth/15;
-                    rain2 = new Line(p1, p2);
-                    DrawGeometryPrimitive(engine, rain2);
+                    p2.Y = bottomL.Y -  height/15;
+                    drainTick = new Line(p1, p2);
+                    DrawGeometryPrimitive(engine, drainTick);
                 }
             }
 
