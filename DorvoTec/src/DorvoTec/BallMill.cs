@@ -1251,29 +1251,29 @@ namespace DorvoTec
 			ptcentL.X = this.BoundingRectangle.Left;
 		
 			//Profiles
-			MeasurementUnit boxeight = new MeasurementUnit();
+			MeasurementUnit supportHeight = new MeasurementUnit();
 			// Proportions come from the bounding box: the support height is 20% of the width and
 			// the support width 5% of it. For a 2 cm wide unit that is 0.4 cm by 0.1 cm.
-			boxeight = (this.BoundingRectangle.Right-this.BoundingRectangle.Left)*0.2;
+			supportHeight = (this.BoundingRectangle.Right-this.BoundingRectangle.Left)*0.2;
 			MeasurementUnit boxheight = new MeasurementUnit();
 			boxheight = (this.BoundingRectangle.Bottom-this.BoundingRectangle.Top)*0.2;
 			MeasurementUnit boxwidth = new MeasurementUnit();
 			boxwidth = (this.BoundingRectangle.Right-this.BoundingRectangle.Left)*0.05;
 
 			//Discharge Support Rectangle
-			Rectangle2D dischgsuprt = new Rectangle2D((IMeasurementUnit)ptcentL.X, (IMeasurementUnit)(ptcentL.Y-boxeight/2.0), (IMeasurementUnit)boxwidth, (IMeasurementUnit)boxeight);	
+			Rectangle2D dischgsuprt = new Rectangle2D((IMeasurementUnit)ptcentL.X, (IMeasurementUnit)(ptcentL.Y-supportHeight/2.0), (IMeasurementUnit)boxwidth, (IMeasurementUnit)supportHeight);	
 			Rendering.FillRectangle(engine, dischgsuprt);
 			Rendering.DrawRectangle(engine, dischgsuprt);
 
 			//Feed Support Rectangle
-			Rectangle2D feedsuprt = new Rectangle2D((IMeasurementUnit)(ptcentR.X-boxwidth), (IMeasurementUnit)(ptcentR.Y-boxeight/2.0), (IMeasurementUnit)boxwidth, (IMeasurementUnit)boxeight);	
+			Rectangle2D feedsuprt = new Rectangle2D((IMeasurementUnit)(ptcentR.X-boxwidth), (IMeasurementUnit)(ptcentR.Y-supportHeight/2.0), (IMeasurementUnit)boxwidth, (IMeasurementUnit)supportHeight);	
 			Rendering.FillRectangle(engine, feedsuprt);
 			Rendering.DrawRectangle(engine, feedsuprt);
 
 			//Lines
 			Point2D pt1 = new Point2D();
 			Point2D pt2 = new Point2D();
-			pt1.Y = ptcentR.Y-boxeight/2.0;
+			pt1.Y = ptcentR.Y-supportHeight/2.0;
 			pt1.X = ptcentR.X-boxwidth;
 			pt2.Y = ptoptR.Y;
 			pt2.X = ptoptR.X-2.0*boxwidth;
@@ -1285,10 +1285,10 @@ namespace DorvoTec
 			Line ln2 = new Line(pt1, pt2);
 			pt1.Y = ptoptL.Y;
 			pt1.X = ptoptL.X+2.0*boxwidth;
-			pt2.Y = ptcentL.Y-boxeight/2.0;
+			pt2.Y = ptcentL.Y-supportHeight/2.0;
 			pt2.X = ptcentL.X+boxwidth;
 			Line ln3 = new Line(pt1, pt2);
-			pt1.Y = ptcentL.Y+boxeight/2.0;
+			pt1.Y = ptcentL.Y+supportHeight/2.0;
 			pt1.X = ptcentL.X+boxwidth;
 			pt2.Y = ptbotL.Y;
 			pt2.X = ptbotL.X+2.0*boxwidth;
@@ -1300,12 +1300,12 @@ namespace DorvoTec
 			Line ln5 = new Line(pt1, pt2);
 			pt1.Y = ptbotL.Y;
 			pt1.X = ptbotR.X-2.0*boxwidth;
-			pt2.Y = ptcentR.Y+boxeight/2.0;
+			pt2.Y = ptcentR.Y+supportHeight/2.0;
 			pt2.X = ptbotR.X-boxwidth;
 			Line ln6 = new Line(pt1, pt2);
-			pt1.Y = ptcentR.Y+boxeight/2.0;
+			pt1.Y = ptcentR.Y+supportHeight/2.0;
 			pt1.X = ptcentR.X-boxwidth;
-			pt2.Y = ptcentR.Y-boxeight/2.0;
+			pt2.Y = ptcentR.Y-supportHeight/2.0;
 			pt2.X = ptcentR.X-boxwidth;
 			Line ln7 = new Line(pt1, pt2);
 
@@ -1438,11 +1438,11 @@ namespace DorvoTec
 		/// </summary>
 		public void XmlProcessUnitResults(XmlNode nodeP)
 		{
-			XmlNode nodel = nodeP.SelectSingleNode("ParameterList");
+			XmlNode parameterListNode = nodeP.SelectSingleNode("ParameterList");
 
-			if(nodel!=null)
+			if(parameterListNode!=null)
 			{
-				System.Xml.XmlNodeList nodeLst = nodel.ChildNodes;
+				System.Xml.XmlNodeList nodeLst = parameterListNode.ChildNodes;
 
 				if(nodeLst!=null)
 				{
@@ -1530,11 +1530,11 @@ namespace DorvoTec
 				}
 			}
 			// Breakage results are read only when the ParameterList node exists.
-			XmlNode nbreak = nodel != null ? nodel.SelectSingleNode("BreakageParameterList") : null;
+			XmlNode breakageListNode = parameterListNode != null ? parameterListNode.SelectSingleNode("BreakageParameterList") : null;
 			
-			if(nbreak!=null)
+			if(breakageListNode!=null)
 			{
-                System.Xml.XmlNodeList nodeLst = nbreak.ChildNodes;
+                System.Xml.XmlNodeList nodeLst = breakageListNode.ChildNodes;
 				
 				if(nodeLst!=null)
 				{
@@ -1552,12 +1552,12 @@ namespace DorvoTec
 								for(int o=0; o<nodeLstB.Count; o++)
 								{
 									XmlNode nodeB = nodeLstB.Item(o);
-									XmlNode NmeB = nodeB.SelectSingleNode("Name") ;
-									XmlNode ValB = nodeB.SelectSingleNode("Value") ;
+									XmlNode breakageName = nodeB.SelectSingleNode("Name") ;
+									XmlNode breakageValue = nodeB.SelectSingleNode("Value") ;
 								
-									if(NmeB!=null && NmeB.InnerText == "S1")
+									if(breakageName!=null && breakageName.InnerText == "S1")
 									{
-										this.BreakageOverall.ParameterS = ValB.InnerText;
+										this.BreakageOverall.ParameterS = breakageValue.InnerText;
 									}
 								}
 							}
@@ -1574,12 +1574,12 @@ namespace DorvoTec
 								for(int o=0; o<nodeLstB.Count; o++)
 								{
 									XmlNode nodeB = nodeLstB.Item(o);
-									XmlNode NmeB = nodeB.SelectSingleNode("Name") ;
-									XmlNode ValB = nodeB.SelectSingleNode("Value") ;
+									XmlNode breakageName = nodeB.SelectSingleNode("Name") ;
+									XmlNode breakageValue = nodeB.SelectSingleNode("Value") ;
 								
-									if(NmeB!=null && NmeB.InnerText == "S1")
+									if(breakageName!=null && breakageName.InnerText == "S1")
 									{
-										this.BreakageList.BreakageFunctions[i].ParameterS = ValB.InnerText;
+										this.BreakageList.BreakageFunctions[i].ParameterS = breakageValue.InnerText;
 									}
 								}
 							}
