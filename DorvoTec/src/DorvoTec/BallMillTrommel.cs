@@ -847,13 +847,13 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 			{
 				if( elementPoint == this.pTagControlPoint	)
 				{
-					Point2D temp = this.EquipmentTagControlPoint;				
-					temp.Offset ( (Point2D)offset );
+					Point2D movedPoint = this.EquipmentTagControlPoint;				
+					movedPoint.Offset ( (Point2D)offset );
 					// The offset from the bounding-box center is stored, so OnSizePositionChanged
 					// can keep the tag at the same relative place when the unit moves.
-					this.pTagControlPointOffset.X = temp.X - this.BoundingRectangle.Center.X;
-					this.pTagControlPointOffset.Y = temp.Y - this.BoundingRectangle.Center.Y;
-					this.EquipmentTagControlPoint = temp;
+					this.pTagControlPointOffset.X = movedPoint.X - this.BoundingRectangle.Center.X;
+					this.pTagControlPointOffset.Y = movedPoint.Y - this.BoundingRectangle.Center.Y;
+					this.EquipmentTagControlPoint = movedPoint;
 				}
 			}
 			
@@ -1460,16 +1460,16 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 				Rendering.FillGeometryPrimitive( engine, drum_outline);
 				Rendering.DrawRectangle( engine,drum_outline);
 
-				MeasurementUnit matrix1		= new MeasurementUnit();
-				MeasurementUnit matrix2		= new MeasurementUnit();
+				MeasurementUnit drumRight		= new MeasurementUnit();
+				MeasurementUnit drumLeft		= new MeasurementUnit();
 				Point2D P1		= new Point2D();
 				Point2D P2		= new Point2D();
 
-				matrix1			= location.X + width;
-				matrix2			= location.X + width*8/10;
+				drumRight			= location.X + width;
+				drumLeft			= location.X + width*8/10;
 				// Ten vertical screen lines are spaced across the drum width, which is 2/10 of the
 				// total width. With a width of 2, the spacing is 0.04.
-				MeasurementUnit column		= (matrix1 - matrix2)/10;
+				MeasurementUnit column		= (drumRight - drumLeft)/10;
 
 				using ( IxdaLio.DrariRix.Style matrixLine = new IxdaLio.DrariRix.Style())
 				{
@@ -1854,8 +1854,8 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 		{
 			MassAndEnergyFlowsProcessUnit M = new MassAndEnergyFlowsProcessUnit();
 
-			int			Significants		= 2;
-			string		format				= "{0:f" + Significants.ToString() + "}";
+			int			decimalPlaces		= 2;
+			string		format				= "{0:f" + decimalPlaces.ToString() + "}";
 			double		Value				= M.VolumeToUnit(this);
 			string		Unit				= M.ProcessStreamVolumeUnits();
 
@@ -1866,8 +1866,8 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 		{
 			MassAndEnergyFlowsProcessUnit M = new MassAndEnergyFlowsProcessUnit();
 
-			int			Significants		= 2;
-			string		format				= "{0:f" + Significants.ToString() + "}";
+			int			decimalPlaces		= 2;
+			string		format				= "{0:f" + decimalPlaces.ToString() + "}";
 			double		Value				= M.VolumeDesignToUnit(this);
 			string		Unit				= M.ProcessStreamVolumeUnits();
 
