@@ -837,27 +837,27 @@ namespace DorvoTec1
 			MeasurementUnit height = new MeasurementUnit();
 			height = this.BoundingRectangle.Height;
 			
-			Point2D temp = new Point2D();
+			Point2D offset = new Point2D();
 			//Output - Base
-			temp.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
-			temp.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+			offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+			offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 
 			// The oversize point sits 20% of the height down, matching the corner of the drawn
 			// outline at p2 + 0.2 height.
-			temp.Y = temp.Y + height * 0.2;
+			offset.Y = offset.Y + height * 0.2;
  
 			if (output1 != null)
-				output1.Offset = new Point2DExtended(temp);
+				output1.Offset = new Point2DExtended(offset);
 
 			//Output - Side
-			temp.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
-			temp.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+			offset.X = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
+			offset.Y = new MeasurementUnit(0, MeasurementUnitType.Centimeter);
 			// The undersize point is offset 30% of the width, matching the bottom vertex of the
 			// outline at p2.X - 0.3 width.
-			temp.X = temp.X - width* 0.3;
+			offset.X = offset.X - width* 0.3;
             
 			if (output2 != null)
-				output2.Offset = new Point2DExtended(temp);
+				output2.Offset = new Point2DExtended(offset);
 		}
 
 		/// <summary>
@@ -1368,18 +1368,18 @@ namespace DorvoTec1
 				mp2.Y = p1.Y;
 				Line l5 = new Line(mp, mp2);
 
-				Polyspline retPath = new Polyspline();
-				retPath.AddToTail(l1);
-				retPath.AddToTail(l2);
-				retPath.AddToTail(l3);
-				retPath.AddToTail(l4);
-				retPath.AddToTail(l5);
+				Polyspline outline = new Polyspline();
+				outline.AddToTail(l1);
+				outline.AddToTail(l2);
+				outline.AddToTail(l3);
+				outline.AddToTail(l4);
+				outline.AddToTail(l5);
 				// Closing the figure joins the last segment back to the first so the fill covers
 				// the whole outline.
-				retPath.CloseFigure();
+				outline.CloseFigure();
 
-				Rendering.FillGeometryPrimitive(engine, retPath);
-				Rendering.DrawGeometryPrimitive(engine, retPath);
+				Rendering.FillGeometryPrimitive(engine, outline);
+				Rendering.DrawGeometryPrimitive(engine, outline);
 			}			
 		}
 
