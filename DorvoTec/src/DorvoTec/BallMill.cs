@@ -1656,15 +1656,12 @@ namespace DorvoTec
 		private double MassToUnit()
 		{
 			MassAndEnergyFlowsProcessUnit mass = new MassAndEnergyFlowsProcessUnit();
-			double value = mass.MassToUnit(this);
-			return value;
+			return mass.MassToUnit(this);
 		}
 		private double MassFromUnit()
 		{
 			MassAndEnergyFlowsProcessUnit mass = new MassAndEnergyFlowsProcessUnit();
-			double value = mass.MassFromUnit(this);
-
-			return value;
+			return mass.MassFromUnit(this);
 
 		}
 
@@ -1696,8 +1693,7 @@ namespace DorvoTec
 		/// </summary>
 		public int ProcessDesignCriteria(int Row, SheetView pdc)
 		{
-			int i = Row+1;
-			return i;
+			return Row+1;
 		}
 
 		#endregion ----- Process unit interface methods -----

@@ -872,9 +872,9 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 				// already has its points, and they must not be added twice.
 				if( ConnectionPoints.Count == 0)
 				{
-						this.ConnectionPoints.Add( (ConnectionPoint) input1);
-						this.ConnectionPoints.Add( (ConnectionPoint) output1);
-						this.ConnectionPoints.Add( (ConnectionPoint) designpt);
+						this.ConnectionPoints.Add( input1);
+						this.ConnectionPoints.Add( output1);
+						this.ConnectionPoints.Add( designpt);
 				}
 
 		

@@ -82,7 +82,6 @@ namespace DorvoTec
 		{
             MeasurementUnit weight = new MeasurementUnit(0.75, MeasurementUnitType.Millimeter);
             Style.OutlineProperties.Weight = new LineWeight( weight);
-            Size2D defwh = new Size2D(new Point2D() { X = new MeasurementUnit(1.25, MeasurementUnitType.Centimeter), Y = new MeasurementUnit(1.5, MeasurementUnitType.Centimeter) });
             // DesignPoints reads this field, so the collection has to be created before the count
             // check below.
             designPoints = new ConnectionPointCollection(this);
@@ -1484,8 +1483,7 @@ namespace DorvoTec
             string format1 = "{0:f" + DECIMALS.ToString() + "}";
             double volume = mt.VolumeToUnit(this);
             string volumeUnits = mt.ProcessStreamVolumeUnits();
-            string result1 = string.Format(format1, volume) + ", " + volumeUnits;
-            return result1;
+            return string.Format(format1, volume) + ", " + volumeUnits;
         }
         private string VolumeDesignToUnit()
         {
@@ -1494,8 +1492,7 @@ namespace DorvoTec
             string format1 = "{0:f" + DECIMALS.ToString() + "}";
             double volume = me.VolumeDesignToUnit(this);
             string volumeUnits = me.ProcessStreamVolumeUnits();
-            string result1 = string.Format(format1, volume) + ", " + volumeUnits;
-            return result1;
+            return string.Format(format1, volume) + ", " + volumeUnits;
         }
 
         /// <summary>
