@@ -268,18 +268,18 @@ namespace DorvoTec
         /// </summary>
         public void XmlDailyWeatherConditions(XmlNode node)
         {
-            XmlElement ep = node.OwnerDocument.CreateElement("DailyWeatherConditionsList");
+            XmlElement weatherList = node.OwnerDocument.CreateElement("DailyWeatherConditionsList");
 
             CycadXml cx = new CycadXml();
-            cx.AppendXmlParameterNode(ep, "Maximum Ambient Temperature", maximumTemperature.Temperature, maximumTemperature.Unit);
-            cx.AppendXmlParameterNode(ep, "Minimum Ambient Temperature", minimumTemperature.Temperature, minimumTemperature.Unit);
-            cx.AppendXmlParameterNode(ep, "Maximum Noon Sky Temperature", maximumNoonSkyTemperature.Temperature, maximumNoonSkyTemperature.Unit);
-            cx.AppendXmlParameterNode(ep, "Minimum Night Sky Temperature", minimumNightSkyTemperature.Temperature, minimumNightSkyTemperature.Unit);
-            cx.AppendXmlParameterNode(ep, "Relative Humidity", relativeHumidity.Percentage, relativeHumidity.Unit);
-            cx.AppendXmlParameterNode(ep, "Solar Declination", solarDeclination.Degree, solarDeclination.Unit);
-            cx.AppendXmlParameterNode(ep, "Solar Attenuation", solarAttenuation.Fraction, solarAttenuation.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Maximum Ambient Temperature", maximumTemperature.Temperature, maximumTemperature.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Minimum Ambient Temperature", minimumTemperature.Temperature, minimumTemperature.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Maximum Noon Sky Temperature", maximumNoonSkyTemperature.Temperature, maximumNoonSkyTemperature.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Minimum Night Sky Temperature", minimumNightSkyTemperature.Temperature, minimumNightSkyTemperature.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Relative Humidity", relativeHumidity.Percentage, relativeHumidity.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Solar Declination", solarDeclination.Degree, solarDeclination.Unit);
+            cx.AppendXmlParameterNode(weatherList, "Solar Attenuation", solarAttenuation.Fraction, solarAttenuation.Unit);
 
-            node.AppendChild(ep);
+            node.AppendChild(weatherList);
         }
         #endregion
 

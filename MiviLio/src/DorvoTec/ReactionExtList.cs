@@ -95,15 +95,15 @@ namespace DorvoTec
         /// </summary>
         public int WriteReactionsPDC(int row, FarPoint.Win.Spread.SheetView pdc, ArrayList reactions)
         {
-            int ro = row;
+            int lastRow = row;
             foreach (Reaction r in reactions)
             {
-                ro++;
-                pdc.Cells[ro, 1].Text = r.Equation;
-                pdc.Cells[ro, 3].Text = r.BaseComponent;
-                pdc.Cells[ro, 4].Text = r.Conversion.Percentage + " " + r.Conversion.Unit;
+                lastRow++;
+                pdc.Cells[lastRow, 1].Text = r.Equation;
+                pdc.Cells[lastRow, 3].Text = r.BaseComponent;
+                pdc.Cells[lastRow, 4].Text = r.Conversion.Percentage + " " + r.Conversion.Unit;
             }
-            return ro;
+            return lastRow;
         }
 
         public override string ToString()

@@ -245,23 +245,23 @@ namespace MiviLio
         /// </summary>
         public void XmlDailyWeatherConditions(XmlNode node, XmlDocument doc)
         {
-            // This is a local copy used to add things to the xml
-            XmlElement nodeTemplate = node.OwnerDocument.CreateElement("DailyWeatherConditionsList");
+            // The list element every weather parameter is written into
+            XmlElement weatherList = node.OwnerDocument.CreateElement("DailyWeatherConditionsList");
 
-            CycadXml helpercx = new CycadXml();
+            CycadXml xml = new CycadXml();
             // The weather model is written by its enum name with an empty unit, unlike the other
             // entries, which carry their wrapper's unit.
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Weather Model", weatherModel.ToString(), "");
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Maximum Temperature", maximumTemperature.Temperature, maximumTemperature.Unit);
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Minimum Temperature", minimumTemperature.Temperature, minimumTemperature.Unit);
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Maximum Noon Sky Temperature", maximumNoonSkyTemperature.Temperature, maximumNoonSkyTemperature.Unit);
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Minimum Night Sky Temperature", minimumNightSkyTemperature.Temperature, minimumNightSkyTemperature.Unit);
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Relative Humidity", relativeHumidity.Percentage, relativeHumidity.Unit);
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Solar Declination", solarDeclination.Degree, solarDeclination.Unit);
-            helpercx.AppendXmlParameterNode(nodeTemplate, "Solar Attenuation", solarAttenuation.Fraction, solarAttenuation.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Weather Model", weatherModel.ToString(), "");
+            xml.AppendXmlParameterNode(weatherList, "Maximum Temperature", maximumTemperature.Temperature, maximumTemperature.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Minimum Temperature", minimumTemperature.Temperature, minimumTemperature.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Maximum Noon Sky Temperature", maximumNoonSkyTemperature.Temperature, maximumNoonSkyTemperature.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Minimum Night Sky Temperature", minimumNightSkyTemperature.Temperature, minimumNightSkyTemperature.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Relative Humidity", relativeHumidity.Percentage, relativeHumidity.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Solar Declination", solarDeclination.Degree, solarDeclination.Unit);
+            xml.AppendXmlParameterNode(weatherList, "Solar Attenuation", solarAttenuation.Fraction, solarAttenuation.Unit);
             // The element is appended only after all parameters are filled, so the tree gets one
             // complete DailyWeatherConditionsList child per call.
-            node.AppendChild(nodeTemplate);
+            node.AppendChild(weatherList);
         }
 
         #endregion
