@@ -175,8 +175,7 @@ namespace DorvoTec
 
         public object Clone()
         {
-            BreakageAndSelectionFunction c = MemberwiseClone() as BreakageAndSelectionFunction;
-            return c;
+            return MemberwiseClone();
         }
 
         public override string ToString()

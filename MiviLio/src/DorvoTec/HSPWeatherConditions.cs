@@ -91,9 +91,7 @@ namespace DorvoTec
         /// </summary>
         public object Clone()
         {
-            DailyWeatherConditions dwc = this.MemberwiseClone() as DailyWeatherConditions;
-
-            return dwc;
+            return this.MemberwiseClone();
         }
 
         #endregion

@@ -142,8 +142,7 @@ namespace DorvoTec
 
         public object Clone()
         {
-            PartitionCurve c = MemberwiseClone() as PartitionCurve;
-            return c;
+            return MemberwiseClone();
         }
 
         public override string ToString()

@@ -67,8 +67,7 @@ namespace DorvoTec
 
         public object Clone()
         {
-            ProfileData c = MemberwiseClone() as ProfileData;
-            return c;
+            return MemberwiseClone();
         }
 
         public override string ToString()

@@ -77,8 +77,7 @@ namespace DorvoTec
 
         public object Clone()
         {
-            Split c = MemberwiseClone() as Split;
-            return c;
+            return MemberwiseClone();
         }
 
         public override string ToString()

@@ -115,8 +115,7 @@ namespace MiviLio
         /// </summary>
         public object Clone()
         {
-            HeapThermalParameters hpp = this.MemberwiseClone() as HeapThermalParameters;
-            return hpp;
+            return this.MemberwiseClone();
         }
         #region Global properties
         private TemperatureAndUnit initialTemperature = new TemperatureAndUnit();
@@ -146,8 +145,7 @@ namespace MiviLio
             // text back unchanged. Note that the getter writes to the field each time it is read.
             get
             {
-                string test = string.Format(precision, initialTemperature.Temperature);
-                initialTemperature.Temperature = test;
+                initialTemperature.Temperature = string.Format(precision, initialTemperature.Temperature);
                 return initialTemperature;
             }
         }
@@ -163,8 +161,7 @@ namespace MiviLio
                 // and formatting both use the invariant culture.
                 if (Double.TryParse(averageHeapHeatCapacity.HeatCapacity, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out hc))
                 {
-                    string test = string.Format(CultureInfo.InvariantCulture, precision, hc);
-                    averageHeapHeatCapacity.HeatCapacity = test;
+                    averageHeapHeatCapacity.HeatCapacity = string.Format(CultureInfo.InvariantCulture, precision, hc);
                 }
                 return averageHeapHeatCapacity;
             }

@@ -335,8 +335,7 @@ namespace MiviLio
 				// Parsing and formatting use the invariant culture, as the value text does.
 				if( double.TryParse(irrigationRate.IrrigationRate, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e) )
 				{
-					var irr = string.Format(CultureInfo.InvariantCulture, precision, e);
-					irrigationRate.IrrigationRate = irr;
+					irrigationRate.IrrigationRate = string.Format(CultureInfo.InvariantCulture, precision, e);
 				}
 				return irrigationRate;
 
@@ -353,8 +352,7 @@ namespace MiviLio
 				double e = 0.0;
 				if (double.TryParse(aerationRate.IrrigationRate, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e))
 				{
-					var irr = string.Format(CultureInfo.InvariantCulture, precision, e);
-					aerationRate.IrrigationRate = irr;
+					aerationRate.IrrigationRate = string.Format(CultureInfo.InvariantCulture, precision, e);
 				}
 				return aerationRate;
 
@@ -373,8 +371,7 @@ namespace MiviLio
 				// in place on every read.
 				if( double.TryParse(averageHeapDensity.Density, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d) )
 				{
-					var den = string.Format(CultureInfo.InvariantCulture, precision, d);
-					averageHeapDensity.Density = den;
+					averageHeapDensity.Density = string.Format(CultureInfo.InvariantCulture, precision, d);
 				}
 				return averageHeapDensity;
 			}
@@ -597,8 +594,7 @@ namespace MiviLio
 				// e.g. "12.3" becomes "12.3000".
 				if( double.TryParse(volume.Volume, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e) )
 				{
-					var vol = string.Format(CultureInfo.InvariantCulture, precision, e);
-					volume.Volume = vol;
+					volume.Volume = string.Format(CultureInfo.InvariantCulture, precision, e);
 				}
 				return volume;
 
@@ -626,8 +622,7 @@ public AreaAndUnit Area
 					// No unit conversion is made, so the product assumes width and length are in
 					// units matching the area's unit.
 					double e = w * l;
-					var are = string.Format(CultureInfo.InvariantCulture, precision, e);
-					area.Area = are;
+					area.Area = string.Format(CultureInfo.InvariantCulture, precision, e);
 
 				}
 
@@ -668,8 +663,7 @@ public AreaAndUnit Area
 				// affects the Area product computed from it.
 				if( double.TryParse(width.Length, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out e) )
 				{
-					var wid = string.Format(CultureInfo.InvariantCulture, precision, e);
-					width.Length = wid;
+					width.Length = string.Format(CultureInfo.InvariantCulture, precision, e);
 				}
 				return width;
 			}
