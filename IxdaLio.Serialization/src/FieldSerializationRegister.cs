@@ -21,11 +21,11 @@ namespace IxdaLio.Serialization
 
 			// Codes are assigned in order of first addition, starting at 0, and are never reused
 			// because nothing is removed singly.
-			int x = this.Count;
+			int code = this.Count;
 
-			this.dictionary[ fieldName ] = x;
+			this.dictionary[ fieldName ] = code;
 
-			return x;
+			return code;
 		}
 
 		public void Clear()

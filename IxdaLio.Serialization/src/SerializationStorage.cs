@@ -811,9 +811,9 @@ namespace IxdaLio.Serialization
 
                 if (LastChanceHandler != null)
                 {
-                    StructuredSerializationArchive context = new StructuredSerializationArchive(stream, null);
+                    StructuredSerializationArchive archive = new StructuredSerializationArchive(stream, null);
 
-                    LastChanceHandler.SaveObject(context, (byte)SerializationMethod.LastChance, instance);
+                    LastChanceHandler.SaveObject(archive, (byte)SerializationMethod.LastChance, instance);
                 }
             }
 

@@ -136,16 +136,16 @@ namespace IxdaLio.Serialization.FileSystem {
             FileSystem.Stream.Position += Position - startPosition;
 
             // Read the bytes.
-            int bytesRead1 = FileSystem.Stream.Read(buffer, offset, bytesToRead);
+            int blockBytesRead = FileSystem.Stream.Read(buffer, offset, bytesToRead);
             // A short read from the underlying stream ends the read early; Position advances only
             // by what was actually read.
-            bytesRead += bytesRead1;
+            bytesRead += blockBytesRead;
 
             // If we didn't read the entire amount, we're at the end of the stream.
-            if (bytesRead1 < bytesToRead) {
+            if (blockBytesRead < bytesToRead) {
                 // The early return leaves the underlying position where the read stopped rather
                 // than restoring it.
-                Position += bytesRead1;
+                Position += blockBytesRead;
                 return bytesRead;
             }
 
@@ -176,12 +176,12 @@ namespace IxdaLio.Serialization.FileSystem {
                 FileSystem.Stream.Position = block.Offset + block.BlockHeader.Length;
 
                 // Read the bytes.
-                bytesRead1 = FileSystem.Stream.Read(buffer, offset, bytesToRead);
-                bytesRead += bytesRead1;
+                blockBytesRead = FileSystem.Stream.Read(buffer, offset, bytesToRead);
+                bytesRead += blockBytesRead;
 
                 // If we didn't read the entire amount, we're at the end of the stream.
-                if (bytesRead1 < bytesToRead) {
-                    Position += bytesRead1;
+                if (blockBytesRead < bytesToRead) {
+                    Position += blockBytesRead;
                     return bytesRead;
                 }
 
