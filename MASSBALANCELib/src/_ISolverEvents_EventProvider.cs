@@ -24,12 +24,12 @@ namespace MASSBALANCELib
 
         private void Init()
         {
-        IConnectionPoint tmp ;
+        IConnectionPoint connectionPoint ;
         // Identifies the outgoing interface whose connection point is requested from the
         // container.
         Guid iid = new Guid("{87C501D1-A932-4612-A48C-1394F4197CEA}");
-            m_ConnectionPointContainer.FindConnectionPoint(ref iid, out tmp);
-            m_ConnectionPoint = (IConnectionPoint) tmp;
+            m_ConnectionPointContainer.FindConnectionPoint(ref iid, out connectionPoint);
+            m_ConnectionPoint = connectionPoint;
             // A new list is made with each lookup, so the list and the connection point are
             // created together and dropped together.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
