@@ -112,7 +112,7 @@ namespace IxdaLio.Serialization
             // to be set up first. When either file is missing, an empty dictionary is used and
             // filled during saving.
             this.rootFolder = this.storage.GetRootFolder();
-            if (this.RootFolder.ContainsFile("StringDictionary"))
+            if (this.RootFolder.ContainsFile(StringHashDictionary.StringDictionaryFilename))
             {
                 this.stringDictionary = new StringHashDictionary(this.RootFolder);
             }
@@ -121,7 +121,7 @@ namespace IxdaLio.Serialization
                 this.stringDictionary = new StringHashDictionary();
             }
 
-            if (this.RootFolder.ContainsFile("TypeDictionary"))
+            if (this.RootFolder.ContainsFile(TypeHashDictionary.TypeDictionaryFilename))
             {
                 this.typeDictionary = new TypeHashDictionary(this.RootFolder, this.stringDictionary);
             }
