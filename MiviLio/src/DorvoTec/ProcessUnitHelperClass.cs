@@ -21,7 +21,7 @@ namespace DorvoTec
             return GetStreams(unit, PlugPointType.Start);
         }
 
-        private static SimpleElementCollection GetStreams(Element unit, PlugPointType end)
+        private static SimpleElementCollection GetStreams(Element unit, PlugPointType plugType)
         {
             SimpleElementCollection result = new SimpleElementCollection();
             foreach (ConnectionPoint connectionPoint in unit.ConnectionPoints)
@@ -32,7 +32,7 @@ namespace DorvoTec
                 }
                 foreach (PlugPoint plugPoint in connectionPoint.Connections)
                 {
-                    if (plugPoint.Owner is ProcessStream && plugPoint.Type == end && !result.Contains(plugPoint.Owner))
+                    if (plugPoint.Owner is ProcessStream && plugPoint.Type == plugType && !result.Contains(plugPoint.Owner))
                     {
                         result.Add(plugPoint.Owner);
                     }
