@@ -629,12 +629,12 @@ namespace DorvoTec
 			get
 			{
 				// The type is taken from the text after the first dot of ToString(), and
-				// overwrites the stored field on every read; a string with no dot makes prctyp[1]
+				// overwrites the stored field on every read; a string with no dot makes typeWords[1]
 				// throw an index error.
-				string prc = this.ToString();
-				string[] prctyp = new string[2]{"",""};
-				prctyp = prc.Split('.');
-				processType = prctyp[1];
+				string typeName = this.ToString();
+				string[] typeWords = new string[2]{"",""};
+				typeWords = typeName.Split('.');
+				processType = typeWords[1];
 
 				return processType;
 			}

@@ -693,10 +693,10 @@ public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, I
 							// The type name is split on '.', and the part after the first dot
 							// becomes the process type. With the namespace DorvoTec this is
 							// "BallMillTrommel", and it overwrites any value set earlier.
-							string s = this.ToString();
-							string [] parse = {"",""};
-							parse = s.Split('.');
-							this.processType = parse[1];
+							string typeName = this.ToString();
+							string [] typeWords = {"",""};
+							typeWords = typeName.Split('.');
+							this.processType = typeWords[1];
 							return( this.processType ); 
 						}
 					set 

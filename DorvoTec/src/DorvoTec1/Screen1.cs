@@ -587,11 +587,11 @@ namespace DorvoTec1
 				// Derives the process type from the runtime type name by taking the segment after
 				// the first dot, so "DorvoTec1.Screen1" yields "Screen1". The getter
 				// overwrites any value given to the setter, and a type name without a dot would
-				// make s[1] throw.
-				string c = this.ToString();
-				string[] s = new string[2]{"",""};
-				s = c.Split('.');
-				processType =s[1];
+				// make typeWords[1] throw.
+				string typeName = this.ToString();
+				string[] typeWords = new string[2]{"",""};
+				typeWords = typeName.Split('.');
+				processType =typeWords[1];
 				return processType; 
 			}
 			set 
