@@ -1355,36 +1355,36 @@ namespace DorvoTec
 				{
 					rotatedStyle.TextProperties.Font = tempFont;
 					engine.Graphics.SetStyle(rotatedStyle);
-					IRenderGraphics rdrg = engine.Graphics; 
-					ParagraphText txt = new ParagraphText("", Rectangle2D.Empty);
-					txt.Text = this.equipmentTag;
-					Size2D txtsz = Rendering.MeasureString(engine, this.equipmentTag);
-					txt.BoundingRectangle = new Rectangle2D((IMeasurementUnit)(this.EquipmentTagControlPoint.X-txtsz.Width/2.0), (IMeasurementUnit)(this.EquipmentTagControlPoint.Y-txtsz.Height/2.0), (IMeasurementUnit)txtsz.Width, 
-						(IMeasurementUnit)txtsz.Height);
+					IRenderGraphics graphics = engine.Graphics; 
+					ParagraphText tagText = new ParagraphText("", Rectangle2D.Empty);
+					tagText.Text = this.equipmentTag;
+					Size2D textSize = Rendering.MeasureString(engine, this.equipmentTag);
+					tagText.BoundingRectangle = new Rectangle2D((IMeasurementUnit)(this.EquipmentTagControlPoint.X-textSize.Width/2.0), (IMeasurementUnit)(this.EquipmentTagControlPoint.Y-textSize.Height/2.0), (IMeasurementUnit)textSize.Width, 
+						(IMeasurementUnit)textSize.Height);
 					// The angle is zero, so the transform only sets up the page mapping about the
 					// text centre and the tag is drawn level.
 					Angle rotatedAngle = new Angle(0.0, AngleUnitType.Degree);
 
 					// The graphics state is saved so the transform and line weight set here do not
 					// affect drawing after the tag.
-					IRenderGraphicsState tempState = rdrg.SaveState();
+					IRenderGraphicsState tempState = graphics.SaveState();
 
 					TransformOperationQueue transQueue = new TransformOperationQueue();
 
 					Point2D pCenter = new Point2D();
-					if(txt!=null)
-						pCenter = CoordinateConverter.WorldToPage(this, txt.BoundingRectangle.Center);
-					if(txt==null)
+					if(tagText!=null)
+						pCenter = CoordinateConverter.WorldToPage(this, tagText.BoundingRectangle.Center);
+					if(tagText==null)
 						return;
 					transQueue.Enqueue(new TransformRotate(rotatedAngle, pCenter));
 					
-					rdrg.Transform = transQueue.GetCompositeMatrix(rdrg.UnitType);
+					graphics.Transform = transQueue.GetCompositeMatrix(graphics.UnitType);
 
-					rdrg.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Point));
-					CoordinateConverter.WorldToPage(this, txt).RenderFill(rdrg);
-					CoordinateConverter.WorldToPage(this, txt.BoundingRectangle).RenderOutline(rdrg); 
+					graphics.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Point));
+					CoordinateConverter.WorldToPage(this, tagText).RenderFill(graphics);
+					CoordinateConverter.WorldToPage(this, tagText.BoundingRectangle).RenderOutline(graphics); 
 
-					rdrg.RestoreState(tempState);
+					graphics.RestoreState(tempState);
 				}
 			}
 		}

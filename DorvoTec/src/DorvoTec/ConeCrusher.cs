@@ -1849,22 +1849,22 @@ namespace DorvoTec
 
 					// The rotation is 0 degrees, so the transform currently leaves the text
 					// unrotated but keeps the rotation path in use.
-					Angle degree = new Angle(0, AngleUnitType.Degree);
+					Angle angle = new Angle(0, AngleUnitType.Degree);
 
 					// The graphics state is saved before the transform is changed and restored
 					// afterwards, so later drawing is not affected by the transform or line
 					// weight.
 					IRenderGraphicsState savedState = gr.SaveState();
-					TransformOperationQueue tr = new TransformOperationQueue();
-					Point2D ctr = new Point2D();
+					TransformOperationQueue transforms = new TransformOperationQueue();
+					Point2D textCenter = new Point2D();
 					if(pt != null)
-						ctr = CoordinateConverter.WorldToPage(this, pt.BoundingRectangle.Center);
+						textCenter = CoordinateConverter.WorldToPage(this, pt.BoundingRectangle.Center);
 
 					if(pt == null)
 						return;
 
-					tr.Enqueue(new TransformRotate(degree, ctr));
-					gr.Transform = tr.GetCompositeMatrix(gr.UnitType);
+					transforms.Enqueue(new TransformRotate(angle, textCenter));
+					gr.Transform = transforms.GetCompositeMatrix(gr.UnitType);
                     gr.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
 					CoordinateConverter.WorldToPage(this, pt).RenderFill(gr);
 					CoordinateConverter.WorldToPage(this, pt.BoundingRectangle).RenderOutline(gr);
