@@ -202,9 +202,9 @@ namespace IxdaLio.DesktopHost
 
             // Control pixels are converted to the page unit using the control's DPI, then mapped
             // from control to page coordinates.
-            Point2D testPointInPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPointInPelronix = this.ControlToPage( testPointInPelronix );
-            return GetClosestElement( testPointInPelronix, new SimpleElementCollection() );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
+            return GetClosestElement( testPointInPage, new SimpleElementCollection() );
         }
         /// <summary>
         /// Gets the closest element to a test point, in the specified range, in inches.
@@ -241,9 +241,9 @@ namespace IxdaLio.DesktopHost
                 return null;
             }
 
-            Point2D testPointInPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPointInPelronix = this.ControlToPage( testPointInPelronix );
-            return GetClosestElement( testPointInPelronix, range, new SimpleElementCollection() );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
+            return GetClosestElement( testPointInPage, range, new SimpleElementCollection() );
         }
         /// <summary>
         /// Gets the closest element to a test point, in inches.
@@ -258,9 +258,9 @@ namespace IxdaLio.DesktopHost
                 return null;
             }
             MeasurementUnit distance;
-            Point2D testPageToPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPageToPelronix = this.ControlToPage( testPageToPelronix );
-            return this.GetClosestElement( testPageToPelronix, elementsToExclude, out distance );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
+            return this.GetClosestElement( testPointInPage, elementsToExclude, out distance );
         }
         /// <summary>
         /// Gets the closest element to a test point, in the specified range, in inches.
@@ -464,10 +464,10 @@ namespace IxdaLio.DesktopHost
                 return null;
             }
 
-            Point2D testPointInPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPointInPelronix = this.ControlToPage( testPointInPelronix );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
             MeasurementUnit distance;
-            return GetClosestElement( testPointInPelronix, range, elementsToExclude, out distance );
+            return GetClosestElement( testPointInPage, range, elementsToExclude, out distance );
         }
         /// <summary>
         /// Gets the closest element to a test point, in the specified range, in inches.
@@ -484,9 +484,9 @@ namespace IxdaLio.DesktopHost
                 return null;
             }
 
-            Point2D testPointInPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPointInPelronix = this.ControlToPage( testPointInPelronix );
-            return GetClosestElement( testPointInPelronix, range, new SimpleElementCollection(), out distance );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
+            return GetClosestElement( testPointInPage, range, new SimpleElementCollection(), out distance );
         }
         /// <summary>
         /// Gets the closest element to a test point, in inches.
@@ -503,9 +503,9 @@ namespace IxdaLio.DesktopHost
                 return null;
             }
 
-            Point2D testPointInPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPointInPelronix = this.ControlToPage( testPointInPelronix );
-            return GetClosestElement( testPointInPelronix, elementsToExclude, out distance );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
+            return GetClosestElement( testPointInPage, elementsToExclude, out distance );
         }
 
         /// <summary>
@@ -691,9 +691,9 @@ namespace IxdaLio.DesktopHost
                 return null;
             }
 
-            Point2D testPointInPelronix = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
-            testPointInPelronix = this.ControlToPage( testPointInPelronix );
-            return GetClosestElement( testPointInPelronix, range, elementsToExclude, out distance );
+            Point2D testPointInPage = new Point2D( testPoint, this.DpiX, this.DpiY, this.Page.PageUnitType );
+            testPointInPage = this.ControlToPage( testPointInPage );
+            return GetClosestElement( testPointInPage, range, elementsToExclude, out distance );
         }
 
 		/// <summary>

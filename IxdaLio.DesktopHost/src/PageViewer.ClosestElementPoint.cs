@@ -469,9 +469,9 @@ namespace IxdaLio.DesktopHost
 
             Rectangle2D renderArea = element.GetRenderArea(elementPointType);
             renderArea = CoordinateConverter.ContainerToPage(element, renderArea).Bounds;
-            RectangleF re = PageToControl(renderArea).ToRectangleF(DpiX, DpiY);
+            RectangleF controlArea = PageToControl(renderArea).ToRectangleF(DpiX, DpiY);
 
-            Rectangle r = Rectangle.FromLTRB((int)Math.Floor(re.Left), (int)Math.Floor(re.Top), (int)Math.Ceiling(re.Right), (int)Math.Ceiling(re.Bottom));
+            Rectangle r = Rectangle.FromLTRB((int)Math.Floor(controlArea.Left), (int)Math.Floor(controlArea.Top), (int)Math.Ceiling(controlArea.Right), (int)Math.Ceiling(controlArea.Bottom));
             r.Inflate(1, 1);
 
             return r;

@@ -164,15 +164,15 @@ namespace IxdaLio.DesktopHost
 
 							using (Graphics gr = Graphics.FromImage(rulerImage))
 							{
-								using (RenderToScreenEngine engine2 = new RenderToScreenEngine(gr, unitType))
+								using (RenderToScreenEngine rulerEngine = new RenderToScreenEngine(gr, unitType))
 								{
-									engine2.Graphics.Origin = rect.Location.ToPointF(unitType);
+									rulerEngine.Graphics.Origin = rect.Location.ToPointF(unitType);
 									// The zoom is narrowed to float precision before use, so the
 									// cached image matches what the float-based drawing produces.
-									engine2.Graphics.ZoomLevel = (double)(float)(double)adjustedZoomLevel;
-									engine2.Graphics.RenderArea = rect.ToRectangleF(unitType);
+									rulerEngine.Graphics.ZoomLevel = (double)(float)(double)adjustedZoomLevel;
+									rulerEngine.Graphics.RenderArea = rect.ToRectangleF(unitType);
 
-									this.Page.DrawHorizontalRuler(engine2, rect, false);
+									this.Page.DrawHorizontalRuler(rulerEngine, rect, false);
 								}
 							}
 							// The image is cached only once drawn: drawing the ruler can raise the page's
@@ -328,13 +328,13 @@ namespace IxdaLio.DesktopHost
 
 							using (Graphics gr = Graphics.FromImage(rulerImage))
 							{
-								using (RenderToScreenEngine engine2 = new RenderToScreenEngine(gr, unitType))
+								using (RenderToScreenEngine rulerEngine = new RenderToScreenEngine(gr, unitType))
 								{
-									engine2.Graphics.Origin = rect.Location.ToPointF(unitType);
-									engine2.Graphics.ZoomLevel = (double)(float)(double)adjustedZoomLevel;
-									engine2.Graphics.RenderArea = rect.ToRectangleF(unitType);
+									rulerEngine.Graphics.Origin = rect.Location.ToPointF(unitType);
+									rulerEngine.Graphics.ZoomLevel = (double)(float)(double)adjustedZoomLevel;
+									rulerEngine.Graphics.RenderArea = rect.ToRectangleF(unitType);
 
-									this.Page.DrawVerticalRuler(engine2, rect, false);
+									this.Page.DrawVerticalRuler(rulerEngine, rect, false);
 								}
 							}
 							// The image is cached only once drawn: drawing the ruler can raise the page's

@@ -41,18 +41,18 @@ namespace IxdaLio.DesktopHost{
                     // The tool's area is captured before the call so that the union of the old and
                     // new areas is repainted. This clears whatever the tool drew before it moved
                     // or resized.
-                    Rectangle rectangle1 = this.currentTool.BoundingRectangle;
+                    Rectangle oldToolBoundingRectangle = this.currentTool.BoundingRectangle;
                     this.currentTool = this.currentTool.OnKeyDown(e);
                     if (this.currentTool != null){
-                        Rectangle rectangle2 = this.currentTool.BoundingRectangle;
+                        Rectangle toolBoundingRectangle = this.currentTool.BoundingRectangle;
                         // An empty starting rectangle is replaced rather than unioned, so a
                         // zero-size rectangle at the origin never grows the repaint area out to
                         // (0,0).
-                        if (!rectangle1.Size.IsEmpty){
-                            rectangle1 = Rectangle.Union(rectangle1, rectangle2);
+                        if (!oldToolBoundingRectangle.Size.IsEmpty){
+                            oldToolBoundingRectangle = Rectangle.Union(oldToolBoundingRectangle, toolBoundingRectangle);
                         }
                         else{
-                            rectangle1 = rectangle2;
+                            oldToolBoundingRectangle = toolBoundingRectangle;
                         }
                     }
                     // Auto-repeat sends KeyDown again and again for a held key. The repaint only
@@ -60,8 +60,8 @@ namespace IxdaLio.DesktopHost{
                     // Keys.None so that the next press repaints again.
                     if (this.lastPressedKey != e.KeyCode){
                         this.lastPressedKey = e.KeyCode;
-                        if (!rectangle1.Size.IsEmpty){
-                            this.Invalidate(rectangle1);
+                        if (!oldToolBoundingRectangle.Size.IsEmpty){
+                            this.Invalidate(oldToolBoundingRectangle);
                             // During a bulk update, painting right away is skipped and the
                             // invalidated area is left for the normal paint cycle.
                             if (this.Page == null || !(this.Page.BulkUpdate)){
@@ -146,19 +146,19 @@ namespace IxdaLio.DesktopHost{
                     }
                 }
                 if (this.currentTool != null){
-                    Rectangle rectangle1 = this.currentTool.BoundingRectangle;
+                    Rectangle oldToolBoundingRectangle = this.currentTool.BoundingRectangle;
                     this.currentTool = this.currentTool.OnKeyUp(e);
                     if (this.currentTool != null){
-                        Rectangle rectangle2 = this.currentTool.BoundingRectangle;
-                        if (!rectangle1.Size.IsEmpty){
-                            rectangle1 = Rectangle.Union(rectangle1, rectangle2);
+                        Rectangle toolBoundingRectangle = this.currentTool.BoundingRectangle;
+                        if (!oldToolBoundingRectangle.Size.IsEmpty){
+                            oldToolBoundingRectangle = Rectangle.Union(oldToolBoundingRectangle, toolBoundingRectangle);
                         }
                         else{
-                            rectangle1 = rectangle2;
+                            oldToolBoundingRectangle = toolBoundingRectangle;
                         }
                     }
-                    if (!rectangle1.Size.IsEmpty){
-                        this.Invalidate(rectangle1);
+                    if (!oldToolBoundingRectangle.Size.IsEmpty){
+                        this.Invalidate(oldToolBoundingRectangle);
                         if (this.Page == null || !(this.Page.BulkUpdate)){
                             this.Update();
                         }

@@ -210,16 +210,16 @@ namespace IxdaLio.DesktopHost
 
 			// Lookup is by plug point and element. An existing match is left as it is, with no
 			// second entry and no redraw.
-			SuspectGluePoint pnt = GetSuspectGluePoint(plugPoint, element);
+			SuspectGluePoint existing = GetSuspectGluePoint(plugPoint, element);
 
-			if (pnt == null)
+			if (existing == null)
 			{
-				Element el = plugPoint.Owner;
+				Element interactiveElement = plugPoint.Owner;
 				// A single-point suspect has no connection point. The plug point's owner takes the
 				// interactive element slot and element takes the target slot.
-				SuspectGluePoint sug = new SuspectGluePoint(plugPoint, null, el, interactiveOffset, element);
-				suspectGluePoints.Add(sug);
-				RedrawGlueHintArea(sug, false);
+				SuspectGluePoint suspectGluePoint = new SuspectGluePoint(plugPoint, null, interactiveElement, interactiveOffset, element);
+				suspectGluePoints.Add(suspectGluePoint);
+				RedrawGlueHintArea(suspectGluePoint, false);
 			}
 		}
 
@@ -261,24 +261,24 @@ namespace IxdaLio.DesktopHost
 
 			// A pair that is already registered is ignored, so repeated calls add no duplicate and
 			// cause no redraw.
-			SuspectGluePoint sug = GetSuspectGluePoint(plugPoint, connectionPoint);
+			SuspectGluePoint suspectGluePoint = GetSuspectGluePoint(plugPoint, connectionPoint);
 
-			if (sug == null)
+			if (suspectGluePoint == null)
 			{
-				Element el;
+				Element staticElement;
 
 				if (plugPoint.Owner == interactiveElement)
 				{
-					el = connectionPoint.Owner;
+					staticElement = connectionPoint.Owner;
 				}
 				else
 				{
-					el = plugPoint.Owner;
+					staticElement = plugPoint.Owner;
 				}
 
-				sug = new SuspectGluePoint(plugPoint, connectionPoint, interactiveElement, interactiveOffset, el);
-				suspectGluePoints.Add(sug);
-				RedrawGlueHintArea(sug, false);
+				suspectGluePoint = new SuspectGluePoint(plugPoint, connectionPoint, interactiveElement, interactiveOffset, staticElement);
+				suspectGluePoints.Add(suspectGluePoint);
+				RedrawGlueHintArea(suspectGluePoint, false);
 			}
 		}
 

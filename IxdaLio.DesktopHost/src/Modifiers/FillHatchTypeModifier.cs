@@ -55,28 +55,28 @@ namespace IxdaLio.DesktopHost.Modifiers
         {
             // The organizer is attached to the menu for the time it is shown and disposed once
             // ShowMenu returns.
-            CoolMenuOrganizer cmo = new CoolMenuOrganizer();
+            CoolMenuOrganizer organizer = new CoolMenuOrganizer();
             ContextMenu contextMenu = new ContextMenu();
 
             // Enum.GetValues returns the values sorted by numeric value, so the menu follows that
             // order rather than the order of the names in HatchTypeString.
-            foreach (HatchType hd in Enum.GetValues(typeof (HatchType)))
+            foreach (HatchType hatchType in Enum.GetValues(typeof (HatchType)))
             {
                 // Inserting at Count appends, so the item index matches the position in the enum
                 // order. Each preview comes from HatchTypeImage, which reads sourceFillProperties,
                 // so InitializeFromStyle must run before the first drop-down.
-                contextMenu.MenuItems.Add( contextMenu.MenuItems.Count, new ValueMenuItem(hd, HatchTypeString(hd),
-                    this.HatchTypeImage(hd), new EventHandler(this.contextMenu_Click)));
+                contextMenu.MenuItems.Add( contextMenu.MenuItems.Count, new ValueMenuItem(hatchType, HatchTypeString(hatchType),
+                    this.HatchTypeImage(hatchType), new EventHandler(this.contextMenu_Click)));
             }
 
-            cmo.AttachMenu(contextMenu);
+            organizer.AttachMenu(contextMenu);
 
              // The owner must be a Control. x and y are screen coordinates, and ShowMenu takes
              // client coordinates.
-             Control cc = this.owner as Control;
-            ContextMenuHandler.ShowMenu(cc, contextMenu, cc.PointToClient(new Point(x, y)), true);
+             Control ownerControl = this.owner as Control;
+            ContextMenuHandler.ShowMenu(ownerControl, contextMenu, ownerControl.PointToClient(new Point(x, y)), true);
 
-            cmo.Dispose();
+            organizer.Dispose();
 
         }
 
@@ -424,8 +424,8 @@ namespace IxdaLio.DesktopHost.Modifiers
             // The item's Value holds the HatchType it was created with in OnDropDown.
             if ((!this.inPopulation) && (sender is CoolMenuItem))
             {
-                ValueMenuItem vmi = sender as ValueMenuItem;
-                this.Value.Value = (HatchType) vmi.Value;
+                ValueMenuItem item = sender as ValueMenuItem;
+                this.Value.Value = (HatchType) item.Value;
                 this.RaiseValueChangedEvent();
             }
         }

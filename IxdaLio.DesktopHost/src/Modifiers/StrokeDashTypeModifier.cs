@@ -131,8 +131,8 @@ namespace IxdaLio.DesktopHost.Modifiers
 			// becomes the value and ValueChanged is raised.
 			if(!inPopulation && sender is CoolMenuItem)
 			{
-				ValueMenuItem mi = sender as ValueMenuItem;
-				Value.Value = (LineDashStyle)mi.Value;
+				ValueMenuItem item = sender as ValueMenuItem;
+				Value.Value = (LineDashStyle)item.Value;
 				RaiseValueChangedEvent();
 			}
 		}

@@ -119,7 +119,7 @@ namespace IxdaLio.DesktopHost.Tools
 
             // The cloud element is built from the converted point list, not from the raw mouse
             // points.
-            ElementClouds linec = new ElementClouds(line_2d);
+            ElementClouds clouds = new ElementClouds(line_2d);
 
             // Start an atomic action (so that the inserting of the element can be undone in one step).
             ActionUtility.RaiseStartAtomicActionEvent
@@ -130,16 +130,16 @@ namespace IxdaLio.DesktopHost.Tools
             );
 
             // Add the element to the Page.
-            PageFunctionality.AddElementToPage(Viewer.Page, linec, 0);
+            PageFunctionality.AddElementToPage(Viewer.Page, clouds, 0);
 
             // Clear the SelectedElements.
             Viewer.Page.SelectedElements.Clear();
 
             // Register any virtual glue or merge points.
-            Viewer.CommitVirtualGluePoints(linec, ((Element)linec).PlugPoints[0], ((Element)linec).PlugPoints[1]);
+            Viewer.CommitVirtualGluePoints(clouds, ((Element)clouds).PlugPoints[0], ((Element)clouds).PlugPoints[1]);
             // These glue and merge commits sit between the start and the end of the atomic action,
             // so any actions they raise are grouped with the insertion.
-            Viewer.CommitVirtualMergePoints(linec);
+            Viewer.CommitVirtualMergePoints(clouds);
 
             // End the atomic action.
             ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);

@@ -80,12 +80,12 @@ namespace IxdaLio.DesktopHost.Tools
 				lines.Add(element);
 			}
 
-			ElementFreeline element2 = new ElementFreeline(lines);
+			ElementFreeline freeline = new ElementFreeline(lines);
 
 			// The start and end events bracket the insert and the selection clear as one atomic
 			// action, so they must stay paired.
 			ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId, "Insert Freehand", "Inserting a new freehand element into the document");
-			PageFunctionality.AddElementToPage(this.Viewer.Page, element2, 0);
+			PageFunctionality.AddElementToPage(this.Viewer.Page, freeline, 0);
 			this.Viewer.Page.SelectedElements.Clear();
 			ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);
 		}

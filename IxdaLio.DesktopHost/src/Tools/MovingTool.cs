@@ -546,7 +546,7 @@ namespace IxdaLio.DesktopHost.Tools {
 							}
 						}
 						if (this.imageCombinedElements != null) {
-							IRenderGraphicsState gs2 = engine.Graphics.SaveState();
+							IRenderGraphicsState engineState = engine.Graphics.SaveState();
 							// The bitmap is already zoomed, so it is drawn at 100% zoom at the
 							// moved location converted to control space.
 							engine.Graphics.ZoomLevel = 100;
@@ -555,7 +555,7 @@ namespace IxdaLio.DesktopHost.Tools {
 							loc.Offset(this.CompoundOffset);
 							engine.Graphics.DrawUnscaledImage(this.imageCombinedElements,
 								this.Viewer.PageToControl(loc).ToPointF(unit));
-							engine.Graphics.RestoreState(gs2);
+							engine.Graphics.RestoreState(engineState);
 						}
 					}
 				}
@@ -1170,10 +1170,10 @@ namespace IxdaLio.DesktopHost.Tools {
 				MeasurementUnit sizePage = Element.FrameOutlineProperties.Weight.Weight;
 				bounds.Inflate(new Size2D(sizePage, sizePage));
 				bounds.Offset((Point2D)this.CompoundOffset);
-				RectangleF bounds2 = this.Viewer.PageToControl(bounds).ToRectangleF(this.Viewer.DpiX, this.Viewer.DpiY);
+				RectangleF controlBounds = this.Viewer.PageToControl(bounds).ToRectangleF(this.Viewer.DpiX, this.Viewer.DpiY);
 				// Floor and ceiling make the integer rectangle cover the whole fractional one.
-				Rectangle result = Rectangle.FromLTRB((int)Math.Floor(bounds2.Left), (int)Math.Floor(bounds2.Top),
-					(int)Math.Ceiling(bounds2.Right), (int)Math.Ceiling(bounds2.Bottom));
+				Rectangle result = Rectangle.FromLTRB((int)Math.Floor(controlBounds.Left), (int)Math.Floor(controlBounds.Top),
+					(int)Math.Ceiling(controlBounds.Right), (int)Math.Ceiling(controlBounds.Bottom));
 				// Extra pixels for antialiasing grow with zoom. For example, 250% zoom gives
 				// ceil(2.5) = 3 px.
 				int pixelExpand = 1;

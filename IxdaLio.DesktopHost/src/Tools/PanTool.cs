@@ -116,16 +116,16 @@ namespace IxdaLio.DesktopHost.Tools
             }
             // Scroll steps are converted from control pixels into the page's own units for each
             // axis separately, since X and Y may use different unit types.
-            MeasurementUnitType unitType = Owner.PageViewer.Page.PageView.ViewRectangle.X.UnitType;
-            MeasurementUnitType unitType2 = Owner.PageViewer.Page.PageView.ViewRectangle.Y.UnitType;
+            MeasurementUnitType unitTypeX = Owner.PageViewer.Page.PageView.ViewRectangle.X.UnitType;
+            MeasurementUnitType unitTypeY = Owner.PageViewer.Page.PageView.ViewRectangle.Y.UnitType;
             // The zero offsets keep the unmoved axis at no motion when an arrow key scrolls along
             // only one axis.
-            MeasurementUnit unit = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(0.0, unitType));
-            MeasurementUnit unit2 = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(0.0, unitType2));
+            MeasurementUnit zeroX = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(0.0, unitTypeX));
+            MeasurementUnit zeroY = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(0.0, unitTypeY));
             // One step is 64 control pixels, converted to page units so it covers the same screen
             // distance at any zoom.
-            MeasurementUnit unit3 = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(64.0, unitType));
-            MeasurementUnit unit4 = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(64.0, unitType2));
+            MeasurementUnit stepX = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(64.0, unitTypeX));
+            MeasurementUnit stepY = Owner.PageViewer.ControlToPage(UnitPixel.FromPixel(64.0, unitTypeY));
             switch (keys.KeyCode)
             {
                 // Space scrolls down just as the Down arrow does.
@@ -137,16 +137,16 @@ namespace IxdaLio.DesktopHost.Tools
                     {
                         if ((keys.Modifiers & Keys.Shift) == Keys.Shift)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, unit4 * 2));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, stepY * 2));
                         }
                         else if ((keys.Modifiers & Keys.Control) == Keys.Control)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, unit4 / 8));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, stepY / 8));
                         }
                     }
                     else
                     {
-                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, unit4));
+                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, stepY));
                     }
                     break;
                 // Page Up and Page Down move eight steps (512 pixels) and only act without
@@ -154,13 +154,13 @@ namespace IxdaLio.DesktopHost.Tools
                 case Keys.Prior:
                     if (keys.Modifiers == Keys.None)
                     {
-                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, -unit4 * 8));
+                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, -stepY * 8));
                     }
                     break;
                 case Keys.Next:
                     if (keys.Modifiers == Keys.None)
                     {
-                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, unit4 * 8));
+                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, stepY * 8));
                     }
                     break;
                 case Keys.End:
@@ -168,14 +168,14 @@ namespace IxdaLio.DesktopHost.Tools
                     {
                         // End aims half a step past the bottom-right of the display rectangle, so
                         // a margin of 32 pixels shows beyond the page corner.
-                        PageFunctionality.ScrollToPoint(Owner.PageViewer.Page, new Point2D(Owner.PageViewer.Page.DisplayRectangle.Right + (unit3 / 2), Owner.PageViewer.Page.DisplayRectangle.Bottom + (unit4 / 2)), ContentAlignment.BottomRight);
+                        PageFunctionality.ScrollToPoint(Owner.PageViewer.Page, new Point2D(Owner.PageViewer.Page.DisplayRectangle.Right + (stepX / 2), Owner.PageViewer.Page.DisplayRectangle.Bottom + (stepY / 2)), ContentAlignment.BottomRight);
                     }
                     break;
                 case Keys.Home:
                     if (keys.Modifiers == Keys.None)
                     {
                         // Home mirrors End, aiming half a step before the top-left corner.
-                        PageFunctionality.ScrollToPoint(Owner.PageViewer.Page, new Point2D(Owner.PageViewer.Page.DisplayRectangle.Left - (unit3 / 2), Owner.PageViewer.Page.DisplayRectangle.Top - (unit4 / 2)), ContentAlignment.TopLeft);
+                        PageFunctionality.ScrollToPoint(Owner.PageViewer.Page, new Point2D(Owner.PageViewer.Page.DisplayRectangle.Left - (stepX / 2), Owner.PageViewer.Page.DisplayRectangle.Top - (stepY / 2)), ContentAlignment.TopLeft);
                     }
                     break;
                 case Keys.Left:
@@ -183,16 +183,16 @@ namespace IxdaLio.DesktopHost.Tools
                     {
                         if ((keys.Modifiers & Keys.Shift) == Keys.Shift)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(-unit3 * 2, unit2));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(-stepX * 2, zeroY));
                         }
                         else if ((keys.Modifiers & Keys.Control) == Keys.Control)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(-unit3 / 8, unit2));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(-stepX / 8, zeroY));
                         }
                     }
                     else
                     {
-                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(-unit3, unit2));
+                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(-stepX, zeroY));
                     }
                     break;
                 case Keys.Up:
@@ -200,16 +200,16 @@ namespace IxdaLio.DesktopHost.Tools
                     {
                         if ((keys.Modifiers & Keys.Shift) == Keys.Shift)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, -unit4 * 2));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, -stepY * 2));
                         }
                         else if ((keys.Modifiers & Keys.Control) == Keys.Control)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, -unit4 / 8));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, -stepY / 8));
                         }
                     }
                     else
                     {
-                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit, -unit4));
+                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(zeroX, -stepY));
                     }
                     break;
                 case Keys.Right:
@@ -217,16 +217,16 @@ namespace IxdaLio.DesktopHost.Tools
                     {
                         if ((keys.Modifiers & Keys.Shift) == Keys.Shift)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit3 * 2, unit2));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(stepX * 2, zeroY));
                         }
                         else if ((keys.Modifiers & Keys.Control) == Keys.Control)
                         {
-                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit3 / 8, unit2));
+                            PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(stepX / 8, zeroY));
                         }
                     }
                     else
                     {
-                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(unit3, unit2));
+                        PageFunctionality.ScrollByOffset(Owner.PageViewer.Page, new Point2D(stepX, zeroY));
                     }
                     break;
             }
