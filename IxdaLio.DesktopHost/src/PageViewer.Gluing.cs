@@ -916,7 +916,7 @@ namespace IxdaLio.DesktopHost
 					graphics.PageScale = 1.0F;
 					graphics.ResetTransform();
 
-					((IDesktopTool)CurrentTool).Draw(graphics);
+					CurrentTool.Draw(graphics);
 
 					graphics.Restore(state);
 				}

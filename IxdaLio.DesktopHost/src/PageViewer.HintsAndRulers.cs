@@ -169,7 +169,7 @@ namespace IxdaLio.DesktopHost
 									rulerEngine.Graphics.Origin = rect.Location.ToPointF(unitType);
 									// The zoom is narrowed to float precision before use, so the
 									// cached image matches what the float-based drawing produces.
-									rulerEngine.Graphics.ZoomLevel = (double)(float)(double)adjustedZoomLevel;
+									rulerEngine.Graphics.ZoomLevel = (float)(double)adjustedZoomLevel;
 									rulerEngine.Graphics.RenderArea = rect.ToRectangleF(unitType);
 
 									this.Page.DrawHorizontalRuler(rulerEngine, rect, false);
@@ -331,7 +331,7 @@ namespace IxdaLio.DesktopHost
 								using (RenderToScreenEngine rulerEngine = new RenderToScreenEngine(gr, unitType))
 								{
 									rulerEngine.Graphics.Origin = rect.Location.ToPointF(unitType);
-									rulerEngine.Graphics.ZoomLevel = (double)(float)(double)adjustedZoomLevel;
+									rulerEngine.Graphics.ZoomLevel = (float)(double)adjustedZoomLevel;
 									rulerEngine.Graphics.RenderArea = rect.ToRectangleF(unitType);
 
 									this.Page.DrawVerticalRuler(rulerEngine, rect, false);

@@ -210,7 +210,7 @@ namespace IxdaLio.DesktopHost
                             // elements still apply.
                             if (sourceElement == null || horizontalDynamicGuide.GetElementCount() > 1 || !horizontalDynamicGuide.DefinedForElement(sourceElement))
                             {
-                                Unit differenceX = Page.WorldToPage(((Guide)horizontalDynamicGuide).Location) - point.X;
+                                Unit differenceX = Page.WorldToPage(horizontalDynamicGuide.Location) - point.X;
                                 if (Math.Abs(differenceX.Millimeter) <= tolerance.Millimeter)
                                 {
                                     if (snappedXTo == SnappingOptions.None || Math.Abs(differenceX.Millimeter) - tolerance.Millimeter < Math.Abs(move.Width.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedXTo], MeasurementUnitType.Pixel)).Millimeter)
@@ -230,7 +230,7 @@ namespace IxdaLio.DesktopHost
                         {
                             if (sourceElement == null || verticalDynamicGuide.GetElementCount() > 1 || !verticalDynamicGuide.DefinedForElement(sourceElement))
                             {
-                                Unit differenceY = Page.WorldToPage(((Guide)verticalDynamicGuide).Location) - point.Y;
+                                Unit differenceY = Page.WorldToPage(verticalDynamicGuide.Location) - point.Y;
                                 if (Math.Abs(differenceY.Millimeter) <= tolerance.Millimeter)
                                 {
                                     if (snappedYTo == SnappingOptions.None || Math.Abs(differenceY.Millimeter) - tolerance.Millimeter < Math.Abs(move.Height.Millimeter) - ControlToPage(UnitPixel.FromPixel(Page.SnappingStrength[snappedYTo], MeasurementUnitType.Pixel)).Millimeter)

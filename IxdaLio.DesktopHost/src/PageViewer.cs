@@ -303,8 +303,7 @@ namespace IxdaLio.DesktopHost
 					if ((EndVirtualGluePoint.ConnectionPoint != null || EndVirtualGluePoint.IsDynamic) && EndVirtualGluePoint.CanCommit())
 					{
 						Point2D ep = EndVirtualGluePoint.Location;
-						Point2D pnt2 = PageToControl(ep);
-						point = Point.Round(pnt2.ToPointF(DpiX, DpiY));
+						point = Point.Round(PageToControl(ep).ToPointF(DpiX, DpiY));
 						return point;
 					}
 				}

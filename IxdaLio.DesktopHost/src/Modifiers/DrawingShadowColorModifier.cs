@@ -84,7 +84,7 @@ namespace IxdaLio.DesktopHost.Modifiers
         {
             get
             {
-                return ((ModifierValue) modifierValue);
+                return modifierValue;
             }
         }
 

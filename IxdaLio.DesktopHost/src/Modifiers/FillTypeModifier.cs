@@ -127,7 +127,7 @@ namespace IxdaLio.DesktopHost.Modifiers
         {
             get
             {
-                return ((ModifierValue) modifierValue);
+                return modifierValue;
             }
         }
 

@@ -136,7 +136,7 @@ namespace IxdaLio.DesktopHost.Tools
             Viewer.Page.SelectedElements.Clear();
 
             // Register any virtual glue or merge points.
-            Viewer.CommitVirtualGluePoints(clouds, ((Element)clouds).PlugPoints[0], ((Element)clouds).PlugPoints[1]);
+            Viewer.CommitVirtualGluePoints(clouds, clouds.PlugPoints[0], clouds.PlugPoints[1]);
             // These glue and merge commits sit between the start and the end of the atomic action,
             // so any actions they raise are grouped with the insertion.
             Viewer.CommitVirtualMergePoints(clouds);

@@ -617,18 +617,17 @@ namespace IxdaLio.DesktopHost.Tools
             bool rightButton = (button == MouseButtons.Right);
             // Pressing on an already selected polyspline, or right-clicking it, counts as handled,
             // so the caller leaves the selection as it is.
-            bool updated = ((Element)polyspline).Selected && (!mouseUp || rightButton);
+            bool updated = polyspline.Selected && (!mouseUp || rightButton);
 
             if (polyspline.CanSelectSegment())
             {
-                int index = polyspline.HitTestPolysplineElement(mouseLocation, ((Element)polyspline)
-                    .GetDefaultHitTestPadSize());
+                int index = polyspline.HitTestPolysplineElement(mouseLocation, polyspline.GetDefaultHitTestPadSize());
                 if (index != polyspline.SelectedSegmentIndex)
                 {
                     polyspline.SelectedSegmentIndex = index;
                     // Choosing a new segment also counts as handled, but only on a selected
                     // polyspline and only when a segment was hit. An index of -1 is not counted.
-                    updated |= (index != -1) && ((Element)polyspline).Selected;
+                    updated |= (index != -1) && polyspline.Selected;
                 }
             }
             return updated;
