@@ -39,15 +39,15 @@ namespace IxdaLio.DesktopHost
 
             // These are the page's pixel size at the primary output device resolution, used only
             // as the dialog's starting values. The cast truncates any fraction.
-            Int32 pw = (Int32) UnitPixel.ToPixel(page.PageSize.DisplaySize.Size.Width, UnitPixel.PrimaryOutputDeviceDpiX).Value;
-            Int32 ph = (Int32) UnitPixel.ToPixel(page.PageSize.DisplaySize.Size.Height, UnitPixel.PrimaryOutputDeviceDpiY).Value;
+            Int32 pageWidth = (Int32) UnitPixel.ToPixel(page.PageSize.DisplaySize.Size.Width, UnitPixel.PrimaryOutputDeviceDpiX).Value;
+            Int32 pageHeight = (Int32) UnitPixel.ToPixel(page.PageSize.DisplaySize.Size.Height, UnitPixel.PrimaryOutputDeviceDpiY).Value;
 
             ExportConfiguration dialog = new ExportConfiguration();
             // The cast makes this a floating-point division, so 800 x 600 gives 1.333. A height of
             // 0 gives infinity or NaN instead of an exception.
-            dialog.AspectRatio = (Single) pw / ph;
-            dialog.ImageWidth = pw;
-            dialog.ImageHeight = ph;
+            dialog.AspectRatio = (Single) pageWidth / pageHeight;
+            dialog.ImageWidth = pageWidth;
+            dialog.ImageHeight = pageHeight;
             dialog.DpiX = UnitPixel.PrimaryOutputDeviceDpiX;
             dialog.DpiY = UnitPixel.PrimaryOutputDeviceDpiY;
 
@@ -257,18 +257,18 @@ namespace IxdaLio.DesktopHost
             {
                 using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(initialImage))
                 {
-                    MeasurementUnitType u = MeasurementUnitType.Pixel;
+                    MeasurementUnitType unitType = MeasurementUnitType.Pixel;
 
-                    GdiEngine engine = new RenderToImageEngine(graphics, u);
+                    GdiEngine engine = new RenderToImageEngine(graphics, unitType);
                     // The render area must be set before anything is drawn, because every draw
                     // call below uses it.
-                    engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(u);
+                    engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(unitType);
                   
                     page.DrawBackground(engine);
 
                     // The shadow offset is set after the background is drawn and before
                     // DrawContents. The rulers are drawn last, so they sit on top of the contents.
-                    engine.Graphics.ShadowOffset = page.ShadowOffset.ToSizeF(u);
+                    engine.Graphics.ShadowOffset = page.ShadowOffset.ToSizeF(unitType);
 
                     page.DrawContents(engine);
                     page.DrawRulers(engine);

@@ -224,16 +224,16 @@ namespace IxdaLio.DesktopHost
 			MeasurementUnitType renderUnit = MeasurementUnitType.Millimeter;
 			System.Drawing.Drawing2D.GraphicsState gs = gdiGraphics.Save();
 
-			using (RenderToScreenEngine rs = new RenderToScreenEngine(gdiGraphics, renderUnit))
+			using (RenderToScreenEngine engine = new RenderToScreenEngine(gdiGraphics, renderUnit))
 			{
-				rs.Graphics.ShadowOffset = Page.ShadowOffset.ToSizeF(renderUnit);
-				rs.Graphics.ZoomLevel = (float)curZoom;
-				rs.Graphics.Origin = padLocation.ToPointF(renderUnit);
-				rs.Graphics.RenderArea = renderArea.ToRectangleF(renderUnit);
+				engine.Graphics.ShadowOffset = Page.ShadowOffset.ToSizeF(renderUnit);
+				engine.Graphics.ZoomLevel = (float)curZoom;
+				engine.Graphics.Origin = padLocation.ToPointF(renderUnit);
+				engine.Graphics.RenderArea = renderArea.ToRectangleF(renderUnit);
 
 				if (drawingRulerHints)
 				{
-					DrawRulers(rs, renderArea);
+					DrawRulers(engine, renderArea);
 				}
 				else
 				{
@@ -253,13 +253,13 @@ namespace IxdaLio.DesktopHost
 						{
 							if (imagePageBackground != null)
 								using (Graphics backGraphics = Graphics.FromImage(imagePageBackground))
-								using (RenderToScreenEngine bs = new RenderToScreenEngine(backGraphics, renderUnit))
+								using (RenderToScreenEngine backgroundEngine = new RenderToScreenEngine(backGraphics, renderUnit))
 								{
-									bs.Graphics.ShadowOffset = rs.Graphics.ShadowOffset;
-									bs.Graphics.ZoomLevel = rs.Graphics.ZoomLevel;
-									bs.Graphics.Origin = rs.Graphics.Origin;
-									bs.Graphics.RenderArea = rs.Graphics.RenderArea;
-									DrawBackground(bs, renderArea);
+									backgroundEngine.Graphics.ShadowOffset = engine.Graphics.ShadowOffset;
+									backgroundEngine.Graphics.ZoomLevel = engine.Graphics.ZoomLevel;
+									backgroundEngine.Graphics.Origin = engine.Graphics.Origin;
+									backgroundEngine.Graphics.RenderArea = engine.Graphics.RenderArea;
+									DrawBackground(backgroundEngine, renderArea);
 								}
 
 							redrawPageBackground = false;
@@ -268,25 +268,25 @@ namespace IxdaLio.DesktopHost
 
 					if (imagePageBackground != null)
 					{
-						double zoom = rs.Graphics.ZoomLevel;
-						PointF origin = rs.Graphics.Origin;
+						double zoom = engine.Graphics.ZoomLevel;
+						PointF origin = engine.Graphics.Origin;
 
 						// The cached bitmap matches the client area pixel for pixel. Drawing it at
 						// zoom 100 and origin zero places it 1:1 at the top left. Zoom and origin
 						// are then restored for the drawing that follows.
-						rs.Graphics.ZoomLevel = 100;
-						rs.Graphics.Origin = PointF.Empty;
-						rs.Graphics.DrawUnscaledImage(imagePageBackground, PointF.Empty);
-						rs.Graphics.Origin = origin;
-						rs.Graphics.ZoomLevel = zoom;
+						engine.Graphics.ZoomLevel = 100;
+						engine.Graphics.Origin = PointF.Empty;
+						engine.Graphics.DrawUnscaledImage(imagePageBackground, PointF.Empty);
+						engine.Graphics.Origin = origin;
+						engine.Graphics.ZoomLevel = zoom;
 					}
 					else
-						DrawBackground(rs, renderArea);
+						DrawBackground(engine, renderArea);
 
 					if (!Page.BulkUpdate)
 					{
 						if (NeedUpdateVisibleElements)
-							UpdateVisibleElements(rs);
+							UpdateVisibleElements(engine);
 
 						if (imagePageContents == null)
 						{
@@ -313,45 +313,45 @@ namespace IxdaLio.DesktopHost
 							if (imagePageContents != null)
 							{
 								using (Graphics contentsGraphics = Graphics.FromImage(imagePageContents))
-								using (RenderToScreenEngine cs = new RenderToScreenEngine(contentsGraphics, renderUnit))
+								using (RenderToScreenEngine contentsEngine = new RenderToScreenEngine(contentsGraphics, renderUnit))
 								{
-									cs.Graphics.ShadowOffset = rs.Graphics.ShadowOffset;
-									cs.Graphics.ZoomLevel = rs.Graphics.ZoomLevel;
-									cs.Graphics.Origin = rs.Graphics.Origin;
-									cs.Graphics.RenderArea = rs.Graphics.RenderArea;
+									contentsEngine.Graphics.ShadowOffset = engine.Graphics.ShadowOffset;
+									contentsEngine.Graphics.ZoomLevel = engine.Graphics.ZoomLevel;
+									contentsEngine.Graphics.Origin = engine.Graphics.Origin;
+									contentsEngine.Graphics.RenderArea = engine.Graphics.RenderArea;
 
 									if (contentsClipBounds.Size != ClientSize)
-										cs.Graphics.RenderArea = clipRectArea.ToRectangleF(renderUnit);
+										contentsEngine.Graphics.RenderArea = clipRectArea.ToRectangleF(renderUnit);
 
 									// Transparent, so the cached background shows through when the
 									// contents image is composited over it.
 									contentsGraphics.Clear(Color.Transparent);
-									SimpleElementCollection drawElements = DrawContents(cs, renderArea);
-									cs.RenderSelectionAttributes = true;
+									SimpleElementCollection drawElements = DrawContents(contentsEngine, renderArea);
+									contentsEngine.RenderSelectionAttributes = true;
 
 									// Selection attributes are drawn in a second pass over the
 									// drawn elements, so they sit above all contents. The loop
 									// runs backwards so RemoveAt does not skip items.
 									for (int i = drawElements.Count - 1; i >= 0; i--)
-										if (drawElements[i].NeedRenderSelectionAttributes(cs) == false)
+										if (drawElements[i].NeedRenderSelectionAttributes(contentsEngine) == false)
 											drawElements.RemoveAt(i);
 
-									ElementFunctionality.DrawElements(cs, drawElements);
+									ElementFunctionality.DrawElements(contentsEngine, drawElements);
 								}
 							}
 							else
 							{
 								if (contentsClipBounds.Size != ClientSize)
-									rs.Graphics.RenderArea = clipRectArea.ToRectangleF(renderUnit);
+									engine.Graphics.RenderArea = clipRectArea.ToRectangleF(renderUnit);
 
-								SimpleElementCollection drawElements = DrawContents(rs, renderArea);
-								rs.RenderSelectionAttributes = true;
+								SimpleElementCollection drawElements = DrawContents(engine, renderArea);
+								engine.RenderSelectionAttributes = true;
 
 								for (int i = drawElements.Count - 1; i >= 0; i--)
-									if (drawElements[i].NeedRenderSelectionAttributes(rs) == false)
+									if (drawElements[i].NeedRenderSelectionAttributes(engine) == false)
 										drawElements.RemoveAt(i);
 
-								ElementFunctionality.DrawElements(rs, drawElements);
+								ElementFunctionality.DrawElements(engine, drawElements);
 							}
 
 							contentsClipBounds = Rectangle.Empty;
@@ -366,31 +366,31 @@ namespace IxdaLio.DesktopHost
 
 					if (imagePageContents != null)
 					{
-						double zoom = rs.Graphics.ZoomLevel;
-						PointF origin = rs.Graphics.Origin;
+						double zoom = engine.Graphics.ZoomLevel;
+						PointF origin = engine.Graphics.Origin;
 
-						rs.Graphics.ZoomLevel = 100;
-						rs.Graphics.Origin = PointF.Empty;
-						rs.Graphics.DrawUnscaledImage(imagePageContents, PointF.Empty);
-						rs.Graphics.Origin = origin;
-						rs.Graphics.ZoomLevel = zoom;
+						engine.Graphics.ZoomLevel = 100;
+						engine.Graphics.Origin = PointF.Empty;
+						engine.Graphics.DrawUnscaledImage(imagePageContents, PointF.Empty);
+						engine.Graphics.Origin = origin;
+						engine.Graphics.ZoomLevel = zoom;
 					}
 					else
 					{
 						// Draw Page Contents
-						SimpleElementCollection drawElements = DrawContents(rs, renderArea);
-						rs.RenderSelectionAttributes = true;
+						SimpleElementCollection drawElements = DrawContents(engine, renderArea);
+						engine.RenderSelectionAttributes = true;
 
 						for (int i = drawElements.Count - 1; i >= 0; i--)
-							if (drawElements[i].NeedRenderSelectionAttributes(rs) == false)
+							if (drawElements[i].NeedRenderSelectionAttributes(engine) == false)
 								drawElements.RemoveAt(i);
 
-						ElementFunctionality.DrawElements(rs, drawElements);
+						ElementFunctionality.DrawElements(engine, drawElements);
 					}
 
-					DrawCurrentTool(rs, renderArea);
-					DrawVisualHints(rs, renderArea);
-					DrawRulers(rs, renderArea);
+					DrawCurrentTool(engine, renderArea);
+					DrawVisualHints(engine, renderArea);
+					DrawRulers(engine, renderArea);
 				}
 			}
 

@@ -438,9 +438,9 @@ namespace IxdaLio.DesktopHost.Tools
                     // and end (100,50) give (120,60). This state is reached only after a group of
                     // four is committed.
                     Point previous = this.bezierPoints[this.bezierPoints.Count - 1];
-                    Point ppprevious = this.bezierPoints[this.bezierPoints.Count - 2];
-                    int x = previous.X - ppprevious.X;
-                    int y = previous.Y - ppprevious.Y;
+                    Point previousControl = this.bezierPoints[this.bezierPoints.Count - 2];
+                    int x = previous.X - previousControl.X;
+                    int y = previous.Y - previousControl.Y;
                     Point control = new Point(previous.X + x, previous.Y + y);
                     this.points[0] = previous;
                     this.points[1] = control;

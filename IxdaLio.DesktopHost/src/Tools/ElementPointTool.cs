@@ -287,16 +287,16 @@ namespace IxdaLio.DesktopHost.Tools {
 						// The point is unglued before it moves and the suspected glue points are
 						// committed after, so the new connections follow the final position.
 						Viewer.BreakGluedPoint (elementPoint);
-						IDiagramHost dhost = Owner;
+						IDiagramHost diagramHost = Owner;
 						// The operation is set only while Move runs and is reset to None in the
 						// finally block, even if Move throws.
-						dhost.CurrentInteractiveOperation = operation;
+						diagramHost.CurrentInteractiveOperation = operation;
 						try {	// Finally, move the point.
 							Size2D offset = CoordinateConverter.PageToContainer (eltPointOwner, CompoundOffset);
 							elementPoint.Move (offset);
 						}
 						finally {
-							dhost.CurrentInteractiveOperation = InteractiveOperation.None;
+							diagramHost.CurrentInteractiveOperation = InteractiveOperation.None;
 						}
 						Viewer.CommitSuspectGluePoints ();
 					}
