@@ -186,14 +186,14 @@ namespace IxdaLio.DesktopHost
 			if (CurrentTool == null)
 				return true;
 
-			bool bl;
+			bool allowRedo;
 			// The tool's bounds are captured before the redo, because the call may replace the
 			// tool. Both the old and the new area then have to be repainted.
 			Rectangle rect = CurrentTool.BoundingRectangle;
 
 			// This replaces the current tool with whatever the tool returns. A null result leaves
 			// no tool active, and the old bounds are still invalidated.
-			currentTool = CurrentTool.AllowRedoExecution(out bl);
+			currentTool = CurrentTool.AllowRedoExecution(out allowRedo);
 
 			if (currentTool != null)
 			{
@@ -216,12 +216,12 @@ namespace IxdaLio.DesktopHost
 				// During a bulk update the invalidated area is not painted right away. Update()
 				// would force a synchronous paint for every step.
 				if (Page!=null && Page.BulkUpdate)
-					return bl;
+					return allowRedo;
 
 				Update();
 			}
 
-			return bl;
+			return allowRedo;
 		}
 
 		/// <summary>
@@ -233,12 +233,12 @@ namespace IxdaLio.DesktopHost
 			if (CurrentTool == null)
 				return true;
 
-			bool bl;
+			bool allowUndo;
 			Rectangle rect = CurrentTool.BoundingRectangle;
 
 			// This mirrors AllowRedoExecution. The old bounds are captured first, because the call
 			// may hand back a different tool.
-			currentTool = CurrentTool.AllowUndoExecution(out bl);
+			currentTool = CurrentTool.AllowUndoExecution(out allowUndo);
 
 			if (currentTool != null)
 			{
@@ -259,12 +259,12 @@ namespace IxdaLio.DesktopHost
 				Invalidate(rect);
 
 				if (Page!=null && Page.BulkUpdate)
-					return bl;
+					return allowUndo;
 
 				Update();
 			}
 
-			return bl;
+			return allowUndo;
 		}
 
 		// Disconnects the elementPoint, whether it's glued to a connection point, or to a plug point

@@ -353,10 +353,10 @@ namespace IxdaLio.Rendering.GdiPlus
 					this.UnhookLayerFilterEvents();
 					// Changing to an instance with the same foreground color keeps the cache; a
 					// change to or from null always invalidates it.
-					bool flag = this.filter == null || value == null || this.filter.ForegroundColor != value.ForegroundColor;
+					bool needUpdate = this.filter == null || value == null || this.filter.ForegroundColor != value.ForegroundColor;
 					this.filter = value;
 					this.HookLayerFilterEvents();
-					if ( flag)
+					if ( needUpdate)
 					{
 						this.NeedUpdateGdiObjects = true;
 					}
@@ -427,7 +427,7 @@ namespace IxdaLio.Rendering.GdiPlus
 				// Events are unhooked first and re-hooked on every exit path, so the handler is
 				// never attached twice.
 				this.UnhookTextPropertiesEvents();
-				bool flag = true;
+				bool needUpdate = true;
 				// Assigning the internal instance itself detaches any external source and forces a
 				// rebuild, unless none was attached.
 				if ( this.textProperties == value)
@@ -453,13 +453,13 @@ namespace IxdaLio.Rendering.GdiPlus
 					// current.
 					if ( !this.NeedUpdateGdiObjects && value != null && this.textProperties.CompareValue( value))
 					{
-						flag = false;
+						needUpdate = false;
 					}
 					// The value is not stored directly; it becomes the external source of the
 					// internal instance, so Properties keeps returning the internal object.
 					this.textProperties.SetExternalSource( value, false);
 				}
-				if ( flag)
+				if ( needUpdate)
 				{
 					this.NeedUpdateGdiObjects = true;
 				}
