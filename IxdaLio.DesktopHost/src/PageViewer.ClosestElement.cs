@@ -20,7 +20,7 @@ namespace IxdaLio.DesktopHost
 	/// </summary>
 	public partial class PageViewer : UserControl
 	{
-        #region Privare Method
+        #region Generate Suspect Glue Points
         /// <summary>
         /// Generate suspect glue point.
         /// </summary>
