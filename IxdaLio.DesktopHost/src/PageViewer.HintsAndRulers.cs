@@ -549,7 +549,7 @@ namespace IxdaLio.DesktopHost
 								// The hint offset is the drag offset plus the distance from the
 								// dragged location to the outline point, so the hint lands on the
 								// outline.
-								Size2D hintOffset = (Size2D)interactiveOffset + (Size2D)(hintLocation - location);
+								Size2D hintOffset = interactiveOffset + (Size2D)(hintLocation - location);
 
 								AddSuspectGluePoint(elementPoint, closestElement, hintOffset);
 							}
