@@ -99,8 +99,8 @@ namespace ValleDex
 			int ver = archive.ReadVersion(2, 0, 0, 8);
 			// The agitators are appended to the list the field initializer already created;
 			// numberAgitators is then set from the list so the two agree after loading.
-			int num = archive.ReadInt32();
-			for (int i = 0; i < num; i++)
+			int agitatorCount = archive.ReadInt32();
+			for (int i = 0; i < agitatorCount; i++)
 			{
 				Agitator agitator = archive.ReadObject() as Agitator;
 				this.agitators.Add(agitator);

@@ -560,20 +560,20 @@ namespace ValleDex
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             // Only separators open the dialog; any other instance leaves the value as it was.
-            object obj = context.Instance;
-            if (obj is SeparatorBase)
+            object instance = context.Instance;
+            if (instance is SeparatorBase)
             {
                 // The dialog opens with the separator's current tops.
-                string tops = ((SeparatorBase)obj).GetTops();
+                string tops = ((SeparatorBase)instance).GetTops();
                 
-                PhaseSeparationForm reactionForms = new PhaseSeparationForm(obj, tops);
+                PhaseSeparationForm reactionForms = new PhaseSeparationForm(instance, tops);
                 reactionForms.ShowDialog();
                 
                 // Only OK stores the dialog's list on the unit; cancelling leaves the unit's phase
                 // separations as they were.
                 if (reactionForms.DialogResult == DialogResult.OK)
                 {
-                    ((IPhaseSeparator)obj).PhaseSeparationsList = reactionForms.PhaseSeparationsList;
+                    ((IPhaseSeparator)instance).PhaseSeparationsList = reactionForms.PhaseSeparationsList;
                     
                     reactionForms.Close();
                     // The placeholder string is returned unchanged because the real result was

@@ -182,17 +182,17 @@ namespace ValleDex
             ryy = arc.BoundingRectangle.Height / 2;
             MeasurementUnit xg = default(MeasurementUnit);
             MeasurementUnit h2 = default(MeasurementUnit);
-            double num = 0;
-            double num1 = 0;
-            num = (.05 * w.Value) - rx.Value;
+            double dx = 0;
+            double headDepth = 0;
+            dx = (.05 * w.Value) - rx.Value;
             // Depth of the top head below the tangent line at horizontal offset xg, using the
             // half-ellipse of width 2·rx and half-height ryy: ryy·(1 − √(1 − (x − rx)²/rx²)). For
-            // the default 1.5 m × 1.75 m size at 5% width: rx = 0.75, num = 0.075 − 0.75 = −0.675,
-            // num²/rx² = 0.81, √0.19 ≈ 0.436, ryy = 0.21875, so h2 ≈ 0.123 m. The nozzle stub then
+            // the default 1.5 m × 1.75 m size at 5% width: rx = 0.75, dx = 0.075 − 0.75 = −0.675,
+            // dx²/rx² = 0.81, √0.19 ≈ 0.436, ryy = 0.21875, so h2 ≈ 0.123 m. The nozzle stub then
             // starts on the head surface instead of inside the vessel. The raw Values are read as
             // metres, so this holds only while the bounding rectangle is in metres.
-            num1 = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((num * num) / rx.Value) / rx.Value)));
-            h2 = new MeasurementUnit(num1, MeasurementUnitType.Meter);
+            headDepth = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((dx * dx) / rx.Value) / rx.Value)));
+            h2 = new MeasurementUnit(headDepth, MeasurementUnitType.Meter);
             xg = .05 * w;
             // Nozzles stand at 5%, 15%, 85% and 95% of the width. Each one is a vertical stub from
             // the head surface up to the top of the bounding box, capped by a flange line.
@@ -211,9 +211,9 @@ namespace ValleDex
                 MeasurementUnitType.Meter);
             line1 = new Line(p1a, p2a);
             DrawGeometryPrimitive(engine, line1);
-            num = (.15 * w.Value) - rx.Value;
-            num1 = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((num * num) / rx.Value) / rx.Value)));
-            h2 = new MeasurementUnit(num1, MeasurementUnitType.Meter);
+            dx = (.15 * w.Value) - rx.Value;
+            headDepth = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((dx * dx) / rx.Value) / rx.Value)));
+            h2 = new MeasurementUnit(headDepth, MeasurementUnitType.Meter);
             xg = .15 * w;
             p1a.X = p1.X + xg;
             p1a.Y = BoundingRectangle.Y + h2;
@@ -228,9 +228,9 @@ namespace ValleDex
                 MeasurementUnitType.Meter);
             line1 = new Line(p1a, p2a);
             DrawGeometryPrimitive(engine, line1);
-            num = (.85 * w.Value) - rx.Value;
-            num1 = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((num * num) / rx.Value) / rx.Value)));
-            h2 = new MeasurementUnit(num1, MeasurementUnitType.Meter);
+            dx = (.85 * w.Value) - rx.Value;
+            headDepth = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((dx * dx) / rx.Value) / rx.Value)));
+            h2 = new MeasurementUnit(headDepth, MeasurementUnitType.Meter);
             xg = .85 * w;
             p1a.X = p1.X + xg;
             p1a.Y = BoundingRectangle.Y + h2;
@@ -245,9 +245,9 @@ namespace ValleDex
                 MeasurementUnitType.Meter);
             line1 = new Line(p1a, p2a);
             DrawGeometryPrimitive(engine, line1);
-            num = (.95 * w.Value) - rx.Value;
-            num1 = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((num * num) / rx.Value) / rx.Value)));
-            h2 = new MeasurementUnit(num1, MeasurementUnitType.Meter);
+            dx = (.95 * w.Value) - rx.Value;
+            headDepth = (ryy.Value) - ((ryy.Value) * (Math.Sqrt(1 - ((dx * dx) / rx.Value) / rx.Value)));
+            h2 = new MeasurementUnit(headDepth, MeasurementUnitType.Meter);
             xg = .95 * w;
             p1a.X = p1.X + xg;
             p1a.Y = BoundingRectangle.Y + h2;

@@ -201,12 +201,12 @@ namespace ValleDex
 			MeasurementUnit width = base.BoundingRectangle.Right - base.BoundingRectangle.Left;
 			MeasurementUnit height = base.BoundingRectangle.Bottom - base.BoundingRectangle.Top;
 			Point2D offset = default(Point2D);
-			MeasurementUnit num = default(MeasurementUnit);
+			MeasurementUnit inletOffset = default(MeasurementUnit);
 			// The inlet sits at 15% of the height, both right and up from the top. For example, a
 			// 1.5 m sump gives 0.225 m.
-			num = base.BoundingRectangle.Height * 0.15;
-			offset.X = num;
-			offset.Y = -num;
+			inletOffset = base.BoundingRectangle.Height * 0.15;
+			offset.X = inletOffset;
+			offset.Y = -inletOffset;
 			if (base.ConnectionPoints.Contains("Inlet"))
 			{
 				base.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Top;
@@ -215,7 +215,7 @@ namespace ValleDex
 			// Bottom minus Bottom is always zero, so the outlet is centred horizontally and lifted
 			// by half the inlet offset.
 			offset.X = base.BoundingRectangle.Bottom - base.BoundingRectangle.Bottom;
-			offset.Y = -num / 2.0;
+			offset.Y = -inletOffset / 2.0;
 			if (base.ConnectionPoints.Contains("Outlet"))
 			{
 				base.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Center;

@@ -211,70 +211,70 @@ namespace ValleDex
 		[Browsable(false)]
 		public ArrayList UpdateComponentsList()
 		{
-			bool flag = false;
-			int num = -1;
-			int num2 = 0;
+			bool found = false;
+			int insertIndex = -1;
+			int componentIndex = 0;
 			int i = 0;
-			ArrayList arrayList = new ArrayList();
+			ArrayList previousSeparations = new ArrayList();
 			for (i = 0; i < separationsList.Count; i++)
 			{
-				arrayList.Add(separationsList[i]);
+				previousSeparations.Add(separationsList[i]);
 			}
 			separationsList.Clear();
 			// With no prior entries, a zero-factor entry is seeded for every component, so the
 			// matching pass below keeps all of them.
-			if (arrayList.Count == 0)
+			if (previousSeparations.Count == 0)
 			{
-				for (num2 = 0; num2 < ComponentsList.Count; num2++)
+				for (componentIndex = 0; componentIndex < ComponentsList.Count; componentIndex++)
 				{
-					arrayList.Add(new Separation(((ProcessComponent)ComponentsList[num2]).ChemicalFormulaName, ((ProcessComponent)ComponentsList[num2]).State, ((ProcessComponent)ComponentsList[num2]).Component, "0.0", ""));
+					previousSeparations.Add(new Separation(((ProcessComponent)ComponentsList[componentIndex]).ChemicalFormulaName, ((ProcessComponent)ComponentsList[componentIndex]).State, ((ProcessComponent)ComponentsList[componentIndex]).Component, "0.0", ""));
 				}
 			}
 			// First pass keeps the existing entries whose formula and state still match a
 			// component, in component order.
-			for (num2 = 0; num2 < ComponentsList.Count; num2++)
+			for (componentIndex = 0; componentIndex < ComponentsList.Count; componentIndex++)
 			{
-				flag = false;
-				num = 0;
+				found = false;
+				insertIndex = 0;
 				i = 0;
-				while (i < arrayList.Count)
+				while (i < previousSeparations.Count)
 				{
-					if (((Separation)arrayList[i]).ChemicalFormulaName == ((ProcessComponent)ComponentsList[num2]).ChemicalFormulaName && ((Separation)arrayList[i]).State == ((ProcessComponent)ComponentsList[num2]).State)
+					if (((Separation)previousSeparations[i]).ChemicalFormulaName == ((ProcessComponent)ComponentsList[componentIndex]).ChemicalFormulaName && ((Separation)previousSeparations[i]).State == ((ProcessComponent)ComponentsList[componentIndex]).State)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
-					flag = false;
+					found = false;
 					i++;
 				}
-				if (flag)
+				if (found)
 				{
-					separationsList.Add(arrayList[i]);
+					separationsList.Add(previousSeparations[i]);
 				}
 			}
 			// Second pass inserts a zero-factor entry for each component still missing, at that
 			// component's index. When the list is empty the loop body never runs and the insert
 			// goes at index 0.
-			for (num2 = 0; num2 < ComponentsList.Count; num2++)
+			for (componentIndex = 0; componentIndex < ComponentsList.Count; componentIndex++)
 			{
-				flag = false;
-				num = 0;
+				found = false;
+				insertIndex = 0;
 				i = 0;
 				while (i < separationsList.Count)
 				{
-					if (((Separation)separationsList[i]).ChemicalFormulaName == ((ProcessComponent)ComponentsList[num2]).ChemicalFormulaName && ((Separation)separationsList[i]).State == ((ProcessComponent)ComponentsList[num2]).State)
+					if (((Separation)separationsList[i]).ChemicalFormulaName == ((ProcessComponent)ComponentsList[componentIndex]).ChemicalFormulaName && ((Separation)separationsList[i]).State == ((ProcessComponent)ComponentsList[componentIndex]).State)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
-					flag = false;
+					found = false;
 					// With components A, B, C and only A kept, B is inserted at 1 and C at 2.
-					num = num2;
+					insertIndex = componentIndex;
 					i++;
 				}
-				if (!flag)
+				if (!found)
 				{
-					separationsList.Insert(num, new Separation(((ProcessComponent)ComponentsList[num2]).ChemicalFormulaName, ((ProcessComponent)ComponentsList[num2]).State, ((ProcessComponent)ComponentsList[num2]).Component, "0.0", ""));
+					separationsList.Insert(insertIndex, new Separation(((ProcessComponent)ComponentsList[componentIndex]).ChemicalFormulaName, ((ProcessComponent)ComponentsList[componentIndex]).State, ((ProcessComponent)ComponentsList[componentIndex]).Component, "0.0", ""));
 				}
 			}
 			return separationsList;
@@ -302,13 +302,13 @@ namespace ValleDex
 		/// </summary>
 		public ArrayList CloneSeparations(ArrayList PhaseSeparationList)
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList clones = new ArrayList();
 			foreach (PhaseSeparation phaseSeparation in PhaseSeparationList)
 			{
 				PhaseSeparation item = (PhaseSeparation)phaseSeparation.Clone();
-				arrayList.Add(item);
+				clones.Add(item);
 			}
-			return arrayList;
+			return clones;
 		}
 
 		/// <summary>
@@ -317,24 +317,24 @@ namespace ValleDex
 		/// </summary>
 		public int WriteSeparationPDC(int row, SheetView pdc, ArrayList separationsList)
 		{
-			int num = row;
-			int num2 = 0;
+			int lastRow = row;
+			int headerRow = 0;
 			if (separationsList.Count > 0)
 			{
-				num++;
-				pdc.Cells[num, 1].Text = "The separation factor is the fraction of material in the reactor that reports to the slag phase.";
-				pdc.Cells[num, 1].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
-				num++;
+				lastRow++;
+				pdc.Cells[lastRow, 1].Text = "The separation factor is the fraction of material in the reactor that reports to the slag phase.";
+				pdc.Cells[lastRow, 1].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
+				lastRow++;
 				// Leaves one blank row between the note and the header.
-				num++;
-				num2 = num;
-				pdc.Cells[num, 1].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
-				pdc.Cells[num, 1].Text = "Formula";
-				pdc.Cells[num, 1].ColumnSpan = 2;
-				pdc.Cells[num, 2].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
-				pdc.Cells[num, 3].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
-				pdc.Cells[num, 3].Text = "Separation Factor";
-				pdc.Cells[num, 3].ColumnSpan = 2;
+				lastRow++;
+				headerRow = lastRow;
+				pdc.Cells[lastRow, 1].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
+				pdc.Cells[lastRow, 1].Text = "Formula";
+				pdc.Cells[lastRow, 1].ColumnSpan = 2;
+				pdc.Cells[lastRow, 2].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
+				pdc.Cells[lastRow, 3].Font = new Font("Segoe UI", 8f, FontStyle.Italic);
+				pdc.Cells[lastRow, 3].Text = "Separation Factor";
+				pdc.Cells[lastRow, 3].ColumnSpan = 2;
 				for (int i = 0; i < separationsList.Count; i++)
 				{
 					string expression = ((Separation)separationsList[i]).Expression;
@@ -344,11 +344,11 @@ namespace ValleDex
 					// unparsable expressions are skipped.
 					if (result > 0.0)
 					{
-						num++;
-						pdc.Cells[num, 1].ColumnSpan = 2;
-						pdc.Cells[num, 3].ColumnSpan = 2;
-						pdc.Cells[num, 1].Text = ((Separation)separationsList[i]).ChemicalFormulaName;
-						pdc.Cells[num, 3].Text = ((Separation)separationsList[i]).Expression;
+						lastRow++;
+						pdc.Cells[lastRow, 1].ColumnSpan = 2;
+						pdc.Cells[lastRow, 3].ColumnSpan = 2;
+						pdc.Cells[lastRow, 1].Text = ((Separation)separationsList[i]).ChemicalFormulaName;
+						pdc.Cells[lastRow, 3].Text = ((Separation)separationsList[i]).Expression;
 					}
 				}
 				ComplexBorderSide edge = new ComplexBorderSide(visible: true, Color.Black, 1, System.Drawing.Drawing2D.DashStyle.Solid, null, new float[2]
@@ -356,14 +356,14 @@ namespace ValleDex
 					0f,
 					1f
 				});
-				pdc.Cells[num2, 1, num2, 3].Border = new ComplexBorder(edge, edge, edge, edge);
+				pdc.Cells[headerRow, 1, headerRow, 3].Border = new ComplexBorder(edge, edge, edge, edge);
 				// The body border is drawn only when at least one factor row was written.
-				if (num > num2)
+				if (lastRow > headerRow)
 				{
-					pdc.Cells[num2 + 1, 1, num, 3].Border = new ComplexBorder(edge, edge, edge, edge);
+					pdc.Cells[headerRow + 1, 1, lastRow, 3].Border = new ComplexBorder(edge, edge, edge, edge);
 				}
 			}
-			return num;
+			return lastRow;
 		}
 
 		protected override void OnAddToDiagram(Document document)

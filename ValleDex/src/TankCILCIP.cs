@@ -519,23 +519,23 @@ namespace ValleDex
 
             // The old entries are kept here because the list is cleared and refilled below, so
             // their factors carry over to matching components.
-            ArrayList temp = new ArrayList();
+            ArrayList previousSeparations = new ArrayList();
 
             // Make sure the components are in the right order, if they are not set to zero
             for (i = 0; i < separationsList.Count; i++)
             {
-                temp.Add(separationsList[i]);
+                previousSeparations.Add(separationsList[i]);
             }
 
             separationsList.Clear();
 
             // With no old entries, every component is seeded with "0.0" first, so the first pass
             // below simply copies them across in order.
-            if (temp.Count == 0)
+            if (previousSeparations.Count == 0)
             {
                 for (i = 0; i < this.ComponentsList.Count; i++)
                 {
-                    temp.Add(new Separation(((ProcessComponent)ComponentsList[i]).ChemicalFormulaName,
+                    previousSeparations.Add(new Separation(((ProcessComponent)ComponentsList[i]).ChemicalFormulaName,
                               ((ProcessComponent)ComponentsList[i]).State,
                               ((ProcessComponent)ComponentsList[i]).Component,
                               "0.0",
@@ -551,10 +551,10 @@ namespace ValleDex
                   
                 // The first matching entry wins, and a later entry with the same name and state is
                 // dropped.
-                for (j = 0; j < temp.Count; j++)
+                for (j = 0; j < previousSeparations.Count; j++)
                 {
-                    if ((((Separation)temp[j]).ChemicalFormulaName == ((ProcessComponent)this.ComponentsList[i]).ChemicalFormulaName) &&
-                      (((Separation)temp[j]).State == ((ProcessComponent)ComponentsList[i]).State))
+                    if ((((Separation)previousSeparations[j]).ChemicalFormulaName == ((ProcessComponent)this.ComponentsList[i]).ChemicalFormulaName) &&
+                      (((Separation)previousSeparations[j]).State == ((ProcessComponent)ComponentsList[i]).State))
                     {
                         found = true;
                         break;
@@ -567,7 +567,7 @@ namespace ValleDex
 
                 if (found)
                 {
-                    this.separationsList.Add(temp[j]);
+                    this.separationsList.Add(previousSeparations[j]);
                 }
             }
 

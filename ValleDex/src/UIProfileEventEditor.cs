@@ -29,10 +29,10 @@ namespace ValleDex
 		[RefreshProperties(RefreshProperties.All)]
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			object obj = context.Instance;
-			if (obj is PropertyTable)
+			object instance = context.Instance;
+			if (instance is PropertyTable)
 			{
-				PropertyTable propertyTable = (PropertyTable) obj;
+				PropertyTable propertyTable = (PropertyTable) instance;
 				// When editing through a PropertyTable, the value is a property name used to find
 				// the entry.
 				int index = propertyTable.Properties.IndexOf((string) value);
@@ -42,15 +42,15 @@ namespace ValleDex
 					return null;
 				}
 				// Resolves the table entry to the real object through its owner's GUID lookup.
-				obj = propertyTable.Properties[index].Owner.GetObjectByGuid(propertyTable.Properties[index].Guido);
+				instance = propertyTable.Properties[index].Owner.GetObjectByGuid(propertyTable.Properties[index].Guido);
 			}
 			
 			// Only objects that are both IHeapLeachDynamic and HeapLeachPFD open the dialog;
 			// others return the value unchanged.
-			if (obj is IHeapLeachDynamic && obj is HeapLeachPFD) 
+			if (instance is IHeapLeachDynamic && instance is HeapLeachPFD) 
 			{
 				HeapPFDPerformanceForm form;
-				form = new HeapPFDPerformanceForm((IHeapLeachDynamic)obj);
+				form = new HeapPFDPerformanceForm((IHeapLeachDynamic)instance);
 				form.ShowDialog();
 				if (form.DialogResult == System.Windows.Forms.DialogResult.OK)
 				{
