@@ -45,7 +45,7 @@ namespace CycadProcessPIDLibrary
 			valveHeight = this.BoundingRectangle.Height;
 			
 
-			Arc D = new Arc(new Rectangle2D(
+			Arc ball = new Arc(new Rectangle2D(
 				this.BoundingRectangle.Left + valveWidth * (4.0 / 10.0),
 				this.BoundingRectangle.Top + valveHeight * (0.3 / 1.0),
 				valveWidth * (2.0 / 10.0), 
@@ -95,8 +95,8 @@ namespace CycadProcessPIDLibrary
 					{
 						Rendering.FillGeometryPrimitive(engine, triangle);
 						Rendering.DrawGeometryPrimitive(engine, triangle);
-						Rendering.FillGeometryPrimitive(engine, D);
-						Rendering.DrawGeometryPrimitive(engine, D);
+						Rendering.FillGeometryPrimitive(engine, ball);
+						Rendering.DrawGeometryPrimitive(engine, ball);
                     
 					}
 					else
@@ -109,8 +109,8 @@ namespace CycadProcessPIDLibrary
 						
 							Rendering.FillGeometryPrimitive(engine, triangle);
 							Rendering.DrawGeometryPrimitive(engine, triangle);
-							Rendering.FillGeometryPrimitive(engine, D);
-							Rendering.DrawGeometryPrimitive(engine, D);
+							Rendering.FillGeometryPrimitive(engine, ball);
+							Rendering.DrawGeometryPrimitive(engine, ball);
 						}				
 					}
 					break;
@@ -130,8 +130,8 @@ namespace CycadProcessPIDLibrary
 					{
 						Rendering.FillGeometryPrimitive(engine, triangle);
 						Rendering.DrawGeometryPrimitive(engine, triangle);
-						Rendering.FillGeometryPrimitive(engine, D);
-						Rendering.DrawGeometryPrimitive(engine, D);
+						Rendering.FillGeometryPrimitive(engine, ball);
+						Rendering.DrawGeometryPrimitive(engine, ball);
                     
 					}
 					else
@@ -144,8 +144,8 @@ namespace CycadProcessPIDLibrary
 						
 							Rendering.FillGeometryPrimitive(engine, triangle);
 							Rendering.DrawGeometryPrimitive(engine, triangle);
-							Rendering.FillGeometryPrimitive(engine, D);
-							Rendering.DrawGeometryPrimitive(engine, D);
+							Rendering.FillGeometryPrimitive(engine, ball);
+							Rendering.DrawGeometryPrimitive(engine, ball);
 						}				
 					}
 					break;

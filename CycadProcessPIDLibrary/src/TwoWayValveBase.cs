@@ -477,9 +477,9 @@ namespace CycadProcessPIDLibrary
 		{
 			if ((ValveDirection == eTwoWayValveDirection.Left) ||
 				(ValveDirection == eTwoWayValveDirection.Right))
-				crLrCalcRects();
+				CalculateLeftRightRects();
 			else
-				crUdCalcRects();
+				CalculateUpDownRects();
 
 			Point2D point = new Point2D();
 			// Left reverses flow, so the input is on the right edge. Up puts the input at the
@@ -733,7 +733,7 @@ namespace CycadProcessPIDLibrary
 			ActuatorTagPosition = point;
 		}
 
-		private void crLrCalcRects()
+		private void CalculateLeftRightRects()
 		{
 			Rectangle2D emptyRect = new Rectangle2D();
 
@@ -840,7 +840,7 @@ namespace CycadProcessPIDLibrary
 			}
 		}
 
-		private void crUdCalcRects()
+		private void CalculateUpDownRects()
 		{
 			Rectangle2D emptyRect = new Rectangle2D();
 
@@ -848,7 +848,7 @@ namespace CycadProcessPIDLibrary
 			valveRect.X = location.X;
 			valveRect.Y = location.Y;
 			// The body is turned on its side, so the 0.8 and 0.4 are swapped compared with
-			// crLrCalcRects.
+			// CalculateLeftRightRects.
 			valveRect.Width = valveHeight * scaleFactor;
 			valveRect.Height = valveWidth * scaleFactor;
 
@@ -974,12 +974,12 @@ namespace CycadProcessPIDLibrary
 		#region Draw Helpers
 		private Size2D GetSizeOfSizeText(IRenderEngine engine)
 		{
-			Font tempFont = engine.Graphics.TextProperties.Font;
+			Font originalFont = engine.Graphics.TextProperties.Font;
 			// The engine's font is replaced as a side effect. DrawValveText keeps the old font and
 			// restores it after drawing.
 			if (scaleFactor != 1f)
 			{
-				Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * scaleFactor, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+				Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * scaleFactor, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 				engine.Graphics.TextProperties.Font = newFont;
 			}
 
@@ -1083,7 +1083,7 @@ namespace CycadProcessPIDLibrary
 
 		private void DrawValveText(IRenderEngine engine)
 		{
-			Font tempFont = engine.Graphics.TextProperties.Font;
+			Font originalFont = engine.Graphics.TextProperties.Font;
 
 			//draw the size text
 			if(HasSizeText())
@@ -1091,7 +1091,7 @@ namespace CycadProcessPIDLibrary
 				GetSizeOfSizeText(engine);
 				Rendering.DrawString(engine, valveSize, valveSizeTextRect);
 				if (scaleFactor != 1f)
-					engine.Graphics.TextProperties.Font = tempFont;
+					engine.Graphics.TextProperties.Font = originalFont;
 			}
 
 			//draw the code text
@@ -1109,7 +1109,7 @@ namespace CycadProcessPIDLibrary
 					// usable font size.
 					if (scaleFactor < 0.1)
 						calcScale = 0.1f;
-					Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * calcScale, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+					Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * calcScale, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 					engine.Graphics.TextProperties.Font = newFont;
 				}
 
@@ -1119,12 +1119,12 @@ namespace CycadProcessPIDLibrary
 				if (sizeOfCode.Width.Millimeter > valveCodeTextRect.Width.Millimeter * 0.8)
 				{
 					Single fontFactor = (Single)(valveCodeTextRect.Width.Millimeter * 0.8 / sizeOfCode.Width.Millimeter);
-					Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * fontFactor * scaleFactor, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+					Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * fontFactor * scaleFactor, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 					engine.Graphics.TextProperties.Font = newFont;
 				}
 
 				Rendering.DrawString(engine, valveCode, valveCodeTextRect);
-				engine.Graphics.TextProperties.Font = tempFont;
+				engine.Graphics.TextProperties.Font = originalFont;
 			}
 
 			//draw the actuator tag
@@ -1154,7 +1154,7 @@ namespace CycadProcessPIDLibrary
 						Single calcScale = scaleFactor;
 						if (scaleFactor < 0.1)
 							calcScale = 0.1f;
-						Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * calcScale, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+						Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * calcScale, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 						engine.Graphics.TextProperties.Font = newFont;
 					}
 
@@ -1162,13 +1162,13 @@ namespace CycadProcessPIDLibrary
 					if (sizeOfCode.Width.Millimeter > textrect.Width.Millimeter * 0.8)
 					{
 						Single fontFactor = (Single)(textrect.Width.Millimeter * 0.8 / sizeOfCode.Width.Millimeter);
-						Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * fontFactor * scaleFactor, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+						Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * fontFactor * scaleFactor, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 						engine.Graphics.TextProperties.Font = newFont;
 					}
 
 					Rendering.DrawString(engine, actTopText, textrect);
 
-					engine.Graphics.TextProperties.Font = tempFont;
+					engine.Graphics.TextProperties.Font = originalFont;
 				}
 				if (actBottomText.Length > 0)
 				{
@@ -1185,7 +1185,7 @@ namespace CycadProcessPIDLibrary
 						Single calcScale = scaleFactor;
 						if (scaleFactor < 0.1)
 							calcScale = 0.1f;
-						Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * calcScale, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+						Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * calcScale, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 						engine.Graphics.TextProperties.Font = newFont;
 					}
 
@@ -1193,13 +1193,13 @@ namespace CycadProcessPIDLibrary
 					if (sizeOfCode.Width.Millimeter > textrect.Width.Millimeter * 0.8)
 					{
 						Single fontFactor = (Single)(textrect.Width.Millimeter * 0.8 / sizeOfCode.Width.Millimeter);
-						Font newFont = new System.Drawing.Font(tempFont.FontFamily, Style.TextProperties.Font.Size * fontFactor * scaleFactor, tempFont.Style, tempFont.Unit, tempFont.GdiCharSet, tempFont.GdiVerticalFont);
+						Font newFont = new System.Drawing.Font(originalFont.FontFamily, Style.TextProperties.Font.Size * fontFactor * scaleFactor, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
 						engine.Graphics.TextProperties.Font = newFont;
 					}
 
 					Rendering.DrawString(engine, actBottomText, textrect);
 
-					engine.Graphics.TextProperties.Font = tempFont;
+					engine.Graphics.TextProperties.Font = originalFont;
 				}
 			}
 		}
