@@ -94,7 +94,7 @@ namespace ValleDex
 				IRenderGraphicsState graphicsState = graphics.SaveState();
 				paragraphText = new ParagraphText("S", BoundingRectangle);
 				Size2D textSize = Rendering.MeasureString(engine, paragraphText.Text);
-				Rectangle2D textRectangle = new Rectangle2D((MeasurementUnit)(solidLabelPosition.X - textSize.Width / 2.0), (MeasurementUnit)(solidLabelPosition.Y - textSize.Height / 2.0), (MeasurementUnit)textSize.Width, (MeasurementUnit)textSize.Height);
+				Rectangle2D textRectangle = new Rectangle2D((solidLabelPosition.X - textSize.Width / 2.0), (solidLabelPosition.Y - textSize.Height / 2.0), textSize.Width, textSize.Height);
 				paragraphText.BoundingRectangle = textRectangle;
 				center = paragraphText.BoundingRectangle.Center;
 				transformOperationQueue.Enqueue(new TransformRotate(angle, center));
@@ -106,7 +106,7 @@ namespace ValleDex
 				// The text rectangle is re-centred on the transformed centre, so the label follows
 				// the element's own transform while keeping its measured size.
 				textCenter = GetTransformedPoint(textCenter);
-				textRectangle = new Rectangle2D((MeasurementUnit)(textCenter.X - textSize.Width / 2.0), (MeasurementUnit)(textCenter.Y - textSize.Height / 2.0), (MeasurementUnit)textSize.Width, (MeasurementUnit)textSize.Height);
+				textRectangle = new Rectangle2D((textCenter.X - textSize.Width / 2.0), (textCenter.Y - textSize.Height / 2.0), textSize.Width, textSize.Height);
 				paragraphText.BoundingRectangle = textRectangle;
 				// The text is converted from world to page coordinates before it is filled, so it
 				// renders at page scale.
@@ -118,7 +118,7 @@ namespace ValleDex
 				IRenderGraphicsState secondGraphicsState = secondGraphics.SaveState();
 				paragraphText = new ParagraphText("L", BoundingRectangle);
 				textSize = Rendering.MeasureString(engine, paragraphText.Text);
-				textRectangle = new Rectangle2D((MeasurementUnit)(liquidLabelPosition.X - textSize.Width / 2.0), (MeasurementUnit)(liquidLabelPosition.Y - textSize.Height / 2.0), (MeasurementUnit)textSize.Width, (MeasurementUnit)textSize.Height);
+				textRectangle = new Rectangle2D((liquidLabelPosition.X - textSize.Width / 2.0), (liquidLabelPosition.Y - textSize.Height / 2.0), textSize.Width, textSize.Height);
 				paragraphText.BoundingRectangle = textRectangle;
 				center = paragraphText.BoundingRectangle.Center;
 				// The queue is reused, so this second rotation is appended after the one for "S"
@@ -130,7 +130,7 @@ namespace ValleDex
 				textCenter.X = paragraphText.BoundingRectangle.Center.X;
 				textCenter.Y = paragraphText.BoundingRectangle.Center.Y;
 				textCenter = GetTransformedPoint(textCenter);
-				textRectangle = new Rectangle2D((MeasurementUnit)(textCenter.X - textSize.Width / 2.0), (MeasurementUnit)(textCenter.Y - textSize.Height / 2.0), (MeasurementUnit)textSize.Width, (MeasurementUnit)textSize.Height);
+				textRectangle = new Rectangle2D((textCenter.X - textSize.Width / 2.0), (textCenter.Y - textSize.Height / 2.0), textSize.Width, textSize.Height);
 				paragraphText.BoundingRectangle = textRectangle;
 				CoordinateConverter.WorldToPage(this, paragraphText).RenderFill(secondGraphics);
 				graphics.RestoreState(secondGraphicsState);

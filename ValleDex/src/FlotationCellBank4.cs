@@ -92,21 +92,21 @@ namespace ValleDex
             MeasurementUnit w = new MeasurementUnit();
             // With number = 4 the width is split into 2*4+1 = 9 parts, and each cell is two of
             // them wide. At the default width of 4.5 each cell is 4.5*2/9 = 1.
-            w = BoundingRectangle.Width * 2 / ((double)number * 2 + 1);
+            w = BoundingRectangle.Width * 2 / (number * 2 + 1);
             MeasurementUnit h = new MeasurementUnit();
             h = BoundingRectangle.Height;
             // Each cell sits w*1.2 above the bottom edge, which leaves room below for the draw-off
             // lines. At the default size the top is 1.2 above the bottom.
-            Point2D tl = new Point2D(BoundingRectangle.Left + (BoundingRectangle.Width / ((double)number * 2 + 1) / 2), BoundingRectangle.Bottom - w * 12 / 10);
+            Point2D tl = new Point2D(BoundingRectangle.Left + (BoundingRectangle.Width / (number * 2 + 1) / 2), BoundingRectangle.Bottom - w * 12 / 10);
             DrawOneSymbol(engine, tl, w, h);
             // Cell left edges fall at 1/18, 5/18, 9/18 and 13/18 of the width. Each cell is 4/18
             // wide, so a 0/18 gap is left between them: 1/18 to 5/18 is exactly one cell. At width
             // 4.5 the edges are 0.25, 1.25, 2.25 and 3.25.
-            tl = new Point2D(BoundingRectangle.Left + BoundingRectangle.Width * 5 / ((double)number * 2 + 1) / 2, BoundingRectangle.Bottom - w * 12 / 10);
+            tl = new Point2D(BoundingRectangle.Left + BoundingRectangle.Width * 5 / (number * 2 + 1) / 2, BoundingRectangle.Bottom - w * 12 / 10);
             DrawOneSymbol(engine, tl, w, h);
-            tl = new Point2D(BoundingRectangle.Left + BoundingRectangle.Width * 9 / ((double)number * 2 + 1) / 2, BoundingRectangle.Bottom - w * 12 / 10);
+            tl = new Point2D(BoundingRectangle.Left + BoundingRectangle.Width * 9 / (number * 2 + 1) / 2, BoundingRectangle.Bottom - w * 12 / 10);
             DrawOneSymbol(engine, tl, w, h);
-            tl = new Point2D(BoundingRectangle.Left + BoundingRectangle.Width * 13 / ((double)number * 2 + 1) / 2, BoundingRectangle.Bottom - w * 12 / 10);
+            tl = new Point2D(BoundingRectangle.Left + BoundingRectangle.Width * 13 / (number * 2 + 1) / 2, BoundingRectangle.Bottom - w * 12 / 10);
             DrawOneSymbol(engine, tl, w, h);
             tl = new Point2D(BoundingRectangle.Left, BoundingRectangle.Bottom - w * 12 / 10);
             // The full width is passed as w and the cell width as h. The inlet and outlet boxes
@@ -116,19 +116,19 @@ namespace ValleDex
             Point2D p2 = new Point2D();
             // The collecting line runs from 3/18 to 15/18 of the width, the centres of the first
             // and last cells. At width 4.5 that is 0.75 to 3.75.
-            p1.X = ltp.X + BoundingRectangle.Width * (3 / ((double)number * 2 + 1) / 2);
+            p1.X = ltp.X + BoundingRectangle.Width * (3 / (number * 2 + 1) / 2);
             p1.Y = BoundingRectangle.Bottom;
-            p2.X = ltp.X + BoundingRectangle.Width * (((double)number * 2 + 1) * 2 - 3) / ((double)number * 2 + 1) / 2;
+            p2.X = ltp.X + BoundingRectangle.Width * ((number * 2 + 1) * 2 - 3) / (number * 2 + 1) / 2;
             p2.Y = BoundingRectangle.Bottom;
             Rendering.DrawLine(engine, p1, p2);
         }
         private void DrawInAndOutLet(IRenderEngine engine, Point2D tl, MeasurementUnit w, MeasurementUnit h)
         {
             // The inlet box fills the first 1/18 of the width and reaches h/5 above the cell tops.
-            Rectangle2D recLet = new Rectangle2D(tl.X, tl.Y - h / 5, w / ((double)number * 2 + 1) / 2, h + h / 5);
+            Rectangle2D recLet = new Rectangle2D(tl.X, tl.Y - h / 5, w / (number * 2 + 1) / 2, h + h / 5);
             Rendering.DrawRectangle(engine, recLet);
             // The outlet box fills the last 1/18, from 17/18 of the width to the right edge.
-            Rectangle2D recOut = new Rectangle2D(tl.X + w * (((double)number * 2 + 1) * 2 - 1) / ((double)number * 2 + 1) / 2, tl.Y, w / ((double)number * 2 + 1) / 2, h);
+            Rectangle2D recOut = new Rectangle2D(tl.X + w * ((number * 2 + 1) * 2 - 1) / (number * 2 + 1) / 2, tl.Y, w / (number * 2 + 1) / 2, h);
             Rendering.DrawRectangle(engine, recOut);
         }
         private void DrawOneSymbol(IRenderEngine engine, Point2D tl, MeasurementUnit w, MeasurementUnit h)
@@ -337,11 +337,11 @@ namespace ValleDex
                 {
                     // m = (2*4+1)*2 = 18, so Feed X is width/36, inside the inlet box. At width
                     // 4.5 that is 0.125.
-                    double m = ((double)number * 2 + 1) * 2;
+                    double m = (number * 2 + 1) * 2;
                     point2D.X = (BoundingRectangle.Right - BoundingRectangle.Left) / m / 2;
                     // The full width stands in for the cell width here. At the default 4.5 x 2, Y
                     // = 2 - 4.5*(2/9*1.4) = 0.6, which sits just above the cell tops at 0.8.
-                    point2D.Y = h - w * ( 2 / ((double)number * 2 + 1)*1.4);
+                    point2D.Y = h - w * ( 2 / (number * 2 + 1)*1.4);
                     ((ElementPoint)ConnectionPoints["Feed"]).PositionType = ElementPointPositionType.AbsolutePosition;
                     ((ElementPoint)ConnectionPoints["Feed"]).Offset = (Point2DExtended)(point2D);
                 }

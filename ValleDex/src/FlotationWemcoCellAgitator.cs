@@ -111,7 +111,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawSymbol(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.Location;
+            Point2D start = BoundingRectangle.Location;
             MeasurementUnit width = BoundingRectangle.Width;
             MeasurementUnit height = BoundingRectangle.Height;
             Point2D p0 = new Point2D();
@@ -463,7 +463,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawLaunder(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.Location;
+            Point2D start = BoundingRectangle.Location;
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             Point2D p0 = new Point2D();
@@ -520,7 +520,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawShell(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.Location;
+            Point2D start = BoundingRectangle.Location;
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             // Each port is 5% of the width. The shell's bottom edge spans the width minus both
@@ -572,7 +572,7 @@ namespace ValleDex
         /// <param name="engine">The rendering engine.</param>
         private void DrawSidePorts(IRenderEngine engine)
         {
-            Point2D start = (Point2D)BoundingRectangle.Location;
+            Point2D start = BoundingRectangle.Location;
             MeasurementUnit height = BoundingRectangle.Bottom - BoundingRectangle.Top;
             MeasurementUnit width = BoundingRectangle.Right - BoundingRectangle.Left;
             MeasurementUnit portWidth = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05f;

@@ -81,40 +81,40 @@ namespace ValleDex
             scaley = this.BoundingRectangle.Height;
 
             MeasurementUnit dblwidth = new MeasurementUnit();
-            dblwidth = scalex * (double)0.05;
+            dblwidth = scalex * 0.05;
 
             MeasurementUnit majorRadii = new MeasurementUnit();
-            majorRadii = scalex * (double)0.4;
+            majorRadii = scalex * 0.4;
 
             Point2D p1 = new Point2D();
             Point2D p2 = new Point2D();
 
-            p1.X = insertionPoint.X + scalex * ((double)0.1);
-            p1.Y = insertionPoint.Y + scaley * ((double)0.45);
+            p1.X = insertionPoint.X + scalex * 0.1;
+            p1.Y = insertionPoint.Y + scaley * 0.45;
             p2.X = insertionPoint.X + (scalex / 2 - dblwidth);
             p2.Y = p1.Y;
 
             Line drawline = new Line(p1, p2);
             Rendering.DrawGeometryPrimitive(engine, drawline);
 
-            p1.X = insertionPoint.X + scalex * ((double)0.9);
-            p1.Y = insertionPoint.Y + scaley * ((double)0.45);
+            p1.X = insertionPoint.X + scalex * 0.9;
+            p1.Y = insertionPoint.Y + scaley * 0.45;
             p2.X = insertionPoint.X + (scalex / 2 + dblwidth);
             p2.Y = p1.Y;
 
             Line drawline1 = new Line(p1, p2);
             Rendering.DrawGeometryPrimitive(engine, drawline1);
 
-            p1.X = insertionPoint.X + scalex * ((double)0.1);
-            p1.Y = insertionPoint.Y + scaley * ((double)0.85);
+            p1.X = insertionPoint.X + scalex * 0.1;
+            p1.Y = insertionPoint.Y + scaley * 0.85;
             p2.X = insertionPoint.X + (scalex / 2 - dblwidth);
             p2.Y = p1.Y;
 
             Line drawline2 = new Line(p1, p2);
             Rendering.DrawGeometryPrimitive(engine, drawline2);
 
-            p1.X = insertionPoint.X + scalex * ((double)0.9);
-            p1.Y = insertionPoint.Y + scaley * ((double)0.85);
+            p1.X = insertionPoint.X + scalex * 0.9;
+            p1.Y = insertionPoint.Y + scaley * 0.85;
             p2.X = insertionPoint.X + (scalex / 2 + dblwidth);
             p2.Y = p1.Y;
 
@@ -123,12 +123,12 @@ namespace ValleDex
 
             // Shaft: it is 2*dblwidth wide (0.1 of the width), centred, and runs from 0.4 to 0.85
             // of the height, between the two sets of ticks.
-            Rectangle2D rect = new Rectangle2D(insertionPoint.X + (scalex / 2 - dblwidth), insertionPoint.Y + scaley * (double)(0.4), dblwidth * 2, scaley * (double)(0.45));
+            Rectangle2D rect = new Rectangle2D(insertionPoint.X + (scalex / 2 - dblwidth), insertionPoint.Y + scaley * 0.4, dblwidth * 2, scaley * 0.45);
             Rendering.DrawGeometryPrimitive(engine, rect);
 
             Point2D centerspiral = new Point2D();
             centerspiral.X = insertionPoint.X + scalex / 2;
-            centerspiral.Y = insertionPoint.Y + scaley * (double)(0.45);
+            centerspiral.Y = insertionPoint.Y + scaley * 0.45;
 
             CardinalCurve curvetest = new CardinalCurve(0.5f);
 
@@ -150,7 +150,7 @@ namespace ValleDex
 
                 // Y grows linearly with the angle, one full turn (2*PI) dropping 0.4 of the
                 // height, which makes the curve a helix and not a circle.
-                pt.Y = centerspiral.Y + argswep * scaley * (double)(0.4) / (2 * Math.PI);
+                pt.Y = centerspiral.Y + argswep * scaley * 0.4 / (2 * Math.PI);
                 // X follows the cosine, so the spiral swings between 0.1 and 0.9 of the width
                 // around the shaft centre.
                 pt.X = centerspiral.X + majorRadii * Math.Cos(argswep);
@@ -174,7 +174,7 @@ namespace ValleDex
                 argswep = startangle + ((double)i * endAngle);
                 Point2D pt = new Point2D();
 
-                pt.Y = centerspiral.Y + argswep * scaley * (double)(0.4) / (2 * Math.PI);
+                pt.Y = centerspiral.Y + argswep * scaley * 0.4 / (2 * Math.PI);
                 pt.X = centerspiral.X + majorRadii * Math.Cos(argswep);
                 subcurve.Add(pt);
             }
@@ -194,14 +194,14 @@ namespace ValleDex
             scaley = this.BoundingRectangle.Height;
 
             MeasurementUnit dblwidth = new MeasurementUnit();
-            dblwidth = scalex * (double)0.05;
+            dblwidth = scalex * 0.05;
 
             MeasurementUnit majorRadii = new MeasurementUnit();
-            majorRadii = scalex * (double)0.4;
+            majorRadii = scalex * 0.4;
 
             Point2D centerspiral = new Point2D();
             centerspiral.X = insertionPoint.X + scalex / 2;
-            centerspiral.Y = insertionPoint.Y + scaley * (double)(0.45);
+            centerspiral.Y = insertionPoint.Y + scaley * 0.45;
 
 
             CardinalCurve subcurve = new CardinalCurve(0.5f);
@@ -219,7 +219,7 @@ namespace ValleDex
                 argswep = startangle + ((double)i * endAngle);
                 Point2D pt = new Point2D();
 
-                pt.Y = centerspiral.Y + argswep * scaley * (double)(0.4) / (2 * Math.PI);
+                pt.Y = centerspiral.Y + argswep * scaley * 0.4 / (2 * Math.PI);
                 // The negated radius flips the spiral left to right, so it reads as the second
                 // flight of the screw.
                 pt.X = centerspiral.X + -majorRadii * Math.Cos(argswep);
@@ -240,7 +240,7 @@ namespace ValleDex
                 argswep = startangle + ((double)i * endAngle);
                 Point2D pt = new Point2D();
 
-                pt.Y = centerspiral.Y + argswep * scaley * (double)(0.4) / (2 * Math.PI);
+                pt.Y = centerspiral.Y + argswep * scaley * 0.4 / (2 * Math.PI);
                 pt.X = centerspiral.X + -majorRadii * Math.Cos(argswep);
                 subcurve2.Add(pt);
             }
@@ -274,11 +274,11 @@ namespace ValleDex
             Rendering.FillGeometryPrimitive(engine, rectct);
             Rendering.DrawGeometryPrimitive(engine, rectct);
 
-            Rectangle2D rectct1 = new Rectangle2D(insertionPoint.X + (double)0.05 * scalex, insertionPoint.Y + scaley * (double)0.4, (double)0.9 * scalex, scaley * (double)0.5);
+            Rectangle2D rectct1 = new Rectangle2D(insertionPoint.X + 0.05 * scalex, insertionPoint.Y + scaley * 0.4, 0.9 * scalex, scaley * 0.5);
             Rendering.FillGeometryPrimitive(engine, rectct1);
             Rendering.DrawGeometryPrimitive(engine, rectct1);
 
-            Rectangle2D rectct2 = new Rectangle2D(insertionPoint.X + (double)0.1 * scalex, insertionPoint.Y + scaley * (double)0.3, (double)0.8 * scalex, scaley * (double)0.1);
+            Rectangle2D rectct2 = new Rectangle2D(insertionPoint.X + 0.1 * scalex, insertionPoint.Y + scaley * 0.3, 0.8 * scalex, scaley * 0.1);
             Rendering.FillGeometryPrimitive(engine, rectct2);
             Rendering.DrawGeometryPrimitive(engine, rectct2);
 
@@ -286,39 +286,39 @@ namespace ValleDex
             // 0.2-0.8 of the width.
             Polyspline boundary = new Polyspline();
 
-            p1.X = insertionPoint.X + (double)0.15 * scalex;
-            p1.Y = insertionPoint.Y + scaley * (double)0.3;
-            p2.X = insertionPoint.X + (double)0.2 * scalex;
-            p2.Y = insertionPoint.Y + scaley * (double)0.2;
+            p1.X = insertionPoint.X + 0.15 * scalex;
+            p1.Y = insertionPoint.Y + scaley * 0.3;
+            p2.X = insertionPoint.X + 0.2 * scalex;
+            p2.Y = insertionPoint.Y + scaley * 0.2;
 
             boundary.AddToTail(new Line(p1, p2));
 
-            p1.X = insertionPoint.X + (double)0.2 * scalex;
-            p1.Y = insertionPoint.Y + scaley * (double)0.2;
-            p2.X = insertionPoint.X + (double)0.8 * scalex;
-            p2.Y = insertionPoint.Y + scaley * (double)0.2;
+            p1.X = insertionPoint.X + 0.2 * scalex;
+            p1.Y = insertionPoint.Y + scaley * 0.2;
+            p2.X = insertionPoint.X + 0.8 * scalex;
+            p2.Y = insertionPoint.Y + scaley * 0.2;
             boundary.AddToTail(new Line(p1, p2));
 
 
-            p1.X = insertionPoint.X + (double)0.8 * scalex;
-            p1.Y = insertionPoint.Y + scaley * (double)0.2;
-            p2.X = insertionPoint.X + (double)0.85 * scalex;
-            p2.Y = insertionPoint.Y + scaley * (double)0.3;
+            p1.X = insertionPoint.X + 0.8 * scalex;
+            p1.Y = insertionPoint.Y + scaley * 0.2;
+            p2.X = insertionPoint.X + 0.85 * scalex;
+            p2.Y = insertionPoint.Y + scaley * 0.3;
             boundary.AddToTail(new Line(p1, p2));
 
             Rendering.FillGeometryPrimitive(engine, boundary);
             Rendering.DrawGeometryPrimitive(engine, boundary);
 
-            Rectangle2D rectct3 = new Rectangle2D(insertionPoint.X + (double)0.4 * scalex, insertionPoint.Y + scaley * (double)0.1, (double)0.2 * scalex, scaley * (double)0.1);
+            Rectangle2D rectct3 = new Rectangle2D(insertionPoint.X + 0.4 * scalex, insertionPoint.Y + scaley * 0.1, 0.2 * scalex, scaley * 0.1);
             Rendering.FillGeometryPrimitive(engine, rectct3);
             Rendering.DrawGeometryPrimitive(engine, rectct3);
 
 
-            Rectangle2D rectct4 = new Rectangle2D(insertionPoint.X + (double)0.35 * scalex, insertionPoint.Y, (double)0.3 * scalex, scaley * (double)0.1);
+            Rectangle2D rectct4 = new Rectangle2D(insertionPoint.X + 0.35 * scalex, insertionPoint.Y, 0.3 * scalex, scaley * 0.1);
             Rendering.FillGeometryPrimitive(engine, rectct4);
             Rendering.DrawGeometryPrimitive(engine, rectct4);
 
-            Rectangle2D rectct5 = new Rectangle2D(insertionPoint.X + (double)0.9 * scalex, insertionPoint.Y + (double)0.35 * scaley, (double)0.1 * scalex, scaley * (double)0.05);
+            Rectangle2D rectct5 = new Rectangle2D(insertionPoint.X + 0.9 * scalex, insertionPoint.Y + 0.35 * scaley, 0.1 * scalex, scaley * 0.05);
             Rendering.FillGeometryPrimitive(engine, rectct5);
             Rendering.DrawGeometryPrimitive(engine, rectct5);
 

@@ -97,17 +97,17 @@ namespace ValleDex
             MeasurementUnit width = base.BoundingRectangle.Width;
             MeasurementUnit height = base.BoundingRectangle.Height;
             Point2D pUL = new Point2D();
-            pUL.Y = (MeasurementUnit)(BoundingRectangle.Top);
-            pUL.X = (MeasurementUnit)(BoundingRectangle.Left);
+            pUL.Y = BoundingRectangle.Top;
+            pUL.X = BoundingRectangle.Left;
             Point2D pUR = new Point2D();
-            pUR.Y = (MeasurementUnit)(BoundingRectangle.Top);
-            pUR.X = (MeasurementUnit)(BoundingRectangle.Right);
+            pUR.Y = BoundingRectangle.Top;
+            pUR.X = BoundingRectangle.Right;
             Point2D pLL = new Point2D();
-            pLL.Y = (MeasurementUnit)(BoundingRectangle.Bottom);
-            pLL.X = (MeasurementUnit)(BoundingRectangle.Left);
+            pLL.Y = BoundingRectangle.Bottom;
+            pLL.X = BoundingRectangle.Left;
             Point2D pLR = new Point2D();
-            pLR.Y = (MeasurementUnit)(BoundingRectangle.Bottom);
-            pLR.X = (MeasurementUnit)(BoundingRectangle.Right);
+            pLR.Y = BoundingRectangle.Bottom;
+            pLR.X = BoundingRectangle.Right;
 
             // Draw rotary kiln symbol
             Rendering.FillRectangle(engine, BoundingRectangle);

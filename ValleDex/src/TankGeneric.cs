@@ -59,7 +59,7 @@ namespace ValleDex
             // The port position is written after lid and bottom, and DeserializeObjectInfo reads
             // the three values in this same order. Any new field has to be appended here and
             // guarded by a version check on the read side.
-            archive.Write((int)(eTankPortPosition)(this.portPosition)); //added in version 2, build 8
+            archive.Write((int)this.portPosition); //added in version 2, build 8
         }
 
         /// Deserializes the object info part for the element.

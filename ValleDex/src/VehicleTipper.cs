@@ -141,7 +141,7 @@ namespace ValleDex
             Coordinate3.X = basePosition.X + sizeX * ((double)0 / 24);
             Coordinate3.Y = basePosition.Y + sizeY * ((double)3 / 16);
 
-            Coordinate4.X = basePosition.X + sizeX * ((double)14.4 / 24);
+            Coordinate4.X = basePosition.X + sizeX * (14.4 / 24);
             Coordinate4.Y = basePosition.Y + sizeY * ((double)0 / 16);
 
             Coordinate5.X = basePosition.X + sizeX * 0.8;
@@ -150,7 +150,7 @@ namespace ValleDex
             Coordinate6.X = basePosition.X + sizeX * 0.8;
             Coordinate6.Y = basePosition.Y + sizeY * ((double)1 / 16);
 
-            Coordinate7.X = basePosition.X + sizeX * ((double)14.4 / 24);
+            Coordinate7.X = basePosition.X + sizeX * (14.4 / 24);
             Coordinate7.Y = basePosition.Y + sizeY * ((double)2 / 16);
 
             Coordinate8.X = basePosition.X + sizeX * 0.567;
