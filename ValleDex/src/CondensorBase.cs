@@ -102,14 +102,14 @@ namespace ValleDex
 		/// </summary>
 		private double MassToUnit()
 		{
-			MassAndEnergyFlowsProcessUnit base0 = new MassAndEnergyFlowsProcessUnit();
-			return base0.MassToUnit(this);
+			MassAndEnergyFlowsProcessUnit flows = new MassAndEnergyFlowsProcessUnit();
+			return flows.MassToUnit(this);
 		}
 
 		private double MassFromUnit()
 		{
-			MassAndEnergyFlowsProcessUnit base0 = new MassAndEnergyFlowsProcessUnit();
-			return base0.MassFromUnit(this);
+			MassAndEnergyFlowsProcessUnit flows = new MassAndEnergyFlowsProcessUnit();
+			return flows.MassFromUnit(this);
 		}
 
 		/// <summary>
@@ -118,14 +118,14 @@ namespace ValleDex
 		/// </summary>
 		private string VolumeToUnit()
 		{
-			MassAndEnergyFlowsProcessUnit base0 = new MassAndEnergyFlowsProcessUnit();
+			MassAndEnergyFlowsProcessUnit flows = new MassAndEnergyFlowsProcessUnit();
 			int RoundDigitNum = 2;										// For rounding the output results
 			string fmt = "{0:f" + RoundDigitNum.ToString() + "}";		// "{0:f2}"
 
-			double tmpvar = base0.VolumeToUnit(this);
-			string tmpStr = base0.ProcessStreamVolumeUnits();
+			double volume = flows.VolumeToUnit(this);
+			string volumeUnit = flows.ProcessStreamVolumeUnits();
 
-			return string.Format(fmt, tmpvar) + ", " + tmpStr;
+			return string.Format(fmt, volume) + ", " + volumeUnit;
 		}
 
 		/// <summary>
@@ -133,14 +133,14 @@ namespace ValleDex
 		/// </summary>
 		private string VolumeDesignToUnit()
 		{
-			MassAndEnergyFlowsProcessUnit base0 = new MassAndEnergyFlowsProcessUnit();
+			MassAndEnergyFlowsProcessUnit flows = new MassAndEnergyFlowsProcessUnit();
 			int RoundDigitNum = 2;										// For rounding the output results
 			string fmt = "{0:f" + RoundDigitNum.ToString() + "}";		// "{0:f2}"
 
-			double tmpvar = base0.VolumeDesignToUnit(this);
-			string tmpStr = base0.ProcessStreamVolumeUnits();
+			double volume = flows.VolumeDesignToUnit(this);
+			string volumeUnit = flows.ProcessStreamVolumeUnits();
 
-			return string.Format(fmt, tmpvar) + ", " + tmpStr;
+			return string.Format(fmt, volume) + ", " + volumeUnit;
 		}
 		#endregion
 	}

@@ -81,13 +81,13 @@ namespace ValleDex {
 			ptBottom.X	= BoundingRectangle.Right;
 			#region Simple calcs.
 			MeasurementUnit		fWidth				= BoundingRectangle.Width;
-			MeasurementUnit		snort65xWidth		= BoundingRectangle.Width * 0.0625;
-			MeasurementUnit		eightyPctSnort65xW	= BoundingRectangle.Width * 0.25;
+			MeasurementUnit		sixteenthWidth		= BoundingRectangle.Width * 0.0625;
+			MeasurementUnit		quarterWidth			= BoundingRectangle.Width * 0.25;
 			MeasurementUnit		fHeight				= BoundingRectangle.Height;
 			MeasurementUnit		d1Height			= fHeight * 0.025;
-			MeasurementUnit		snort65xHeight		= fHeight * 0.05;
+			MeasurementUnit		twentiethHeight		= fHeight * 0.05;
 			MeasurementUnit		four5xHeight		= fHeight * 0.45;
-			MeasurementUnit		twoFifthsHeight		= fHeight * 0.25;
+			MeasurementUnit		quarterHeight		= fHeight * 0.25;
 			#endregion
 			#region Piped outlet polyline.
 			// One closed outline of 21 segments. It starts at the top middle, runs down the left
@@ -100,54 +100,54 @@ namespace ValleDex {
 			// CloseFigure close the outline without a gap.
 			ptBegin.X	= ptTop.X + fWidth/2;
 			ptBegin.Y	= ptTop.Y + d1Height;
-			ptEnd.X		= ptTop.X + snort65xWidth;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight;
+			ptEnd.X		= ptTop.X + sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight;
 			Line	l1	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
 			ptEnd.X		= ptEnd.X;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight;
 			Line	l2	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
 			ptEnd.X		= ptTop.X;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight;
 			Line	l3	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
 			ptEnd.X		= ptTop.X;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight;
 			Line	l4	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + snort65xWidth;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight;
+			ptEnd.X		= ptTop.X + sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight;
 			Line	l5	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + snort65xWidth;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height;
+			ptEnd.X		= ptTop.X + sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height;
 			Line	l6	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
 			// Both sides narrow here to a throat 0.125 + 0.5 + 0.125 in from each edge. At a width
 			// of 2 that leaves 0.5 between the two walls.
-			ptEnd.X		= ptTop.X + snort65xWidth + eightyPctSnort65xW + snort65xWidth;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight;
+			ptEnd.X		= ptTop.X + sixteenthWidth + quarterWidth + sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight;
 			Line	l7	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + snort65xWidth + eightyPctSnort65xW + snort65xWidth;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight;
+			ptEnd.X		= ptTop.X + sixteenthWidth + quarterWidth + sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight;
 			Line	l8	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + snort65xWidth + eightyPctSnort65xW;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight + snort65xHeight;
+			ptEnd.X		= ptTop.X + sixteenthWidth + quarterWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight + twentiethHeight;
 			Line	l9	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + snort65xWidth + eightyPctSnort65xW;
+			ptEnd.X		= ptTop.X + sixteenthWidth + quarterWidth;
 			// The left wall meets the bottom after 2.5 + 15 + 2.5 + 45 + 10 = 75% of the height.
 			// The final drop covers the remaining 25%.
 			ptEnd.Y		= ptTop.Y + fHeight;
@@ -162,47 +162,47 @@ namespace ValleDex {
 			ptEnd.X		= ptTop.X + fWidth;
 			// The right side rises by the same fractions in reverse, so both walls match. It ends
 			// 7.5% below the top, mirroring where l1 ends on the left.
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight;
 			Line	l12	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth - eightyPctSnort65xW;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth - quarterWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight;
 			Line	l13	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth - eightyPctSnort65xW - snort65xWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth - quarterWidth - sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight;
 			Line	l14	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth - eightyPctSnort65xW - snort65xWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight - snort65xHeight;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth - quarterWidth - sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight - twentiethHeight;
 			Line	l15	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight - snort65xHeight - four5xHeight;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight - twentiethHeight - four5xHeight;
 			Line	l16	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight - snort65xHeight - four5xHeight - d1Height;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight - twentiethHeight - four5xHeight - d1Height;
 			Line	l17	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
 			ptEnd.X		= ptTop.X + fWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight - snort65xHeight - four5xHeight - d1Height;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight - twentiethHeight - four5xHeight - d1Height;
 			Line	l18	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
 			ptEnd.X		= ptTop.X + fWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight - snort65xHeight - four5xHeight - d1Height - snort65xHeight;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight - twentiethHeight - four5xHeight - d1Height - twentiethHeight;
 			Line	l19	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight - snort65xHeight - snort65xHeight - four5xHeight - d1Height - snort65xHeight - snort65xHeight;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight - twentiethHeight - twentiethHeight - four5xHeight - d1Height - twentiethHeight - twentiethHeight;
 			Line	l20	= new Line(ptBegin, ptEnd);
 			ptBegin.X	= ptEnd.X;
 			ptBegin.Y	= ptEnd.Y;
@@ -238,28 +238,28 @@ namespace ValleDex {
 			Rendering.DrawGeometryPrimitive(engine, bsLinedOut);
 			#endregion
 			#region Drain rectangle.
-			ptBegin.X	= ptTop.X + fWidth/2 - snort65xWidth;
+			ptBegin.X	= ptTop.X + fWidth/2 - sixteenthWidth;
 			ptBegin.Y	= ptTop.Y;
 			// The filled block is 2 x 12.5% of the width wide, centred on the top middle. It is
 			// 2.5 + 5 + 5 + 2.5 = 15% of the height tall, which is 0.25 x 0.45 at the default
 			// size. It is drawn after the outline so it covers the outline's top apex.
-			Rectangle2D		bsRect1	= new Rectangle2D(ptBegin.X, ptBegin.Y, snort65xWidth*2, d1Height + snort65xHeight + snort65xHeight + snort65xHeight/2);
+			Rectangle2D		bsRect1	= new Rectangle2D(ptBegin.X, ptBegin.Y, sixteenthWidth*2, d1Height + twentiethHeight + twentiethHeight + twentiethHeight/2);
 			Rendering.FillGeometryPrimitive(engine, bsRect1);
 			ptEnd.X		= ptBegin.X;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight/2;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight/2;
 			Line	l1a	= new Line(ptBegin, ptEnd);
-			ptBegin.X	= ptTop.X + fWidth/2 + snort65xWidth;
+			ptBegin.X	= ptTop.X + fWidth/2 + sixteenthWidth;
 			ptBegin.Y	= ptTop.Y;
 			ptEnd.X		= ptBegin.X;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight/2;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight/2;
 			Line	l2a	= new Line(ptBegin, ptEnd);
 			Rendering.DrawGeometryPrimitive(engine, l1a);
 			Rendering.DrawGeometryPrimitive(engine, l2a);
 			// The top bar spans 1.5 width steps each side of centre, which is 0.375 in total at a
 			// width of 2. That makes it wider than the block beneath it.
-			ptBegin.X	= ptTop.X + fWidth/2 - snort65xWidth*1.5;
+			ptBegin.X	= ptTop.X + fWidth/2 - sixteenthWidth*1.5;
 			ptBegin.Y	= ptTop.Y;
-			ptEnd.X		= ptTop.X + fWidth/2 + snort65xWidth*1.5;
+			ptEnd.X		= ptTop.X + fWidth/2 + sixteenthWidth*1.5;
 			ptEnd.Y		= ptTop.Y;
 			Line	l3a	= new Line(ptBegin, ptEnd);
 			Rendering.DrawGeometryPrimitive(engine, l3a);
@@ -268,15 +268,15 @@ namespace ValleDex {
 			#region Left dash.
 			// Small chevron pointing inward at the left throat corner, starting where l7 ends. Its
 			// tip sits half a width step and half a height step further along.
-			ptBegin.X	= ptTop.X + snort65xWidth + eightyPctSnort65xW + snort65xWidth;
-			ptBegin.Y	= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight;
-			ptEnd.X		= ptTop.X + snort65xWidth + eightyPctSnort65xW + snort65xWidth + snort65xWidth/2;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight/2;
+			ptBegin.X	= ptTop.X + sixteenthWidth + quarterWidth + sixteenthWidth;
+			ptBegin.Y	= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight;
+			ptEnd.X		= ptTop.X + sixteenthWidth + quarterWidth + sixteenthWidth + sixteenthWidth/2;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight/2;
 			Line	b1	= new Line(ptBegin, ptEnd);
-			ptBegin.X	= ptTop.X + snort65xWidth + eightyPctSnort65xW + snort65xWidth + snort65xWidth/2;
-			ptBegin.Y	= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight/2;
-			ptEnd.X		= ptTop.X + snort65xWidth + eightyPctSnort65xW + snort65xWidth;
-			ptEnd.Y		= ptTop.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight;
+			ptBegin.X	= ptTop.X + sixteenthWidth + quarterWidth + sixteenthWidth + sixteenthWidth/2;
+			ptBegin.Y	= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight/2;
+			ptEnd.X		= ptTop.X + sixteenthWidth + quarterWidth + sixteenthWidth;
+			ptEnd.Y		= ptTop.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight;
 			Line	b1b	= new Line(ptBegin, ptEnd);
 			Polyspline	bsTL	= new Polyspline();
 			bsTL.AddToTail(b1);
@@ -285,15 +285,15 @@ namespace ValleDex {
 			#endregion
 			#region Right dash.
 			// Mirror of the left chevron, measured back from the right edge.
-			ptBegin.X	= ptRight.X - (snort65xWidth + eightyPctSnort65xW + snort65xWidth);
-			ptBegin.Y	= ptRight.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight;
-			ptEnd.X		= ptRight.X - (snort65xWidth + eightyPctSnort65xW + snort65xWidth + snort65xWidth/2);
-			ptEnd.Y		= ptRight.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight/2;
+			ptBegin.X	= ptRight.X - (sixteenthWidth + quarterWidth + sixteenthWidth);
+			ptBegin.Y	= ptRight.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight;
+			ptEnd.X		= ptRight.X - (sixteenthWidth + quarterWidth + sixteenthWidth + sixteenthWidth/2);
+			ptEnd.Y		= ptRight.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight/2;
 			Line	b2	= new Line(ptBegin, ptEnd);
-			ptBegin.X	= ptRight.X - (snort65xWidth + eightyPctSnort65xW + snort65xWidth + snort65xWidth/2);
-			ptBegin.Y	= ptRight.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight/2;
-			ptEnd.X		= ptRight.X - (snort65xWidth + eightyPctSnort65xW + snort65xWidth);
-			ptEnd.Y		= ptRight.Y + d1Height + snort65xHeight + snort65xHeight + snort65xHeight + d1Height + four5xHeight + snort65xHeight;
+			ptBegin.X	= ptRight.X - (sixteenthWidth + quarterWidth + sixteenthWidth + sixteenthWidth/2);
+			ptBegin.Y	= ptRight.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight/2;
+			ptEnd.X		= ptRight.X - (sixteenthWidth + quarterWidth + sixteenthWidth);
+			ptEnd.Y		= ptRight.Y + d1Height + twentiethHeight + twentiethHeight + twentiethHeight + d1Height + four5xHeight + twentiethHeight;
 			Line	b2b	= new Line(ptBegin, ptEnd);
 			Polyspline	bsTR	= new Polyspline();
 			bsTR.AddToTail(b2);
@@ -303,10 +303,10 @@ namespace ValleDex {
 			#region Bottom gripe.
 			// Vertical line closing off the bottom right part of the outline. Its x value matches
 			// the end of l13.
-			ptBegin.X	= ptTop.X + fWidth - snort65xWidth - eightyPctSnort65xW;
+			ptBegin.X	= ptTop.X + fWidth - sixteenthWidth - quarterWidth;
 			ptBegin.Y	= ptTop.Y + fHeight;
-			ptEnd.X		= ptTop.X + fWidth - snort65xWidth - eightyPctSnort65xW;
-			ptEnd.Y		= ptTop.Y + fHeight - twoFifthsHeight;
+			ptEnd.X		= ptTop.X + fWidth - sixteenthWidth - quarterWidth;
+			ptEnd.Y		= ptTop.Y + fHeight - quarterHeight;
 			Line	b3	= new Line(ptBegin, ptEnd);
 			Rendering.DrawGeometryPrimitive(engine, b3);
 			#endregion
