@@ -470,10 +470,10 @@ namespace ValleDex
             Point2D leftTopCorner = new Point2D(BoundingRectangle.Left, BoundingRectangle.Top);
             MeasurementUnit height = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit width = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
-            MeasurementUnit val = (this.BoundingRectangle).Right - this.BoundingRectangle.Left;
-            // val is 5% of the width, used as the inset of the walls. For example, a 1.5 inch
+            MeasurementUnit wallInset = (this.BoundingRectangle).Right - this.BoundingRectangle.Left;
+            // wallInset is 5% of the width, used as the inset of the walls. For example, a 1.5 inch
             // width gives 0.075 inch.
-            val = val * 0.05000000074505806;
+            wallInset = wallInset * 0.05000000074505806;
 
             Point2D point1 = new Point2D();
             Point2D point2 = new Point2D();
@@ -484,7 +484,7 @@ namespace ValleDex
 
             point1.X = leftTopCorner.X;
             point1.Y = leftTopCorner.Y;
-            point2.X = leftTopCorner.X + val;
+            point2.X = leftTopCorner.X + wallInset;
             point2.Y = leftTopCorner.Y;
             lineElement = new Line(point1, point2);
 
@@ -499,7 +499,7 @@ namespace ValleDex
             point1 = point2;
             // The bottom edge spans the width less both insets, so after the last segment the path
             // ends back at the right edge of the bounding rectangle.
-            point2.X = point1.X + width - 2 * val;
+            point2.X = point1.X + width - 2 * wallInset;
             point2.Y = point1.Y;
      
             lineElement = new Line(point1, point2);
@@ -512,7 +512,7 @@ namespace ValleDex
             polygonalElement.AddToTail(lineElement);
           
             point1 = point2;
-            point2.X = point1.X + val;
+            point2.X = point1.X + wallInset;
             point2.Y = point1.Y;
 
             lineElement = new Line(point1, point2);
@@ -530,9 +530,9 @@ namespace ValleDex
             Point2D leftTopCorner = new Point2D(BoundingRectangle.Left, BoundingRectangle.Top);
             MeasurementUnit height = this.BoundingRectangle.Bottom - this.BoundingRectangle.Top;
             MeasurementUnit width = this.BoundingRectangle.Right - this.BoundingRectangle.Left;
-            MeasurementUnit val = (this.BoundingRectangle).Right - this.BoundingRectangle.Left;
+            MeasurementUnit wallInset = (this.BoundingRectangle).Right - this.BoundingRectangle.Left;
 
-            val = val * 0.05000000074505806;
+            wallInset = wallInset * 0.05000000074505806;
 
             // unit is zero inches, so lines built with it lie on the bounding rectangle edges.
             MeasurementUnit unit = new MeasurementUnit(0, MeasurementUnitType.Inch);
@@ -540,7 +540,7 @@ namespace ValleDex
             Point2D point2 = new Point2D();
             #region Draw Shape ***DrawLine***
             Line lineElement = new Line();
-            point1.X = leftTopCorner.X + width - val;
+            point1.X = leftTopCorner.X + width - wallInset;
             // The right port sits at 0.9 of the height and the left one at 0.8. Each has short
             // vertical ticks spanning 0.1 of the height.
             point1.Y = leftTopCorner.Y + height * 0.9;
@@ -569,7 +569,7 @@ namespace ValleDex
             #endregion
 
             #region Draw Shape ***DrawLine***
-            point1.X = leftTopCorner.X + val;
+            point1.X = leftTopCorner.X + wallInset;
             point1.Y = leftTopCorner.Y + height * 0.8;
             point2.X = leftTopCorner.X + unit;
             point2.Y = leftTopCorner.Y + height * 0.8;

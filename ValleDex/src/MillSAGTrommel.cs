@@ -676,29 +676,29 @@ namespace ValleDex
                     return;
                 }
 
-                Point2D tmp = new Point2D();
+                Point2D offset = new Point2D();
 
                 if (this.ConnectionPoints.Contains("Inlet"))
                 {
                     // The Inlet offset is measured from the top-left corner: 5/125 of the width
                     // and 20/75 of the height. At the default size that is 0.14 m across and about
                     // 0.533 m down, on the hopper's top edge.
-                    tmp.X = this.BoundingRectangle.Width / 125.0 * 5.0;
-                    tmp.Y = this.BoundingRectangle.Height / 75.0 * 20.0;
+                    offset.X = this.BoundingRectangle.Width / 125.0 * 5.0;
+                    offset.Y = this.BoundingRectangle.Height / 75.0 * 20.0;
 
                     this.ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.TopLeft;
-                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(tmp);
+                    this.ConnectionPoints["Inlet"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (this.ConnectionPoints.Contains("Recirculating Load"))
                 {
                     // The recirculating load enters 15/125 of the width from the left, on the same
                     // row as the Inlet. At the default size that is 0.42 m across.
-                    tmp.X = this.BoundingRectangle.Width / 125.0 * 15.0;
-                    tmp.Y = this.BoundingRectangle.Height / 75.0 * 20.0;
+                    offset.X = this.BoundingRectangle.Width / 125.0 * 15.0;
+                    offset.Y = this.BoundingRectangle.Height / 75.0 * 20.0;
 
                     this.ConnectionPoints["Recirculating Load"].PositionType = ElementPointPositionType.TopLeft;
-                    this.ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(tmp);
+                    this.ConnectionPoints["Recirculating Load"].Offset = (Point2DExtended)(offset);
                 }
 
                 if (this.ConnectionPoints.Contains("Outlet"))
@@ -706,11 +706,11 @@ namespace ValleDex
                     // The outlet sits 6% of the width in from the right edge, at row 51.5 of 75,
                     // the bottom of the screen outline. At the default size it is 0.21 m left of
                     // the edge and about 1.373 m down.
-                    tmp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left)*0.06;
-                    tmp.Y = this.BoundingRectangle.Height / 75.0 * 51.5;
+                    offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left)*0.06;
+                    offset.Y = this.BoundingRectangle.Height / 75.0 * 51.5;
 
                     this.ConnectionPoints["Outlet"].PositionType = ElementPointPositionType.Right;
-                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(tmp);
+                    this.ConnectionPoints["Outlet"].Offset = (Point2DExtended)(offset);
                     // Product labels are reassigned every time the points are positioned, so they
                     // follow the point names.
                     this.ConnectionPoints["Outlet"].Product = "Mill Product";
@@ -721,11 +721,11 @@ namespace ValleDex
                 {
                     // The oversize point sits on the plain right-centre anchor with a zero offset.
                     // This is the right end of the screen, at row 37.5.
-                    tmp.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
-                    tmp.Y = 0.0 * this.BoundingRectangle.Height;
+                    offset.X = -(this.BoundingRectangle.Right - this.BoundingRectangle.Left) * 0.0;
+                    offset.Y = 0.0 * this.BoundingRectangle.Height;
 
                     this.ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.Right;
-                    this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(tmp);
+                    this.ConnectionPoints["Oversize"].Offset = (Point2DExtended)(offset);
                     this.ConnectionPoints["Oversize"].Product = "Mill Oversize Product";
                 }
                 

@@ -585,9 +585,9 @@ namespace ValleDex
             {
                 if (version < DottedVersion.BuildVersion(2, 0, 0, 2))
                 {
-                    string temp1 = archive.ReadString();
-                    string temp2 = "";
-                    componentProfiles.Add(new ProfileData(temp1, temp2));
+                    string name = archive.ReadString();
+                    string variable = "";
+                    componentProfiles.Add(new ProfileData(name, variable));
                 }
                 else
                     componentProfiles.Add(archive.ReadObject() as ProfileData);
