@@ -350,9 +350,9 @@ namespace ValleDex
         /// </summary>
         public int ProcessDesignCriteria()
         {
-            int num = 0;
-            num++;
-            return num;
+            int designCriteriaNumber = 0;
+            designCriteriaNumber++;
+            return designCriteriaNumber;
         }
 
         public override void XmlProcessUnit(XmlNode node, XmlDocument doc)
