@@ -37,9 +37,9 @@ namespace ValleDex
         /// The feed, concentrate and tailings points are on the west, east and south sides;
         /// OnAddToDiagram adds them in that order.
         /// </summary>
-        private ConnectionPoint input11 =
+        private ConnectionPoint feedInput =
 			new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.West, "Feed");
-		private ConnectionPoint output11 =
+		private ConnectionPoint concentrateOutput =
 			new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.East, "Concentrate");
 		private ConnectionPoint output2 =
 			new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.South, "Tailings");
@@ -336,8 +336,8 @@ namespace ValleDex
             this.ConnectionPoints.Clear();
             if (this.ConnectionPoints.Count == 0)
             {
-                this.ConnectionPoints.Add(input11);
-                this.ConnectionPoints.Add(output11);
+                this.ConnectionPoints.Add(feedInput);
+                this.ConnectionPoints.Add(concentrateOutput);
                 this.ConnectionPoints.Add(output2);
                 this.ConnectionPoints.Add(this.designpt);
             }
