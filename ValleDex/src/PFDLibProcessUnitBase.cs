@@ -375,13 +375,13 @@ namespace ValleDex
         /// Sets FromConvert on the same set of child objects that AssignPaternity covers;
         /// XmlProcessUnitReadVerbose sets it to true before loading and to false afterwards.
         /// </summary>
-        public virtual void CanUndo(bool p)
+        public virtual void CanUndo(bool fromConvert)
         {
-            this.EquipmentDescriptionAndType.FromConvert = p;
-            this.EquipmentTagAndPosition.FromConvert = p;
-            this.pressure.FromConvert = p;
-            this.temperature.FromConvert = p;
-            this.volume.FromConvert = p;
+            this.EquipmentDescriptionAndType.FromConvert = fromConvert;
+            this.EquipmentTagAndPosition.FromConvert = fromConvert;
+            this.pressure.FromConvert = fromConvert;
+            this.temperature.FromConvert = fromConvert;
+            this.volume.FromConvert = fromConvert;
         }
         #endregion
 
@@ -1458,80 +1458,80 @@ namespace ValleDex
         /// applies to ReadPosition and ReadShape: text that does not match leaves the current
         /// setting in place.
         /// </summary>
-        private void ReadEnergyBalance(string p)
+        private void ReadEnergyBalance(string text)
         {
-            if (p == "Isothermal")
+            if (text == "Isothermal")
             {
                 energyBalance = eEnergyBalance.Isothermal;
             }
-            if (p == "NonIsothermal")
+            if (text == "NonIsothermal")
             {
                 energyBalance = eEnergyBalance.NonIsothermal;
             }
         }
-        private void ReadPosition(string p)
+        private void ReadPosition(string text)
         {
-            if (p == "BottomCenter")
+            if (text == "BottomCenter")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomCenter;
             }
-            if (p == "BottomLeft")
+            if (text == "BottomLeft")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomLeft;
             }
-            if (p == "BottomRight")
+            if (text == "BottomRight")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.BottomRight;
             }
-            if (p == "MiddleCentre")
+            if (text == "MiddleCentre")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleCentre;
             }
-            if (p == "MiddleLeft")
+            if (text == "MiddleLeft")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleLeft;
             }
-            if (p == "MiddleRight")
+            if (text == "MiddleRight")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.MiddleRight;
             }
-            if (p == "TopCenter")
+            if (text == "TopCenter")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopCenter;
             }
-            if (p == "TopLeft")
+            if (text == "TopLeft")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopLeft;
             }
-            if (p == "TopRight")
+            if (text == "TopRight")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.TopRight;
             }
-            if (p == "None")
+            if (text == "None")
             {
                 EquipmentTagAndPosition.Position = eEquipmentTagPosition.None;
             }
         }
 
-        private void ReadShape(string p)
+        private void ReadShape(string text)
         {
-            if (p == "Circle")
+            if (text == "Circle")
             {
                 EquipmentTagAndPosition.BorderShape = eEquipmentTagBorder.Circle;
             }
-            if (p == "Ellipse")
+            if (text == "Ellipse")
             {
                 EquipmentTagAndPosition.BorderShape = eEquipmentTagBorder.Ellipse;
             }
-            if (p == "None")
+            if (text == "None")
             {
                 EquipmentTagAndPosition.BorderShape = eEquipmentTagBorder.None;
             }
-            if (p == "Rectangle")
+            if (text == "Rectangle")
             {
                 EquipmentTagAndPosition.BorderShape = eEquipmentTagBorder.Rectangle;
             }
-            if (p == "RoundedRectangle")
+            if (text == "RoundedRectangle")
             {
                 EquipmentTagAndPosition.BorderShape = eEquipmentTagBorder.RoundedRectangle;
             }
