@@ -276,9 +276,9 @@ namespace ValleDex
 
             using (IxdaLio.DrariRix.Style myStyle = new IxdaLio.DrariRix.Style())
             {
-                MeasurementUnit temp = new MeasurementUnit(0.5, MeasurementUnitType.Point);
+                MeasurementUnit lineWeight = new MeasurementUnit(0.5, MeasurementUnitType.Point);
 
-                myStyle.OutlineProperties.Weight = new LineWeight(temp);
+                myStyle.OutlineProperties.Weight = new LineWeight(lineWeight);
                 engine.Graphics.SetStyle(myStyle);
 
                 TopPt.Y = BoundingRectangle.Top;

@@ -113,34 +113,34 @@ namespace ValleDex
          Point2D Point1 = new Point2D();
          Point2D Point2 = new Point2D();
 
-         Point2D temp2 = new Point2D();
-         temp2.X = this.BoundingRectangle.Center.X;
-         temp2.Y = (this.BoundingRectangle.Bottom - smallStep);
+         Point2D shaftFoot = new Point2D();
+         shaftFoot.X = this.BoundingRectangle.Center.X;
+         shaftFoot.Y = (this.BoundingRectangle.Bottom - smallStep);
 
-         Point2D temp4 = new Point2D();
-         temp4.X = ((start2.X + end2.X) / 2);
-         temp4.Y = end.Y;
+         Point2D shaftTop = new Point2D();
+         shaftTop.X = ((start2.X + end2.X) / 2);
+         shaftTop.Y = end.Y;
 
-         Point1.X = temp2.X;
-         Point1.Y = temp2.Y;
+         Point1.X = shaftFoot.X;
+         Point1.Y = shaftFoot.Y;
          Point2.X = (this.BoundingRectangle.Right - 2 * smallStep);
          // The arm tip is offset upward by angleRake times its horizontal distance from the
          // centre. On a 3 by 1.5 box the step is 0.15, the tip sits 1.2 right of centre, and at
          // 0.3 it rises 0.36.
-         Point2.Y = temp2.Y - (this.angleRake * ((BoundingRectangle.Right - (2 * smallStep)) - temp2.X));
+         Point2.Y = shaftFoot.Y - (this.angleRake * ((BoundingRectangle.Right - (2 * smallStep)) - shaftFoot.X));
 
 
          Rendering.DrawLine(engine, Point1, Point2);
-         Point1.X = temp2.X;
-         Point1.Y = temp2.Y;
+         Point1.X = shaftFoot.X;
+         Point1.Y = shaftFoot.Y;
          Point2.X = (this.BoundingRectangle.Left + 2 * smallStep);
          // The left arm reuses the right arm's horizontal distance, so both arms rise by the same
          // amount and stay symmetric.
-         Point2.Y = temp2.Y - (this.angleRake * ((BoundingRectangle.Right - (2 * smallStep)) - temp2.X));
+         Point2.Y = shaftFoot.Y - (this.angleRake * ((BoundingRectangle.Right - (2 * smallStep)) - shaftFoot.X));
          Rendering.DrawLine(engine, Point1, Point2);
 
          // The vertical shaft runs from the top edge at mid width down to the foot of the arms.
-         Rendering.DrawLine(engine, temp4, temp2);
+         Rendering.DrawLine(engine, shaftTop, shaftFoot);
          this.DrawMotor(engine);
       }
 
@@ -152,9 +152,9 @@ namespace ValleDex
          end2.Y = this.BoundingRectangle.Bottom;
          end2.X = this.BoundingRectangle.Right;
 
-         Point2D temp = new Point2D();
-         temp.X = this.BoundingRectangle.Center.X;
-         temp.Y = this.BoundingRectangle.Top;
+         Point2D topCentre = new Point2D();
+         topCentre.X = this.BoundingRectangle.Center.X;
+         topCentre.Y = this.BoundingRectangle.Top;
 
          Point2D start_point = new Point2D();
          Point2D end_point = new Point2D();
@@ -163,43 +163,43 @@ namespace ValleDex
          // element. It spans 0.18 wide and 0.195 high.
          MeasurementUnit distw = new MeasurementUnit(0.03, MeasurementUnitType.Inch);
          MeasurementUnit disth = new MeasurementUnit(0.03, MeasurementUnitType.Inch);
-         MeasurementUnit Y = temp.Y;
+         MeasurementUnit Y = topCentre.Y;
 
-         start_point.X = temp.X - 3 * distw;
+         start_point.X = topCentre.X - 3 * distw;
          start_point.Y = Y;
-         end_point.X = temp.X + 3 * distw;
+         end_point.X = topCentre.X + 3 * distw;
          end_point.Y = Y;
 
          IxdaLio.DrariRix.Geometry2D.Line Line1 = new IxdaLio.DrariRix.Geometry2D.Line(start_point, end_point);
 
-         start_point.X = temp.X + 3 * distw;
+         start_point.X = topCentre.X + 3 * distw;
          start_point.Y = Y;
-         end_point.X = temp.X + 3 * distw;
+         end_point.X = topCentre.X + 3 * distw;
          end_point.Y = Y + 5 * disth;
 
          IxdaLio.DrariRix.Geometry2D.Line Line2 = new IxdaLio.DrariRix.Geometry2D.Line(start_point, end_point);
 
-         start_point.X = temp.X + 3 * distw;
+         start_point.X = topCentre.X + 3 * distw;
          start_point.Y = Y + 5 * disth;
-         end_point.X = temp.X + 2 * distw;
+         end_point.X = topCentre.X + 2 * distw;
          end_point.Y = Y + 6.5 * disth;
          IxdaLio.DrariRix.Geometry2D.Line Line3 = new IxdaLio.DrariRix.Geometry2D.Line(start_point, end_point);
 
-         start_point.X = temp.X + 2 * distw;
+         start_point.X = topCentre.X + 2 * distw;
          start_point.Y = Y + 6.5 * disth;
-         end_point.X = temp.X - 2 * distw;
+         end_point.X = topCentre.X - 2 * distw;
          end_point.Y = Y + 6.5 * disth;
          IxdaLio.DrariRix.Geometry2D.Line Line4 = new IxdaLio.DrariRix.Geometry2D.Line(start_point, end_point);
 
-         start_point.X = temp.X - 2 * distw;
+         start_point.X = topCentre.X - 2 * distw;
          start_point.Y = Y + 6.5 * disth;
-         end_point.X = temp.X - 3 * distw;
+         end_point.X = topCentre.X - 3 * distw;
          end_point.Y = Y + 5 * disth;
          IxdaLio.DrariRix.Geometry2D.Line Line5 = new IxdaLio.DrariRix.Geometry2D.Line(start_point, end_point);
 
-         start_point.X = temp.X - 3 * distw;
+         start_point.X = topCentre.X - 3 * distw;
          start_point.Y = Y + 5 * disth;
-         end_point.X = temp.X - 3 * distw;
+         end_point.X = topCentre.X - 3 * distw;
          end_point.Y = Y;
          IxdaLio.DrariRix.Geometry2D.Line Line6 = new IxdaLio.DrariRix.Geometry2D.Line(start_point, end_point);
 
@@ -218,23 +218,23 @@ namespace ValleDex
          Rendering.FillGeometryPrimitive(engine, polyspline);
          Rendering.DrawGeometryPrimitive(engine, polyspline);
 
-         start_point.X = temp.X - 3 * distw;
+         start_point.X = topCentre.X - 3 * distw;
          start_point.Y = Y + 1 * disth;
-         end_point.X = temp.X + 3 * distw;
+         end_point.X = topCentre.X + 3 * distw;
          end_point.Y = Y + 1 * disth;
 
          Rendering.DrawLine(engine, start_point, end_point);
 
-         start_point.X = temp.X - 3 * distw;
+         start_point.X = topCentre.X - 3 * distw;
          start_point.Y = Y + 5 * disth;
-         end_point.X = temp.X + 3 * distw;
+         end_point.X = topCentre.X + 3 * distw;
          end_point.Y = Y + 5 * disth;
 
          Rendering.DrawLine(engine, start_point, end_point);
          double scaleFactor = 0.15;
-         start_point.X = temp.X;
+         start_point.X = topCentre.X;
          start_point.Y = Y + 6.5 * disth;
-         end_point.X = temp.X;
+         end_point.X = topCentre.X;
          // This line runs from the bottom of the motor to 15 percent of the height above the
          // bottom edge.
          end_point.Y = end2.Y - height * scaleFactor;
