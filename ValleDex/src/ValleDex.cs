@@ -12,7 +12,7 @@ namespace ValleDex
 {
 	[CustomElementType("FilterPress","JDO","Steady State")]
 	[System.ComponentModel.TypeConverter(typeof(DorvoTec.CycadElementTypeConverter))]
-	internal class FilterPress : @ValleDex.FilterBase
+	internal class FilterPress : FilterBase
 	{
 		#region Constructors
 
