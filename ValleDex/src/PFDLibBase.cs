@@ -75,7 +75,7 @@ namespace ValleDex
 			archive.Write((int)pDirectionLR);
 			archive.Write(text);
 			//The picture object itself is now serialized 
-			archive.WriteObject((object)pic);
+			archive.WriteObject(pic);
 			archive.Write((int)drawingSelection);
 			
 			// The flag goes first so the reader knows whether a collection object follows; with
