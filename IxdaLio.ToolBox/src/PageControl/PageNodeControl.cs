@@ -162,15 +162,15 @@ namespace IxdaLio.ToolBox.PageControl
             }
 
 			// Calculate the colors for the images.
-			float r;
-			float g;
-			float b1;
+			float red;
+			float green;
+			float blue;
 			float alpha;
 
 			// Page channels are scaled to 0..0.8, so a full 255 channel gives a factor of 0.8.
-			r = (float)PageNode.PageColor.R / 255f * 0.8f;
-			g = (float)PageNode.PageColor.G / 255f * 0.8f;
-			b1 = (float)PageNode.PageColor.B / 255f * 0.8f;
+			red = (float)PageNode.PageColor.R / 255f * 0.8f;
+			green = (float)PageNode.PageColor.G / 255f * 0.8f;
+			blue = (float)PageNode.PageColor.B / 255f * 0.8f;
 			// Hot or focused nodes mix in less of the other channels (0.45 instead of 0.52).
 			alpha = (Hot || this.Focused) ? 0.45f : 0.52f;
 
@@ -178,7 +178,7 @@ namespace IxdaLio.ToolBox.PageControl
 			// effect.
 			if (!Enabled)
 			{
-				r = b1 = g = 128f / 255f * 0.8f;
+				red = blue = green = 128f / 255f * 0.8f;
 			}
 
 			// Each row is an input channel (R, G, B, A, constant) and each column an output
@@ -187,9 +187,9 @@ namespace IxdaLio.ToolBox.PageControl
 			// R=0.5*(0+0.52+0.52)=0.52, G=0.5*(0.52+0.40+0.52)=0.72, B=0.52. Pixel alpha passes
 			// through unchanged.
 			float[][] data = new float[][] 
-					{new float[] {r, alpha, alpha, 0,	0},
-					 new float[] {alpha, g, alpha, 0,	0},
-					 new float[] {alpha, alpha, b1, 0,	0},
+					{new float[] {red, alpha, alpha, 0,	0},
+					 new float[] {alpha, green, alpha, 0,	0},
+					 new float[] {alpha, alpha, blue, 0,	0},
 					 new float[] {0, 0, 0, 1, 0},
 					 new float[] {0, 0, 0, 0, 1}};
 
@@ -211,11 +211,11 @@ namespace IxdaLio.ToolBox.PageControl
 			attr.Dispose();
 			
 			// Set the font size.
-			float dpiX = 96f;
+			float dpi = 96f;
 
-			using (Graphics g2 = Graphics.FromHwnd(Handle))
+			using (Graphics graphics = Graphics.FromHwnd(Handle))
 			{
-				dpiX = g2.DpiY;
+				dpi = graphics.DpiY;
 			}
 
 			float sizebump = Owner.Parent.Font.Height;
@@ -225,39 +225,39 @@ namespace IxdaLio.ToolBox.PageControl
 			if (Owner.PageSize == PageControl.PageNodeSize.NodeTiny)
 			{
 				imageRect.Offset(1, 1);
-				sizebump -= 8 * dpiX / 96;
+				sizebump -= 8 * dpi / 96;
 			}
 			else if (Owner.PageSize == PageControl.PageNodeSize.NodeSmall)
 			{
 				imageRect.Offset(2, 2);
-				sizebump -= 7 * dpiX / 96;
+				sizebump -= 7 * dpi / 96;
 			}
 			else if (Owner.PageSize == PageControl.PageNodeSize.NodeMedium)
 			{
 				imageRect.Offset(2, 1);
-				sizebump -= 6 * dpiX / 96;
+				sizebump -= 6 * dpi / 96;
 			}
 			else if (Owner.PageSize == PageControl.PageNodeSize.NodeLarge)
 			{
 				imageRect.Offset(3, 2);
-				sizebump -= 5 * dpiX / 96;
+				sizebump -= 5 * dpi / 96;
 			}
 			else if (Owner.PageSize == PageControl.PageNodeSize.NodeHuge)
 			{
 				imageRect.Offset(6, 2);
-				sizebump -= 3 * dpiX / 96;
+				sizebump -= 3 * dpi / 96;
 			}
 
 			Font textFont = new Font("Segoe UI", 6f);
 			using (textFont)
 			{
 				// Draw the text.
-				int num = this.PageNode.PageNumber + 1;
+				int pageNumber = this.PageNode.PageNumber + 1;
 				Point point = new Point(imageRect.X, imageRect.Y);
 
 				// Draw the text.
 				e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-				TextRenderer.DrawText(e.Graphics, num.ToString(), textFont, point, Color.Black, Color.Transparent);
+				TextRenderer.DrawText(e.Graphics, pageNumber.ToString(), textFont, point, Color.Black, Color.Transparent);
 			}
 		}
 
