@@ -211,35 +211,35 @@ namespace IxdaLio.ToolBox.OpacityPicker
                     if(PreviewImage.Height>height)
                     {
                         // When both sides overflow, the larger ratio wins so both fit. For
-                        // example, 400x200 in 152x152 gives f1≈2.63 and f2≈1.32, which yields
-                        // 152x76.
-                        float f1=(float)(PreviewImage.Width)/(float)width;
-                        float f2=(float)(PreviewImage.Height)/(float)height;
-                        if(f1>f2)
+                        // example, 400x200 in 152x152 gives widthRatio≈2.63 and heightRatio≈1.32,
+                        // which yields 152x76.
+                        float widthRatio=(float)(PreviewImage.Width)/(float)width;
+                        float heightRatio=(float)(PreviewImage.Height)/(float)height;
+                        if(widthRatio>heightRatio)
                         {
-                            width=(int)((float)(PreviewImage.Width)/f1+0.5);
-                            height=(int)((float)(PreviewImage.Height)/f1+0.5);
+                            width=(int)((float)(PreviewImage.Width)/widthRatio+0.5);
+                            height=(int)((float)(PreviewImage.Height)/widthRatio+0.5);
                         }
                         else
                         {
-                            width=(int)((float)(PreviewImage.Width)/f2+0.5);
-                            height=(int)((float)(PreviewImage.Height)/f2+0.5);
+                            width=(int)((float)(PreviewImage.Width)/heightRatio+0.5);
+                            height=(int)((float)(PreviewImage.Height)/heightRatio+0.5);
                         }
                     }
                     else
                     {
                         // Only the width overflows here. For example, 300x150 in 152x152 gives
-                        // f1≈1.97, which yields 152x76.
-                        float f1=(float)(PreviewImage.Width)/(float)width;
-                        width=(int)((float)(PreviewImage.Width)/f1+0.5);
-                        height=(int)((float)(PreviewImage.Height)/f1+0.5);
+                        // widthRatio≈1.97, which yields 152x76.
+                        float widthRatio=(float)(PreviewImage.Width)/(float)width;
+                        width=(int)((float)(PreviewImage.Width)/widthRatio+0.5);
+                        height=(int)((float)(PreviewImage.Height)/widthRatio+0.5);
                     }
                 }
                 else if(PreviewImage.Height>height)
                 {
-                    float f2=(float)(PreviewImage.Height)/(float)height;
-                    width=(int)((float)(PreviewImage.Width)/f2+0.5);
-                    height=(int)((float)(PreviewImage.Height)/f2+0.5);
+                    float heightRatio=(float)(PreviewImage.Height)/(float)height;
+                    width=(int)((float)(PreviewImage.Width)/heightRatio+0.5);
+                    height=(int)((float)(PreviewImage.Height)/heightRatio+0.5);
                 }
                 else
                 {
