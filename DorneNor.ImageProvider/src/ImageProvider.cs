@@ -12,8 +12,8 @@ namespace DorneNor.ImageProvider
     {
       // Get ImageProvider.DLL
       Assembly entryAssembly = Assembly.GetEntryAssembly();
-      Assembly embDLL  = Assembly.Load("ImageProvider");
-      foreach(String name in embDLL.GetManifestResourceNames())
+      Assembly imageAssembly  = Assembly.Load("ImageProvider");
+      foreach(String name in imageAssembly.GetManifestResourceNames())
       {
         // Matches "Images" anywhere in the resource name, case-sensitive.
         if( name.Contains("Images") )
@@ -32,17 +32,17 @@ namespace DorneNor.ImageProvider
               // default picture.
               try 
               {
-                System.IO.Stream strm = embDLL.GetManifestResourceStream(name);
+                System.IO.Stream stream = imageAssembly.GetManifestResourceStream(name);
                 // The extension check is case-sensitive, so a ".JPG" resource takes the bitmap
                 // path and gets magenta made transparent.
                 if( arr[ arrLen-1] == "jpg" )
                 {
-                  Image pic = Image.FromStream( strm);
+                  Image pic = Image.FromStream( stream);
                   _resImages.Add(pic,key); 
                 }
                 else
                 {
-                  Bitmap pic = new Bitmap(strm);
+                  Bitmap pic = new Bitmap(stream);
                   pic.MakeTransparent(Color.Magenta);
                   _resImages.Add( pic, key);
                 }

@@ -90,9 +90,9 @@ namespace IxdaLio.Registrar
 				component.Owner = null;
 				component.RegistryFolder = null;
 
-				IDisposable d2 = component as IDisposable;
-				if(d2 != null)
-					d2.Dispose();
+				IDisposable disposable = component as IDisposable;
+				if(disposable != null)
+					disposable.Dispose();
 			}
 			base.OnClear();
 		}

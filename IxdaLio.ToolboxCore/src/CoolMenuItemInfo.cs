@@ -579,19 +579,19 @@ namespace IxdaLio.ToolboxCore
             Item.OwnerDraw = true;
             if ((Item as CoolMenuItem) != null)
             {
-                CoolMenuItem tItem = Item as CoolMenuItem;
-                if (tItem.ImageMenuItem != null)
+                CoolMenuItem coolMenuItem = Item as CoolMenuItem;
+                if (coolMenuItem.ImageMenuItem != null)
                 {
                     // The image is taken from a CoolMenuItem only when it has one. Otherwise any
                     // image already set on this object is kept.
-                    _image = tItem.ImageMenuItem;
+                    _image = coolMenuItem.ImageMenuItem;
                 }
-                else if (tItem.ImageIndex >= 0 && organizer.ImageList != null && tItem.ImageIndex < organizer.ImageList.Images.Count)
+                else if (coolMenuItem.ImageIndex >= 0 && organizer.ImageList != null && coolMenuItem.ImageIndex < organizer.ImageList.Images.Count)
                 {
                     // An item made with an image index takes its image from the organizer's list.
-                    _image = organizer.ImageList.Images[tItem.ImageIndex];
+                    _image = organizer.ImageList.Images[coolMenuItem.ImageIndex];
                 }
-                tItem.ItemPropertyChanged += MenuItemPropertyChanged;
+                coolMenuItem.ItemPropertyChanged += MenuItemPropertyChanged;
             }
         }
         /// <summary>

@@ -147,10 +147,10 @@ namespace IxdaLio.ToolboxCore
             base.OnInsertComplete(index, item);
             // Only items of the thumbnail type are connected; nulls or other objects pass through
             // without touching the owner.
-            ThumbnailListViewItem curObj = item as ThumbnailListViewItem;
-            if (curObj != null)
+            ThumbnailListViewItem thumbnailItem = item as ThumbnailListViewItem;
+            if (thumbnailItem != null)
             {
-                this.owner.ConnectItem(curObj);
+                this.owner.ConnectItem(thumbnailItem);
             }
         }
         #endregion
@@ -164,10 +164,10 @@ namespace IxdaLio.ToolboxCore
         {
             // The item is disconnected before it leaves the list, so the owner can still see it
             // while unhooking; if removal then fails, the item stays in the list but disconnected.
-            ThumbnailListViewItem curObj = item as ThumbnailListViewItem;
-            if (curObj != null)
+            ThumbnailListViewItem thumbnailItem = item as ThumbnailListViewItem;
+            if (thumbnailItem != null)
             {
-                this.owner.DisconnectItem(curObj);
+                this.owner.DisconnectItem(thumbnailItem);
             }
             base.OnRemove(index, item);
         }
@@ -193,10 +193,10 @@ namespace IxdaLio.ToolboxCore
         {
             // When a slot is replaced, the old item is unhooked first and the new one is hooked in
             // OnSetComplete, so at most one of the two is connected to the owner at a time.
-            ThumbnailListViewItem curObj = oldItem as ThumbnailListViewItem;
-            if (curObj != null)
+            ThumbnailListViewItem thumbnailItem = oldItem as ThumbnailListViewItem;
+            if (thumbnailItem != null)
             {
-                this.owner.DisconnectItem(curObj);
+                this.owner.DisconnectItem(thumbnailItem);
             }
             base.OnSet(index, oldItem, newItem);
         }
@@ -212,10 +212,10 @@ namespace IxdaLio.ToolboxCore
             base.OnSetComplete(index, oldItem, newItem);
             // Assigning the same item back to a slot disconnects it in OnSet and reconnects it
             // here.
-            ThumbnailListViewItem curObj = newItem as ThumbnailListViewItem;
-            if (curObj != null)
+            ThumbnailListViewItem thumbnailItem = newItem as ThumbnailListViewItem;
+            if (thumbnailItem != null)
             {
-                this.owner.ConnectItem(curObj);
+                this.owner.ConnectItem(thumbnailItem);
             }
         }
         #endregion

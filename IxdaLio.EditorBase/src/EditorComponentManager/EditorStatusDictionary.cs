@@ -141,10 +141,10 @@ namespace IxdaLio.EditorBase.EditorComponentManager
             // Subscribes before the insert completes. If the insert then fails, for example on a
             // duplicate key, the handler is left attached to an item that was never added.
             base.OnInsert(key, item);
-            EditorStatus es = item as EditorStatus;
-            if (es != null)
+            EditorStatus editorStatus = item as EditorStatus;
+            if (editorStatus != null)
             {
-                es.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
+                editorStatus.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
             }
         }
 
@@ -170,12 +170,12 @@ namespace IxdaLio.EditorBase.EditorComponentManager
         [Description("Handles the remove event when an item is removed.")]
         protected override void OnRemove(object key, object item)
         {
-            EditorStatus es = item as EditorStatus;
-            if (es != null)
+            EditorStatus editorStatus = item as EditorStatus;
+            if (editorStatus != null)
             {
                 // Detaching the handler keeps a removed status from raising events for this
                 // dictionary and from being kept alive by it.
-                es.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
+                editorStatus.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
             }
             base.OnRemove(key, item);
         }
@@ -206,16 +206,16 @@ namespace IxdaLio.EditorBase.EditorComponentManager
             // The old value is unsubscribed and the new one subscribed, so replacing a key never
             // leaves two handlers. Setting the same object again leaves it with exactly one
             // subscription.
-            EditorStatus es = oldItem as EditorStatus;
-            if (es != null)
+            EditorStatus editorStatus = oldItem as EditorStatus;
+            if (editorStatus != null)
             {
-                es.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
+                editorStatus.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
             }
             base.OnSet(key, oldItem, newItem);
-            es = newItem as EditorStatus;
-            if (es != null)
+            editorStatus = newItem as EditorStatus;
+            if (editorStatus != null)
             {
-                es.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
+                editorStatus.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(editorStatus_PropertyChanged);
             }
         }
 

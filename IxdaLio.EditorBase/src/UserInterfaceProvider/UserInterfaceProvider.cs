@@ -92,8 +92,8 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             
 
             
-            Office2010ToolStripRenderer o10lol = new Office2010ToolStripRenderer();
-            Office12ToolStripRenderer lole = new Office12ToolStripRenderer();
+            Office2010ToolStripRenderer office2010Renderer = new Office2010ToolStripRenderer();
+            Office12ToolStripRenderer office12Renderer = new Office12ToolStripRenderer();
             this.ribbonControlAdv.MenuButtonDropDown.Renderer = colorRenderer;
             this.ribbonControlAdv.BackStageView = this.backStageView;
             this.ribbonControlAdv.ShowMinimizeButton = true;
