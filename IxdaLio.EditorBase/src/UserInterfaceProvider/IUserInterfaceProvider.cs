@@ -78,19 +78,19 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
       /// Creates a command tool strip button.
       /// </summary>
       [Description("Creates a command tool strip button.")]
-      IToolbarButton CreateCommandToolStripButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accel);
+      IToolbarButton CreateCommandToolStripButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accel);
 
       /// <summary>
       /// Creates a command tool strip button.
       /// </summary>
       [Description("Creates a command tool strip button.")]
-      IToolbarButton CreateCommandOfficeSplitButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator);
+      IToolbarButton CreateCommandOfficeSplitButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator);
 
       /// <summary>
       /// Creates a command tool strip button.
       /// </summary>
       [Description("Creates a command tool strip button.")]
-      IToolbarButton CreateCommandToolStripDropDownButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accel);
+      IToolbarButton CreateCommandToolStripDropDownButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accel);
 
       /// <summary>
       /// Creates a command toolbar list.

@@ -250,7 +250,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 
         /// <summary>Creates a toolstrip button.</summary>
         public IToolbarButton CreateCommandToolStripButton(
-            System.Windows.Forms.TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename,
+            System.Windows.Forms.TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename,
             string description, EventHandler onClick, string accelerator)
         {
             ToolStripButton button = new ToolStripButton();
@@ -263,7 +263,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             button.Size = new System.Drawing.Size(43, 20);
             button.Text = text;
             button.DisplayStyle = dispStyle;
-            button.TextImageRelation = cuzzins;
+            button.TextImageRelation = textImageRelation;
             button.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             button.Click += onClick;
             // As in the other button factories, an empty string skips the accelerator and null
@@ -314,7 +314,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 
         /// <summary>Creates a command tool strip button.</summary>
         public IToolbarButton CreateCommandOfficeSplitButton(
-            System.Windows.Forms.TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, 
+            System.Windows.Forms.TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, 
             string description, EventHandler onClick, EventHandler onClickDD, string accelerator)
         {
             OfficeSplitButton2 button = new OfficeSplitButton2();
@@ -326,7 +326,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             button.Size = new System.Drawing.Size(43, 20);
             button.Text = text;
             button.DisplayStyle = dispStyle;
-            button.TextImageRelation = cuzzins;
+            button.TextImageRelation = textImageRelation;
             button.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             button.DropDownText = "Select a printer, number of copies and ";
             button.Click += onClick;
@@ -341,7 +341,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 
         /// <summary>Creates a toolstrip button.</summary>
         public IToolbarButton CreateCommandToolStripDropDownButton(
-            System.Windows.Forms.TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, 
+            System.Windows.Forms.TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, 
             string description, EventHandler onClick, EventHandler onClickDD, string accelerator)
         {
             ToolStripSplitButton button = new ToolStripSplitButton();
@@ -353,7 +353,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             button.Size = new System.Drawing.Size(63,23);
             button.Text = text;
             button.DisplayStyle = dispStyle;
-            button.TextImageRelation = cuzzins;
+            button.TextImageRelation = textImageRelation;
             button.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             button.Click += onClick;
             button.DropDownOpening += onClickDD;
