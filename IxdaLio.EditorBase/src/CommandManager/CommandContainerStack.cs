@@ -29,7 +29,7 @@ namespace IxdaLio.EditorBase.CommandManager
             }   
             set 
             {   
-                List[index] = (object)value;
+                List[index] = value;
             }
         }
         
@@ -40,7 +40,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Add a command container.")]
         private int Add(ICommandContainer commandContainer)
         {   
-            return List.Add((object)commandContainer);
+            return List.Add(commandContainer);
         }
         
         /// <summary>
@@ -50,7 +50,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Check for a command container.")]
         public bool Contains(ICommandContainer commandContainer)
         {   
-            return List.Contains((object)commandContainer);
+            return List.Contains(commandContainer);
         }
         
         /// <summary>
@@ -86,7 +86,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Return index of a command container.")]
         public int IndexOf(ICommandContainer commandContainer)
         {   
-            return List.IndexOf((object)commandContainer);
+            return List.IndexOf(commandContainer);
         }   
         
         /// <summary>
@@ -96,7 +96,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Insert a command container.")]
         private void Insert(int index, ICommandContainer commandContainer)
         {   
-            List.Insert(index, (object)commandContainer);
+            List.Insert(index, commandContainer);
         }   
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace IxdaLio.EditorBase.CommandManager
 
             // The top container is read before RemoveAt, because after removal the last index
             // points at the next container down.
-            ICommandContainer commandContainer = (ICommandContainer)this[List.Count - 1];
+            ICommandContainer commandContainer = this[List.Count - 1];
 
             // RemoveAt comes from CollectionBase and goes through its OnRemove hooks, the same as
             // a removal through List.
@@ -150,7 +150,7 @@ namespace IxdaLio.EditorBase.CommandManager
             // Push appends at the end of the list, so the end is the top of the stack; Peek, Pop
             // and FindTopMostCommand all depend on this ordering. Duplicates and null are
             // accepted.
-            List.Add((object)commandContainer);
+            List.Add(commandContainer);
         }   
         
         /// <summary>
@@ -160,7 +160,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Remove a command container.")]
         private void Remove(ICommandContainer commandContainer)
         {   
-            List.Remove((object)commandContainer);
+            List.Remove(commandContainer);
         }   
     }
 }

@@ -19,7 +19,7 @@ namespace IxdaLio.EditorBase.CommandManager
 			// The underlying Hashtable throws ArgumentException on a duplicate name and
 			// ArgumentNullException on a null name. Use the indexer setter to replace an existing
 			// entry.
-			Dictionary.Add(name as object,command as object);
+			Dictionary.Add(name,command);
 		}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Checks for a command.")]
 		public bool Contains(string name)
 		{
-			return Dictionary.Contains(name as object);
+			return Dictionary.Contains(name);
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace IxdaLio.EditorBase.CommandManager
 			// "first" is not insertion order when one command is stored under several names.
 			foreach (DictionaryEntry entry in Dictionary) 
 			{
-				if (entry.Value == command as object) 
+				if (entry.Value == command) 
 				{
 					return entry.Key as string;
 				}
@@ -56,7 +56,7 @@ namespace IxdaLio.EditorBase.CommandManager
         [Description("Removes a command.")]
 		public void Remove(string name)
 		{
-			Dictionary.Remove(name as object);
+			Dictionary.Remove(name);
 		}
 
 		/// <summary>
@@ -68,12 +68,12 @@ namespace IxdaLio.EditorBase.CommandManager
 			get 
 			{ 
 				// An unknown name returns null instead of throwing.
-				return Dictionary[name as object] as ICommand;   
+				return Dictionary[name] as ICommand;   
 			}
 			set
 			{
 				// Adds the name if it is absent, otherwise replaces the command stored under it.
-				Dictionary[name as object] = value as object;
+				Dictionary[name] = value;
 			}
 		}
 	}

@@ -247,7 +247,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 		{ 
 			// Exposes the wrapped button itself, typed as object, so callers must cast to reach
 			// ToolStripSplitButton members.
-			get { return button as object; }
+			get { return button; }
 		}
 
 		/// <summary>

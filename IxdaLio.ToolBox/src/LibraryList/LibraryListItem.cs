@@ -188,7 +188,7 @@ namespace IxdaLio.ToolBox.LibraryList {
             format).ToSize();
           // The caption is capped at three lines of "M"; with a 15 pixel line, the cap is 45.
           // Shorter text keeps its own height.
-          int height = (int)(e.Graphics.MeasureString("M", Owner.Font, 10000, format).ToSize().Height * 3);
+          int height = e.Graphics.MeasureString("M", Owner.Font, 10000, format).ToSize().Height * 3;
           if (height > size.Height)
             height = size.Height;
           // The caption box is centred, 8 pixels wider than the text, and starts 34 pixels down:
@@ -345,7 +345,7 @@ namespace IxdaLio.ToolBox.LibraryList {
             ItemRectangle.Width,
             format).ToSize();
           // Thumbnail captions are capped at two lines of "M".
-          int height = (int)(e.Graphics.MeasureString("M", Owner.Font, 10000, format).ToSize().Height * 2);
+          int height = e.Graphics.MeasureString("M", Owner.Font, 10000, format).ToSize().Height * 2;
           if (height > size.Height)
             height = size.Height;
           // The caption starts 130 pixels down: the 128 pixel thumbnail plus a 2 pixel gap.

@@ -232,7 +232,7 @@ namespace IxdaLio.ToolBox.SplashScreen
 				PrepareProductImage(
 					splashImage, 
 					productText,
-					_imageProvider.GetImage(productImageResourceName) as Image,
+					_imageProvider.GetImage(productImageResourceName),
 					productImageOpacity,
 					productImageLocation);
 			}
