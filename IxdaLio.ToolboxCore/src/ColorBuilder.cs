@@ -23,9 +23,7 @@ namespace IxdaLio.ToolboxCore
             int blendedGreen = (int)((color1.G * blend) + (color2.G * (1.0 - blend)));
             int blendedBlue = (int)((color1.B * blend) + (color2.B * (1.0 - blend)));
 
-            Color result = Color.FromArgb(blendedRed, blendedGreen, blendedBlue);
-
-            return result;
+            return Color.FromArgb(blendedRed, blendedGreen, blendedBlue);
         }
 
         [Description("Builds a color from the source color and a multiplier.")]
@@ -51,9 +49,7 @@ namespace IxdaLio.ToolboxCore
                 blue = 255;
             }
 
-            Color result = Color.FromArgb(red, green, blue);
-
-            return result;
+            return Color.FromArgb(red, green, blue);
         }
         #endregion
     }

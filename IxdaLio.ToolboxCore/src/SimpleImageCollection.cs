@@ -65,9 +65,7 @@ namespace IxdaLio.ToolboxCore
                 bitmap.MakeTransparent(owner.TransparentColor);
             }
 
-            int result = List.Add(bitmap);
-
-            return result;
+            return List.Add(bitmap);
         }
 
         [Description("Determines if a image is in the collection.")]

@@ -271,9 +271,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             if (accelerator.Length > 0)
                 superAccelerator.SetAccelerator(button, accelerator);
 
-            BrinorioToolStripButton cyButton = new BrinorioToolStripButton(button);
-            
-            return cyButton;
+            return new BrinorioToolStripButton(button);
         }
 
         /// <summary>Creates a command toolbar list.</summary>
@@ -307,9 +305,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             if (onCancelText != null)
                 comboBox.LostFocus += onCancelText;
 
-            CycadToolStripComboBox cyComboBox = new CycadToolStripComboBox(comboBox);
-            
-            return cyComboBox;
+            return new CycadToolStripComboBox(comboBox);
         }
 
         /// <summary>Creates a command tool strip button.</summary>
@@ -334,9 +330,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             if (accelerator.Length > 0)
                 superAccelerator.SetAccelerator(button, accelerator);
 
-            CycadOfficeSplitButton cyButton = new CycadOfficeSplitButton(button);
-            
-            return cyButton;
+            return new CycadOfficeSplitButton(button);
         }
 
         /// <summary>Creates a toolstrip button.</summary>
@@ -360,9 +354,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
             if (accelerator.Length > 0)
                 superAccelerator.SetAccelerator(button, accelerator);
 
-            CycadToolStripSplitButton cyButtonS = new CycadToolStripSplitButton(button);
-            
-            return cyButtonS;
+            return new CycadToolStripSplitButton(button);
         }
 
         /// <summary>Creates a file open menu item.</summary>
