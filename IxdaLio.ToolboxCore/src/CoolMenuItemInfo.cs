@@ -122,7 +122,7 @@ namespace IxdaLio.ToolboxCore
             // Item height is the system menu height plus 3 pixels, and a separator is always 3
             // pixels high. For example, a MenuHeight of 19 gives 22 for every non-separator row.
             int menuHeight = SystemInformation.MenuHeight + 3;
-            int height = (IsSeparator) ? 3 : menuHeight;
+            int height = (IsSeparator) ? SeparatorHeight : menuHeight;
 
             // Initial Height
             rectAccel.Height = height;
@@ -172,7 +172,7 @@ namespace IxdaLio.ToolboxCore
                 // text and accelerator rectangles stay empty.
                 if (iconSet)
                 {
-                    rectImagePad.Width = rectImagePad.Width + 1;
+                    rectImagePad.Width = rectImagePad.Width + ImagePadRightOffset;
                 }
                 return;
             }
@@ -194,7 +194,7 @@ namespace IxdaLio.ToolboxCore
                     {
                         if (iconSet)
                         {
-                            rectImagePad.Width = rectImagePad.Width + 1;
+                            rectImagePad.Width = rectImagePad.Width + ImagePadRightOffset;
                         }
 
                         rectText.X = rectImagePad.Right;
@@ -244,7 +244,7 @@ namespace IxdaLio.ToolboxCore
                         }
 
                         // The item ends 4 pixels past the right edge of the text.
-                        rectItem.Width = rectText.Right + 4;
+                        rectItem.Width = rectText.Right + RightTextPadding;
                     }
                     else
                     {
@@ -264,7 +264,7 @@ namespace IxdaLio.ToolboxCore
                         String strAccel = TypeDescriptor.GetConverter(typeof(Keys)).ConvertToString(keys);
 
                         // The accelerator column starts 3 pixels after the text part of the item.
-                        rectAccel.X = rectItem.Width + 3;
+                        rectAccel.X = rectItem.Width + TextAccelSpacing;
                         SizeF szAccel = graphics.MeasureString(
                             strAccel,
                             font,
