@@ -869,11 +869,11 @@ namespace IxdaLio.ToolBox.LibraryList
 			Point point = new Point(0, 0);
 
 			int clientWidth = ListWidth;
-			if (clientWidth < 80)
-				clientWidth = 80;
+			if (clientWidth < LibraryListItem.ItemIconWidth)
+				clientWidth = LibraryListItem.ItemIconWidth;
 			// Cells are 80 pixels wide, with at least one column. Example: a ListWidth of 250
 			// gives 3 columns at X 0, 80 and 160.
-			int items = clientWidth / 80;
+			int items = clientWidth / LibraryListItem.ItemIconWidth;
 			int col = 0;
 			foreach (LibraryListItem item in Items)
 			{
@@ -881,7 +881,7 @@ namespace IxdaLio.ToolBox.LibraryList
 				item.RecalcSize();
 
 				//	calculate the item rectangle
-				point.X = col * 80;
+				point.X = col * LibraryListItem.ItemIconWidth;
 
 				//	set the item rectangle
 				item.ItemRectangle = new Rectangle(point, item.ItemRectangle.Size);
@@ -948,7 +948,7 @@ namespace IxdaLio.ToolBox.LibraryList
 			Point point = new Point(0, 0);
 
 			//	caclulate the front padding required to center the item
-			point.X = (ListWidth - 136) / 2;
+			point.X = (ListWidth - LibraryListItem.ItemThumbnailWidth) / 2;
 			if (point.X < 0)
 				point.X = 0;
 
