@@ -132,9 +132,9 @@ namespace IxdaLio.Registrar
 				component.Owner = null;
 				component.RegistryFolder = null;
 
-				IDisposable d = component as IDisposable;
-				if(d != null)
-					d.Dispose();
+				IDisposable disposable = component as IDisposable;
+				if(disposable != null)
+					disposable.Dispose();
 			}
 			base.OnRemove (key, item);
 		}

@@ -594,12 +594,12 @@ namespace IxdaLio.ToolboxCore {
         protected override void OnInsert(int index, object item) {
             base.OnInsert (index, item);
 
-            GroupListItem goci = item as GroupListItem;
+            GroupListItem groupListItem = item as GroupListItem;
 
             // Entries that are not GroupListItem, including null, are stored without an owner
             // being set.
-            if (goci != null) {
-                goci.Owner = owner;
+            if (groupListItem != null) {
+                groupListItem.Owner = owner;
             }
         }
 
@@ -624,12 +624,12 @@ namespace IxdaLio.ToolboxCore {
         /// <param name="item">The removed item.</param>
         [Description("Handles the remove event.")]
         protected override void OnRemove(int index, object item) {
-            GroupListItem goci = item as GroupListItem;
+            GroupListItem groupListItem = item as GroupListItem;
 
-            if (goci != null) {
+            if (groupListItem != null) {
                 // The owner is detached before base.OnRemove, while the item is still in the list;
                 // the layout refresh waits for OnRemoveComplete.
-                goci.Owner = null;
+                groupListItem.Owner = null;
             }
 
             base.OnRemove (index, item);
@@ -657,20 +657,20 @@ namespace IxdaLio.ToolboxCore {
         protected override void OnSet(int index, object oldItem, object newItem) {
             // On replacement the old item loses its owner before the new one gains it, so an item
             // never keeps an owner after it leaves this slot.
-            GroupListItem goci = oldItem as GroupListItem;
+            GroupListItem groupListItem = oldItem as GroupListItem;
 
-            if (goci != null) {
-                goci.Owner = null;
+            if (groupListItem != null) {
+                groupListItem.Owner = null;
             }
 
             base.OnSet (index, oldItem, newItem);
 
             // Replacing an item with itself clears and then sets the owner again, so it ends up
             // owned.
-            goci = newItem as GroupListItem;
+            groupListItem = newItem as GroupListItem;
 
-            if (goci != null) {
-                goci.Owner = owner;
+            if (groupListItem != null) {
+                groupListItem.Owner = owner;
             }
         }
 
