@@ -246,9 +246,9 @@ namespace IxdaLio.ToolboxCore
 		[Description("Handles the option button's Click event.")]
 		private void OnOptionButtonClick(object sender, EventArgs e)
 		{
-			CoolMenuOrganizer colmenu = new CoolMenuOrganizer();
-			ContextMenu pnuContext = new ContextMenu();
-			SimpleImageList piList = new SimpleImageList(16, 16);
+			CoolMenuOrganizer menuOrganizer = new CoolMenuOrganizer();
+			ContextMenu contextMenu = new ContextMenu();
+			SimpleImageList imageList = new SimpleImageList(16, 16);
 
 			foreach (GroupListItem item in this.optionListItems)
 			{
@@ -256,12 +256,12 @@ namespace IxdaLio.ToolboxCore
 				menuitem.Click += this.OnOptionMenuGroupItemMenuItemClicked;
 				// Group items come first in the menu. OnBuildOptionContextMenu runs afterwards, so
 				// overrides can add entries after them.
-				pnuContext.MenuItems.Add(pnuContext.MenuItems.Count, menuitem);
+				contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, menuitem);
 			}
-			this.OnBuildOptionContextMenu(pnuContext);
-			colmenu.AttachMenu(pnuContext);
-			ContextMenuHandler.ShowMenu(optionButton, pnuContext, new Point(optionButton.Width, 0), true);
-			colmenu.Dispose();
+			this.OnBuildOptionContextMenu(contextMenu);
+			menuOrganizer.AttachMenu(contextMenu);
+			ContextMenuHandler.ShowMenu(optionButton, contextMenu, new Point(optionButton.Width, 0), true);
+			menuOrganizer.Dispose();
 		}
 
 		/// <summary>
