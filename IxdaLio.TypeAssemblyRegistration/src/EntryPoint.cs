@@ -57,7 +57,7 @@ namespace IxdaLio.TypeAssemblyRegistration
 
          bool outputToConsole = false;
          bool usage = false;
-         bool firstSwitch = false;
+         bool filePathGiven = false;
          bool verboseOutput = false;
 
          foreach (string argument in arguments)
@@ -86,12 +86,12 @@ namespace IxdaLio.TypeAssemblyRegistration
             else
             {
                // Set when any argument is not a switch, meaning at least one file path was given.
-               firstSwitch = true;
+               filePathGiven = true;
             }
          }
          // Console mode with no file paths shows the usage text. Window mode with no paths opens
          // an empty form, from which the user can pick files through the menu.
-         if (!firstSwitch)
+         if (!filePathGiven)
          {
             if (outputToConsole)
             {
@@ -130,7 +130,7 @@ namespace IxdaLio.TypeAssemblyRegistration
             resultContext = resultForm;
          }
 
-         if (firstSwitch)
+         if (filePathGiven)
          {
             RegistrationWorker worker = new RegistrationWorker(AssemblyLocationHelper.GetAssemblyPath(), resultContext, verboseOutput);
             worker.BeginWork();
