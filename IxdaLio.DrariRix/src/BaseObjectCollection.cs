@@ -1057,15 +1057,15 @@ namespace IxdaLio.DrariRix
             }
 
 			// the item to remove
-			BaseObject temp = this.InnerList[index] as BaseObject;
+			BaseObject item = this.InnerList[index] as BaseObject;
 			
-			OnRemove(index, temp);
+			OnRemove(index, item);
             // The index is looked up again because OnRemove raises CollectionChanging, and its
             // handlers may have moved items. Removing at the stale index could remove a different
             // object.
-            index = InnerList.IndexOf(temp);
+            index = InnerList.IndexOf(item);
 			this.InnerList.RemoveAt(index);
-			OnRemoveComplete(index, temp);
+			OnRemoveComplete(index, item);
 		}
 
 		/// <summary>

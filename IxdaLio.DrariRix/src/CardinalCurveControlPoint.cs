@@ -49,15 +49,15 @@ namespace IxdaLio.DrariRix
 			// The drag offset arrives in display space; when an owner exists it is mapped back
 			// through the owner's inverse transform so the stored point moves by the matching
 			// amount in curve space.
-			Size2D offset2 = offset;
+			Size2D curveOffset = offset;
 			if (Owner != null)
 			{
-				offset2 = Owner.GetInvertedVector(offset2);
+				curveOffset = Owner.GetInvertedVector(curveOffset);
 			}
 			// The point is read, offset and written back through the indexer, so the change
 			// reaches the curve only through that final assignment.
 			Point2D value = (geometry as CardinalCurve)[this.curvePointIndex];
-			value.Offset((Point2D)offset2);
+			value.Offset((Point2D)curveOffset);
 			(geometry as CardinalCurve)[this.curvePointIndex] = value;
 		}
 

@@ -222,7 +222,7 @@ namespace IxdaLio.DrariRix
 				}
 
 				RaisePropertyChangingEvent("Size");
-				bool flag = true;
+				bool sizeAccepted = true;
 				if (this.Size != value)
 				{
 					float scaleX;
@@ -240,27 +240,27 @@ namespace IxdaLio.DrariRix
 					// matching the point CanScale expects.
 					Point2D center = this.GetTransformedPoint(BoundingRectangle.Center);
 
-					bool flag2 = false;
+					bool canScale = false;
 					// Falls back to scaling one axis only: if both fail, try width alone keeping
 					// the old height, then height alone keeping the old width.
 					if (this.CanScale(scaleX, scaleY, center))
 					{
-						flag2 = true;
+						canScale = true;
 					}
 					else if (this.CanScale(scaleX, 1F, center))
 					{
 						Size2D oldSize = this.Size;
 						value.Height = oldSize.Height;
 						scaleY = 1F;
-						flag2 = true;
+						canScale = true;
 					}
 					else if (this.CanScale(1F, scaleY, center))
 					{
 						value.Width = this.Size.Width;
 						scaleX = 1F;
-						flag2 = true;
+						canScale = true;
 					}
-					if (flag2)
+					if (canScale)
 					{
 						Rectangle2D rect0 = this.BoundingRectangle;
 
@@ -273,17 +273,17 @@ namespace IxdaLio.DrariRix
 					}
 					else
 					{
-						flag = false;
+						sizeAccepted = false;
 					}
 					// When scaling is refused, the changed event still fires so listeners pairing
 					// it with the earlier changing event stay balanced; the unit types are left
 					// alone.
-					if (!flag)
+					if (!sizeAccepted)
 					{
 						this.RaisePropertyChangedEvent("Size");
 					}
 				}
-				if (flag)
+				if (sizeAccepted)
 				{
 					// Empty extents carry no unit, so the stored unit type is only updated from
 					// non-empty ones.

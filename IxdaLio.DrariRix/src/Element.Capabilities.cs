@@ -46,25 +46,25 @@ namespace IxdaLio.DrariRix
             // count as inside together rather than cancelling each other out.
             GraphicsPath path = new GraphicsPath(FillMode.Winding);
             IGeometryPrimitive[] geometry = GetGeometry(true);
-            bool flag = true;
+            bool isFirstPrimitive = true;
             MeasurementUnit unit = new MeasurementUnit(pen.Width, unitType);
-            foreach (IGeometryPrimitive primitiveInLocalSpace2 in geometry)
+            foreach (IGeometryPrimitive primitive in geometry)
             {
-                IGeometryPrimitive wrapper = primitiveInLocalSpace2;
+                IGeometryPrimitive wrapper = primitive;
                 // Text primitives and complex closed paths are replaced by their bounding
                 // rectangle, so they are hit-tested as a whole rectangle rather than by glyph or
                 // sub-path outlines.
-                if (primitiveInLocalSpace2 is ParagraphText)
+                if (primitive is ParagraphText)
                 {
-                    wrapper = ((ParagraphText)primitiveInLocalSpace2).MinBoundingRectangle;
+                    wrapper = ((ParagraphText)primitive).MinBoundingRectangle;
                 }
-                else if (primitiveInLocalSpace2 is TextBlock)
+                else if (primitive is TextBlock)
                 {
-                    wrapper = ((TextBlock)primitiveInLocalSpace2).BoundingRectangle;
+                    wrapper = ((TextBlock)primitive).BoundingRectangle;
                 }
-                else if (primitiveInLocalSpace2 is Path && ((Path)primitiveInLocalSpace2).Closed && ((Path)primitiveInLocalSpace2).IsComplex)
+                else if (primitive is Path && ((Path)primitive).Closed && ((Path)primitive).IsComplex)
                 {
-                    wrapper = ((Path)primitiveInLocalSpace2).Bounds;
+                    wrapper = ((Path)primitive).Bounds;
                 }
                 Rectangle2D bounds1 = wrapper.Bounds;
                 IGeometryPrimitive primitiveInLocalSpace = GetTransformedGeometryPrimitive(wrapper);
@@ -78,7 +78,7 @@ namespace IxdaLio.DrariRix
                     // On the first primitive the path is still empty, so the stroke is added and
                     // widened in place. Later primitives are widened in a separate path, so the
                     // figures already in the result are not widened a second time.
-                    if (flag)
+                    if (isFirstPrimitive)
                     {
                         transformedPrimitive.AddToGraphicsPath(path, unitType, flatten);
                         Geometry2D.GenericGeometry2D.WidenGraphicsPath(path, pen);
@@ -125,7 +125,7 @@ namespace IxdaLio.DrariRix
                     path.CloseFigure();
                     path.SetMarkers();
                 }
-                flag = false;
+                isFirstPrimitive = false;
                 // Only intermediate objects created by the transform and page-conversion steps are
                 // disposed. An object that is the same instance as the wrapper, which may belong
                 // to the geometry, is left alone.
@@ -380,9 +380,9 @@ namespace IxdaLio.DrariRix
                 {
                     return false;
                 }
-                PlugPointType type = ((PlugPoint)plugPoint).Type;
-                ConnectionPointType type2 = ((ConnectionPoint)connectionPoint).Type;
-                if (!PlugPoint.CheckConnectionPointTypeCompatibility(type, type2))
+                PlugPointType plugPointType = ((PlugPoint)plugPoint).Type;
+                ConnectionPointType connectionPointType = ((ConnectionPoint)connectionPoint).Type;
+                if (!PlugPoint.CheckConnectionPointTypeCompatibility(plugPointType, connectionPointType))
                 {
                     return false;
                 }
@@ -779,12 +779,12 @@ namespace IxdaLio.DrariRix
                 {
                     // Locked layers are unlocked while the list is emptied, then locked again,
                     // which suggests that removing from a locked layer would be refused.
-                    ArrayList temp = new ArrayList();
+                    ArrayList lockedLayers = new ArrayList();
                     foreach (Layer layer in layers)
                     {
                         if (layer.Locked)
                         {
-                            temp.Add(layer);
+                            lockedLayers.Add(layer);
                             layer.Locked = false;
                         }
                     }
@@ -796,7 +796,7 @@ namespace IxdaLio.DrariRix
                         }
                     }
                     layers.Clear();
-                    foreach (Layer layer in temp)
+                    foreach (Layer layer in lockedLayers)
                     {
                         layer.Locked = true;
                     }

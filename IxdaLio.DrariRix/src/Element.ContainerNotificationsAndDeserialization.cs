@@ -207,8 +207,8 @@ namespace IxdaLio.DrariRix
             // One screen pixel expressed in points. It is the smallest step used for both
             // narrowing the pad and moving the probe.
             MeasurementUnit onePixelShift = UnitPixel.FromPixel(1, MeasurementUnitType.Point);
-			IGeometryPrimitive geometryPrimitive1;
-			foreach(IGeometryPrimitive geometryPrimitive2 in elementGeometry)
+			IGeometryPrimitive pagePrimitive;
+			foreach(IGeometryPrimitive primitive in elementGeometry)
 			{
 				// Once a hit is found and the pad is already down to one pixel, it cannot shrink
 				// further, so the remaining primitives are skipped.
@@ -216,10 +216,10 @@ namespace IxdaLio.DrariRix
 				{
 					break;
 				}
-				geometryPrimitive1 = CoordinateConverter.WorldToPage(this, geometryPrimitive2);
+				pagePrimitive = CoordinateConverter.WorldToPage(this, primitive);
 				// ContainsOnOutline takes the full band width, so twice the pad is passed, giving
 				// padWidth on each side of the outline.
-				if(geometryPrimitive1.ContainsOnOutline( invertedPoint, (2 * padWidth)))
+				if(pagePrimitive.ContainsOnOutline( invertedPoint, (2 * padWidth)))
 				{
 					while (true)
 					{
@@ -227,7 +227,7 @@ namespace IxdaLio.DrariRix
 						// stops at the last width that still contains the point or at one pixel,
 						// whichever comes first.
 						MeasurementUnit singlePadWidth = padWidth / 2;
-						if((singlePadWidth <= onePixelShift) || (!geometryPrimitive1.ContainsOnOutline( invertedPoint, (2 * singlePadWidth))))
+						if((singlePadWidth <= onePixelShift) || (!pagePrimitive.ContainsOnOutline( invertedPoint, (2 * singlePadWidth))))
 						{
 							break;
 						}
@@ -237,9 +237,9 @@ namespace IxdaLio.DrariRix
 				}
 				// WorldToPage may return a new primitive or the same instance. Only a converted
 				// copy is disposed, so the element's own geometry is never disposed.
-				if(geometryPrimitive1 is IDisposable && geometryPrimitive1 != geometryPrimitive2)
+				if(pagePrimitive is IDisposable && pagePrimitive != primitive)
 				{
-					(geometryPrimitive1 as IDisposable).Dispose();
+					(pagePrimitive as IDisposable).Dispose();
 				}
 			}
 			if(!processed)
@@ -262,28 +262,28 @@ namespace IxdaLio.DrariRix
 					bool all = true;
 					invertedPoint = GetInvertedPoint(possilePoint);
 					invertedPoint = CoordinateConverter.WorldToPage(this, invertedPoint);
-					foreach(IGeometryPrimitive geometryPrimitive2 in elementGeometry)
+					foreach(IGeometryPrimitive primitive in elementGeometry)
 					{
-						geometryPrimitive1 = CoordinateConverter.WorldToPage(this, geometryPrimitive2);
+						pagePrimitive = CoordinateConverter.WorldToPage(this, primitive);
 						// The first candidate lying exactly on any outline wins. Because of the
 						// ordering, it is the nearest one found, and it replaces point through the
 						// ref parameter.
-						if(geometryPrimitive1.ContainsOnOutline( invertedPoint))
+						if(pagePrimitive.ContainsOnOutline( invertedPoint))
 						{
-							if(geometryPrimitive1 is IDisposable && geometryPrimitive1 != geometryPrimitive2)
+							if(pagePrimitive is IDisposable && pagePrimitive != primitive)
 							{
-								(geometryPrimitive1 as IDisposable).Dispose();
+								(pagePrimitive as IDisposable).Dispose();
 							}
 							point = possilePoint;
 							return true;
 						}
-						else if(all && currentPadWidth > onePixelShift && geometryPrimitive1.ContainsOnOutline( invertedPoint,(2 * currentPadWidth)))
+						else if(all && currentPadWidth > onePixelShift && pagePrimitive.ContainsOnOutline( invertedPoint,(2 * currentPadWidth)))
 						{
 							all = false;
 						}
-						if(geometryPrimitive1 is IDisposable && geometryPrimitive1 != geometryPrimitive2)
+						if(pagePrimitive is IDisposable && pagePrimitive != primitive)
 						{
-							(geometryPrimitive1 as IDisposable).Dispose();
+							(pagePrimitive as IDisposable).Dispose();
 						}
 					}
 					// The pad shrinks by one pixel per step outward. Once it reaches one pixel,
@@ -428,8 +428,8 @@ namespace IxdaLio.DrariRix
 			{
 				if(key == "FrameRectangle")
 				{
-					Rectangle2D frameRectangle1 = (Rectangle2D)Cache[key];
-					elementTo.Cache.Add(key, frameRectangle1, Cache.IsSerializable(key));
+					Rectangle2D frameRectangle = (Rectangle2D)Cache[key];
+					elementTo.Cache.Add(key, frameRectangle, Cache.IsSerializable(key));
 				}
 				else if(key == "Bounds")
 				{
