@@ -370,9 +370,7 @@ namespace IxdaLio.DrariRix
 				// out.
 				Cache.Add(key, geometry, false);
 
-				IGeometryPrimitive[] res = geometry.Clone() as IGeometryPrimitive[];
-
-				return res;
+				return geometry.Clone() as IGeometryPrimitive[];
 			}
 			finally
 			{

@@ -491,8 +491,7 @@ namespace IxdaLio.DrariRix
             IxdaLio.DrariRix.Measurement.MeasurementUnitExtended offsetWidth = new MeasurementUnitExtended(new UnitPercentage(dxFactor) * 100);
             IxdaLio.DrariRix.Measurement.MeasurementUnitExtended offsetHeight = new MeasurementUnitExtended(new UnitPercentage(dyFactor) * 100);
 			Point2DExtended offsetFromCenter = new Point2DExtended(offsetWidth, offsetHeight);
-			DynamicConnectionPoint dynamicConnectionPoint = new DynamicConnectionPoint(ConnectionPointType.InputOutput, ElementPointPositionType.MiddleCenter, offsetFromCenter, true);
-			return dynamicConnectionPoint;
+			return new DynamicConnectionPoint(ConnectionPointType.InputOutput, ElementPointPositionType.MiddleCenter, offsetFromCenter, true);
 		}
 
 		[Description("Deserializes the requested parts.")]

@@ -161,10 +161,7 @@ namespace IxdaLio.DrariRix
 		/// <param name="offset">The offset in the unit of the document.</param>
 		public override void Move(Size2D offset)
 		{
-			// Width is read into a local before any axis may be cleared.
-			MeasurementUnit temp	= offset.Width;
-
-			if(!temp.IsEmpty)
+			if(!offset.Width.IsEmpty)
 			{
 				// An axis that is disabled or protected is emptied instead of refused, so a
 				// diagonal drag still moves along the allowed axis.

@@ -1217,9 +1217,7 @@ namespace IxdaLio.DrariRix {
 
                 var frameCenterPoint = Owner != null ? Owner.GetInvertedPoint(Location) : Location;
 
-                var frameRectangle = Geometry2D.Rectangle2D.FromCenter(frameCenterPoint, frameSize);
-
-                return frameRectangle;
+                return Geometry2D.Rectangle2D.FromCenter(frameCenterPoint, frameSize);
             }
         }
 
