@@ -41,7 +41,7 @@ namespace IxdaLio.DrariRix
 			Size2D offsetVector = offset;
 			if (this.Owner != null)
 			{
-				offsetVector = Owner.GetInvertedVector((Size2D)offsetVector);
+				offsetVector = Owner.GetInvertedVector(offsetVector);
 			}
 
 			if (this.BezierCurveControlPointIndex == 1)

@@ -1121,7 +1121,7 @@ namespace IxdaLio.DrariRix
                 // so the stack holds the path leaf-first. For a path Outline → Color, it holds
                 // "Color" then "OutlineProperties"-level names in that order, without the root's
                 // own name.
-                for ( current = (BaseStyleProperty)defaultStyleProperty;  current.Parent != null;  current = current.Parent )
+                for ( current = defaultStyleProperty;  current.Parent != null;  current = current.Parent )
                 {
                     stack.Add(current.Name);
                 }

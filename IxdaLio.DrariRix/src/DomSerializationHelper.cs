@@ -42,7 +42,7 @@ namespace IxdaLio.DrariRix
 		[Description("Reads a LineCap to the given archive.")]
 		static internal LineCap ReadLineCap_Old(StructuredDeserializationArchive archive) 
 		{
-			return new LineCap((LineCapStyle) archive.ReadInt32(), (LineCapSize) archive.ReadInt32(), (bool) true);
+			return new LineCap((LineCapStyle) archive.ReadInt32(), (LineCapSize) archive.ReadInt32(), true);
 		}
 
 		[Description("Reads a LineWeight to the given archive.")]

@@ -32,8 +32,8 @@ namespace IxdaLio.DrariRix {
          Type type = typeof(ElementBehavior);
          // Every property is registered with the same trailing (false, true) arguments, so they
          // all get the same registration treatment in the base bag.
-         CanGluePropertyHashCode             = ElementBehavior.RegisterProperty(type, "CanGlue",typeof(bool), (bool) false, true);
-         CanSnapPropertyHashCode             = ElementBehavior.RegisterProperty(type, "CanSnap",typeof(bool), (bool) false, true);
+         CanGluePropertyHashCode             = ElementBehavior.RegisterProperty(type, "CanGlue",typeof(bool), false, true);
+         CanSnapPropertyHashCode             = ElementBehavior.RegisterProperty(type, "CanSnap",typeof(bool), false, true);
          ConnectorRoutingPropertyHashCode    = ElementBehavior.RegisterProperty(type, "ConnectorRouting", typeof(ConnectorRouting), false, true);
          CursorPropertyHashCode              = ElementBehavior.RegisterProperty(type, "Cursor", typeof(CursorStyle), false, true);
          DynamicGuidesPropertyHashCode       = ElementBehavior.RegisterProperty(type, "DynamicGuides", typeof(bool), false, true);
