@@ -312,91 +312,91 @@ namespace IxdaLio.DrariRix
 				{
 					// invalidate
 
-					bool hvEpS1 = HasVisibleElementPoints( type, true );
-					bool hvEpN1 = HasVisibleElementPoints( type, false );
+					bool selectedPointsVisibleBefore = HasVisibleElementPoints( type, true );
+					bool normalPointsVisibleBefore = HasVisibleElementPoints( type, false );
 
-					string pr1 = "HasVisibleElementPoints_" + type.Name;
+					string cacheKey = "HasVisibleElementPoints_" + type.Name;
 
-					Cache.Remove( pr1 + "_Selected", false );
-					Cache.Remove( pr1 + "_Normal", false );
+					Cache.Remove( cacheKey + "_Selected", false );
+					Cache.Remove( cacheKey + "_Normal", false );
 
 					// The generic ElementPoint cache entries summarise every point type, so they
 					// go stale whenever any specific type changes and must be dropped too.
 					if( type != typeof( ElementPoint ) )
 					{
-						pr1 = "HasVisibleElementPoints_" + typeof( ElementPoint ).Name;
+						cacheKey = "HasVisibleElementPoints_" + typeof( ElementPoint ).Name;
 
-						Cache.Remove( pr1 + "_Selected", false );
-						Cache.Remove( pr1 + "_Normal", false );
+						Cache.Remove( cacheKey + "_Selected", false );
+						Cache.Remove( cacheKey + "_Normal", false );
 					}
 
-					bool hvEpS2 = HasVisibleElementPoints( type, true );
-					bool hvEpN2 = HasVisibleElementPoints( type, false );
+					bool selectedPointsVisibleAfter = HasVisibleElementPoints( type, true );
+					bool normalPointsVisibleAfter = HasVisibleElementPoints( type, false );
 
-					if( hvEpS1 || hvEpN1 || hvEpS2 || hvEpN2 )
+					if( selectedPointsVisibleBefore || normalPointsVisibleBefore || selectedPointsVisibleAfter || normalPointsVisibleAfter )
 					{
 						// Only a change that touches the state the element is in now (selected or
 						// normal) moves its on-screen area, so only then are the changing and
 						// changed events raised.
-						oldRenderAreaSet = Selected && ( hvEpS1 || hvEpS2 ) || !Selected && ( hvEpN1 || hvEpN2 );
+						oldRenderAreaSet = Selected && ( selectedPointsVisibleBefore || selectedPointsVisibleAfter ) || !Selected && ( normalPointsVisibleBefore || normalPointsVisibleAfter );
 
 						if( oldRenderAreaSet )
 						{
 							RaiseRenderAreaChangingEvent();
 						}
 
-						pr1 = "ElementPointsBounds_" + type.Name + "_All";
+						cacheKey = "ElementPointsBounds_" + type.Name + "_All";
 
-						Cache.Remove( pr1, false );
+						Cache.Remove( cacheKey, false );
 
 						if( type != typeof( ElementPoint ) )
 						{
-							pr1 = "ElementPointsBounds_" + typeof( ElementPoint ).Name + "_All";
+							cacheKey = "ElementPointsBounds_" + typeof( ElementPoint ).Name + "_All";
 
-							Cache.Remove( pr1, false );
+							Cache.Remove( cacheKey, false );
 						}
 
-						if( hvEpS1 || hvEpS2 )
+						if( selectedPointsVisibleBefore || selectedPointsVisibleAfter )
 						{
-							pr1 = "ElementPointsBounds_" + type.Name + "_Selected";
+							cacheKey = "ElementPointsBounds_" + type.Name + "_Selected";
 
-							Cache.Remove( pr1, false );
+							Cache.Remove( cacheKey, false );
 
-							pr1 = "RenderArea_" + type.Name + "_Selected";
+							cacheKey = "RenderArea_" + type.Name + "_Selected";
 
-							Cache.Remove( pr1, false );
+							Cache.Remove( cacheKey, false );
 
 							if( type != typeof( ElementPoint ) )
 							{
-								pr1 = "ElementPointsBounds_" + typeof( ElementPoint ).Name + "_Selected";
+								cacheKey = "ElementPointsBounds_" + typeof( ElementPoint ).Name + "_Selected";
 
-								Cache.Remove( pr1, false );
+								Cache.Remove( cacheKey, false );
 
-								pr1 = "RenderArea_" + typeof( ElementPoint ).Name + "_Selected";
+								cacheKey = "RenderArea_" + typeof( ElementPoint ).Name + "_Selected";
 
-								Cache.Remove( pr1, false );
+								Cache.Remove( cacheKey, false );
 							}
 						}
 
-						if( hvEpN1 || hvEpN2 )
+						if( normalPointsVisibleBefore || normalPointsVisibleAfter )
 						{
-							pr1 = "ElementPointsBounds_" + type.Name + "_Normal";
+							cacheKey = "ElementPointsBounds_" + type.Name + "_Normal";
 
-							Cache.Remove( pr1, false );
+							Cache.Remove( cacheKey, false );
 
-							pr1 = "RenderArea_" + type.Name + "_Normal";
+							cacheKey = "RenderArea_" + type.Name + "_Normal";
 
-							Cache.Remove( pr1, false );
+							Cache.Remove( cacheKey, false );
 
 							if( type != typeof( ElementPoint ) )
 							{
-								pr1 = "ElementPointsBounds_" + typeof( ElementPoint ).Name + "_Normal";
+								cacheKey = "ElementPointsBounds_" + typeof( ElementPoint ).Name + "_Normal";
 
-								Cache.Remove( pr1, false );
+								Cache.Remove( cacheKey, false );
 
-								pr1 = "RenderArea_" + typeof( ElementPoint ).Name + "_Normal";
+								cacheKey = "RenderArea_" + typeof( ElementPoint ).Name + "_Normal";
 
-								Cache.Remove( pr1, false );
+								Cache.Remove( cacheKey, false );
 							}
 						}
 					}

@@ -233,10 +233,10 @@ namespace IxdaLio.DrariRix {
                     page.Layers.Add( newLayer );
                     newLayer.Locked = lockedFlag;
                 }
-                bool lockedFlag2 = newLayer.Locked;
+                bool wasLocked = newLayer.Locked;
                 newLayer.Locked = false;
                 newElement.Layers.Add( newLayer );
-                newLayer.Locked = lockedFlag2;
+                newLayer.Locked = wasLocked;
             }
             // The master layer is looked up among the page's existing layers by name; if no layer
             // with that name is on the page, a copy of the master layer is added to the page. The

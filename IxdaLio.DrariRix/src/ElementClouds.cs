@@ -357,30 +357,30 @@ namespace IxdaLio.DrariRix
 							if ((int)Math.Round(nextAngle.Degree) % 90 == 0 && 
 								Math.Round(nextAngle.Degree) != Math.Round(currentAngle.Degree))
 							{
-								MeasurementUnit rounding2 = new MeasurementUnit(rounding.Value, rounding.UnitType);
-								if (rounding2 > nextLine.Length / 2)
-									rounding2 = nextLine.Length / 2;
-								if (rounding2 > currentLine.Length / 2)
-									rounding2 = currentLine.Length / 2;
+								MeasurementUnit cornerRounding = new MeasurementUnit(rounding.Value, rounding.UnitType);
+								if (cornerRounding > nextLine.Length / 2)
+									cornerRounding = nextLine.Length / 2;
+								if (cornerRounding > currentLine.Length / 2)
+									cornerRounding = currentLine.Length / 2;
 
 								// Corners whose rounding is 2 pixels or less keep their sharp
 								// corner and get no arc.
-								if (UnitPixel.ToPixel(rounding2).Value > 2)
+								if (UnitPixel.ToPixel(cornerRounding).Value > 2)
 								{
-									ep.X -= rounding2 * Math.Cos(currentAngle.Radian);
-									ep.Y -= rounding2 * Math.Sin(currentAngle.Radian);
+									ep.X -= cornerRounding * Math.Cos(currentAngle.Radian);
+									ep.Y -= cornerRounding * Math.Sin(currentAngle.Radian);
 
 									// arc point
 									Point2D arcsp = nextLine.StartPoint;
-									arcsp.X += rounding2 * Math.Cos(nextAngle.Radian);
-									arcsp.Y += rounding2 * Math.Sin(nextAngle.Radian);
+									arcsp.X += cornerRounding * Math.Cos(nextAngle.Radian);
+									arcsp.Y += cornerRounding * Math.Sin(nextAngle.Radian);
 
 									// arc rectangle
 									Rectangle2D arcr = Rectangle2D.NormalizeRectangle(Rectangle2D.FromLTRB(
-										ep.X - rounding2 * Math.Cos(currentAngle.Radian),
-										ep.Y - rounding2 * Math.Sin(currentAngle.Radian), 
-										arcsp.X + rounding2 * Math.Cos(nextAngle.Radian),
-										arcsp.Y + rounding2 * Math.Sin(nextAngle.Radian)));
+										ep.X - cornerRounding * Math.Cos(currentAngle.Radian),
+										ep.Y - cornerRounding * Math.Sin(currentAngle.Radian), 
+										arcsp.X + cornerRounding * Math.Cos(nextAngle.Radian),
+										arcsp.Y + cornerRounding * Math.Sin(nextAngle.Radian)));
 
 									// set arc angle depends on lines 
 									Angle arca = Angle.Degree0;
@@ -624,11 +624,11 @@ namespace IxdaLio.DrariRix
                 int direction = 1;
                 // The third point is the corner (end X, start Y), which bends each arc to one side
                 // of the chord, so the whole line reads as a row of bumps.
-                Point2D pt3 = new Point2D();
-                pt3.X = endPoint.X;
-                pt3.Y = startPoint.Y;
+                Point2D corner = new Point2D();
+                corner.X = endPoint.X;
+                corner.Y = startPoint.Y;
                 Point2D centerPoint =
-                    GenericGeometry2D.CalculateCenterPoint(startPoint, endPoint, pt3);
+                    GenericGeometry2D.CalculateCenterPoint(startPoint, endPoint, corner);
 
                 Line radiusLine = new Line(centerPoint, startPoint);
 
@@ -655,7 +655,7 @@ namespace IxdaLio.DrariRix
                 endAngle =
                     (float)Arc.CalculateAngle(endPoint, rect).Degree;
                 middle =
-                    (float)Arc.CalculateAngle(pt3, rect).Degree;
+                    (float)Arc.CalculateAngle(corner, rect).Degree;
 
                 // When the sweep crosses 0 degrees, the end angle, and a middle angle at or below
                 // it, move up by 360 so the sweep from start to end stays positive.

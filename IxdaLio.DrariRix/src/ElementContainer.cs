@@ -2965,66 +2965,66 @@ namespace IxdaLio.DrariRix
 				element.BypassScaleCheck			= true;
                 try {
 				    ResizeChildren childScalingFlags			= GetContainedElementResizeOption(element);
-				    bool						scaleX2 = false, scaleY2 = false;
-				    bool						repositionX2 = false, repositionY2 = false;
+				    bool						scalesX = false, scalesY = false;
+				    bool						repositionsX = false, repositionsY = false;
 				    // Each case sets which axes of the child are scaled and which are
 				    // repositioned, then jumps to the shared NoChange body. Options that scale an
 				    // axis also reposition it, so a scaled child keeps its relative place in the
 				    // container.
 				    switch( childScalingFlags )                                                                     {
 					    case ResizeChildren.RepositionXNoChangeY:
-						    repositionX2			    = true;
+						    repositionsX			    = true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.NoChangeXScaleY:
-						    scaleY2					    = true;
-						    repositionY2			    = true;
+						    scalesY					    = true;
+						    repositionsY			    = true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.NoChangeXRepositionY:
-						    repositionY2			    = true;
+						    repositionsY			    = true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.Scale:
-						    scaleX2					    = true;
-						    scaleY2					    = true;
-						    repositionX2			    = true;
-						    repositionY2			    = true;
+						    scalesX					    = true;
+						    scalesY					    = true;
+						    repositionsX			    = true;
+						    repositionsY			    = true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.Reposition:
-						    repositionX2			    = true;
-						    repositionY2			    = true;
+						    repositionsX			    = true;
+						    repositionsY			    = true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.ScaleXRepositionY:
-						    scaleX2					    = true;
-						    repositionX2			    = true;
-						    repositionY2			    = true;
+						    scalesX					    = true;
+						    repositionsX			    = true;
+						    repositionsY			    = true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.ScaleXNoChangeY:
-						    scaleX2						= true;
-						    repositionX2				= true;
+						    scalesX						= true;
+						    repositionsX				= true;
 						    goto case ResizeChildren.NoChange;
 
 					    case ResizeChildren.RepositionXScaleY:
-						    scaleY2						= true;
-						    repositionX2				= true;
-						    repositionY2				= true;
+						    scalesY						= true;
+						    repositionsX				= true;
+						    repositionsY				= true;
 						    goto case ResizeChildren.NoChange;
 
 					    default:
 					    case ResizeChildren.NoChange:
-						    if( scaleX2 || scaleY2 || repositionX2 || repositionY2 )                                {
-							    float					scaleX3 = scaleX2 ? scaleX : 1F, scaleY3 = scaleY2 ?
+						    if( scalesX || scalesY || repositionsX || repositionsY )                                {
+							    float					childScaleX = scalesX ? scaleX : 1F, childScaleY = scalesY ?
                                     scaleY : 1F;
 							    // The child's own size changes only when an axis is actually
 							    // scaled; a reposition-only option skips straight to the move
 							    // below.
-							    if( scaleX3 != 1 || scaleY3 != 1 )                                                  {
+							    if( childScaleX != 1 || childScaleY != 1 )                                                  {
 								    if( element.IsTransformQueueEmpty )                                             {
-									    canApplyChanges		&= element.Scale(scaleX3, scaleY3,
+									    canApplyChanges		&= element.Scale(childScaleX, childScaleY,
                                             element.Bounds.Center);
 								    }
 								    else                                                                            {
@@ -3036,7 +3036,7 @@ namespace IxdaLio.DrariRix
 									    // rotated by 90 degrees become about 1 and 2. The
 									    // tolerance treats factors closer than one millionth as
 									    // equal.
-									    if( Math.Abs(scaleX3 - scaleY3) > 9.999e-07 )                               {
+									    if( Math.Abs(childScaleX - childScaleY) > 9.999e-07 )                               {
 										    Size2D			measurementSize = new Size2D(scaleX - 1, scaleY - 1,
                                                 MeasurementUnitType.Inch);
 										    measurementSize					= element.GetInvertedVector(measurementSize);
@@ -3047,19 +3047,19 @@ namespace IxdaLio.DrariRix
 										    // direction, so a growing container never shrinks a
 										    // child along an axis and a shrinking one never grows
 										    // it.
-										    if( (visualScaleX < 0 && (scaleX3 > 1 && scaleY3 >= 1 || scaleX3 >= 1 &&
-                                                scaleY3 > 1) || visualScaleX > 0 && (scaleX3 < 1 && scaleY3 <= 1 ||
-                                                scaleX3 <= 1 && scaleY3 < 1)) )                                     {
+										    if( (visualScaleX < 0 && (childScaleX > 1 && childScaleY >= 1 || childScaleX >= 1 &&
+                                                childScaleY > 1) || visualScaleX > 0 && (childScaleX < 1 && childScaleY <= 1 ||
+                                                childScaleX <= 1 && childScaleY < 1)) )                                     {
 											    visualScaleX				= -visualScaleX;
 										    }
-										    if( (visualScaleY < 0 && (scaleX3 > 1 && scaleY3 >= 1 || scaleX3 >= 1 &&
-                                                scaleY3 > 1) || visualScaleY > 0 && (scaleX3 < 1 && scaleY3 <= 1 ||
-                                                scaleX3 <= 1 && scaleY3 < 1)) )                                     {
+										    if( (visualScaleY < 0 && (childScaleX > 1 && childScaleY >= 1 || childScaleX >= 1 &&
+                                                childScaleY > 1) || visualScaleY > 0 && (childScaleX < 1 && childScaleY <= 1 ||
+                                                childScaleX <= 1 && childScaleY < 1)) )                                     {
 											    visualScaleY				= -visualScaleY;
 										    }
 
-											scaleX3							= visualScaleX + 1;
-											scaleY3							= visualScaleY + 1;
+											childScaleX							= visualScaleX + 1;
+											childScaleY							= visualScaleY + 1;
 									    }
 									    // The child's transforms are removed while it is scaled in
 									    // its untransformed frame around its inverted center, then
@@ -3072,7 +3072,7 @@ namespace IxdaLio.DrariRix
 										bool		inverted;
 										Point2D		center				= element.Bounds.Center;
 										center							= element.TransformQueue.InvertPoint(center, out inverted);
-										element.Scale(scaleX3, scaleY3, center);
+										element.Scale(childScaleX, childScaleY, center);
 										foreach( ITransformOperation operation in operations )                      {
 											element.TransformQueue.Enqueue(operation);
 										}
@@ -3081,13 +3081,13 @@ namespace IxdaLio.DrariRix
 							    // The reposition scales the child's transformed frame center
 							    // around the origin of the container frame. For example, a center
 							    // at (2, 3) with factors 2 and 1 moves by (2, 0).
-							    scaleX3			        = repositionX2 ? scaleX : 1F;
-							    scaleY3			        = repositionY2 ? scaleY : 1F;
+							    childScaleX			        = repositionsX ? scaleX : 1F;
+							    childScaleY			        = repositionsY ? scaleY : 1F;
 							    Point2D	            reference = element.GetTransformedPoint(element.FrameRectangle.Center);
 							    using( TransformOperationQueue queue = new
                                     TransformOperationQueue(reference.GetUnitType()) )                              {
-								    queue.Enqueue(new IxdaLio.DrariRix.Geometry2D.TransformScale(scaleX3,
-                                        scaleY3, Point2D.Empty));
+								    queue.Enqueue(new IxdaLio.DrariRix.Geometry2D.TransformScale(childScaleX,
+                                        childScaleY, Point2D.Empty));
 									Point2D		target = queue.TransformPoint(reference);
 								    element.Move(target.X - reference.X, target.Y - reference.Y);
                                 }
@@ -3135,20 +3135,20 @@ namespace IxdaLio.DrariRix
             Rectangle2D                 rect = GetRenderArea();
             rect                                    = CoordinateConverter.ContainerToPage(this, rect).Bounds;
             bool                        noBoundsAdjust = bounds.Contains(rect);
-            bool                        onlyVisible2 = onlyVisible;
+            bool                        checkVisibility = onlyVisible;
             if( !noBoundsAdjust )                                                                                   {
                 // The grid already filters by visibility, so the per-element visibility check is
                 // switched off when it supplies the candidates.
                 if( onlyVisible && HitTestingGrid != null )                                                         {
                     elementsToProcess                   = HitTestingGrid.
                         GetElementsForHitTesting(bounds);
-                    onlyVisible2                        = false;
+                    checkVisibility                     = false;
                 }
             }
 
             for( int i = elementsToProcess.Count - 1; i >= 0; i-- )                                                 {
                 Element                 element = (Element)elementsToProcess[i];
-                if( !onlyVisible2 || element.Visible )                                                              {
+                if( !checkVisibility || element.Visible )                                                           {
                     if( !element.Selected && element.CanSelect() )                                                  {
                         bool            include = true;
                         if( !noBoundsAdjust )                                                                       {

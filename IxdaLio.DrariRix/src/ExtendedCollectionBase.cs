@@ -1008,8 +1008,8 @@ namespace IxdaLio.DrariRix
 		
 			for(int i=0;i<Count;i++)
 			{						
-				object item2 = InnerList[i];	
-				if(item2 == item)  
+				object entry = InnerList[i];	
+				if(entry == item)  
 					return true;  
 			}  
 		
@@ -1030,8 +1030,8 @@ namespace IxdaLio.DrariRix
 		
 			for(int i=0;i<Count;i++)
 			{						
-				object item2 = InnerList[i];	
-				if(item2 == item)  
+				object entry = InnerList[i];	
+				if(entry == item)  
 					return i;  
 			}  
 			return -1; 
