@@ -1,11 +1,11 @@
-using C = IxdaLio.DrariRix.Geometry2D;
+using Geometry2D = IxdaLio.DrariRix.Geometry2D;
 
 namespace IxdaLio.DrariRix {
 	/// <summary>
 	/// Represents a cell in the grid used to hit test a DrariRix Element in a layout.
 	/// </summary>
 	public sealed class HitTestingCell {
-		private C.Rectangle2D bounds;
+		private Geometry2D.Rectangle2D bounds;
 		private int column;
 		private SimpleElementCollection elements;
 		private int row;
@@ -18,7 +18,7 @@ namespace IxdaLio.DrariRix {
 		private HitTestingCell() {
 			this.row = 0;
 			this.column = 0;
-			this.bounds = C.Rectangle2D.Empty;
+			this.bounds = Geometry2D.Rectangle2D.Empty;
 		}
 			
 		/// <summary>
@@ -27,7 +27,7 @@ namespace IxdaLio.DrariRix {
 		/// <param name="row"></param>
 		/// <param name="column"></param>
 		/// <param name="bounds"></param>
-		public HitTestingCell(int row, int column, C.Rectangle2D bounds) {
+		public HitTestingCell(int row, int column, Geometry2D.Rectangle2D bounds) {
 			this.row = row;
 			this.column = column;
 			this.bounds = bounds;
@@ -50,7 +50,7 @@ namespace IxdaLio.DrariRix {
 		/// <summary>
 		/// Gets the bounds of the cell in the layout.
 		/// </summary>
-		public C.Rectangle2D Bounds {
+		public Geometry2D.Rectangle2D Bounds {
 			get {
 				return this.bounds;
 			}

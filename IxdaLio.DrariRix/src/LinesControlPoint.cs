@@ -1,5 +1,4 @@
 using System;
-using ToolBox2 = IxdaLio.ToolBox;
 using IxdaLio.DrariRix.Geometry2D;
 
 namespace IxdaLio.DrariRix
