@@ -262,11 +262,11 @@ namespace IxdaLio.DrariRix
 					}
 					if (canScale)
 					{
-						Rectangle2D rect0 = this.BoundingRectangle;
+						Rectangle2D oldBounds = this.BoundingRectangle;
 
 						// An empty rectangle has no meaningful center, so the new size is placed
 						// at the empty point instead.
-						if (rect0.IsEmpty)
+						if (oldBounds.IsEmpty)
 							this.BoundingRectangle=new Rectangle2D(Point2D.Empty, value);
 						else
 							this.BoundingRectangle=Rectangle2D.FromCenter(BoundingRectangle.Center, value);

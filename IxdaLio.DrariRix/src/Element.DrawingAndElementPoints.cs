@@ -889,7 +889,7 @@ namespace IxdaLio.DrariRix
 
 					foreach( ControlPoint controlPoint in ControlPoints )
 					{
-						bool isIt = true;
+						bool isCandidate = true;
 
 						if( onlyVisible )
 						{
@@ -897,15 +897,15 @@ namespace IxdaLio.DrariRix
 
 							if( displayGeometryControlPoints && isGeometry || displayCustomControlPoints && !isGeometry )
 							{
-								isIt = controlPoint.Visible;
+								isCandidate = controlPoint.Visible;
 							}
 							else
 							{
-								isIt = false;
+								isCandidate = false;
 							}
 						}
 
-						if( isIt )
+						if( isCandidate )
 						{
 							// Points of unrelated subclasses within a branch are skipped by this
 							// exact-or-derived check.

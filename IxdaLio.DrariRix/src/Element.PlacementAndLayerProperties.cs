@@ -374,12 +374,12 @@ namespace IxdaLio.DrariRix
 				// The result is cached. A shadow is needed if the outline, fill or text shadow
 				// color is neither empty nor transparent.
 				if(Cache.Contains("NeedRenderShadow")) return (bool)Cache["NeedRenderShadow"];
-				bool val = false;
-				if(Style.OutlineProperties.ShadowColor != Color.Empty && Style.OutlineProperties.ShadowColor != Color.Transparent) val = true;
-				if(Style.FillProperties.ShadowColor != Color.Empty && Style.FillProperties.ShadowColor != Color.Transparent) val = true;
-				if(Style.TextProperties.ShadowColor != Color.Empty && Style.TextProperties.ShadowColor != Color.Transparent) val = true;
-				Cache.Add("NeedRenderShadow", val, true);
-				return val;
+				bool needsShadow = false;
+				if(Style.OutlineProperties.ShadowColor != Color.Empty && Style.OutlineProperties.ShadowColor != Color.Transparent) needsShadow = true;
+				if(Style.FillProperties.ShadowColor != Color.Empty && Style.FillProperties.ShadowColor != Color.Transparent) needsShadow = true;
+				if(Style.TextProperties.ShadowColor != Color.Empty && Style.TextProperties.ShadowColor != Color.Transparent) needsShadow = true;
+				Cache.Add("NeedRenderShadow", needsShadow, true);
+				return needsShadow;
 			}
 		}
 

@@ -585,30 +585,30 @@ namespace IxdaLio.DrariRix
             // Every 0.5 units of length gives one arc, so a line 3.2 long gets Math.Round(6.4) = 6
             // arcs, and a line shorter than 0.25 gets none.
             double numOfDivision = length.Value / 0.5;
-            int divideIntoHalf = (int)Math.Round(numOfDivision);
+            int arcCount = (int)Math.Round(numOfDivision);
             
-            for (int i = 0; i < divideIntoHalf; i++)
+            for (int i = 0; i < arcCount; i++)
             {
-                double tempDiffX = startPt.X.Value - endPt.X.Value;
-                double tempDiffY = startPt.Y.Value - endPt.Y.Value;
+                double deltaX = startPt.X.Value - endPt.X.Value;
+                double deltaY = startPt.Y.Value - endPt.Y.Value;
                 // Avoid divided by zero fail.
-                if (tempDiffX == 0) tempDiffX = .001;
-                if (tempDiffY == 0) tempDiffY = .001;
+                if (deltaX == 0) deltaX = .001;
+                if (deltaY == 0) deltaY = .001;
 
                 MeasurementUnit newX = new MeasurementUnit(startPt.X.Value - 
-                    i * tempDiffX / divideIntoHalf,
+                    i * deltaX / arcCount,
                     length.UnitType);
                 MeasurementUnit newY = new MeasurementUnit(startPt.Y.Value - 
-                    i * tempDiffY / divideIntoHalf,
+                    i * deltaY / arcCount,
                     length.UnitType);
 
                 Point2D newPoint = new Point2D(newX, newY);
 
                 MeasurementUnit newX2 = new MeasurementUnit(startPt.X.Value - ((i + 1)) *
-                    tempDiffX / divideIntoHalf,
+                    deltaX / arcCount,
                     length.UnitType);
                 MeasurementUnit newY2 = new MeasurementUnit(startPt.Y.Value - ((i + 1)) *
-                    tempDiffY / divideIntoHalf,
+                    deltaY / arcCount,
                     length.UnitType);
 
                 Point2D newPoint2 = new Point2D(newX2, newY2);
