@@ -86,8 +86,8 @@ namespace IxdaLio.DrariRix
 		public static MaxLimit ReadMaxLimit(StructuredDeserializationArchive archive) 
 		{	
 			// An infinite limit stores only the flag; the int follows only for a finite limit.
-			bool isInfiniteTmp = archive.ReadBoolean();
-			return isInfiniteTmp ? MaxLimit.NoLimit : new MaxLimit(archive.ReadInt32());
+			bool isInfinite = archive.ReadBoolean();
+			return isInfinite ? MaxLimit.NoLimit : new MaxLimit(archive.ReadInt32());
 		}
 		
 		[Description("Reads a MeasurementUnit to the given archive.")]
@@ -151,8 +151,7 @@ namespace IxdaLio.DrariRix
 		[Description("Reads a Rating to the given archive.")]
 		public static Rating ReadRating(StructuredDeserializationArchive archive) 
 		{ 		
-			Double doubleTmp = archive.ReadDouble();
-			return new Rating(doubleTmp);
+			return new Rating(archive.ReadDouble());
 		}
 
 		[Description("Reads a Rectangle2D to the given archive.")]
@@ -179,29 +178,25 @@ namespace IxdaLio.DrariRix
 		[Description("Reads a UnitInch to the given archive.")]
 		public static UnitInch ReadUnitInch(StructuredDeserializationArchive archive) 
 		{ 		
-			Double doubleTmp = archive.ReadDouble();
-			return new UnitInch(doubleTmp);
+			return new UnitInch(archive.ReadDouble());
 		}
 		
 		[Description("Reads a UnitMillimeter to the given archive.")]
 		public static UnitMillimeter ReadUnitMillimeter(StructuredDeserializationArchive archive) 
 		{ 		
-			Double doubleTmp = archive.ReadDouble();
-			return new UnitMillimeter(doubleTmp);
+			return new UnitMillimeter(archive.ReadDouble());
 		}
 		
 		[Description("Reads a UnitPercentage to the given archive.")]
 		public static UnitPercentage ReadUnitPercentage(StructuredDeserializationArchive archive) 
 		{ 		
-			Double doubleTmp = archive.ReadDouble();
-			return new UnitPercentage(doubleTmp);
+			return new UnitPercentage(archive.ReadDouble());
 		}
 		
 		[Description("Reads a UnitPixel to the given archive.")]
 		public static UnitPixel ReadUnitPixel(StructuredDeserializationArchive archive) 
 		{ 		
-			Double doubleTmp = archive.ReadDouble();
-			return new UnitPixel(doubleTmp);
+			return new UnitPixel(archive.ReadDouble());
 		}
 		
 		[Description("Reads a ZoomLevel to the given archive.")]
