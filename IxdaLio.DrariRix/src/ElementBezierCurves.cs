@@ -1539,7 +1539,7 @@ namespace IxdaLio.DrariRix
 					this.UnhookInternalGeometryEvents();
 
 					// Save old curve
-					BezierCurves tempPolygon = this.curve;
+					BezierCurves oldCurve = this.curve;
 
 					// Set new curve
 					this.curve = value;
@@ -1554,10 +1554,10 @@ namespace IxdaLio.DrariRix
 					this.HookInternalGeometryEvents();
 
 					// Dispose an old curve
-					if (tempPolygon != null)
+					if (oldCurve != null)
 						DisposableObjects.AddDisposableObject(
 							this.ProxyOwner == null ? this.Root : this,
-							tempPolygon, false);
+							oldCurve, false);
 
 					// Any geometry saved for scaling belongs to the old curve and is cleared.
 					this.SavedGeometryForScaling = null;

@@ -30,12 +30,12 @@ namespace IxdaLio.DrariRix
 			{
 				newOffset = Owner.GetInvertedVector(newOffset); // need reverse transformation to calculate things correctly
 			}
-			IxdaLio.DrariRix.Geometry2D.Lines tmpGeometry = geometry as IxdaLio.DrariRix.Geometry2D.Lines;
+			IxdaLio.DrariRix.Geometry2D.Lines lines = geometry as IxdaLio.DrariRix.Geometry2D.Lines;
 			// Point2D is copied out, offset and written back; changing only the local copy would
 			// leave the geometry unchanged.
-			IxdaLio.DrariRix.Geometry2D.Point2D location = (IxdaLio.DrariRix.Geometry2D.Point2D)tmpGeometry[LinesConnectionPointIndex];
+			IxdaLio.DrariRix.Geometry2D.Point2D location = (IxdaLio.DrariRix.Geometry2D.Point2D)lines[LinesConnectionPointIndex];
 			location.Offset((IxdaLio.DrariRix.Geometry2D.Point2D)newOffset);
-			tmpGeometry[LinesConnectionPointIndex] = location;
+			lines[LinesConnectionPointIndex] = location;
 		}
 
 		public override System.Object Clone()
