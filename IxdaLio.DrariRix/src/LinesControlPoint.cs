@@ -33,7 +33,7 @@ namespace IxdaLio.DrariRix
 			IxdaLio.DrariRix.Geometry2D.Lines lines = geometry as IxdaLio.DrariRix.Geometry2D.Lines;
 			// Point2D is copied out, offset and written back; changing only the local copy would
 			// leave the geometry unchanged.
-			IxdaLio.DrariRix.Geometry2D.Point2D location = (IxdaLio.DrariRix.Geometry2D.Point2D)lines[LinesConnectionPointIndex];
+			IxdaLio.DrariRix.Geometry2D.Point2D location = lines[LinesConnectionPointIndex];
 			location.Offset((IxdaLio.DrariRix.Geometry2D.Point2D)newOffset);
 			lines[LinesConnectionPointIndex] = location;
 		}
