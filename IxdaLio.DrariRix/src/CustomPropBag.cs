@@ -11,7 +11,7 @@ namespace IxdaLio.DrariRix
         
         private string domModelObjName;
         private string propertyName;
-        private object pbjectRefernce;
+        private object objectReference;
 
         private Document currDocument;
 

@@ -257,10 +257,10 @@ namespace IxdaLio.DrariRix
 				{
 					HitTestPoint hitTestPoint = (HitTestPoint)inspectionList.GetByIndex(0);
 					inspectionList.RemoveAt(0);
-					Point2D possilePoint = hitTestPoint.Location;
+					Point2D possiblePoint = hitTestPoint.Location;
 					MeasurementUnit currentPadWidth = hitTestPoint.PadWidth;
 					bool all = true;
-					invertedPoint = GetInvertedPoint(possilePoint);
+					invertedPoint = GetInvertedPoint(possiblePoint);
 					invertedPoint = CoordinateConverter.WorldToPage(this, invertedPoint);
 					foreach(IGeometryPrimitive primitive in elementGeometry)
 					{
@@ -274,7 +274,7 @@ namespace IxdaLio.DrariRix
 							{
 								(pagePrimitive as IDisposable).Dispose();
 							}
-							point = possilePoint;
+							point = possiblePoint;
 							return true;
 						}
 						else if(all && currentPadWidth > onePixelShift && pagePrimitive.ContainsOnOutline( invertedPoint,(2 * currentPadWidth)))
@@ -304,7 +304,7 @@ namespace IxdaLio.DrariRix
 						// each grid cell is reached by roughly one path instead of many.
 						if((nextAnalyzedLocations & HitTestDirection.Right) == HitTestDirection.Right)
 						{
-							Point2D leftPoint = possilePoint;
+							Point2D leftPoint = possiblePoint;
 							leftPoint.Offset(new Point2D((MeasurementUnit)containerOnePixelSize.Width, (MeasurementUnit)MeasurementUnit.Empty));
 							MeasurementUnit length = new Line(point, leftPoint).Length;
 							double len = length.Inch;
@@ -319,7 +319,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.Left) == HitTestDirection.Left)
 						{
-							Point2D rightPoint = possilePoint;
+							Point2D rightPoint = possiblePoint;
 							rightPoint.Offset(new Point2D((MeasurementUnit)(-containerOnePixelSize.Width), (MeasurementUnit)MeasurementUnit.Empty));
 							MeasurementUnit length = new Line(point, rightPoint).Length;
 							double len = length.Inch;
@@ -331,7 +331,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.Bottom) == HitTestDirection.Bottom)
 						{
-							Point2D upPoint = possilePoint;
+							Point2D upPoint = possiblePoint;
 							upPoint.Offset(new Point2D((MeasurementUnit)MeasurementUnit.Empty, (MeasurementUnit)containerOnePixelSize.Height));
 							MeasurementUnit length = new Line(point, upPoint).Length;
 							double len = length.Inch;
@@ -343,7 +343,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.Top) == HitTestDirection.Top)
 						{
-							Point2D downPoint = possilePoint;
+							Point2D downPoint = possiblePoint;
 							downPoint.Offset(new Point2D((MeasurementUnit)MeasurementUnit.Empty, (MeasurementUnit)(-containerOnePixelSize.Height)));
 							MeasurementUnit length = new Line(point, downPoint).Length;
 							double len = length.Inch;
@@ -355,7 +355,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.BottomRight) == HitTestDirection.BottomRight)
 						{
-							Point2D upperLeftPoint = possilePoint;
+							Point2D upperLeftPoint = possiblePoint;
 							upperLeftPoint.Offset(new Point2D((MeasurementUnit)containerOnePixelSize.Width, (MeasurementUnit)containerOnePixelSize.Height));
 							MeasurementUnit length = new Line(point, upperLeftPoint).Length;
 							double len = length.Inch;
@@ -369,7 +369,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.TopLeft) == HitTestDirection.TopLeft)
 						{
-							Point2D lowerRightPoint = possilePoint;
+							Point2D lowerRightPoint = possiblePoint;
 							lowerRightPoint.Offset(new Point2D((MeasurementUnit)(-containerOnePixelSize.Width), (MeasurementUnit)(-containerOnePixelSize.Height)));
 							MeasurementUnit length = new Line(point, lowerRightPoint).Length;
 							double len = length.Inch;
@@ -381,7 +381,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.BottomLeft) == HitTestDirection.BottomLeft)
 						{
-							Point2D upperRightPoint = possilePoint;
+							Point2D upperRightPoint = possiblePoint;
 							upperRightPoint.Offset(new Point2D((MeasurementUnit)(-containerOnePixelSize.Width), containerOnePixelSize.Height));
 							MeasurementUnit length = new Line(point, upperRightPoint).Length;
 							double len = length.Inch;
@@ -393,7 +393,7 @@ namespace IxdaLio.DrariRix
 						}
 						if((nextAnalyzedLocations & HitTestDirection.TopRight) == HitTestDirection.TopRight)
 						{
-							Point2D lowerLeftPoint = possilePoint;
+							Point2D lowerLeftPoint = possiblePoint;
 							lowerLeftPoint.Offset(new Point2D(containerOnePixelSize.Width, (MeasurementUnit)(-containerOnePixelSize.Height)));
 							MeasurementUnit length = new Line(point, lowerLeftPoint).Length;
 							double len = length.Inch;

@@ -32,7 +32,7 @@ namespace IxdaLio.DrariRix
         private Rectangle2D											boundingRect;
 
 		// No Copy
-        private Element												dropTrargetElement;
+        private Element												dropTargetElement;
 
 		// Copy with special handling
         private ContainerElementCollection							elements;
@@ -2353,9 +2353,9 @@ namespace IxdaLio.DrariRix
 
             // The drop goes to the child under the cursor from the last enter or over event; the
             // stored target is cleared afterwards.
-            if( dropTrargetElement != null )                                                                        {
-                dropTrargetElement.RaiseDragDropEvent(e);
-                dropTrargetElement = null;
+            if( dropTargetElement != null )                                                                         {
+                dropTargetElement.RaiseDragDropEvent(e);
+                dropTargetElement = null;
             }
         }
 
@@ -2365,9 +2365,9 @@ namespace IxdaLio.DrariRix
         protected override void OnDragEnter(DiagramDragEventArgs e)                                             {
             base.OnDragEnter (e);
 
-            dropTrargetElement = HitTestContainedElement(e.DiagramPoint);
-            if( dropTrargetElement != null )                                                                        {
-                dropTrargetElement.RaiseDragEnterEvent(e);
+            dropTargetElement = HitTestContainedElement(e.DiagramPoint);
+            if( dropTargetElement != null )                                                                         {
+                dropTargetElement.RaiseDragEnterEvent(e);
             }
         }
 
@@ -2377,9 +2377,9 @@ namespace IxdaLio.DrariRix
         protected override void OnDragLeave(DiagramDragEventArgs e)                                             {
             base.OnDragLeave (e);
 
-            if( dropTrargetElement != null )                                                                        {
-                dropTrargetElement.RaiseDragLeaveEvent(e);
-                dropTrargetElement = null;
+            if( dropTargetElement != null )                                                                         {
+                dropTargetElement.RaiseDragLeaveEvent(e);
+                dropTargetElement = null;
             }
         }
 
@@ -2392,17 +2392,17 @@ namespace IxdaLio.DrariRix
             Element                     element = HitTestContainedElement(e.DiagramPoint);
             // When the child under the cursor changes, the previous child gets a leave event and
             // the new one an enter event before the over event.
-            if( dropTrargetElement != element )                                                                     {
-                if( dropTrargetElement != null )                                                                    {
-                    dropTrargetElement.RaiseDragLeaveEvent(e);
+            if( dropTargetElement != element )                                                                      {
+                if( dropTargetElement != null )                                                                     {
+                    dropTargetElement.RaiseDragLeaveEvent(e);
                 }
-                dropTrargetElement = element;
-                if( dropTrargetElement != null )                                                                    {
-                    dropTrargetElement.RaiseDragEnterEvent(e);
+                dropTargetElement = element;
+                if( dropTargetElement != null )                                                                     {
+                    dropTargetElement.RaiseDragEnterEvent(e);
                 }
             }
-            if( dropTrargetElement != null )                                                                        {
-                dropTrargetElement.RaiseDragOverEvent(e);
+            if( dropTargetElement != null )                                                                         {
+                dropTargetElement.RaiseDragOverEvent(e);
             }
         }
 
