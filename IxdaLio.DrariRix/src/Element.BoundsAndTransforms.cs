@@ -634,8 +634,8 @@ namespace IxdaLio.DrariRix
 						// with a cap of 3 x 1.5 gives a 12 x 12 square.
 						Size2D rangeSize = new Size2D(outlineWeight * comparisonSize * 2, outlineWeight * comparisonSize * 2);
 						rangeSize = CoordinateConverter.PageToContainer(this, rangeSize);
-						Rectangle2D staRange = Rectangle2D.FromCenter(StartPoint, rangeSize);
-						renderArea.Union(staRange);
+						Rectangle2D startCapRange = Rectangle2D.FromCenter(StartPoint, rangeSize);
+						renderArea.Union(startCapRange);
 					}
 
 					if (Style.OutlineProperties.EndCap.Style != LineCapStyle.Flat)
@@ -644,8 +644,8 @@ namespace IxdaLio.DrariRix
 						double comparisonSize = Math.Max(lineCapSize.Width, lineCapSize.Height);
 						Size2D rangeSize = new Size2D(outlineWeight * comparisonSize * 2, outlineWeight * comparisonSize * 2);
 						rangeSize = CoordinateConverter.PageToContainer(this, rangeSize);
-						Rectangle2D etaRange = Rectangle2D.FromCenter(EndPoint, rangeSize);
-						renderArea.Union(etaRange);
+						Rectangle2D endCapRange = Rectangle2D.FromCenter(EndPoint, rangeSize);
+						renderArea.Union(endCapRange);
 					}
 				}
 

@@ -330,19 +330,19 @@ namespace IxdaLio.DrariRix
 							if ((int)Math.Round(prevAngle.Degree) % 90 == 0 && 
 								Math.Round(prevAngle.Degree) != Math.Round(currentAngle.Degree))
 							{
-								MeasurementUnit nrounding = new MeasurementUnit(rounding.Value, rounding.UnitType);
+								MeasurementUnit cornerRounding = new MeasurementUnit(rounding.Value, rounding.UnitType);
 								// The rounding is capped at half of each adjoining line, so two
 								// corners on the same line never overlap; for example lines of 10
 								// and 4 with rounding 3 give 2.
-								if (nrounding > prevLine.Length / 2)
-									nrounding = prevLine.Length / 2;
-								if (nrounding > currentLine.Length / 2)
-									nrounding = currentLine.Length / 2;
+								if (cornerRounding > prevLine.Length / 2)
+									cornerRounding = prevLine.Length / 2;
+								if (cornerRounding > currentLine.Length / 2)
+									cornerRounding = currentLine.Length / 2;
 
-								if (UnitPixel.ToPixel(nrounding).Value > 2)
+								if (UnitPixel.ToPixel(cornerRounding).Value > 2)
 								{
-									sp.X += nrounding * Math.Cos(currentAngle.Radian);
-									sp.Y += nrounding * Math.Sin(currentAngle.Radian);
+									sp.X += cornerRounding * Math.Cos(currentAngle.Radian);
+									sp.Y += cornerRounding * Math.Sin(currentAngle.Radian);
 								}
 							}
 						}
