@@ -583,8 +583,8 @@ namespace IxdaLio.DrariRix {
 				if (dependants != null) {
 					// Each dependant re-raises on its own dependants in turn, so one change
 					// cascades down the whole inheritance chain.
-					foreach (StyleAlpha sas in dependants.Keys) {
-						sas.OnExternalSourceValueChanged(this, e);
+					foreach (StyleAlpha dependant in dependants.Keys) {
+						dependant.OnExternalSourceValueChanged(this, e);
 					}
 				}
 			}
@@ -599,8 +599,8 @@ namespace IxdaLio.DrariRix {
 			// of OnValueChanged, where this property's handlers run first.
 			if (!Deserializing) {
 				if (dependants != null) {
-					foreach (StyleAlpha sas in dependants.Keys) {
-						sas.OnExternalSourceValueChanging(this, e);
+					foreach (StyleAlpha dependant in dependants.Keys) {
+						dependant.OnExternalSourceValueChanging(this, e);
 					}
 				}
 			}

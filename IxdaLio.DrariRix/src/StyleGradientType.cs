@@ -370,7 +370,7 @@ namespace IxdaLio.DrariRix
 
 			if (Deserializing == false && dependants != null)
 			{
-				foreach (StyleGradientType p in dependants.Keys) p.OnExternalSourceValueChanged(this, e);
+				foreach (StyleGradientType dependant in dependants.Keys) dependant.OnExternalSourceValueChanged(this, e);
 			}
 		}
 
@@ -380,7 +380,7 @@ namespace IxdaLio.DrariRix
 			// instance.
 			if (Deserializing == false && dependants != null)
 			{
-				foreach (StyleGradientType p in dependants.Keys) p.OnExternalSourceValueChanging(this, e);
+				foreach (StyleGradientType dependant in dependants.Keys) dependant.OnExternalSourceValueChanging(this, e);
 			}
 
 			base.OnValueChanging (e);

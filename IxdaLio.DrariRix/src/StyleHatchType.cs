@@ -354,7 +354,7 @@ namespace IxdaLio.DrariRix
 
 			if (Deserializing == false && dependants != null)
 			{
-				foreach (StyleHatchType p in dependants.Keys) p.OnExternalSourceValueChanged(this, e);
+				foreach (StyleHatchType dependant in dependants.Keys) dependant.OnExternalSourceValueChanged(this, e);
 			}
 		}
 
@@ -363,7 +363,7 @@ namespace IxdaLio.DrariRix
 			// Dependants are told before the base handling of this instance.
 			if (Deserializing == false && dependants != null)
 			{
-				foreach (StyleHatchType p in dependants.Keys) p.OnExternalSourceValueChanging(this, e);
+				foreach (StyleHatchType dependant in dependants.Keys) dependant.OnExternalSourceValueChanging(this, e);
 			}
 
 			base.OnValueChanging (e);

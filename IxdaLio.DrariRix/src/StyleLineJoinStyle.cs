@@ -678,8 +678,8 @@ namespace IxdaLio.DrariRix
 			// OnValueChanged.
 			if(this.Deserializing == false && this.dependants != null)
 			{
-				foreach(StyleLineJoinStyle val in this.dependants.Keys)
-					val.OnExternalSourceValueChanging(this, e);
+				foreach(StyleLineJoinStyle dependant in this.dependants.Keys)
+					dependant.OnExternalSourceValueChanging(this, e);
 			}
 			base.OnValueChanging(e);
 		}

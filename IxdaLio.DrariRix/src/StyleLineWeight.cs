@@ -679,8 +679,8 @@ namespace IxdaLio.DrariRix
 		{
 			if(this.Deserializing == false && this.dependants != null)
 			{
-				foreach(StyleLineWeight val in this.dependants.Keys)
-					val.OnExternalSourceValueChanging(this, e);
+				foreach(StyleLineWeight dependant in this.dependants.Keys)
+					dependant.OnExternalSourceValueChanging(this, e);
 			}
 			base.OnValueChanging(e);
 		}

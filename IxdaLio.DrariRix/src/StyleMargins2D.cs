@@ -642,8 +642,8 @@ namespace IxdaLio.DrariRix
 		{
 			if(this.Deserializing == false && this.dependants != null)
 			{
-				foreach(StyleMargins2D val in this.dependants.Keys)
-					val.OnExternalSourceValueChanging(this, e);
+				foreach(StyleMargins2D dependant in this.dependants.Keys)
+					dependant.OnExternalSourceValueChanging(this, e);
 			}
 			base.OnValueChanging(e);
 		}

@@ -441,8 +441,8 @@ namespace IxdaLio.DrariRix
 			{
 				// Each dependant re-raises the event with e.Source, so the original source of a
 				// change is kept all the way down the chain.
-				foreach(StyleMeasurementUnit i in dependants.Keys)
-					i.OnExternalSourceValueChanged(this, e);
+				foreach(StyleMeasurementUnit dependant in dependants.Keys)
+					dependant.OnExternalSourceValueChanged(this, e);
 			}
 		}
 
@@ -457,8 +457,8 @@ namespace IxdaLio.DrariRix
 			{
 				// Dependants are warned before this property's own changing handlers run, which is
 				// the reverse of the order used in OnValueChanged.
-				foreach(StyleMeasurementUnit i in dependants.Keys)
-					i.OnExternalSourceValueChanging(this, e);
+				foreach(StyleMeasurementUnit dependant in dependants.Keys)
+					dependant.OnExternalSourceValueChanging(this, e);
 			}
 
 			base.OnValueChanging (e);

@@ -156,15 +156,15 @@ namespace IxdaLio.DrariRix {
 		/// clone registers with the same source.
 		/// </summary>
 		public override object Clone() {
-			StyleOutlineColor tmp = null;
+			StyleOutlineColor result = null;
 			if (Parent == null) {
-				tmp = new StyleOutlineColor(Name);
+				result = new StyleOutlineColor(Name);
 			}
 			else {
-				tmp = new StyleOutlineColor(Name, Parent);
+				result = new StyleOutlineColor(Name, Parent);
 			}
-			CopyValue(tmp);
-			return tmp;
+			CopyValue(result);
+			return result;
 		}
 
         public Color CloneCurrentValue() {
@@ -247,11 +247,11 @@ namespace IxdaLio.DrariRix {
 		/// </summary>
 		public override void Localize(bool replaceCurrentLocalValue) {
 			if (replaceCurrentLocalValue || (!IsLocal)) {
-				Color tmp = DefaultValue;
+				Color localValue = DefaultValue;
 				if (external != null) {
-					tmp = external.CloneCurrentValue();
+					localValue = external.CloneCurrentValue();
 				}
-				Local = tmp;
+				Local = localValue;
 			}
 		}
 
@@ -320,8 +320,8 @@ namespace IxdaLio.DrariRix {
 		protected override void OnValueChanged(StylePropertyValueChangedEventArgs e) {
 			base.OnValueChanged(e);
 			if (!Deserializing && dependants != null) {
-				foreach (StyleOutlineColor tmp in this.dependants.Keys) {
-					tmp.OnExternalSourceValueChanged(this, e);
+				foreach (StyleOutlineColor dependant in this.dependants.Keys) {
+					dependant.OnExternalSourceValueChanged(this, e);
 				}
 			}
 		}
@@ -332,8 +332,8 @@ namespace IxdaLio.DrariRix {
 		/// </summary>
 		protected override void OnValueChanging(StylePropertyValueChangedEventArgs e) {
 			if (!Deserializing && dependants != null) {
-				foreach (StyleOutlineColor tmp in this.dependants.Keys) {
-					tmp.OnExternalSourceValueChanging(this, e);
+				foreach (StyleOutlineColor dependant in this.dependants.Keys) {
+					dependant.OnExternalSourceValueChanging(this, e);
 				}
 			}
 			base.OnValueChanging(e);

@@ -138,15 +138,15 @@ namespace IxdaLio.DrariRix {
         }
 
         public override object Clone() {
-            StyleStringTrimming tmp = null;
+            StyleStringTrimming result = null;
             if (Parent == null) {
-                tmp = new StyleStringTrimming(Name);
+                result = new StyleStringTrimming(Name);
             }
             else {
-                tmp = new StyleStringTrimming(Name, Parent);
+                result = new StyleStringTrimming(Name, Parent);
             }
-            CopyValue(tmp);
-            return tmp;
+            CopyValue(result);
+            return result;
         }
 
         public StringTrimming CloneCurrentValue() {
@@ -224,11 +224,11 @@ namespace IxdaLio.DrariRix {
         /// </summary>
         public override void Localize(bool replaceCurrentLocalValue) {
             if (replaceCurrentLocalValue || (!IsLocal)) {
-                StringTrimming tmp = DefaultValue;
+                StringTrimming localValue = DefaultValue;
                 if (external != null) {
-                    tmp = external.CloneCurrentValue();
+                    localValue = external.CloneCurrentValue();
                 }
-                Local = tmp;
+                Local = localValue;
             }
         }
 
@@ -292,8 +292,8 @@ namespace IxdaLio.DrariRix {
         protected override void OnValueChanged(StylePropertyValueChangedEventArgs e) {
             base.OnValueChanged(e);
             if (!Deserializing && dependants != null) {
-                foreach (StyleStringTrimming tmp in this.dependants.Keys) {
-                    tmp.OnExternalSourceValueChanged(this, e);
+                foreach (StyleStringTrimming dependant in this.dependants.Keys) {
+                    dependant.OnExternalSourceValueChanged(this, e);
                 }
             }
         }
@@ -303,8 +303,8 @@ namespace IxdaLio.DrariRix {
         /// </summary>
         protected override void OnValueChanging(StylePropertyValueChangedEventArgs e) {
             if (!Deserializing && dependants != null) {
-                foreach (StyleStringTrimming tmp in this.dependants.Keys) {
-                    tmp.OnExternalSourceValueChanging(this, e);
+                foreach (StyleStringTrimming dependant in this.dependants.Keys) {
+                    dependant.OnExternalSourceValueChanging(this, e);
                 }
             }
             base.OnValueChanging(e);
