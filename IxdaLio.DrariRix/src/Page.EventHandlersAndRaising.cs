@@ -475,13 +475,13 @@ namespace IxdaLio.DrariRix
                 // as select-all or select-by-bounds.
                 if ((e.Action == CollectionChangeAction.Refresh) && (e.Element == null))
                 {
-                    int num = lastSelectedElements.Count;
+                    int previousCount = lastSelectedElements.Count;
                     int count = SelectedElements.Count;
                     // Switches to threshold mode only when more than one element was added at
                     // once, the new count is above SelectedElementThreshold, and the mode is not
                     // already on. For example, going from 3 to 50 selected with a threshold of 20
                     // turns it on, while going from 49 to 50 does not.
-                    if (((count - num) > 1) && ((count > SelectedElementThreshold) && !UseSelectedElementThreshold))
+                    if (((count - previousCount) > 1) && ((count > SelectedElementThreshold) && !UseSelectedElementThreshold))
                     {
                         UseSelectedElementThreshold = true;
                         // Elements from the previous selection that show their points are redrawn

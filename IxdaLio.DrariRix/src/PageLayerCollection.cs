@@ -80,9 +80,9 @@ namespace IxdaLio.DrariRix
 				Layer[] tempListData = new Layer[this.Count];
 				this.CopyTo(tempListData, 0);
 				this.Clear();
-				foreach (Layer temp in tempListData)
+				foreach (Layer layer in tempListData)
 				{
-					temp.Dispose();
+					layer.Dispose();
 				}
 			}
 

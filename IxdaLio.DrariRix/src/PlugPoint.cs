@@ -320,9 +320,9 @@ namespace IxdaLio.DrariRix
 				// Moving back uses the gap between this.Location and the proxy's end rather than
 				// negating the offset, because ApplyOffset may have applied only part of the
 				// offset.
-				Size2D temp = (Size2D) (this.Location - (this.Type == PlugPointType.Start ?
+				Size2D backOffset = (Size2D) (this.Location - (this.Type == PlugPointType.Start ?
 					this.proxyElementForInteractiveMove.StartPoint : this.proxyElementForInteractiveMove.EndPoint));
-				this.ApplyOffset (this.proxyElementForInteractiveMove, temp);
+				this.ApplyOffset (this.proxyElementForInteractiveMove, backOffset);
 			} // if
 		} // DrawTool
 
@@ -364,9 +364,9 @@ namespace IxdaLio.DrariRix
 
 				if (!emptyOffset)
 				{
-					Size2D temp = (Size2D) (this.Location - (this.Type == PlugPointType.Start ?
+					Size2D backOffset = (Size2D) (this.Location - (this.Type == PlugPointType.Start ?
 						this.proxyElementForInteractiveMove.StartPoint : this.proxyElementForInteractiveMove.EndPoint));
-					this.ApplyOffset (this.proxyElementForInteractiveMove, temp);
+					this.ApplyOffset (this.proxyElementForInteractiveMove, backOffset);
 				} // if
 
 				boundingRect.Union (pointBoundingRectangle.Bounds);

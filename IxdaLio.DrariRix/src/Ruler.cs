@@ -381,20 +381,20 @@ namespace IxdaLio.DrariRix
             Rectangle2D tickRect = new Rectangle2D(tickPosition, new Size2D(tickLength, tickHeight));
 
             Matrix originalMatrix = graphics.Transform;
-            Matrix temp = null;
+            Matrix rotatedTransform = null;
 
             if (isVertical)
             {
                 PointF location = tickRect.Location.ToPointF(graphics.UnitType);
                 SizeF size = tickRect.Size.ToSizeF(graphics.UnitType);
 
-                temp = originalMatrix.Clone();
+                rotatedTransform = originalMatrix.Clone();
                 // Rotating 90° clockwise on screen about the tick swings the box to the left of it
                 // by its height. The appended translation by that height moves it back onto the
                 // ruler strip, so vertical labels run down along the ruler.
-                temp.RotateAt(90, location);
-                temp.Translate(size.Height, 0F, MatrixOrder.Append);
-                graphics.Transform = temp;
+                rotatedTransform.RotateAt(90, location);
+                rotatedTransform.Translate(size.Height, 0F, MatrixOrder.Append);
+                graphics.Transform = rotatedTransform;
             }
 
             // Draw the label.
@@ -402,9 +402,9 @@ namespace IxdaLio.DrariRix
 
             graphics.Transform = originalMatrix;
 
-            if (temp != null)
+            if (rotatedTransform != null)
             {
-                temp.Dispose();
+                rotatedTransform.Dispose();
             }
             if (originalMatrix != null)
             {

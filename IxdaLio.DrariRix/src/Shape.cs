@@ -1972,23 +1972,23 @@ namespace IxdaLio.DrariRix
                         // build the tree of branches to the target property all along the tree
                         // so that we can set the same value to all properties with the same name
                         // as the target property
-                        ArrayList l = new ArrayList( );
+                        ArrayList propertyNames = new ArrayList( );
                         // The names of the changed property and its ancestors are collected from
                         // the changed property upward, without the root style. For
                         // Style.OutlineProperties.Color the list is ["Color",
                         // "OutlineProperties"], and it is read backwards below.
                         for ( BaseStyleProperty t = e.Source; t.Parent != null; t = t.Parent )
-                            l.Add(  t.Name );
+                            propertyNames.Add(  t.Name );
 
                         foreach ( ShapePrimitive sp in Primitives )
                         {
                             if ( sp.Style != null )
                             {
-                                BaseStyleProperty temp = sp.Style;
-                                for ( int i = l.Count - 1; i >= 0; i-- )
+                                BaseStyleProperty styleProperty = sp.Style;
+                                for ( int i = propertyNames.Count - 1; i >= 0; i-- )
                                 {
-                                    string propName = (string) l[ i ];
-                                    PropertyInfo pi = temp.GetType().GetProperty(propName);
+                                    string propName = (string) propertyNames[ i ];
+                                    PropertyInfo pi = styleProperty.GetType().GetProperty(propName);
 
                                     // Every primitive style must expose the same property path. A
                                     // missing name stops the update with an exception.
@@ -1996,9 +1996,9 @@ namespace IxdaLio.DrariRix
                                         throw new Exception( "Failed to find style property " + propName );
 
                                     if ( i > 0 )
-                                        temp = (BaseStyleProperty) pi.GetValue( temp, null );
+                                        styleProperty = (BaseStyleProperty) pi.GetValue( styleProperty, null );
                                     else
-                                        pi.SetValue( temp, val, null );
+                                        pi.SetValue( styleProperty, val, null );
                                 }
                             }
                         }

@@ -176,23 +176,23 @@ namespace IxdaLio.DrariRix
 			// 120 x 60.
 			if( retainAspectRatio ) 
 			{
-			    double value1	= 0.0;
+			    double widthRatio	= 0.0;
 
 				// A ratio stays 0 when either size on that axis is empty. This avoids dividing by
 				// a zero size.
 				if( !newSize.Width.IsEmpty && !scaledSize.Width.IsEmpty ) 
 				{
-				    value1 = ( float ) (new Scale(scaledSize.Width,newSize.Width)).Value;
+				    widthRatio = ( float ) (new Scale(scaledSize.Width,newSize.Width)).Value;
 				}
 
-			    double value2	= 0.0;
+			    double heightRatio	= 0.0;
 
 				if( !newSize.Height.IsEmpty && !scaledSize.Height.IsEmpty ) 
 				{
-				    value2 = ( float ) (new Scale(scaledSize.Height,newSize.Height)).Value;
+				    heightRatio = ( float ) (new Scale(scaledSize.Height,newSize.Height)).Value;
 				}
 
-				if( value1 != value2 ) 
+				if( widthRatio != heightRatio ) 
 				{
 					// Center handles on the top and bottom move only the height, so the width
 					// follows the height ratio. All other handles let the width ratio drive the
@@ -200,13 +200,13 @@ namespace IxdaLio.DrariRix
 					if( ( this.PositionType == ElementPointPositionType.TopCenter ) ||
 						( this.PositionType == ElementPointPositionType.BottomCenter ) )
 					{
-						scaledSize.Width = newSize.Width * value2;
-						value1 = value2;
+						scaledSize.Width = newSize.Width * heightRatio;
+						widthRatio = heightRatio;
 					}
 					else
 					{
-						scaledSize.Height = newSize.Height * value1;
-						value2 = value1;
+						scaledSize.Height = newSize.Height * widthRatio;
+						heightRatio = widthRatio;
 					}
 				}
 			}
