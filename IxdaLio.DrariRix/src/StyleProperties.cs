@@ -137,8 +137,8 @@ namespace IxdaLio.DrariRix {
 			bool valueChanges = Current != copyTo.Current;
 			if(valueChanges) copyTo.RaiseValueChangingEvent(copyTo);
 
-			// Registration follows copyTo's old local flag first. Lines 124 to 127 then add or
-			// remove it if the flag flips.
+			// Registration follows copyTo's old local flag first. The isLocal check below then adds or
+			// removes it if the flag flips.
 			if(copyTo.external != external) {
 				if(!copyTo.IsLocal) copyTo.UnhookExternalSourceEvents();
 				copyTo.external = external;
