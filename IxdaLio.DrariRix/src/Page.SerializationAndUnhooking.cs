@@ -567,7 +567,7 @@ namespace IxdaLio.DrariRix
 
 		public MeasurementUnit WorldToPage(MeasurementUnit value)
 		{
-			return (MeasurementUnit) PageSize.Scale.OriginalToScaled(value);
+			return PageSize.Scale.OriginalToScaled(value);
 		}
 
 		[Description("Collection of layers that are marked as active for this page.\nIf a layer is active then adding an element to the layer's page will result in that element automatically being referenced by the active layer.")]

@@ -258,7 +258,7 @@ namespace IxdaLio.DrariRix
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				Layer item = this[i] as Layer;
+				Layer item = this[i];
 				visitor.VisitGraph(item);
 			}
 		}

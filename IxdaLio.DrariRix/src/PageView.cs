@@ -1266,10 +1266,10 @@ namespace IxdaLio.DrariRix {
 				case PageZoomOption.WholePage:
 					if (RenderSize.Width > verticalRulerWidth && RenderSize.Height > horizontalRulerHeight) {
 						MeasurementUnit wMeasure = RenderSize.Width - verticalRulerWidth;
-						ZoomLevel xZoom = new ZoomLevel((double)((decimal)(double)wMeasure.Millimeter*(decimal)100/(decimal)(double)pgSize.Width.Millimeter));
+						ZoomLevel xZoom = new ZoomLevel((double)((decimal)wMeasure.Millimeter*(decimal)100/(decimal)pgSize.Width.Millimeter));
 
 						MeasurementUnit hMeasure = RenderSize.Height - horizontalRulerHeight;
-						ZoomLevel yZoom = new ZoomLevel((double)((decimal)(double)hMeasure.Millimeter*(decimal)100/(decimal)(double)pgSize.Height.Millimeter));
+						ZoomLevel yZoom = new ZoomLevel((double)((decimal)hMeasure.Millimeter*(decimal)100/(decimal)pgSize.Height.Millimeter));
 
 						zoom = (xZoom > yZoom) ? yZoom : xZoom;	// less of two
 					} else {
@@ -1279,7 +1279,7 @@ namespace IxdaLio.DrariRix {
 				case PageZoomOption.PageWidth:
 					if (RenderSize.Width > verticalRulerWidth) {
 						MeasurementUnit wMeasure = RenderSize.Width - verticalRulerWidth;
-						zoom = new ZoomLevel((double)((decimal)(double)wMeasure.Millimeter*(decimal)100/(decimal)(double)pgSize.Width.Millimeter));
+						zoom = new ZoomLevel((double)((decimal)wMeasure.Millimeter*(decimal)100/(decimal)pgSize.Width.Millimeter));
 					} else {
 						zoom = new ZoomLevel(MinZoomValue);
 					}

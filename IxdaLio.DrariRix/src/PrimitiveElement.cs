@@ -131,7 +131,7 @@ namespace IxdaLio.DrariRix {
 				// Merging is allowed only when some endpoint of one shape equals an endpoint of
 				// the other, and the two shapes are not equal.
 				if (start1 == start2 || start1 == end2 || end1 == start2 || end1 == end2) {
-					bool result = !(geometrySecondary as Geometry2D.IGeometryPrimitive).Equals(geometryPrimary);
+					bool result = !geometrySecondary.Equals(geometryPrimary);
 					if (geometryPrimary is IDisposable && geometryPrimary != InternalGeometry)
 						(geometryPrimary as IDisposable).Dispose();
 					if (geometrySecondary is IDisposable && geometrySecondary != ((PrimitiveElement) element).InternalGeometry)
@@ -304,8 +304,8 @@ namespace IxdaLio.DrariRix {
 			// Shapes in different containers are first taken to world coordinates and then into
 			// this element's container, so that endpoints are compared in one coordinate space.
 			if (Container != element.Container) {
-				geometrySecondary = CoordinateConverter.ContainerToWorld(element, geometrySecondary) as Geometry2D.IGeometryPrimitive;
-				geometrySecondary = CoordinateConverter.WorldToContainer(this, geometrySecondary) as Geometry2D.IGeometryPrimitive;
+				geometrySecondary = CoordinateConverter.ContainerToWorld(element, geometrySecondary);
+				geometrySecondary = CoordinateConverter.WorldToContainer(this, geometrySecondary);
 			}
 
 			Geometry2D.IGeometry1DPrimitive geometry1Primary = (Geometry2D.IGeometry1DPrimitive) geometryPrimary;
@@ -375,7 +375,7 @@ namespace IxdaLio.DrariRix {
 					Geometry2D.BezierCurve segment = segments.GetCurve(segments.CurveCount - 1);
 					curves.AddToHead(segment.StartPoint, segment.ControlPoint1, segment.ControlPoint2, Geometry2D.BezierCurvesSharedPointType.Cubic);
 					for (int index = segments.CurveCount - 2; index >= 0; index--) {
-						segment = (Geometry2D.BezierCurve) segments.GetCurve(index);
+						segment = segments.GetCurve(index);
 						curves.AddToHead(segment.StartPoint, segment.ControlPoint1, segment.ControlPoint2, segments.SharedPoints[index].Type); 
 					}
 				} else {

@@ -523,7 +523,7 @@ namespace IxdaLio.DrariRix
                     // its connection.
                     if (IndexBridge == 0)
                     {
-                        PlugPoint start = ((Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.Start) as PlugPoint);
+                        PlugPoint start = (Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.Start);
                         if (start != null && start.ConnectedTo != null)
                         {
                             keepStart = false;
@@ -533,7 +533,7 @@ namespace IxdaLio.DrariRix
                     // The last bridge, at index Count, touches the end plug.
                     if (IndexBridge == routingLine.RoutingPoints.Count)
                     {
-                        PlugPoint end = ((Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.End) as PlugPoint);
+                        PlugPoint end = (Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.End);
                         if (end != null && end.ConnectedTo != null)
                         {
                             keepEnd = false;
@@ -641,7 +641,7 @@ namespace IxdaLio.DrariRix
                 {
                     if (index1 == 0)
                     {
-                        PlugPoint start = ((Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.Start) as PlugPoint);
+                        PlugPoint start = (Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.Start);
                         if (start != null && start.ConnectedTo != null)
                         {
                             keepStart = false;
@@ -691,7 +691,7 @@ namespace IxdaLio.DrariRix
                 {
                     if (index2 == routingLine.RoutingPoints.Count)
                     {
-                        PlugPoint end = ((Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.End) as PlugPoint);
+                        PlugPoint end = (Owner as ElementRoutingLine).GetPlugPoint(PlugPointType.End);
                         if (end != null && end.ConnectedTo != null)
                         {
                             keepEnd = false;

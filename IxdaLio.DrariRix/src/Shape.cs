@@ -1536,7 +1536,7 @@ namespace IxdaLio.DrariRix
 				{
 					// For a different target container only the conversion to world coordinates is
 					// applied here.
-					gp3 = (IGeometryPrimitive) CoordinateConverter.ContainerToWorld( this, gp2 );
+					gp3 = CoordinateConverter.ContainerToWorld( this, gp2 );
 
 					if ( gp2 is IDisposable && gp2 != gp3 )
 						( gp2 as IDisposable ).Dispose( );

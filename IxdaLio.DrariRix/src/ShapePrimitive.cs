@@ -202,7 +202,7 @@ namespace IxdaLio.DrariRix
             {
                 // The clone gets a share of this style rather than the same Style instance, so
                 // each primitive hooks and disposes its own style object.
-                primitive = new ShapePrimitive(this.owner, this.geometry.Clone() as IGeometryPrimitive, (Style)this.style.CreateShare(), this.visible);
+                primitive = new ShapePrimitive(this.owner, this.geometry.Clone() as IGeometryPrimitive, this.style.CreateShare(), this.visible);
             }
             // Assigned through the field, which skips the range check and the change events.
             primitive.opacity = this.opacity;
@@ -233,7 +233,7 @@ namespace IxdaLio.DrariRix
                     }
                     // The archive holds the shared style, and this primitive gets a new share of
                     // it under the stored key.
-                    this.style = (Style)((archive.ReadObject() as Style).CreateShare(sharedKey));
+                    this.style = (archive.ReadObject() as Style).CreateShare(sharedKey);
                 }
                 else
                 {
@@ -845,7 +845,7 @@ namespace IxdaLio.DrariRix
                     {
                         // Switching away from the owner's style starts from a share of the owner's
                         // current style, so the primitive has its own hooked Style instance.
-                        this.Style = (Style)this.Owner.Style.CreateShare();
+                        this.Style = this.Owner.Style.CreateShare();
                     }
                 }
             }

@@ -185,7 +185,7 @@ namespace IxdaLio.DrariRix
 				archive.ReadVersion(1, 0, 0, 0);
 
 				// Read the number of elements in the collection.
-				int size = (int)archive.ReadInt32();
+				int size = archive.ReadInt32();
 
 				// Read the elements.
 				this.InnerList.Clear();

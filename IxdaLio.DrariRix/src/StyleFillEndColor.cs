@@ -327,7 +327,7 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			{
 				// The hashtable serves as a set; adding the same dependant twice leaves a single
 				// entry.
-				this.external.Dependants[this] = (bool) true;
+				this.external.Dependants[this] = true;
 			}
 		}
 

@@ -320,7 +320,7 @@ namespace IxdaLio.DrariRix{	/// <summary>
 			// passed on.
 			if ((this.external != null) && (this.Root is Style))
 			{
-				this.external.Dependants[this] = (bool) true;
+				this.external.Dependants[this] = true;
 			}
 		}
 
