@@ -172,8 +172,7 @@ namespace IxdaLio.DrariRix
 		public static PageDisplaySize Parse(String valueToParse)
 		{
 			TypeConverter con = TypeDescriptor.GetConverter(typeof(PageDisplaySize));
-			PageDisplaySize size = (PageDisplaySize)con.ConvertFromString(valueToParse);
-			return size;
+			return (PageDisplaySize)con.ConvertFromString(valueToParse);
 		}
 
 		/// <summary>
@@ -188,15 +187,13 @@ namespace IxdaLio.DrariRix
 			{
 				pageDisplaySizeConverter.DefaultUnitType = defaultUnitType;
 			}
-			PageDisplaySize size = (PageDisplaySize)con.ConvertFromString(valueToParse);
-			return size;
+			return (PageDisplaySize)con.ConvertFromString(valueToParse);
 		}
 
 		public static PageDisplaySize Parse(String valueToParse, CultureInfo culture)
 		{
 			TypeConverter con = TypeDescriptor.GetConverter(typeof(PageDisplaySize));
-			PageDisplaySize size = (PageDisplaySize)con.ConvertFromString(null, culture, valueToParse);
-			return size;
+			return (PageDisplaySize)con.ConvertFromString(null, culture, valueToParse);
 		}
 
 		public static PageDisplaySize Parse(String valueToParse, MeasurementUnitType defaultUnitType, CultureInfo culture)
@@ -207,8 +204,7 @@ namespace IxdaLio.DrariRix
 			{
 				pageDisplaySizeConverter.DefaultUnitType = defaultUnitType;
 			}
-			PageDisplaySize size = (PageDisplaySize)con.ConvertFromString(null, culture, valueToParse);
-			return size;
+			return (PageDisplaySize)con.ConvertFromString(null, culture, valueToParse);
 		}
 
 		/// <summary>

@@ -281,9 +281,7 @@ namespace IxdaLio.DrariRix
 				return Point2D.Empty;
 			}
 			
-			Point2D convertedPoint = new Point2D((IMeasurementUnit)OriginalToZoomed(point.X), (IMeasurementUnit)OriginalToZoomed(point.Y));
-
-			return convertedPoint;
+			return new Point2D((IMeasurementUnit)OriginalToZoomed(point.X), (IMeasurementUnit)OriginalToZoomed(point.Y));
 		}
 
 		/// <summary>
@@ -323,9 +321,7 @@ namespace IxdaLio.DrariRix
 				return Size2D.Empty;
 			}
 
-			Size2D convertedSize = new Size2D((IMeasurementUnit)OriginalToZoomed(size.Width), (IMeasurementUnit)OriginalToZoomed(size.Height));
-
-			return convertedSize;
+			return new Size2D((IMeasurementUnit)OriginalToZoomed(size.Width), (IMeasurementUnit)OriginalToZoomed(size.Height));
 		}
 
 		/// <summary>
@@ -570,9 +566,7 @@ namespace IxdaLio.DrariRix
 				return Point2D.Empty;
 			}
 			
-			Point2D convertedPoint = new Point2D((IMeasurementUnit)ZoomedToOriginal(point.X), (IMeasurementUnit)ZoomedToOriginal(point.Y));
-
-			return convertedPoint;
+			return new Point2D((IMeasurementUnit)ZoomedToOriginal(point.X), (IMeasurementUnit)ZoomedToOriginal(point.Y));
 		}
 
 		/// <summary>
@@ -612,9 +606,7 @@ namespace IxdaLio.DrariRix
 				return Size2D.Empty;
 			}
 
-			Size2D convertedSize = new Size2D((IMeasurementUnit)ZoomedToOriginal(size.Width), (IMeasurementUnit)ZoomedToOriginal(size.Height));
-
-			return convertedSize;
+			return new Size2D((IMeasurementUnit)ZoomedToOriginal(size.Width), (IMeasurementUnit)ZoomedToOriginal(size.Height));
 		}
 
 		/// <summary>
