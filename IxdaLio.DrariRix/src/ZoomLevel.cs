@@ -436,7 +436,7 @@ namespace IxdaLio.DrariRix
 		///	using System.ComponentModel.Design; 
 		///	using IxdaLio.DrariRix.Measurement;
 		///	 
-		///published class CustomDesigner
+		///public class CustomDesigner
 		///{
 		///	public static void Main(string[] args)
 		///	{
@@ -468,7 +468,7 @@ namespace IxdaLio.DrariRix
 		///	using System.ComponentModel.Design; 
 		///	using IxdaLio.DrariRix.Measurement;
 		///	 
-		///published class CustomDesigner
+		///public class CustomDesigner
 		///{
 		///	public static void Main(string[] args)
 		///	{
@@ -501,7 +501,7 @@ namespace IxdaLio.DrariRix
 		///	using System.ComponentModel.Design; 
 		///	using IxdaLio.DrariRix.Measurement;
 		///	 
-		///published class CustomDesigner
+		///public class CustomDesigner
 		///{
 		///	public static void Main(string[] args)
 		///	{
@@ -532,7 +532,7 @@ namespace IxdaLio.DrariRix
 		///	using System.ComponentModel.Design; 
 		///	using IxdaLio.DrariRix.Measurement;
 		///	 
-		///published class CustomDesigner
+		///public class CustomDesigner
 		///{
 		///	public static void Main(string[] args)
 		///	{
