@@ -217,9 +217,8 @@ namespace IxdaLio.DrariRix {
 			this.ValidateListEntry(value);
 
 			DictionaryEntry nvp = (DictionaryEntry)value;
-			DictionaryEntry de = (DictionaryEntry)value;
 
-			Dictionary.Add(nvp.Key,de.Value);
+			Dictionary.Add(nvp.Key,nvp.Value);
 			// The index returned is the count minus one, which is not necessarily the hashtable
 			// position of the new entry.
 			return Dictionary.Count - 1;			
@@ -231,12 +230,9 @@ namespace IxdaLio.DrariRix {
 
 			DictionaryEntry nvp = (DictionaryEntry)value;
 			if (Dictionary.Contains(nvp.Key)) {
-				DictionaryEntry nvp1 = (DictionaryEntry)value;
-				DictionaryEntry nvp2 = (DictionaryEntry)value;
-
 				// Both key and value must match. A matching key with a different Style gives
 				// false.
-				return Dictionary[nvp1.Key].Equals(nvp2.Value);
+				return Dictionary[nvp.Key].Equals(nvp.Value);
 			}
 			return false; 
 		}// IList.Contains
@@ -249,10 +245,8 @@ namespace IxdaLio.DrariRix {
 			if (Dictionary.Contains(nvp.Key)) {
 				int i = 0;
 				foreach (DictionaryEntry nv in Dictionary) {
-					DictionaryEntry nvp1 = (DictionaryEntry)value;
-					if (nv.Key.Equals(nvp1.Key)) {
-						DictionaryEntry nvp2 = (DictionaryEntry)value;
-						if (nv.Value.Equals(nvp2.Value)) {
+					if (nv.Key.Equals(nvp.Key)) {
+						if (nv.Value.Equals(nvp.Value)) {
 							return i;
 						}
 					}
@@ -276,8 +270,7 @@ namespace IxdaLio.DrariRix {
 
 			DictionaryEntry nvp = (DictionaryEntry)value;
 			if (Dictionary.Contains(nvp.Key)) {
-				DictionaryEntry nvp1 = (DictionaryEntry)value;
-				Dictionary.Remove(nvp1.Key);
+				Dictionary.Remove(nvp.Key);
 			}
 		}// IList.Remove
 
