@@ -207,8 +207,8 @@ namespace IxdaLio.DrariRix
 		public virtual Element CloneElementToPage(Element element)
 		{
 			ElementClippingData data = element.GetClippingData();
-			int w = 0;
-			return data.Paste(this, ref w);
+			int index = 0;
+			return data.Paste(this, ref index);
 		}
 
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)

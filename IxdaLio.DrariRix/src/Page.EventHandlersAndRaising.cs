@@ -584,10 +584,10 @@ namespace IxdaLio.DrariRix
                     {
                         if (element is ElementRoutingLine)
                         {
-                            ElementRoutingLine element2 = element as ElementRoutingLine;
-                            if (element2.RerouteAutomatically)
+                            ElementRoutingLine routingLine = element as ElementRoutingLine;
+                            if (routingLine.RerouteAutomatically)
                             {
-                                element2.Reroute(false);
+                                routingLine.Reroute(false);
                             }
                         }
                     }
@@ -663,9 +663,9 @@ namespace IxdaLio.DrariRix
                 // Page units are divided by the scale to reach world units. For example, a scale
                 // of 2 gives sx = 0.5, so a 10-unit segment on the page becomes 5 in the world.
                 float sx = (float)PageSize.Scale.Invert().Value;
-                IGeometryPrimitive primitive2 = (IGeometryPrimitive)primitive.Clone();
-                primitive2.Scale(sx, sx, Point2D.Empty);
-                return primitive2;
+                IGeometryPrimitive resultPrimitive = (IGeometryPrimitive)primitive.Clone();
+                resultPrimitive.Scale(sx, sx, Point2D.Empty);
+                return resultPrimitive;
             }
             return primitive;
         }
@@ -687,12 +687,12 @@ namespace IxdaLio.DrariRix
             }
             // At any other scale a new array of the same length is filled, and the input array is
             // left untouched. An empty array gives an empty array back.
-            Point2D[] pointdArray = new Point2D[points.Length];
+            Point2D[] result = new Point2D[points.Length];
             for (int i = 0; i < points.Length; i++)
             {
-                pointdArray[i] = PageSize.Scale.ScaledToOriginal(points[i]);
+                result[i] = PageSize.Scale.ScaledToOriginal(points[i]);
             }
-            return pointdArray;
+            return result;
         }
         public Rectangle2D PageToWorld(Rectangle2D rect)
         {

@@ -703,32 +703,32 @@ namespace IxdaLio.DrariRix
                 // current element count.
                 int startZOrder = Page.Elements.Count;
                 ArrayList tempElements = clip.PasteToPage( Page, ref startZOrder );
-                SimpleElementCollection tm = new SimpleElementCollection( tempElements );
+                SimpleElementCollection pastedElements = new SimpleElementCollection( tempElements );
 
-                if ( tm.Count == 1 )
+                if ( pastedElements.Count == 1 )
                 {
                     // A single pasted element keeps its geometry but loses its transforms, so it
                     // is merged untransformed.
-                    tm[ 0 ].ClearTransforms( );
+                    pastedElements[ 0 ].ClearTransforms( );
                 }
 
                 // complete combining elements
-                Combine( tm, true );
+                Combine( pastedElements, true );
 
-                if ( tm.Count == 1 )
+                if ( pastedElements.Count == 1 )
                 {
                     // CopyInternalData overwrites the name, so the name is kept here and restored
                     // afterwards.
-                    string n = Name;
+                    string name = Name;
                     ElementClippingData initData = clip.Elements[ 0 ];
         
                     Element.CopyInternalData( initData.Element, this );
 
-                    Name = n;
+                    Name = name;
 					
                     // Text from a single text element already became a primitive, so the shape's
                     // own text is cleared to avoid drawing it twice.
-                    if ( tm[ 0 ] is ElementArtisticText || tm[ 0 ] is ElementParagraphText )
+                    if ( pastedElements[ 0 ] is ElementArtisticText || pastedElements[ 0 ] is ElementParagraphText )
                         Text = string.Empty;
                 }
 
