@@ -1214,37 +1214,37 @@ namespace IxdaLio.DrariRix
 
 			foreach ( IGeometryPrimitive source in geometry )
 			{
-				IGeometryPrimitive gp1 = (IGeometryPrimitive) source.Clone( );
-				bool wasText = gp1 is TextBlock;
+				IGeometryPrimitive clonedGeometry = (IGeometryPrimitive) source.Clone( );
+				bool wasText = clonedGeometry is TextBlock;
 
 				// The clone goes through the element's transforms. The intermediate clone is
 				// released only when the transform returned a new object.
-				IGeometryPrimitive gp2 = element.GetTransformedGeometryPrimitive( gp1 );
+				IGeometryPrimitive transformedGeometry = element.GetTransformedGeometryPrimitive( clonedGeometry );
 
-				if ( gp1 is IDisposable && gp1 != gp2 )
-					( gp1 as IDisposable ).Dispose( );
+				if ( clonedGeometry is IDisposable && clonedGeometry != transformedGeometry )
+					( clonedGeometry as IDisposable ).Dispose( );
 
-				IGeometryPrimitive gp3 = gp2;
+				IGeometryPrimitive convertedGeometry = transformedGeometry;
 
 				// convert geometry primitive if the element is in another container
 				if ( element.Container != Container )
 				{
-					gp3 = CoordinateConverter.ContainerToWorld( element, gp2 );
+					convertedGeometry = CoordinateConverter.ContainerToWorld( element, transformedGeometry );
 
-					if ( gp2 is IDisposable && gp2 != gp3 )
-						( gp2 as IDisposable ).Dispose( );
+					if ( transformedGeometry is IDisposable && transformedGeometry != convertedGeometry )
+						( transformedGeometry as IDisposable ).Dispose( );
 
-					IGeometryPrimitive worldGeometry = gp3;
-					gp3 = CoordinateConverter.WorldToContainer( (Element) this, worldGeometry );
+					IGeometryPrimitive worldGeometry = convertedGeometry;
+					convertedGeometry = CoordinateConverter.WorldToContainer( (Element) this, worldGeometry );
 
-					if ( worldGeometry is IDisposable && worldGeometry != gp3 )
+					if ( worldGeometry is IDisposable && worldGeometry != convertedGeometry )
 						( worldGeometry as IDisposable ).Dispose( );
 				}
 
 				// Primitives are stored relative to the shape rectangle.
-				gp3.Offset( -ShapeRectangle.Location );
+				convertedGeometry.Offset( -ShapeRectangle.Location );
 
-				bool isText = gp3 is TextBlock;
+				bool isText = convertedGeometry is TextBlock;
 
 				// The primitive shares the element style. For paragraph text, the font and string
 				// format of the geometry are copied into it.
@@ -1290,7 +1290,7 @@ namespace IxdaLio.DrariRix
 					opacity *= parent.Opacity;
 				}
 
-				ShapePrimitive primitive = new ShapePrimitive( this, gp3, style, visible );
+				ShapePrimitive primitive = new ShapePrimitive( this, convertedGeometry, style, visible );
 				primitive.Opacity = opacity;
 
 				StringBuilder name = new StringBuilder( element.Name );
@@ -1372,37 +1372,37 @@ namespace IxdaLio.DrariRix
 
 			foreach ( ShapePrimitive sp in shape.Primitives )
 			{
-				IGeometryPrimitive gp1 = (IGeometryPrimitive) sp.Geometry.Clone( );
-				bool wasText = gp1 is TextBlock;
+				IGeometryPrimitive clonedGeometry = (IGeometryPrimitive) sp.Geometry.Clone( );
+				bool wasText = clonedGeometry is TextBlock;
 
 				// Shape primitives are local to their shape rectangle, so they are moved to
 				// container coordinates before the shape's transforms apply.
-				gp1.Offset( shape.ShapeRectangle.Location );
-				IGeometryPrimitive gp2 = shape.GetTransformedGeometryPrimitive( gp1 );
+				clonedGeometry.Offset( shape.ShapeRectangle.Location );
+				IGeometryPrimitive transformedGeometry = shape.GetTransformedGeometryPrimitive( clonedGeometry );
 
-				if ( gp1 is IDisposable && gp1 != gp2 )
-					( gp1 as IDisposable ).Dispose( );
+				if ( clonedGeometry is IDisposable && clonedGeometry != transformedGeometry )
+					( clonedGeometry as IDisposable ).Dispose( );
 
-				IGeometryPrimitive gp3 = gp2;
+				IGeometryPrimitive convertedGeometry = transformedGeometry;
 
 				// convert geometry primitive if the shape is in another container
 				if ( shape.Container != Container )
 				{
-					gp3 = CoordinateConverter.ContainerToWorld( (Element) shape, gp2 );
+					convertedGeometry = CoordinateConverter.ContainerToWorld( (Element) shape, transformedGeometry );
 
-					if ( gp2 is IDisposable && gp2 != gp3 )
-						( gp2 as IDisposable ).Dispose( );
+					if ( transformedGeometry is IDisposable && transformedGeometry != convertedGeometry )
+						( transformedGeometry as IDisposable ).Dispose( );
 
-					IGeometryPrimitive worldGeometry = gp3;
-					gp3 = CoordinateConverter.WorldToContainer( (Element) this, worldGeometry );
+					IGeometryPrimitive worldGeometry = convertedGeometry;
+					convertedGeometry = CoordinateConverter.WorldToContainer( (Element) this, worldGeometry );
 
-					if ( worldGeometry is IDisposable && worldGeometry != gp3 )
+					if ( worldGeometry is IDisposable && worldGeometry != convertedGeometry )
 						( worldGeometry as IDisposable ).Dispose( );
 				}
 
-				gp3.Offset( -ShapeRectangle.Location );
+				convertedGeometry.Offset( -ShapeRectangle.Location );
 
-				bool isText = gp3 is TextBlock;
+				bool isText = convertedGeometry is TextBlock;
 
 				// A primitive without its own style takes a share of its shape's style.
 				Style style = sp.Style != null ? sp.Style.CreateShare( ) : shape.Style.CreateShare( );
@@ -1434,7 +1434,7 @@ namespace IxdaLio.DrariRix
 					opacity *= parent.Opacity;
 				}
 
-				ShapePrimitive primitive = new ShapePrimitive( this, gp3, style, visible );
+				ShapePrimitive primitive = new ShapePrimitive( this, convertedGeometry, style, visible );
 				primitive.Opacity = opacity;
 
 				StringBuilder name = new StringBuilder( shape.Name );
@@ -1519,16 +1519,16 @@ namespace IxdaLio.DrariRix
 			for ( int i = 0; i < Primitives.Count; i++ )
 			{
 				// convert from the shape coordinate system to the container coordinate system
-				IGeometryPrimitive gp1 = (IGeometryPrimitive) Primitives[ i ].Geometry.Clone( );
+				IGeometryPrimitive clonedGeometry = (IGeometryPrimitive) Primitives[ i ].Geometry.Clone( );
 				// The local geometry is moved to container coordinates and the shape transforms
 				// are applied, so each new element lands where the primitive was drawn.
-				gp1.Offset( ShapeRectangle.Location );
-				IGeometryPrimitive gp2 = GetTransformedGeometryPrimitive( gp1 );
+				clonedGeometry.Offset( ShapeRectangle.Location );
+				IGeometryPrimitive transformedGeometry = GetTransformedGeometryPrimitive( clonedGeometry );
 
-				if ( gp1 is IDisposable && gp1 != gp2 )
-					( gp1 as IDisposable ).Dispose( );
+				if ( clonedGeometry is IDisposable && clonedGeometry != transformedGeometry )
+					( clonedGeometry as IDisposable ).Dispose( );
 
-				IGeometryPrimitive gp3 = gp2;
+				IGeometryPrimitive convertedGeometry = transformedGeometry;
 
 				// convert geometry primitive if shape is in another container
 				// hence we calculate its new coordinates
@@ -1536,13 +1536,13 @@ namespace IxdaLio.DrariRix
 				{
 					// For a different target container only the conversion to world coordinates is
 					// applied here.
-					gp3 = CoordinateConverter.ContainerToWorld( this, gp2 );
+					convertedGeometry = CoordinateConverter.ContainerToWorld( this, transformedGeometry );
 
-					if ( gp2 is IDisposable && gp2 != gp3 )
-						( gp2 as IDisposable ).Dispose( );
+					if ( transformedGeometry is IDisposable && transformedGeometry != convertedGeometry )
+						( transformedGeometry as IDisposable ).Dispose( );
 				}
 
-				Element element = gp3.ToElement( );
+				Element element = convertedGeometry.ToElement( );
 
 				ShapePrimitive sp = Primitives[ i ];
 				if ( sp.Style != null )
