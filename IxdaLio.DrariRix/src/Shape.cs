@@ -1624,7 +1624,7 @@ namespace IxdaLio.DrariRix
 				baseGeometry[ i ] = g.Clone( ) as IGeometryPrimitive;
 			}
 
-			ArrayList aa = new ArrayList( baseGeometry );
+			ArrayList allGeometry = new ArrayList( baseGeometry );
 
 			using ( ElementParagraphText pt = new ElementParagraphText( Text, shapeRect ) )
 			{
@@ -1632,23 +1632,23 @@ namespace IxdaLio.DrariRix
 
 				pt.Style = this.Style;
 
-				IGeometryPrimitive[] gg = pt.GetGeometry( true );
-				for ( int i = 0; i < gg.Length; i++ )
+				IGeometryPrimitive[] textGeometry = pt.GetGeometry( true );
+				for ( int i = 0; i < textGeometry.Length; i++ )
 				{
-					IGeometryPrimitive g = gg[ i ];
+					IGeometryPrimitive g = textGeometry[ i ];
 					if ( g is IDisposable )
-						gg[ i ] = g.Clone( ) as IGeometryPrimitive;
+						textGeometry[ i ] = g.Clone( ) as IGeometryPrimitive;
 				}
 				// The text geometry goes at the front of the array, ahead of the primitives.
-				aa.InsertRange( 0, gg );
+				allGeometry.InsertRange( 0, textGeometry );
 			}
 
-			IGeometryPrimitive[] gp = new IGeometryPrimitive[ aa.Count ];
-			if ( aa.Count > 0 )
-				aa.CopyTo( gp, 0 );
-			Cache.Add( key, gp, false );
+			IGeometryPrimitive[] combinedGeometry = new IGeometryPrimitive[ allGeometry.Count ];
+			if ( allGeometry.Count > 0 )
+				allGeometry.CopyTo( combinedGeometry, 0 );
+			Cache.Add( key, combinedGeometry, false );
 
-			return gp.Clone( ) as IGeometryPrimitive[];
+			return combinedGeometry.Clone( ) as IGeometryPrimitive[];
 		}
 
 		/// This method handles the get render area event.
