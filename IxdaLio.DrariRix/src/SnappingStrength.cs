@@ -151,7 +151,7 @@ namespace IxdaLio.DrariRix
 
 		
 		// collection management stuff.
-		CollectionChangeEventHandler cb;
+		CollectionChangeEventHandler collectionChanged;
 		public event CollectionChangeEventHandler CollectionChanged
 		{
 			add
@@ -160,12 +160,12 @@ namespace IxdaLio.DrariRix
 				CollectionChangeEventHandler changedHandler;
 				do
 				{
-					currentHandler = cb;
+					currentHandler = collectionChanged;
 					// The compare-exchange loop retries when another thread changed the handler
 					// list in between, so no handler is lost.
 					changedHandler = (CollectionChangeEventHandler) Delegate.Combine(currentHandler, value);
 				}
-				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref cb, changedHandler, currentHandler));
+				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref collectionChanged, changedHandler, currentHandler));
 			}
 			remove
 			{
@@ -173,14 +173,14 @@ namespace IxdaLio.DrariRix
 				CollectionChangeEventHandler changedHandler;
 				do
 				{
-					currentHandler = cb;
+					currentHandler = collectionChanged;
 					changedHandler = (CollectionChangeEventHandler) Delegate.Remove(currentHandler, value);
 				}
-				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref cb, changedHandler, currentHandler));
+				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref collectionChanged, changedHandler, currentHandler));
 			}
 		}
 
-		CollectionChangeEventHandler cc;
+		CollectionChangeEventHandler collectionChanging;
 		public event CollectionChangeEventHandler CollectionChanging
 		{
 			add
@@ -189,10 +189,10 @@ namespace IxdaLio.DrariRix
 				CollectionChangeEventHandler changedHandler;
 				do
 				{
-					currentHandler = cc;
+					currentHandler = collectionChanging;
 					changedHandler = (CollectionChangeEventHandler) Delegate.Combine(currentHandler, value);
 				}
-				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref cc, changedHandler, currentHandler));
+				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref collectionChanging, changedHandler, currentHandler));
 			}
 			remove
 			{
@@ -200,29 +200,29 @@ namespace IxdaLio.DrariRix
 				CollectionChangeEventHandler changedHandler;
 				do
 				{
-					currentHandler = cc;
+					currentHandler = collectionChanging;
 					changedHandler = (CollectionChangeEventHandler) Delegate.Remove(currentHandler, value);
 				}
-				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref cc, changedHandler, currentHandler));
+				while (currentHandler != System.Threading.Interlocked.CompareExchange(ref collectionChanging, changedHandler, currentHandler));
 			}
 		}
 
 		void RaiseCollectionChangedEvent(CollectionChangeAction action, object entry)
 		{
 			// No change events are raised while the Deserializing flag is set.
-			if (!this.Deserializing && cb != null)
+			if (!this.Deserializing && collectionChanged != null)
 			{
 				CollectionChangeEventArgs arg = new CollectionChangeEventArgs(action, entry);
-				cb(this, arg);
+				collectionChanged(this, arg);
 			}
 		}
 
 		void RaiseCollectionChangingEvent(CollectionChangeAction action, object entry)
 		{
-			if (!this.Deserializing && cc != null)
+			if (!this.Deserializing && collectionChanging != null)
 			{
 				CollectionChangeEventArgs arg = new CollectionChangeEventArgs(action, entry);
-				cc(this, arg);
+				collectionChanging(this, arg);
 			}
 		}
 
