@@ -43,18 +43,18 @@ namespace IxdaLio.DrariRix {
 		}// Add
 
 		public object Clone() {
-			StyleBag cl = new StyleBag();
+			StyleBag clone = new StyleBag();
 			foreach (DictionaryEntry de in Dictionary) {
 				Style s = de.Value as Style;
 				if (s != null) {
 					// Style entries are deep-cloned, but other values are shared. The clone gets a
 					// new ObjectId and registers itself.
-					cl.Dictionary.Add(de.Key,s.Clone());
+					clone.Dictionary.Add(de.Key,s.Clone());
 				} else {
-					cl.Dictionary.Add(de.Key,de.Value);
+					clone.Dictionary.Add(de.Key,de.Value);
 				}
 			}
-			return cl;
+			return clone;
 		}// Clone
 
 		public bool Contains(string name) {
