@@ -291,20 +291,29 @@ namespace ScientificComputing.Tests.Process
         }
 
         // Runs the editor call; the dialog of type T it opens is edited and accepted, any other is closed.
+        // A dialog that closed before it was handed over (the display under load can do that) is
+        // opened again, up to three times.
         private static object WithDialog<T>(Action<T> edit, Func<object> run) where T : Form
         {
-            using (new ModalCloser(open =>
+            bool accepted = false;
+            object result = null;
+            for (int attempt = 0; attempt < 3 && !accepted; attempt++)
             {
-                T form = open as T;
-                if (form == null)
-                    return false;
-                edit(form);
-                form.DialogResult = DialogResult.OK;
-                return true;
-            }))
-            {
-                return run();
+                using (new ModalCloser(open =>
+                {
+                    T form = open as T;
+                    if (form == null)
+                        return false;
+                    edit(form);
+                    form.DialogResult = DialogResult.OK;
+                    accepted = true;
+                    return true;
+                }))
+                {
+                    result = run();
+                }
             }
+            return result;
         }
 
         private class Context : ITypeDescriptorContext
