@@ -38,10 +38,17 @@ namespace IxdaLio.DrariRix {
         #region INHERITABLE INFRASTRUCTURE
 
         protected override void ApplyOffset(IGeometryPrimitive geometry,Size2D offset){
-            Point2D mypos = this.Location;
+            // The point is read from the given geometry, so a drag proxy is moved from where it
+            // is and the negated offset puts it back.
+            Point2D mypos = this.BezierCurveControlPointIndex == 1 ? 
+                ((geometry as BezierCurves).ControlPoints[this.BezierCurvesElementIndex]).ControlPoint1 :
+                ((geometry as BezierCurves).ControlPoints[this.BezierCurvesElementIndex]).ControlPoint2;
+            if(this.Owner != null){
+                mypos = this.Owner.GetTransformedPoint(mypos);
+            }
             mypos.Offset((Point2D) offset);
             if(this.Owner != null){
-                // Location is in transformed (container) space; the inverse owner transform brings
+                // The point is in transformed (container) space; the inverse owner transform brings
                 // the moved point back into geometry space before it is stored, mirroring
                 // GetTransformedPoint in GetCustomElementPointLocation.
                 mypos = this.Owner.GetInvertedPoint(mypos);

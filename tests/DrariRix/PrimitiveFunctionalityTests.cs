@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
 using IxdaLio.DrariRix.Geometry2D;
@@ -67,6 +68,35 @@ namespace ScientificComputing.Tests.DrariRix
             ElementClosedCardinalCurve closed = Assert.IsType<ElementClosedCardinalCurve>(upper.Merge(lower));
 
             Assert.Equal(4, closed.Points.Count);
+        }
+
+        static BezierCurvesElementControlPoint FirstHandle(Element element)
+        {
+            foreach (ControlPoint point in element.ControlPoints)
+                if (point is BezierCurvesElementControlPoint) return (BezierCurvesElementControlPoint)point;
+            return null;
+        }
+
+        // Measuring a dragged Bezier handle's preview shifts the preview's handle and shifts it
+        // back, so it ends where it started.
+        [Fact]
+        public void DraggedBezierHandlePreviewEndsWhereItStarted()
+        {
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            new Document().Pages.Add(page);
+            ElementBezierCurves curves = new ElementBezierCurves(new BezierCurve(Mm(0, 0), Mm(20, 0), Mm(5, 10), Mm(15, 10)));
+            PageFunctionality.AddElementToPage(page, curves);
+            BezierCurvesElementControlPoint handle = FirstHandle(curves);
+            handle.StartInteractiveMove();
+            Element proxy = (Element)typeof(GeometryControlPoint).GetProperty("ProxyElementForInteractiveMove", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(handle, null);
+            Point2D before = FirstHandle(proxy).Location;
+
+            handle.GetToolBoundingRectangle(curves.Bounds, new Size2D(3, 4, MeasurementUnitType.Millimeter));
+
+            Point2D after = FirstHandle(proxy).Location;
+            Assert.Equal(before.X.Millimeter, after.X.Millimeter, 3);
+            Assert.Equal(before.Y.Millimeter, after.Y.Millimeter, 3);
+            handle.EndInteractiveMove();
         }
     }
 }
