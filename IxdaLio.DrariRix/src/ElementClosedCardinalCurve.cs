@@ -506,9 +506,8 @@ namespace IxdaLio.DrariRix
                 switch (e.Action)
                 {
                     case CollectionChangeAction.Add:
-                        // With two points or fewer no control point is added here.
-                        if (InternalCurve.Count > 2)
-                            ControlPoints.Add(new ClosedCardinalCurveControlPoint(InternalCurve, InternalCurve.Count - 1));
+                        // Every point of a closed curve has a control point, the first two too.
+                        ControlPoints.Add(new ClosedCardinalCurveControlPoint(InternalCurve, InternalCurve.Count - 1));
                         break;
                     case CollectionChangeAction.Remove:
                         for (int i = ControlPoints.Count - 1; i >= 0; i--)

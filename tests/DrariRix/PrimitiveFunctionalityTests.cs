@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using IxdaLio.DrariRix;
 using IxdaLio.DrariRix.Actions;
@@ -68,6 +69,23 @@ namespace ScientificComputing.Tests.DrariRix
             ElementClosedCardinalCurve closed = Assert.IsType<ElementClosedCardinalCurve>(upper.Merge(lower));
 
             Assert.Equal(4, closed.Points.Count);
+        }
+
+        // A closed curve filled point by point, as the points editor does, gets a handle for
+        // every point.
+        [Fact]
+        public void ClosedCardinalCurveFilledPointByPointHasAHandleForEveryPoint()
+        {
+            ElementClosedCardinalCurve closed = new ElementClosedCardinalCurve();
+            closed.Points.Add(Mm(0, 0));
+            closed.Points.Add(Mm(20, 0));
+            closed.Points.Add(Mm(10, 10));
+
+            ArrayList indices = new ArrayList();
+            foreach (ControlPoint point in closed.ControlPoints)
+                if (point is ClosedCardinalCurveControlPoint) indices.Add(((ClosedCardinalCurveControlPoint)point).CardinalCurvePointIndex);
+            indices.Sort();
+            Assert.Equal(new object[] { 0, 1, 2 }, indices.ToArray());
         }
 
         static BezierCurvesElementControlPoint FirstHandle(Element element)
