@@ -19,8 +19,8 @@ namespace IxdaLio.ToolboxCore
         {
             int result;
 
-            // Sizes are compared only when neither item is a directory; otherwise names alone
-            // decide the order.
+            // Sizes are compared only when neither item is a directory; directories come before
+            // files, and two directories are ordered by name.
             if (!Directory.Exists(itemA.FullPath) && !Directory.Exists(itemB.FullPath))
             {
                 // The size is parsed from the second subitem text, so it must hold a plain
@@ -41,6 +41,10 @@ namespace IxdaLio.ToolboxCore
                 {
                     result = -1;
                 }
+            }
+            else if (Directory.Exists(itemA.FullPath) != Directory.Exists(itemB.FullPath))
+            {
+                result = Directory.Exists(itemA.FullPath) ? -1 : 1;
             }
             else
             {
