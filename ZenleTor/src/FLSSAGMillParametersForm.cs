@@ -686,7 +686,7 @@ namespace ZenleTor
         {
             if (loading == false)
             {
-                cBoxSelectBreakageRateModel.SelectedIndex = 0;
+                if (cBoxSelectBreakageRateModel.SelectedIndex < 0) cBoxSelectBreakageRateModel.SelectedIndex = 0;
                 newEqParameters.SpecificBreakageModel = cBoxSelectBreakageRateModel.SelectedItem.ToString();
                 UpdateAllParameters();
 

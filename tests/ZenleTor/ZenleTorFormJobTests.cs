@@ -300,5 +300,23 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 form.Close();
             }
         }
+
+        // Job: the mill form takes the second particle size distribution model chosen in its combo.
+        [Fact]
+        public void SagMillFormTakesTheChosenSizeDistributionModel()
+        {
+            FLSSAGMill mill = new FLSSAGMill();
+            ZenleTorStreamJobTests.PlaceWithFeed(mill, 500, 100);
+            ZenleTorStreamJobTests.Outlet(mill, "Product", 500, 300);
+            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+            {
+                form.Show();
+                ComboBox model = Field<ComboBox>(form, "cBoxSelectBreakageRateModel");
+                model.SelectedIndex = 1;
+                Assert.Equal("Specific breakage rate", model.Text);
+                Assert.Equal(eMillingModel.specificBreakageRate, mill.MillingModel);
+                form.Close();
+            }
+        }
     }
 }
