@@ -101,7 +101,8 @@ namespace ZenleTor
          base.SerializeObjectInfo(archive);
 
          // then the class itself
-         archive.WriteVersion(1, 0, 0, 1);
+         archive.WriteVersion(1, 0, 0, 2);
+         archive.Write(number_of_units);
       }
 
       /// <summary>
@@ -115,7 +116,11 @@ namespace ZenleTor
          base.DeserializeObjectInfo(archive);
 
          // then the class itself
-         archive.ReadVersion(1, 0, 0, 1);
+         int version = archive.ReadVersion(1, 0, 0, 2);
+         if (version > DottedVersion.BuildVersion(1, 0, 0, 1))
+         {
+            number_of_units = archive.ReadInt32();
+         }
 
          // Add connection points
          AssignPaternity();

@@ -66,9 +66,9 @@ namespace ZenleTor
 			protected override void SerializeObjectInfo (StructuredSerializationArchive archive)
 			{
 				base.SerializeObjectInfo(archive);
-				// The version is written with no payload after it, so DeserializeObjectInfo reads
-				// only the version.
-				archive.WriteVersion(1, 0, 0, 1);
+				// The count follows the version; documents written at 1.0.0.1 end at the version.
+				archive.WriteVersion(1, 0, 0, 2);
+				archive.Write(number_of_units);
 			}
 
 			//Deserializes the object info part for the element.
@@ -78,7 +78,11 @@ namespace ZenleTor
 				//Deserialize the base.
 				base.DeserializeObjectInfo(archive);
 
-				int dotted_version = archive.ReadVersion(1, 0, 0, 1);
+				int dotted_version = archive.ReadVersion(1, 0, 0, 2);
+				if (dotted_version > DottedVersion.BuildVersion(1, 0, 0, 1))
+				{
+					number_of_units = archive.ReadInt32();
+				}
 
 				AssignPaternity();
 			}

@@ -104,7 +104,8 @@ namespace ZenleTor
         {
             base.SerializeObjectInfo(archive);
             // Must match the tuple read in DeserializeObjectInfo; change both together.
-            archive.WriteVersion(1, 0, 0, 1);
+            archive.WriteVersion(1, 0, 0, 2);
+            archive.Write(number_of_units);
         }
 
         /// <summary>
@@ -115,7 +116,11 @@ namespace ZenleTor
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            archive.ReadVersion(1, 0, 0, 1);
+            int version = archive.ReadVersion(1, 0, 0, 2);
+            if (version > DottedVersion.BuildVersion(1, 0, 0, 1))
+            {
+                number_of_units = archive.ReadInt32();
+            }
             // Also called in OnAddToDiagram, so loaded and newly placed hoppers both get it.
             AssignPaternity();
         }

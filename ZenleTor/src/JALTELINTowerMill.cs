@@ -74,8 +74,9 @@ namespace ZenleTor
             base.SerializeObjectInfo(archive);
 
             // The version stamp is written after the base data. DeserializeObjectInfo reads it
-            // back at the same point and expects the same four numbers.
-            archive.WriteVersion(1, 0, 0, 1);
+            // back at the same point and reads the count only from 1.0.0.2 on.
+            archive.WriteVersion(1, 0, 0, 2);
+            archive.Write(number_of_units);
         }
 
         [Description("Deserializes the object info part for the element.")]
@@ -85,7 +86,11 @@ namespace ZenleTor
 
             // Must stay after the base read and match the numbers written in SerializeObjectInfo,
             // or the archive is read out of order.
-            archive.ReadVersion(1, 0, 0, 1);
+            int version = archive.ReadVersion(1, 0, 0, 2);
+            if (version > DottedVersion.BuildVersion(1, 0, 0, 1))
+            {
+                number_of_units = archive.ReadInt32();
+            }
             // Runs only after the base data and the version have been read.
             this.AssignPaternity();
         }

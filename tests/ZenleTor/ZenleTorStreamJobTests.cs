@@ -219,5 +219,28 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             Assert.Equal("20.0", copy.ScreenDeck1.DeckAperture.Length);
             Assert.Equal("30.0", copy.ScreenDeck2.DeckAperture.Length);
         }
+
+        // Job: the unit counts of a conveyor, hopper, tower mill and apron belt feeder are saved
+        // with the document and opened again.
+        [Fact]
+        public void UnitCountsAreSavedAndOpenedAgain()
+        {
+            Document document = new Document();
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            document.Pages.Add(page);
+            PageFunctionality.AddElementToPage(page, new JALTELINConveyor { NumberOfConveyors = 3 });
+            PageFunctionality.AddElementToPage(page, new JALTELINHopper { NumberOfHoppers = 4 });
+            PageFunctionality.AddElementToPage(page, new JALTELINTowerMill { NumberOfTowerMills = 5 });
+            PageFunctionality.AddElementToPage(page, new JALTELINApronBeltFeeder { NumberOfApronBeltFeeders = 6 });
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            document.SaveDocument(stream);
+            stream.Position = 0;
+            ContainerElementCollection loaded = Document.LoadDocument(stream).Pages[0].Elements;
+
+            Assert.Equal(3, ((JALTELINConveyor)loaded[0]).NumberOfConveyors);
+            Assert.Equal(4, ((JALTELINHopper)loaded[1]).NumberOfHoppers);
+            Assert.Equal(5, ((JALTELINTowerMill)loaded[2]).NumberOfTowerMills);
+            Assert.Equal(6, ((JALTELINApronBeltFeeder)loaded[3]).NumberOfApronBeltFeeders);
+        }
     }
 }
