@@ -229,9 +229,8 @@ namespace ZenleTor
 			base.CloneInternals( shallowCopy, resetNontransferableData );
 
 			// The fields are copied only when the target is this type or a subclass. Any other
-			// target receives only the base class copy. Both Distribution fields are copied by
-			// reference, so the copy and the source share the same gradation and feed PSD objects
-			// until one is replaced.
+			// target receives only the base class copy. Both Distribution fields are cloned, so
+			// the copy and the source do not share the same gradation and feed PSD objects.
 			if( shallowCopy is JALTELINCrusherBase )
 			{
 				(shallowCopy as JALTELINCrusherBase).number_of_crushers = number_of_crushers;
@@ -262,12 +261,12 @@ namespace ZenleTor
 				(shallowCopy as JALTELINCrusherBase).liner_selection = liner_selection;
 				(shallowCopy as JALTELINCrusherBase).liner_material = liner_material;
 				(shallowCopy as JALTELINCrusherBase).crusher_chamber = crusher_chamber;
-				(shallowCopy as JALTELINCrusherBase).gradation_data = gradation_data;
+				(shallowCopy as JALTELINCrusherBase).gradation_data = gradation_data.Clone() as Distribution;
 				(shallowCopy as JALTELINCrusherBase).crusher_design_speed_rpm = crusher_design_speed_rpm;
 				(shallowCopy as JALTELINCrusherBase).crusher_avg_power_kW = crusher_avg_power_kW;
 				(shallowCopy as JALTELINCrusherBase).crusher_peak_power_kW = crusher_peak_power_kW;
 				(shallowCopy as JALTELINCrusherBase).crusher_rated_power_kW = crusher_rated_power_kW;
-				(shallowCopy as JALTELINCrusherBase).feed_psd_data = feed_psd_data;
+				(shallowCopy as JALTELINCrusherBase).feed_psd_data = feed_psd_data.Clone() as Distribution;
 				(shallowCopy as JALTELINCrusherBase).reduction_ratio = reduction_ratio;
 				(shallowCopy as JALTELINCrusherBase).product_p80_mm = product_p80_mm;
 				(shallowCopy as JALTELINCrusherBase).max_capacity = max_capacity;
@@ -945,7 +944,7 @@ namespace ZenleTor
 			{
 				// This branch changes the element's own data, not only the XML. After it runs,
 				// GradationData holds the default curve, and that curve is saved by
-				// SerializeObjectInfo and shared with any clone made afterwards. The count of 39
+				// SerializeObjectInfo and copied to any clone made afterwards. The count of 39
 				// must equal the length of both lists below.
 				this.gradation_data.PsdXClasses = 39;
 				// These sizes run in ascending mm order and already include the same tail from

@@ -138,9 +138,9 @@ namespace ZenleTor
             if (b == null)
                 return;
 
-            // The copy is given the same parameter object, not a new one, so changes through
-            // either element show in both.
-            b.screenParameters = screenParameters;
+            // The copy is given its own clone of the parameter object, so changes through one
+            // element do not show in the other.
+            b.screenParameters = screenParameters.Clone() as JALTELINScreenParameters;
         }
 
         #region Parameters

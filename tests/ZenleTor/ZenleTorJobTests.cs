@@ -137,5 +137,21 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             PowerAndUnit process = calc.ProcessPower(100, 15, 2000, 50, eMillType.MILL_BALL, 5.0, 1.0);
             Assert.Equal(60.3 / 57.25 * 100 * 15 * 10 * (1 / Math.Sqrt(50) - 1 / Math.Sqrt(2000)), double.Parse(process.Power), 3);
         }
+
+        // Job: copying a screen - the copy gets its own parameters, so editing the copy leaves
+        // the original as it was.
+        [Fact]
+        public void ScreenCopyKeepsItsOwnParameters()
+        {
+            JALTELINBananaScreenSingleImage1 source = new JALTELINBananaScreenSingleImage1();
+            JALTELINBananaScreenSingleImage1 copy = (JALTELINBananaScreenSingleImage1)source.Clone();
+            copy.Parameters.NumberOfScreens = 3;
+            copy.Parameters.DesignWidth.Length = "9";
+            copy.ScreenDeck1.DeckWashWaterRatio = 2;
+
+            Assert.Equal(1, source.Parameters.NumberOfScreens);
+            Assert.NotEqual("9", source.Parameters.DesignWidth.Length);
+            Assert.Equal(0, source.ScreenDeck1.DeckWashWaterRatio);
+        }
     }
 }
