@@ -869,6 +869,7 @@ namespace ZenleTor
             // Reads the curve through the Deck2PartitionCurve property, so a null curve from
             // loading reaches this call as null.
             del_deck2_pc.XmlWriteOverallPartitionCurve(Deck2PartitionCurve, del_deck2_xe);
+            nodeProperties.AppendChild(del_deck2_xe);
         }
     }
 
