@@ -18,7 +18,7 @@ namespace ZenleTor
 	{
 		/// <summary>
 		/// Extra yellow handle that drags the corner rounding; created once on first build and
-		/// reused afterwards.
+		/// added again to each rebuilt collection.
 		/// </summary>
 		ControlPoint					roundingControlPoint	= null;
 		/// <summary>
@@ -40,12 +40,12 @@ namespace ZenleTor
 			// Internal control points
 			if (roundingControlPoint == null)
 			{
-				// Its position is supplied through the location callback, so it is created with an
-				// empty point.
-				roundingControlPoint = new ControlPoint(ElementPointPositionType.Empty, Point2DExtended.Empty);
+				// Its position is supplied through the location callback, so it is created as a
+				// custom point with an empty point.
+				roundingControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				roundingControlPoint.FillColor = Color.Yellow;
-				result.Add(roundingControlPoint);
 			}
+			result.Add(roundingControlPoint);
 			return result;
 		}
 		#endregion

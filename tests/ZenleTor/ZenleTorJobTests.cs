@@ -153,5 +153,24 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             Assert.NotEqual("9", source.Parameters.DesignWidth.Length);
             Assert.Equal(0, source.ScreenDeck1.DeckWashWaterRatio);
         }
+
+        // Job: rounded rectangle - dragging its yellow handle along the bottom edge sets the corner
+        // rounding.
+        [Fact]
+        public void RoundedRectangleHandleDragsTheRounding()
+        {
+            IxdaLio.DrariRix.Document document = new IxdaLio.DrariRix.Document();
+            IxdaLio.DrariRix.Page page = new IxdaLio.DrariRix.Page(IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter);
+            document.Pages.Add(page);
+            RoundedRectangle rectangle = new RoundedRectangle();
+            IxdaLio.DrariRix.Actions.PageFunctionality.AddElementToPage(page, rectangle);
+            IxdaLio.DrariRix.ControlPoint handle = rectangle.ControlPoints[rectangle.ControlPoints.Count - 1];
+
+            handle.Move(new IxdaLio.DrariRix.Geometry2D.Size2D(
+                new IxdaLio.DrariRix.Measurement.MeasurementUnit(1, IxdaLio.DrariRix.Measurement.MeasurementUnitType.Millimeter),
+                IxdaLio.DrariRix.Measurement.MeasurementUnit.Empty));
+            Assert.True(rectangle.Style.OutlineProperties.Rounding.IsAbsoluteValue);
+            Assert.True(rectangle.Style.OutlineProperties.Rounding.AbsoluteValue.Value > 0);
+        }
     }
 }
