@@ -55,9 +55,8 @@ namespace ValleDex
             // state is copied.
             if (!(shallowCopy is RotaryKilnCoCurrent)) return;
             var rotarySealCoocurrent = shallowCopy as RotaryKilnCoCurrent;
-            // Copies the reference, not the values, so the original and the copy share one
-            // FlameDimensions object unless it is replaced through the property.
-            rotarySealCoocurrent.flameDimensions = flameDimensions;
+            // Copies the values, so the original and the copy each keep their own FlameDimensions.
+            rotarySealCoocurrent.flameDimensions = flameDimensions.Clone() as FlameDimensions;
         }
 
         protected override void DrawShape(IRenderEngine engine)

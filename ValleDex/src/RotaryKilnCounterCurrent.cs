@@ -69,7 +69,7 @@ namespace ValleDex
             if (!(shallowCopy is RotaryKilnCounterCurrent))
                 return;
 
-            ((RotaryKilnCounterCurrent)shallowCopy).flameDimensions = flameDimensions;
+            ((RotaryKilnCounterCurrent)shallowCopy).flameDimensions = (FlameDimensions)flameDimensions.Clone();
         }
 
         protected override void DrawShape(IRenderEngine engine)

@@ -19,6 +19,26 @@ namespace ScientificComputing.Tests.Process
 {
     public class ValleDexJobTests
     {
+        #region Copies keep their own settings; split arrow; CIL tank export
+
+        // Job: the flame settings of a pasted kiln are edited without changing the original.
+        [Theory]
+        [InlineData("RotaryKilnCoCurrent")]
+        [InlineData("RotaryKilnCounterCurrent")]
+        public void PastedKilnKeepsItsOwnFlameSettings(string typeName)
+        {
+            Element kiln = Create(typeName);
+            PropertyDescriptor flame = TypeDescriptor.GetProperties(kiln)["FlameDimensions"];
+            ((FlameDimensions)flame.GetValue(kiln)).FlameLength.Length = "3";
+            Element copy = PasteCopy(kiln);
+
+            ((FlameDimensions)flame.GetValue(copy)).FlameLength.Length = "7";
+
+            Assert.Equal("3", ((FlameDimensions)flame.GetValue(kiln)).FlameLength.Length);
+        }
+
+        #endregion
+
         private static Element Create(string typeName)
         {
             return (Element)Activator.CreateInstance(typeof(PFDLibBase).Assembly.GetType("ValleDex." + typeName, true), true);
