@@ -93,6 +93,16 @@ namespace ValleDex
 			(shallowCopy as SeparatorBase).SeparationsList = (separationsList.Clone() as ArrayList);
 			(shallowCopy as SeparatorBase).RecoveryFactors = (recoveryFactorsList.Clone() as ArrayList);
 			(shallowCopy as SeparatorBase).PhaseSeparationsList = (phaseSeparationsList.Clone() as ArrayList);
+			// ArrayList.Clone copies only the list, so each separation is cloned too and the copy's
+			// factors are its own.
+			for (int i = 0; i < separationsList.Count; i++)
+			{
+				(shallowCopy as SeparatorBase).SeparationsList[i] = ((Separation)separationsList[i]).Clone();
+			}
+			for (int i = 0; i < phaseSeparationsList.Count; i++)
+			{
+				(shallowCopy as SeparatorBase).PhaseSeparationsList[i] = ((PhaseSeparation)phaseSeparationsList[i]).Clone();
+			}
 			(shallowCopy as SeparatorBase).separations = separations;
 		}
 

@@ -62,8 +62,8 @@ namespace ValleDex
             // agitator, pump cell and parameter objects.
             base.CloneInternals(shallowCopy, resetNontransferableData);
 
-            // A copy of another type only gets the base state. ArrayList.Clone is shallow, so the
-            // copy gets a new list that shares the same Separation objects.
+            // A copy of another type only gets the base state. ArrayList.Clone is shallow, so each
+            // Separation is cloned too and the copy's factors are its own.
             if (!(shallowCopy is TankCILCIP))
                 return;
 
@@ -72,6 +72,10 @@ namespace ValleDex
             ((TankCILCIP)shallowCopy).transferRate = (MassFlowAndUnit)transferRate.Clone();
             ((TankCILCIP)shallowCopy).carbonLoss = (ValueAndPercentage)carbonLoss.Clone();
             ((TankCILCIP)shallowCopy).SeparationsList = (ArrayList)this.SeparationsList.Clone();
+            for (int i = 0; i < this.SeparationsList.Count; i++)
+            {
+                ((TankCILCIP)shallowCopy).SeparationsList[i] = ((Separation)this.SeparationsList[i]).Clone();
+            }
             
         }
 

@@ -37,6 +37,34 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal("3", ((FlameDimensions)flame.GetValue(kiln)).FlameLength.Length);
         }
 
+        // Job: the separation factors of a pasted separating unit are edited without changing the original.
+        [Theory]
+        [InlineData("Separator")]
+        [InlineData("TankCILCIP")]
+        public void PastedSeparatorKeepsItsOwnSeparationFactors(string typeName)
+        {
+            Element unit = Create(typeName);
+            ((ISeparator)unit).SeparationsList.Add(new Separation("CuSO4", "aq", "CuSO4", "0.5", ""));
+            ISeparator copy = (ISeparator)PasteCopy(unit);
+
+            ((Separation)copy.SeparationsList[0]).Expression = "0.9";
+
+            Assert.Equal("0.5", ((Separation)((ISeparator)unit).SeparationsList[0]).Expression);
+        }
+
+        // Job: the phase separations of a pasted phase splitter are edited without changing the original.
+        [Fact]
+        public void PastedPhaseSplitterKeepsItsOwnPhaseSeparations()
+        {
+            PhaseSplitter unit = (PhaseSplitter)Create("PhaseSplitter");
+            unit.PhaseSeparationsList.Add(new PhaseSeparation("Solids", "s", "Solids", "0.5", ""));
+            PhaseSplitter copy = (PhaseSplitter)PasteCopy(unit);
+
+            ((PhaseSeparation)copy.PhaseSeparationsList[0]).Expression = "0.9";
+
+            Assert.Equal("0.5", ((PhaseSeparation)unit.PhaseSeparationsList[0]).Expression);
+        }
+
         #endregion
 
         private static Element Create(string typeName)
