@@ -491,11 +491,11 @@ namespace ValleDex
 				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Right)
 				{
 					start1 = line2.EndPoint;
-					end1.X = start1.X + arrowLeng1;
-					end1.Y = start1.Y + arrowLeng; 
+					end1.X = start1.X + arrowLeng;
+					end1.Y = start1.Y + arrowLeng1; 
 					Line arrow1 = new Line(start1, end1); 
-					start1.X = start1.X - arrowLeng1;
-					start1.Y = end1.Y; 
+					start1.X = end1.X;
+					start1.Y = start1.Y - arrowLeng1; 
 					Line arrow2 = new Line(end1, start1); 
 					Line arrow3 = new Line(start1, line2.EndPoint); 
 					arrow.AddToTail(arrow1);
@@ -507,11 +507,11 @@ namespace ValleDex
 				if(plugPointDrawArrow.PositionType == ElementPointPositionType.Bottom)
 				{
 					start1 = line3.EndPoint;
-					end1.X = start1.X + arrowLeng;
-					end1.Y = start1.Y + arrowLeng1; 
+					end1.X = start1.X + arrowLeng1;
+					end1.Y = start1.Y + arrowLeng; 
 					Line arrow1 = new Line(start1, end1); 
-					start1.X = end1.X;
-					start1.Y = start1.Y - arrowLeng1; 
+					start1.X = start1.X - arrowLeng1;
+					start1.Y = end1.Y; 
 					Line arrow2 = new Line(end1, start1); 
 					Line arrow3 = new Line(start1, line3.EndPoint); 
 					arrow.AddToTail(arrow1);

@@ -65,6 +65,39 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal("0.5", ((PhaseSeparation)unit.PhaseSeparationsList[0]).Expression);
         }
 
+        // Job: a two-way split with its inlet at the default right position draws its arrowhead right of the stem, pointing left.
+        [Fact]
+        public void StreamSplitDrawsTheArrowheadOnTheSideOfItsRightInlet()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            Element split = Create("StreamSplit2PFD");
+            PageFunctionality.AddElementToPage(page, split);
+
+            using (Bitmap bitmap = new Bitmap(600, 300))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.White);
+                    graphics.PageUnit = GraphicsUnit.Millimeter;
+                    graphics.ScaleTransform(12, 12);
+                    graphics.TranslateTransform(-(float)split.Bounds.Left.Millimeter + 1, -(float)split.Bounds.Top.Millimeter + 1);
+                    split.Render(new RenderToImageEngine(graphics, MeasurementUnitType.Millimeter));
+                }
+                // The stem is the only ink in the row at 60 % of the height; the arrowhead is the
+                // ink in the upper half beside the stem, more on one side than on the other.
+                int stem = (int)Enumerable.Range(0, bitmap.Width).Where(x => bitmap.GetPixel(x, bitmap.Height * 6 / 10).ToArgb() != Color.White.ToArgb()).Average();
+                int left = 0, right = 0;
+                for (int d = 20; d < 60; d++)
+                    for (int y = 0; y < bitmap.Height / 2; y++)
+                    {
+                        if (bitmap.GetPixel(stem - d, y).ToArgb() != Color.White.ToArgb()) left++;
+                        if (bitmap.GetPixel(stem + d, y).ToArgb() != Color.White.ToArgb()) right++;
+                    }
+                Assert.True(right > left + 40, "ink left of the stem " + left + ", right " + right);
+            }
+        }
+
         #endregion
 
         private static Element Create(string typeName)
