@@ -738,7 +738,7 @@ namespace ValleDex
 
             xml.AppendXmlParameterNode(parameterList, "Carbon Transfer Rate", this.transferRate.MassFlow, this.transferRate.Unit);
 
-            xml.AppendXmlParameterNode(parameterList, "Carbon Loss", this.transferRate.MassFlow, this.transferRate.Unit);
+            xml.AppendXmlParameterNode(parameterList, "Carbon Loss", this.carbonLoss.Percentage, this.carbonLoss.Unit);
 
             // Bypass is written as the bool's text, "True" or "False", with no unit.
             xml.AppendXmlParameterNode(parameterList, "Bypass", this.Bypass.ToString(), "");

@@ -98,6 +98,23 @@ namespace ScientificComputing.Tests.Process
             }
         }
 
+        // Job: a CIL tank writes its carbon loss, not its carbon transfer rate, as the Carbon Loss parameter.
+        [Fact]
+        public void CilTankWritesItsCarbonLoss()
+        {
+            PFDLibProcessUnitBase tank = (PFDLibProcessUnitBase)Create("TankCILCIP");
+            ((ValueAndPercentage)TypeDescriptor.GetProperties(tank)["CarbonLoss"].GetValue(tank)).Percentage = "2.5";
+            ((MassFlowAndUnit)TypeDescriptor.GetProperties(tank)["CarbonTransferRate"].GetValue(tank)).MassFlow = "40";
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+
+            tank.XmlProcessUnit(unitNode, doc);
+
+            XmlNode loss = unitNode.SelectSingleNode("ParameterList/Parameter[Name='Carbon Loss']");
+            Assert.Equal("2.5 %", loss.SelectSingleNode("Value").InnerText + " " + loss.SelectSingleNode("Unit").InnerText);
+        }
+
         #endregion
 
         private static Element Create(string typeName)
