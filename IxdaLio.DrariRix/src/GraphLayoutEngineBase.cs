@@ -412,10 +412,10 @@ namespace IxdaLio.DrariRix
             current.Dispose();
           }
         }
-        this.LayingOutGraph = false;
       }
       finally
       {
+        this.LayingOutGraph = false;
         if (boundsNodesCreated)
         {
           this.boundsNodes = null;

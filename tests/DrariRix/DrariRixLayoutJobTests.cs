@@ -71,6 +71,27 @@ namespace ScientificComputing.Tests.DrxLib
         }
 
         [Fact]
+        public void HierarchicalLayoutPicksUpNewElementsAfterALayoutThatFailed()
+        {
+            Page page = new Page();
+            ElementRectangle root = Box(page, 10, 10);
+            ElementRectangle child = Box(page, 10, 10);
+            Connect(page, root, child);
+            page.LayoutStyle = "Hierarchical";
+            GraphLayoutEngineBase engine = (GraphLayoutEngineBase)page.LayoutEngine;
+            FinalizeGraphLayoutEventHandler failing = (sender, e) => { throw new InvalidOperationException(); };
+            engine.FinalizeLayout += failing;
+            Assert.Throws<InvalidOperationException>(() => engine.LayoutElements());
+            engine.FinalizeLayout -= failing;
+
+            ElementRectangle added = Box(page, 10, 10);
+            Connect(page, root, added);
+            engine.LayoutElements();
+            Assert.Equal(child.Location.Y.Millimeter, added.Location.Y.Millimeter, 3);
+            Assert.NotEqual(child.Location.X.Millimeter, added.Location.X.Millimeter);
+        }
+
+        [Fact]
         public void RoutingGridRoutesAroundAnElementInTheWay()
         {
             Page page = new Page();
