@@ -122,6 +122,9 @@ namespace IxdaLio.DrariRix
             // A location past the last key (for example 35 with keys 10, 20, 30) gives index 3,
             // which is clamped to the last guide.
             if (index == this.locations.Count) index--;
+            // The next smaller key is taken when it is nearer, so 21 gives the guide at 20; a tie
+            // such as 25 keeps the larger one.
+            if (index > 0 && location.Millimeter - ((MeasurementUnit)keys[index - 1]).Millimeter < ((MeasurementUnit)keys[index]).Millimeter - location.Millimeter) index--;
             return this.locations.GetByIndex(index) as Guide;
         }
 

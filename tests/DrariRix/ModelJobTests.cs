@@ -270,6 +270,20 @@ namespace ScientificComputing.Tests.DrariRixModel
             Assert.Equal(Color.Blue, merged.Current);
         }
 
+        // A page's guides give the one nearest a location, whichever side of it the guide lies.
+        [Fact]
+        public void ClosestGuideIsTheNearerNeighbour()
+        {
+            GuideCollection guides = new Page().HorizontalGuides;
+            Guide near = new Guide(new MeasurementUnit(20, MeasurementUnitType.Millimeter));
+            Guide far = new Guide(new MeasurementUnit(100, MeasurementUnitType.Millimeter));
+            guides.Add(near);
+            guides.Add(far);
+
+            Assert.Same(near, guides.GetClosest(new MeasurementUnit(21, MeasurementUnitType.Millimeter)));
+            Assert.Same(far, guides.GetClosest(new MeasurementUnit(99, MeasurementUnitType.Millimeter)));
+        }
+
         // Switching a page to single selection keeps only the first selected element.
         [Fact]
         public void SwitchingToSingleSelectionKeepsTheFirstSelectedElement()
