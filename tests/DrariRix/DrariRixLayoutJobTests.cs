@@ -176,5 +176,16 @@ namespace ScientificComputing.Tests.DrxLib
             Assert.Equal("12.5 cm", unit.ToString(System.Globalization.CultureInfo.InvariantCulture));
             Assert.Throws<FormatException>(() => MeasurementUnit.Parse("3 parsecs", System.Globalization.CultureInfo.InvariantCulture));
         }
+
+        // A default unit given to one parse is not kept for later parses that give none.
+        [Fact]
+        public void ParseWithADefaultUnitLeavesLaterPlainParsesInMillimetres()
+        {
+            System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.Equal(MeasurementUnitType.Inch, MeasurementUnit.Parse("3", MeasurementUnitType.Inch, invariant).UnitType);
+            Assert.Equal(MeasurementUnitType.Millimeter, MeasurementUnit.Parse("3", invariant).UnitType);
+            Assert.Equal(MeasurementUnitType.Inch, Size2D.Parse("3,4", MeasurementUnitType.Inch, invariant).Width.UnitType);
+            Assert.Equal(MeasurementUnitType.Millimeter, Size2D.Parse("3,4", invariant).Width.UnitType);
+        }
     }
 }
