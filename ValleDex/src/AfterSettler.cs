@@ -216,7 +216,7 @@ namespace ValleDex
 			{
 				attachmentOffset.X = width * 0.0;
 				attachmentOffset.Y = -height / 4.0;
-				input2.PositionType = ElementPointPositionType.Outside;
+				input2.PositionType = ElementPointPositionType.BottomLeft;
 				input2.Offset = new Point2DExtended(attachmentOffset);
             }
 

@@ -388,6 +388,19 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal(eEnergyBalance.NonIsothermal, target.EnergyBalance);
         }
 
+        // Job: an after settler placed on a page has its two inlets on its left side, a quarter of its height from top and bottom.
+        [Fact]
+        public void AfterSettlerInletsSitOnItsLeftSide()
+        {
+            Document document;
+            Page page = NewPage(out document);
+            Element settler = Create("AfterSettler");
+            PageFunctionality.AddElementToPage(page, settler);
+
+            Assert.Equal(250.0, settler.ConnectionPoints["Inlet"].Location.Y.Millimeter - settler.Bounds.Top.Millimeter, 6);
+            Assert.Equal(750.0, settler.ConnectionPoints["Inlet2"].Location.Y.Millimeter - settler.Bounds.Top.Millimeter, 6);
+        }
+
         // Runs the editor call; the dialog of type T it opens is edited and accepted, any other is closed.
         // A dialog that closed before it was handed over (the display under load can do that) is
         // opened again, up to three times.
