@@ -90,9 +90,9 @@ public class EquipmentTagAndPosition : ICloneable, IInlineSerialization
 			// same order.
 			archive.Write(tagSpacing.Value);
 			archive.Write((int)tagSpacing.UnitType);
-			// Only the numeric value of the line weight is written, so a load always rebuilds it
-			// in millimetres whatever unit it held here.
-			archive.Write(borderLineWeight.Value);
+			// Only the line weight in millimetres is written; a load rebuilds it in millimetres,
+			// so it keeps its size whatever unit it held here.
+			archive.Write(borderLineWeight.Millimeter);
 			archive.Write(displayTag);
 			}
 

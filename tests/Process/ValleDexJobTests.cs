@@ -401,6 +401,22 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal(750.0, settler.ConnectionPoints["Inlet2"].Location.Y.Millimeter - settler.Bounds.Top.Millimeter, 6);
         }
 
+        // Job: a tag of the older saved form keeps the size of a border line weight set in inches through save and load.
+        [Fact]
+        public void OlderTagKeepsItsBorderLineWeightThroughSaveAndLoad()
+        {
+            ValleDex.EquipmentTagAndPosition tag = new ValleDex.EquipmentTagAndPosition();
+            tag.LineWeight = new MeasurementUnit(0.1, MeasurementUnitType.Inch);
+            MemoryStream stream = new MemoryStream();
+            tag.Serialize(new IxdaLio.Serialization.StructuredSerializationArchive(stream, null));
+            stream.Position = 0;
+
+            ValleDex.EquipmentTagAndPosition loaded = new ValleDex.EquipmentTagAndPosition();
+            loaded.Deserialize(new IxdaLio.Serialization.StructuredDeserializationArchive(stream, null));
+
+            Assert.Equal(2.54, loaded.LineWeight.Millimeter, 6);
+        }
+
         // Runs the editor call; the dialog of type T it opens is edited and accepted, any other is closed.
         // A dialog that closed before it was handed over (the display under load can do that) is
         // opened again, up to three times.
