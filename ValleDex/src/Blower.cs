@@ -26,8 +26,8 @@ namespace ValleDex
 		public Blower()
 		{
 			// The default is 0.75 by 0.75, so the symbol starts as a circle.
-			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Centimeter),
-                              new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
+			Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Meter),
+                              new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>
@@ -166,8 +166,8 @@ namespace ValleDex
 			// 0.75 by 0.75 is kept when a unit is present.
 			if (Size.GetUnitType() == MeasurementUnitType.Display)
 			{
-				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter),
-					  new MeasurementUnit(0.75, MeasurementUnitType.Centimeter));
+				Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter),
+					  new MeasurementUnit(0.75, MeasurementUnitType.Meter));
 			}
 			PositionConnectionPoints();
 			ColorAllConnectionPoints();

@@ -25,8 +25,8 @@ namespace ValleDex
 		/// </summary>
 		public MillAutogeneous()
 		{
-			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Centimeter),
-				new MeasurementUnit(1.0, MeasurementUnitType.Centimeter));
+			Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Meter),
+				new MeasurementUnit(1.0, MeasurementUnitType.Meter));
 		}
 
 		/// <summary>
