@@ -84,6 +84,20 @@ namespace ScientificComputing.Tests.DrariRix
             Assert.Equal(-3, mirrored.Y.Millimeter, 3);
         }
 
+        // 1 mm and 1.0001 mm are a few internal units apart, so Equals takes them as one length
+        // and a hash table must find either by the other.
+        [Fact]
+        public void LengthsThatCompareEqualFindEachOtherInAHashtable()
+        {
+            MeasurementUnit stored = new MeasurementUnit(1, MeasurementUnitType.Millimeter);
+            MeasurementUnit near = new MeasurementUnit(1.0001, MeasurementUnitType.Millimeter);
+            System.Collections.Hashtable table = new System.Collections.Hashtable();
+            table[stored] = "one millimetre";
+
+            Assert.True(stored.Equals(near));
+            Assert.True(table.ContainsKey(near));
+        }
+
         // A skew followed by its inverse leaves points where they were.
         [Fact]
         public void SkewFollowedByItsInverseLeavesPointsInPlace()

@@ -979,9 +979,9 @@ namespace IxdaLio.DrariRix.Measurement
 		
 		public override int GetHashCode()
 		{
-			// The hash uses the rounded internal value, so equal lengths stored in different unit
-			// types hash alike when their internal values match exactly.
-			return InternalValue.GetHashCode();
+			// Equals accepts lengths within the CompareTo tolerance, and chains of such steps join
+			// every length to every other, so only a constant hash keeps equal values hashing alike.
+			return 0;
 		}
 
 		/// <summary>
