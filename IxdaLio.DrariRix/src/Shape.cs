@@ -1534,12 +1534,18 @@ namespace IxdaLio.DrariRix
 				// hence we calculate its new coordinates
 				if ( container != Container )
 				{
-					// For a different target container only the conversion to world coordinates is
-					// applied here.
+					// For a different target container the geometry goes through world coordinates
+					// into the target container's coordinates.
 					convertedGeometry = CoordinateConverter.ContainerToWorld( this, transformedGeometry );
 
 					if ( transformedGeometry is IDisposable && transformedGeometry != convertedGeometry )
 						( transformedGeometry as IDisposable ).Dispose( );
+
+					IGeometryPrimitive worldGeometry = convertedGeometry;
+					convertedGeometry = container.WorldToContainer( worldGeometry );
+
+					if ( worldGeometry is IDisposable && worldGeometry != convertedGeometry )
+						( worldGeometry as IDisposable ).Dispose( );
 				}
 
 				Element element = convertedGeometry.ToElement( );

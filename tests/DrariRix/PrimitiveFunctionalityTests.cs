@@ -116,5 +116,32 @@ namespace ScientificComputing.Tests.DrariRix
             Assert.Equal(before.Y.Millimeter, after.Y.Millimeter, 3);
             handle.EndInteractiveMove();
         }
+
+        // A shape decomposed into a group elsewhere on the page leaves its pieces where it was
+        // drawn.
+        [Fact]
+        public void ShapeDecomposedIntoAGroupKeepsItsPlaceOnThePage()
+        {
+            Page page = new Page(MeasurementUnitType.Millimeter);
+            new Document().Pages.Add(page);
+            SimpleElementCollection members = new SimpleElementCollection();
+            foreach (Point2D corner in new Point2D[] { Mm(100, 100), Mm(140, 130) })
+            {
+                ElementRectangle box = new ElementRectangle(new Rectangle2D(corner, new Size2D(20, 10, MeasurementUnitType.Millimeter)));
+                PageFunctionality.AddElementToPage(page, box);
+                members.Add(box);
+            }
+            Group group = ElementFunctionality.GroupElements(members);
+            Shape shape = new Shape();
+            shape.Primitives.Add(new ShapePrimitive(shape, new Ellipse(new Rectangle2D(Mm(30, 40), new Size2D(20, 10, MeasurementUnitType.Millimeter)))));
+            PageFunctionality.AddElementToPage(page, shape);
+
+            Element piece = shape.Decompose(group)[0];
+
+            Assert.Same(group, piece.Container);
+            Point2D location = CoordinateConverter.ContainerToWorld(piece, piece.Bounds.Location);
+            Assert.Equal(30, location.X.Millimeter, 3);
+            Assert.Equal(40, location.Y.Millimeter, 3);
+        }
     }
 }
