@@ -132,6 +132,32 @@ namespace ScientificComputing.Tests.Base
         }
 
         [Fact]
+        public void RemovingAFolderFreesTheBlocksOfEveryEntryInIt()
+        {
+            MemoryStream stream = new MemoryStream();
+            DocumentStorage documentStorage = new DocumentStorage();
+            documentStorage.CreateStorage(stream, 8, 128);
+            DocumentFolder root = documentStorage.GetRootFolder();
+            long length = 0;
+            for (int round = 0; round < 3; round++)
+            {
+                DocumentFolder folder = root.CreateFolder("Template");
+                foreach (string name in new[] { "Info", "Clipping" })
+                {
+                    DocumentFile file = folder.CreateFile(name);
+                    file.Stream.Write(new byte[300], 0, 300);
+                    file.Close();
+                }
+                folder.Close();
+                root.Flush();
+                if (round == 0) length = stream.Length;
+                root.RemoveFolder("Template");
+                root.Flush();
+            }
+            Assert.Equal(length, stream.Length);
+        }
+
+        [Fact]
         public void TruncatedImageDataEndsTheReadInsteadOfLooping()
         {
             MemoryStream stream = new MemoryStream();

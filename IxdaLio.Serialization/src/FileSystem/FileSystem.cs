@@ -374,26 +374,31 @@ namespace IxdaLio.Serialization.FileSystem
 					return;
 				}
 
-				// Removes only the first entry of the folder, not every entry.
-				FolderEntry entry = folder.Entries[ 0 ];
-
-				switch ( entry.EntryType )
+				// Removes every entry, from the last back, as each removal takes its entry out of the
+				// list.
+				for ( int i = folder.Entries.Count - 1; i >= 0; i-- )
 				{
-					case FolderEntryType.Free:
-						break;
-					case FolderEntryType.SubFolder:
-						RemoveFolder( folder, entry.Name );
-						break;
-					case FolderEntryType.File:
-						RemoveFile( folder, entry.Name );
-						break;
-					case FolderEntryType.PropertyBag:
-						RemovePropertyBag( folder, entry.Name );
-						break;
-					default:
-						break;
+					FolderEntry entry = folder.Entries[ i ];
+
+					switch ( entry.EntryType )
+					{
+						case FolderEntryType.Free:
+							break;
+						case FolderEntryType.SubFolder:
+							RemoveFolder( folder, entry.Name );
+							break;
+						case FolderEntryType.File:
+							RemoveFile( folder, entry.Name );
+							break;
+						case FolderEntryType.PropertyBag:
+							RemovePropertyBag( folder, entry.Name );
+							break;
+						default:
+							break;
+					}
 				}
 
+				folder.Stream.Close();
 				return;
 			}
 
