@@ -223,6 +223,7 @@ namespace ZenleTor
 			copy_object.feed_abrasion_index = feed_abrasion_index;
 			copy_object.feed_ucs = feed_ucs;
 			copy_object.simulation_dry_feed_rate = simulation_dry_feed_rate;
+			copy_object.feedSolidsContent = feedSolidsContent.Clone() as ValueAndPercentage;
 			return (copy_object);
 		}//Clone
 

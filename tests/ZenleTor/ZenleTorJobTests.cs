@@ -154,6 +154,18 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             Assert.Equal(0, source.ScreenDeck1.DeckWashWaterRatio);
         }
 
+        // Job: copying a mill - editing the copy's feed solids content leaves the original's as
+        // it was.
+        [Fact]
+        public void MillCopyKeepsItsOwnFeedSolidsContent()
+        {
+            JALTELINBallMill source = new JALTELINBallMill();
+            JALTELINBallMill copy = (JALTELINBallMill)source.Clone();
+            copy.FeedParameters.FeedSolidsContent.Percentage = "60";
+
+            Assert.Equal("0.0", source.FeedParameters.FeedSolidsContent.Percentage);
+        }
+
         // Job: rounded rectangle - dragging its yellow handle along the bottom edge sets the corner
         // rounding.
         [Fact]
