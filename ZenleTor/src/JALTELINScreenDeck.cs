@@ -137,30 +137,30 @@ namespace ZenleTor
         public object Clone()
         {
             // MemberwiseClone already copies every field, parent and objectId included. The
-            // assignments below copy the same references again.
+            // value holders and the partition curve are then cloned, so a copied screen's deck
+            // edits stay on the copy; the other assignments copy the same values again.
             JALTELINScreenDeck cloned_object = this.MemberwiseClone() as JALTELINScreenDeck;
 
-            //so far,we do not need any deep copy here. Let's just shallow copy. 
-            cloned_object.deck1_oversize = this.deck1_oversize;
-            cloned_object.deck1_oversize_moisture = this.deck1_oversize_moisture;
+            cloned_object.deck1_oversize = this.deck1_oversize.Clone() as ValueAndPercentage;
+            cloned_object.deck1_oversize_moisture = this.deck1_oversize_moisture.Clone() as ValueAndPercentage;
             cloned_object.deck1_wash_ratio = this.deck1_wash_ratio;
             cloned_object.deck1_material = this.deck1_material;
-            cloned_object.deck1_aperture = this.deck1_aperture;
-            cloned_object.deck1_percent_passing = this.deck1_percent_passing;
-            cloned_object.deck1_percent_passing_half = this.deck1_percent_passing_half;
-            cloned_object.deck1_percent_open_area = this.deck1_percent_open_area;
+            cloned_object.deck1_aperture = this.deck1_aperture.Clone() as LengthAndUnit;
+            cloned_object.deck1_percent_passing = this.deck1_percent_passing.Clone() as ValueAndPercentage;
+            cloned_object.deck1_percent_passing_half = this.deck1_percent_passing_half.Clone() as ValueAndPercentage;
+            cloned_object.deck1_percent_open_area = this.deck1_percent_open_area.Clone() as ValueAndPercentage;
             cloned_object.deck1_slot_ratio = this.deck1_slot_ratio;
             cloned_object.deck1_transmision_efficiency = this.deck1_transmision_efficiency;
-            cloned_object.deck1_feed_bed_depth = this.deck1_feed_bed_depth;
-            cloned_object.deck1_discharge_bed_depth = this.deck1_discharge_bed_depth;
+            cloned_object.deck1_feed_bed_depth = this.deck1_feed_bed_depth.Clone() as LengthAndUnit;
+            cloned_object.deck1_discharge_bed_depth = this.deck1_discharge_bed_depth.Clone() as LengthAndUnit;
             cloned_object.deck1_design_factor = this.deck1_design_factor;
             cloned_object.deck1_use_simulation_feedrate = this.deck1_use_simulation_feedrate;
             cloned_object.deck1_basic_capacity = this.deck1_basic_capacity;
             cloned_object.deck1_adjusted_capacity = this.deck1_adjusted_capacity;
-            cloned_object.deck1_selected_area = this.deck1_selected_area;
-            cloned_object.deck1_partition_curve = this.deck1_partition_curve;
+            cloned_object.deck1_selected_area = this.deck1_selected_area.Clone() as AreaAndUnit;
+            cloned_object.deck1_partition_curve = this.deck1_partition_curve.Clone() as PartitionCurve;
             cloned_object.deck_panel = this.deck_panel;
-            cloned_object.deck_efficiency = this.deck_efficiency;
+            cloned_object.deck_efficiency = this.deck_efficiency.Clone() as ValueAndPercentage;
             cloned_object.q_banana = this.q_banana;
             return cloned_object;
         }

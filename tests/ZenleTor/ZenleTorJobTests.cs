@@ -154,6 +154,20 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             Assert.Equal(0, source.ScreenDeck1.DeckWashWaterRatio);
         }
 
+        // Job: copying a two-deck vibrating screen - editing the copy's deck 2 aperture and
+        // partition curve leaves the original's deck 2 as it was.
+        [Fact]
+        public void VibratingDoubleScreenCopyKeepsItsOwnDeck2()
+        {
+            JALTELINVibratingScreenDoubleImage1 source = new JALTELINVibratingScreenDoubleImage1();
+            JALTELINVibratingScreenDoubleImage1 copy = (JALTELINVibratingScreenDoubleImage1)source.Clone();
+            copy.ScreenDeck2.DeckAperture.Length = "20";
+            copy.ScreenDeck2.DeckPartitionCurve.PartitionCurveParameter1 = "15";
+
+            Assert.Equal("50.0", source.ScreenDeck2.DeckAperture.Length);
+            Assert.Equal("0.0", source.ScreenDeck2.DeckPartitionCurve.PartitionCurveParameter1);
+        }
+
         // Job: copying a mill - editing the copy's feed solids content leaves the original's as
         // it was.
         [Fact]
