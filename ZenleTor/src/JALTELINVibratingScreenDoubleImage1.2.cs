@@ -161,14 +161,21 @@ namespace ZenleTor
                 return;
             (shallowCopy as JALTELINVibratingScreenDoubleImage1).Model = this.Model;
 
-            // Only the copy's deck 1 moisture and oversize holders get their own instances, so
-            // editing them on the copy leaves this element unchanged; the deck 2 holders are not
-            // replaced here.
+            // The copy's deck 1 moisture and oversize holders and its deck 2 holders get their own
+            // instances, so editing them on the copy leaves this element unchanged.
             JALTELINVibratingScreenDoubleImage1 shallowCopyCast = shallowCopy as JALTELINVibratingScreenDoubleImage1;
             // Clone returns object, so the "as" cast gives null if the clone is not a
             // ValueAndPercentage.
             shallowCopyCast.ScreenDeck.DeckMoistureInOversize = this.ScreenDeck.DeckMoistureInOversize.Clone() as ValueAndPercentage;
             shallowCopyCast.ScreenDeck.DeckOversizePercentage = this.ScreenDeck.DeckOversizePercentage.Clone() as ValueAndPercentage;
+            shallowCopyCast.deck2_oversize_moisture = deck2_oversize_moisture.Clone() as ValueAndPercentage;
+            shallowCopyCast.deck2_oversize_fraction = deck2_oversize_fraction.Clone() as ValueAndPercentage;
+            shallowCopyCast.deck2_aperture = deck2_aperture.Clone() as LengthAndUnit;
+            shallowCopyCast.deck2_percent_open_area = deck2_percent_open_area.Clone() as ValueAndPercentage;
+            shallowCopyCast.deck2_feed_bed_depth = deck2_feed_bed_depth.Clone() as LengthAndUnit;
+            shallowCopyCast.deck2_discharge_bed_depth = deck2_discharge_bed_depth.Clone() as LengthAndUnit;
+            shallowCopyCast.deck2_selected_area = deck2_selected_area.Clone() as AreaAndUnit;
+            shallowCopyCast.deck2_partition_curve = deck2_partition_curve.Clone() as PartitionCurve;
         }
 
         /// <summary>
