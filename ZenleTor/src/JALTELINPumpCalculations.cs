@@ -1171,9 +1171,9 @@ namespace ZenleTor
                 double conc = 1.0 / (1.0 - solids_sg + (solids_sg / (solids_percent / 100.0)));
                 double solids_conc_correction = Math.Round(conc / 0.15, 4);
 
-                // (1 - value) squared treats solids_percent_sub75 as a 0–1 fraction. Example: 0.2
-                // gives 0.64.
-                double fines_correction = Math.Round(Math.Pow(1.0 - solids_percent_sub75, 2.0), 4);
+                // (1 - value / 100) squared, as solids_percent_sub75 is a percentage like
+                // solids_percent. Example: 20 gives 0.64.
+                double fines_correction = Math.Round(Math.Pow(1.0 - solids_percent_sub75 / 100.0, 2.0), 4);
 
                 hr_uncorrected_head_ratio = uncorrected_head_ratio;
                 hr_solids_sg_correction = solids_sg_correction;

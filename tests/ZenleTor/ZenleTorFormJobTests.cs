@@ -78,6 +78,22 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             }
         }
 
+        // Job: the mill pump form's head ratio takes the entered % solids below 75 micron as a
+        // percentage: 20 % gives a fines factor of (1 - 0.2)^2.
+        [Fact]
+        public void PumpFormFinesFactorOfAPercentBelow75Micron()
+        {
+            JALTELINMillPump pump = new JALTELINMillPump();
+            ZenleTorStreamJobTests.PlaceWithFeed(pump, 200, 0.2);
+            pump.HeadRatioSolidsPercentSub75.Percentage = "20";
+            using (JALTELINMillMaxPumpParameters form = new JALTELINMillMaxPumpParameters(pump))
+            {
+                form.Show();
+                Assert.Equal(0.64, Shown(Field<TextBox>(form, "textbox_head_ratio_fines")));
+                form.Close();
+            }
+        }
+
         // Job: the mill pump form sizes the pump for the slurry of a stream fed through the feed
         // definition form.
         [Fact]
