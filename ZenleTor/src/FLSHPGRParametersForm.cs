@@ -240,10 +240,11 @@ namespace ZenleTor
                 }
                 rollSpeed = alpha * motorSpeed;
 
-                // Capacity = beta × roll speed × specific throughput × (1 + moisture/100). For
-                // S360 at 80 %: roll speed is 1.30 × 0.8 = 1.04 and capacity is 0.36 × 1.04 × 250
-                // = 93.6 tph before moisture. A FeedMoisture of 8 makes it 101.
-                capacity_modelled = beta * rollSpeed * mdot * (1 + feedParameters.FeedMoisture / 100.0); //tph
+                // Capacity = beta × roll speed × specific throughput × (1 + moisture), the
+                // moisture a fraction as the combined feed stream gives it. For S360 at 80 %: roll
+                // speed is 1.30 × 0.8 = 1.04 and capacity is 0.36 × 1.04 × 250 = 93.6 tph before
+                // moisture. A FeedMoisture of 0.08 makes it 101.
+                capacity_modelled = beta * rollSpeed * mdot * (1 + feedParameters.FeedMoisture); //tph
 
                 // "#.#0" drops the leading zero, so 0.5 shows as ".50". The "#" format on the next
                 // line shows zero as an empty cell.
@@ -266,7 +267,7 @@ namespace ZenleTor
             // 1.92 × 250 = 768 tph before moisture, which covers the default 600 tph.
             motorSpeed = 100;
             rollSpeed = alpha * motorSpeed / 100;
-            capacity_modelled = beta * rollSpeed * mdot * (1 + feedParameters.FeedMoisture / 100.0); //tph
+            capacity_modelled = beta * rollSpeed * mdot * (1 + feedParameters.FeedMoisture); //tph
             if (capacity_modelled < design_feed_rate)
             {
                 sReturn = "Capacity of selected HPGR too low." +

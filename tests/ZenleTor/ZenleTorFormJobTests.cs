@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
@@ -139,6 +140,24 @@ namespace ScientificComputing.Tests.ZenleTorJobs
                 form.Show();
                 Assert.Equal(400 / 1.5, Shown(Field<TextBox>(form, "txtbox_design_capacity_mtph")), 2);
                 Assert.Equal(400 / 1.5 * 24, Shown(form.txtbox_design_capacity_mtpd), 2);
+                form.Close();
+            }
+        }
+
+        // Job: the HPGR form shows the moisture of its feed (20 t/h of water on 400 t/h of
+        // solids) in percent and raises the modelled capacity of the chosen model by it.
+        [Fact]
+        public void HpgrFormCapacityTakesTheFeedMoisture()
+        {
+            JALTELINCrusherHPGR hpgr = new JALTELINCrusherHPGR();
+            ZenleTorStreamJobTests.PlaceWithFeed(hpgr, 400, 20);
+            using (FLSHPGRParametersForm form = new FLSHPGRParametersForm(hpgr))
+            {
+                form.Show();
+                double[] model = Field<IDictionary<string, double[]>>(form, "hpgrModels")[form.cmbBox_crusher_model.SelectedItem.ToString()];
+                Assert.Equal(100 * 20 / 420.0, Shown(form.txtbox_feed_moisture), 2);
+                // Full motor speed: beta x alpha x the specific throughput of 250 x (1 + moisture).
+                Assert.Equal(model[1] * model[0] * 250 * (1 + 20 / 420.0), Field<double>(form, "capacity_modelled"), 6);
                 form.Close();
             }
         }
