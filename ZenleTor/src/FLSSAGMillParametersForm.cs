@@ -837,10 +837,11 @@ namespace ZenleTor
             millPower = millPower * 0.3048;
             textBoxLength_m.Text = FormatString(millPower.ToString(), 2);
 
-            // MillDiameter.Length must be numeric text, because double.Parse throws otherwise. 20
-            // ft converts to 6.096 m.
-            double millDiameter = double.Parse(newEqParameters.MillDiameter.Length) * 0.3048;
-            textBoxDiameter_m.Text = FormatString(millDiameter.ToString(), 2);
+            // 20 ft converts to 6.096 m. Text that does not parse keeps the metres shown, as
+            // MillPower keeps the diameter of its last call.
+            double millDiameter;
+            if (double.TryParse(newEqParameters.MillDiameter.Length, out millDiameter))
+                textBoxDiameter_m.Text = FormatString((millDiameter * 0.3048).ToString(), 2);
 
             PlotGradationCurves();
             
@@ -1208,8 +1209,8 @@ namespace ZenleTor
             d2 = MillProductDistribution();
 
             // The arrays are fixed at 86 points, so the feed must have at most 86 size classes.
-            // The product is read with the same index, so it needs at least as many points as the
-            // feed. Unused slots stay 0.
+            // The product is read with the same index, up to its own count, so a mill with no
+            // output stream plots no product. Unused slots stay 0.
             double[] xdatas = new double[86];
             double[] ydatas = new double[86];
 
@@ -1222,8 +1223,11 @@ namespace ZenleTor
                 // Cumulative fractions are scaled to percent to fit the 0 to 100 y axis.
                 ydatas[i] = (double)d.PsdXValues[i] * 100;
 
-                xdatas2[i] = (double)d2.PsdXSizes[i];
-                ydatas2[i] = (double)d2.PsdXValues[i] * 100;
+                if (i < d2.PsdXSizes.Count)
+                {
+                    xdatas2[i] = (double)d2.PsdXSizes[i];
+                    ydatas2[i] = (double)d2.PsdXValues[i] * 100;
+                }
             }
 
             // Remove all current data

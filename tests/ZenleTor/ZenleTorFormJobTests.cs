@@ -209,6 +209,47 @@ namespace ScientificComputing.Tests.ZenleTorJobs
             }
         }
 
+        // Job: leaving the mill form's diameter box with text that is no number keeps the form
+        // working on the diameter it had, in metres too.
+        [Fact]
+        public void SagMillFormLeftWithADiameterThatIsNoNumber()
+        {
+            FLSSAGMill mill = new FLSSAGMill();
+            ZenleTorStreamJobTests.PlaceWithFeed(mill, 500, 100);
+            ZenleTorStreamJobTests.Outlet(mill, "Product", 500, 300);
+            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+            {
+                form.Show();
+                TextBox diameter = Field<TextBox>(form, "textBoxDiameter");
+                TextBox metres = Field<TextBox>(form, "textBoxDiameter_m");
+                diameter.Focus();
+                diameter.Text = "20";
+                Field<TextBox>(form, "textBoxChargeFilling").Focus();
+                Assert.Equal("6.10", metres.Text);
+                diameter.Focus();
+                diameter.Text = "abc";
+                Field<TextBox>(form, "textBoxChargeFilling").Focus();
+                Assert.Equal("6.10", metres.Text);
+                form.Close();
+            }
+        }
+
+        // Job: the mill form opens on a mill with a feed stream but no output stream yet, after
+        // its warning.
+        [Fact]
+        public void SagMillFormOpensWithoutAnOutputStream()
+        {
+            FLSSAGMill mill = new FLSSAGMill();
+            ZenleTorStreamJobTests.PlaceWithFeed(mill, 500, 100);
+            using (new ModalCloser())
+            using (FLSSAGMillParametersForm form = new FLSSAGMillParametersForm(mill))
+            {
+                form.Show();
+                Assert.NotEqual("", Field<TextBox>(form, "textBoxLoadPower").Text);
+                form.Close();
+            }
+        }
+
         // Job: the cone crusher form's Feed tab shows the feed its calculation takes from the stream.
         [Fact]
         public void ConeFormShowsTheFeedOfItsStream()
