@@ -209,6 +209,8 @@ namespace ValleDex
             (shallowCopy as HeapLeachPFD).weatherConditions = (DailyWeatherConditions)this.weatherConditions;
             (shallowCopy as HeapLeachPFD).heapFlowParameters = (HeapFlowParameters)this.heapFlowParameters.Clone();
             (shallowCopy as HeapLeachPFD).heapGasFlowParameters = (HeapGasFlowParameters)this.heapGasFlowParameters.Clone();
+            (shallowCopy as HeapLeachPFD).thermalContacts = (ThermalContactsCollection)this.thermalContacts.Clone();
+            (shallowCopy as HeapLeachPFD).weatherModel = this.weatherModel;
         }
 
         [Category("Calculation")]

@@ -65,6 +65,21 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal("0.5", ((PhaseSeparation)unit.PhaseSeparationsList[0]).Expression);
         }
 
+        // Job: the thermal contacts of a pasted heap are edited without changing the original; the copy keeps the weather model.
+        [Fact]
+        public void PastedHeapLeachKeepsItsOwnThermalContacts()
+        {
+            HeapLeachPFD heap = (HeapLeachPFD)Create("HeapLeachPFD");
+            heap.ThermalContacts.Add(new ThermalContact { ContactProcessID = 5 });
+            heap.WeatherModel = eWeatherModel.Northern_Chile;
+            HeapLeachPFD copy = (HeapLeachPFD)PasteCopy(heap);
+
+            copy.ThermalContacts[0].ContactProcessID = 7;
+
+            Assert.Equal(5, heap.ThermalContacts[0].ContactProcessID);
+            Assert.Equal(eWeatherModel.Northern_Chile, copy.WeatherModel);
+        }
+
         // Job: a two-way split with its inlet at the default right position draws its arrowhead right of the stem, pointing left.
         [Fact]
         public void StreamSplitDrawsTheArrowheadOnTheSideOfItsRightInlet()
