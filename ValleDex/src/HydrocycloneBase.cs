@@ -86,12 +86,17 @@ namespace ValleDex
             base.CloneInternals(shallowCopy, resetNontransferableData);
 
             // The base clone may produce a different type; only a HydrocycloneBase receives its
-            // own copy of the cyclone parameters.
+            // own copy of the cyclone parameters, model and ratio and solids values.
             if (shallowCopy is HydrocycloneBase == false)
                 return;
 
 
             (shallowCopy as HydrocycloneBase).cycloneParameters = (CycloneParameters)cycloneParameters.Clone();
+            (shallowCopy as HydrocycloneBase).CycloneModel = hydrocycloneModel;
+            (shallowCopy as HydrocycloneBase).pcUnderSolids = (ValueAndPercentage)pcUnderSolids.Clone();
+            (shallowCopy as HydrocycloneBase).underflowRatio = (ValueAndPercentage)underflowRatio.Clone();
+            (shallowCopy as HydrocycloneBase).pcOverSolids = (ValueAndPercentage)pcOverSolids.Clone();
+            (shallowCopy as HydrocycloneBase).overflowRatio = (ValueAndPercentage)overflowRatio.Clone();
         }
 
         public ArrayList PartitionCurves

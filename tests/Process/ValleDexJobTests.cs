@@ -80,6 +80,22 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal(eWeatherModel.Northern_Chile, copy.WeatherModel);
         }
 
+        // Job: the underflow ratio of a pasted hydrocyclone is edited without changing the original; the copy keeps the model.
+        [Fact]
+        public void PastedHydrocycloneKeepsItsOwnRatiosAndModel()
+        {
+            HydrocycloneBase cyclone = (HydrocycloneBase)Create("HydrocycloneSingle");
+            cyclone.UnderflowRatio.Percentage = "30";
+            cyclone.CycloneModel = eHydrocycloneModel.Constant_Overflow;
+            HydrocycloneBase copy = (HydrocycloneBase)PasteCopy(cyclone);
+
+            Assert.Equal("30", copy.UnderflowRatio.Percentage);
+            copy.UnderflowRatio.Percentage = "45";
+
+            Assert.Equal("30", cyclone.UnderflowRatio.Percentage);
+            Assert.Equal(eHydrocycloneModel.Constant_Overflow, copy.CycloneModel);
+        }
+
         // Job: a two-way split with its inlet at the default right position draws its arrowhead right of the stem, pointing left.
         [Fact]
         public void StreamSplitDrawsTheArrowheadOnTheSideOfItsRightInlet()
