@@ -250,6 +250,22 @@ namespace ScientificComputing.Tests.Process
             Assert.Equal("K", unit.Temperature.Unit);
         }
 
+        // Job: results read back into a mill keep the unit each result entry gives.
+        [Fact]
+        public void MillResultsReadBackKeepTheirUnits()
+        {
+            MillBase mill = (MillBase)Create("MillBall");
+            XmlDocument doc = new XmlDocument();
+            XmlElement unitNode = doc.CreateElement("UnitOp");
+            doc.AppendChild(unitNode);
+            new CycadXml().AppendXmlParameterNode(unitNode.AppendChild(doc.CreateElement("ParameterList")), "Power Gross", "120", "kW");
+
+            mill.XmlProcessUnitResults(unitNode);
+
+            PowerAndUnit power = mill.MillParameters.MillResults.PowerGross;
+            Assert.Equal("120 kW", power.Power + " " + power.Unit);
+        }
+
         // Job: a second stream on an outlet is refused with the message; a splitter takes several.
         [Fact]
         public void SecondStreamOnAnOutletIsRefusedButASplitterTakesIt()
